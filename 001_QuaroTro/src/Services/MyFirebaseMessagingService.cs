@@ -1,0 +1,6 @@
+namespace QuaroTro.Services
+{
+    class MyFirebaseMessagingService
+    {
+    }
+}

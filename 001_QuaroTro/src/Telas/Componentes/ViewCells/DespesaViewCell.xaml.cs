@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace QuaroTro.Telas.Componentes.ViewCells
+{
+    [XamlCompilation(XamlCompilationOptions.Skip)]
+    public partial class DespesaViewCell : ViewCell
+    {
+        public DespesaViewCell()
+        {
+            // XAML is parsed at run time because compilation is skipped.
+            InitializeComponent();
+        }
+    }
+}

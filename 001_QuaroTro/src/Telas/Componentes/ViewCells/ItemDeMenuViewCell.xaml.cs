@@ -1,0 +1,19 @@
+using QuaroTro.Telas.Models;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace QuaroTro.Telas.Componentes.ViewCells
+{
+    [XamlCompilation(XamlCompilationOptions.Skip)]
+
+    public partial class ItemDeMenuViewCell : ViewCell
+    {
+        public ItemDeMenuViewCell()
+        {
+            InitializeComponent();
+
+            // Default context for the cell until a list binding assigns its item.
+            BindingContext = new ItemDeMenuViewModel();
+        }
+    }
+}

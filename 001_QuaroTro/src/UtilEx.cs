@@ -1,0 +1,32 @@
+using System;
+using FenraVex.Utilidades;
+using Rg.Plugins.Popup.Exceptions;
+using Xamarin.Forms;
+
+public class UtilEx
+{
+    /// <summary>
+    /// Logs the exception and opens the error screen; if that fails, it falls back to UtilExcessao.
+    /// </summary>
+    public static void MostreExTela(Exception ex)
+    {
+        Device.BeginInvokeOnMainThread(async () =>
+        {
+            try
+            {
+                UtilNewRelic.RecordException(ex);
+
+                await QuaroTro.Util.VelneviaNavegacao.PushNavegacao<QuaroTro.Telas.ViewModels.Erro.ErroViewModel, QuaroTro.Telas.Views.Erro.ErroView>(true, ex);
+            }
+            catch
+            {
+                UtilExcessao.TrateExcessao(ex, false);
+            }
+        });
+    }
+
+    public static void MostreExTela(string mensagem)
+    {
+        _ = UtilDisplayAlert.DisplayAlertOk(mensagem);
+    }
+}

@@ -1,0 +1,161 @@
+using QuaroTro.Droid.Util;
+using CydaTro;
+using CydaTro.Objetos;
+using CydaTro.Servicos;
+using Org.XmlPull.Parsers.Pull;
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using System.Timers;
+using static CydaTro.Enumeradores;
+
+namespace ZalsaTra.Gerentes
+{
+    /// <summary>
+    /// Decides whether a new GPS fix should be sent, updated or treated as GPS off, taking a vote
+    /// from fresh fixes when it can open or close a task.
+    /// </summary>
+    public class GerenteDeValidacaoDePosicao
+    {
+        public static GerenteDeValidacaoDePosicao ObtenhaGerente()
+        {
+            return new GerenteDeValidacaoDePosicao();
+        }
+
+        public async Task<GpsValidado> ValideNovaPosicao(Gps NovaPosicao)
+        {
+            TaskCompletionSource<GpsValidado> Resultado = new TaskCompletionSource<GpsValidado>();
+            // Starts as GpsDesligado, so a null fix or an early exception reports GPS off with the
+            // action Enviar.
+            RetornoValidacaoPosicao ValidacaoGeral = RetornoValidacaoPosicao.GpsDesligado;
+            try
+            {
+                if (NovaPosicao != null)
+                {
+                    ValidacaoGeral = UtilGps.ValidaPosicao(NovaPosicao);
+                    List<TarefaImpactadaByPosicao> TasksImpactadas = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefasQueSofreraoImpactoByPosicao(NovaPosicao);
+                    // A fix that affects a task is checked even when it failed general validation.
+                    bool ValidaPosicao = (ValidacaoGeral == RetornoValidacaoPosicao.Valida) || (TasksImpactadas.Count > 0);
+                    if (ValidaPosicao)
+                    {
+                        Gps Gps = await ObtenhaGpsValidadoAsync(NovaPosicao, TasksImpactadas);
+
+                        Gps PosicaoToSend = Gps == null ? NovaPosicao : Gps;
+                        // A null from the vote means the majority rejected the task action, so the
+                        // action is Enviar with the raw fix.
+                        AcaoValidacaoPosicao Acao = Gps == null ? AcaoValidacaoPosicao.Enviar : AcaoValidacaoPosicao.Atualizar;
+                        TrySetResultado(ref Resultado, Acao, ValidacaoGeral, PosicaoToSend);
+                    }
+                    else
+                    {
+                        // Invalida turns GPS off; any other failed result only updates.
+                        AcaoValidacaoPosicao Acao = ValidacaoGeral == RetornoValidacaoPosicao.Invalida ? AcaoValidacaoPosicao.Desligar : AcaoValidacaoPosicao.Atualizar;
+                        TrySetResultado(ref Resultado, Acao, ValidacaoGeral, NovaPosicao);
+
+                    }
+                }
+                else
+                    TrySetResultado(ref Resultado, AcaoValidacaoPosicao.Enviar, ValidacaoGeral);
+            }
+            catch (Exception e)
+            {
+
+                TrySetResultado(ref Resultado, AcaoValidacaoPosicao.Enviar, ValidacaoGeral);
+            }
+
+            return await Resultado.Task;
+        }
+
+        private void TrySetResultado(ref TaskCompletionSource<GpsValidado> Resultado, AcaoValidacaoPosicao Acao, RetornoValidacaoPosicao Validacao, Gps Posicao = null)
+        {
+            Resultado.TrySetResult(new GpsValidado { Acao = Acao, Validacao = Validacao, MelhorPosicao = Posicao });
+        }
+
+
+        /// <summary>
+        /// Takes three more fixes about 8 seconds apart, roughly 24 seconds in all, and votes on
+        /// the first impacted task only.
+        /// </summary>
+        private async Task<Gps> ObtenhaGpsValidadoAsync(Gps NovaPosicao, List<TarefaImpactadaByPosicao> TarefasImpactadas)
+        {
+            List<Gps> PosicoesAculumadas = await ObtenhaPosicoesParaValidacaoAsync();
+            // With fewer than three usable fixes there is no vote and the new fix is accepted.
+            if (PosicoesAculumadas.Count >= 3 && TarefasImpactadas.Count > 0)
+            {
+                TarefaImpactadaByPosicao TaskImpactada = TarefasImpactadas[0];
+                int QtdeSim = 0;
+                int QtdeNao = 0;
+                VoteEfetivarAcaoTarefa(PosicoesAculumadas, TaskImpactada, ref QtdeSim, ref QtdeNao);
+
+                // Ties count as acceptance, for example 2 yes to 1 no accepts and 1 to 2 rejects.
+                if ((QtdeSim == QtdeNao) || (QtdeSim > QtdeNao))
+                    return NovaPosicao;
+                else
+                    return null;
+            }
+            return NovaPosicao;
+        }
+
+        private void VoteEfetivarAcaoTarefa(List<Gps> PosicoesAcumuladas, TarefaImpactadaByPosicao TaskImpactada, ref int QtdeSim, ref int QtdeNao)
+        {
+            foreach (Gps GpsValidar in PosicoesAcumuladas)
+            {
+                // Open actions use the check-in radius and close actions use the check-out radius;
+                // any other action does not vote.
+                if ((TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.AbrirPorProximidadeManual) ||
+                (TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.AbrirPorProximidadeAutomatico))
+                {
+                    bool EstaNoRaio = UtilGps.EstaNoRaioDeCheckIn(GpsValidar.Latitude, GpsValidar.Longitude, TaskImpactada.Task.Latitude, TaskImpactada.Task.Longitude);
+                    if (EstaNoRaio)
+                        QtdeSim++;
+                    else
+                        QtdeNao++;
+                }
+                else if ((TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.FinalizarPorProximidadeAutomatico) ||
+                        (TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.FinalizarPorProximidadeManual))
+                {
+                    bool EstaNoRaio = UtilGps.EstaNoRaioDeCheckOut(GpsValidar.Latitude, GpsValidar.Longitude, TaskImpactada.Task.Latitude, TaskImpactada.Task.Longitude);
+                    if (EstaNoRaio)
+                        QtdeSim++;
+                    else
+                        QtdeNao++;
+                }
+
+            }
+
+        }
+        private async Task<List<Gps>> ObtenhaPosicoesParaValidacaoAsync()
+        {
+            List<Gps> Retorno = new List<Gps>();
+            for (int Qtde = 1; Qtde <= 3; Qtde++)
+            {
+                Gps Gps = await ObtenhaPosicaoByTimer();
+                if (Gps != null)
+                    Retorno.Add(Gps);
+            }
+            return Retorno;
+
+        }
+
+        /// <summary>
+        /// Waits 8 seconds and then reads one position; if that read throws, the task never
+        /// completes.
+        /// </summary>
+        private Task<Gps> ObtenhaPosicaoByTimer()
+        {
+            TaskCompletionSource<Gps> Resultado = new TaskCompletionSource<Gps>();
+            Timer Timer = new Timer(8000);
+            Timer.Elapsed += async (s, e) =>
+            {
+                Timer.Stop();
+                Timer.Dispose();
+                Timer = null;
+
+                Gps Posicao = await Geolocalizador.ObtenhaGeolocalizador().ObtenhaPosicaoAtualAsync();
+                Resultado.TrySetResult(Posicao);
+            };
+            Timer.Start();
+            return Resultado.Task;
+        }
+    }
+}
