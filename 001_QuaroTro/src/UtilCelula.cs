@@ -11,6 +11,7 @@ using QuaroTro.EnumForms;
 using System;
 using System.IO;
 using System.Threading.Tasks;
+using QuaroTro.Recursos;
 
 public class UtilCelula
 {

@@ -1,14 +1,13 @@
 using System;
 using FenraVex.Utilidades;
-using Rg.Plugins.Popup.Exceptions;
 using Xamarin.Forms;
 
-public class UtilEx
+public static class UtilEx
 {
     /// <summary>
     /// Logs the exception and opens the error screen; if that fails, it falls back to UtilExcessao.
     /// </summary>
-    public static void MostreExTela(Exception ex)
+    public static void MostreExTela(this Exception ex)
     {
         Device.BeginInvokeOnMainThread(async () =>
         {

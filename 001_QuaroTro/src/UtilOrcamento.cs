@@ -11,6 +11,7 @@ using CydaTro.Objetos;
 using System.Collections.Generic;
 using QuaroTro.UtilUx;
 using QuaroTro.Telas.ViewModels.Produto;
+using QuaroTro.Recursos;
 
 public class UtilOrcamento
 {

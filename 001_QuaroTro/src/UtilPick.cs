@@ -22,6 +22,7 @@ using Xamarin.Forms;
 using ZXing.Mobile;
 using ZXing.Net.Mobile.Forms;
 using static Enumeradores;
+using QuaroTro.Recursos;
 
 public class UtilPick
 {

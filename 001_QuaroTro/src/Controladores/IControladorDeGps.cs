@@ -1,7 +1,7 @@
 using CydaTro.Objetos;
 using System.Threading.Tasks;
 
-using static QuaroTro.Controladores.Enumeradores;
+using static Enumeradores;
 
 namespace QuaroTro.Controladores
 {

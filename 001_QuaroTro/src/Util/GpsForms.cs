@@ -7,7 +7,7 @@ using Plugin.Permissions.Abstractions;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using FenraVex.Enumeradores;
+using static Enumeradores;
 
 namespace QuaroTro.Util
 {

@@ -12,7 +12,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using static CydaTro.Objetos.Enumeradores;
+using static Enumeradores;
 
 namespace QuaroTro.Util
 {

@@ -2,7 +2,7 @@ using QuaroTro.Telas.ViewModels.Contato;
 using QuaroTro.Telas.Views.Contato;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using static CydaTro.Objetos.Enumeradores;
+using static Enumeradores;
 using CydaTro.Objetos;
 
 namespace QuaroTro.Util

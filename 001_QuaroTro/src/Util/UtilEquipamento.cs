@@ -7,7 +7,8 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using ZXing;
-using static CydaTro.Objetos.Enumeradores;
+using static Enumeradores;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Util
 {

@@ -20,7 +20,8 @@ using QuaroTro.Util.UtilApp;
 using QuaroTro.UtilUx;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static CydaTro.Enumeradores;
+using static Enumeradores;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Util
 {

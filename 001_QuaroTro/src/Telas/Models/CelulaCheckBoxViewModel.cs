@@ -3,6 +3,7 @@ using QuaroTro.Util;
 using CydaTro.Util;
 using System;
 using Xamarin.Forms;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.Models
 {

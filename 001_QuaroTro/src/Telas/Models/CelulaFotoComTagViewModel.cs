@@ -189,7 +189,7 @@ namespace QuaroTro.Telas.Models
             Task.Factory.StartNew(async () =>
             {
                 var Ret = await UtilAwsS3.Download(UrlToDowload, "");
-                if (Ret.Retorno == CydaTro.Util.Enumeradores.RetornoDownload.Ok)
+                if (Ret.Retorno == Enumeradores.RetornoDownload.Ok)
                 {
                     ThumbPath = await ImagemForms.Instancia.Redimensione(Ret.Arquivo, 120);
                     Device.BeginInvokeOnMainThread(() => { MostraFoto(ThumbPath); });

@@ -4,6 +4,7 @@ using QuaroTro.Telas.ViewModels;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Util;
 using Xamarin.Forms;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.Models
 {

@@ -5,6 +5,7 @@ using CydaTro.Objetos;
 using QuaroTro.Telas.ViewModels;
 using QuaroTro.Util;
 using Xamarin.Forms;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.Models
 {

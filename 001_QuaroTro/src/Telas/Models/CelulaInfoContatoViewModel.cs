@@ -2,6 +2,7 @@ using System;
 using QuaroTro.Telas.ViewModels;
 using CydaTro.Objetos;
 using Xamarin.Forms;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.Models
 {

@@ -1,5 +1,6 @@
 using QuaroTro.Telas.ViewModels;
 using CydaTro.Objetos;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.Models
 {

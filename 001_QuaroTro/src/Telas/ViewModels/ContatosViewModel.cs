@@ -80,7 +80,7 @@ namespace QuaroTro.Telas.ViewModels
             // The match needs both the contact type and the runtime type of Contato. A message
             // from a user with no cell is ignored.
             var celulaCorrespondente = Contatos.FirstOrDefault(msg =>
-                            msg.TipoContato == EnumTipoContato.Contato &&
+                            msg.TipoContato == EnumTipoContato.Usuario &&
                             msg.Contato is Usuario contato &&
                             contato.Codigo == msgPrivada.CodigoDe);
 

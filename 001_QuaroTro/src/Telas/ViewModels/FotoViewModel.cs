@@ -1,6 +1,6 @@
 using QuaroTro.Telas.Views.Foto;
 using QuaroTro.Util;
-using CydaTro.Enumeradores;
+using static Enumeradores;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
 using Rg.Plugins.Popup.Extensions;
@@ -98,6 +98,7 @@ namespace QuaroTro.Telas.ViewModels
         public Action<List<AppImagem>> Retorno { get; set; }
         public Action<AppImagem> Delete { get; set; }
         public Action<List<AppImagem>> Edit { get; set; }
+        public Action<object> AcaoVoltar { get; set; }
         public ImageSource ImagemBackground
         {
             get { return _imagemBackground; }

@@ -4,7 +4,7 @@ using QuaroTro.Telas.ViewModels.Interfaces;
 using System;
 using Xamarin.Forms;
 using QuaroTro.Util;
-using static QuaroTro.Enumeradores;
+using static Enumeradores;
 
 namespace QuaroTro.Telas.ViewModels
 {

@@ -172,22 +172,22 @@ namespace QuaroTro.Telas.ViewModels
                     var Retorno = await WebServiceLogin.EfetueLogin(Login, UtilCriptografia.Criptografe(Senha), device.DeviceID, device.NomeAparelho, device.VersaoOs);
                     switch (Retorno)
                     {
-                        case Enumeradores.RetornoLogin.LoginSenhaInvalida:
+                        case Enumeradores.RetornoLogin.UserOuSenhaInvalido:
                             await UtilDisplayAlert.DisplayAlertOk("Login ou senha inválida.",false);
                             break;
-                        case Enumeradores.RetornoLogin.ProblemaRetornoLogin:
+                        case Enumeradores.RetornoLogin.ErroConexaoServer:
                             await UtilDisplayAlert.DisplayAlertOk("Não foi possível efetuar login.\nVerifique sua conexão com a internet e tente novamente em seguida.",false);
                             break;
-                        case Enumeradores.RetornoLogin.UsuarioBloqueado:
+                        case Enumeradores.RetornoLogin.ContaBloqueada:
                             await UtilDisplayAlert.DisplayAlertOk("Não foi possível efetuar login,sua conta está bloqueada.",false);
                             break;
-                        case Enumeradores.RetornoLogin.UsuarioLogadoEmOutroApp:
+                        case Enumeradores.RetornoLogin.EstaLogadoEmOutroAparelho:
                             // Busy is cleared before the handover screen opens. The finally block
                             // clears it again.
                             Busy = false;
                             TrateLogadoEmOutroApp();
                             break;
-                        case Enumeradores.RetornoLogin.LoginOk:
+                        case Enumeradores.RetornoLogin.Ok:
 
                             InicieSistemaLoginOk();
 

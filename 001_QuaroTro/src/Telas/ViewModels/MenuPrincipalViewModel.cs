@@ -26,7 +26,7 @@ using CydaTro.Objetos;
 using CydaTro.Objetos.Equipamentos;
 using CydaTro.Objetos.Produtos;
 using CydaTro.Servicos;
-using Enumeradores;
+using static Enumeradores;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -34,6 +34,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.ViewModels
 {

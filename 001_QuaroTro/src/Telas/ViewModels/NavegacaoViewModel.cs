@@ -42,6 +42,12 @@ namespace QuaroTro.Telas.ViewModels
             ShowBarraDeNavegacao = true;
 
             InicieSegundoBotaoComMenu();
+            AcaoVoltar = o => Util.VelneviaNavegacao.Voltar();
+            Voltar = new Command(o =>
+            {
+                ClicouVoltar?.Invoke();
+                AcaoVoltar?.Invoke(o);
+            });
             // async void called from the constructor, so showOtimizacaoBateria is set only after
             // the Android status returns. Until then it stays false.
             SetDadosLayout();
@@ -52,6 +58,21 @@ namespace QuaroTro.Telas.ViewModels
             showOtimizacaoBateria = await Util.AmbienteForms.Instancia.GetStatusOtimizacaoBateriaAndroid();
         }
         
+
+        /// <summary>
+        /// Ação do botão voltar: por padrão volta para a tela anterior
+        /// </summary>
+        public Action<object> AcaoVoltar { get; set; }
+
+        /// <summary>
+        /// Avisa que o botão voltar foi clicado, antes da ação de voltar
+        /// </summary>
+        public Action ClicouVoltar { get; set; }
+
+        /// <summary>
+        /// Comando do botão voltar da barra de navegação
+        /// </summary>
+        public Command Voltar { get; }
 
         /// <summary>
         /// Define a página associada à view de navegação

@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using ZXing.Client.Result;
 using QuaroTro.Util;
-using static CydaTro.Comun.Enumeradores;
+using static Enumeradores;
 using Tarefa = CydaTro.Objetos.Tarefa;
 using FenraVex.Banco_de_Dados;
 using FenraVex.Utilidades;

@@ -159,7 +159,7 @@ namespace QuaroTro.Telas.ViewModels
                 try
                 {
                     AmbienteForms.Instancia.FecheNotificacoesVelnevia();
-                    await AmbienteForms.Instancia.EfetueLogOff(Enumeradores.MotivoLogOff.LogOffUsuario);
+                    await AmbienteForms.Instancia.EfetueLogOff(Enumeradores.MotivoLogOff.ViaApp);
                 }
                 catch (Exception ex)
                 {

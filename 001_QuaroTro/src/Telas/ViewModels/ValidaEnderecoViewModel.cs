@@ -8,8 +8,8 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using static CydaTro.Enumeradores;
-using static QuaroTro.Enumeradores;
+using static Enumeradores;
+using static Enumeradores;
 
 namespace QuaroTro.Telas.ViewModels
 {

@@ -67,7 +67,7 @@ namespace QuaroTro.Util.Pesquisa
             }
             catch (Exception ex)
             {
-                Util.UtilEx.MostreExTela(ex);
+                UtilEx.MostreExTela(ex);
                 return null;
             }
         }
@@ -164,7 +164,7 @@ namespace QuaroTro.Util.Pesquisa
                     }
                     catch (Exception ex)
                     {
-                        Util.UtilEx.MostreExTela(ex);
+                        UtilEx.MostreExTela(ex);
                     }
                     finally
                     {
@@ -213,7 +213,7 @@ namespace QuaroTro.Util.Pesquisa
                     }
                     catch (Exception ex)
                     {
-                        Util.UtilEx.MostreExTela(ex);
+                        UtilEx.MostreExTela(ex);
                     }
                     finally
                     {
@@ -229,7 +229,7 @@ namespace QuaroTro.Util.Pesquisa
         private System.Collections.Generic.List<CelulaGenericaViewModel> ObtenhaCategorias(string TextoFiltro = "")
         {
             var Lista = ServicoDeEquipamento.Instancia.ObtenhaCategorias(TextoFiltro);
-            return Util.UtilCelula.Instancia.ListaCategoriasEquipamentoToCell(Lista);
+            return UtilCelula.Instancia.ListaCategoriasEquipamentoToCell(Lista);
         }
 
 

@@ -55,7 +55,7 @@ namespace QuaroTro.Util.Pesquisa
             }
             catch (Exception ex)
             {
-                Util.UtilEx.MostreExTela(ex);
+                UtilEx.MostreExTela(ex);
                 return null;
             }
         }
@@ -134,7 +134,7 @@ namespace QuaroTro.Util.Pesquisa
                     }
                     catch (Exception ex)
                     {
-                        Util.UtilEx.MostreExTela(ex);
+                        UtilEx.MostreExTela(ex);
                     }
                     finally
                     {
@@ -202,7 +202,7 @@ namespace QuaroTro.Util.Pesquisa
                     }
                     catch (Exception ex)
                     {
-                        Util.UtilEx.MostreExTela(ex);
+                        UtilEx.MostreExTela(ex);
                     }
                     finally
                     {
@@ -234,7 +234,7 @@ namespace QuaroTro.Util.Pesquisa
             else
             {
                 var Lista = ServicoDeTarefa.ObtenhaServico().ObtenhaCategoriasFinanceirasTarefaEscolha(TextoFiltro);
-                return Util.UtilCelula.Instancia.CategoriasFinanceiraTarefaToListCell(Lista);
+                return UtilCelula.Instancia.CategoriasFinanceiraTarefaToListCell(Lista);
             }
         }
 

@@ -51,7 +51,7 @@ namespace QuaroTro.Util.Pesquisa
             }
             catch (Exception ex)
             {
-                Util.UtilEx.MostreExTela(ex);
+                UtilEx.MostreExTela(ex);
                 return null;
             }
         }
@@ -144,7 +144,7 @@ namespace QuaroTro.Util.Pesquisa
                     }
                     catch (Exception ex)
                     {
-                        Util.UtilEx.MostreExTela(ex);
+                        UtilEx.MostreExTela(ex);
                     }
                     finally
                     {
@@ -190,7 +190,7 @@ namespace QuaroTro.Util.Pesquisa
                    }
                    catch (Exception ex)
                    {
-                       Util.UtilEx.MostreExTela(ex);
+                       UtilEx.MostreExTela(ex);
                    }
                    finally
                    {
@@ -213,7 +213,7 @@ namespace QuaroTro.Util.Pesquisa
                 if (this.ListaEmMemoria == null)
                 {
                     var Lista = ServicoDeProduto.Instancia.ObtenhaCategoriasProduto();
-                    this.ListaEmMemoria = Util.UtilCelula.Instancia.CategoriasProdutoToListCell(Lista);
+                    this.ListaEmMemoria = UtilCelula.Instancia.CategoriasProdutoToListCell(Lista);
                 }
 
                 return ListaEmMemoria;
@@ -223,7 +223,7 @@ namespace QuaroTro.Util.Pesquisa
                 // ObtenhaCategoriasProduto is called here without TextoFiltro.
                 var Lista = ServicoDeProduto.Instancia.ObtenhaCategoriasProduto();
                 
-                return Util.UtilCelula.Instancia.CategoriasProdutoToListCell(Lista);
+                return UtilCelula.Instancia.CategoriasProdutoToListCell(Lista);
             }
         }
 

@@ -3,7 +3,7 @@ using QuaroTro.Telas.Views;
 using QuaroTro.Telas.Views.Pesquisa;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
-using Enumeradores;
+using static Enumeradores;
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
@@ -64,7 +64,7 @@ namespace QuaroTro.Util.Pesquisa
             }
             catch (Exception ex)
             {
-                Util.UtilEx.MostreExTela(ex);
+                UtilEx.MostreExTela(ex);
                 return null;
             }
         }
@@ -185,7 +185,7 @@ namespace QuaroTro.Util.Pesquisa
                     }
                     catch (Exception ex)
                     {
-                        Util.UtilEx.MostreExTela(ex);
+                        UtilEx.MostreExTela(ex);
                     }
                     finally
                     {
@@ -282,7 +282,7 @@ namespace QuaroTro.Util.Pesquisa
                     }
                     catch (Exception ex)
                     {
-                        Util.UtilEx.MostreExTela(ex);
+                        UtilEx.MostreExTela(ex);
                     }
                     finally
                     {
@@ -311,7 +311,7 @@ namespace QuaroTro.Util.Pesquisa
             else
             {
                 var Lista = ServicoDeCliente.ObtenhaServico().ObtenhaClientesApresentacao(TextoFiltro);
-                return Util.UtilCelula.Instancia.ClienteToListCell(Lista);
+                return UtilCelula.Instancia.ClienteToListCell(Lista);
             }
         }
     }

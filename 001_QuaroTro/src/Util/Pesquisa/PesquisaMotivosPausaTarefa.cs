@@ -4,7 +4,7 @@ using QuaroTro.Telas.Views;
 using QuaroTro.Telas.Views.Pesquisa;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
-using Enumeradores;
+using static Enumeradores;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -6,7 +6,7 @@ using QuaroTro.Telas.Views.Pesquisa;
 using QuaroTro.Util.Servicos;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
-using Enumeradores;
+using static Enumeradores;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

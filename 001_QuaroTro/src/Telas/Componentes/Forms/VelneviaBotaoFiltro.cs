@@ -82,6 +82,21 @@ namespace QuaroTro.Telas.Componentes.Forms
 		#endregion
 
 		#region Metodos Privados
+		/// <summary>
+		/// Monta o label do texto como conteúdo do frame
+		/// </summary>
+		private void CrieLabel()
+		{
+			LblTexto.FontSize = TamanhoTexto;
+			LblTexto.FontFamily = Recursos.ComponenteForms.SemiBoldFont;
+			LblTexto.TextColor = Color.White;
+			LblTexto.HorizontalOptions = LayoutOptions.Center;
+			LblTexto.VerticalOptions = LayoutOptions.Center;
+			LblTexto.PropertyChanged += LabelTextPropertyChanged;
+			LblTexto.SizeChanged += LabelTextSizeChanged;
+			Content = LblTexto;
+		}
+
 		private void ConfigureFrame()
 		{
 			BackgroundColor = (Color)Application.Current.Resources["RoxoBotao"];

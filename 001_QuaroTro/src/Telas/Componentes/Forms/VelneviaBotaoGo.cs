@@ -87,6 +87,21 @@ namespace QuaroTro.Telas.Componentes.Forms
 			set => SetValue(ParametroComandoToqueProperty, value);
 		}
 
+		/// <summary>
+		/// Monta o label do texto como conteúdo do frame
+		/// </summary>
+		private void CrieLabel()
+		{
+			LblTexto.FontSize = TamanhoTexto;
+			LblTexto.FontFamily = Recursos.ComponenteForms.SemiBoldFont;
+			LblTexto.TextColor = Color.White;
+			LblTexto.HorizontalOptions = LayoutOptions.Center;
+			LblTexto.VerticalOptions = LayoutOptions.Center;
+			LblTexto.PropertyChanged += LabelTextPropertyChanged;
+			LblTexto.SizeChanged += LabelTextSizeChanged;
+			Content = LblTexto;
+		}
+
 		private void ConfigureFrame()
 		{
 			// Throws if the application resources lack the RoxoBotao key or it does not hold a

@@ -27,6 +27,25 @@ namespace QuaroTro.Telas.Componentes.Forms
         }
 
         /// <summary>
+        /// Liga o foco do campo ao seletor de data ou de hora, conforme o tipo do campo
+        /// </summary>
+        private static void OnTipoCampoAlterado(BindableObject bindable, object oldValue, object newValue)
+        {
+            var campo = bindable as VelneviaEntryData;
+
+            campo.Focused -= CarregueDatePick;
+            campo.Focused -= CarregueTimePick;
+
+            if (newValue is EnumTipoCampo tipo)
+            {
+                if (tipo == EnumTipoCampo.Data)
+                    campo.Focused += CarregueDatePick;
+                else if (tipo == EnumTipoCampo.Hora)
+                    campo.Focused += CarregueTimePick;
+            }
+        }
+
+        /// <summary>
         /// Runs as a focus handler and opens the date picker. async void means exceptions never
         /// reach the caller, so all failures go through TrateExcessao.
         /// </summary>

@@ -1,4 +1,5 @@
 using Xamarin.Forms;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.Componentes.Forms
 {

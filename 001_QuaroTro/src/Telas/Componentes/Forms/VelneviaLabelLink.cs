@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 using Xamarin.Forms;
 using Xamarin.Essentials;
 using QuaroTro.Telas.Componentes.Utils;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.Componentes.Forms
 {

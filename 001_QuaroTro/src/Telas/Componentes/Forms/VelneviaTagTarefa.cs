@@ -7,6 +7,7 @@ using CydaTro.Servicos;
 using System;
 using System.Linq;
 using Xamarin.Forms;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.Componentes.Forms
 {

@@ -2,6 +2,7 @@ using System;
 
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms.Xaml;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.Componentes.Popup
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using Xamarin.Forms;
 using Rg.Plugins.Popup.Pages;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.Componentes.Popup
 {

@@ -10,8 +10,9 @@ using Xamarin.Forms;
 using QuaroTro.Util;
 using CydaTro.Objetos;
 using System.Threading;
-using Enumeradores;
+using static Enumeradores;
 using Xamarin.Essentials;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.ViewModels.Agenda
 {

@@ -6,10 +6,10 @@ using Xamarin.Forms;
 using CydaTro.Objetos;
 using CydaTro.Objetos.Produtos;
 using CydaTro.Servicos;
-using Enumeradores = CydaTro.Utilitarios.Enumeradores;
 using System;
 using System.Threading.Tasks;
 using System.Collections.Generic;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.ViewModels.Agenda
 {
@@ -940,7 +940,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             txtValor = ServicoDeProduto.Instancia.GetTotalCustosTarefaFormatado(ProdutosEscolhidos, ServicosEscolhidos, CustosAdicionais, DescontoToDouble, TipoDesconto);
         }
 
-        public void Reload(CydaTro.Utilitarios.Enumeradores.Reload r, object o)
+        public void Reload(Enumeradores.Reload r, object o)
         {
         }
 

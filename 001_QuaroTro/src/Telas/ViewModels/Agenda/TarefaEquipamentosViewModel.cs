@@ -18,6 +18,7 @@ using QuaroTro.Telas.Views.Equipamento;
 using QuaroTro.Telas.ViewModels.Agenda.Relatorio;
 using QuaroTro.Telas.Views.Agenda.Relatorio;
 using QuaroTro.Telas.ViewModels.Equipamento;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.ViewModels.Agenda
 {

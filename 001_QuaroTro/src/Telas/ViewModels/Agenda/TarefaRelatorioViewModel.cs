@@ -13,7 +13,6 @@ using QuaroTro.Util.DataBase.Trace;
 using CydaTro.Objetos;
 using CydaTro.Utilidades;
 using CydaTro.Servicos;
-using Enumeradores = CydaTro.Utilidades.Enumeradores;
 using Command = Xamarin.Forms.Command;
 using FenraVex.Utilidades;
 using QuaroTro.Telas.Views.Agenda.Historico;

@@ -10,6 +10,7 @@ using QuaroTro.Util;
 using CydaTro.Servicos;
 using CydaTro;
 using Xamarin.Forms;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.ViewModels.Clientes
 {

@@ -135,7 +135,7 @@ namespace QuaroTro.Telas.ViewModels.Clientes
                     ClienteAnotacaoShowViewModel.Reload?.Invoke();
                     this.Navegacao.Voltar?.Execute(null);
                     await UtilDisplayAlert.DisplayAlertOk("Dados salvos com sucesso.", false);
-                    CydaTro.UtilTrace.Instancia.TraceAcao("Cliente/Salva anotação");
+                    UtilTrace.Instancia.TraceAcao("Cliente/Salva anotação");
                 }
             }
             catch (Exception ex)

@@ -12,7 +12,7 @@ using System.Threading.Tasks;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Util;
 using static QuaroTro.TratamentoExcessao.TratamentoExcessao;
-using static CydaTro.Enumeradores;
+using static Enumeradores;
 
 namespace QuaroTro.Telas.ViewModels.Conversa
 {
@@ -155,7 +155,7 @@ namespace QuaroTro.Telas.ViewModels.Conversa
             {
                 await MonteMensagemDeGrupo();
             }
-            else if (CelulaContato.TipoContato == EnumTipoContato.Conversa)
+            else if (CelulaContato.TipoContato == EnumTipoContato.Usuario)
             {
                 await MonteMensagemPrivada();
             }
@@ -348,7 +348,7 @@ namespace QuaroTro.Telas.ViewModels.Conversa
                     EhMensagemUsuario = true
                 };
                 
-                if (CelulaContato.TipoContato == EnumTipoContato.Conversa)
+                if (CelulaContato.TipoContato == EnumTipoContato.Usuario)
                 {
                     // The message is saved locally first so it has a CodigoInterno even when
                     // delivery fails.

@@ -8,8 +8,9 @@ using QuaroTro.Util;
 using CydaTro;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
-using static CydaTro.Enumeradores;
+using static Enumeradores;
 using Xamarin.Forms;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.ViewModels.Conversa
 {

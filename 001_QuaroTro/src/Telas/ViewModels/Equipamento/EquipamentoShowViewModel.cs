@@ -13,7 +13,7 @@ using CydaTro.Objetos.Equipamentos;
 using CydaTro.Servicos;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static CydaTro.Enumeradores;
+using static Enumeradores;
 
 namespace QuaroTro.Telas.ViewModels.Equipamento
 {

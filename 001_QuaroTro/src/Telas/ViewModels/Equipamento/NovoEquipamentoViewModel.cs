@@ -10,9 +10,10 @@ using CydaTro.Fontes;
 using CydaTro.Objetos;
 using CydaTro.Objetos.Equipamentos;
 using CydaTro.Servicos;
-using Enumeradores;
+using static Enumeradores;
 using Rg.Plugins.Popup.Contracts;
 using Xamarin.Forms;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.ViewModels.Equipamento
 {

@@ -21,7 +21,7 @@ using CydaTro.Componentes.Views;
 using CydaTro.Objetos.Services.UpdateModel;
 using QuaroTro.UtilUx;
 using QuaroTro.Telas.ViewModels.Interfaces;
-using static QuaroTro.Util.Enumeradores;
+using static Enumeradores;
 
 namespace QuaroTro.Telas.ViewModels.Fatura
 {

@@ -10,7 +10,6 @@ using Xamarin.Forms;
 using QuaroTro.Util;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
-using Enumeradores = QuaroTro.Util.Enumeradores;
 
 namespace QuaroTro.Telas.ViewModels.Lembrete
 {

@@ -7,6 +7,7 @@ using QuaroTro.Telas.ViewModels.Interfaces;
 using CydaTro.ObjetosJSON;
 using CydaTro.Objetos;
 using Xamarin.Forms;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.ViewModels.Mapa
 {

@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.ViewModels.Produto
 {
@@ -865,7 +866,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
         /// </summary>
         public void Reload(Enumeradores.Reload r, object o)
         {
-            if (r == Util.Enumeradores.Reload.Orcamentos && o != null)
+            if (r == Enumeradores.Reload.Orcamentos && o != null)
             {
                 try
                 {

@@ -17,6 +17,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.ViewModels.Produto
 {
@@ -878,7 +879,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
             }
         }
 
-        public void Reload(CydaTro.Util.Enumeradores.Reload r, object o)
+        public void Reload(Enumeradores.Reload r, object o)
         {
         }
 

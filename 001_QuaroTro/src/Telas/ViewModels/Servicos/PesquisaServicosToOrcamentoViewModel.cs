@@ -11,7 +11,7 @@ using CydaTro;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
 using Xamarin.Forms;
-using static QuaroTro.Telas.ViewModels.Enumeradores;
+using static Enumeradores;
 
 namespace QuaroTro.Telas.ViewModels.Servicos
 {

@@ -12,10 +12,10 @@ using FenraVex.Utilidades;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
-using static Static_Api_Mobile_Util.Enumeradores;
+using static Enumeradores;
 using System.Linq;
 using QuaroTro.Telas.ViewModels.Popup;
-using FontAwesome = QuaroTro.Util.FontAwesome;
+using FontAwesome = QuaroTro.Recursos.FontAwesome;
 using Aviso_Models;
 
 namespace QuaroTro.Telas.ViewModels.Servicos

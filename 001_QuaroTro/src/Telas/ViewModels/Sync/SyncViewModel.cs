@@ -10,9 +10,9 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using static QuaroTro.Util.UtilCelula;
-using static QuaroTro.Util.UtilDisplayAlert;
-using static CydaTro.Validacao.Enumeradores;
+using static UtilCelula;
+using static UtilDisplayAlert;
+using static Enumeradores;
 
 namespace QuaroTro.Telas.ViewModels.Sync
 {

@@ -3,7 +3,7 @@ using Xamarin.Forms;
 using CydaTro.Objetos;
 using CydaTro.Objetos.Equipamentos;
 using CydaTro.Servicos;
-using CydaTro.Enumeradores;
+using static Enumeradores;
 using QuaroTro.Telas.ViewModels.Sync;
 using QuaroTro.Telas.Views.Sync;
 using QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario;

@@ -12,6 +12,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using System.Collections.ObjectModel;
 using QuaroTro.Telas.Models;
+using QuaroTro.Recursos;
 
 #endregion
 

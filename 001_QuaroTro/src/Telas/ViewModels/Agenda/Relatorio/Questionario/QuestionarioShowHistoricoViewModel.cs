@@ -10,6 +10,7 @@ using CydaTro.Objetos;
 using CydaTro.Objetos.Equipamentos;
 using CydaTro.Servicos;
 using Xamarin.Forms;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
 {

@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using CydaTro.Enuns;
 using CydaTro.Objetos;
-using CydaTro.Objetos.Enumeradores;
+using static Enumeradores;
 using CydaTro.Objetos.Equipamentos;
 using CydaTro.Objetos.Extensoes;
 using CydaTro.Servicos;
@@ -25,6 +25,7 @@ using Command = Xamarin.Forms.Command;
 using Device = Xamarin.Forms.Device;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using Xamarin.CommunityToolkit.ObjectModel;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
 {

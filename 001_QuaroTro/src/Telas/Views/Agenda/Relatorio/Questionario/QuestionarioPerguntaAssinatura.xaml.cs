@@ -8,6 +8,7 @@ using System.IO;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.Views.Agenda.Relatorio.Questionario
 {

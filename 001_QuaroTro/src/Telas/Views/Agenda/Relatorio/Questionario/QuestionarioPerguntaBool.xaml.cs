@@ -1,6 +1,7 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.Views.Agenda.Relatorio.Questionario
 {

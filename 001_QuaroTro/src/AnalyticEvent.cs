@@ -1,0 +1,13 @@
+namespace QuaroTro
+{
+    /// <summary>
+    /// Envia eventos de uso para o Analytics
+    /// </summary>
+    public static class AnalyticEvent
+    {
+        public static void SendEvent(string evento)
+        {
+            UtilTrace.Instancia.Trace(evento);
+        }
+    }
+}
