@@ -117,7 +117,7 @@ namespace QuaroTro
         
         private void ValideCustomLink(NotificacaoMobile N)
         {
-            if (N.Tipo == Enumeradores.NotificacaoMobile.CustomVelnevia)
+            if (N.Tipo == Enumeradores.NotificacaoMobile.CustomNotificacaoVelnevia)
             {
                 CustomNotificacaoVelnevia Custom = N.ToObject<CustomNotificacaoVelnevia>();
 

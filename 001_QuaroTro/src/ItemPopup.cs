@@ -14,7 +14,7 @@ public class ItemPopup
     /// Optional arguments default to an empty subtitle, no row indicator and no attached object, so
     /// callers can pass only position, icon and title.
     /// </summary>
-    public ItemPopup(int Index, string IconeFA, string Titulo, string SubTitulo = "", Enumeradores.IndicadorCellView Indicador = Enumeradores.IndicadorCellView.None, Object Objeto = null)
+    public ItemPopup(int Index, string IconeFA, string Titulo, string SubTitulo = "", Enumeradores.IndicadorCellView Indicador = Enumeradores.IndicadorCellView.Nenhum, Object Objeto = null)
     {
         this.Index = Index;
         this.IconeFA = IconeFA;

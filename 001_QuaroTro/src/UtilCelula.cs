@@ -29,7 +29,7 @@ public class UtilCelula
         }
     }
 
-    public CelulaGenericaViewModel CrieCelulaGenerica(string iconeFa, string titulo, string subTitulo = "", object objeto = null, Enumeradores.IndicadorCellView indicador = Enumeradores.IndicadorCellView.FrameCheck, string observacoesAdicionais = "")
+    public CelulaGenericaViewModel CrieCelulaGenerica(string iconeFa, string titulo, string subTitulo = "", object objeto = null, Enumeradores.IndicadorCellView indicador = Enumeradores.IndicadorCellView.Check, string observacoesAdicionais = "")
     {
         CelulaGenericaViewModel celula = new CelulaGenericaViewModel
         {
@@ -197,7 +197,7 @@ public class UtilCelula
 
         foreach (TipoDespesa T in L)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -209,7 +209,7 @@ public class UtilCelula
 
         foreach (ProdutoCategoria T in L)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -221,7 +221,7 @@ public class UtilCelula
 
         foreach (MotivoAusencia T in L)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -232,7 +232,7 @@ public class UtilCelula
         List<CelulaGenericaViewModel> Ret = new List<CelulaGenericaViewModel>();
         foreach (Checklist check in L)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, check.Descricao.FormataNome(), "", check, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, check.Descricao.FormataNome(), "", check, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -244,7 +244,7 @@ public class UtilCelula
 
         foreach (Segmento T in L)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -256,7 +256,7 @@ public class UtilCelula
 
         foreach (ItemResposta resposta in I)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, resposta.Descricao, "", resposta, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, resposta.Descricao, "", resposta, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -268,7 +268,7 @@ public class UtilCelula
 
         foreach (GrupoDeCliente T in G)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -280,7 +280,7 @@ public class UtilCelula
 
         foreach (TipoTarefa T in L)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -298,7 +298,7 @@ public class UtilCelula
 
         foreach (MotivoPausaTarefa T in motivos)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -315,7 +315,7 @@ public class UtilCelula
 
         foreach (CategoriaFinanceiraTarefa T in categorias)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -327,7 +327,7 @@ public class UtilCelula
 
         foreach (Cliente T in L)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, T.Nome.FormataNome(), T.EnderecoFormatado, T, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, T.Nome.FormataNome(), T.EnderecoFormatado, T, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -339,7 +339,7 @@ public class UtilCelula
 
         foreach (HistoricoEvento H in L)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, H.Descricao.FormataNome(), "", H, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, H.Descricao.FormataNome(), "", H, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -363,7 +363,7 @@ public class UtilCelula
 
         foreach (Endereco H in L)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, H.NomeLocal, H.DescricaoEndereco, H, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, H.NomeLocal, H.DescricaoEndereco, H, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -390,7 +390,7 @@ public class UtilCelula
                                         U.NomeFormatado,
                                         U.CargoFormatado,
                                         U,
-                                        Enumeradores.IndicadorCellView.Detalhe));
+                                        Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -402,7 +402,7 @@ public class UtilCelula
 
         foreach (EquipamentoFull equipamento in equipamentos)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, equipamento.Equipamento.Nome.FormataNome(), equipamento.Equipamento.Identificador, equipamento.Equipamento, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, equipamento.Equipamento.Nome.FormataNome(), equipamento.Equipamento.Identificador, equipamento.Equipamento, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -414,7 +414,7 @@ public class UtilCelula
 
         foreach (FormaPagamento forma in formasPagamento)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, forma.Descricao.FormataNome(), "", forma, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, forma.Descricao.FormataNome(), "", forma, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -426,7 +426,7 @@ public class UtilCelula
 
         foreach (Tag tag in listaTag)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, tag.Descricao, string.Empty, tag, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, tag.Descricao, string.Empty, tag, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -741,7 +741,7 @@ public class UtilCelula
 
         switch (E.Vinculo)
         {
-            case Enumeradores.VinculoEquipamento.Estoque:
+            case Enumeradores.VinculoEquipamento.Base:
                 {
                     return "estoque";
                 }
@@ -749,11 +749,11 @@ public class UtilCelula
                 {
                     return "no cliente";
                 }
-            case Enumeradores.VinculoEquipamento.Tecnico:
+            case Enumeradores.VinculoEquipamento.Colaborador:
                 {
                     return "meu inventário";
                 }
-            case Enumeradores.VinculoEquipamento.OutroTecnico:
+            case Enumeradores.VinculoEquipamento.OutroColaborador:
                 {
                     // For equipment held by another technician, the tag shows that user's name. It
                     // falls back to a generic text when the user is not found locally.
@@ -776,7 +776,7 @@ public class UtilCelula
 
         foreach (EquipamentoCategoria C in L)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, C.Descricao.FormataNome(), "", C, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, C.Descricao.FormataNome(), "", C, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;

@@ -110,7 +110,7 @@ public static class UtilDisplayAlert
     /// </summary>
     public static async Task<bool> AlertGpsInativo(bool OkSeNaoAtivar)
     {
-        if (GpsForms.Instancia.GpsOperacao == Enumeradores.OperacaoGps.OPEN)
+        if (GpsForms.Instancia.GpsOperacao == Enumeradores.OperacaoGps.AltaPrecisao)
         {
             return true;
         }
@@ -126,7 +126,7 @@ public static class UtilDisplayAlert
 
         // In the strict mode only a GPS state other than CLOSED after the settings screen counts
         // as success.
-        return OkSeNaoAtivar ? true : GpsForms.Instancia.GpsOperacao != Enumeradores.OperacaoGps.CLOSED;
+        return OkSeNaoAtivar ? true : GpsForms.Instancia.GpsOperacao != Enumeradores.OperacaoGps.Inativo;
     }
 
 
@@ -149,7 +149,7 @@ public static class UtilDisplayAlert
         {
             Device.BeginInvokeOnMainThread(async () =>
             {
-                await QuaroTro.Util.VelneviaNavegacao.Push<ExplicacaoPage>(new ExplicacaoPage(Enumeradores.ExplicacaoApp.SEARCH_POSITION_FAIL), true);
+                await QuaroTro.Util.VelneviaNavegacao.Push<ExplicacaoPage>(new ExplicacaoPage(Enumeradores.ExplicacaoApp.PosicaoNaoDeterminada), true);
             });
         }
     }
@@ -163,7 +163,7 @@ public static class UtilDisplayAlert
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await QuaroTro.Util.VelneviaNavegacao.Push<ExplicacaoPage>(new ExplicacaoPage(Enumeradores.ExplicacaoApp.CANT_CHANGE_JOB), true);
+                    await QuaroTro.Util.VelneviaNavegacao.Push<ExplicacaoPage>(new ExplicacaoPage(Enumeradores.ExplicacaoApp.NaoPodeEditarTarefa), true);
                 });
             }
         }

@@ -356,7 +356,7 @@ public class UtilPick
             // On iOS versions whose name contains "17.6" the gallery goes through
             // VerificarTipoAcessoGaleria, which only lets the user pick under limited photo
             // access.
-            if (UtilAmbiente.SistemaOperacional == SO.iOS && UtilAmbiente.NomeVersaoSo.Contains("17.6"))
+            if (UtilAmbiente.SistemaOperacional == SO.IOS && UtilAmbiente.NomeVersaoSo.Contains("17.6"))
             {
                 retorno = await VerificarTipoAcessoGaleria(permitirMultiplasFotos);
                 return retorno;
@@ -617,7 +617,7 @@ public class UtilPick
             // string.
             if (await UtilPermissao.Instancia.SolicitePermissao<CameraPermission>(Permission.Camera, "O Velnevia precisa de acesso a sua câmera"))
             {
-                if (UtilAmbiente.SistemaOperacional == SO.iOS)
+                if (UtilAmbiente.SistemaOperacional == SO.IOS)
                     return await ScanIOS();
                 else
                     return await ScanAndroid();

@@ -70,7 +70,7 @@ public class Enumeradores
     public enum DadosVetCargaHoraria { Codigo = 0, Dia, Inicio, Fim, IniIntervalo, FimIntervalo };
     public enum TipoResposta { Texto = 1, Numero, Booleano, Monetario, Data, Itens, CpfouCnpj, Hora, ItensME, AreaDeTexto, Assinatura, Foto};
     public enum CargaHoraria { Inicio = 1, InicioIntervalo, FimIntervalo, Fim, MeiaNoite };
-    public enum StatusInternet { Conectado = 0, ApenasLocal, AguardandoLogin, SemInternet, Desconhecido };
+    public enum StatusInternet { Conectado = 0, ApenasLocal, AguardandoLogin, SemInternet, Desconhecido, Ruim, Regular };
     /// <summary>
     /// Desconhecido = 0 makes the default value of an unset field read as unknown.
     /// </summary>
@@ -92,6 +92,7 @@ public class Enumeradores
                                         FimDownloadTiposDeDespesa, FimDownloadTiposDeTarefa, FimDownloadQuestionarios, FimDownloadTarefas, FimDownloadDespesas, FimDownloadTags,
                                         LogoutUserExcluido, LogoutByAdmin, FimDownloadProdutos, FimDownloadEquipamentos, FimDownloadOrcamentos, CustomNotificacaoVelnevia, ChatMensagemPrivada,
                                         ChatMensagemGrupo, MudancaEtapaOrcamento, AlteracaoGeralOrcamento, ExclusaoOrcamento, NovoOrcamento, EquipamentoAtribuido, EquipamentoTarefa, TarefaEnviadaPorEmail
+                                        , DespesaApagada, GedNovoPedidoPecas
     };
     /// <summary>
     /// Implicit numbering from NovaTarefa = 1, so the position of each member is its value; new
@@ -120,7 +121,7 @@ public class Enumeradores
     public enum ModoEconomiaGpsIos { AccuracyThreeKilometers = 1, AccuracyNearestTenMeters, AccuracyKilometer, AccuracyHundredMeters };
     public enum StatusTarefa { Desconhecido = 1, CheckIn, CheckOut, Chegada, Saida, EmDeslocamento, DeslocamentoCancelado, FinalizadaManualmente  };
     public enum PrioridadeTarefa { Desconhecida = 0, Baixa, Media, Alta };
-    public enum EdicaoTarefa { Ok = 1, NaoPodeByFinalizacao, NaoPodeByHistorico };
+    public enum EdicaoTarefa { Ok = 1, NaoPodeByFinalizacao, NaoPodeByHistorico, VaiFinalizarSemPermissaoEdicao };
     public enum OpcaoNovaTarefa { None = 0, TarefaLocal, TarefaClienteEspecifico };
     public enum ValidacaoAberturaTarefa { Ok = 1, TarefaNaMesmaHora, TarefaMesmoIntervalo, IndisponivelParaExecutarTarefas };
     public enum RetornoConexaoSignalR { Conectou = 1, Falhou, JaEstaConectando, JaEstaConectado, EstaReconectando };
@@ -148,7 +149,7 @@ public class Enumeradores
     /// </summary>
     public enum OperacaoGps { Desconhecido = 0, Inativo = 1, AltaPrecisao = 2, BaixaPrecisao = 3 };
     public enum ProviderGps { Network = 1, GPS = 2 };
-    public enum ExplicacaoApp { TipoDepesaNaoEncontrado = 0, TipoTarefaNaoEncontrado, QuestionarioNaoEncontrado, SegmentoNaoEncontrado, GrupoDeClienteNaoEncontrado, PosicaoNaoDeterminada, NaoPodeEditarTarefa, ClienteNaoEncontrado, LogoutNegado, TagNaoEncontrda, ItemQuestionarioNaoEncontrado, CategoriaEquipamentoNaoEncontrado, MotivosPausaNaoEncontrado, UserNaoEncontrado, EquipamentoNaoEncontrado, TipoAusenciaNaoEncontrado, CategoriaProdutoNaoEncontrado};
+    public enum ExplicacaoApp { TipoDepesaNaoEncontrado = 0, TipoTarefaNaoEncontrado, QuestionarioNaoEncontrado, SegmentoNaoEncontrado, GrupoDeClienteNaoEncontrado, PosicaoNaoDeterminada, NaoPodeEditarTarefa, ClienteNaoEncontrado, LogoutNegado, TagNaoEncontrda, ItemQuestionarioNaoEncontrado, CategoriaEquipamentoNaoEncontrado, MotivosPausaNaoEncontrado, UserNaoEncontrado, EquipamentoNaoEncontrado, TipoAusenciaNaoEncontrado, CategoriaProdutoNaoEncontrado, NaoEncontrouCategoriaFinanceira };
     public enum RazaoSolicitacaoPosicao { ViaWeb = 1, Alteracoes, Outros };
     public enum StatusMsg { Enviando = 1, EntregueNoServidor, EntregueNoDestino, Visualizada };
     public enum SituacaoHub { Reconnected = 1, Reconnecting, ConnectionSlow, Closed, Error };
@@ -157,7 +158,7 @@ public class Enumeradores
     public enum DadosVetAnexoCliente { Codigo = 0, CodigoCliente, Data, Url, Nome, CodigoDono, Extensao };
     public enum MovimentacaoEquipamento { Nenhuma = 0, MostrarDetalhesDoEquipamento, AdicionarAoCliente, RemoverDoCliente, Substituir, DevolverBase, AdicionarTarefa, RemoverTarefa, VerQuestionarios };
     public enum ContextoTelaEquipamento { Home = 0, Cliente, Tarefa, Questionario };
-    public enum VinculoEquipamento { Base = 0, Colaborador, Cliente, OutroColaborador, Tarefa, Todos };
+    public enum VinculoEquipamento { Base = 0, Colaborador, Cliente, OutroColaborador, Tarefa, Todos, vazio };
     public enum DadosVetAnotacaoCliente { Codigo = 0, CodigoCliente, CodigoUsuario, Data, Anotacao };
     public enum TipoDeUsuario { Usuario = 1, GestorEquipes, Administrador, AdministradorPrincipal };
     public enum RetornoLogin { UserOuSenhaInvalido = 1, ErroConexaoServer, ContaBloqueada, Ok, EstaLogadoEmOutroAparelho, ContaOnPremise };
@@ -170,7 +171,11 @@ public class Enumeradores
     public enum FiltroTipoAnotacao { ApenasMinhas = 1, Todas };
     public enum TipoAnexo { Assinatura = 1, Foto, Arquivo };
     public enum OrigemImagem { Camera = 1, Galeria };
-    public enum ContextoCriacaoTarefa { ByCliente = 0, ByTarefaNoLocal, ByRetorno, ByNovaTarefaGestor, ByEdicaoGestor };
+    public enum TipoUsuario { Colaborador = 1, GestorDeEquipes, Administrador };
+    public enum ConfigItensPerfil { ItemPermissoes = 0, ItemGPS, ItemTermoDeUso, ItemVersoesApp, ItemReportarErros, ItemSincronizarDados, ItemEviarDadosSuporte, ItemStatusInternet, ItemEncerrarApp, ItensXiaomi, ItemPolPrivacidade, ItensPerformance, RecarregarDbDoSns };
+    public enum AcoesCelulaGenerica { ContatosCliente = 0, OrcamentoCliente, EquipamentosCliente, AnotacaoCliente, Historico, AnexoCliente, Observacao };
+    public enum ProdutoDetalhe { Especificacoes = 0, Anexos };
+    public enum ContextoCriacaoTarefa { ByCliente = 0, ByTarefaNoLocal, ByRetorno, ByNovaTarefaGestor, ByEdicaoGestor, Nenhum, ChecklistPreenchido, TarefaFinalizada };
     public enum PosicaoNotificacao { MensagemPrivada = 1, MensagemGrupo, NovaTarefa, Checkin, Checkout, TarefaExcluida, NovaMsgPrivada, SolicitacaoLogOff, Ultima };
     public enum MotivoLogOff { UsuarioExcluido = 1, SolicitadoAdm, ViaApp };
     public enum AcaoPausaTarefa { Pause = 0, Continue }

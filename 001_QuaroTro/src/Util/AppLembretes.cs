@@ -116,31 +116,31 @@ namespace QuaroTro.Util
 			{
 				switch (lemb)
 				{
-					case Lembretes.Gps:
-						if (GpsForms.Instancia.GpsOperacao == OperacaoGps.Ligado)
+					case Lembretes.GpsInativo:
+						if (GpsForms.Instancia.GpsOperacao == OperacaoGps.AltaPrecisao)
 						{
 							retorno.Add(lemb);
 						}
 						break;
-					case Lembretes.VersaoAtualizada:
+					case Lembretes.NovaVersaoApp:
 						if (UtilAmbiente.Ambiente.TemNovaVersao)
 						{
 							retorno.Add(lemb);
 						}
 						break;
-					case Lembretes.TarefaComCheckinPendente:
+					case Lembretes.CheckoutManualPendente:
 						if (ServicoDeTarefa.ObtenhaServico().ObtenhaTarefasEmExecucaoCheckoutPendente().Count > 0)
 						{
 							retorno.Add(lemb);
 						}
 						break;
-					case Lembretes.TarefaFinalizadaNaoEnviada:
+					case Lembretes.TarefaComPendencia:
 						if (ServicoDeTarefa.ObtenhaServico().GetTarefasComPendenciaLembrete().Count > 0)
 						{
 							retorno.Add(lemb);
 						}
 						break;
-					case Lembretes.TarefasEmPausa:
+					case Lembretes.TarefaEmPausa:
 						if (ServicoDeTarefa.ObtenhaServico().ObtenhaTarefasEmPausa().Count > 0)
 						{
 							retorno.Add(lemb);

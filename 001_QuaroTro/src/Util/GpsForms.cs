@@ -50,7 +50,7 @@ namespace QuaroTro.Util
                 if (gpsPermitido)
                 {
                     var gpsSelecao = true;
-                    if (GpsOperacao == OperacaoGps.CoordenadasAproximadas)
+                    if (GpsOperacao == OperacaoGps.BaixaPrecisao)
                         gpsSelecao = await UtilDisplayAlert.AlertGpsInativo(false);
                     if (gpsSelecao)
                         return ShowProgressao ? 
@@ -77,7 +77,7 @@ namespace QuaroTro.Util
         private async Task<bool> GpsPermitido()
         {
             // On iOS the request flow is skipped and only the current permission state is read.
-            if (UtilAmbiente.SistemaOperacional != SO.iOS)
+            if (UtilAmbiente.SistemaOperacional != SO.IOS)
             {
                 if (await UtilPermissao.Instancia.ObtenhaStatusPermissao<LocationPermission>(Permission.Location) == PermissionStatus.Denied)
                 {

@@ -144,7 +144,7 @@ namespace QuaroTro.Util
             return Ret.Task;
         }
 
-        public Task<List<ProdutoAssociadoTarefa>> GetProdutosParaTarefa(List<ProdutoAssociadoTarefa> sugestoes, bool tarefaFinalizada = false, Enumeradores.ContextoCriacaoTarefa contexto = Enumeradores.ContextoCriacaoTarefa.Geral, bool movimentaEstoque = false)
+        public Task<List<ProdutoAssociadoTarefa>> GetProdutosParaTarefa(List<ProdutoAssociadoTarefa> sugestoes, bool tarefaFinalizada = false, Enumeradores.ContextoCriacaoTarefa contexto = Enumeradores.ContextoCriacaoTarefa.Nenhum, bool movimentaEstoque = false)
         {
             TaskCompletionSource<List<ProdutoAssociadoTarefa>> Ret = new TaskCompletionSource<List<ProdutoAssociadoTarefa>>();
 

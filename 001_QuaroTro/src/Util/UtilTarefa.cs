@@ -68,7 +68,7 @@ namespace QuaroTro.Util
             var Retorno = new TaskCompletionSource<HistoricoTarefa>();
 
             var View = VelneviaNavegacao.ObtenhaView<NovaTarefaGestorViewModel, NovaTarefaGestorView>(CodigoUser, null,
-                DateTime.Now, Enumeradores.ContextoCriacaoTarefa.NovaTarefaGestor, null, null, null);
+                DateTime.Now, Enumeradores.ContextoCriacaoTarefa.ByNovaTarefaGestor, null, null, null);
 
           
             // The task completes only when the view model raises SalvouContextoGestor. If the user
@@ -164,13 +164,13 @@ namespace QuaroTro.Util
 
             if (Cliente is null) return null;
 
-            var NewTask = await NovaTarefa(UtilAmbiente.UserLogado.Codigo, Cliente, UtilData.Now(), 1, PosicaoAtual);
+            var NewTask = await NovaTarefa(UtilAmbiente.UserLogado.Codigo, Cliente, UtilData.Now(), ContextoCriacaoTarefa.ByTarefaNoLocal, PosicaoAtual);
 
             if (NewTask == null) return null;
 
             // The reloaded task is pushed so the screen shows the saved state, not the object
             // returned by the form.
-            VelneviaNavegacao.Reload(Enumeradores.Reload.ListaTarefas, false);
+            VelneviaNavegacao.Reload(Enumeradores.Reload.Tarefa, false);
 
             if (await UtilDisplayAlert.DisplayAlertCustom("Tarefa salva com sucesso.", "Ver tarefa", "Sair"))
                 Device.BeginInvokeOnMainThread(async () =>
@@ -223,13 +223,13 @@ namespace QuaroTro.Util
             {
                 //Se for check in, precisa atender alguns requisitos
 
-                if (Contexto == Enumeradores.ContextoCriacaoTarefa.CheckInLocal)
+                if (Contexto == Enumeradores.ContextoCriacaoTarefa.ByTarefaNoLocal)
                     if (!await PodeFazerCheckInManual())
                         return null;
 
                 // Manager creation and editing skip address validation, since no on-site position
                 // is involved.
-                if (Contexto != ContextoCriacaoTarefa.NovaTarefaGestor && Contexto != ContextoCriacaoTarefa.Editar )
+                if (Contexto != ContextoCriacaoTarefa.ByNovaTarefaGestor && Contexto != ContextoCriacaoTarefa.ByEdicaoGestor )
                    
                 {
                     // Address validation only shows a warning. It never stops the task from being
@@ -423,13 +423,13 @@ namespace QuaroTro.Util
                 // An action not listed here falls through and returns false.
                 switch (Task.AcaoAjudaCheckinOut)
                 {
-                    case Enumeradores.AcaoAjudaTaskCheckinOut.CheckinManual:
+                    case Enumeradores.AcaoAjudaTaskCheckinOut.ValidaCheckinManual:
                         return await ValidaCheckinManual(Task);
-                    case Enumeradores.AcaoAjudaTaskCheckinOut.CheckinAuto:
+                    case Enumeradores.AcaoAjudaTaskCheckinOut.ValidaCheckInAuto:
                         return await ValideCheckinAuto(Task);
-                    case Enumeradores.AcaoAjudaTaskCheckinOut.CheckoutManual:
+                    case Enumeradores.AcaoAjudaTaskCheckinOut.ValidaCheckoutManual:
                         return await ValideCheckoutManual(Task);
-                    case Enumeradores.AcaoAjudaTaskCheckinOut.CheckoutAuto:
+                    case Enumeradores.AcaoAjudaTaskCheckinOut.ValidaCheckoutAuto:
                         return await ValideCheckoutAuto(Task);
 
                 }
@@ -447,7 +447,7 @@ namespace QuaroTro.Util
 
         private void ReloadTaskPosValidacaoCheckinOut(Tarefa Task)
         {
-            VelneviaNavegacao.Reload(Reload.ListaTarefas, Task);
+            VelneviaNavegacao.Reload(Reload.Tarefa, Task);
         }
 
 
@@ -613,11 +613,11 @@ namespace QuaroTro.Util
         {
             // After the settings screen is opened, the GPS state is read again, so the result
             // reflects whether the user turned it on.
-            if (GpsForms.Instancia.GpsOperacao == Enumeradores.OperacaoGps.GpsDesativado)
+            if (GpsForms.Instancia.GpsOperacao == Enumeradores.OperacaoGps.Inativo)
             {
                 await UtilDisplayAlert.DisplayAlertOk("Precisamos que você ative o gps para continuar!", false);
                 await GpsForms.Instancia.AbraConfiguracaoGps();
-                return GpsForms.Instancia.GpsOperacao != Enumeradores.OperacaoGps.GpsDesativado;
+                return GpsForms.Instancia.GpsOperacao != Enumeradores.OperacaoGps.Inativo;
             }
 
             return true;
@@ -878,7 +878,7 @@ namespace QuaroTro.Util
                         await UtilDisplayAlert.DisplayAlertOk("Solicitação salva com sucesso, você será notificado quando o envio for concluído", false);
                         // The stack is cleared so the report screen becomes the only page. This is
                         // done only when the task may still be edited.
-                        if (tarefa.PodeEditar == EdicaoTarefa.PodeEditar)
+                        if (tarefa.PodeEditar == EdicaoTarefa.Ok)
                         {
                             await VelneviaNavegacao.LimpaPilhaDeNavegacao();
                             await VelneviaNavegacao.PushNavegacao<TarefaRelatorioViewModel, TarefaRelatorioView>(true,
@@ -948,7 +948,7 @@ namespace QuaroTro.Util
         private async Task<bool> ValideEdicaoTarefa(Tarefa tarefa)
         {
             // Finishing without edit permission is also accepted for sending the report.
-            if (tarefa.Reload(false).PodeEditar == EdicaoTarefa.PodeEditar ||
+            if (tarefa.Reload(false).PodeEditar == EdicaoTarefa.Ok ||
                 tarefa.Reload(false).PodeEditar == EdicaoTarefa.VaiFinalizarSemPermissaoEdicao) return true;
 
             await UtilDisplayAlert.ShowAlertNaoPodeEditarTarefa(true);
@@ -1050,8 +1050,8 @@ namespace QuaroTro.Util
                         await UtilDisplayAlert.DisplayAlertOk("Tarefa excluída com sucesso", false);
                         // Both the agenda list and the filtered list are reloaded, so the deleted
                         // task leaves both.
-                        VelneviaNavegacao.Reload(Reload.ListaTarefas, null);
-                        VelneviaNavegacao.Reload(Reload.ListaTarefasFiltro, null);
+                        VelneviaNavegacao.Reload(Reload.Tarefa, null);
+                        VelneviaNavegacao.Reload(Reload.Tarefa, null);
                         VelneviaNavegacao.Voltar();
                     }
                 }
@@ -1073,14 +1073,14 @@ namespace QuaroTro.Util
 
                 // Editing reuses the creation form with the Editar context, which skips address
                 // validation. The existing task is passed as TaskRetorno.
-                var EditouTarefa = await NovaTarefa(CodigoUser, cliente, TarefaToEdit.DataDaTarefa, Enumeradores.ContextoCriacaoTarefa.Editar, null, TarefaToEdit, custos);
+                var EditouTarefa = await NovaTarefa(CodigoUser, cliente, TarefaToEdit.DataDaTarefa, Enumeradores.ContextoCriacaoTarefa.ByEdicaoGestor, null, TarefaToEdit, custos);
 
                 if (null != EditouTarefa)
                 {
                     
                     UtilTrace.Instancia.TraceAcao("Edição de tarefa");
-                    VelneviaNavegacao.Reload(Reload.ListaTarefas, null);
-                    VelneviaNavegacao.Reload(Reload.ListaTarefasFiltro, null);
+                    VelneviaNavegacao.Reload(Reload.Tarefa, null);
+                    VelneviaNavegacao.Reload(Reload.Tarefa, null);
                     VelneviaNavegacao.Voltar();
                 }
             }

@@ -694,37 +694,37 @@ namespace QuaroTro.Util
                     else if (vm is ViewModels.Agenda.Relatorio.Questionario.QuestionarioShowHistoricoViewModel tarefaRelatorio1)
                     {
                         UtilAmbiente.DefinirEstaEmQuestionario(false);
-                        tarefaRelatorio1.Reload(Enumeradores.Reload.QuestionarioHistoricoPerguntasRespondidas, tarefaRelatorio1.Tarefa, null);
+                        tarefaRelatorio1.Reload(Enumeradores.Reload.Tarefa, tarefaRelatorio1.Tarefa, null);
                     }
                     else if (vm is ViewModels.Agenda.Relatorio.TarefaRelatorioQuestionarioViewModel tarefaRelatorio2)
                     {
                         UtilAmbiente.DefinirEstaEmQuestionario(false);
-                        tarefaRelatorio2.Reload(Enumeradores.Reload.QuestionarioHistoricoPerguntasRespondidas, tarefaRelatorio2.Tarefa);
+                        tarefaRelatorio2.Reload(Enumeradores.Reload.Tarefa, tarefaRelatorio2.Tarefa);
                     }
                     else if (vm is ViewModels.Agenda.AgendaEquipeShowTarefasViewModel agendaEquipe)
                     {
                         UtilAmbiente.DefinirEstaEmQuestionario(false);
-                        agendaEquipe.Reload(Enumeradores.Reload.TarefasPorEquipe);
+                        agendaEquipe.Reload(Enumeradores.Reload.AgendaGestor);
                     }
                     else if (vm is ViewModels.Agenda.AgendaEquipeViewModel agendaEquipe2)
                     {
                         UtilAmbiente.DefinirEstaEmQuestionario(false);
-                        agendaEquipe2.Reload(Enumeradores.Reload.TarefasPorEquipe);
+                        agendaEquipe2.Reload(Enumeradores.Reload.AgendaGestor);
                     }
                     else if (vm is ViewModels.Agenda.TarefaEquipamentosViewModel equipamentos)
                     {
                         UtilAmbiente.DefinirEstaEmQuestionario(false);
-                        equipamentos.Reload(Enumeradores.Reload.Equipamentos);
+                        equipamentos.Reload(Enumeradores.Reload.Equipamento);
                     }
                     else if (vm is ViewModels.Produto.ProdutoOrcamentoHomeViewModel orcamento)
                     {
                         UtilAmbiente.DefinirEstaEmQuestionario(false);
-                        orcamento.Reload(Enumeradores.Reload.Orcamentos);
+                        orcamento.Reload(Enumeradores.Reload.Orcamento);
                     }
                     else if (vm is ViewModels.Equipamento.EquipamentoShowViewModel equipamento)
                     {
                         UtilAmbiente.DefinirEstaEmQuestionario(false);
-                        equipamento.Reload(Enumeradores.Reload.Equipamentos, equipamento.EquipamentoFull);
+                        equipamento.Reload(Enumeradores.Reload.Equipamento, equipamento.EquipamentoFull);
                     }
                 }
                 else

@@ -250,7 +250,7 @@ namespace QuaroTro.Telas.Models
                             {
                                 var Retorno = await UtilAwsS3.Download(usuario.UrlFoto);
 
-                                if (Retorno != null && Retorno.Retorno == Enumeradores.RetornoDownload.SUCESSO)
+                                if (Retorno != null && Retorno.Retorno == Enumeradores.RetornoDownload.Ok)
                                 {
                                     // The downloaded file is resized with a default size of 250
                                     // before being used as the thumbnail.

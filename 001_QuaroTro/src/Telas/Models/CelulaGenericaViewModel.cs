@@ -254,11 +254,11 @@ namespace QuaroTro.Telas.Models
             CorIconeAcao = (Color)Application.Current.Resources["CorPadraoIconeFA"];
             switch (Indicador)
             {
-                case Enumeradores.IndicadorCellView.IconeCelula:
+                case Enumeradores.IndicadorCellView.Go:
                     IconeAcao = FontAwesome.FAChevronRight;
                     break;
 
-                case Enumeradores.IndicadorCellView.Ask:
+                case Enumeradores.IndicadorCellView.Info:
                     IconeAcao = FontAwesome.FAInfoCircle;
                     break;
 
@@ -270,10 +270,10 @@ namespace QuaroTro.Telas.Models
                     IconeAcao = FontAwesome.FAUpload;
                     break;
 
-                case Enumeradores.IndicadorCellView.Circulo:
+                case Enumeradores.IndicadorCellView.Online:
                     IconeAcao = FontAwesome.FADotCircleO;
                     break;
-                case Enumeradores.IndicadorCellView.Excluir:
+                case Enumeradores.IndicadorCellView.Close:
                     IconeAcao = FontAwesome.FATimes;
                     break;
 
@@ -282,12 +282,12 @@ namespace QuaroTro.Telas.Models
                     IconeAcao = string.Empty;
                     break;
 
-                case Enumeradores.IndicadorCellView.Alerta:
+                case Enumeradores.IndicadorCellView.Inconsistencia:
                     CorIconeAcao = (Color)Application.Current.Resources["AlertaVermelho"];
                     IconeAcao = FontAwesome.FAExclamation;
                     break;
 
-                case Enumeradores.IndicadorCellView.ConfirmacaoVerde:
+                case Enumeradores.IndicadorCellView.Check:
                     CorIconeAcao = (Color)Application.Current.Resources["CheckVerde"];
                     IconeAcao = FontAwesome.FACheck;
                     break;

@@ -91,7 +91,7 @@ namespace QuaroTro.Telas.Models
         /// Neither async call is awaited. The client load may still be running when the data is
         /// shown, and its exceptions are not observed here.
         /// </summary>
-        public CelulaTarefaViewModel(Tarefa T, bool ehBusca)
+        public CelulaTarefaViewModel(Tarefa T, bool ehBusca = false)
         {
             this.Tarefa = T;
             ValideCarregaClienteAsync();

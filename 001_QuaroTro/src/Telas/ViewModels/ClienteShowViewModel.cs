@@ -174,7 +174,7 @@ namespace QuaroTro.Telas.ViewModels
                     itensInfoClienteAdd.Add(UtilCelula.Instancia.CrieCelulaGenerica(imagem: "", titulo: "Contatos",
                                                                                 subTitulo: "",
                                                                                 codigo: ((int)(Enumeradores.AcoesCelulaGenerica.ContatosCliente)),
-                                                                                tipoIndicador: Enumeradores.IndicadorCellView.TRAVEL,
+                                                                                tipoIndicador: Enumeradores.IndicadorCellView.Go,
                                                                                 caminhoImagem: ""));
                     ShowEditCliente = true;
                 }
@@ -190,12 +190,12 @@ namespace QuaroTro.Telas.ViewModels
                     itensInfoClienteAdd.Add(UtilCelula.Instancia.CrieCelulaGenerica(imagem: "", titulo: "Orçamentos",
                                                                                 subTitulo: "",
                                                                                 codigo: ((int)(Enumeradores.AcoesCelulaGenerica.OrcamentoCliente)),
-                                                                                tipoIndicador: Enumeradores.IndicadorCellView.TRAVEL,
+                                                                                tipoIndicador: Enumeradores.IndicadorCellView.Go,
                                                                                 caminhoImagem: ""));
                     itensInfoClienteAdd.Add(UtilCelula.Instancia.CrieCelulaGenerica(imagem: "", titulo: "Equipamentos",
                                                                               subTitulo: "",
                                                                               codigo: ((int)(Enumeradores.AcoesCelulaGenerica.EquipamentosCliente)),
-                                                                              tipoIndicador: Enumeradores.IndicadorCellView.TRAVEL,
+                                                                              tipoIndicador: Enumeradores.IndicadorCellView.Go,
                                                                               caminhoImagem: ""));
 
                 }
@@ -203,19 +203,19 @@ namespace QuaroTro.Telas.ViewModels
                 itensInfoClienteAdd.Add(UtilCelula.Instancia.CrieCelulaGenerica(imagem: "", titulo: "Anotações",
                                                                              subTitulo: "",
                                                                              codigo: ((int)(Enumeradores.AcoesCelulaGenerica.AnotacaoCliente)),
-                                                                             tipoIndicador: Enumeradores.IndicadorCellView.TRAVEL,
+                                                                             tipoIndicador: Enumeradores.IndicadorCellView.Go,
                                                                              caminhoImagem: ""));
 
                 itensInfoClienteAdd.Add(UtilCelula.Instancia.CrieCelulaGenerica(imagem: "", titulo: "Histórico de tarefas",
                                                                              subTitulo: "",
                                                                              codigo: ((int)(Enumeradores.AcoesCelulaGenerica.Historico)),
-                                                                             tipoIndicador: Enumeradores.IndicadorCellView.TRAVEL,
+                                                                             tipoIndicador: Enumeradores.IndicadorCellView.Go,
                                                                              caminhoImagem: ""));
 
                 itensInfoClienteAdd.Add(UtilCelula.Instancia.CrieCelulaGenerica(imagem: "", titulo: "Anexos",
                                                                              subTitulo: "",
                                                                              codigo: ((int)(Enumeradores.AcoesCelulaGenerica.AnexoCliente)),
-                                                                             tipoIndicador: Enumeradores.IndicadorCellView.TRAVEL,
+                                                                             tipoIndicador: Enumeradores.IndicadorCellView.Go,
                                                                              caminhoImagem: ""));
 
                 //caso o cliente tenha alguma observacao, cria celula para entrar nela
@@ -224,7 +224,7 @@ namespace QuaroTro.Telas.ViewModels
                     itensInfoClienteAdd.Add(UtilCelula.Instancia.CrieCelulaGenerica(imagem: "", titulo: "Observação",
                                                                                  subTitulo: "",
                                                                                  codigo: ((int)(Enumeradores.AcoesCelulaGenerica.Observacao)),
-                                                                                 tipoIndicador: Enumeradores.IndicadorCellView.TRAVEL,
+                                                                                 tipoIndicador: Enumeradores.IndicadorCellView.Go,
                                                                                  caminhoImagem: ""));
                 }
 
@@ -296,7 +296,7 @@ namespace QuaroTro.Telas.ViewModels
             List<FiltroVinculoEquipamento> listaVinculoEOutrosClientes = new List<FiltroVinculoEquipamento>()
                                                                              {FiltroVinculoEquipamento.EquipamentosDoCliente(Cliente.CodigoAbsoluto) };
             UtilTrace.Instancia.TraceAcao("Cliente/Equipamentos");
-            await VelneviaNavegacao.PushNavegacao<EquipamentoViewModel, EquipamentoView>(true, Enumeradores.ContextoTelaEquipamento.ClienteStackEquipamentos,
+            await VelneviaNavegacao.PushNavegacao<EquipamentoViewModel, EquipamentoView>(true, Enumeradores.ContextoTelaEquipamento.Cliente,
                                                                                    listaVinculoEOutrosClientes, 0, 0, null);
         }
 
@@ -326,7 +326,7 @@ namespace QuaroTro.Telas.ViewModels
         {
             ContextoDeOrcamento contexto = new ContextoDeOrcamento
             {
-                Contexto = Enumeradores.ContextoNovoOrcamento.CLIENTE,
+                Contexto = Enumeradores.ContextoNovoOrcamento.ViaCliente,
                 ChaveInterna = Cliente.CodigoInterno
             };
 

@@ -122,55 +122,55 @@ namespace QuaroTro.Telas.ViewModels
                 // not sit at fixed positions in the list.
                 await itensConfig.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Permissões",
                     "", Enumeradores.ConfigItensPerfil.ItemPermissoes,
-                    Enumeradores.IndicadorCellView.IcnNavegacao));
+                    Enumeradores.IndicadorCellView.Go));
 
                 await itensConfig.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "GPS",
                     "", Enumeradores.ConfigItensPerfil.ItemGPS,
-                    Enumeradores.IndicadorCellView.IcnNavegacao));
+                    Enumeradores.IndicadorCellView.Go));
 
                 await itensConfig.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Termos de uso",
                     "", Enumeradores.ConfigItensPerfil.ItemTermoDeUso,
-                    Enumeradores.IndicadorCellView.IcnNavegacao));
+                    Enumeradores.IndicadorCellView.Go));
 
                 await itensConfig.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Versão do App",
                     "", Enumeradores.ConfigItensPerfil.ItemVersoesApp,
-                    Enumeradores.IndicadorCellView.IcnNavegacao));
+                    Enumeradores.IndicadorCellView.Go));
 
                 await itensConfig.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Reportar erros",
                     "", Enumeradores.ConfigItensPerfil.ItemReportarErros,
-                    Enumeradores.IndicadorCellView.IcnNavegacao));
+                    Enumeradores.IndicadorCellView.Go));
 
                 await itensConfig.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Recarregar informações",
                     "", Enumeradores.ConfigItensPerfil.ItemSincronizarDados,
-                    Enumeradores.IndicadorCellView.IcnNavegacao));
+                    Enumeradores.IndicadorCellView.Go));
 
                 await itensConfig.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Enviar dados suporte",
                     "", Enumeradores.ConfigItensPerfil.ItemEviarDadosSuporte,
-                    Enumeradores.IndicadorCellView.IcnNavegacao));
+                    Enumeradores.IndicadorCellView.Go));
 
                 await itensConfig.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Status da internet",
                     "", Enumeradores.ConfigItensPerfil.ItemStatusInternet,
-                    Enumeradores.IndicadorCellView.IcnNavegacao));
+                    Enumeradores.IndicadorCellView.Go));
 
                 // Only Android gets the close-app cell. EncerreAppManual checks the platform again
                 // before acting.
                 if (Device.RuntimePlatform == Device.Android)
                     await itensConfig.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Encerrar aplicativo",
                         "", Enumeradores.ConfigItensPerfil.ItemEncerrarApp,
-                        Enumeradores.IndicadorCellView.IcnNavegacao));
+                        Enumeradores.IndicadorCellView.Go));
 
                 if (AmbienteForms.Instancia.ehXiaomi)
                     await itensConfig.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Configurações Xiaomi",
                         "", Enumeradores.ConfigItensPerfil.ItensXiaomi,
-                        Enumeradores.IndicadorCellView.IcnNavegacao));
+                        Enumeradores.IndicadorCellView.Go));
 
                 await itensConfig.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Política de Privacidade",
                     "", Enumeradores.ConfigItensPerfil.ItemPolPrivacidade,
-                    Enumeradores.IndicadorCellView.IcnNavegacao));
+                    Enumeradores.IndicadorCellView.Go));
                 
                 await itensConfig.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Performance",
                     "", Enumeradores.ConfigItensPerfil.ItensPerformance,
-                    Enumeradores.IndicadorCellView.IcnNavegacao));
+                    Enumeradores.IndicadorCellView.Go));
             }
             catch (Exception ex)
             {

@@ -105,13 +105,13 @@ namespace QuaroTro.Telas.ViewModels
                 // case falls to default and throws.
                 switch (TipoExplicacao)
                 {
-                    case Enumeradores.ExplicacaoApp.TipoDespesaNaoEncontrada:
+                    case Enumeradores.ExplicacaoApp.TipoDepesaNaoEncontrado:
                         MostreExplicacaoTipoDespesaNaoEncontrada();
                         break;
-                    case Enumeradores.ExplicacaoApp.TipoDeTarefaNaoEncontrado:
+                    case Enumeradores.ExplicacaoApp.TipoTarefaNaoEncontrado:
                         MostreExplicacaoTipoDeTarefaNaoEncontrado();
                         break;
-                    case Enumeradores.ExplicacaoApp.Questionario:
+                    case Enumeradores.ExplicacaoApp.QuestionarioNaoEncontrado:
                         MostreExplicacaoQuestionario();
                         break;
                     case Enumeradores.ExplicacaoApp.SegmentoNaoEncontrado:
@@ -120,10 +120,10 @@ namespace QuaroTro.Telas.ViewModels
                     case Enumeradores.ExplicacaoApp.GrupoDeClienteNaoEncontrado:
                         MostreExplicacaoGrupoDeCliente();
                         break;
-                    case Enumeradores.ExplicacaoApp.PosicaoNaoEncontrada:
+                    case Enumeradores.ExplicacaoApp.PosicaoNaoDeterminada:
                         MostreExplicacaoPosicao();
                         break;
-                    case Enumeradores.ExplicacaoApp.NaoPossivelEditarTarefaFinalizada:
+                    case Enumeradores.ExplicacaoApp.NaoPodeEditarTarefa:
                         MostreExplicacaoNaoPodeEditarTarefaFinalizada();
                         break;
                     case Enumeradores.ExplicacaoApp.ClienteNaoEncontrado:
@@ -132,19 +132,19 @@ namespace QuaroTro.Telas.ViewModels
                     case Enumeradores.ExplicacaoApp.LogoutNegado:
                         MostreExplicacaoLogoutNegado();
                         break;
-                    case Enumeradores.ExplicacaoApp.ItemDeQuestionarioNaoEncontrado:
+                    case Enumeradores.ExplicacaoApp.ItemQuestionarioNaoEncontrado:
                         MostreExplicacaoItemQuestionarioNaoEncontrado();
                         break;
-                    case Enumeradores.ExplicacaoApp.PalavraChaveNaoEncontrada:
+                    case Enumeradores.ExplicacaoApp.TagNaoEncontrda:
                         MostreExplicacaoTagNaoEncontrada();
                         break;
-                    case Enumeradores.ExplicacaoApp.CategoriaNaoEncontrada:
+                    case Enumeradores.ExplicacaoApp.CategoriaEquipamentoNaoEncontrado:
                         MostreExplicacaoCategoriaNaoEncontrada();
                         break;
-                    case Enumeradores.ExplicacaoApp.MotivoPausaTarefaNaoEncontrado:
+                    case Enumeradores.ExplicacaoApp.MotivosPausaNaoEncontrado:
                         MostreExplicacaoMotivoPausaTarefa();
                         break;
-                    case Enumeradores.ExplicacaoApp.UsuarioNaoEncontrado:
+                    case Enumeradores.ExplicacaoApp.UserNaoEncontrado:
                         MostreExplicacaoUsuario();
                         break;
                     case Enumeradores.ExplicacaoApp.EquipamentoNaoEncontrado:
@@ -153,7 +153,7 @@ namespace QuaroTro.Telas.ViewModels
                     case Enumeradores.ExplicacaoApp.TipoAusenciaNaoEncontrado:
                         MostreExplicacaoTipoAusenciaNaoEncontrada();
                         break;
-                    case Enumeradores.ExplicacaoApp.CategoriaProdutoNaoEncontrada:
+                    case Enumeradores.ExplicacaoApp.CategoriaProdutoNaoEncontrado:
                         MostreCategoriaProdutoNaoEncontrado();
                         break;
                     default:
@@ -287,7 +287,7 @@ namespace QuaroTro.Telas.ViewModels
 
             // Only the GPSDesligado state gets the "turn GPS on" hint. Every other GPS state gets
             // the signal tips instead.
-            if (GpsForms.Instancia.GpsOperacao == Enumeradores.OperacaoGps.GPSDesligado)
+            if (GpsForms.Instancia.GpsOperacao == Enumeradores.OperacaoGps.Inativo)
             {
                 MSG.AppendLine("Ative o GPS do seu aparelho");
             }

@@ -249,11 +249,11 @@ namespace QuaroTro.Telas.ViewModels
                     break;
                 case ItemDeMenu.Equipamentos:
                     UtilTrace.Instancia.TraceMenu("Equipamentos");
-                    VelneviaNavegacao.CarregueHome<EquipamentoViewModel, EquipamentoView>(ContextoTelaEquipamento.PG_Principal, new List<FiltroVinculoEquipamento> { FiltroVinculoEquipamento.MeusEquipamentos() }, 0, 0, null);
+                    VelneviaNavegacao.CarregueHome<EquipamentoViewModel, EquipamentoView>(ContextoTelaEquipamento.Home, new List<FiltroVinculoEquipamento> { FiltroVinculoEquipamento.MeusEquipamentos() }, 0, 0, null);
                     break;
                 case ItemDeMenu.Orcamentos:
                     UtilTrace.Instancia.TraceMenu("Orçamentos");
-                    var contexto = new ContextoDeOrcamento() { Contexto = ContextoNovoOrcamento.MenuPrincipal };
+                    var contexto = new ContextoDeOrcamento() { Contexto = ContextoNovoOrcamento.Avulso };
                     VelneviaNavegacao.CarregueHome<ProdutoOrcamentoHomeViewModel, ProdutoOrcamentoHomeView>(contexto);
                     break;
                 case ItemDeMenu.Configuracoes:
@@ -297,8 +297,8 @@ namespace QuaroTro.Telas.ViewModels
         {
             UtilTrace.Instancia.TraceMenu("Suporte");
 
-            var telefone = new ItemPopup(1, "", "Por telefone", "", Enumeradores.IndicadorCellView.None);
-            var whatsapp = new ItemPopup(2, "", "Pelo Whatsapp", "", Enumeradores.IndicadorCellView.None);
+            var telefone = new ItemPopup(1, "", "Por telefone", "", Enumeradores.IndicadorCellView.Nenhum);
+            var whatsapp = new ItemPopup(2, "", "Pelo Whatsapp", "", Enumeradores.IndicadorCellView.Nenhum);
 
             ItemPopup resultado = await UtilPopup.ShowAsync(new List<ItemPopup> { telefone, whatsapp }, "Fale com a Velnevia");
 
@@ -323,8 +323,8 @@ namespace QuaroTro.Telas.ViewModels
         {
             UtilTrace.Instancia.TraceMenu("OpcaoEquipamento");
 
-            ItemPopup scan = new ItemPopup(1, "", "Ler QRCode", "", Enumeradores.IndicadorCellView.None);
-            ItemPopup digitar = new ItemPopup(2, "", "Digitar identificador", "", Enumeradores.IndicadorCellView.None);
+            ItemPopup scan = new ItemPopup(1, "", "Ler QRCode", "", Enumeradores.IndicadorCellView.Nenhum);
+            ItemPopup digitar = new ItemPopup(2, "", "Digitar identificador", "", Enumeradores.IndicadorCellView.Nenhum);
 
             ItemPopup resultado = await UtilPopup.ShowAsync(new List<ItemPopup> { scan, digitar }, "O que você deseja?");
             if (resultado != null)

@@ -335,7 +335,7 @@ namespace QuaroTro.Telas.ViewModels
             TaskRetornoOuEdit = TarefaRetornoOuEdit;
             Posicao = PosicaoAtual;
 
-            showMicrofone = UtilAmbiente.SistemaOperacional == SO.SOAndroid;
+            showMicrofone = UtilAmbiente.SistemaOperacional == SO.Android;
 
             ShowDataTarefa(Data, Contexto);
             UtilNewRelic.RecordBreadCrumb($"Class NovaTarefaViewModel.cs | Method NovaTarefaViewModel | CodigoTarefa: {TarefaRetornoOuEdit?.CodigoTarefa} - "
@@ -351,7 +351,7 @@ namespace QuaroTro.Telas.ViewModels
         {
             // The date can be edited when no date was passed in, or when editing. A date passed
             // for any other context stays fixed and only the picked value is shown.
-            HabilitaData = Data == null || Contexto == ContextoCriacaoTarefa.EditTask;
+            HabilitaData = Data == null || Contexto == ContextoCriacaoTarefa.ByEdicaoGestor;
 
             if (Data != null)
             {
@@ -383,7 +383,7 @@ namespace QuaroTro.Telas.ViewModels
             
             // A task being returned or edited keeps its own priority. A brand-new task starts at
             // Normal.
-            var prio = TaskRetornoOuEdit == null ? PrioridadeTarefa.Normal : (PrioridadeTarefa)TaskRetornoOuEdit.Prioridade;
+            var prio = TaskRetornoOuEdit == null ? PrioridadeTarefa.Desconhecida : (PrioridadeTarefa)TaskRetornoOuEdit.Prioridade;
             SelecionePrioridade(prio);
 
             DescricaoTarefa = TaskRetornoOuEdit?.Orientacao;
@@ -441,7 +441,7 @@ namespace QuaroTro.Telas.ViewModels
             {
                 await Task.CompletedTask;
 
-                if (ContextoNovaTask != ContextoCriacaoTarefa.EditTask)
+                if (ContextoNovaTask != ContextoCriacaoTarefa.ByEdicaoGestor)
                     await SalveNovaTarefaAppAsyn();
                 else 
                     EditeTarefa();
@@ -517,7 +517,7 @@ namespace QuaroTro.Telas.ViewModels
         {
             // Only tasks opened on site record a position. The stored point takes the task's
             // coordinates, which come from the client, and its precision is set to 0.
-            if (this.ContextoNovaTask == ContextoCriacaoTarefa.TarefaNoLocal && Posicao != null)
+            if (this.ContextoNovaTask == ContextoCriacaoTarefa.ByTarefaNoLocal && Posicao != null)
             {
                 Posicao.Latitude = T.Latitude;
                 Posicao.Longitude = T.Longitude;
@@ -788,15 +788,15 @@ namespace QuaroTro.Telas.ViewModels
              {
                 switch (ContextoNovaTask)
                 {
-                    case ContextoCriacaoTarefa.ByDetalheCliente:
+                    case ContextoCriacaoTarefa.ByCliente:
                         {
                             return TarefaByDetalheCliente();
                         }
-                    case ContextoCriacaoTarefa.RetornoTarefa:
+                    case ContextoCriacaoTarefa.ByRetorno:
                         {
                             return TarefaByRetornoTarefa();
                         }
-                    case ContextoCriacaoTarefa.TarefaNoLocal:
+                    case ContextoCriacaoTarefa.ByTarefaNoLocal:
                         {
                             return TarefaByTarefaNoLocal();
 

@@ -120,7 +120,7 @@ namespace QuaroTro.Telas.ViewModels
 				Latitude, Longitude, Complemento, Cliente.CodigoSegmento, Cliente.CodigosGrupoCliente, Cliente.CPFouCnpj,
 				Cliente.CodigoAbsoluto <= 0);
 
-			CentralDeEventos.LanceEventoSolicitacaoLocalizacao(RazaoSolicitacaoPosicao.TrocaEncerrada);
+			CentralDeEventos.LanceEventoSolicitacaoLocalizacao(RazaoSolicitacaoPosicao.Outros);
 		}
 
 		async Task<Endereco> ObtenhaEnderecoClienteByPosicaoOuInformado()
@@ -225,10 +225,10 @@ namespace QuaroTro.Telas.ViewModels
 				txtBotao = "Confirmo que estou no local";
 				switch (ContextoValidacao)
 				{
-					case ValidacaoEndereco.TarefaNoLocal:
+					case ValidacaoEndereco.ByTarefaNoLocal:
 						ShowInfoByTarefaNoLocal();
 						break;
-					case ValidacaoEndereco.TarefaGps:
+					case ValidacaoEndereco.InsercaoDadosTarefaNaoIniciada:
 						// The incomplete-record check already ran and returned false, so this
 						// leaves the texts unset.
 						ShowInfoEnderecoIncompleto();

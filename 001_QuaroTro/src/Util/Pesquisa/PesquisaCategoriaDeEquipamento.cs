@@ -156,7 +156,7 @@ namespace QuaroTro.Util.Pesquisa
                             // thread.
                             Device.BeginInvokeOnMainThread(async () =>
                             {
-                                await VelneviaNavegacao.Push(new ExplicacaoPage(Enumeradores.ExplicacaoApp.NaoEncontrouCategoriaEquipamento));
+                                await VelneviaNavegacao.Push(new ExplicacaoPage(Enumeradores.ExplicacaoApp.CategoriaEquipamentoNaoEncontrado));
 
                             });
 

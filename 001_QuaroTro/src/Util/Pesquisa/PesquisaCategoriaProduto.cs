@@ -136,7 +136,7 @@ namespace QuaroTro.Util.Pesquisa
                             // Runs on a pool thread, so the push is marshalled to the UI thread.
                             Device.BeginInvokeOnMainThread(async () =>
                             {
-                                await VelneviaNavegacao.Push(new ExplicacaoPage(Enumeradores.ExplicacaoApp.NaoEncontrouCategoriaProduto));
+                                await VelneviaNavegacao.Push(new ExplicacaoPage(Enumeradores.ExplicacaoApp.CategoriaProdutoNaoEncontrado));
 
                             });
 

@@ -217,7 +217,7 @@ namespace QuaroTro.Util.Pesquisa
                 {
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await VelneviaNavegacao.Push(new ExplicacaoPage(ExplicacaoApp.NaoEncontrouCliente));
+                        await VelneviaNavegacao.Push(new ExplicacaoPage(ExplicacaoApp.ClienteNaoEncontrado));
 
                     });
                 }
@@ -226,7 +226,7 @@ namespace QuaroTro.Util.Pesquisa
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await VelneviaNavegacao.Push(new ExplicacaoPage(ExplicacaoApp.NaoEncontrouCliente));
+                    await VelneviaNavegacao.Push(new ExplicacaoPage(ExplicacaoApp.ClienteNaoEncontrado));
 
                 });
             }

@@ -124,7 +124,7 @@ namespace QuaroTro.Util.Pesquisa
                         else {
                             Device.BeginInvokeOnMainThread(async () =>
                             {
-                                await VelneviaNavegacao.Push<ExplicacaoPage>(new ExplicacaoPage(Enumeradores.ExplicacaoApp.ListaTag), true);
+                                await VelneviaNavegacao.Push<ExplicacaoPage>(new ExplicacaoPage(Enumeradores.ExplicacaoApp.TagNaoEncontrda), true);
                             });
                         }
                     }

@@ -92,7 +92,7 @@ namespace QuaroTro.Util.Pesquisa
                         {
                             Device.BeginInvokeOnMainThread(async () =>
                             {
-                                await VelneviaNavegacao.Push<ExplicacaoPage>(new ExplicacaoPage(Enumeradores.ExplicacaoApp.ListaEquipamentos), true);
+                                await VelneviaNavegacao.Push<ExplicacaoPage>(new ExplicacaoPage(Enumeradores.ExplicacaoApp.EquipamentoNaoEncontrado), true);
                             });
                         }
                     }

@@ -100,7 +100,7 @@ namespace QuaroTro.Util.Pesquisa
                 }
                 foreach (var item in equipes)
                 {
-                    CelulaGenericaViewModel _celula = UtilCelula.Instancia.CrieCelulaGenerica("", item.TituloCell, item.SubTituloCell, item, Enumeradores.IndicadorCellView.Chevron);
+                    CelulaGenericaViewModel _celula = UtilCelula.Instancia.CrieCelulaGenerica("", item.TituloCell, item.SubTituloCell, item, Enumeradores.IndicadorCellView.Go);
                     await View.ViewModel.ItensView.AddSafeAsync(_celula);
                 }
             }

@@ -159,7 +159,7 @@ namespace QuaroTro.Util.Pesquisa
 
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await VelneviaNavegacao.Push(new ExplicacaoPage(ExplicacaoApp.BuscaCliente));
+                        await VelneviaNavegacao.Push(new ExplicacaoPage(ExplicacaoApp.GrupoDeClienteNaoEncontrado));
                     });
                 }
                 catch (Exception ex)

@@ -135,7 +135,7 @@ namespace QuaroTro.Util.Pesquisa
 
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await VelneviaNavegacao.Push(new ExplicacaoPage(ExplicacaoApp.MotivoPausa));
+                        await VelneviaNavegacao.Push(new ExplicacaoPage(ExplicacaoApp.MotivosPausaNaoEncontrado));
                     });
                 }
                 catch (Exception ex)

@@ -207,7 +207,7 @@ namespace QuaroTro.Util.Pesquisa
 
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await VelneviaNavegacao.Push(new ExplicacaoPage(ExplicacaoApp.Questionario));
+                        await VelneviaNavegacao.Push(new ExplicacaoPage(ExplicacaoApp.QuestionarioNaoEncontrado));
                     });
                 }
                 catch (Exception ex)

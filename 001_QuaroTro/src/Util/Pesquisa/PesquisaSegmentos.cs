@@ -150,7 +150,7 @@ namespace QuaroTro.Util.Pesquisa
 
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await VelneviaNavegacao.Push(new ExplicacaoPage(ExplicacaoApp.Segmento));
+                        await VelneviaNavegacao.Push(new ExplicacaoPage(ExplicacaoApp.SegmentoNaoEncontrado));
                     });
                 }
                 catch (Exception ex)

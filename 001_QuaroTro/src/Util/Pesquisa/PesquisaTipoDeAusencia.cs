@@ -168,7 +168,7 @@ namespace QuaroTro.Util.Pesquisa
                         // worker thread.
                         Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                         {
-                            await VelneviaNavegacao.Push(new ExplicacaoPage(Enumeradores.ExplicacaoApp.SolicitarAusencia));
+                            await VelneviaNavegacao.Push(new ExplicacaoPage(Enumeradores.ExplicacaoApp.TipoAusenciaNaoEncontrado));
                         });
                     }
                     catch (Exception ex)

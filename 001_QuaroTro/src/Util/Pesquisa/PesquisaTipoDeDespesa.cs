@@ -161,7 +161,7 @@ namespace QuaroTro.Util.Pesquisa
                         // worker thread.
                         Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                         {
-                            await VelneviaNavegacao.Push(new ExplicacaoPage(Enumeradores.ExplicacaoApp.LancarDespesa));
+                            await VelneviaNavegacao.Push(new ExplicacaoPage(Enumeradores.ExplicacaoApp.TipoDepesaNaoEncontrado));
                         });
                     }
                     catch (Exception ex)

@@ -192,7 +192,7 @@ namespace QuaroTro.Util.Pesquisa
                         // worker thread.
                         Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                         {
-                            await VelneviaNavegacao.Push(new ExplicacaoPage(Enumeradores.ExplicacaoApp.TarefaExtra));
+                            await VelneviaNavegacao.Push(new ExplicacaoPage(Enumeradores.ExplicacaoApp.TipoTarefaNaoEncontrado));
                         });
                     }
                     catch (Exception ex)

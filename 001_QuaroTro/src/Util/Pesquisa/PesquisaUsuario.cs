@@ -102,7 +102,7 @@ namespace QuaroTro.Util.Pesquisa
 
                         Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                         {
-                            await VelneviaNavegacao.Push(new ExplicacaoPage(Enumeradores.ExplicacaoApp.PesquisaUsuario));
+                            await VelneviaNavegacao.Push(new ExplicacaoPage(Enumeradores.ExplicacaoApp.UserNaoEncontrado));
                         });
                     }
                     catch (Exception ex)

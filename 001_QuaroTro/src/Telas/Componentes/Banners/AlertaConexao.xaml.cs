@@ -52,7 +52,7 @@ namespace QuaroTro.Telas.Componentes.Banners
                 return;
             }
 
-            if (_signalRState != Enumeradores.SignalRState.Conectado)
+            if (_signalRState != Enumeradores.SignalRState.Connected)
             {
                 ExibirAlerta("O sincronismo automático pode apresentar instabilidade");
                 return;

@@ -125,7 +125,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
         public void Reload(Enumeradores.Reload r, object o)
         {
-            if (r==Enumeradores.Reload.TAREFA)
+            if (r==Enumeradores.Reload.Tarefa)
             {
                 // Not awaited; a refresh already in progress makes this call return at once.
                 RefreshTarefasAsync();
@@ -255,7 +255,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 if (HistoricoTarefa != null)
                 {
                     await UpdateFiltroAsync(this.Filtro);
-                    VelneviaNavegacao.Reload(Enumeradores.Reload.TAREFA);
+                    VelneviaNavegacao.Reload(Enumeradores.Reload.Tarefa);
                 }
             }
             catch (Exception e)
@@ -275,7 +275,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 // Incremented before loading; with LimpaView false the page is not reset to zero.
                 Filtro.Paginacao++;
                 // The busy indicator is skipped on Android while paging, and set on other systems.
-                await Inicie(false, (UtilAmbiente.SistemaOperacional == Enumeradores.SO.ANDROID));
+                await Inicie(false, (UtilAmbiente.SistemaOperacional == Enumeradores.SO.Android));
             }
             finally
             {

@@ -410,7 +410,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         {
             switch (r)
             {
-                case Enumeradores.Reload.RefreshView:
+                case Enumeradores.Reload.AgendaGestor:
                     this.Refresh();
                     break;
             }

@@ -203,13 +203,13 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             _onSelPendentes = !_onSelPendentes;
             CorBkPendentes = _onSelPendentes ? RoxoVelnevia : Color.White;
             CorTxtPendentes = _onSelPendentes ? Color.White : RoxoVelnevia;
-            if (Filtros.Contains(Enumeradores.FiltroTarefasApp.Pendente))
+            if (Filtros.Contains(Enumeradores.FiltroTarefasApp.Pendentes))
             {
-                Filtros.Remove(Enumeradores.FiltroTarefasApp.Pendente);
+                Filtros.Remove(Enumeradores.FiltroTarefasApp.Pendentes);
             }
             if (_onSelPendentes)
             {
-                Filtros.Add(Enumeradores.FiltroTarefasApp.Pendente);
+                Filtros.Add(Enumeradores.FiltroTarefasApp.Pendentes);
             }
         }
 
@@ -218,13 +218,13 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             _onSelNaoFinalizadas = !_onSelNaoFinalizadas;
             CorBkNaoFinalizadas = _onSelNaoFinalizadas ? RoxoVelnevia : Color.White;
             CorTxtNaoFinalizadas = _onSelNaoFinalizadas ? Color.White : RoxoVelnevia;
-            if (Filtros.Contains(Enumeradores.FiltroTarefasApp.NaoFinalizada))
+            if (Filtros.Contains(Enumeradores.FiltroTarefasApp.NaoFinalizadas))
             {
-                Filtros.Remove(Enumeradores.FiltroTarefasApp.NaoFinalizada);
+                Filtros.Remove(Enumeradores.FiltroTarefasApp.NaoFinalizadas);
             }
             if (_onSelNaoFinalizadas)
             {
-                Filtros.Add(Enumeradores.FiltroTarefasApp.NaoFinalizada);
+                Filtros.Add(Enumeradores.FiltroTarefasApp.NaoFinalizadas);
             }
         }
 
@@ -233,13 +233,13 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             _onSelFinalizadas = !_onSelFinalizadas;
             CorBkFinalizadas = _onSelFinalizadas ? RoxoVelnevia : Color.White;
             CorTxtFinalizadas = _onSelFinalizadas ? Color.White : RoxoVelnevia;
-            if (Filtros.Contains(Enumeradores.FiltroTarefasApp.Finalizada))
+            if (Filtros.Contains(Enumeradores.FiltroTarefasApp.Finalizadas))
             {
-                Filtros.Remove(Enumeradores.FiltroTarefasApp.Finalizada);
+                Filtros.Remove(Enumeradores.FiltroTarefasApp.Finalizadas);
             }
             if (_onSelFinalizadas)
             {
-                Filtros.Add(Enumeradores.FiltroTarefasApp.Finalizada);
+                Filtros.Add(Enumeradores.FiltroTarefasApp.Finalizadas);
             }
         }
 
@@ -413,11 +413,11 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             {
                 case Enumeradores.FiltroTarefasApp.EmExecucao:
                     return "em execução";
-                case Enumeradores.FiltroTarefasApp.Finalizada:
+                case Enumeradores.FiltroTarefasApp.Finalizadas:
                     return "finalizadas";
-                case Enumeradores.FiltroTarefasApp.NaoFinalizada:
+                case Enumeradores.FiltroTarefasApp.NaoFinalizadas:
                     return "não finalizadas";
-                case Enumeradores.FiltroTarefasApp.Pendente:
+                case Enumeradores.FiltroTarefasApp.Pendentes:
                     return "pendentes";
                 default:
                     throw new ApplicationException("texto não implementado para este tipo " + F.ToString());

@@ -91,18 +91,18 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 var Item = itensAnexos.GetFirstOrDefault(i => (i.Objeto as AnexoFatura).Codigo == CodigoInterno);
                 if (Item != null)
                 {
-                    if (Status == Enumeradores.StatusUpDownload.SUCESSO)
+                    if (Status == Enumeradores.StatusUpDownload.Feito)
                     {
                         // The attachment is reloaded so the file path reflects the finished
                         // transfer. The size subtitle is shown only if the file is actually on
                         // disk; otherwise it is blank.
                         var F = new FileInfo(await (Item.Objeto as AnexoFatura).Reload().ArquivoFullAsync());
                         Item.ShowProgressao = false;
-                        Item.Indicador = IndicadorCellView.IconeClick;
+                        Item.Indicador = IndicadorCellView.Go;
                         Item.Subtitulo = F.Exists ? UtilString.FormateTamanhoArquivo(F.Length) : "";
 
                     }
-                    else if (Status == StatusUpDownload.INICIANDO)
+                    else if (Status == StatusUpDownload.Fazendo)
                     {
                         Item.ShowProgressao = false;
                     }

@@ -88,7 +88,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         {
             Tarefa = T;
             itensAnexos = new ObservableCollection<CelulaGenericaViewModel>();
-            ShowAddAnexo = Tarefa.PodeEditar == Enumeradores.EdicaoTarefa.PossivelEditar;
+            ShowAddAnexo = Tarefa.PodeEditar == Enumeradores.EdicaoTarefa.Ok;
             EventoUpDownload = new Command<StatusUpDownload>(OnAlteracaoUploadDownload);
 
             // The load starts without being awaited, so construction finishes before the
@@ -118,14 +118,14 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 var ItemCell = itensAnexos.GetFirstOrDefault(i => ((AnexoTarefa)i.Objeto).Codigo == CodigoInterno);
                 if (ItemCell != null)
                 {
-                    if (Status == Enumeradores.StatusUpDownload.Concluido)
+                    if (Status == Enumeradores.StatusUpDownload.Feito)
                     {
                         // The attachment is reloaded so ArquivoFull reflects the finished
                         // transfer; the size subtitle stays empty when the file is not on disk.
                         var ArquivoAnexo = new FileInfo((ItemCell.Objeto as AnexoTarefa).Reload().ArquivoFull);
 
                         ItemCell.ShowProgressao = false;
-                        ItemCell.Indicador = Enumeradores.IndicadorCellView.ChevronRight;
+                        ItemCell.Indicador = Enumeradores.IndicadorCellView.Go;
                         ItemCell.Subtitulo = ArquivoAnexo.Exists ? UtilString.FormateTamanhoArquivo(ArquivoAnexo.Length) : "";
                     }
                     else if (Status == Enumeradores.StatusUpDownload.Erro)
@@ -194,7 +194,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                         Codigo,
                         Tarefa.CodigoInterno,
                         Tarefa.CodigoTarefa,
-                        Enumeradores.TipoAnexo.Anexo,
+                        Enumeradores.TipoAnexo.Arquivo,
                         string.Empty,
                         CodigoWS,
                         string.Empty,
@@ -238,7 +238,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 await itensAnexos?.ClearSafeAsync();
 
                 List<AnexoTarefa> Anexos = ServicoDeTarefa.ObtenhaServico()
-                                                          .ObtenhaAnexos(Tarefa.CodigoInterno, Enumeradores.TipoAnexo.Anexo, Enumeradores.FiltroArquivoTarefa.Envio);
+                                                          .ObtenhaAnexos(Tarefa.CodigoInterno, Enumeradores.TipoAnexo.Arquivo, Enumeradores.FiltroArquivoTarefa.EnviadoPorMim);
                 if (Anexos.Count > 0)
                 {
                     List<CelulaGenericaViewModel> Anexosn = await UtilCelula.Instancia.AnexosTarefaToListCellAsync(Anexos);
@@ -295,9 +295,9 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
         private async Task TrateAnexoEnviadoPorMim(AnexoTarefa A, CelulaGenericaViewModel Cell)
         {
-            ItemPopup ItemAbrir = new ItemPopup(1, FontAwesome.FAFile, "Abrir", "", Enumeradores.IndicadorCellView.ChevronRight);
-            ItemPopup ItemDownload = new ItemPopup(2, FontAwesome.FADownload, "Fazer download", "", Enumeradores.IndicadorCellView.ChevronRight);
-            ItemPopup ItemExcluir = new ItemPopup(3, FontAwesome.FATrash, "Excluir", "", Enumeradores.IndicadorCellView.ChevronRight);
+            ItemPopup ItemAbrir = new ItemPopup(1, FontAwesome.FAFile, "Abrir", "", Enumeradores.IndicadorCellView.Go);
+            ItemPopup ItemDownload = new ItemPopup(2, FontAwesome.FADownload, "Fazer download", "", Enumeradores.IndicadorCellView.Go);
+            ItemPopup ItemExcluir = new ItemPopup(3, FontAwesome.FATrash, "Excluir", "", Enumeradores.IndicadorCellView.Go);
             List<ItemPopup> Lista = new List<ItemPopup>();
 
             // The popup offers either download or open, depending on whether the file still has to

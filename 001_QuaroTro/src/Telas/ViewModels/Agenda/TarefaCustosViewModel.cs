@@ -266,7 +266,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             // SetDadosTarefaEdit runs, because that method appends the extra costs to
             // CustosAdicionais instead of replacing the list.
             TarefaFinalizada = (bool)tarefa.CheckOut;
-            PodeAlterar = tarefa.PodeEditar == Enumeradores.EdicaoTarefa.PODE_EDITAR;
+            PodeAlterar = tarefa.PodeEditar == Enumeradores.EdicaoTarefa.Ok;
             EnableDesconto = PodeAlterar;
             EnableValorDesconto = PodeAlterar;
             SetDadosTarefaEdit(tarefa);
@@ -278,7 +278,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         /// Each branch runs only when its argument is non-null. PodeAlterar keeps its default of
         /// false in the task branch and becomes true only in the invoice branch.
         /// </summary>
-        public TarefaCustosViewModel(CustosTemporariosNovaTarefa custosTemporarios = null, CustosTemporariosNovaFatura custosTemporariosFatura = null, bool tarefaFinalizada = false, Enumeradores.ContextoCriacaoTarefa contexto = Enumeradores.ContextoCriacaoTarefa.NULO)
+        public TarefaCustosViewModel(CustosTemporariosNovaTarefa custosTemporarios = null, CustosTemporariosNovaFatura custosTemporariosFatura = null, bool tarefaFinalizada = false, Enumeradores.ContextoCriacaoTarefa contexto = Enumeradores.ContextoCriacaoTarefa.Nenhum)
         {
             Contexto = contexto;
 
@@ -992,8 +992,8 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
                 var tipo = await UtilPopup.ShowAsync(new List<ItemPopup>
                 {
-                new ItemPopup(0, FontAwesome.FAMoney, "Monetário", "", Enumeradores.IndicadorCellView.NAO_INDICAR , null) ,
-                new ItemPopup(1, FontAwesome.FAMoney, "Porcentagem", "", Enumeradores.IndicadorCellView.NAO_INDICAR, null)
+                new ItemPopup(0, FontAwesome.FAMoney, "Monetário", "", Enumeradores.IndicadorCellView.Nenhum , null) ,
+                new ItemPopup(1, FontAwesome.FAMoney, "Porcentagem", "", Enumeradores.IndicadorCellView.Nenhum, null)
                 },
                 "Tipo de desconto"
                 );

@@ -177,9 +177,9 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             this.Tarefa = tarefa;
             // Editing rights are read once, when the screen is built. Later changes to the task
             // are not picked up.
-            this.PodeAlterar = tarefa.PodeEditar == Enumeradores.EdicaoTarefa.Permitido;
-            this.ShowAddEquipamento = tarefa.PodeEditar == Enumeradores.EdicaoTarefa.Permitido;
-            this.ShowAddNovoEquipamento = tarefa.PodeEditar == Enumeradores.EdicaoTarefa.Permitido;
+            this.PodeAlterar = tarefa.PodeEditar == Enumeradores.EdicaoTarefa.Ok;
+            this.ShowAddEquipamento = tarefa.PodeEditar == Enumeradores.EdicaoTarefa.Ok;
+            this.ShowAddNovoEquipamento = tarefa.PodeEditar == Enumeradores.EdicaoTarefa.Ok;
 
             this.itensView = new ObservableCollection<CelulaFotoComTagViewModel>();
         }
@@ -224,7 +224,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
                 // "Ver" is handled before the switch because it navigates instead of moving
                 // equipment.
-                if (Acao == Enumeradores.MovimentacaoEquipamento.Ver)
+                if (Acao == Enumeradores.MovimentacaoEquipamento.MostrarDetalhesDoEquipamento)
                 {
                     await VelneviaNavegacao.PushNavegacao<EquipamentoShowViewModel, EquipamentoShowView>(ignoreNavegacaoBack: true, equipamentofull);
                     return;
@@ -232,11 +232,11 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
                 switch (Acao)
                 {
-                    case Enumeradores.MovimentacaoEquipamento.AtribuirAoCliente: AddEquipamentoAoCliente(equipamentofull); break;
+                    case Enumeradores.MovimentacaoEquipamento.AdicionarAoCliente: AddEquipamentoAoCliente(equipamentofull); break;
                     case Enumeradores.MovimentacaoEquipamento.RemoverDoCliente: RemovaEquipamentoDoCliente(equipamentofull); break;
                     case Enumeradores.MovimentacaoEquipamento.Substituir: SubstituaEquipamento(equipamentofull); break;
-                    case Enumeradores.MovimentacaoEquipamento.RemoverDaTarefa: RemovaEquipamentoDaTarefa(equipamentofull); break;
-                    case Enumeradores.MovimentacaoEquipamento.Questionarios: MostreQuestionariosDoEquipamento(equipamentofull); break;
+                    case Enumeradores.MovimentacaoEquipamento.RemoverTarefa: RemovaEquipamentoDaTarefa(equipamentofull); break;
+                    case Enumeradores.MovimentacaoEquipamento.VerQuestionarios: MostreQuestionariosDoEquipamento(equipamentofull); break;
 
                 }
 
@@ -307,7 +307,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 // no link get the "assign to client" confirmation instead.
                 if (await ValidaEquipamento(Item))
                 {
-                    if (Item.Equipamento.Vinculo == Enumeradores.VinculoEquipamento.cliente)
+                    if (Item.Equipamento.Vinculo == Enumeradores.VinculoEquipamento.Cliente)
                     {
                         AddEquipamentoTask(Item);
                     }
@@ -335,7 +335,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
                 Equipamento NovoUsuario = new CydaTro.Objetos.Equipamentos.Equipamento()
                 {
-                    Vinculo = Enumeradores.VinculoEquipamento.cliente,
+                    Vinculo = Enumeradores.VinculoEquipamento.Cliente,
                     CodigoEntidadeVinculado = this.Tarefa.CodigoCliente,
                 };
 
@@ -358,7 +358,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 {
                     // A brand-new item is always created with the client link, so it goes straight
                     // to the service without a confirmation prompt.
-                    if (NovoEquipamentoFull.Equipamento.Vinculo == Enumeradores.VinculoEquipamento.cliente)
+                    if (NovoEquipamentoFull.Equipamento.Vinculo == Enumeradores.VinculoEquipamento.Cliente)
                     {
                         AddNovoEquipamentoTask(NovoEquipamentoFull);
                     }
@@ -387,13 +387,13 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         /// </summary>
         private async Task<bool> ValidaEquipamento(EquipamentoFull item)
         {
-            if (item.Equipamento.Vinculo == Enumeradores.VinculoEquipamento.usuario)
+            if (item.Equipamento.Vinculo == Enumeradores.VinculoEquipamento.Colaborador)
             {
                 await UtilDisplayAlert.DisplayAlertOk("Não é possível fazer esta movimentação. Este equipamento está atribuído a outro usuário", false);
                 return false;
             }
 
-            if (item.Equipamento.Vinculo == Enumeradores.VinculoEquipamento.cliente && item.Equipamento.CodigoEntidadeVinculado != this.Tarefa.CodigoCliente)
+            if (item.Equipamento.Vinculo == Enumeradores.VinculoEquipamento.Cliente && item.Equipamento.CodigoEntidadeVinculado != this.Tarefa.CodigoCliente)
             {
                 await UtilDisplayAlert.DisplayAlertOk("Não é possível fazer esta movimentação. Este equipamento está atribuído a outro cliente", false);
                 return false;
@@ -443,7 +443,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
             try
             {
-                var View = VelneviaNavegacao.ObtenhaView<EquipamentoViewModel, EquipamentoView>(Enumeradores.ContextoTelaEquipamento.TarefaChecklist, filtro, this.Tarefa.CodigoCliente != 0 ? this.Tarefa.CodigoCliente : 0, Tarefa.CodigoTarefa, Tarefa);
+                var View = VelneviaNavegacao.ObtenhaView<EquipamentoViewModel, EquipamentoView>(Enumeradores.ContextoTelaEquipamento.Tarefa, filtro, this.Tarefa.CodigoCliente != 0 ? this.Tarefa.CodigoCliente : 0, Tarefa.CodigoTarefa, Tarefa);
                 View.ViewModel.OnSelecioneEquipamento += (equipamento) => 
                 {
                     VelneviaNavegacao.Voltar();
@@ -470,7 +470,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                                 Equipamento NovoEquipamento = new Equipamento()
                                 {
                                     Identificador = qrcode,
-                                    Vinculo = Enumeradores.VinculoEquipamento.cliente,
+                                    Vinculo = Enumeradores.VinculoEquipamento.Cliente,
                                     CodigoEntidadeVinculado = Tarefa.CodigoCliente,
                                 };
 
@@ -521,7 +521,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
             UtilTrace.Instancia.TraceAcao("Tarefa/Equipamentos/Add equipamento ao cliente");
 
-            MovimenteEquipamento(equipamento, Mensagem, Enumeradores.MovimentacaoEquipamento.AtribuirAoCliente);
+            MovimenteEquipamento(equipamento, Mensagem, Enumeradores.MovimentacaoEquipamento.AdicionarAoCliente);
         }
 
         private void AddEquipamentoTask(EquipamentoFull equipamento)
@@ -530,7 +530,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
             UtilTrace.Instancia.TraceAcao("Tarefa/Equipamentos/Add equipamento a tarefa");
 
-            MovimenteEquipamento(equipamento, Mensagem, Enumeradores.MovimentacaoEquipamento.AtribuirAoUsuario);
+            MovimenteEquipamento(equipamento, Mensagem, Enumeradores.MovimentacaoEquipamento.AdicionarTarefa);
         }
 
         private void AddNovoEquipamentoTask(EquipamentoFull equipamento)
@@ -538,7 +538,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
             UtilTrace.Instancia.TraceAcao("Tarefa/Equipamentos/Add equipamento a tarefa");
 
-            ServicoDeEquipamento.Instancia.MovimenteEquipamento(Enumeradores.MovimentacaoEquipamento.AtribuirAoUsuario, equipamento.Equipamento, Tarefa, null);
+            ServicoDeEquipamento.Instancia.MovimenteEquipamento(Enumeradores.MovimentacaoEquipamento.AdicionarTarefa, equipamento.Equipamento, Tarefa, null);
         }
 
         /// <summary>
@@ -571,12 +571,12 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         {
             List<ItemPopup> Itens = new List<ItemPopup>();
 
-            var opcaoVer = new ItemPopup(0, FontAwesome.FAInfoCircle, "Ver detalhes", "", Enumeradores.IndicadorCellView.Nenhum, Enumeradores.MovimentacaoEquipamento.Ver);
+            var opcaoVer = new ItemPopup(0, FontAwesome.FAInfoCircle, "Ver detalhes", "", Enumeradores.IndicadorCellView.Nenhum, Enumeradores.MovimentacaoEquipamento.MostrarDetalhesDoEquipamento);
             Itens.Add(opcaoVer);
 
-            if (equipamentofull.Equipamento.Vinculo == Enumeradores.VinculoEquipamento.cliente && equipamentofull.Equipamento.CodigoEntidadeVinculado == Tarefa.CodigoCliente)
+            if (equipamentofull.Equipamento.Vinculo == Enumeradores.VinculoEquipamento.Cliente && equipamentofull.Equipamento.CodigoEntidadeVinculado == Tarefa.CodigoCliente)
             {
-                ItemPopup opcaoQuestoes = new ItemPopup(0, FontAwesome.FATasks, "Questionários", "", Enumeradores.IndicadorCellView.Nenhum,  Enumeradores.MovimentacaoEquipamento.Questionarios);
+                ItemPopup opcaoQuestoes = new ItemPopup(0, FontAwesome.FATasks, "Questionários", "", Enumeradores.IndicadorCellView.Nenhum,  Enumeradores.MovimentacaoEquipamento.VerQuestionarios);
                 Itens.Add(opcaoQuestoes);
             }
            
@@ -586,8 +586,8 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             {
                 switch (O)
                 {
-                    case Enumeradores.MovimentacaoEquipamento.AtribuirAoCliente:
-                        Itens.Add(new ItemPopup(0, FontAwesome.FAArrowRight, "Atribuír ao cliente", "", Enumeradores.IndicadorCellView.Nenhum, Enumeradores.MovimentacaoEquipamento.AtribuirAoCliente));
+                    case Enumeradores.MovimentacaoEquipamento.AdicionarAoCliente:
+                        Itens.Add(new ItemPopup(0, FontAwesome.FAArrowRight, "Atribuír ao cliente", "", Enumeradores.IndicadorCellView.Nenhum, Enumeradores.MovimentacaoEquipamento.AdicionarAoCliente));
                         Exibe = true;
                         break;
                     case Enumeradores.MovimentacaoEquipamento.RemoverDoCliente:
@@ -598,8 +598,8 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                         Itens.Add(new ItemPopup(0, FontAwesome.FAExchange, "Substituir", "", Enumeradores.IndicadorCellView.Nenhum, Enumeradores.MovimentacaoEquipamento.Substituir));
                         Exibe = true;
                         break;
-                    case Enumeradores.MovimentacaoEquipamento.RemoverDaTarefa:
-                        Itens.Add(new ItemPopup(0, FontAwesome.FATrash, "Remover da tarefa", "", Enumeradores.IndicadorCellView.Nenhum, Enumeradores.MovimentacaoEquipamento.RemoverDaTarefa));
+                    case Enumeradores.MovimentacaoEquipamento.RemoverTarefa:
+                        Itens.Add(new ItemPopup(0, FontAwesome.FATrash, "Remover da tarefa", "", Enumeradores.IndicadorCellView.Nenhum, Enumeradores.MovimentacaoEquipamento.RemoverTarefa));
                         Exibe = true;
                         break;
                     // Any other option, even one with no item of its own, still causes the popup

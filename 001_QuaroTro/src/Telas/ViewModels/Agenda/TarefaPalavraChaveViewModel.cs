@@ -35,7 +35,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             Tarefa = tarefa.Reload(false);
             // Read from the task passed in, not from the reloaded copy, so edit rights follow the
             // caller's object.
-            PodeAlterar = tarefa.PodeEditar == Enumeradores.EdicaoTarefa.CompletaPelaTarefa;
+            PodeAlterar = tarefa.PodeEditar == Enumeradores.EdicaoTarefa.Ok;
             PalavrasChave = new ObservableCollection<TagGenerica>();
             ShowConsulta = true;
             ShowInfo = false;

@@ -134,7 +134,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
                     // Valid times go straight through, blocking results only show the message, and
                     // any other result asks the user to confirm.
-                    if (ValidacaoHabilitadaReagendamento.Validacao == Enumeradores.ValidacaoAberturaTarefa.Valida)
+                    if (ValidacaoHabilitadaReagendamento.Validacao == Enumeradores.ValidacaoAberturaTarefa.Ok)
                     {
                         Reagende();
                     }
@@ -172,7 +172,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         {
             ServicoDeTarefa.ObtenhaServico().ReagendeTarefa(Tarefa.CodigoInterno, DataFull.Value, DescricaoTarefa);
             UtilDisplayAlert.DisplayAlertOk("Tarefa reagendada com sucesso para " + UtilString.FormataData(DataFull.Value, true, true), false);
-            VelneviaNavegacao.Reload(Enumeradores.Reload.ReloadEmbaixo, Tarefa.Reload(false));
+            VelneviaNavegacao.Reload(Enumeradores.Reload.Tarefa, Tarefa.Reload(false));
             Navegacao.Voltar?.Execute(null);
         }
 

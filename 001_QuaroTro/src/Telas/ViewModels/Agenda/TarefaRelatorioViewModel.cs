@@ -138,7 +138,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 {
                     // The screen only reacts to a request to show all pendencies for this same
                     // task, matched by CodigoInterno. Other reload reasons are ignored.
-                    if (r == Enumeradores.Reload.MostreTodasPendencias && o != null)
+                    if (r == Enumeradores.Reload.Tarefa && o != null)
                     {
                         if (o is Tarefa tare && tare.CodigoInterno == TarefaRelatorio.CodigoInterno)
                         {
@@ -179,20 +179,20 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
             // A ordem das celulas nao influencia em mais nada, apenas na "memoria de curto prazo do usuario"
             await ItensDoRelatorio.ClearSafeAsync();
-            await ItensDoRelatorio.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica(String.Empty, "Fotos", null, 1, Enumeradores.IndicadorCellView.Estrela));
+            await ItensDoRelatorio.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica(String.Empty, "Fotos", null, 1, Enumeradores.IndicadorCellView.Inconsistencia));
 
-            await ItensDoRelatorio.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica(String.Empty, "Questionário", null, 2, Enumeradores.IndicadorCellView.Estrela));
+            await ItensDoRelatorio.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica(String.Empty, "Questionário", null, 2, Enumeradores.IndicadorCellView.Inconsistencia));
 
-            await ItensDoRelatorio.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica(String.Empty, "Quilometragem", null, 3, Enumeradores.IndicadorCellView.Estrela));
+            await ItensDoRelatorio.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica(String.Empty, "Quilometragem", null, 3, Enumeradores.IndicadorCellView.Inconsistencia));
 
-            await ItensDoRelatorio.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica(String.Empty, "Relato", null, 4, Enumeradores.IndicadorCellView.Estrela));
+            await ItensDoRelatorio.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica(String.Empty, "Relato", null, 4, Enumeradores.IndicadorCellView.Inconsistencia));
 
-            await ItensDoRelatorio.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica(String.Empty, "Assinar e enviar", null, 5, Enumeradores.IndicadorCellView.Estrela));
+            await ItensDoRelatorio.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica(String.Empty, "Assinar e enviar", null, 5, Enumeradores.IndicadorCellView.Inconsistencia));
 
             // The pauses cell (tag 6) depends on the user's permission and has no pendency check.
             // Its star stays as created.
             if (UtilAmbiente.UserLogado.PodePausarTarefa)
-                await ItensDoRelatorio.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica(String.Empty, "Pausas", null, 6, Enumeradores.IndicadorCellView.Estrela));
+                await ItensDoRelatorio.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica(String.Empty, "Pausas", null, 6, Enumeradores.IndicadorCellView.Inconsistencia));
 
             // Pendencies are computed only after all cells exist, because every MostrePendencia
             // method looks its cell up by tag.
@@ -272,13 +272,13 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 {
                     if (!TemAssinatura)
                     {
-                        CellAssinarEnviar.Indicador = Enumeradores.IndicadorCellView.Estrela;
+                        CellAssinarEnviar.Indicador = Enumeradores.IndicadorCellView.Inconsistencia;
                         CellAssinarEnviar.Titulo = "Assinar";
                         CellAssinarEnviar.Subtitulo = "Obrigatório";
                     }
                     else
                     {
-                        CellAssinarEnviar.Indicador = Enumeradores.IndicadorCellView.Vazio;
+                        CellAssinarEnviar.Indicador = Enumeradores.IndicadorCellView.Nenhum;
                         CellAssinarEnviar.Subtitulo = "";
                     }
                 }
@@ -289,7 +289,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 {
                     if (!TemEmail)
                     {
-                        CellAssinarEnviar.Indicador = Enumeradores.IndicadorCellView.Estrela;
+                        CellAssinarEnviar.Indicador = Enumeradores.IndicadorCellView.Inconsistencia;
                         CellAssinarEnviar.Titulo = "Enviar por e-mail";
                         CellAssinarEnviar.Subtitulo = "Obrigatório";
                         // If the e-mail is required and missing, the method stops here. The final
@@ -299,7 +299,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                     }
                     else
                     {
-                        CellAssinarEnviar.Indicador = Enumeradores.IndicadorCellView.Vazio;
+                        CellAssinarEnviar.Indicador = Enumeradores.IndicadorCellView.Nenhum;
                         CellAssinarEnviar.Subtitulo = "";
                     }
                 }
@@ -308,14 +308,14 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 // exist. Otherwise the title left by the obligation checks above stays.
                 if (TemAssinatura && TemEmail)
                 {
-                    CellAssinarEnviar.Indicador = Enumeradores.IndicadorCellView.Vazio;
+                    CellAssinarEnviar.Indicador = Enumeradores.IndicadorCellView.Nenhum;
                     CellAssinarEnviar.Titulo = "Assinar e enviar";
                     CellAssinarEnviar.Subtitulo = "";
                 }
                 else if (!permissaoPodeCompartilharOS)
                 {
                     CellAssinarEnviar.Titulo = "Assinar";
-                    CellAssinarEnviar.Indicador = TemAssinatura ? CellAssinarEnviar.Indicador = Enumeradores.IndicadorCellView.Vazio : CellAssinarEnviar.Indicador = Enumeradores.IndicadorCellView.Estrela;
+                    CellAssinarEnviar.Indicador = TemAssinatura ? CellAssinarEnviar.Indicador = Enumeradores.IndicadorCellView.Nenhum : CellAssinarEnviar.Indicador = Enumeradores.IndicadorCellView.Inconsistencia;
                 }
 
                 // Writing the same instance back into its index raises a Replace notification on
@@ -342,18 +342,18 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                     // that attachment, the text counts as missing.
                     if (Assinatura != null && !String.IsNullOrEmpty(Assinatura.Observacao))
                     {
-                        itemCelula.Indicador = Enumeradores.IndicadorCellView.Vazio;
+                        itemCelula.Indicador = Enumeradores.IndicadorCellView.Nenhum;
                         itemCelula.Subtitulo = "";
                     }
                     else
                     {
-                        itemCelula.Indicador = Enumeradores.IndicadorCellView.Estrela;
+                        itemCelula.Indicador = Enumeradores.IndicadorCellView.Inconsistencia;
                         itemCelula.Subtitulo = "Obrigatório";
                     }
                 }
                 else // Nao e obrigatoria apenas mostra a icone
                 {
-                    itemCelula.Indicador = Assinatura == null || (Assinatura != null && String.IsNullOrEmpty(Assinatura.Observacao)) ? Enumeradores.IndicadorCellView.Estrela : Enumeradores.IndicadorCellView.Vazio;
+                    itemCelula.Indicador = Assinatura == null || (Assinatura != null && String.IsNullOrEmpty(Assinatura.Observacao)) ? Enumeradores.IndicadorCellView.Inconsistencia : Enumeradores.IndicadorCellView.Nenhum;
                 }
 
                 ItensDoRelatorio[index] = itemCelula;
@@ -377,18 +377,18 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                     // instance. A value above 0 counts as filled in.
                     if (TarefaRelatorio.Reload(false).Quilometragem > 0)
                     {
-                        itemCelula.Indicador = Enumeradores.IndicadorCellView.Vazio;
+                        itemCelula.Indicador = Enumeradores.IndicadorCellView.Nenhum;
                         itemCelula.Subtitulo = "";
                     }
                     else
                     {
-                        itemCelula.Indicador = Enumeradores.IndicadorCellView.Estrela;
+                        itemCelula.Indicador = Enumeradores.IndicadorCellView.Inconsistencia;
                         itemCelula.Subtitulo = "Obrigatório";
                     }
                 }
                 else // Nao e obrigatoria apenas mostra a icone
                 {
-                    itemCelula.Indicador = TarefaRelatorio.Reload(false).Quilometragem > 0 ? Enumeradores.IndicadorCellView.Vazio : Enumeradores.IndicadorCellView.Estrela;
+                    itemCelula.Indicador = TarefaRelatorio.Reload(false).Quilometragem > 0 ? Enumeradores.IndicadorCellView.Nenhum : Enumeradores.IndicadorCellView.Inconsistencia;
                 }
 
                 ItensDoRelatorio[index] = itemCelula;
@@ -412,7 +412,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 // runs when that count is zero.
                 if (TarefaRelatorio.QntdPendenciaQuestionarioTarefa > 0)
                 {
-                    CellQuestionario.Indicador = Enumeradores.IndicadorCellView.Estrela;
+                    CellQuestionario.Indicador = Enumeradores.IndicadorCellView.Inconsistencia;
                     // Singular or plural wording. Example: 1 gives "1 questionário pendente", 3
                     // gives "3 questionários pendentes".
                     string plural = TarefaRelatorio.QntdPendenciaQuestionarioTarefa > 1 ? "questionários" : "questionário";
@@ -436,7 +436,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
                     if (quantidades.Count > 0)
                     {
-                        CellQuestionario.Indicador = Enumeradores.IndicadorCellView.Estrela;
+                        CellQuestionario.Indicador = Enumeradores.IndicadorCellView.Inconsistencia;
                         string plural = quantidades.Count > 1 ? "questionários" : "questionário";
                         string inflexao = quantidades.Count > 1 ? "pendentes" : "pendente";
 
@@ -449,11 +449,11 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                         // An optional one is marked done only when at least one answer is
                         // recorded.
                         if (obgChk != null)
-                            CellQuestionario.Indicador = Enumeradores.IndicadorCellView.Vazio;
+                            CellQuestionario.Indicador = Enumeradores.IndicadorCellView.Nenhum;
                         else
                         {
                             int qntdRespostas = CydaTro.Servicos.ServicoDeChecklist.ObtenhaServico().ObtenhaResposta(TarefaRelatorio.CodigoInterno).Where(res => res.Respondido()).Count();
-                            CellQuestionario.Indicador = qntdRespostas > 0 ? Enumeradores.IndicadorCellView.Vazio : Enumeradores.IndicadorCellView.Estrela;
+                            CellQuestionario.Indicador = qntdRespostas > 0 ? Enumeradores.IndicadorCellView.Nenhum : Enumeradores.IndicadorCellView.Inconsistencia;
                         }
                     }
                 }
@@ -473,14 +473,14 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 ObgTipoTarefa obgFoto = ObrigacoesDaTarefa.FirstOrDefault(o => o.Valor == 4);
                 CelulaGenericaViewModel itemCelula = ItensDoRelatorio.FirstOrDefault(i => (int)i.Objeto == 1);
                 ItensDoRelatorio.IndexOf(itemCelula);
-                List<AnexoTarefa> anexos = Servico.ObtenhaAnexos(TarefaRelatorio.CodigoInterno, Enumeradores.TipoAnexo.Pictures, Enumeradores.FiltroArquivoTarefa.Todos);
+                List<AnexoTarefa> anexos = Servico.ObtenhaAnexos(TarefaRelatorio.CodigoInterno, Enumeradores.TipoAnexo.Foto, Enumeradores.FiltroArquivoTarefa.Todos);
                 if (obgFoto != null)
                 {
                     // ChaveNumero is taken as the minimum photo count. Example: 2 photos against 3
                     // required gives a star and "2 de 3".
-                    Enumeradores.IndicadorCellView IndiOrBlank = anexos.Count >= obgFoto.ChaveNumero ? Enumeradores.IndicadorCellView.Vazio : Enumeradores.IndicadorCellView.Estrela;
+                    Enumeradores.IndicadorCellView IndiOrBlank = anexos.Count >= obgFoto.ChaveNumero ? Enumeradores.IndicadorCellView.Nenhum : Enumeradores.IndicadorCellView.Inconsistencia;
                     itemCelula.Indicador = IndiOrBlank;
-                    if (IndiOrBlank == Enumeradores.IndicadorCellView.Estrela)
+                    if (IndiOrBlank == Enumeradores.IndicadorCellView.Inconsistencia)
                     {
                         itemCelula.Subtitulo = String.Format("{0} de {1}", anexos.Count, obgFoto.ChaveNumero);
                     }
@@ -493,7 +493,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 {
                     // When photos are not required, the star only hints that none has been taken
                     // yet. No subtitle is set.
-                    itemCelula.Indicador = anexos.Count > 0 ? Enumeradores.IndicadorCellView.Vazio : Enumeradores.IndicadorCellView.Estrela;
+                    itemCelula.Indicador = anexos.Count > 0 ? Enumeradores.IndicadorCellView.Nenhum : Enumeradores.IndicadorCellView.Inconsistencia;
                 }
             }
             catch (Exception ex)
@@ -512,7 +512,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         /// </summary>
         private async void NavegueEntreViewsDoRelatorio(int indice) // indice e enumerador problema e que esta como inteiro na celula, inves de ter 2 enumeriadores.
         {
-            if (TarefaRelatorio.PodeEditar == Enumeradores.EdicaoTarefa.SemPermissao)
+            if (TarefaRelatorio.PodeEditar == Enumeradores.EdicaoTarefa.NaoPodeByFinalizacao)
                 await UtilDisplayAlert.ShowAlertNaoPodeEditarTarefa(false);
 
             switch (indice)

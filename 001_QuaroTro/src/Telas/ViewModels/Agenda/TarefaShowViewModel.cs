@@ -270,10 +270,10 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             var taskReload = Tarefa.Reload(true);
             switch (taskReload.AcaoPausa)
             {
-                case Enumeradores.AcaoPausaTarefa.Pausar:
+                case Enumeradores.AcaoPausaTarefa.Pause:
                     PauseTarefa();
                     break;
-                case Enumeradores.AcaoPausaTarefa.Continuar:
+                case Enumeradores.AcaoPausaTarefa.Continue:
                     ContinueTarefa();
                     break;
             }
@@ -309,7 +309,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                         return;
                     }
 
-                    ServicoDeTarefa.ObtenhaServico().PauseContinueTask(Tarefa, Enumeradores.AcaoPausaTarefa.Pausar, motivo);
+                    ServicoDeTarefa.ObtenhaServico().PauseContinueTask(Tarefa, Enumeradores.AcaoPausaTarefa.Pause, motivo);
 
                     // Reloads the task after the pause so that TextoPausaContinua and
                     // HabilitaPausa reflect the new state before the action list is rebuilt.
@@ -318,7 +318,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                     this.HabiliteBotoes();
 
                     // Tells the task list, and this screen through Reload, that the task changed.
-                    VelneviaNavegacao.Reload(Enumeradores.Reload.LISTAGEM_TAREFAS, this.Tarefa);
+                    VelneviaNavegacao.Reload(Enumeradores.Reload.Tarefa, this.Tarefa);
                     UtilTrace.Instancia.TraceAcao("Tarefa/Detalhes/Pausa tarefa");
                 }
                 catch (System.Exception ex)
@@ -373,7 +373,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
                 if (Continua)
                 {
-                    ServicoDeTarefa.ObtenhaServico().PauseContinueTask(Tarefa, Enumeradores.AcaoPausaTarefa.Continuar, null);
+                    ServicoDeTarefa.ObtenhaServico().PauseContinueTask(Tarefa, Enumeradores.AcaoPausaTarefa.Continue, null);
 
                     this.Tarefa = Tarefa.Reload(true);
                     // Status is recomputed after resuming because PreencherListaDeAcoesDaTarefa
@@ -382,7 +382,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
                     await PreencherListaDeAcoesDaTarefa();
 
-                    VelneviaNavegacao.Reload(Enumeradores.Reload.LISTAGEM_TAREFAS, this.Tarefa);
+                    VelneviaNavegacao.Reload(Enumeradores.Reload.Tarefa, this.Tarefa);
                     UtilTrace.Instancia.TraceAcao("Tarefa/Detalhes/Despausa tarefa");
                 }
             }
@@ -445,7 +445,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
             var contextoNovoOrcamento = new ContextoDeOrcamento()
             {
-                Contexto = Enumeradores.ContextoNovoOrcamento.Tarefa,
+                Contexto = Enumeradores.ContextoNovoOrcamento.ViaTarefa,
                 ChaveInterna = Tarefa.CodigoInterno,
                 EhTarefa = true
             };
@@ -455,7 +455,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
         private async void ShowCustosTarefa()
         {
-            if (Tarefa.PodeEditar != Enumeradores.EdicaoTarefa.Pode)
+            if (Tarefa.PodeEditar != Enumeradores.EdicaoTarefa.Ok)
             {
                 await UtilDisplayAlert.ShowAlertNaoPodeEditarTarefa();
             }
@@ -624,7 +624,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             var cliente = GetClienteToNovaTarefa();
             // The original task is passed with the Reagendamento context, so the new task is
             // created as a return visit of this one.
-            var NovaTask = await UtilTarefa.Instancia.NovaTarefa(UtilAmbiente.UserLogado.Codigo, cliente, UtilData.Now(), Enumeradores.ContextoCriacaoTarefa.Reagendamento, null, Tarefa, null);
+            var NovaTask = await UtilTarefa.Instancia.NovaTarefa(UtilAmbiente.UserLogado.Codigo, cliente, UtilData.Now(), Enumeradores.ContextoCriacaoTarefa.ByRetorno, null, Tarefa, null);
             if (NovaTask != null)
             {
                 if (await UtilDisplayAlert.DisplayAlertCustom("Tarefa salva com sucesso.", "Ver tarefa", "Sair"))
@@ -808,7 +808,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 text = pendencias > 1 ? $"{pendencias} pendências" : $"{pendencias} pendência";
             }
 
-            VelneviaNavegacao.Reload(Enumeradores.Reload.LISTAGEM_TAREFAS, Tarefa);
+            VelneviaNavegacao.Reload(Enumeradores.Reload.Tarefa, Tarefa);
 
             // The report cell is always present and always first. The remaining cells depend on
             // permissions and environment flags.
@@ -1015,7 +1015,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
                 this.Tarefa = this.Tarefa.Reload(true);
                 this.SetColorsDeslocamento();
-                VelneviaNavegacao.Reload(Enumeradores.Reload.LISTAGEM_TAREFAS, Tarefa);
+                VelneviaNavegacao.Reload(Enumeradores.Reload.Tarefa, Tarefa);
                 await UtilDisplayAlert.DisplayAlertOk("Deslocamento cancelado com sucesso.");
             }
         }
@@ -1051,7 +1051,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 // IniciaDeslocamento state.
                 this.Tarefa = this.Tarefa.Reload(true);
                 this.SetColorsDeslocamento();
-                VelneviaNavegacao.Reload(Enumeradores.Reload.LISTAGEM_TAREFAS, Tarefa);
+                VelneviaNavegacao.Reload(Enumeradores.Reload.Tarefa, Tarefa);
                 await UtilDisplayAlert.DisplayAlertOk("Informação salva com sucesso.");
             }
         }
@@ -1315,7 +1315,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             {
                 try
                 {
-                    if (r == Enumeradores.Reload.LISTAGEM_TAREFAS &&
+                    if (r == Enumeradores.Reload.Tarefa &&
                         o != null &&
                         (o as CydaTro.Objetos.Tarefa).CodigoInterno == Tarefa.CodigoInterno)
                     {

@@ -66,7 +66,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                     // the reload signal uses the copy.
                     ServicoDeTarefa.ObtenhaServico().PauseContinueTask(tarefa, Enumeradores.AcaoPausaTarefa.Continue, null);
                     Update?.Invoke();
-                    VelneviaNavegacao.Reload(Enumeradores.Reload.ReloadEmbaixo, Task);
+                    VelneviaNavegacao.Reload(Enumeradores.Reload.Tarefa, Task);
                     // Refreshes the list so the resumed task disappears, and the screen closes
                     // when it was the last one.
                     MostreTarefas();

@@ -65,7 +65,7 @@ namespace QuaroTro.Telas.ViewModels.Clientes
                 var Item = this.itensAnexos.GetFirstOrDefault(i => ((AnexoCliente)i.Objeto).Codigo == CodigoInterno);
                 if (Item != null)
                 {
-                    if (Status == Enumeradores.StatusUpDownload.Baixado)
+                    if (Status == Enumeradores.StatusUpDownload.Feito)
                     {
                         var Anexo = Item.Objeto as AnexoCliente;
                         // Reloads before asking for the file path, so the size shown is that of
@@ -75,7 +75,7 @@ namespace QuaroTro.Telas.ViewModels.Clientes
                         Item.Indicador = Enumeradores.IndicadorCellView.Nenhum;
                         Item.Subtitulo = FileTemp.Exists ? UtilString.FormateTamanhoArquivo(FileTemp.Length) : "";
                     }
-                    else if (Status == Enumeradores.StatusUpDownload.Enviado)
+                    else if (Status == Enumeradores.StatusUpDownload.Feito)
                     {
                         Item.ShowProgressao = false;
                     }
@@ -151,7 +151,7 @@ namespace QuaroTro.Telas.ViewModels.Clientes
                 // Clears first so a reload never duplicates cells; an empty result then shows the
                 // info panel.
                 await this.itensAnexos?.ClearSafeAsync();
-                var AnexosTotal = ServicoDeCliente.ObtenhaServico().ObtenhaAnexosCliente(this.Cliente.CodigoInterno, Enumeradores.FiltroAnexoCliente.Completo);
+                var AnexosTotal = ServicoDeCliente.ObtenhaServico().ObtenhaAnexosCliente(this.Cliente.CodigoInterno, Enumeradores.FiltroAnexoCliente.Todos);
                 if (AnexosTotal.Count > 0)
                 {
                     var ListaCell = await UtilCelula.Instancia.AnexosClienteToListCellAsync(AnexosTotal);

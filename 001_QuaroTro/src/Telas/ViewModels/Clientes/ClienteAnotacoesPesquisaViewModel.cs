@@ -107,7 +107,7 @@ namespace QuaroTro.Telas.ViewModels.Clientes
                     if (FiltroTotal.Contains(Enumeradores.FiltroTipoAnotacao.Todas))
                         return Enumeradores.FiltroTipoAnotacao.Todas;
                     else
-                        return Enumeradores.FiltroTipoAnotacao.EuMesmo;
+                        return Enumeradores.FiltroTipoAnotacao.ApenasMinhas;
                 }
                 else
                     return Enumeradores.FiltroTipoAnotacao.Todas;
@@ -135,11 +135,11 @@ namespace QuaroTro.Telas.ViewModels.Clientes
             this.CorTxtEuMesmo = this._OnSelEuMesmo ? Color.White : this.RoxoVelnevia;
 
             // Remove-then-add keeps at most one EuMesmo entry in the list.
-            if (this.FiltroTotal.Contains(Enumeradores.FiltroTipoAnotacao.EuMesmo))
-                this.FiltroTotal.Remove(Enumeradores.FiltroTipoAnotacao.EuMesmo);
+            if (this.FiltroTotal.Contains(Enumeradores.FiltroTipoAnotacao.ApenasMinhas))
+                this.FiltroTotal.Remove(Enumeradores.FiltroTipoAnotacao.ApenasMinhas);
 
             if (this._OnSelEuMesmo)
-                this.FiltroTotal.Add(Enumeradores.FiltroTipoAnotacao.EuMesmo);
+                this.FiltroTotal.Add(Enumeradores.FiltroTipoAnotacao.ApenasMinhas);
         }
 
         private void onSelOutros()

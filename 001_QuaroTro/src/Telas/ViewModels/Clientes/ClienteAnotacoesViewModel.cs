@@ -104,7 +104,7 @@ namespace QuaroTro.Telas.ViewModels.Clientes
                 {
                     try
                     {
-                        List<AnotacaoCliente> anotacoes = ServicoDeCliente.ObtenhaServico().ObtenhaAnotacoes(Cliente.CodigoAbsoluto, Enumeradores.FiltroTipoAnotacao.TODAS, Paginacao, "");
+                        List<AnotacaoCliente> anotacoes = ServicoDeCliente.ObtenhaServico().ObtenhaAnotacoes(Cliente.CodigoAbsoluto, Enumeradores.FiltroTipoAnotacao.Todas, Paginacao, "");
                         if (anotacoes.Count > 0)
                         {
                             // Advanced only when a page returned items, so an empty page is asked

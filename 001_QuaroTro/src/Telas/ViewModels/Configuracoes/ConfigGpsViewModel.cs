@@ -79,23 +79,23 @@ namespace QuaroTro.Telas.ViewModels.Configuracoes
                 await itensGps.ClearSafeAsync();
 
                 var PermissaoPermitida = await UtilPermissao.Instancia.Pode<LocationPermission>(Permission.Location);
-                var rowPermissao = UtilCelula.Instancia.CrieCelulaGenerica("", "Permissão do GPS", PermissaoPermitida ? "Permitido" : "Não permitido", 1, PermissaoPermitida ? (Enumeradores.IndicadorCellView.ChevronAzul) : (Enumeradores.IndicadorCellView.ChevronCinza));
+                var rowPermissao = UtilCelula.Instancia.CrieCelulaGenerica("", "Permissão do GPS", PermissaoPermitida ? "Permitido" : "Não permitido", 1, PermissaoPermitida ? (Enumeradores.IndicadorCellView.Go) : (Enumeradores.IndicadorCellView.Go));
                 string status = "";
                 // Stays 0 with an empty status if GpsOperacao is none of the three listed values.
                 Enumeradores.IndicadorCellView indicador = 0;
                 switch (GpsForms.Instancia.GpsOperacao)
                 {
-                    case Enumeradores.OperacaoGps.Ativo:
+                    case Enumeradores.OperacaoGps.AltaPrecisao:
                         status = "Ativo";
-                        indicador = Enumeradores.IndicadorCellView.ChevronAzul;
+                        indicador = Enumeradores.IndicadorCellView.Go;
                         break;
-                    case Enumeradores.OperacaoGps.AtivoBaixa:
+                    case Enumeradores.OperacaoGps.BaixaPrecisao:
                         status = "Ativo em baixa precisão";
-                        indicador = Enumeradores.IndicadorCellView.ChevronCinza;
+                        indicador = Enumeradores.IndicadorCellView.Go;
                         break;
                     case Enumeradores.OperacaoGps.Inativo:
                         status = "Inativo";
-                        indicador = Enumeradores.IndicadorCellView.ChevronCinza;
+                        indicador = Enumeradores.IndicadorCellView.Go;
                         break;
                         
                 }
@@ -139,7 +139,7 @@ namespace QuaroTro.Telas.ViewModels.Configuracoes
             var gpsOper = GpsForms.Instancia.GpsOperacao;
             // Settings open only when the service is off or in low precision; an active service
             // does nothing.
-            if ((gpsOper == Enumeradores.OperacaoGps.Inativo || gpsOper == Enumeradores.OperacaoGps.AtivoBaixa))                
+            if ((gpsOper == Enumeradores.OperacaoGps.Inativo || gpsOper == Enumeradores.OperacaoGps.BaixaPrecisao))                
             {
                 await GpsForms.Instancia.AbraConfiguracaoGps();
                 Start();

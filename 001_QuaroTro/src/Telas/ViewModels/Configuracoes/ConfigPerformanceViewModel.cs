@@ -61,7 +61,7 @@ namespace QuaroTro.Telas.ViewModels.Configuracoes
                     "", 
                     "Limitar miniaturas de fotos nos questionários", 
                     "Ao habilitar, a visualização das miniaturas de fotos tirandas nos questionários será limitada a inicialmente 3, assim melhorando a velocidade da tela de questionários.",
-                    1, LimiteDeMidiasQuestionario ? Enumeradores.IndicadorCellView.ChevronAzul : Enumeradores.IndicadorCellView.ChevronCinza));
+                    1, LimiteDeMidiasQuestionario ? Enumeradores.IndicadorCellView.Go : Enumeradores.IndicadorCellView.Go));
         }
 
         public void TrateItemSelecionado(int Index)

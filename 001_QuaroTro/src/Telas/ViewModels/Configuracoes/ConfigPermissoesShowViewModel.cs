@@ -226,7 +226,7 @@ namespace QuaroTro.Telas.ViewModels.Configuracoes
 
                 // On iOS the settings screen is opened after the request regardless of its result.
                 // On other systems only the request is made.
-                if (UtilAmbiente.SistemaOperacional == Enumeradores.SO.iOS && UtilDependencyService.Instancia.isSafe)
+                if (UtilAmbiente.SistemaOperacional == Enumeradores.SO.IOS && UtilDependencyService.Instancia.isSafe)
                 {
                     await DependencyService.Get<Controladores.IControladorPermissoes>().AbraTelaDePermissoes();
                 }

@@ -103,19 +103,19 @@ namespace QuaroTro.Telas.ViewModels.Configuracoes
         {
 
             bool PodeGps = await UtilPermissao.Instancia.Pode<LocationPermission>(Permission.Location);
-            await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Localização", "", 1, PodeGps ? Enumeradores.IndicadorCellView.seta : Enumeradores.IndicadorCellView.descrição, ""));
+            await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Localização", "", 1, PodeGps ? Enumeradores.IndicadorCellView.Go : Enumeradores.IndicadorCellView.Info, ""));
 
             bool PodeCamera = await UtilPermissao.Instancia.Pode<CameraPermission>(Permission.Camera);
-            await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Câmera", "", 2, PodeCamera ? Enumeradores.IndicadorCellView.seta : Enumeradores.IndicadorCellView.descrição, ""));
+            await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Câmera", "", 2, PodeCamera ? Enumeradores.IndicadorCellView.Go : Enumeradores.IndicadorCellView.Info, ""));
 
             bool PodeGaleria = await UtilPermissao.Instancia.Pode<PhotosPermission>(Permission.Photos);
-            await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Galeria", "", 3, PodeGaleria ? Enumeradores.IndicadorCellView.seta : Enumeradores.IndicadorCellView.descrição, ""));
+            await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Galeria", "", 3, PodeGaleria ? Enumeradores.IndicadorCellView.Go : Enumeradores.IndicadorCellView.Info, ""));
 
             bool PodeDados = await UtilPermissao.Instancia.PodeDadosEmBackgroundAsync();
-            await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Dados em segundo plano", "", 7, PodeDados ? Enumeradores.IndicadorCellView.seta : Enumeradores.IndicadorCellView.descrição, ""));
+            await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Dados em segundo plano", "", 7, PodeDados ? Enumeradores.IndicadorCellView.Go : Enumeradores.IndicadorCellView.Info, ""));
 
             bool PodeNotificacao = await UtilPermissao.Instancia.PodeNotificarPushAsync();
-            await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Notificações de push", "", 6, PodeNotificacao ? Enumeradores.IndicadorCellView.seta : Enumeradores.IndicadorCellView.descrição, ""));
+            await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Notificações de push", "", 6, PodeNotificacao ? Enumeradores.IndicadorCellView.Go : Enumeradores.IndicadorCellView.Info, ""));
         }
 
         /// <summary>
@@ -125,25 +125,25 @@ namespace QuaroTro.Telas.ViewModels.Configuracoes
         private async void ShowPermissoesAndroid()
         {
             bool PodeGps = await UtilPermissao.Instancia.Pode<LocationPermission>(Permission.Location);
-            await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Localização", "", 1, PodeGps ? Enumeradores.IndicadorCellView.seta : Enumeradores.IndicadorCellView.descrição, ""));
+            await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Localização", "", 1, PodeGps ? Enumeradores.IndicadorCellView.Go : Enumeradores.IndicadorCellView.Info, ""));
 
             bool PodeCamera = await UtilPermissao.Instancia.Pode<CameraPermission>(Permission.Camera);
-            await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Câmera", "", 2, PodeCamera ? Enumeradores.IndicadorCellView.seta : Enumeradores.IndicadorCellView.descrição, ""));
+            await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Câmera", "", 2, PodeCamera ? Enumeradores.IndicadorCellView.Go : Enumeradores.IndicadorCellView.Info, ""));
 
             bool PodeGaleria = await UtilPermissao.Instancia.Pode<PhotosPermission>(Permission.Photos);
-            await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Galeria", "", 3, PodeGaleria ? Enumeradores.IndicadorCellView.seta : Enumeradores.IndicadorCellView.descrição, ""));
+            await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Galeria", "", 3, PodeGaleria ? Enumeradores.IndicadorCellView.Go : Enumeradores.IndicadorCellView.Info, ""));
 
             bool PodeLigacoes = await UtilPermissao.Instancia.Pode<PhonePermission>(Permission.Phone);
-            await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Ligações", "", 4, PodeLigacoes ? Enumeradores.IndicadorCellView.seta : Enumeradores.IndicadorCellView.descrição, ""));
+            await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Ligações", "", 4, PodeLigacoes ? Enumeradores.IndicadorCellView.Go : Enumeradores.IndicadorCellView.Info, ""));
 
             bool PodeArquivos = await UtilPermissao.Instancia.Pode<StoragePermission>(Permission.Storage);
-            await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Arquivos", "", 5, PodeArquivos ? Enumeradores.IndicadorCellView.seta : Enumeradores.IndicadorCellView.descrição, ""));
+            await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Arquivos", "", 5, PodeArquivos ? Enumeradores.IndicadorCellView.Go : Enumeradores.IndicadorCellView.Info, ""));
 
             bool PodeNotificacao = await UtilPermissao.Instancia.PodeNotificarPushAsync();
-            await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Notificações de push", "", 6, PodeNotificacao ? Enumeradores.IndicadorCellView.seta : Enumeradores.IndicadorCellView.descrição, ""));
+            await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Notificações de push", "", 6, PodeNotificacao ? Enumeradores.IndicadorCellView.Go : Enumeradores.IndicadorCellView.Info, ""));
 
             bool PodeDados = await UtilPermissao.Instancia.PodeDadosEmBackgroundAsync();
-            await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Dados em segundo plano", "", 7, PodeDados ? Enumeradores.IndicadorCellView.seta : Enumeradores.IndicadorCellView.descrição, ""));
+            await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Dados em segundo plano", "", 7, PodeDados ? Enumeradores.IndicadorCellView.Go : Enumeradores.IndicadorCellView.Info, ""));
         }
 
         /// <summary>

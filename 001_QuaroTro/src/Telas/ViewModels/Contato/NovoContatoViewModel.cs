@@ -321,7 +321,7 @@ namespace QuaroTro.Telas.ViewModels.Contato
                             // 0).
                             ServicoDeCliente.ObtenhaServico().AtualizeContatoCliente(ContatoEditado);
 
-                            if (UtilAmbiente.StatusConexaoInternet == Enumeradores.StatusInternet.InternetDisponivel && ContatoEditado.CodigoAbsoluto > 0)
+                            if (UtilAmbiente.StatusConexaoInternet == Enumeradores.StatusInternet.Conectado && ContatoEditado.CodigoAbsoluto > 0)
                             {
                                 ServicoDeCliente.ObtenhaServico().EditeContatoClienteToServer(ContatoEditado.CodigoAbsoluto, Convert.ToInt32(ContatoEditado.CodigoCliente), ContatoEditado.Nome, ContatoEditado.Email, ContatoEditado.Telefone, ContatoEditado.Cargo);
                             }
@@ -359,7 +359,7 @@ namespace QuaroTro.Telas.ViewModels.Contato
                 int CodigoInterno = ServicoDeCliente.ObtenhaServico().SalveContatoCliente(contato);
                 contato.CodigoInterno = CodigoInterno;
 
-                if (UtilAmbiente.StatusConexaoInternet == Enumeradores.StatusInternet.InternetDisponivel)
+                if (UtilAmbiente.StatusConexaoInternet == Enumeradores.StatusInternet.Conectado)
                 {
                     resultRequisicao = await ServicoDeCliente.ObtenhaServico().SalveContatoClienteFromAppAsync(contato);
                 }

@@ -177,7 +177,7 @@ namespace QuaroTro.Telas.ViewModels.Conversa
                 // Marks everything read before the history is read back, so that the badge refresh
                 // on the next two lines sees the updated state.
                 ServicoDeMsgGrupo.AtualizeTodasMensagensVisualizadasTelaChatAsync(grupo.Codigo);
-                CentralDeEventos.LanceEventoItemNaoVisualizado(Enumeradores.Menu.Conversas);
+                CentralDeEventos.LanceEventoItemNaoVisualizado(Enumeradores.Menu.Contatos);
                 MenuPrincipalViewModel.ReloadQtdDeMensagens();
                 var mensagens = ServicoDeMsgGrupo.ObtenhaHistorico(grupo.Codigo, UltimoIndexCarregado, 20);
                 // Deferred query: the frames are built only when the UI thread enumerates

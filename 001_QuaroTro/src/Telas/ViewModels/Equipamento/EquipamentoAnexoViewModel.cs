@@ -136,7 +136,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
                 var anexo = (celula.Objeto as CydaTro.Objetos.Equipamentos.EquipamentoAnexo).Reload();
                 switch (status.Status)
                 {
-                    case Enumeradores.StatusUpDownload.Executando:
+                    case Enumeradores.StatusUpDownload.Fazendo:
                         {
                             celula.ShowProgressao = true;
                             break;
@@ -146,9 +146,9 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
                             celula.ShowProgressao = false;
                             break;
                         }
-                    case Enumeradores.StatusUpDownload.Sucesso:
+                    case Enumeradores.StatusUpDownload.Feito:
                         {
-                            celula.Indicador = Enumeradores.IndicadorCellView.Linha;
+                            celula.Indicador = Enumeradores.IndicadorCellView.Nenhum;
                             celula.ShowProgressao = false;
                             // Size comes from the local file; a missing path or file gives 0,
                             // which leaves the subtitle empty.

@@ -46,7 +46,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
             
             // A Colaborador may edit only items they created; every other user type may always
             // edit.
-            if(UtilAmbiente.UserLogado.TipoUsuario == (int)Enumeradores.TipoUsuarioWeb.Colaborador)
+            if(UtilAmbiente.UserLogado.TipoUsuario == (int)Enumeradores.TipoUsuario.Colaborador)
             {
                 showEditEquip = EquipamentoFull.Equipamento.CriadoPorMim? true:false;
             }
@@ -130,7 +130,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
         /// </summary>
         private void VerificaPermissaoVincularColaborador()
         {
-            if ((UtilAmbiente.UserLogado.TipoUsuario > (int)Enumeradores.TipoUsuarioWeb.Colaborador) ||
+            if ((UtilAmbiente.UserLogado.TipoUsuario > (int)Enumeradores.TipoUsuario.Colaborador) ||
                 ((EquipamentoFull.Equipamento.CodigoEntidadeVinculado == UtilAmbiente.UserLogado.Codigo) && (EquipamentoFull.Equipamento.Vinculo == VinculoEquipamento.Colaborador)))
             {
                 PermissaoParaEditar = true;
@@ -211,7 +211,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
                 CydaTro.Objetos.RetornoDownload download = await UtilAwsS3.Download(equipamento.UrlImagem);
 
                 // Any result other than Sucesso leaves the screen as it is.
-                if (download.Retorno == Enumeradores.RetornoDownload.Sucesso)
+                if (download.Retorno == Enumeradores.RetornoDownload.Ok)
                 {
                     string path = download.Arquivo;
 
@@ -319,7 +319,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
         {
             switch (EquipamentoFull.Equipamento.Vinculo)
             {
-                case VinculoEquipamento.Estoque:
+                case VinculoEquipamento.Base:
                     {
                         Vinculo = "Estoque (Sua empresa)";
                         break;
@@ -332,7 +332,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
                         Vinculo = cliente?.Nome;
                         break;
                     }
-                case VinculoEquipamento.OutroUsuario:
+                case VinculoEquipamento.OutroColaborador:
                     {
                         Vinculo = "Em uso por outro colaborador";
                         break;
@@ -396,10 +396,10 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
                 "Velnevia", "Sim", "Não");
 
                 DateTime? newDateInicioDeslocamento = new DateTime?(UtilData.Now());
-                Enumeradores.ContextoCriacaoTarefa contextoNovaTarefa = Enumeradores.ContextoCriacaoTarefa.NaOrigem;
+                Enumeradores.ContextoCriacaoTarefa contextoNovaTarefa = Enumeradores.ContextoCriacaoTarefa.ByTarefaNoLocal;
                 if (!no_local)
                 {
-                    contextoNovaTarefa = ContextoCriacaoTarefa.NoDestino;
+                    contextoNovaTarefa = ContextoCriacaoTarefa.ByCliente;
                 }
 
                 Tarefa TarefaSalva = await UtilTarefa.Instancia.NovaTarefa(UtilAmbiente.UserLogado.Codigo, Cliente, newDateInicioDeslocamento, contextoNovaTarefa);
@@ -407,7 +407,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
                 // only after a successful save.
                 if (TarefaSalva != null)
                 {
-                    ServicoDeEquipamento.Instancia.MovimenteEquipamento(MovimentacaoEquipamento.Tarefa, EquipamentoFull.Equipamento, TarefaSalva.Reload());
+                    ServicoDeEquipamento.Instancia.MovimenteEquipamento(MovimentacaoEquipamento.AdicionarTarefa, EquipamentoFull.Equipamento, TarefaSalva.Reload());
                     var acao = await UtilDisplayAlert.DisplayAlertCustom("Tarefa salva com sucesso", "Ver detalhes", "Sair");
                     if (acao)
                         await VelneviaNavegacao.PushNavegacao<TarefaShowViewModel, TarefaShowView>(true, TarefaSalva.Reload());

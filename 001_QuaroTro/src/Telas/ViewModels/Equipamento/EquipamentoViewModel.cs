@@ -249,7 +249,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
         {
             FiltreEquipamentos(new FiltroVinculoEquipamento()
             {
-                Vinculo = Enumeradores.VinculoEquipamento.USUARIO,
+                Vinculo = Enumeradores.VinculoEquipamento.Colaborador,
                 ChaveVinculo = UtilAmbiente.UserLogado.Codigo
             }, false);
         }
@@ -258,7 +258,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
         {
             // This relies on the order of TipoUsuario values: Administrador and every value above
             // it can see the team tab. Otherwise its column shrinks to Auto width.
-            if (UtilAmbiente.UserLogado.TipoUsuario >= Enumeradores.TipoUsuario.Administrador)
+            if (UtilAmbiente.UserLogado.TipoUsuario >= (int)Enumeradores.TipoUsuario.Administrador)
             {
                 PermissaoVisualizar = true;
                 TamanhoColuna = new GridLength(1, GridUnitType.Star);
@@ -274,7 +274,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
         {
             FiltreEquipamentos(new FiltroVinculoEquipamento()
             {
-                Vinculo = Enumeradores.VinculoEquipamento.ESTOQUE,
+                Vinculo = Enumeradores.VinculoEquipamento.Base,
             }, false);
         }
 
@@ -282,7 +282,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
         {
             FiltreEquipamentos(new FiltroVinculoEquipamento()
             {
-                Vinculo = Enumeradores.VinculoEquipamento.EQUIPE,
+                Vinculo = Enumeradores.VinculoEquipamento.OutroColaborador,
             }, false);
         }
 
@@ -301,15 +301,15 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
 
             switch (filtro.Vinculo)
             {
-                case Enumeradores.VinculoEquipamento.USUARIO:
+                case Enumeradores.VinculoEquipamento.Colaborador:
                     corMeu = Roxo;
                     corSeparadorMeu = corMeu;
                     break;
-                case Enumeradores.VinculoEquipamento.ESTOQUE:
+                case Enumeradores.VinculoEquipamento.Base:
                     corEmEstoque = Roxo;
                     corSeparadorEmEstoque = corEmEstoque;
                     break;
-                case Enumeradores.VinculoEquipamento.EQUIPE:
+                case Enumeradores.VinculoEquipamento.OutroColaborador:
                     corEquipe = Roxo;
                     corSeparadorEquipe = corEquipe;
                     break;
@@ -321,7 +321,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
                 FiltroVinculo.Clear();
                 FiltroVinculo.Add(filtro);
 
-                Reload(Enumeradores.Reload.Reafresh, null);
+                Reload(Enumeradores.Reload.Equipamento, null);
             }
         }
 
@@ -333,14 +333,14 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
         {
             VerificaPermissaoVisualizarEquipe();
             Navegacao?.DesabiliteSegundoBotao();
-            Reload(Enumeradores.Reload.Reafresh, null);
+            Reload(Enumeradores.Reload.Equipamento, null);
         }
 
         public void Reload(Enumeradores.Reload reload, object o)
         {
             switch (reload)
             {
-                case Enumeradores.Reload.Reafresh:
+                case Enumeradores.Reload.Equipamento:
                     // A refresh always searches with empty text, whatever TextoPesquisa currently
                     // holds.
                     Search("");
@@ -432,7 +432,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
 
             // In the job context no select handler is set here, so selecting does nothing until
             // the caller assigns OnSelecioneEquipamento.
-            if (contexto != Enumeradores.ContextoTelaEquipamento.TarefaEquipamento)
+            if (contexto != Enumeradores.ContextoTelaEquipamento.Tarefa)
             {
                 OnSelecioneEquipamento = (eqFull) =>
                 {
@@ -442,14 +442,14 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
                 ShowSyncEquipamento = true;
             }
 
-            Titulo = contexto == Enumeradores.ContextoTelaEquipamento.TarefaEquipamento ? "Escolha" : "Equipamentos";
+            Titulo = contexto == Enumeradores.ContextoTelaEquipamento.Tarefa ? "Escolha" : "Equipamentos";
             // Adding is offered on the user's own equipment screen, or in the job context only
             // when a job object was given, since linking needs it.
-            showAddEquipamento = contexto == Enumeradores.ContextoTelaEquipamento.MeusEquipamento || ((contexto == Enumeradores.ContextoTelaEquipamento.TarefaEquipamento) && (tarefa != null));
-            ShowFiltro = contexto == Enumeradores.ContextoTelaEquipamento.MeusEquipamento;
+            showAddEquipamento = contexto == Enumeradores.ContextoTelaEquipamento.Home || ((contexto == Enumeradores.ContextoTelaEquipamento.Tarefa) && (tarefa != null));
+            ShowFiltro = contexto == Enumeradores.ContextoTelaEquipamento.Home;
             // Only the tab colors are set here. No load runs until PosConstrutor, and the first
             // filter passed in decides which tab is highlighted. An empty filter list throws here.
-            if (contexto == Enumeradores.ContextoTelaEquipamento.MeusEquipamento)
+            if (contexto == Enumeradores.ContextoTelaEquipamento.Home)
                 FiltreEquipamentos(filtrovinculo.First(), true);
         }
 
@@ -471,7 +471,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
                     {
                         TextoPesquisa = textoQRCode;
                     }
-                    else if (Contexto == Enumeradores.ContextoTelaEquipamento.TarefaEquipamento)
+                    else if (Contexto == Enumeradores.ContextoTelaEquipamento.Tarefa)
                     {
                         OnSelecioneEquipamento?.Invoke(equipamentoFull);
                     }
@@ -518,11 +518,11 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
         {
             // Equipment is created for the client and added to the job only in the job context
             // with a known client. Otherwise the generic create flow runs with nothing to link.
-            if (Contexto == Enumeradores.ContextoTelaEquipamento.TarefaEquipamento && CodigoClienteTarefa != 0)
+            if (Contexto == Enumeradores.ContextoTelaEquipamento.Tarefa && CodigoClienteTarefa != 0)
             {
                 var novoEquipamento = new CydaTro.Objetos.Equipamentos.Equipamento
                 {
-                    Vinculo = Enumeradores.VinculoEquipamento.CLIENTE,
+                    Vinculo = Enumeradores.VinculoEquipamento.Cliente,
                     CodigoEntidadeVinculado = CodigoClienteTarefa
                 };
                 var equipamento = await UtilEquipamento.Intancia.NovoEquipamento(novoEquipamento, true);
@@ -548,7 +548,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
         private void AddNovoEquipamentoTask(EquipamentoFull equipamento)
         {
             UtilTrace.Instancia.TraceAcao("Tarefa/Equipamentos/Add equipamento a tarefa");
-            ServicoDeEquipamento.Instancia.MovimenteEquipamento(Enumeradores.MovimentacaoEquipamento.Add_Tarefa, equipamento.Equipamento, Tarefa);
+            ServicoDeEquipamento.Instancia.MovimenteEquipamento(Enumeradores.MovimentacaoEquipamento.AdicionarTarefa, equipamento.Equipamento, Tarefa);
         }
 
         public void ExecuteAcaoDoClique(EquipamentoFull equipamentoDaLista)

@@ -305,7 +305,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
                         // for the server before it closes.
                         ServicoDeEquipamento.Instancia.SalveEquipamentoFromAppSegundoPlano(equipamentoSave);
 
-                        VelneviaNavegacao.Reload(Enumeradores.Reload.EquipamentosUnidadesTela);
+                        VelneviaNavegacao.Reload(Enumeradores.Reload.Equipamento);
 
                         if (FluxoTarefa)
                             await UtilDisplayAlert.DisplayAlertOk("O equipamento foi salvo e vinculado a tarefa", false);
@@ -483,7 +483,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
                         break;
                     case 1:
                         // A stock link has no entity key, so 0 is stored.
-                        SetVinculo(VinculoEquipamento.Almoxarifado, 0);
+                        SetVinculo(VinculoEquipamento.Base, 0);
                         break;
                     case 3:
                         Usuario user = await PesquisaItem.Instancia.PesquiseUsuarios(false, true, null);
@@ -492,7 +492,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
                         break;
                     case 2:
                         // "Meus equipamentos" stores the logged-in user's code as the entity key.
-                        SetVinculo(VinculoEquipamento.Equipamento, UtilAmbiente.UserLogado.Codigo);
+                        SetVinculo(VinculoEquipamento.Colaborador, UtilAmbiente.UserLogado.Codigo);
                         break;
                 }
             }
@@ -522,12 +522,12 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
                 {
                     switch (vinculo)
                     {
-                        case VinculoEquipamento.Almoxarifado:
+                        case VinculoEquipamento.Base:
                             txtSelVinculo = "Estoque";
                             // No case sets the text for other values, so txtSelVinculo keeps its
                             // previous text for them.
                             break;
-                        case VinculoEquipamento.Equipamento:
+                        case VinculoEquipamento.Colaborador:
                             txtSelVinculo = "Meus equipamentos";
                             break;
                         case VinculoEquipamento.Cliente:

@@ -76,7 +76,7 @@ namespace QuaroTro.Telas.ViewModels.Fatura
 		Color CorTxtPlaceHolder => (Color)Xamarin.Forms.Application.Current.Resources["CorPadraoEntryPlaceHolder"];
 		Color CorTxtDefault => (Color)Xamarin.Forms.Application.Current.Resources["CorPadraoEntryTxt"];
 
-		bool ehContextoGestor => Contexto == ContextoCriacaoTarefa.EditarGestorMobile || Contexto == ContextoCriacaoTarefa.DigitarCliente;
+		bool ehContextoGestor => Contexto == ContextoCriacaoTarefa.ByEdicaoGestor || Contexto == ContextoCriacaoTarefa.ByNovaTarefaGestor;
 
 		private string _txtCPFCnpj;
 		public string txtCPFCnpj
@@ -968,7 +968,7 @@ namespace QuaroTro.Telas.ViewModels.Fatura
 			int index = 0;
 			foreach (var condicao in listaFormaPagamento)
 			{
-				itemMenu.Add(new ItemPopup(index, "", condicao, "", IndicadorCellView.Somente_Texto, null));
+				itemMenu.Add(new ItemPopup(index, "", condicao, "", IndicadorCellView.Nenhum, null));
 				index++;
 			}
 			return await UtilPopup.ShowAsync(itemMenu, "Seleciona a condição de pagamento");

@@ -108,19 +108,19 @@ namespace QuaroTro.Telas.ViewModels.Lembrete
                     case Enumeradores.Lembretes.GpsInativo:
                         await TrateClickGpsInativo();
                         break;
-                    case Enumeradores.Lembretes.CheckoutPendente:
+                    case Enumeradores.Lembretes.CheckoutManualPendente:
                         await TrateCliqueCheckoutManualPendente();
                         break;
 
-                    case Enumeradores.Lembretes.TarefasComPendencia:
+                    case Enumeradores.Lembretes.TarefaComPendencia:
                         await TrateCliqueTarefasPendentes();
                         break;
-                    case Enumeradores.Lembretes.TarefasEmPausa:
+                    case Enumeradores.Lembretes.TarefaEmPausa:
                         await TrateCliqueTarefasEmPausa();
                         break;
 
 
-                    case Enumeradores.Lembretes.NovaVersao:
+                    case Enumeradores.Lembretes.NovaVersaoApp:
                         AmbienteForms.Instancia.AbraLojaToUpdate();
                         break;
 
@@ -140,7 +140,7 @@ namespace QuaroTro.Telas.ViewModels.Lembrete
             await GpsForms.Instancia.AbraConfiguracaoGps();
             // The GPS reminder is removed only when the operation state is anything other than
             // Habilitado after the settings screen returns.
-            if (GpsForms.Instancia.GpsOperacao != Enumeradores.OperacaoGps.Habilitado)
+            if (GpsForms.Instancia.GpsOperacao != Enumeradores.OperacaoGps.AltaPrecisao)
             {
                 if (Lembretes.Contains(Enumeradores.Lembretes.GpsInativo))
                 {
@@ -172,9 +172,9 @@ namespace QuaroTro.Telas.ViewModels.Lembrete
                 // paused-task cell is still listed or an earlier section returned first.
                 if (TarefasEmPausa.Count.Equals(0))
                 {
-                    if (Lembretes.Contains(Enumeradores.Lembretes.TarefasEmPausa))
+                    if (Lembretes.Contains(Enumeradores.Lembretes.TarefaEmPausa))
                     {
-                        Lembretes.Remove(Enumeradores.Lembretes.TarefasEmPausa);
+                        Lembretes.Remove(Enumeradores.Lembretes.TarefaEmPausa);
                     }
 
                     if (Lembretes.Count.Equals(0))
@@ -203,9 +203,9 @@ namespace QuaroTro.Telas.ViewModels.Lembrete
                 // callback.
                 if (TarefasComPendencia.Count.Equals(0))
                 {
-                    if (Lembretes.Contains(Enumeradores.Lembretes.TarefasComPendencia))
+                    if (Lembretes.Contains(Enumeradores.Lembretes.TarefaComPendencia))
                     {
-                        Lembretes.Remove(Enumeradores.Lembretes.TarefasComPendencia);
+                        Lembretes.Remove(Enumeradores.Lembretes.TarefaComPendencia);
                     }
                     if (Lembretes.Count.Equals(0))
                     {
@@ -226,9 +226,9 @@ namespace QuaroTro.Telas.ViewModels.Lembrete
                 // as it was.
                 if (b)
                 {
-                    if (Lembretes.Contains(Enumeradores.Lembretes.CheckoutPendente))
+                    if (Lembretes.Contains(Enumeradores.Lembretes.CheckoutManualPendente))
                     {
-                        Lembretes.Remove(Enumeradores.Lembretes.CheckoutPendente);
+                        Lembretes.Remove(Enumeradores.Lembretes.CheckoutManualPendente);
                     }
 
                     if (Lembretes.Count.Equals(0))
@@ -273,16 +273,16 @@ namespace QuaroTro.Telas.ViewModels.Lembrete
                         case Enumeradores.Lembretes.GpsInativo:
                             lItensLembrete.Add(UtilCelula.Instancia.CrieCelulaGenerica(string.Empty, "GPS", "Inativo", L));
                             break;
-                        case Enumeradores.Lembretes.NovaVersao:
+                        case Enumeradores.Lembretes.NovaVersaoApp:
                             lItensLembrete.Add(UtilCelula.Instancia.CrieCelulaGenerica(string.Empty, "Nova versão do app", "Toque para atualizar", L));
                             break;
-                        case Enumeradores.Lembretes.CheckoutPendente:
+                        case Enumeradores.Lembretes.CheckoutManualPendente:
                             lItensLembrete.Add(UtilCelula.Instancia.CrieCelulaGenerica(string.Empty, "Check-out manual pendente",string.Empty, L));
                             break;
-                        case Enumeradores.Lembretes.TarefasComPendencia:
+                        case Enumeradores.Lembretes.TarefaComPendencia:
                             lItensLembrete.Add(UtilCelula.Instancia.CrieCelulaGenerica(string.Empty, "Tarefas com pendências", string.Empty, L));
                             break;
-                        case Enumeradores.Lembretes.TarefasEmPausa:
+                        case Enumeradores.Lembretes.TarefaEmPausa:
                             lItensLembrete.Add(UtilCelula.Instancia.CrieCelulaGenerica(string.Empty, "Tarefas em pausa", string.Empty, L));
                             break;
                     }
@@ -316,7 +316,7 @@ namespace QuaroTro.Telas.ViewModels.Lembrete
 
                 // Cell Objeto is cast straight to the reminder enum, so every cell must carry a
                 // Lembretes value.
-                var cCheckout = itensLembrete.GetFirstOrDefault(i => (Enumeradores.Lembretes)i.Objeto == Enumeradores.Lembretes.CheckoutPendente);
+                var cCheckout = itensLembrete.GetFirstOrDefault(i => (Enumeradores.Lembretes)i.Objeto == Enumeradores.Lembretes.CheckoutManualPendente);
                 var posCheckout = itensLembrete.IndexOf(cCheckout);
                 if (cCheckout != null)
                 {
@@ -343,7 +343,7 @@ namespace QuaroTro.Telas.ViewModels.Lembrete
 
                 }
 
-                var cTarefaPendencia = itensLembrete.GetFirstOrDefault(i => (Enumeradores.Lembretes)i.Objeto == Enumeradores.Lembretes.TarefasComPendencia);
+                var cTarefaPendencia = itensLembrete.GetFirstOrDefault(i => (Enumeradores.Lembretes)i.Objeto == Enumeradores.Lembretes.TarefaComPendencia);
                 var posTarefaPendencia = itensLembrete.IndexOf(cTarefaPendencia);
                 if (cTarefaPendencia != null)
                 {
@@ -365,7 +365,7 @@ namespace QuaroTro.Telas.ViewModels.Lembrete
 
                 }
 
-                var cTarefaEmPausa = itensLembrete.GetFirstOrDefault(i => (Enumeradores.Lembretes)i.Objeto == Enumeradores.Lembretes.TarefasEmPausa);
+                var cTarefaEmPausa = itensLembrete.GetFirstOrDefault(i => (Enumeradores.Lembretes)i.Objeto == Enumeradores.Lembretes.TarefaEmPausa);
                 var posTarefaEmPausa = itensLembrete.IndexOf(cTarefaEmPausa);
                 if (cTarefaEmPausa != null)
                 {

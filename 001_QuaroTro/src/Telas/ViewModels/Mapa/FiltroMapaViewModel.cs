@@ -46,8 +46,8 @@ namespace QuaroTro.Telas.ViewModels.Mapa
         /// </summary>
         private void MonteView()
         {
-            var itemEquipe = UtilCelula.Instancia.CrieCelulaGenerica(FontAwesome.FAUsers, "Equipe", "Selecione", (int)IncidenciaView.Equipe, Enumeradores.IndicadorCellView.Big, "");
-            var itemUsuario = UtilCelula.Instancia.CrieCelulaGenerica(FontAwesome.FAUser, "Colaborador", "Selecione", (int)IncidenciaView.Colaborador, Enumeradores.IndicadorCellView.Big, "");
+            var itemEquipe = UtilCelula.Instancia.CrieCelulaGenerica(FontAwesome.FAUsers, "Equipe", "Selecione", (int)IncidenciaView.Equipe, Enumeradores.IndicadorCellView.Go, "");
+            var itemUsuario = UtilCelula.Instancia.CrieCelulaGenerica(FontAwesome.FAUser, "Colaborador", "Selecione", (int)IncidenciaView.Colaborador, Enumeradores.IndicadorCellView.Go, "");
 
             // The order matters: index 0 is the team cell and index 1 is the member cell, and the
             // handlers below update them by those indexes.
@@ -90,14 +90,14 @@ namespace QuaroTro.Telas.ViewModels.Mapa
                 if (EquipeEscolhida != null)
                 {
                     itensView[0].Subtitulo = EquipeEscolhida.TituloCell;
-                    itensView[0].Indicador = Enumeradores.IndicadorCellView.Ok;
+                    itensView[0].Indicador = Enumeradores.IndicadorCellView.Check;
                 }
             }
             else
             {
                 EquipeEscolhida = null;
                 itensView[0].Subtitulo = "Selecione";
-                itensView[0].Indicador = Enumeradores.IndicadorCellView.Big;
+                itensView[0].Indicador = Enumeradores.IndicadorCellView.Go;
             }
         }
 
@@ -115,14 +115,14 @@ namespace QuaroTro.Telas.ViewModels.Mapa
                 if (UsuarioEscolhido != null)
                 {
                     itensView[1].Subtitulo = UsuarioEscolhido.NomeFormatado;
-                    itensView[1].Indicador = Enumeradores.IndicadorCellView.Ok;
+                    itensView[1].Indicador = Enumeradores.IndicadorCellView.Check;
                 }
             }
             else
             {
                 UsuarioEscolhido = null;
                 itensView[1].Subtitulo = "Selecione";
-                itensView[1].Indicador = Enumeradores.IndicadorCellView.Big;
+                itensView[1].Indicador = Enumeradores.IndicadorCellView.Go;
             }
         }
 

@@ -266,7 +266,7 @@ namespace QuaroTro.Telas.ViewModels.Mapa
 
                     foreach (var User in Users)
                     {
-                        ItensPopup.Add(new ItemPopup(0, "", User.NomeFormatado, User.CargoFormatado, Enumeradores.IndicadorCellView.Imagem, User));
+                        ItensPopup.Add(new ItemPopup(0, "", User.NomeFormatado, User.CargoFormatado, Enumeradores.IndicadorCellView.Nenhum, User));
                     }
 
                     var item = await UtilPopup.ShowAsync(ItensPopup, "Usuário");

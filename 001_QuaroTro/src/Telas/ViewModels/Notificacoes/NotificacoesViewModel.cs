@@ -186,34 +186,34 @@ namespace QuaroTro.Telas.ViewModels.Notificacoes
                 // listed is treated as a task notification.
                 switch (N.Tipo)
                 {
-                    case Enumeradores.NotificacaoMobile.TarefaExluida:
+                    case Enumeradores.NotificacaoMobile.ExclusaoTarefa:
                     case Enumeradores.NotificacaoMobile.DespesaApagada:
                         break;
 
-                    case Enumeradores.NotificacaoMobile.JobDownloadListaClienteFinalizado:
+                    case Enumeradores.NotificacaoMobile.FimDownloadListaDeClientes:
                         ShowNotificacaoFimDownloadListaDeClientes();
                         break;
 
-                    case Enumeradores.NotificacaoMobile.MensagemRecebidaUsuario:
-                    case Enumeradores.NotificacaoMobile.MensagemRecebidaGrupo:
+                    case Enumeradores.NotificacaoMobile.ChatMensagemPrivada:
+                    case Enumeradores.NotificacaoMobile.ChatMensagemGrupo:
                         ShowNotificacaoMensagemRecebida(N);
                         break;
-                    case Enumeradores.NotificacaoMobile.CUSTOMNOTIFICACAOAUVO:
+                    case Enumeradores.NotificacaoMobile.CustomNotificacaoVelnevia:
                         MostreCustomNotificaoVelnevia(N);
                         break;
 
-                    case Enumeradores.NotificacaoMobile.OrcamentoMudouStatus:
+                    case Enumeradores.NotificacaoMobile.MudancaEtapaOrcamento:
                         ShowNotificacaoOrcamento(N);
                         break;
-                    case Enumeradores.NotificacaoMobile.OrcamentoCriadoEditado:
+                    case Enumeradores.NotificacaoMobile.NovoOrcamento:
                         ShowNotificacaoOrcamento(N);
                         break;
                     case Enumeradores.NotificacaoMobile.GedNovoPedidoPecas:
                         return;
-                    case Enumeradores.NotificacaoMobile.OrcamentoPdfGerada:
+                    case Enumeradores.NotificacaoMobile.AlteracaoGeralOrcamento:
                         ShowNotificacaoOrcamento(N);
                         break;
-                    case Enumeradores.NotificacaoMobile.ItemDeEquipamentoAtribuido:
+                    case Enumeradores.NotificacaoMobile.EquipamentoAtribuido:
                         ShowNotificacaoEquipamentoAtribuido(N);
                         break;
                     default:
@@ -254,7 +254,7 @@ namespace QuaroTro.Telas.ViewModels.Notificacoes
             string descricao = string.Empty;
             string nomeDoContato = string.Empty;
 
-            if (N.Tipo == Enumeradores.NotificacaoMobile.MensagemRecebidaUsuario)
+            if (N.Tipo == Enumeradores.NotificacaoMobile.ChatMensagemPrivada)
             {
                 // For a private message, ObjetoJson holds the message, and the sender is looked up
                 // by CodigoDe to fill in the contact name.
@@ -266,7 +266,7 @@ namespace QuaroTro.Telas.ViewModels.Notificacoes
                 tipoContato = EnumTipoContato.Usuario;
                 contato = u;
             }
-            else if (N.Tipo == Enumeradores.NotificacaoMobile.MensagemRecebidaGrupo)
+            else if (N.Tipo == Enumeradores.NotificacaoMobile.ChatMensagemGrupo)
             {
                 // For a group message, the group is looked up by CodigoGrupo and its Descricao is
                 // used as the contact name.

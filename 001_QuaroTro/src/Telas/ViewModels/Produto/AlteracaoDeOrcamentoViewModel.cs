@@ -33,7 +33,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
 
         public void Reload(Enumeradores.Reload r, object o)
         {
-            if ((r == Enumeradores.Reload.OrcamentoAlterado) && (o != null))
+            if ((r == Enumeradores.Reload.Orcamento) && (o != null))
             {
                 // The refresh runs in the background so the caller is not blocked; any failure is
                 // only passed to UtilExcessao with false instead of being shown on screen.

@@ -300,7 +300,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
         /// </summary>
         private void MostreDadosSolicitante(string txt = "", bool ValidaAddCliente= false)
         {
-            if (Contexto.Contexto == Enumeradores.ContextoNovoOrcamento.lead)
+            if (Contexto.Contexto == Enumeradores.ContextoNovoOrcamento.Avulso)
             {
                 if (ValidaAddCliente)
                     ShowAddCliente = string.IsNullOrEmpty(txt);
@@ -803,7 +803,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
             if (await UtilDisplayAlert.DisplayAlertYesNo("Confirma a exclusão do orçamento?"))
             {
                 ServicoDeProduto.Instancia.ExcluaOrcamento(Contexto.OrcamentoEdit, Contexto.OrcamentoEdit.Codigo > 0);
-                VelneviaNavegacao.Reload(Enumeradores.Reload.Orcamentos);
+                VelneviaNavegacao.Reload(Enumeradores.Reload.Orcamento);
                 await UtilDisplayAlert.DisplayAlertOk("Orçamento excluído com sucesso");
                 VelneviaNavegacao.Voltar();
             }
@@ -866,7 +866,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
         /// </summary>
         public void Reload(Enumeradores.Reload r, object o)
         {
-            if (r == Enumeradores.Reload.Orcamentos && o != null)
+            if (r == Enumeradores.Reload.Orcamento && o != null)
             {
                 try
                 {
@@ -1000,7 +1000,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
         {
             switch (Contexto.Contexto)
             {
-                case Enumeradores.ContextoNovoOrcamento.lead:
+                case Enumeradores.ContextoNovoOrcamento.Avulso:
                     ShowDadosRadioSelect(0);
                     // Alteração para ajeitar a passagem de cliente na edição
                     if (Contexto.OrcamentoEdit != null && (Contexto.OrcamentoEdit.CodigoClienteApp > 0 || Contexto.OrcamentoEdit.CodigoCliente > 0))
@@ -1010,7 +1010,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
                             ClienteEscolhido = ServicoDeCliente.ObtenhaServico().ObtenhaCliente(Contexto.CodigoCliente);
                     }
                     break;
-                case Enumeradores.ContextoNovoOrcamento.cliente:
+                case Enumeradores.ContextoNovoOrcamento.ViaCliente:
                     ShowDadosRadioSelect(0);
                     if (Contexto.OrcamentoEdit != null && Contexto.OrcamentoEdit.CodigoClienteApp > 0)
                     {
@@ -1022,7 +1022,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
                         ClienteEscolhido = ServicoDeCliente.ObtenhaServico().ObtenhaCliente(Contexto.CodigoCliente);
                     }
                     break;
-                case Enumeradores.ContextoNovoOrcamento.tarefa:
+                case Enumeradores.ContextoNovoOrcamento.ViaTarefa:
 
                     if (Contexto.Tarefa != null)
                     {
@@ -1145,7 +1145,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
 
                         // The reload carries the saved object. Reload below uses it to rebuild an
                         // open editor of the same quote when CodigoApp matches.
-                        VelneviaNavegacao.Reload(Enumeradores.Reload.Orcamentos, ObjSave);
+                        VelneviaNavegacao.Reload(Enumeradores.Reload.Orcamento, ObjSave);
                         VelneviaNavegacao.Voltar();
                     }
                     

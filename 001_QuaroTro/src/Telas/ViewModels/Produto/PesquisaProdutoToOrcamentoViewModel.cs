@@ -781,7 +781,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
         {
             try
             {
-                if (UtilAmbiente.SistemaOperacional == Enumeradores.SO.iOS)
+                if (UtilAmbiente.SistemaOperacional == Enumeradores.SO.IOS)
                     await Task.Delay(10);
 
                 // Only fetches from the catalogue when the view is empty. Otherwise it only

@@ -61,13 +61,13 @@ namespace QuaroTro.Telas.ViewModels.Produto
 
                     switch (S.Status)
                     {
-                        case Enumeradores.StatusUpDownload.EnviandoMqtt:
+                        case Enumeradores.StatusUpDownload.Fazendo:
                             Cell.ShowProgressao = true;
                             break;
-                        case Enumeradores.StatusUpDownload.Canceled:
+                        case Enumeradores.StatusUpDownload.Erro:
                             Cell.ShowProgressao = false;
                             break;
-                        case Enumeradores.StatusUpDownload.Finished:
+                        case Enumeradores.StatusUpDownload.Feito:
                             Cell.Indicador = Enumeradores.IndicadorCellView.Download;
                             Cell.ShowProgressao = false;
                             // With no path or no file on disk the size is 0, which leaves the

@@ -30,7 +30,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
                 foreach (var item in Produto.GetEspecificacoes)
                 {
                     // NaoExibir hides the row indicator, since specification rows start no action.
-                    await itensView.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", item.Especificacao, item.Valor, null, Enumeradores.IndicadorCellView.NaoExibir, ""));
+                    await itensView.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", item.Especificacao, item.Valor, null, Enumeradores.IndicadorCellView.Nenhum, ""));
                 }
             }
             catch (Exception ex)

@@ -869,7 +869,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
                 Task.Factory.StartNew(async () =>
                 {
                     var Ret = await UtilAwsS3.Download(Produto.UrlImagem);
-                    if (Ret.Retorno == Enumeradores.RetornoDownload.Sucesso)
+                    if (Ret.Retorno == Enumeradores.RetornoDownload.Ok)
                     {
                         var ThumbPath = await ImagemForms.Instancia.Redimensione(Ret.Arquivo, 120);
                         ServicoDeProduto.Instancia.UpdatePathFoto(Produto.CodigoApp, Ret.Arquivo, ThumbPath);

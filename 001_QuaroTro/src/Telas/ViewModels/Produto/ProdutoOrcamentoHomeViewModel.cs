@@ -253,18 +253,18 @@ namespace QuaroTro.Telas.ViewModels.Produto
 
             // The cart context never shows a subtitle. Client and task contexts show one only when
             // the name or task number is available.
-            if (Contexto.Contexto != Enumeradores.ContextoNovoOrcamento.Carrinho)
+            if (Contexto.Contexto != Enumeradores.ContextoNovoOrcamento.Avulso)
             {
                 string subTitulo = "";
 
-                if (Contexto.Contexto == Enumeradores.ContextoNovoOrcamento.Cliente)
+                if (Contexto.Contexto == Enumeradores.ContextoNovoOrcamento.ViaCliente)
                 {
                     if (Contexto.Cliente != null)
                     {
                         subTitulo = UtilString.FormataNome(Contexto.Cliente.Nome);
                     }
                 }
-                else if (Contexto.Contexto == Enumeradores.ContextoNovoOrcamento.Tarefa)
+                else if (Contexto.Contexto == Enumeradores.ContextoNovoOrcamento.ViaTarefa)
                 {
 
                     if (Contexto.Tarefa != null && Contexto.Tarefa.CodigoTarefa > 0)
@@ -309,15 +309,15 @@ namespace QuaroTro.Telas.ViewModels.Produto
 
                 // The list is reloaded only for quotes created inside a task. Because of this
                 // outer check, only the task trace branch can ever run.
-                if (criado != null && Contexto.Contexto == Enumeradores.ContextoNovoOrcamento.Tarefa)
+                if (criado != null && Contexto.Contexto == Enumeradores.ContextoNovoOrcamento.ViaTarefa)
                 {
                     await ReloadLista();
 
-                    if (Contexto.Contexto == Enumeradores.ContextoNovoOrcamento.Tarefa)
+                    if (Contexto.Contexto == Enumeradores.ContextoNovoOrcamento.ViaTarefa)
                     {
                         UtilTrace.Instancia.TraceAcao("Tarefa/Detalhes/Novo orçamento");
                     }
-                    else if (Contexto.Contexto == Enumeradores.ContextoNovoOrcamento.Cliente)
+                    else if (Contexto.Contexto == Enumeradores.ContextoNovoOrcamento.ViaCliente)
                     {
                         UtilTrace.Instancia.TraceAcao("Cliente/Novo orçamento");
                     }
@@ -420,7 +420,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
 
         public async Task AutoCompleteAsync()
         {
-            if (UtilAmbiente.SistemaOperacional == Enumeradores.SO.iOS)
+            if (UtilAmbiente.SistemaOperacional == Enumeradores.SO.IOS)
             {
                 await AutoCompleteIOS();
             }

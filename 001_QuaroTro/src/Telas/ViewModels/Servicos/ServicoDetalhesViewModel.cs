@@ -351,8 +351,8 @@ namespace QuaroTro.Telas.ViewModels.Servicos
             // and 1 is a percentage. The same codes are used by AlteraIconeDesconto and
             // TrateDesconto.
             ItemPopup result = await UtilPopup.ShowAsync(new System.Collections.Generic.List<ItemPopup>(){
-                new ItemPopup(0, FontAwesome.FAMoney, "Real", "", Enumeradores.IndicadorCellView.Accessory),
-                new ItemPopup(1, FontAwesome.FAMoney, "Porcentagem", "", Enumeradores.IndicadorCellView.Accessory)
+                new ItemPopup(0, FontAwesome.FAMoney, "Real", "", Enumeradores.IndicadorCellView.Go),
+                new ItemPopup(1, FontAwesome.FAMoney, "Porcentagem", "", Enumeradores.IndicadorCellView.Go)
             }, "Tipo de desconto");
 
             // A null result means the popup was dismissed, so the current discount type is kept.

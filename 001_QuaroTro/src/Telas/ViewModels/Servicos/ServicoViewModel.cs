@@ -301,7 +301,7 @@ namespace QuaroTro.Telas.ViewModels.Servicos
 
             foreach (Servicos S in servicos)
             {
-                CelulaGenericaViewModel Cell = UtilCelula.Instancia.CrieCelulaGenerica("", UtilString.FormataNome(S.Titulo), S.ValorUnitarioFormatado, S, Enumeradores.IndicadorCellView.Accessory);
+                CelulaGenericaViewModel Cell = UtilCelula.Instancia.CrieCelulaGenerica("", UtilString.FormataNome(S.Titulo), S.ValorUnitarioFormatado, S, Enumeradores.IndicadorCellView.Go);
                 ListaValoresView.Add(Cell);
             }
 

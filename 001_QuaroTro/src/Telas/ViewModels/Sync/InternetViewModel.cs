@@ -63,24 +63,24 @@ namespace QuaroTro.Telas.ViewModels.Sync
                 // cases adds no cell.
                 switch (statusConexaoInternet)
                 {
-                    case Enumeradores.StatusInternet.RoteadorSemAcessoInternet:
-                        celulaCarregando = UtilCelula.Instancia.CrieCelulaGenerica("", "Sem conexão", "Conectado a uma rede sem conexão com a internet ou firewall", null, Enumeradores.IndicadorCellView.Invalido);
+                    case Enumeradores.StatusInternet.ApenasLocal:
+                        celulaCarregando = UtilCelula.Instancia.CrieCelulaGenerica("", "Sem conexão", "Conectado a uma rede sem conexão com a internet ou firewall", null, Enumeradores.IndicadorCellView.Inconsistencia);
                         await itensView.AddSafeAsync(celulaCarregando);
                         break;
                     case Enumeradores.StatusInternet.Conectado:
-                        celulaCarregando = UtilCelula.Instancia.CrieCelulaGenerica("", "Conectado", "", null, Enumeradores.IndicadorCellView.Valido);
+                        celulaCarregando = UtilCelula.Instancia.CrieCelulaGenerica("", "Conectado", "", null, Enumeradores.IndicadorCellView.Check);
                         await itensView.AddSafeAsync(celulaCarregando);
                         break;
-                    case Enumeradores.StatusInternet.SemConexao:
-                        celulaCarregando = UtilCelula.Instancia.CrieCelulaGenerica("", "Sem conexão", "", null, Enumeradores.IndicadorCellView.Invalido);
+                    case Enumeradores.StatusInternet.SemInternet:
+                        celulaCarregando = UtilCelula.Instancia.CrieCelulaGenerica("", "Sem conexão", "", null, Enumeradores.IndicadorCellView.Inconsistencia);
                         await itensView.AddSafeAsync(celulaCarregando);
                         break;
-                    case Enumeradores.StatusInternet.StatusInternetDesconhecido:
-                        celulaCarregando = UtilCelula.Instancia.CrieCelulaGenerica("", "Sem conexão", "Status desconhecido", null, Enumeradores.IndicadorCellView.Invalido);
+                    case Enumeradores.StatusInternet.Desconhecido:
+                        celulaCarregando = UtilCelula.Instancia.CrieCelulaGenerica("", "Sem conexão", "Status desconhecido", null, Enumeradores.IndicadorCellView.Inconsistencia);
                         await itensView.AddSafeAsync(celulaCarregando);
                         break;
-                    case Enumeradores.StatusInternet.Permissao:
-                        celulaCarregando = UtilCelula.Instancia.CrieCelulaGenerica("", "Sem conexão", "Aguardando autenticação", null, Enumeradores.IndicadorCellView.Invalido);
+                    case Enumeradores.StatusInternet.AguardandoLogin:
+                        celulaCarregando = UtilCelula.Instancia.CrieCelulaGenerica("", "Sem conexão", "Aguardando autenticação", null, Enumeradores.IndicadorCellView.Inconsistencia);
                         await itensView.AddSafeAsync(celulaCarregando);
                         break;
                 }

@@ -62,48 +62,48 @@ namespace QuaroTro.Telas.ViewModels.Sync
                   titulo:"",
                   subtitulo:"Dados de tarefas",
                   complemento:"",
-                  objeto:Enumeradores.DadosToSync.TipoTarefa,
-                  indicador:Enumeradores.IndicadorCellView.seta,
+                  objeto:Enumeradores.DadosToSync.Tarefas,
+                  indicador:Enumeradores.IndicadorCellView.Go,
                   descricao:""),
 
                  UtilCelula.Instancia.CrieCelulaGenerica(
                   titulo:"",
                   subtitulo:"Dados de clientes",
                   complemento:"",
-                  objeto:Enumeradores.DadosToSync.TipoCliente,
-                  indicador:Enumeradores.IndicadorCellView.seta,
+                  objeto:Enumeradores.DadosToSync.Clientes,
+                  indicador:Enumeradores.IndicadorCellView.Go,
                   descricao:""),
 
                   UtilCelula.Instancia.CrieCelulaGenerica(
                   titulo:"",
                   subtitulo:"Dados de despesa",
                   complemento:"",
-                  objeto:Enumeradores.DadosToSync.TipoDespesa,
-                  indicador:Enumeradores.IndicadorCellView.seta,
+                  objeto:Enumeradores.DadosToSync.Despesas,
+                  indicador:Enumeradores.IndicadorCellView.Go,
                   descricao:""),
 
                   UtilCelula.Instancia.CrieCelulaGenerica(
                   titulo:"",
                   subtitulo:"Dados de GPS",
                   complemento:"",
-                  objeto:Enumeradores.DadosToSync.TipoCoordenadasGPS,
-                  indicador:Enumeradores.IndicadorCellView.seta,
+                  objeto:Enumeradores.DadosToSync.GPS,
+                  indicador:Enumeradores.IndicadorCellView.Go,
                   descricao:""),
 
                   UtilCelula.Instancia.CrieCelulaGenerica(
                   titulo:"",
                   subtitulo:"Dados de Produtos",
                   complemento:"",
-                  objeto:Enumeradores.DadosToSync.TipoProduto,
-                  indicador:Enumeradores.IndicadorCellView.seta,
+                  objeto:Enumeradores.DadosToSync.Produtos,
+                  indicador:Enumeradores.IndicadorCellView.Go,
                   descricao:""),
 
                   UtilCelula.Instancia.CrieCelulaGenerica(
                   titulo:"",
                   subtitulo:"Dados de Servicos",
                   complemento:"",
-                  objeto:Enumeradores.DadosToSync.TipoServico,
-                  indicador:Enumeradores.IndicadorCellView.seta,
+                  objeto:Enumeradores.DadosToSync.Servicos,
+                  indicador:Enumeradores.IndicadorCellView.Go,
                   descricao:""),
                   };
             // Quotes and equipment are listed only when this flag is on. Their cells are appended
@@ -113,16 +113,16 @@ namespace QuaroTro.Telas.ViewModels.Sync
                    titulo: "",
                    subtitulo: "Dados de orçamentos",
                    complemento: "",
-                   objeto: Enumeradores.DadosToSync.TipoOrçamento,
-                   indicador: Enumeradores.IndicadorCellView.seta,
+                   objeto: Enumeradores.DadosToSync.Orcamentos,
+                   indicador: Enumeradores.IndicadorCellView.Go,
                    descricao: "");
 
                 var   CellEquipamentos = UtilCelula.Instancia.CrieCelulaGenerica(
                    titulo: "",
                    subtitulo: "Dados de equipamentos",
                    complemento: "",
-                   objeto: Enumeradores.DadosToSync.TipoEquipamentos,
-                   indicador: Enumeradores.IndicadorCellView.seta,
+                   objeto: Enumeradores.DadosToSync.Equipamentos,
+                   indicador: Enumeradores.IndicadorCellView.Go,
                    descricao: "");
                 await itensView.AddSafeAsync(CellOrcamentos);
                 await itensView.AddSafeAsync(CellEquipamentos);
@@ -159,7 +159,7 @@ namespace QuaroTro.Telas.ViewModels.Sync
         {
             // A missing connection is refused here, before any progress dialog opens. Other
             // connection states go on to the sync attempt.
-            if (UtilAmbiente.StatusConexaoInternet == Enumeradores.StatusInternet.semconexao)
+            if (UtilAmbiente.StatusConexaoInternet == Enumeradores.StatusInternet.SemInternet)
             {
                 MensagemSemInternet();
                 return;
@@ -254,14 +254,14 @@ namespace QuaroTro.Telas.ViewModels.Sync
                         var item = pendente.Quantidade > 1 ? "itens" : "item";
                         var not = pendente.Quantidade > 1 ? "não sincronizados" : "não sincronizado";
                         Celula.Subtitulo = $"{pendente.Quantidade} {item} {not}";
-                        Celula.Indicador = IndicadorCellView.rec_amarelo70;
+                        Celula.Indicador = IndicadorCellView.Inconsistencia;
                     }
                     else
                     {
                         // A reported count of zero or less clears the subtitle and removes the
                         // yellow indicator.
                         Celula.Subtitulo = "";
-                        Celula.Indicador = IndicadorCellView.nenhum;
+                        Celula.Indicador = IndicadorCellView.Nenhum;
                     }
                 }
             }

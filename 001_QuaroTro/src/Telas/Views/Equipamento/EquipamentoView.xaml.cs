@@ -48,7 +48,7 @@ namespace QuaroTro.Telas.Views.Equipamento
         {
             if (string.IsNullOrEmpty(e.NewTextValue))
             {
-                ViewModel.Reload(Enumeradores.Reload.BUSCA_ETAPA);
+                ViewModel.Reload(Enumeradores.Reload.Equipamento);
             }
         }
         private void OnSearchBarButtonPressed(object sender, EventArgs args)

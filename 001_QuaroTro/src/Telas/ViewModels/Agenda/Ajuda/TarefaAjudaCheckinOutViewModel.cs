@@ -98,24 +98,24 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Ajuda
 
                 switch (Tarefa.AcaoAjudaCheckinOut)
                 {
-                    case Enumeradores.AcaoAjudaTaskCheckinOut.TarefaFinalizada:
+                    case Enumeradores.AcaoAjudaTaskCheckinOut.ExplicaTarefaFinalizada:
                         ExplicaTarefaFinalizada();
                         break;
 
-                    case Enumeradores.AcaoAjudaTaskCheckinOut.TarefaForaDaData:
+                    case Enumeradores.AcaoAjudaTaskCheckinOut.ExplicaTarefaForaData:
                         ExpliqueTarefaForaDaData();
                         break;
                     // With or without a check-in rule, the explanation and button are the same.
-                    case Enumeradores.AcaoAjudaTaskCheckinOut.PendenteCheckinSemRegraCheckin:
+                    case Enumeradores.AcaoAjudaTaskCheckinOut.ValidaCheckinManual:
                         ExpliqueCheckinPendente();
                         break;
-                    case Enumeradores.AcaoAjudaTaskCheckinOut.PendenteCheckinComRegraCheckin:
+                    case Enumeradores.AcaoAjudaTaskCheckinOut.ValidaCheckInAuto:
                         ExpliqueCheckinPendente();
                         break;
-                    case Enumeradores.AcaoAjudaTaskCheckinOut.PendenteCheckoutSemRegraCheckout:
+                    case Enumeradores.AcaoAjudaTaskCheckinOut.ValidaCheckoutManual:
                         ExpliqueCheckoutPendente();
                         break;
-                    case Enumeradores.AcaoAjudaTaskCheckinOut.PendenteCheckoutComRegraCheckout:
+                    case Enumeradores.AcaoAjudaTaskCheckinOut.ValidaCheckoutAuto:
                         ExpliqueCheckoutPendente();
                         break;
                     // Any other action leaves the explanation empty and the button hidden.
@@ -192,7 +192,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Ajuda
         {
             // Asks the previous screen to reload before going back, so it shows the new check-in
             // or check-out status.
-            VelneviaNavegacao.Reload(Enumeradores.Reload.Botao);
+            VelneviaNavegacao.Reload(Enumeradores.Reload.Tarefa);
             VelneviaNavegacao.Voltar();
         }
     }

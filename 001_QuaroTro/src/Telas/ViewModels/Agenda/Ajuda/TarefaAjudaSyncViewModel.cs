@@ -128,20 +128,20 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Ajuda
                 // the single "not sent" row is shown.
                 if (Tarefa.CodigoTarefa > 0)
                 {
-                    Sync.Add(UtilCelula.Instancia.CrieCelulaGenerica("", "Recebimento da tarefa", "Indica que a tarefa foi recebida no app", null, Tarefa.SyncRecebida ? Enumeradores.IndicadorCellView.Success : Enumeradores.IndicadorCellView.Error));
-                    Sync.Add(UtilCelula.Instancia.CrieCelulaGenerica("", "Visualização", "Indica que a tarefa foi visualizada", null, Tarefa.SyncVisualizada ? Enumeradores.IndicadorCellView.Success : Enumeradores.IndicadorCellView.Error));
+                    Sync.Add(UtilCelula.Instancia.CrieCelulaGenerica("", "Recebimento da tarefa", "Indica que a tarefa foi recebida no app", null, Tarefa.SyncRecebida ? Enumeradores.IndicadorCellView.Check : Enumeradores.IndicadorCellView.Inconsistencia));
+                    Sync.Add(UtilCelula.Instancia.CrieCelulaGenerica("", "Visualização", "Indica que a tarefa foi visualizada", null, Tarefa.SyncVisualizada ? Enumeradores.IndicadorCellView.Check : Enumeradores.IndicadorCellView.Inconsistencia));
 
                     if (Tarefa.CheckIn)
-                        Sync.Add(UtilCelula.Instancia.CrieCelulaGenerica("", "Check-in", "", null, Tarefa.SyncCheckin ? Enumeradores.IndicadorCellView.Success : Enumeradores.IndicadorCellView.Error));
+                        Sync.Add(UtilCelula.Instancia.CrieCelulaGenerica("", "Check-in", "", null, Tarefa.SyncCheckin ? Enumeradores.IndicadorCellView.Check : Enumeradores.IndicadorCellView.Inconsistencia));
 
                     if (Tarefa.CheckOut)
-                        Sync.Add(UtilCelula.Instancia.CrieCelulaGenerica("", "Check-out", "", null, Tarefa.SyncCheckout ? Enumeradores.IndicadorCellView.Success : Enumeradores.IndicadorCellView.Error));
+                        Sync.Add(UtilCelula.Instancia.CrieCelulaGenerica("", "Check-out", "", null, Tarefa.SyncCheckout ? Enumeradores.IndicadorCellView.Check : Enumeradores.IndicadorCellView.Inconsistencia));
 
                     var Assinatura = ServicoDeTarefa.ObtenhaServico().ObtenhaAssinatura(Tarefa.CodigoInterno);
                     if (Assinatura != null)
-                        Sync.Add(UtilCelula.Instancia.CrieCelulaGenerica("", "Relato e assinatura", "", null, Assinatura.Sync ? Enumeradores.IndicadorCellView.Success : Enumeradores.IndicadorCellView.Error));
+                        Sync.Add(UtilCelula.Instancia.CrieCelulaGenerica("", "Relato e assinatura", "", null, Assinatura.Sync ? Enumeradores.IndicadorCellView.Check : Enumeradores.IndicadorCellView.Inconsistencia));
 
-                    var Fotos = ServicoDeTarefa.ObtenhaServico().ObtenhaAnexos(Tarefa.CodigoInterno, Enumeradores.TipoAnexo.PHOTO);
+                    var Fotos = ServicoDeTarefa.ObtenhaServico().ObtenhaAnexos(Tarefa.CodigoInterno, Enumeradores.TipoAnexo.Foto);
                     if (Fotos.Any())
                     {
                         var QtdeFotosNaoSync = 0;
@@ -156,7 +156,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Ajuda
 
                         // The subtitle is empty when everything went out; the row is Success only
                         // when the unsent count is exactly zero.
-                        Sync.Add(UtilCelula.Instancia.CrieCelulaGenerica("", "Fotos", QtdeFotosNaoSync > 0 ? $"{QtdeFotosNaoSync} {textFotos} não {textEnviada}" : "", null, QtdeFotosNaoSync.Equals(0) ? Enumeradores.IndicadorCellView.Success : Enumeradores.IndicadorCellView.Error));
+                        Sync.Add(UtilCelula.Instancia.CrieCelulaGenerica("", "Fotos", QtdeFotosNaoSync > 0 ? $"{QtdeFotosNaoSync} {textFotos} não {textEnviada}" : "", null, QtdeFotosNaoSync.Equals(0) ? Enumeradores.IndicadorCellView.Check : Enumeradores.IndicadorCellView.Inconsistencia));
                     }
 
                     var Respostas = ServicoDeChecklist.ObtenhaServico().ObtenhaResposta(Tarefa.CodigoInterno);
@@ -170,7 +170,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Ajuda
                         var textRespostas = QtdeRspNaoSync > 1 ? "respostas" : "resposta";
                         var textEnviada = QtdeRspNaoSync > 1 ? "enviadas" : "enviada";
 
-                        Sync.Add(UtilCelula.Instancia.CrieCelulaGenerica("", "Questionários", QtdeRspNaoSync > 0 ? $"{QtdeRspNaoSync} {textRespostas} não {textEnviada}" : "", null, QtdeRspNaoSync.Equals(0) ? Enumeradores.IndicadorCellView.Success : Enumeradores.IndicadorCellView.Error));
+                        Sync.Add(UtilCelula.Instancia.CrieCelulaGenerica("", "Questionários", QtdeRspNaoSync > 0 ? $"{QtdeRspNaoSync} {textRespostas} não {textEnviada}" : "", null, QtdeRspNaoSync.Equals(0) ? Enumeradores.IndicadorCellView.Check : Enumeradores.IndicadorCellView.Inconsistencia));
                     }
 
                     var Pausas = ServicoDeTarefa.ObtenhaServico().GetPausasTarefa(Tarefa.CodigoInterno);
@@ -184,7 +184,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Ajuda
                         var textPausas = QtdePausaNaoSync > 1 ? "pausas" : "pausa";
                         var textEnviada = QtdePausaNaoSync > 1 ? "enviadas" : "enviada";
 
-                        Sync.Add(UtilCelula.Instancia.CrieCelulaGenerica("", "Pausas", QtdePausaNaoSync > 0 ? $"{QtdePausaNaoSync} {textPausas} não {textEnviada}" : "", null, QtdePausaNaoSync.Equals(0) ? Enumeradores.IndicadorCellView.Success : Enumeradores.IndicadorCellView.Error));
+                        Sync.Add(UtilCelula.Instancia.CrieCelulaGenerica("", "Pausas", QtdePausaNaoSync > 0 ? $"{QtdePausaNaoSync} {textPausas} não {textEnviada}" : "", null, QtdePausaNaoSync.Equals(0) ? Enumeradores.IndicadorCellView.Check : Enumeradores.IndicadorCellView.Inconsistencia));
                     }
 
                     var Tags = ServicoDeTarefa.ObtenhaServico().ObtenhaTagsAssociadaTarefa(Tarefa.CodigoInterno);
@@ -198,14 +198,14 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Ajuda
                         var textTags = QtdeTagsNaoSync > 1 ? "palavras chave" : "palavra chave";
                         var textEnviada = QtdeTagsNaoSync > 1 ? "enviadas" : "enviada";
 
-                        Sync.Add(UtilCelula.Instancia.CrieCelulaGenerica("", "Palavras chave", QtdeTagsNaoSync > 0 ? $"{QtdeTagsNaoSync} {textTags} não {textEnviada}" : "", null, QtdeTagsNaoSync.Equals(0) ? Enumeradores.IndicadorCellView.Success : Enumeradores.IndicadorCellView.Error));
+                        Sync.Add(UtilCelula.Instancia.CrieCelulaGenerica("", "Palavras chave", QtdeTagsNaoSync > 0 ? $"{QtdeTagsNaoSync} {textTags} não {textEnviada}" : "", null, QtdeTagsNaoSync.Equals(0) ? Enumeradores.IndicadorCellView.Check : Enumeradores.IndicadorCellView.Inconsistencia));
                     }
 
                     // Mileage shows only when it has not synced, so this row is never Success.
                     if (!Tarefa.SyncKm)
-                        Sync.Add(UtilCelula.Instancia.CrieCelulaGenerica("", "Quilometragem", "", null, Enumeradores.IndicadorCellView.Error));
+                        Sync.Add(UtilCelula.Instancia.CrieCelulaGenerica("", "Quilometragem", "", null, Enumeradores.IndicadorCellView.Inconsistencia));
 
-                    var Anexos = ServicoDeTarefa.ObtenhaServico().ObtenhaAnexos(Tarefa.CodigoInterno, Enumeradores.TipoAnexo.ATTACHMENT);
+                    var Anexos = ServicoDeTarefa.ObtenhaServico().ObtenhaAnexos(Tarefa.CodigoInterno, Enumeradores.TipoAnexo.Arquivo);
                     if (Anexos.Any())
                     {
                         var QtdeAnxNaoSync = 0;
@@ -216,12 +216,12 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Ajuda
                         var textAnexos = QtdeAnxNaoSync > 1 ? "anexos" : "anexo";
                         var textEnviado = QtdeAnxNaoSync > 1 ? "enviados" : "enviado";
 
-                        Sync.Add(UtilCelula.Instancia.CrieCelulaGenerica("", "Anexos", QtdeAnxNaoSync > 0 ? $"{QtdeAnxNaoSync} {textAnexos} não {textEnviado}" : "", null, QtdeAnxNaoSync.Equals(0) ? Enumeradores.IndicadorCellView.Success : Enumeradores.IndicadorCellView.Error));
+                        Sync.Add(UtilCelula.Instancia.CrieCelulaGenerica("", "Anexos", QtdeAnxNaoSync > 0 ? $"{QtdeAnxNaoSync} {textAnexos} não {textEnviado}" : "", null, QtdeAnxNaoSync.Equals(0) ? Enumeradores.IndicadorCellView.Check : Enumeradores.IndicadorCellView.Inconsistencia));
                     }
                 }
                 else
                 {
-                    Sync.Add(UtilCelula.Instancia.CrieCelulaGenerica("", "Tarefa aberta no app", "não enviada", null, Enumeradores.IndicadorCellView.Error));
+                    Sync.Add(UtilCelula.Instancia.CrieCelulaGenerica("", "Tarefa aberta no app", "não enviada", null, Enumeradores.IndicadorCellView.Inconsistencia));
                 }
                 
                 // Rows are sorted by indicator value, so their order depends on how the enum
@@ -232,7 +232,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Ajuda
                 ItensTarefa.AddRangeSafe(SortedList);
 
                 // The resync button shows only while at least one row is Error.
-                ShowBotao = ItensTarefa.Any(i => i.Indicador == Enumeradores.IndicadorCellView.Error);
+                ShowBotao = ItensTarefa.Any(i => i.Indicador == Enumeradores.IndicadorCellView.Inconsistencia);
             }
             catch (Exception ex)
             {

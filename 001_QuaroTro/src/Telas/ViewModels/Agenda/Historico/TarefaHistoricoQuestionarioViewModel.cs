@@ -84,7 +84,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Historico
                             {
                                 // The ItemID is stored in the cell so a tap can pass it to
                                 // MostreRespostas.
-                                await itenQuestionario.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", UtilString.FormataNome(checklist.Descricao), UtilString.FormataData(Data, true, true), idItem, Enumeradores.IndicadorCellView.Flecha));
+                                await itenQuestionario.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", UtilString.FormataNome(checklist.Descricao), UtilString.FormataData(Data, true, true), idItem, Enumeradores.IndicadorCellView.Go));
                             }
                         }
                     }

@@ -228,7 +228,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
         {
             try
             {
-                this.ShowAddFoto = Tarefa.PodeEditar == Enumeradores.EdicaoTarefa.podeEditar;
+                this.ShowAddFoto = Tarefa.PodeEditar == Enumeradores.EdicaoTarefa.Ok;
 
                 await this.ShowImagensAsync();
                 await UpdateQtdePendenciasAsync();
@@ -248,12 +248,12 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
             await Task.Factory.StartNew(() =>
             {
                 ObgTipoTarefa Obg = this.Tarefa.TipoDaVisita > 0 ?
-                                    ServicoDeTarefa.ObtenhaServico().ObtenhaObrigacoesTarefa(this.Tarefa.TipoDaVisita).FirstOrDefault(o => o.Valor == (int)Enumeradores.TipoObrigacoes.fotos) : null;
+                                    ServicoDeTarefa.ObtenhaServico().ObtenhaObrigacoesTarefa(this.Tarefa.TipoDaVisita).FirstOrDefault(o => o.Valor == (int)Enumeradores.ObrigacaoTipoDeTarefa.Fotos) : null;
                 if (Obg != null)
                 {
                     // Counts photos stored on the device, not gallery cells. For example, 2 saved
                     // with a requirement of 5 shows "2 de 5"; at 5 or more the subtitle is hidden.
-                    int QuantidadeSalvo = ServicoDeTarefa.ObtenhaServico().ObtenhaAnexos(Tarefa.CodigoInterno, Enumeradores.TipoAnexo.FOTO).Count;
+                    int QuantidadeSalvo = ServicoDeTarefa.ObtenhaServico().ObtenhaAnexos(Tarefa.CodigoInterno, Enumeradores.TipoAnexo.Foto).Count;
                     ServicoDeTarefa.ObtenhaServico().AtualizePendenciaTarefa(true, this.Tarefa.CodigoTarefa);
                     if (QuantidadeSalvo < Obg.ChaveNumero)
                     {
@@ -287,10 +287,10 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
                     // For any other PodeEditar value, nothing happens.
                     switch (this.Tarefa.PodeEditar)
                     {
-                        case Enumeradores.EdicaoTarefa.podeEditar:
+                        case Enumeradores.EdicaoTarefa.Ok:
                             await this.AddNovoFotoNaTarefa(false);
                             break;
-                        case Enumeradores.EdicaoTarefa.podeEditarBloqueado:
+                        case Enumeradores.EdicaoTarefa.NaoPodeByFinalizacao:
                             await UtilDisplayAlert.ShowAlertNaoPodeEditarTarefa(true);
                             break;
                     }
@@ -384,7 +384,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
         {
             ServicoDeTarefa iServTarefa = ServicoDeTarefa.ObtenhaServico();
             AnexoTarefa AnexoAdded = new AnexoTarefa(0, this.Tarefa.CodigoInterno, this.Tarefa.CodigoTarefa,
-                                                     Enumeradores.TipoAnexo.FOTO,
+                                                     Enumeradores.TipoAnexo.Foto,
                                                      anexo.Legenda, anexo.Rotacao, string.Empty,
                                                      UtilAmbiente.UserLogado.Codigo, ".png", string.Empty,
                                                      false, anexo.CaminhoFull);
@@ -411,7 +411,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
                 await Galeria.ClearSafeAsync();
 
                 Tarefa RelatorioReload = this.Tarefa.Reload(false);
-                List<AnexoTarefa> Imagens = ServicoDeTarefa.ObtenhaServico().ObtenhaAnexos(RelatorioReload.CodigoInterno, Enumeradores.TipoAnexo.FOTO);
+                List<AnexoTarefa> Imagens = ServicoDeTarefa.ObtenhaServico().ObtenhaAnexos(RelatorioReload.CodigoInterno, Enumeradores.TipoAnexo.Foto);
                 if (Imagens.Count > 0)
                 {
                     ObservableCollection<CelulaImagemViewModel> listaDeCelulas = new ObservableCollection<CelulaImagemViewModel>();

@@ -85,7 +85,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
                             Justificativa = pause.Justificativa
                         };
                         await this.itensView.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", p.TituloRelatorio, p.TextoRelatorio,
-                                                          null, Enumeradores.IndicadorCellView.setaright));
+                                                          null, Enumeradores.IndicadorCellView.Go));
                     }
                     showInfo = Historico.TarefaApp.Pausas.Count.Equals(0);
 
@@ -116,7 +116,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
                     foreach (var pause in Lista)
                     {
                         await this.itensView.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", pause.TituloRelatorio, pause.TextoRelatorio,
-                                                          null, Enumeradores.IndicadorCellView.setaright));
+                                                          null, Enumeradores.IndicadorCellView.Go));
                     }
                     showInfo = Lista.Count.Equals(0);
                 }

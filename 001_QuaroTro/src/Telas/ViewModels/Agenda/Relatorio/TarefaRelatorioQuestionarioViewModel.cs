@@ -34,7 +34,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
         {
             Tarefa = tarefa;
             EquipamentoFiltro = equipamentoFiltro;
-            ShowNovoQuestionario = (Tarefa.PodeEditar == EdicaoTarefa.LiberarEdicao);
+            ShowNovoQuestionario = (Tarefa.PodeEditar == EdicaoTarefa.Ok);
             ItensQuestionario = new ObservableCollection<CelulaGenericaViewModel>();
         }
 
@@ -158,7 +158,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
                 {
                     // The task is reloaded so a permission change made elsewhere after the screen
                     // opened is respected.
-                    if ((Tarefa.Reload().PodeEditar == EdicaoTarefa.LiberarEdicao))
+                    if ((Tarefa.Reload().PodeEditar == EdicaoTarefa.Ok))
                     {
                         Checklist Questionario = await PesquisaItem.Instancia.PesquiseQuestionario(EquipamentoFiltro != null);
                         if (Questionario != null)
@@ -338,7 +338,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
         private CelulaGenericaViewModel QuestionarioAgrupadoToCell(List<ResumoChk> Resumo)
         {
             string Titulo;
-            if (Tarefa.ClassificacaoPeriodicidade != ClassificacaoPeriodicidade.None)
+            if (Tarefa.ClassificacaoPeriodicidade != ClassificacaoPeriodicidade.Padrao)
             {
                 foreach (var item in Resumo)
                 {
@@ -380,19 +380,19 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
                 // Gives an empty subtitle for 0, "1 pendência" for 1 and "N pendências" above
                 // that, so 3 pending entries read "3 pendências".
                 string Subtitulo = qdePendentes > 0 ? qdePendentes > 1 ? $"{qdePendentes} pendências" : $"1 pendência" : string.Empty;
-                var EnumIndicador = qdePendentes > 0 ? Enumeradores.IndicadorCellView.Pendecia : Enumeradores.IndicadorCellView.Confirmo;
+                var EnumIndicador = qdePendentes > 0 ? Enumeradores.IndicadorCellView.Inconsistencia : Enumeradores.IndicadorCellView.Check;
                 // Only the answers of the first entry in the group are looked at by the
                 // single-answer check below.
                 var ListaResposta = Resumo.Select(x => x.Respostas).FirstOrDefault();
 
                 //Marca com X caso exista um checklist e ele esteja sem resposta
-                if (ListaResposta.Count() == 1 && string.IsNullOrWhiteSpace(ListaResposta.FirstOrDefault().DescricaoResposta)) { EnumIndicador = Enumeradores.IndicadorCellView.Pendecia; }
+                if (ListaResposta.Count() == 1 && string.IsNullOrWhiteSpace(ListaResposta.FirstOrDefault().DescricaoResposta)) { EnumIndicador = Enumeradores.IndicadorCellView.Inconsistencia; }
 
                 return UtilCelula.Instancia.CrieCelulaGenerica("", Titulo, Subtitulo, ItemResumo, EnumIndicador);
             }
             else
             {
-                return UtilCelula.Instancia.CrieCelulaGenerica("", Titulo, "", ItemResumo, Enumeradores.IndicadorCellView.Pendecia);
+                return UtilCelula.Instancia.CrieCelulaGenerica("", Titulo, "", ItemResumo, Enumeradores.IndicadorCellView.Inconsistencia);
             }
         }
 

@@ -75,7 +75,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
                 this.Navegacao.SegundoBotao = new Command(this.SalveFake);
                 string Value = (this.TarefaRelatorio.Quilometragem).ToString("N1");
                 this.Quilometragem = Convert.ToDecimal(Value);
-                this.PodeEditar = TarefaRelatorio.PodeEditar == Enumeradores.EdicaoTarefa.podeEditar;
+                this.PodeEditar = TarefaRelatorio.PodeEditar == Enumeradores.EdicaoTarefa.Ok;
             }
             catch (Exception ex)
             {

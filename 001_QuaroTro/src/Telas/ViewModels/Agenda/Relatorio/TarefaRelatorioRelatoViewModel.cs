@@ -99,9 +99,9 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
             await Task.Delay(500);
             RelatoDaTarefa = Anx == null ? "" : Anx.Observacao;
 
-            PodeEditar = TarefaRelatorio.PodeEditar == Enumeradores.EdicaoTarefa.Sim;
+            PodeEditar = TarefaRelatorio.PodeEditar == Enumeradores.EdicaoTarefa.Ok;
             // Dictation is offered only on iOS and only when the task is editable.
-            showFale = PodeEditar && UtilAmbiente.SistemaOperacional == Enumeradores.SO.iOS;
+            showFale = PodeEditar && UtilAmbiente.SistemaOperacional == Enumeradores.SO.IOS;
         }
 
         bool _ValidouTaskNaoIniciada;
@@ -198,7 +198,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
 
                     Servico.SalveAnexo(NewRelato);
                     // Tells the screens below that the task changed so they refresh their summary.
-                    VelneviaNavegacao.Reload(Enumeradores.Reload.Salvou, TarefaRelatorio);
+                    VelneviaNavegacao.Reload(Enumeradores.Reload.Tarefa, TarefaRelatorio);
                 }
             }
             catch (Exception e)

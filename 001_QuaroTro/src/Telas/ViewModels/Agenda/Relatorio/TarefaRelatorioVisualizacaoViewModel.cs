@@ -309,7 +309,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
             {
                 List<AnexoTarefa> Anexos = ServicoDeTarefa
                                             .ObtenhaServico()
-                                            .ObtenhaAnexos(Tarefa.CodigoInterno, Enumeradores.TipoAnexo.FotoOs, Enumeradores.FiltroArquivoTarefa.Download);
+                                            .ObtenhaAnexos(Tarefa.CodigoInterno, Enumeradores.TipoAnexo.Foto, Enumeradores.FiltroArquivoTarefa.Todos);
 
                 if (Anexos.Count > 0)
                 {
@@ -470,7 +470,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
                 Task.Run(async () =>
                 {
                     RetornoDownload Download = await UtilAwsS3.Download(Assinatura.Url);
-                    if (Download.Retorno == Enumeradores.RetornoDownload.Sucesso)
+                    if (Download.Retorno == Enumeradores.RetornoDownload.Ok)
                     {
                         ServicoDeTarefa.ObtenhaServico().UpdatePathAssinatura(Tarefa.CodigoInterno, Download.Arquivo);
 
@@ -541,7 +541,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
                         // Called again so the name or document caption reflects the signature just
                         // saved.
                         MostreAssinatura();
-                        VelneviaNavegacao.Reload(Enumeradores.Reload.Salvou, Tarefa);
+                        VelneviaNavegacao.Reload(Enumeradores.Reload.Tarefa, Tarefa);
                     }
                 }
             }
@@ -580,7 +580,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
         private async Task<bool> ValideEdicaoTarefa()
         {
             var tarefa = Tarefa.Reload(false);
-            if (tarefa.PodeEditar != Enumeradores.EdicaoTarefa.Sim)
+            if (tarefa.PodeEditar != Enumeradores.EdicaoTarefa.Ok)
             {
                 await UtilDisplayAlert.ShowAlertNaoPodeEditarTarefa();
                 return false;

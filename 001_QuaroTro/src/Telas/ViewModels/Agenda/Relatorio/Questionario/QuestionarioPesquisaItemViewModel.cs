@@ -170,7 +170,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
             Navegacao.TextoSegundoBotao = "";
             // Only checkbox questions get a Save button, because they allow several answers. List
             // questions return as soon as one item is tapped.
-            if (Pergunta.TipoResposta == (long)Enumeradores.TipoPergunta.CheckBox)
+            if (Pergunta.TipoResposta == (long)Enumeradores.TipoResposta.ItensME)
             {
                 Navegacao.TextoSegundoBotao = "Salvar";
                 Navegacao.SegundoBotao = new Command(Salve);
@@ -285,7 +285,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
 
                 I.Check();
 
-                if (Pergunta.TipoResposta == (long)Enumeradores.TipoPergunta.List)//Lista
+                if (Pergunta.TipoResposta == (long)Enumeradores.TipoResposta.Itens)//Lista
                 {
                     // For a list question only one answer is allowed, so every cell is first reset
                     // to an empty box. After that only the selected cell gets the checked icon.
@@ -306,7 +306,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
                     UpdateResposta?.Invoke(RespostaAtual, Pergunta.Codigo);
                     VelneviaNavegacao.Voltar();
                 }
-                else if (Pergunta.TipoResposta == (long)Enumeradores.TipoPergunta.CheckBox)  //CheckBox
+                else if (Pergunta.TipoResposta == (long)Enumeradores.TipoResposta.ItensME)  //CheckBox
                 {
                     // Writing the cell back into its position raises a Replace change on the
                     // collection, so the list view redraws the cell with its new check state.

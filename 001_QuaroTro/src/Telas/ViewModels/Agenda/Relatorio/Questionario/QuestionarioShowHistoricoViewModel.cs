@@ -168,7 +168,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
             try
             {
                 //Não vai usar o filtro de data neste caso
-                if (r == Enumeradores.Reload.SyncConcluido && o != null)
+                if (r == Enumeradores.Reload.Tarefa && o != null)
                 {
                     // A sync message only refreshes this screen when it is for the task being
                     // shown. The cast gives null for an object that is not a Tarefa, which throws
@@ -233,7 +233,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
             EquipamentoFiltro = equipamentofiltro;
             ValidaData = false;
             // The respond button is shown only while editing of the task is open.
-            ShowResponderQuestionario = Tarefa.PodeEditar == Enumeradores.EdicaoTarefa.Liberada;
+            ShowResponderQuestionario = Tarefa.PodeEditar == Enumeradores.EdicaoTarefa.Ok;
             itensQuestionario = new ObservableCollection<CelulaGenericaViewModel>();
             // This is started from the constructor and not awaited. Any exception it raises
             // outside its own handlers is lost.
@@ -431,7 +431,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
 
                     // Passing the screen's own task makes Reload match the task code, so it clears
                     // the cache and rebuilds the list without the deleted answers.
-                    Reload(Enumeradores.Reload.SyncConcluido, Tarefa);
+                    Reload(Enumeradores.Reload.Tarefa, Tarefa);
                     UtilTrace.Instancia.TraceAcao("Tarefa/Questionario/Exclusão questionário");
                 });
             }
@@ -444,7 +444,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
 
             // When editing is not open, the popup is skipped and the view-only option is returned
             // directly, so the delete option is never offered.
-            if (Tarefa.Reload(false).PodeEditar == Enumeradores.EdicaoTarefa.Liberada)
+            if (Tarefa.Reload(false).PodeEditar == Enumeradores.EdicaoTarefa.Ok)
                 return await UtilPopup.ShowAsync(new List<ItemPopup> { Resumo, Excluir }, "O que você deseja?");
             else
                 return Resumo;
@@ -452,7 +452,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
         private async Task ShowAlertaNaoPodeMaisEditar()
         {
             //Então mostra a mensagem que nenhum item poderá ser editado
-            if (Tarefa.Reload(false).PodeEditar == Enumeradores.EdicaoTarefa.NaoPodeMaisEditarEvecutada)
+            if (Tarefa.Reload(false).PodeEditar == Enumeradores.EdicaoTarefa.NaoPodeByFinalizacao)
                 await UtilDisplayAlert.ShowAlertNaoPodeEditarTarefa();
         }
 

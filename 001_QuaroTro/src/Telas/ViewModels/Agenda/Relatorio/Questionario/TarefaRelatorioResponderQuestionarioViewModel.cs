@@ -171,7 +171,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
         private void Start()
         {
             Questionario = ServicoDeChecklist.ObtenhaServico().ObtenhaChecklist(CodigoQuestionario);
-            PodeEditar = Tarefa.PodeEditar == EdicaoTarefa.Editavel;
+            PodeEditar = Tarefa.PodeEditar == EdicaoTarefa.Ok;
             if (Questionario == null)
             {
                 return;
@@ -213,7 +213,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
                     bool podeVincularEquipamento = false;
                     if (equipamentoEscolhido != null)
                     {
-                        if (equipamentoEscolhido.Vinculo == VinculoEquipamento.ApenasAssociacao && equipamentoEscolhido.CodigoEntidadeVinculado == Tarefa.CodigoCliente)
+                        if (equipamentoEscolhido.Vinculo == VinculoEquipamento.Tarefa && equipamentoEscolhido.CodigoEntidadeVinculado == Tarefa.CodigoCliente)
                         {
                             podeVincularEquipamento = true;
                         }
@@ -227,7 +227,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
                     {
                         Equipamento = equipamentoEscolhido;
                         ServicoDeEquipamento.Instancia.MovimenteEquipamento(
-                            MovimentacaoEquipamento.SelecionadoTelaRelatorioQuestionario,
+                            MovimentacaoEquipamento.AdicionarTarefa,
                             Equipamento,
                             Tarefa);
 
@@ -514,7 +514,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
                 // With a periodicity classification, only questions whose period is enabled for it
                 // stay. The unanswered ones that stay inherit the equipment codes found above, so
                 // they match the answered ones.
-                if (Tarefa.ClassificacaoPeriodicidade != ClassificacaoPeriodicidade.Nenhuma)
+                if (Tarefa.ClassificacaoPeriodicidade != ClassificacaoPeriodicidade.Padrao)
                 {
                     var periodicidadesHabilitadas = UtilClassificacaoPeriodicidadeTarefa.ObtenhaPeriodicidades(Tarefa.ClassificacaoPeriodicidade);
                     listaDeRetorno.RemoveAll(p => !periodicidadesHabilitadas.Contains((EnumPeriodicidade)p.Periodicidade));
@@ -545,7 +545,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
             };
 
             EquipamentoView View = VelneviaNavegacao.ObtenhaView<EquipamentoViewModel, EquipamentoView>(
-                ContextoTelaEquipamento.ComoItemSelecionavel, filtros, 0, Tarefa.CodigoTarefa, null);
+                ContextoTelaEquipamento.Questionario, filtros, 0, Tarefa.CodigoTarefa, null);
             View.ViewModel.MensagemAviso = AppResource_ptBR.List_all_eqto_in_task;
             View.ViewModel.OcultarTitulo = true;
 
@@ -572,8 +572,8 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
         {
             await SalveRepostasTipoCheck();
             await UtilDisplayAlert.DisplayAlertOk(AppResource_ptBR.Inf_Save_Sucess, false);
-            VelneviaNavegacao.Reload(Reload.ViewAtual, Tarefa);
-            VelneviaNavegacao.Reload(Reload.ViewAnterior, Tarefa);
+            VelneviaNavegacao.Reload(Reload.Tarefa, Tarefa);
+            VelneviaNavegacao.Reload(Reload.Tarefa, Tarefa);
             VelneviaNavegacao.Voltar();
         }
 
@@ -598,13 +598,13 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
                     {
                         // Reloads the task first, so a task that became non-editable meanwhile is
                         // not changed and the method returns false.
-                        if (Tarefa.Reload(false).PodeEditar == EdicaoTarefa.Editavel)
+                        if (Tarefa.Reload(false).PodeEditar == EdicaoTarefa.Ok)
                         {
                             ObservableCollection<Pergunta> perguntas = GetPerguntas;
 
-                            var listaCheckBox = perguntas.Where(x => x.TipoResposta == (long)TipoPergunta.CheckBox);
+                            var listaCheckBox = perguntas.Where(x => x.TipoResposta == (long)TipoResposta.ItensME);
 
-                            foreach (var pergunta in perguntas.Where(x => x.TipoResposta == (long)TipoPergunta.Foto))
+                            foreach (var pergunta in perguntas.Where(x => x.TipoResposta == (long)TipoResposta.Foto))
                             {
                                 var listaFotosComThumb = ServicoDeChecklist.ObtenhaServico().ObtenhaFotosDaPergunta(Tarefa.CodigoInterno, CodigoQuestionario, pergunta.Codigo, GetIdItem);
 
@@ -709,7 +709,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
                     var precisaAtualizar = atualizaEquipamentoNaResposta
                         || ((respostaObjeto == null && !string.IsNullOrEmpty(resposta)) || (respostaObjeto != null && !string.Equals(respostaObjeto.DescricaoResposta, resposta, StringComparison.InvariantCultureIgnoreCase)));
 
-                    if (perguntaObj != null && perguntaObj.TipoResposta == (long)TipoPergunta.Numerico)
+                    if (perguntaObj != null && perguntaObj.TipoResposta == (long)TipoResposta.Numero)
                     {
                         // Numeric answers keep digits only, as done by UtilString.ApenasNumeros.
                         resposta = UtilString.ApenasNumeros(resposta);
@@ -806,8 +806,8 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
         public async Task<ItemPopup> GetOpcaoLimparOuAssinar(long codigoPergunta)
         {
             Resposta resposta = ServicoDeChecklist.ObtenhaServico().ObtenhaResposta(Tarefa.CodigoInterno, codigoPergunta, GetIdItem);
-            ItemPopup assinar = new ItemPopup(0, FontAwesome.FAPencil, AppResource_ptBR.To_sign, string.Empty, Enumeradores.IndicadorCellView.Seta, null);
-            ItemPopup limpar = new ItemPopup(1, FontAwesome.FATrash, AppResource_ptBR.Clean_text, string.Empty, Enumeradores.IndicadorCellView.Seta, null);
+            ItemPopup assinar = new ItemPopup(0, FontAwesome.FAPencil, AppResource_ptBR.To_sign, string.Empty, Enumeradores.IndicadorCellView.Go, null);
+            ItemPopup limpar = new ItemPopup(1, FontAwesome.FATrash, AppResource_ptBR.Clean_text, string.Empty, Enumeradores.IndicadorCellView.Go, null);
             if (resposta != null)
             {
                 if (!string.IsNullOrWhiteSpace(resposta.DescricaoResposta) || !string.IsNullOrWhiteSpace(resposta.PathFoto))
@@ -1169,7 +1169,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
                 // With a periodicity classification, GetPerguntas hides some questions, so the
                 // full checklist is read from the service instead and every answer gets the
                 // equipment.
-                if (Tarefa.ClassificacaoPeriodicidade != ClassificacaoPeriodicidade.Nenhuma)
+                if (Tarefa.ClassificacaoPeriodicidade != ClassificacaoPeriodicidade.Padrao)
                 {
                     var perguntasRespondidasCompleta = ServicoDeChecklist.ObtenhaServico().ObtenhaPerguntasCheckList(CodigoQuestionario);
                     foreach (var pergunta in perguntasRespondidasCompleta)

@@ -62,7 +62,7 @@ namespace QuaroTro.Telas.Views.Agenda.Relatorio.Questionario
                         // successful download the local path is stored on the answer and saved, so
                         // later opens skip the download.
                         var rDownload = await UtilAwsS3.Download(RespostaAtual.DescricaoResposta, "");
-                        if (rDownload.Retorno == Enumeradores.RetornoDownload.Sucesso)
+                        if (rDownload.Retorno == Enumeradores.RetornoDownload.Ok)
                         {
                             RespostaAtual.PathFoto = rDownload.Arquivo;
                             MostreAssinatura(rDownload.Arquivo);

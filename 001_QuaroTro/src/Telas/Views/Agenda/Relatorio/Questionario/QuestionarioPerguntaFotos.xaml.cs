@@ -117,7 +117,7 @@ namespace QuaroTro.Telas.Views.Agenda.Relatorio.Questionario
 
                 // The photo context is created before the picker opens, keyed by the task's
                 // internal code.
-                AmbienteForms.CrieContexto(Enumeradores.FotoBy.Questionario, tarefa.CodigoInterno, contexto.ToJson());
+                AmbienteForms.CrieContexto(Enumeradores.FotoBy.RespostaQuestionario, tarefa.CodigoInterno, contexto.ToJson());
                 contextoCriado = true;
                 var imagens = await UtilPick.Instancia.PickImagem(
                     UtilAmbiente.UserLogado.PodePegarFotoGaleria,
