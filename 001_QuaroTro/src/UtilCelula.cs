@@ -1,4 +1,3 @@
-using QuaroTro.Extensions;
 using QuaroTro.Telas.Models;
 using CydaTro.Objetos.Equipamentos;
 using CydaTro.Objetos.Produtos;
@@ -12,6 +11,7 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 using QuaroTro.Recursos;
+using CydaTro;
 
 public class UtilCelula
 {

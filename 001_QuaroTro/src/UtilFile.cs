@@ -1,8 +1,8 @@
 using System;
 using System.IO;
 using QuaroTro.Util;
-using QuaroTro.Util.DependencyServices;
 using Xamarin.Forms;
+using QuaroTro;
 
 public class UtilFile
 {

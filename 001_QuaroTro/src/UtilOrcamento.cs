@@ -12,6 +12,8 @@ using System.Collections.Generic;
 using QuaroTro.UtilUx;
 using QuaroTro.Telas.ViewModels.Produto;
 using QuaroTro.Recursos;
+using CydaTro;
+using QuaroTro;
 
 public class UtilOrcamento
 {

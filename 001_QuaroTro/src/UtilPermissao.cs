@@ -5,6 +5,7 @@ using QuaroTro.Services;
 using QuaroTro.Telas.ViewModels;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
+using CydaTro;
 using DeviceInfo = Xamarin.Essentials.DeviceInfo;
 using DevicePlatform = Xamarin.Essentials.DevicePlatform;
 

@@ -23,6 +23,8 @@ using ZXing.Mobile;
 using ZXing.Net.Mobile.Forms;
 using static Enumeradores;
 using QuaroTro.Recursos;
+using CydaTro;
+using QuaroTro;
 
 public class UtilPick
 {

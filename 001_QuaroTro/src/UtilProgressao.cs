@@ -1,4 +1,3 @@
-using QuaroTro.Util.Excessoes;
 using System;
 using System.Collections.Concurrent;
 using System.Threading.Tasks;

@@ -4,7 +4,7 @@ using QuaroTro.Telas.ViewModels;
 using QuaroTro.Telas.Views;
 using QuaroTro.Util;
 using CydaTro.Objetos;
-using CydaTro.Util;
+using CydaTro;
 using Xamarin.Forms;
 
 namespace QuaroTro

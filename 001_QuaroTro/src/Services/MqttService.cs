@@ -1,12 +1,10 @@
 using Acr.UserDialogs;
 using Amazon.IotData;
 using Amazon.IotData.Model;
-using QuaroTro.Model;
 using QuaroTro.Util;
 using CydaTro.Objetos;
 using FenraVex.Utilidades;
 using MQTTnet;
-using MQTTnet.Client;
 using MQTTnet.Protocol;
 using Newtonsoft.Json;
 using System;
@@ -20,6 +18,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using CydaTro;
 
 namespace QuaroTro.Services
 {
@@ -63,20 +62,14 @@ namespace QuaroTro.Services
         /// </summary>
         public async void ConfigureMqttClient()
         {
-            var mqttFactory = new MqttFactory();
+            var mqttFactory = new MqttClientFactory();
             mqttClient = mqttFactory.CreateMqttClient();
 
-            var stream = typeof(App).GetTypeInfo().Assembly.GetManifestResourceStream("QuaroTro.certs.certificate.cert.pfx");
-
-            byte[] bytes;
-            using (MemoryStream ms = new MemoryStream())
-            {
-                stream.CopyTo(ms);
-                bytes = ms.ToArray();
-            }
-            var x509 = new X509Certificate2(bytes, "<certificate-password>");
-
-            string server = "<iot-endpoint-id>-ats.iot.sa-east-1.amazonaws.com";
+            // The broker comes from QUAROTRO_MQTT_HOST / QUAROTRO_MQTT_PORTA when set; only the
+            // fixed broker is reached over TLS with the app's client certificate.
+            string hostConfigurado = Environment.GetEnvironmentVariable("QUAROTRO_MQTT_HOST");
+            string server = string.IsNullOrEmpty(hostConfigurado) ? "<iot-endpoint-id>-ats.iot.sa-east-1.amazonaws.com" : hostConfigurado;
+            int porta = int.TryParse(Environment.GetEnvironmentVariable("QUAROTRO_MQTT_PORTA"), out int portaConfigurada) ? portaConfigurada : 8883;
 
             if (UtilAmbiente.Logado)
             {
@@ -95,24 +88,37 @@ namespace QuaroTro.Services
                 // MQTT 5 with SessionExpiryInterval 0 means the broker drops the session state
                 // when the connection closes. With a 4-second connect timeout, an attempt with no
                 // network fails quickly.
-                options = new MqttClientOptionsBuilder()
-                        .WithTcpServer(server, 8883)
+                var builder = new MqttClientOptionsBuilder()
+                        .WithTcpServer(server, porta)
                         .WithClientId(IdentificacaoDoUsuarioLogado + Guid.NewGuid().ToString())
                         .WithCleanSession(false)
                         .WithSessionExpiryInterval(0)
                         .WithWillQualityOfServiceLevel(MqttQualityOfServiceLevel.AtLeastOnce)
                         .WithProtocolVersion(MQTTnet.Formatter.MqttProtocolVersion.V500)
                         .WithKeepAlivePeriod(TimeSpan.FromSeconds(35))
-                        .WithTimeout(new TimeSpan(0, 0, 0, 4))//4 segundos para ter um reload no sistema no caso do knock não responder por não esta tendo rede.
-                        .WithTls(new MqttClientOptionsBuilderTlsParameters
-                        {
-                            UseTls = true,
-                            Certificates = new List<X509Certificate> { x509 },
-                            IgnoreCertificateChainErrors = false,
-                            IgnoreCertificateRevocationErrors = false,
-                            AllowUntrustedCertificates = false
-                        })
-                        .Build();
+                        .WithTimeout(new TimeSpan(0, 0, 0, 4));//4 segundos para ter um reload no sistema no caso do knock não responder por não esta tendo rede.
+
+                if (string.IsNullOrEmpty(hostConfigurado))
+                {
+                    var stream = typeof(App).GetTypeInfo().Assembly.GetManifestResourceStream("QuaroTro.certs.certificate.cert.pfx");
+
+                    byte[] bytes;
+                    using (MemoryStream ms = new MemoryStream())
+                    {
+                        stream.CopyTo(ms);
+                        bytes = ms.ToArray();
+                    }
+                    var x509 = new X509Certificate2(bytes, "<certificate-password>");
+
+                    builder = builder.WithTlsOptions(tls => tls
+                            .UseTls()
+                            .WithClientCertificates(new List<X509Certificate2> { x509 })
+                            .WithIgnoreCertificateChainErrors(false)
+                            .WithIgnoreCertificateRevocationErrors(false)
+                            .WithAllowUntrustedCertificates(false));
+                }
+
+                options = builder.Build();
 
 
                 // Handlers are attached to the new client only. This method creates a new client
@@ -412,7 +418,7 @@ namespace QuaroTro.Services
             }
             catch (MQTTnet.Adapter.MqttConnectingFailedException ex)
             {
-                Console.WriteLine($"Erro ao conectar: {ex.ResultCode} - {ex.Message}");
+                Console.WriteLine($"Erro ao conectar: {ex.Message}");
             }
             catch (OperationCanceledException ex)
             {

@@ -4,9 +4,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using QuaroTro.Telas.ViewModels.Lembrete;
 using QuaroTro.Telas.Views.Lembrete;
-using CydaTro.Dao;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
+using CydaTro;
 using static Enumeradores;
 
 namespace QuaroTro.Util

@@ -7,6 +7,7 @@ using Plugin.Permissions.Abstractions;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using CydaTro;
 using static Enumeradores;
 
 namespace QuaroTro.Util

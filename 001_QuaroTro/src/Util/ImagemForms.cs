@@ -1,4 +1,3 @@
-using Velnevia_Componentes_Suporte.Javascript;
 using QuaroTro.Controladores;
 using System;
 using System.Threading.Tasks;

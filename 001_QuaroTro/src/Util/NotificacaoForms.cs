@@ -1,4 +1,3 @@
-using Velnevia_Componentes_Suporte.Javascript;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
 using QuaroTro.Controladores;

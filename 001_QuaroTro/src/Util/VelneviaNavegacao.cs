@@ -10,6 +10,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using CydaTro;
 using ViewModels = QuaroTro.Telas.ViewModels;
 
 namespace QuaroTro.Util

@@ -4,7 +4,6 @@ using System.IO;
 using System.Threading.Tasks;
 using QuaroTro.Util;
 using QuaroTro.Telas.Views.PadAssinatura;
-using QuaroTro.Telas.Windows;
 
 namespace QuaroTro.UtilUx
 {

@@ -1,7 +1,7 @@
 using QuaroTro.Telas.ViewModels;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using CydaTro.Objetos;
-using CydaTro.Util;
+using CydaTro;
 using Xamarin.Forms;
 
 namespace QuaroTro.Telas.Models

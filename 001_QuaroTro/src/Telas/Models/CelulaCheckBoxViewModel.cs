@@ -1,6 +1,6 @@
 using QuaroTro.Telas.ViewModels;
 using QuaroTro.Util;
-using CydaTro.Util;
+using CydaTro;
 using System;
 using Xamarin.Forms;
 using QuaroTro.Recursos;

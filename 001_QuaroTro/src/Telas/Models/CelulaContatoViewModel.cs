@@ -1,10 +1,9 @@
 using QuaroTro.EnumForms;
 using QuaroTro.Telas.ViewModels;
 using QuaroTro.Util;
-using CydaTro.Data.RestPoolConnection;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
-using CydaTro.Util;
+using CydaTro;
 using System;
 using System.IO;
 using System.Threading.Tasks;

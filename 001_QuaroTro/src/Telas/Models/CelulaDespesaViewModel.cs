@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
-using CydaTro.Util;
+using CydaTro;
 using QuaroTro.Telas.ViewModels;
 using QuaroTro.Telas.Views.Despesa;
 using QuaroTro.Util;

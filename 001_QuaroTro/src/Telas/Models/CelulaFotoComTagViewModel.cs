@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Threading.Tasks;
 using CydaTro.Objetos.Produtos;
-using CydaTro.Util;
+using CydaTro;
 using QuaroTro.Telas.ViewModels;
 using QuaroTro.Util;
 using Xamarin.Forms;

@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using CydaTro.ObjetosJSON;
-using CydaTro.Util;
+using CydaTro;
 using QuaroTro.Telas.ViewModels;
 using QuaroTro.Util;
 using Xamarin.Forms;

@@ -3,6 +3,7 @@ using QuaroTro.Telas.ViewModels;
 using CydaTro.Objetos;
 using Xamarin.Forms;
 using QuaroTro.Recursos;
+using CydaTro;
 
 namespace QuaroTro.Telas.Models
 {

@@ -5,12 +5,9 @@ using QuaroTro.Telas.ViewModels.Clientes;
 using QuaroTro.Telas.ViewModels.Equipamento;
 using QuaroTro.Telas.Views.Agenda;
 using QuaroTro.Telas.Views.Cliente;
-using QuaroTro.Telas.Views.Clientes;
 using QuaroTro.Telas.Views.Equipamento;
 using QuaroTro.Util;
-using CydaTro.Comparador;
 using CydaTro.Objetos;
-using CydaTro.Objetos.Calendario;
 using CydaTro.Objetos.Equipamentos;
 using CydaTro.Objetos.Produtos;
 using CydaTro.Servicos;
@@ -24,6 +21,7 @@ using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels
 {

@@ -3,11 +3,8 @@ using QuaroTro.Telas.Models;
 using QuaroTro.Telas.Views.Agenda;
 using QuaroTro.Telas.Views.Cliente;
 using QuaroTro.Util;
-using CydaTro.Comparador;
 using CydaTro.Objetos;
-using CydaTro.Objetos.Calendario;
 using CydaTro.Objetos.Produtos;
-using CydaTro.Objetos.Util;
 using CydaTro.Servicos;
 using System;
 using System.Collections.Generic;
@@ -23,10 +20,10 @@ using QuaroTro.Telas.Views.Equipamento;
 using QuaroTro.Telas.ViewModels.Agenda;
 using CydaTro.WebServiceSoap;
 using QuaroTro.Telas.ViewModels.Clientes;
-using QuaroTro.Telas.Views.Clientes;
 using System.Collections.ObjectModel;
 using Newtonsoft.Json;
 using QuaroTro.Telas.ViewModels.Interfaces;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels
 {

@@ -2,7 +2,6 @@ using QuaroTro.Telas.ViewModels.Contato;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Telas.Views.Contato;
 using QuaroTro.Util;
-using QuaroTro.Util.Banco_de_dados.Sincronizar;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
 using System;
@@ -10,6 +9,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels
 {

@@ -4,6 +4,7 @@ using QuaroTro.Util;
 using System;
 using System.Text;
 using Xamarin.Forms;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels
 {

@@ -12,6 +12,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels
 {

@@ -12,7 +12,6 @@ using ZXing.Client.Result;
 using QuaroTro.Util;
 using static Enumeradores;
 using Tarefa = CydaTro.Objetos.Tarefa;
-using FenraVex.Banco_de_Dados;
 using FenraVex.Utilidades;
 
 namespace QuaroTro.Telas.ViewModels

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Linq;
 using System.Collections.ObjectModel;
 using QuaroTro.Recursos;
-using QuaroTro.Services.Interfaces;
 using QuaroTro.Telas.Models;
 using QuaroTro.Telas.ViewModels.Agenda;
 using QuaroTro.Telas.ViewModels.Interfaces;
@@ -15,6 +14,7 @@ using QuaroTro.UtilUx;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
 using Xamarin.Forms;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels
 {

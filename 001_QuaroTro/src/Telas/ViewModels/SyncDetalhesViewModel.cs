@@ -9,7 +9,6 @@ using CydaTro.Servicos;
 using QuaroTro.Util;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using ObjProdutoOrcamento = CydaTro.Objetos.Produtos.ProdutoOrcamento;
-using CydaTro.Atualizacoes.Classes;
 using QuaroTro.Telas.ViewModels.Agenda;
 using QuaroTro.Telas.Views.Agenda;
 using CydaTro.Objetos.Equipamentos;

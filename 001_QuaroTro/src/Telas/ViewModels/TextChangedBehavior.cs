@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 using Xamarin.Essentials;
 
-using QuaroTro.Utils;
 
 namespace QuaroTro.Telas.ViewModels
 {

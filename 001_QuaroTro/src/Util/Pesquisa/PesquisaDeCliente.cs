@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using static CydaTro.Objetos.Constantes;
+using CydaTro;
 
 namespace QuaroTro.Util.Pesquisa
 {

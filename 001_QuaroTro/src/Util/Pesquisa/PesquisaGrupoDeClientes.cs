@@ -2,7 +2,6 @@ using QuaroTro.Telas.Models;
 using QuaroTro.Telas.ViewModels.Pesquisa;
 using QuaroTro.Telas.Views;
 using QuaroTro.Telas.Views.Pesquisa;
-using QuaroTro.Util.Servicos;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
 using static Enumeradores;

@@ -6,9 +6,8 @@ using QuaroTro.Telas.Models;
 using QuaroTro.Telas.ViewModels.Pesquisa;
 using QuaroTro.Telas.Views;
 using QuaroTro.Telas.Views.Pesquisa;
-using QuaroTro.Telas.Windows;
 using System.Threading.Tasks;
-using CydaTro.Util;
+using CydaTro;
 
 namespace QuaroTro.Util.Pesquisa
 {

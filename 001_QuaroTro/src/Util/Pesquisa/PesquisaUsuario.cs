@@ -2,13 +2,12 @@ using CydaTro.Objetos;
 using CydaTro.Servicos;
 using System;
 using System.Threading.Tasks;
-using CydaTro.Util;
+using CydaTro;
 using CydaTro.ObjetosJSON;
 using QuaroTro.Telas.Models;
 using QuaroTro.Telas.ViewModels.Pesquisa;
 using QuaroTro.Telas.Views;
 using QuaroTro.Telas.Views.Pesquisa;
-using QuaroTro.Telas.Windows;
 
 namespace QuaroTro.Util.Pesquisa
 {

@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using CydaTro;
 
 namespace QuaroTro.Telas.Componentes.Forms
 {

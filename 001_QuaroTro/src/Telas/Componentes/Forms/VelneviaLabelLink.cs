@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using Xamarin.Forms;
 using Xamarin.Essentials;
-using QuaroTro.Telas.Componentes.Utils;
 using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.Componentes.Forms

@@ -1,6 +1,5 @@
 using System;
 using Xamarin.Forms;
-using CydaTro.Objetos_Auxiliares;
 
 namespace QuaroTro.Telas.Componentes.Forms
 {

@@ -1,5 +1,3 @@
-using QuaroTro.Controller.ControllerServicos;
-using QuaroTro.Telas.Controles;
 using QuaroTro.Telas.Models;
 using QuaroTro.Util;
 using System;

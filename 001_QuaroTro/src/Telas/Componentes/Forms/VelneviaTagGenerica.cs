@@ -1,5 +1,3 @@
-using QuaroTro.Controller.ControllerServicos;
-using QuaroTro.Telas.Componentes.Forms.Renderers.CrossPlatformRenderers;
 using QuaroTro.Telas.Models;
 using QuaroTro.Util;
 using Plugin.Media.Abstractions;

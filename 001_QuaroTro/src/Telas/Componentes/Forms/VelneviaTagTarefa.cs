@@ -1,5 +1,4 @@
 using QuaroTro.EnumForms;
-using QuaroTro.Recursos.ComponenteForms;
 using QuaroTro.Util;
 using CydaTro;
 using CydaTro.Objetos;

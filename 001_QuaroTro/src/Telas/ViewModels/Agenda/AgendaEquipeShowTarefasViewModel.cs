@@ -11,14 +11,13 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using CydaTro.ObjetosJSON;
 using QuaroTro.Telas.ViewModels.Agenda.Historico;
-using QuaroTro.Extensions;
 using QuaroTro.Util;
 using QuaroTro.Telas.Views.Agenda;
 using QuaroTro.Telas.Views.Agenda.Historico;
 using QuaroTro.Telas.ViewModels.Login;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Telas.ViewModels.Clientes;
-using CydaTro.Objetos.HelperObjetos;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Agenda
 {

@@ -14,6 +14,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
     using System.Threading;
     using System.Threading.Tasks;
     using Xamarin.Forms;
+using CydaTro;
 
 
     public class AgendaEquipeViewModel : BaseViewModel, ViewModels.Interfaces.INavegacaoView

@@ -1,17 +1,13 @@
 using Acr.UserDialogs;
-using QuaroTro.Controles;
-using QuaroTro.Telas.Core;
 using QuaroTro.Telas.Models;
 using QuaroTro.Telas.ViewModels.Agenda.Historico;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Telas.Views.Agenda;
 using QuaroTro.Telas.Views.Agenda.Historico;
 using QuaroTro.Util;
-using CydaTro.Entidades;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
 using CydaTro.Utilidades;
-using FenraVex.Objetos.ColecoesGenericas;
 using FenraVex.Utilidades;
 using FFImageLoading.Forms;
 using SignaturePad.Forms;

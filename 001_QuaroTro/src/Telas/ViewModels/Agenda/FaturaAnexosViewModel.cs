@@ -13,6 +13,7 @@ using System.Threading;
 using static Enumeradores;
 using Xamarin.Essentials;
 using QuaroTro.Recursos;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Agenda
 {

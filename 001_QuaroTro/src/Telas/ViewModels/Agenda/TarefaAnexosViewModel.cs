@@ -1,5 +1,3 @@
-using QuaroTro.Models;
-using QuaroTro.Telas.Comuns;
 using QuaroTro.Telas.Models;
 using QuaroTro.Util;
 using CydaTro;

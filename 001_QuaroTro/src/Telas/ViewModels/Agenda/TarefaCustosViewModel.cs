@@ -1,5 +1,3 @@
-using QuaroTro.CDInterface;
-using QuaroTro.Excecoes;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Util;
 using Xamarin.Forms;
@@ -10,6 +8,7 @@ using System;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using QuaroTro.Recursos;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Agenda
 {

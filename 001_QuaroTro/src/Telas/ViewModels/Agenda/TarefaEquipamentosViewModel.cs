@@ -7,7 +7,6 @@ using QuaroTro.Telas.Models;
 using QuaroTro.Telas.Views.Agenda;
 using Xamarin.Forms;
 using System.Windows.Input;
-using QuaroTro.Telas.Views.Abastecimento;
 using System.Net;
 using CydaTro.Servicos;
 using QuaroTro.Util;
@@ -19,6 +18,7 @@ using QuaroTro.Telas.ViewModels.Agenda.Relatorio;
 using QuaroTro.Telas.Views.Agenda.Relatorio;
 using QuaroTro.Telas.ViewModels.Equipamento;
 using QuaroTro.Recursos;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Agenda
 {

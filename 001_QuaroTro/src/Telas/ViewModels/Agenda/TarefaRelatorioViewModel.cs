@@ -9,13 +9,13 @@ using QuaroTro.Telas.ViewModels.Agenda.Historico;
 using QuaroTro.Telas.ViewModels.Agenda.Relatorio;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Telas.Views.Agenda.Relatorio;
-using QuaroTro.Util.DataBase.Trace;
 using CydaTro.Objetos;
 using CydaTro.Utilidades;
 using CydaTro.Servicos;
 using Command = Xamarin.Forms.Command;
 using FenraVex.Utilidades;
 using QuaroTro.Telas.Views.Agenda.Historico;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Agenda
 {

@@ -3,9 +3,7 @@ using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 using System.Text;
 using QuaroTro.EnumForms;
-using QuaroTro.Telas.CellViewsCustomizadas;
 using QuaroTro.Telas.Models;
-using QuaroTro.Telas.ViewModels.Ausencia;
 using QuaroTro.Telas.ViewModels.Fatura;
 using QuaroTro.Telas.Views.Agenda;
 using QuaroTro.Telas.Views.Ausencia;
@@ -13,9 +11,7 @@ using QuaroTro.Telas.Views.Fatura;
 using QuaroTro.Util;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Telas.Views.Agenda.Relatorio;
-using QuaroTro.Util.Custos.Views;
 using QuaroTro.Telas.ViewModels.Agenda.Relatorio;
-using QuaroTro.Util.Menu;
 using Xamarin.Forms;
 using CydaTro.Servicos;
 using System.Collections.Generic;
@@ -24,7 +20,6 @@ using CydaTro;
 using FenraVex.Utilidades;
 using CydaTro.Objetos;
 using CydaTro.Objetos.Produtos;
-using QuaroTro.Util.Custos.ViewModels;
 using QuaroTro.Telas.ViewModels.Agenda;
 
 namespace QuaroTro.Telas.ViewModels.Agenda

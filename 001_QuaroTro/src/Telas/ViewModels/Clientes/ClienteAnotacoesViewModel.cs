@@ -12,7 +12,6 @@ using QuaroTro.Util;
 using QuaroTro.Telas.ViewModels.Clientes;
 using QuaroTro.Telas.Views.Cliente;
 using System.Collections.Generic;
-using QuaroTro.Telas.ViewModels.Calendario;
 
 namespace QuaroTro.Telas.ViewModels.Clientes
 {

@@ -10,6 +10,7 @@ using QuaroTro.Telas.ViewModels.Interfaces;
 using Plugin.Permissions.Abstractions;
 using Plugin.Permissions;
 using Xamarin.Forms;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Configuracoes
 {

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Util;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Configuracoes
 {

@@ -3,6 +3,7 @@ using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Util;
 using System;
 using System.Collections.ObjectModel;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Configuracoes
 {

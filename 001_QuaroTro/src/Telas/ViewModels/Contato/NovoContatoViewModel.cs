@@ -1,4 +1,3 @@
-using CydaTro.Logica.AmbienteCenario;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
 using QuaroTro;
@@ -10,9 +9,9 @@ using System;
 using System.Threading.Tasks;
 using System.Linq;
 using Xamarin.Forms;
-using CydaTro.Objetos.DTO;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Contato
 {

@@ -11,7 +11,6 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Util;
-using static QuaroTro.TratamentoExcessao.TratamentoExcessao;
 using static Enumeradores;
 
 namespace QuaroTro.Telas.ViewModels.Conversa

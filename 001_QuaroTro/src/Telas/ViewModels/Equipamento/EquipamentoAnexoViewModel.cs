@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using QuaroTro.Telas.Interfaces;
 using QuaroTro.Telas.Models;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Util;

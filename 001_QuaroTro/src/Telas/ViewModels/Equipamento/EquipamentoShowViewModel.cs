@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using QuaroTro.Telas.Interfaces;
 using QuaroTro.Telas.ViewModels.Agenda;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Telas.Views.Agenda;
@@ -13,6 +12,7 @@ using CydaTro.Objetos.Equipamentos;
 using CydaTro.Servicos;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using CydaTro;
 using static Enumeradores;
 
 namespace QuaroTro.Telas.ViewModels.Equipamento

@@ -12,6 +12,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using QuaroTro.Telas.ViewModels.Interfaces;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Equipamento
 {

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
-using QuaroTro.Telas.Helpers;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Util;
-using CydaTro.Fontes;
 using CydaTro.Objetos;
 using CydaTro.Objetos.Equipamentos;
 using CydaTro.Servicos;
@@ -14,6 +12,7 @@ using static Enumeradores;
 using Rg.Plugins.Popup.Contracts;
 using Xamarin.Forms;
 using QuaroTro.Recursos;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Equipamento
 {

@@ -4,23 +4,15 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Essentials;
-using Velnevia_Componentes.Rotas;
 using System.Collections.ObjectModel;
 using QuaroTro.Util;
-using QuaroTro.Util.App;
-using QuaroTro.Telas.Customizados;
-using Velnevia_Componentes.Rotas.Fluxos;
 using FenraVex;
-using CydaTro.AppSqLite.Util;
 using CydaTro.Servicos;
 using CydaTro.Objetos;
-using CydaTro.Objetos.Services;
 using CydaTro.Objetos.Produtos;
-using CydaTro.Utilitarios;
-using CydaTro.Componentes.Views;
-using CydaTro.Objetos.Services.UpdateModel;
 using QuaroTro.UtilUx;
 using QuaroTro.Telas.ViewModels.Interfaces;
+using CydaTro;
 using static Enumeradores;
 
 namespace QuaroTro.Telas.ViewModels.Fatura

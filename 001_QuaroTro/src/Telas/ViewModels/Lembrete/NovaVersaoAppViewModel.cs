@@ -3,6 +3,7 @@ using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Util;
 using CydaTro.Servicos;
 using Xamarin.Forms;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Lembrete
 {

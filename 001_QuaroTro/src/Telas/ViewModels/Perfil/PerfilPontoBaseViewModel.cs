@@ -5,6 +5,7 @@ using CydaTro.Utilidades;
 using System;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Perfil
 {

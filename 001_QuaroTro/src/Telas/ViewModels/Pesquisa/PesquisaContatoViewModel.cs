@@ -7,10 +7,9 @@ using System.Threading.Tasks;
 using QuaroTro.Telas.Models;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Util;
-using QuaroTro.Util.MvvmUtil;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
-using CydaTro.Util;
+using CydaTro;
 using Xamarin.Forms;
 
 namespace QuaroTro.Telas.ViewModels.Pesquisa

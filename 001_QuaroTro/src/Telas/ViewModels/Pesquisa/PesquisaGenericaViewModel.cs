@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using QuaroTro.Telas.Models;
 using QuaroTro.Telas.ViewModels.Interfaces;
-using QuaroTro.Util.MvvmUtil;
 using Xamarin.Forms;
 
 namespace QuaroTro.Telas.ViewModels.Pesquisa

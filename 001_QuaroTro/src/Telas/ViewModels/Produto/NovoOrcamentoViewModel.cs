@@ -12,6 +12,7 @@ using QuaroTro.Telas.ViewModels.Interfaces;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 using QuaroTro.Recursos;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Produto
 {

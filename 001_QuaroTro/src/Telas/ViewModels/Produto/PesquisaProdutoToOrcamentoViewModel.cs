@@ -1,6 +1,4 @@
-using QuaroTro.K3.Telas;
 using QuaroTro.Telas.Models;
-using QuaroTro.Telas.Models.K3;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Util;
 using CydaTro.Objetos.Produtos;
@@ -12,6 +10,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Produto
 {

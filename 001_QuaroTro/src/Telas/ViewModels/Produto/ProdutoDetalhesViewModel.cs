@@ -1,15 +1,10 @@
-using QuaroTro.Estilos;
-using QuaroTro.Telas.AppCompartilhados;
 using QuaroTro.Telas.Models;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Util;
 using CydaTro;
-using CydaTro.Configuracoes;
 using CydaTro.Objetos;
 using CydaTro.Objetos.Produtos;
-using CydaTro.Objetos.Usuarios;
 using CydaTro.Servicos;
-using CydaTro.Util;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -9,8 +9,6 @@ using QuaroTro.Telas.Models;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Telas.Views.Produto;
 using QuaroTro.Util;
-using QuaroTro.Util.ListenerModel;
-using QuaroTro.Util.Tracker;
 using CydaTro;
 using CydaTro.Objetos;
 using CydaTro.Objetos.Produtos;
@@ -18,7 +16,6 @@ using CydaTro.Servicos;
 using CydaTro.WebServiceSoap;
 using Xamarin.Forms;
 using QuaroTro.Telas.ViewModels.Agenda;
-using static QuaroTro.Telas.ViewModels.Sync.XFazerSyncViewModel;
 
 namespace QuaroTro.Telas.ViewModels.Produto
 {

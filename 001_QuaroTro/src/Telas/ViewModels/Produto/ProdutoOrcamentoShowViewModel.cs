@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using QuaroTro.Telas.Alerts;
 using QuaroTro.Telas.Views.Produto;
 using QuaroTro.Util;
 using CydaTro.Objetos.Produtos;
@@ -8,6 +7,7 @@ using CydaTro.Servicos;
 using Xamarin.Forms;
 using CydaTro.Objetos;
 using QuaroTro.Telas.ViewModels.Agenda;
+using CydaTro;
 namespace QuaroTro.Telas.ViewModels.Produto
 {
     /// <summary>

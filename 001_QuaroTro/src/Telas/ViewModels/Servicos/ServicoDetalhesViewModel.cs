@@ -2,21 +2,17 @@ using System;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using QuaroTro.Telas.Models;
-using QuaroTro.Telas.Views.FiltroPersonalizado;
 using QuaroTro.Telas.Views.Servicos;
 using QuaroTro.Util;
 using CydaTro;
 using CydaTro.Servicos;
-using FenraVex.Helpers;
 using FenraVex.Utilidades;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using static Enumeradores;
 using System.Linq;
-using QuaroTro.Telas.ViewModels.Popup;
 using FontAwesome = QuaroTro.Recursos.FontAwesome;
-using Aviso_Models;
 
 namespace QuaroTro.Telas.ViewModels.Servicos
 {

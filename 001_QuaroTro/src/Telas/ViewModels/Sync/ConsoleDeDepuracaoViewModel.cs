@@ -5,6 +5,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using QuaroTro.Util;
 
 namespace QuaroTro.Telas.ViewModels.Sync
 {

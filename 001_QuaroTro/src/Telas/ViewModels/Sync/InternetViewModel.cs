@@ -4,6 +4,8 @@ using CydaTro.Objetos;
 using System;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
+using CydaTro;
+using QuaroTro.Util;
 
 namespace QuaroTro.Telas.ViewModels.Sync
 {

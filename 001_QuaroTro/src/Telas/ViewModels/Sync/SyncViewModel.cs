@@ -10,6 +10,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using CydaTro;
 using static UtilCelula;
 using static UtilDisplayAlert;
 using static Enumeradores;

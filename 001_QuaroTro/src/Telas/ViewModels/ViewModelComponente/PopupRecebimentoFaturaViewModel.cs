@@ -3,6 +3,7 @@ using QuaroTro.Util;
 using Xamarin.Forms;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.ViewModelComponente
 {

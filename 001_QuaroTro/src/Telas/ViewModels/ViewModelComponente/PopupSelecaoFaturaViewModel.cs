@@ -1,4 +1,3 @@
-using CydaTro.DAO;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
 using System;

@@ -2,7 +2,7 @@ using QuaroTro.Telas.Models;
 using QuaroTro.Util;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
-using CydaTro.Util;
+using CydaTro;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

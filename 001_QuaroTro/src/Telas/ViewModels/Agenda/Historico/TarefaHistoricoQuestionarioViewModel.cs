@@ -8,10 +8,10 @@ using QuaroTro.Telas.Models;
 using QuaroTro.Telas.Views.Agenda.Historico;
 using QuaroTro.Util;
 
-using CydaTro.Constantes;
 using CydaTro.Objetos;
 using CydaTro.ObjetosJSON;
 using CydaTro.Servicos;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Agenda.Historico
 {

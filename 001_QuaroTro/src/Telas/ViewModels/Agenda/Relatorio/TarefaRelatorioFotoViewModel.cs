@@ -9,6 +9,7 @@ using CydaTro.Objetos;
 using CydaTro.Servicos;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
 {

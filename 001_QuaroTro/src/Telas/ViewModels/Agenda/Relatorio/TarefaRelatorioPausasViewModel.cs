@@ -7,6 +7,7 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
+using QuaroTro.Util;
 
 namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
 {

@@ -16,7 +16,6 @@ using CydaTro.Utilidades;
 using System;
 using System.Linq;
 using CydaTro;
-using QuaroTro.Telas.Views.AbaAgenda;
 using QuaroTro.Telas.ViewModels.Interfaces;
 
 namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio

@@ -11,6 +11,7 @@ using QuaroTro.Telas.ViewModels.Interfaces;
 using FenraVex.Interfaces;
 using QuaroTro.Util;
 using FenraVex.Utilidades;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
 {

@@ -11,16 +11,13 @@ using CydaTro.Utilidades;
 using CydaTro.Objetos;
 using CydaTro.Objetos.Equipamentos;
 using CydaTro.Servicos;
-using FenraVex.Servicos;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Telas.Views.Agenda.Relatorio;
 using FenraVex.Objetos;
 using FenraVex.Interfaces;
 using QuaroTro.UtilUx;
 using QuaroTro.Util;
-using QuaroTro.Telas.Views.CheckLists;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
-using CydaTro.Ambiente;
 
 namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
 {

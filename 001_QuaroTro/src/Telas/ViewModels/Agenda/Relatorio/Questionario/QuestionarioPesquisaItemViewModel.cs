@@ -13,6 +13,7 @@ using Xamarin.Forms;
 using System.Collections.ObjectModel;
 using QuaroTro.Telas.Models;
 using QuaroTro.Recursos;
+using CydaTro;
 
 #endregion
 

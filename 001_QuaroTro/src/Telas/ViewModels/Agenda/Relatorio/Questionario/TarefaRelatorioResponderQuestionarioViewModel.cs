@@ -11,7 +11,6 @@ using CydaTro.Enuns;
 using CydaTro.Objetos;
 using static Enumeradores;
 using CydaTro.Objetos.Equipamentos;
-using CydaTro.Objetos.Extensoes;
 using CydaTro.Servicos;
 using CydaTro.Utilidades;
 using Xamarin.Essentials;
@@ -20,12 +19,12 @@ using QuaroTro.Telas.ViewModels.Equipamento;
 using QuaroTro.Telas.Views.Agenda.Relatorio.Questionario;
 using QuaroTro.Telas.Views.Equipamento;
 using QuaroTro.Telas.Views.Cliente;
-using QuaroTro.Telas.Views.Pausa;
 using Command = Xamarin.Forms.Command;
 using Device = Xamarin.Forms.Device;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using Xamarin.CommunityToolkit.ObjectModel;
 using QuaroTro.Recursos;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
 {
