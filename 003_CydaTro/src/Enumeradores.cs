@@ -17,7 +17,7 @@ public class Enumeradores
     public enum StartServicoVelnevia { InicioServico = 1, NovaTarefa, SolPosicao, AltCargaHoraria, SolStatusGeral, AlteracaoConfig, AltTipoCheckin, LogOff };
     public enum ItemConfigGeral { UtilizaProviderGps = 1, NotificaMsgGrupo };
     public enum SO { Android = 1, IOS };
-    public enum IndicadorCellView { Nenhum = 0, Go, Online, Info, Inconsistencia, Check, Download, Upload, Close };
+    public enum IndicadorCellView { Nenhum = 0, Go, Online, Info, Inconsistencia, Check, Download, Upload, Close, Sucesso, Erro, Normal };
     public enum Reload { Tarefa = 1, Questionario, Orcamento, Equipamento, AgendaGestor };
     public enum MenuSobreTarefa { Nenhum = 0, Sobre, Execucao, PalavrasChave, Sincronia };
     public enum AcaoAjudaTaskCheckinOut { ExplicaTarefaFinalizada = 0, ExplicaTarefaForaData, ValidaCheckInAuto, ValidaCheckinManual, ValidaCheckoutAuto, ValidaCheckoutManual };
@@ -44,7 +44,7 @@ public class Enumeradores
     /// </summary>
     public enum ColunasTbUsuario { Nenhuma = 0, Nome, Cargo, Foto, TipoCheckInCheckOut, TipoUsuario, PrecisaGps, TempoGps, AbrirTarefaLocal, PegarFotosGaleria, Logout, PontoBase, RaioCheckin, RaioCheckout, EditarTarefaCheckOut, UtilizaDeslocamento, IndisponivelParaExecutarTarefas, PodeAlterarPontoBase, PodeReagendarTarefa, PodeCriarCliente, VelneviaServiceAtivo, Contato, Email, Login, CodigoExterno, VelneviaBasic, ReloadSNS, PodePausarTarefa, PodeCriarClienteSemEndereco, PodeFazerCheckinComCheckoutManualPendente, PodeFazerCheckoutManualComPendencias, VisualizaContatoCliente, TiposDeTarefa, PodeEditarTarefa, PodeExcluirTarefa, PodeVisualizaValoresProdutosServicos, PodePreencherRelatorioSemCheckin, PodeCriarFatura, PodeEditarFatura, PodeVisualizarFatura, PodeExcluirFatura, PodeReceberPagamentoFatura, PodeCriarNotasFiscais, PodeEditarNotasFiscais, PodeVisualizarNotasFiscais, PodeExcluirNotasFiscais, PodeTransmitirNotasFiscais, PodeCancelarNotasFiscais, PodeEditarEnderecoCliente, PodeMovimentarEstoqueDaEmpresa, PodeEnviarOSPeloApp, PodeCompartilharOrcamento = 56, PodeFazerCheckInManualForaDoDiaAgendado = 58};
     public enum ContextoNovoOrcamento { ViaTarefa = 0, ViaCliente, Avulso, None };
-    public enum ContextoStartAmbienteAndroid { ViaApp = 1, ViaServico, ViaBoot };
+    public enum ContextoStartAmbienteAndroid { ViaApp = 1, ViaServico, ViaBoot, ApenasExecucao };
     public enum Fonte { AwesomeRegular = 1, AwesomeBold, ExoBold, ExoRegular };
     /// <summary>
     /// The DadosVet enums give positions in a flat array, which is why they start at 0; the
@@ -109,8 +109,8 @@ public class Enumeradores
     public enum DetalheCliente { Sobre = 0, Estatisticas, Anotacoes, NovaTarefa, Anexo };
     public enum AnexoPara { Tarefa = 1, Despesa, Cliente, VelneviaCS, Usuario, Produto, Equipamento, Desk, DeskTicket, DeskPaginaSol, RelatorioDesk, Temp, BdApp, LogIntegracao, AusenciaTarefa };
     public enum ContextoValidacaoPosicaoSafe { Rastreio = 1, SolicitacaoDePosicao };
-    public enum AcaoValidacaoPosicao { SemAcao = 0, ProcessaGeral, ProcessaApenasTarefas };
-    public enum RetornoValidacaoPosicao { VelocidadeEstranha = 1, ProximoDemais, Ok, SemPosicao, ExcessaoProcessamento };
+    public enum AcaoValidacaoPosicao { SemAcao = 0, ProcessaGeral, ProcessaApenasTarefas, Enviar, Atualizar, Desligar, RastreiaTarefas, RegistroDePonto };
+    public enum RetornoValidacaoPosicao { VelocidadeEstranha = 1, ProximoDemais, Ok, SemPosicao, ExcessaoProcessamento, Invalida };
     public enum Lembretes { NovaVersaoApp = 1, GpsInativo, CheckoutManualPendente, TarefaComPendencia, TarefaEmPausa };
     /// <summary>
     /// Nenhuma = 0, and every later column takes its position in the list as its value, so
@@ -131,7 +131,7 @@ public class Enumeradores
     public enum SignalRState { Connecting = 0, Connected, Reconnecting, Disconnected };
     public enum SyncTarefa { CadastroTarefa = 0, CheckIn, CheckOut, Visualizacao, Recebimento, Chegada, Saida };
     public enum EscolhaItem { PalavraChave = 1, GrupoDeCliente, TipoDeTarefa, Questionario, SegmentoCliente, TipoDespesa };
-    public enum AcaoByPosicaoGps { SemAcao = 0, RegistrarChegada = 1, RegistrarSaida, RegistrarCheckin, RegistrarCheckout };
+    public enum AcaoByPosicaoGps { SemAcao = 0, RegistrarChegada = 1, RegistrarSaida, RegistrarCheckin, RegistrarCheckout, AbrirPorProximidadeManual, AbrirPorProximidadeAutomatico, FinalizarPorProximidadeManual, FinalizarPorProximidadeAutomatico };
     public enum TipoAlteracao { Inclusao = 1, Alteracao, Exclusao, NaoInformado, ExclusaoValores };
     public enum ObrigacaoTipoDeTarefa { Checklist = 1, Relato, Assinatura, Fotos, KmRodado, Email };
     /// <summary>
@@ -149,7 +149,7 @@ public class Enumeradores
     public enum OperacaoGps { Desconhecido = 0, Inativo = 1, AltaPrecisao = 2, BaixaPrecisao = 3 };
     public enum ProviderGps { Network = 1, GPS = 2 };
     public enum ExplicacaoApp { TipoDepesaNaoEncontrado = 0, TipoTarefaNaoEncontrado, QuestionarioNaoEncontrado, SegmentoNaoEncontrado, GrupoDeClienteNaoEncontrado, PosicaoNaoDeterminada, NaoPodeEditarTarefa, ClienteNaoEncontrado, LogoutNegado, TagNaoEncontrda, ItemQuestionarioNaoEncontrado, CategoriaEquipamentoNaoEncontrado, MotivosPausaNaoEncontrado, UserNaoEncontrado, EquipamentoNaoEncontrado, TipoAusenciaNaoEncontrado, CategoriaProdutoNaoEncontrado};
-    public enum RazaoSolicitacaoPosicao { ViaWeb = 1, Alteracoes, Outros };
+    public enum RazaoSolicitacaoPosicao { ViaWeb = 1, Alteracoes, Outros, InicioApp, BotaoGpsRapido, Proximo, ResetCargaHorariaPorAlarme };
     public enum StatusMsg { Enviando = 1, EntregueNoServidor, EntregueNoDestino, Visualizada };
     public enum SituacaoHub { Reconnected = 1, Reconnecting, ConnectionSlow, Closed, Error };
     public enum TipoMsg { Texto = 0, Audio, Arquivo };
@@ -237,4 +237,19 @@ public class Enumeradores
         Enviada,
         Paga
     }
+
+    /// <summary>
+    /// Field of a task named by a remote change (NotificacaoApp.Coluna); same codes as ColunasTbTarefa.
+    /// </summary>
+    public enum CampoTarefa { Orientacao = (int)ColunasTbTarefa.Orientacao, TarefaReagendada = (int)ColunasTbTarefa.Data, Prioridade = (int)ColunasTbTarefa.Prioridade, Finalizacao = (int)ColunasTbTarefa.Finalizacao, TipoTarefaNaTarefa = (int)ColunasTbTarefa.TipoTarefa, KmInformado = (int)ColunasTbTarefa.KmInformado, TipoCheckin = (int)ColunasTbTarefa.TipoCheckIn, AprovacaoReprovacaoKmRodado = (int)ColunasTbTarefa.AprovacaoKm, Anexo = (int)ColunasTbTarefa.Anexo, Tag = (int)ColunasTbTarefa.Tags, AnexoEmFoto = (int)ColunasTbTarefa.Foto, Relato = (int)ColunasTbTarefa.Relato, QuestionarioRespondido = (int)ColunasTbTarefa.RespostaQuestionario, ItemResposta = (int)ColunasTbTarefa.RespostaQuestionarioExcluida, Equipamento = (int)ColunasTbTarefa.Equipamento, CodigoExterno = (int)ColunasTbTarefa.CodigoExterno, TempoDuracao = (int)ColunasTbTarefa.TempoDeDuracaoDaTarefa, QuestionarioComFotoRespondido = (int)ColunasTbTarefa.RespostaQuestionarioComFoto, Pausa = (int)ColunasTbTarefa.Pausa, Orcamento = (int)ColunasTbTarefa.Orcamentos, ClassificacaoPeriodicidade = (int)ColunasTbTarefa.ClassificacaoPeriodicidade, ProdutosDaTarefa = (int)ColunasTbTarefa.ProdutosDaTarefa, ServicosDaTarefa = (int)ColunasTbTarefa.ServicosDaTarefa, CustosAdicionaisDaTarefa = (int)ColunasTbTarefa.CustosAdicionaisDaTarefa, DescontoNaTarefa = (int)ColunasTbTarefa.Desconto, Deslocamento = (int)ColunasTbTarefa.Deslocamento, CheckIn = (int)ColunasTbTarefa.CheckIn, CheckOut = (int)ColunasTbTarefa.CheckOut, CategoriaFinanceira = (int)ColunasTbTarefa.CategoriaFinanceira, JustificativaPausaTarefa };
+    public enum TipoNotificacaoRemota { Tarefa = 1, Tracking, Usuario, ListaDeClientes, ConfigHorariosColisaoTarefa, ConfigObrigaFoto, VisibilidadeChat, NovaVersao, ConfiguracoesGerais, ConfigTracking, CargaHoraria, Cliente, CamposAdicionais, TipoDeTarefa, TipoDeDespesa, Questionario, Pergunta, Anotacao, GrupoDeClientes, Segmento, EstruturaOrganizacional, Solicitacao, SolicitacaoAlteracao, ScriptDB3, ConfiguracoesOffLine, Produto, Equipamento, Orcamento, CustoAdicional, TemplateDeProduto, CategoriaDeProduto, CategoriaDeEquipamento, FluxoDeOrcamento, CustomNotificacaoMobileVelnevia, MotivoPausaTarefa, StatusDaTarefa, PausasDaTarefa, RespostaComFoto, ServicoOrcamento, TarefaRecorrente, Fatura, FormaPagamento, CpfOuCnpjDuplicado, CategoriaFinanceira, PermissaoDaCategoriaFinanceira };
+    public enum CampoOuColuna { CAMPO_VISIBILIDADE_CHAT = 1 };
+    public enum TipoStatusTarefa { CheckIn = 1, CheckOut, InicioPausa, FimPausa };
+    public enum TipoCheckOut { Visita = 1 };
+    public enum TipoOperacaoEmLote { Altercao = 1, Exclusao };
+    public enum OperacaoEmLoteColuna { Finalizar = 1 };
+    public enum TipoCampoRelatorio { ImagensComDescricao = (int)TipoResposta.Foto };
+    public enum ConfigItensPerfil { ItemPermissoes = 0, ItemGPS, ItemTermoDeUso, ItemVersoesApp, ItemReportarErros, ItemSincronizarDados, ItemEviarDadosSuporte, ItemStatusInternet, ItemEncerrarApp, ItensXiaomi, ItemPolPrivacidade, ItensPerformance, RecarregarDbDoSns };
+    public enum AcoesCelulaGenerica { ContatosCliente = 0, OrcamentoCliente, EquipamentosCliente, AnotacaoCliente, Historico, AnexoCliente, Observacao };
+    public enum ProdutoDetalhe { Especificacoes = 0, Anexos };
 }
