@@ -8,7 +8,6 @@ using CydaTro.Objetos;
 using CydaTro.WebServiceSoap;
 using System.IO;
 using System.ServiceModel;
-using CydaTro.Interfaces;
 using FenraVex.Interfaces;
 using FenraVex.Utilidades;
 using Microsoft.Extensions.DependencyInjection;

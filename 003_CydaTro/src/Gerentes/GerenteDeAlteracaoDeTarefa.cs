@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CydaTro.Objetos;
-using CydaTro.Objetos.Dispositivos;
 using CydaTro.Objetos.Equipamentos;
 using CydaTro.Objetos.Produtos;
 using CydaTro.ObjetosJSON;
 using CydaTro.Servicos;
-using CydaTro.Servicos.Util;
 using CydaTro.WebserviceRest;
 using CydaTro.WebServiceSoap;
 

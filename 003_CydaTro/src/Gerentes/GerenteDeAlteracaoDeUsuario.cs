@@ -5,7 +5,7 @@ using CydaTro.ObjetosJSON;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
 using System.Threading.Tasks;
-using static CydaTro.Enumeradores;
+using static Enumeradores;
 using CydaTro.WebServiceSoap;
 
 namespace CydaTro.Gerentes

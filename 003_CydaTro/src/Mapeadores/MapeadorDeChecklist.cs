@@ -5,7 +5,7 @@ using CydaTro.Servicos;
 using SQLite;
 using System.Text;
 using System.Linq;
-using CydaTro.Enumeradores;
+using static Enumeradores;
 
 namespace CydaTro.Mapeadores
 {

@@ -10,7 +10,7 @@ namespace CydaTro.Mapeadores
     using System.Text;
 
     using Xamarin.Essentials;
-    using static CydaTro.Objetos.Enumeradores;
+using static Enumeradores;
 
     // caminho: CydaTro/Mapeadores/MapeadorCliente.cs | classe MapeadorDeClientes |
 
@@ -78,7 +78,7 @@ namespace CydaTro.Mapeadores
         /// contacts match on CodigoCliente, so each list has to carry the server code in that
         /// field.
         /// </summary>
-        public void SalveClienteFromServer(List<Cliente> Clientes, List<AnexoCliente> Anexos, List<AnotacaoCliente> Anotacoes, List<Produtos.OrcamentoFull> Orcamentos, List<ContatoCliente> Contatos)
+        public void SalveClienteFromServer(List<Cliente> Clientes, List<AnexoCliente> Anexos, List<AnotacaoCliente> Anotacoes, List<Objetos.Produtos.OrcamentoFull> Orcamentos, List<ContatoCliente> Contatos)
         {
             try
             {
@@ -107,7 +107,7 @@ namespace CydaTro.Mapeadores
         /// Single-customer form of the batch save. The caller must pass child lists that already
         /// belong to C, because nothing here filters them.
         /// </summary>
-        public void SalveClienteFromServer(Cliente C, List<AnexoCliente> Anexos, List<AnotacaoCliente> Anotacoes, List<Produtos.OrcamentoFull> Orcamentos, List<ContatoCliente> Contatos)
+        public void SalveClienteFromServer(Cliente C, List<AnexoCliente> Anexos, List<AnotacaoCliente> Anotacoes, List<Objetos.Produtos.OrcamentoFull> Orcamentos, List<ContatoCliente> Contatos)
         {
             try
             {
@@ -144,7 +144,7 @@ namespace CydaTro.Mapeadores
         /// Chooses insert or update by looking the customer up on its server code. A new customer
         /// gets every child list including budgets. An existing one does not receive Orcamentos.
         /// </summary>
-        private void InsiraOuAtualizeCliente(Cliente C, List<AnexoCliente> Anexos, List<AnotacaoCliente> Anotacoes, List<Produtos.OrcamentoFull> Orcamentos, List<ContatoCliente> Contatos, AppDb bd)
+        private void InsiraOuAtualizeCliente(Cliente C, List<AnexoCliente> Anexos, List<AnotacaoCliente> Anotacoes, List<Objetos.Produtos.OrcamentoFull> Orcamentos, List<ContatoCliente> Contatos, AppDb bd)
         {
             // This lookup opens its own connection instead of using bd.
             var Cl = ObtenhaCliente(C.CodigoAbsoluto);
@@ -503,7 +503,7 @@ namespace CydaTro.Mapeadores
         /// first, for the customer and for its attachments, notes and contacts, so that saving
         /// again does not create duplicates.
         /// </summary>
-        private void AddCliente(Cliente C, List<AnexoCliente> Anexos, List<AnotacaoCliente> Anotacoes, List<Produtos.OrcamentoFull> Orcamentos, List<ContatoCliente> Contatos, AppDb bd)
+        private void AddCliente(Cliente C, List<AnexoCliente> Anexos, List<AnotacaoCliente> Anotacoes, List<Objetos.Produtos.OrcamentoFull> Orcamentos, List<ContatoCliente> Contatos, AppDb bd)
         {
             try
             {

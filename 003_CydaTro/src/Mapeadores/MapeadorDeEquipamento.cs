@@ -1,12 +1,10 @@
 using CydaTro.Objetos;
 using CydaTro.Objetos.Equipamentos;
 using CydaTro.Servicos;
-using RedHotAzorTool.LocalDatabase;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Utils;
 
 namespace CydaTro.Mapeadores
 {

@@ -299,7 +299,7 @@ namespace CydaTro.Objetos
         public AnexoTarefa Reload()
         {
             // Falls back to this instance when the stored record is no longer found.
-            return Servicos.ServicoDeTarefa.ObtenhaServico().ObtenhaAnexo(this.Codigo) ?? this;
+            return CydaTro.Servicos.ServicoDeTarefa.ObtenhaServico().ObtenhaAnexo(this.Codigo) ?? this;
         }
 
         public AppImagem ToAppImagem()

@@ -96,7 +96,7 @@ namespace CydaTro.Objetos
                 if (this.ehMinhaAnotacao)
                     return "Você";
 
-                var user = Servicos.ServicoDeUsuario.ObtenhaServico().ObtenhaUsuario(this.CodigoUsuario);
+                var user = CydaTro.Servicos.ServicoDeUsuario.ObtenhaServico().ObtenhaUsuario(this.CodigoUsuario);
                 if (user != null)
                     return UtilString.FormataNome(user.Nome);
 
@@ -135,7 +135,7 @@ namespace CydaTro.Objetos
         public AnotacaoCliente Reload()
         {
             // Falls back to this instance when the stored record is no longer found.
-            return Servicos.ServicoDeCliente.ObtenhaServico().ObtenhaAnotacao(this.CodigoInterno) ?? this;
+            return CydaTro.Servicos.ServicoDeCliente.ObtenhaServico().ObtenhaAnotacao(this.CodigoInterno) ?? this;
         }
 
 

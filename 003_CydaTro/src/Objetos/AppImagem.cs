@@ -183,7 +183,7 @@ namespace CydaTro.Objetos
                 CaminhoFull = retorno.Arquivo;
                 // Stores the downloaded path on the checklist answer so it is not downloaded
                 // again.
-                Servicos.ServicoDeChecklist.ObtenhaServico().AtualizePathFoto(resposta, retorno.Arquivo);
+                CydaTro.Servicos.ServicoDeChecklist.ObtenhaServico().AtualizePathFoto(resposta, retorno.Arquivo);
                 return this;
             }
             return null;
@@ -197,7 +197,7 @@ namespace CydaTro.Objetos
                 if (ImagemOrigem is AnexoTarefa)
                 {
                     AnexoTarefa anexo = ImagemOrigem as AnexoTarefa;
-                    Servicos.ServicoDeTarefa.ObtenhaServico().AtualizeThumbAnexo(anexo.Codigo, this.CaminhoThumb);
+                    CydaTro.Servicos.ServicoDeTarefa.ObtenhaServico().AtualizeThumbAnexo(anexo.Codigo, this.CaminhoThumb);
                 }
                 else if (ImagemOrigem is AnexoDespesa)
                 {
@@ -212,7 +212,7 @@ namespace CydaTro.Objetos
 
                     if (resposta != null && resposta.Pergunta.TipoResposta == (int)Enumeradores.TipoResposta.FOTOGRAFICO)
                     {
-                        Servicos.ServicoDeChecklist.ObtenhaServico().AtualizeThumbPathFoto(resposta, CaminhoThumb);
+                        CydaTro.Servicos.ServicoDeChecklist.ObtenhaServico().AtualizeThumbPathFoto(resposta, CaminhoThumb);
                     }
                     else
                     {

@@ -1,7 +1,6 @@
 using System;
 using CydaTro.ParametrosWs;
-using static CydaTro.Enumeradores;
-using static CydaTro.UtilSQLITE;
+using static Enumeradores;
 using SQLite;
 using Newtonsoft.Json;
 

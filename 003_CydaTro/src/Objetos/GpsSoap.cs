@@ -1,5 +1,5 @@
 using System;
-using static CydaTro.Enumeradores;
+using static Enumeradores;
 
 namespace CydaTro.Objetos
 {

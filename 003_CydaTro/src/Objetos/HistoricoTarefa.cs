@@ -3,8 +3,7 @@ using Newtonsoft.Json;
 using SQLite;
 using CydaTro.Servicos;
 using static CydaTro.Servicos.ServicoDeTarefa;
-using static CydaTro.Enumeradores;
-using static CydaTro.UtilData;
+using static Enumeradores;
 
 using TarefaApp = CydaTro.ObjetosJSON.TarefaApp;
 using CydaTro.ObjetosJSON;

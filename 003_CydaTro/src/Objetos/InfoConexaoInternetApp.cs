@@ -1,4 +1,4 @@
-using static CydaTro.Enumeradores;
+using static Enumeradores;
 
 namespace CydaTro.Objetos
 {

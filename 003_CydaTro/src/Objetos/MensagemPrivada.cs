@@ -2,9 +2,8 @@ using System;
 using SQLite;
 using Newtonsoft.Json;
 using CydaTro.Servicos;
-using ajaxPostResult = CydaTro.UtilMensagens.ajaxPostResult;
 using Newtonsoft.Json.Linq;
-using static CydaTro.Enumeradores;
+using static Enumeradores;
 namespace CydaTro.Objetos
 {
     [Table("tbMensagemPrivada")]

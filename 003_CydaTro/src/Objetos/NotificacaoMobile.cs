@@ -126,12 +126,12 @@ namespace CydaTro.Objetos
                     // Uses JsonConvert directly, not ToObject, so invalid JSON throws here; the
                     // group lookup result is dereferenced without a null check.
                     MensagemGrupo msg = JsonConvert.DeserializeObject<MensagemGrupo>(ObjetoJson);
-                    return Servicos.ServicoDeGrupo.ObtenhaServico().ObtenhaGrupo(msg.CodigoGrupo).Descricao + ":";
+                    return CydaTro.Servicos.ServicoDeGrupo.ObtenhaServico().ObtenhaGrupo(msg.CodigoGrupo).Descricao + ":";
                 case Enumeradores.NotificacaoMobile.ChatMensagemPrivada:
                     // Private messages are read through MensagemGrupo for the title but through
                     // MensagemPrivada for the text; only CodigoDe is used here.
                     MensagemGrupo msgPrivada = JsonConvert.DeserializeObject<MensagemGrupo>(ObjetoJson);
-                    return Servicos.ServicoDeUsuario.ObtenhaServico().ObtenhaUsuario(msgPrivada.CodigoDe).Nome + ":";
+                    return CydaTro.Servicos.ServicoDeUsuario.ObtenhaServico().ObtenhaUsuario(msgPrivada.CodigoDe).Nome + ":";
                 case Enumeradores.NotificacaoMobile.CustomNotificacaoVelnevia:
                     return GetTituloCustomNotificacao();
                 case Enumeradores.NotificacaoMobile.AlteracaoGeralOrcamento:
@@ -256,7 +256,7 @@ namespace CydaTro.Objetos
         }
         private string TextoNovoOrcamento()
         {
-            var orc = Servicos.ServicoDeProduto.Instancia.GetOrcamento(Chave);
+            var orc = CydaTro.Servicos.ServicoDeProduto.Instancia.GetOrcamento(Chave);
             if (orc != null)
             {
                 return $"Novo orçamento no valor de {orc.ValorTotalFormatado}";
@@ -270,14 +270,14 @@ namespace CydaTro.Objetos
         {
             // Falls back to Chave when the quote is no longer stored locally, which is the usual
             // case after deletion.
-            var idPublico = Servicos.ServicoDeProduto.Instancia.GetOrcamento(Chave)?.IDPublico ?? Chave;
+            var idPublico = CydaTro.Servicos.ServicoDeProduto.Instancia.GetOrcamento(Chave)?.IDPublico ?? Chave;
             // The deleted quote's value comes preformatted in ObjetoJson.
             var valor = ObjetoJson.ToString();
             return $"O orçamento #{idPublico} no valor de {valor} foi excluído";
         }
         private string TextoAlteracaoOrcamentoGeral()
         {
-            var idPublico = Servicos.ServicoDeProduto.Instancia.GetOrcamento(Chave)?.IDPublico ?? Chave;
+            var idPublico = CydaTro.Servicos.ServicoDeProduto.Instancia.GetOrcamento(Chave)?.IDPublico ?? Chave;
             // If the payload is not an int, ToObject gives 0 and the text reads "sofreu 0
             // alteração".
             var quantidadeNova = this.ToObject<int>();
@@ -289,7 +289,7 @@ namespace CydaTro.Objetos
         {
             // Stays empty when the quote is not found locally, so the notification has no text.
             var text = "";
-            var orc = Servicos.ServicoDeProduto.Instancia.GetOrcamento(Chave);
+            var orc = CydaTro.Servicos.ServicoDeProduto.Instancia.GetOrcamento(Chave);
             if (orc != null)
             {
                 text = $"O status do orçamento #{orc.IDPublico} foi alterado para {orc.DescricaoEtapa}";
@@ -327,7 +327,7 @@ namespace CydaTro.Objetos
 
         private string TextoNovoTipoDeDespesa()
         {
-            var redirect = Servicos.ServicoDeDespesa.Instancia.ObtenhaTipoDespesa(Chave);
+            var redirect = CydaTro.Servicos.ServicoDeDespesa.Instancia.ObtenhaTipoDespesa(Chave);
             if (redirect != null)
                 return $"Agora é possível lançar despesas do tipo " + redirect.Descricao.ToLower();
 
@@ -363,7 +363,7 @@ namespace CydaTro.Objetos
         private string TextoTarefaTipoDeTarefaAlterado()
         {
             var tarefa = this.ToObject<Tarefa>().Reload(false);
-            var tipoTarefa = Servicos.ServicoDeTarefa.ObtenhaServico().ObtenhaTipoTarefa(tarefa.TipoDaVisita);
+            var tipoTarefa = CydaTro.Servicos.ServicoDeTarefa.ObtenhaServico().ObtenhaTipoTarefa(tarefa.TipoDaVisita);
             return $"A tarefa #{tarefa.CodigoTarefa} para {UtilString.FormataData(this.ToObject<Tarefa>().DataDaTarefa, true, true).ToLower()} " + "em " + this.ToObject<Tarefa>()?.EnderecoFormatado + ", agora é do tipo " + tipoTarefa?.Descricao?.ToLower();
         }
 
@@ -540,7 +540,7 @@ namespace CydaTro.Objetos
         /// Returns this when the row is not found in the database, so the caller always gets an
         /// object.
         /// </summary>
-        public NotificacaoMobile Reload() => Servicos.ServicoDeNotificacaoMobile.Instancia.ObtenhaNotificacao(Codigo) ?? this;
+        public NotificacaoMobile Reload() => CydaTro.Servicos.ServicoDeNotificacaoMobile.Instancia.ObtenhaNotificacao(Codigo) ?? this;
 
 
     }

@@ -1,4 +1,4 @@
-using CydaTro.Enumeradores;
+using static Enumeradores;
 using CydaTro.Servicos;
 using CydaTro.Utilidades;
 using SQLite;

@@ -1,4 +1,4 @@
-using CydaTro.Enumeradores;
+using static Enumeradores;
 using CydaTro.Objetos.Equipamentos;
 using CydaTro.Servicos;
 using CydaTro.Utilidades;

@@ -1,4 +1,4 @@
-using CydaTro.Enumeradores;
+using static Enumeradores;
 using SQLite;
 using System;
 

@@ -1,5 +1,5 @@
 using System;
-using CydaTro.Enumeradores;
+using static Enumeradores;
 
 namespace CydaTro.Objetos
 {

@@ -42,19 +42,19 @@ namespace CydaTro.Objetos
             {
                 // Users without price permission see only a placeholder, and no parsing or
                 // calculation is done for them.
-                if (!Objetos.UtilAmbiente.UserLogado.PodeVisualizarPrecosProdutosServicos)
+                if (!UtilAmbiente.UserLogado.PodeVisualizarPrecosProdutosServicos)
                     return "Subtotal: --";
 
                 // The stored price may use a comma or a dot as decimal separator; swapping commas
                 // for dots lets the invariant parse read "12,50" as 12.50. A value holding both
                 // separators, like "1.234,56", becomes "1.234.56" and throws.
                 string ValorUni = ValorUnitario.Replace(',', '.');
-                decimal Subtotal = Objetos.UtilString.CalcularDescontoValor(Quantidade, decimal.Parse(ValorUni, CultureInfo.InvariantCulture), DescontoValor, DescontoTipo);
+                decimal Subtotal = UtilString.CalcularDescontoValor(Quantidade, decimal.Parse(ValorUni, CultureInfo.InvariantCulture), DescontoValor, DescontoTipo);
 
 
                 // Zero and negative results both show as "R$ 0,00".
                 if (Subtotal > decimal.Zero)
-                    return "Subtotal " + Objetos.UtilString.DecimalToMoneyBr(Subtotal);
+                    return "Subtotal " + UtilString.DecimalToMoneyBr(Subtotal);
                 else
                     return "Subtotal R$ 0,00";
             }
@@ -74,7 +74,7 @@ namespace CydaTro.Objetos
                     if (DescontoTipo == 0)//Porcentagem
                         return string.Format("Desconto: {0}%", DescontoValor);
                     else //Decimal
-                        return "Desconto: " + Objetos.UtilString.DoubleToMoneyBr(Convert.ToDouble(DescontoValor));
+                        return "Desconto: " + UtilString.DoubleToMoneyBr(Convert.ToDouble(DescontoValor));
                 }
                 else
                     return "Desconto R$ 0,00";
@@ -89,7 +89,7 @@ namespace CydaTro.Objetos
             get
             {
                 string ValorUni = ValorUnitario.Replace(',', '.');
-                return Objetos.UtilString.CalcularDescontoValor(Quantidade, decimal.Parse(ValorUni, CultureInfo.InvariantCulture), DescontoValor, DescontoTipo);
+                return UtilString.CalcularDescontoValor(Quantidade, decimal.Parse(ValorUni, CultureInfo.InvariantCulture), DescontoValor, DescontoTipo);
             }
         }
 
@@ -128,9 +128,9 @@ namespace CydaTro.Objetos
                 CodigoServicoApp = S.Codigointerno,
                 TituloServico = S.Titulo,
                 ValorUnitario = S.ValorUnitario,
-                UsuarioResponsavelCodigo = Objetos.UtilAmbiente.UserLogado.Codigo,
+                UsuarioResponsavelCodigo = UtilAmbiente.UserLogado.Codigo,
                 Quantidade = Qtde,
-                DataAdd = Objetos.UtilData.Now()
+                DataAdd = UtilData.Now()
             };
         }
     }

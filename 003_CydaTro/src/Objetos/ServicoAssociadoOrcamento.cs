@@ -35,7 +35,7 @@ namespace CydaTro.Objetos
         {
             get
             {
-                if (!Objetos.UtilAmbiente.UserLogado.PodeVisualizarPrecosProdutosServicos)
+                if (!UtilAmbiente.UserLogado.PodeVisualizarPrecosProdutosServicos)
                     return "Subtotal: --";
 
                 // Stays zero when Preco cannot be parsed.

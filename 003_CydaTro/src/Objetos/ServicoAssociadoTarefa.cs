@@ -36,7 +36,7 @@ namespace CydaTro.Objetos
         {
             get
             {
-                if (!Objetos.UtilAmbiente.UserLogado.PodeVisualizarPrecosProdutosServicos)
+                if (!UtilAmbiente.UserLogado.PodeVisualizarPrecosProdutosServicos)
                     return "Subtotal: --";
 
                 decimal ValorUni;
@@ -68,11 +68,11 @@ namespace CydaTro.Objetos
                     }
                 }
                 // Discount type 0 is a percentage, any other type is an amount.
-                decimal Subtotal = Objetos.UtilString.CalcularDescontoValor(Quantidade, ValorUni, DescontoValor, DescontoTipo);
+                decimal Subtotal = UtilString.CalcularDescontoValor(Quantidade, ValorUni, DescontoValor, DescontoTipo);
 
 
                 if (Subtotal > decimal.Zero)
-                    return "Subtotal " + Objetos.UtilString.DecimalToMoneyBr(Subtotal);
+                    return "Subtotal " + UtilString.DecimalToMoneyBr(Subtotal);
                 else
                     return "Subtotal R$ 0,00";
             }
@@ -88,7 +88,7 @@ namespace CydaTro.Objetos
                     if (DescontoTipo == 0)//Porcentagem
                         return string.Format("Desconto: {0}%", DescontoValor);
                     else //Decimal
-                        return "Desconto: " + Objetos.UtilString.DoubleToMoneyBr(Convert.ToDouble(DescontoValor));
+                        return "Desconto: " + UtilString.DoubleToMoneyBr(Convert.ToDouble(DescontoValor));
                 }
                 else
                     return "Desconto R$ 0,00";
@@ -127,7 +127,7 @@ namespace CydaTro.Objetos
                         }
                     }
                 }
-                return Objetos.UtilString.CalcularDescontoValor(Quantidade, ValorUni, DescontoValor, DescontoTipo);
+                return UtilString.CalcularDescontoValor(Quantidade, ValorUni, DescontoValor, DescontoTipo);
             }
         }
 
@@ -163,9 +163,9 @@ namespace CydaTro.Objetos
                 CodigoServicoApp = S.Codigointerno,
                 TituloServico = S.Titulo,
                 ValorUnitario = S.ValorUnitario,
-                UsuarioResponsavelCodigo = Objetos.UtilAmbiente.UserLogado.Codigo,
+                UsuarioResponsavelCodigo = UtilAmbiente.UserLogado.Codigo,
                 Quantidade = Qtde,
-                DataAdd = Objetos.UtilData.Now()
+                DataAdd = UtilData.Now()
             };
         }
     }

@@ -64,10 +64,10 @@ namespace CydaTro.Objetos
                     return "Valor unitário: --";
 
                 // Zero or negative prices show as "R$ 0,00".
-                double Valor = Objetos.UtilString.ToDoubleSafe(ValorUnitario);
+                double Valor = UtilString.ToDoubleSafe(ValorUnitario);
                 
                 if (Valor > 0)
-                    return "Valor unitário: " + Objetos.UtilString.DoubleToMoneyBr(Valor);
+                    return "Valor unitário: " + UtilString.DoubleToMoneyBr(Valor);
                 else
                     return "Valor unitário: R$ 0,00";
             }

@@ -1,5 +1,4 @@
-using static CydaTro.Enumeradores;
-using CydaTro.Objetos.Negocio;
+using static Enumeradores;
 using CydaTro.Objetos.Produtos;
 using CydaTro.ParametrosWs;
 using CydaTro.Servicos;
@@ -8,7 +7,6 @@ using SQLite;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using CydaTro.ObjetosJSON.NovaFatura;
 
 namespace CydaTro.Objetos
 {
@@ -549,7 +547,7 @@ namespace CydaTro.Objetos
                 // client code is used instead, so a client still works before it has been synced.
                 Cliente ObjCliente = null;
                 if (CodigoCliente > 0)
-                    ObjCliente = Servicos.ServicoDeCliente.ObtenhaServico().ObtenhaCliente(CodigoCliente);
+                    ObjCliente = CydaTro.Servicos.ServicoDeCliente.ObtenhaServico().ObtenhaCliente(CodigoCliente);
 
                 if (ObjCliente == null)
                     ObjCliente = ServicoDeCliente.ObtenhaServico().ObtenhaCliente(CodigoInternoCliente);
@@ -1079,7 +1077,7 @@ namespace CydaTro.Objetos
         {
             // Departure may be sent only after the stored record shows the arrival has been
             // synced. The record is reloaded from storage, so flags held in memory are ignored.
-            return Servicos.ServicoDeTarefa.RecarregueTask(this).SyncDataChegada;
+            return CydaTro.Servicos.ServicoDeTarefa.RecarregueTask(this).SyncDataChegada;
         }
 
         /// <summary>
@@ -1089,7 +1087,7 @@ namespace CydaTro.Objetos
         public bool PodeAtualizarCheckout()
         {
             // Check-out may be sent only once the stored check-in has been synced.
-            return Servicos.ServicoDeTarefa.RecarregueTask(this).SyncCheckin;
+            return CydaTro.Servicos.ServicoDeTarefa.RecarregueTask(this).SyncCheckin;
         }
 
         /// <summary>
@@ -1340,7 +1338,7 @@ namespace CydaTro.Objetos
                 return this;
 
             // If the reload finds nothing, the caller gets this same instance back.
-            return Servicos.ServicoDeTarefa.RecarregueTask(this) ?? this;
+            return CydaTro.Servicos.ServicoDeTarefa.RecarregueTask(this) ?? this;
         }
 
         /// <summary>
@@ -1488,7 +1486,7 @@ namespace CydaTro.Objetos
             return new ParamWsReagendaTarefa()
             {
                 CodigoTarefa = CodigoTarefa,
-                DataReagendamento = CydaTro.Servicos.UtilData.DateToDateApi(DataDaTarefa),
+                DataReagendamento = UtilData.DateToDateApi(DataDaTarefa),
                 NovaOrientacao = Orientacao
             };
         }

@@ -2,7 +2,7 @@ using SQLite;
 using System;
 using System.Threading.Tasks;
 using System.IO;
-using CydaTro.Enumeradores;
+using static Enumeradores;
 using CydaTro.Servicos;
 
 namespace CydaTro.Objetos

@@ -1,4 +1,4 @@
-using CydaTro.Enumeradores;
+using static Enumeradores;
 
 namespace CydaTro.Objetos
 {

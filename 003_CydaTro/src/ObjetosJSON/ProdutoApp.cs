@@ -42,14 +42,14 @@ namespace CydaTro.ObjetosJSON
         /// QuantideComigo is the logged user's entry in EstoquePorColaborador, or 0 when the list
         /// is null or has no entry. A logged user is required.
         /// </summary>
-        public Produto ToProduto()
+        public Objetos.Produtos.Produto ToProduto()
         {
             // FirstOrDefault takes the first match if the user appears more than once.
             var Arm = EstoquePorColaborador?.FirstOrDefault(c => c.CodigoUser == UtilAmbiente.UserLogado.Codigo);
 
             // Sync is true and DataUpdateEstoque is the conversion time, so the product counts as
             // synced now.
-            return new Produto()
+            return new Objetos.Produtos.Produto()
             {
                 Id = this.Id,
                 Ativo = this.Ativo,

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using CydaTro.Mapeadores;
 using CydaTro.Objetos;
 using CydaTro.Utilidades;
-using CydaTro.Enumeradores;
+using static Enumeradores;
 using CydaTro.SignalR;
 
 namespace CydaTro.Servicos

@@ -1,14 +1,9 @@
-using PCLStorage;
-using Plugin.Geolocator;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using CydaTro.Objetos;
 using CydaTro.Mapeadores;
 using CydaTro.WebServiceSoap;
-using CydaTro.Banco;
-using CydaTro.Comum;
-using CydaTro.Dispositivo;
 
 namespace CydaTro.Servicos
 {

@@ -7,7 +7,7 @@ using CydaTro.Objetos;
 using CydaTro.Objetos.Produtos;
 using CydaTro.WebserviceRest;
 using CydaTro.WebServiceSoap;
-using static CydaTro.Enumeradores;
+using static Enumeradores;
 
 namespace CydaTro.Servicos
 {
@@ -532,7 +532,7 @@ namespace CydaTro.Servicos
             this.ObtenhaMapeador().ExcluaAnexo(A.Codigo, ApenasAtualiza);
         }
 
-        public async Task<RetornoDownload> FacaDownloadAnexo(AnexoCliente A, string Nome)
+        public async Task<Objetos.RetornoDownload> FacaDownloadAnexo(AnexoCliente A, string Nome)
         {
             if (UtilAmbiente.ehOnPremise)
             {

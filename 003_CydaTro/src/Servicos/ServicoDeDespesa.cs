@@ -7,7 +7,6 @@ using CydaTro.Mapeadores;
 using CydaTro.Objetos;
 using CydaTro.WebserviceRest;
 using CydaTro.WebServiceSoap;
-using CydaTro.Util;
 
 namespace CydaTro.Servicos
 {

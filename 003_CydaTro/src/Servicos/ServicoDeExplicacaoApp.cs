@@ -2,7 +2,6 @@ using CydaTro.Velnevia_WebService;
 using CydaTro.Mapeadores;
 using CydaTro.Objetos;
 using CydaTro.WebServiceSoap;
-using Plugin.Geolocator;
 
 namespace CydaTro.Servicos
 {

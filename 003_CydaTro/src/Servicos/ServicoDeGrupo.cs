@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CydaTro.Mapeadores;
 using CydaTro.Objetos;
 using CydaTro.ObjetosJSON;
-using CydaTro.WebSignalR;
 using CydaTro.WebServiceSoap;
 using Xamarin.Forms;
 

@@ -11,7 +11,6 @@ using CydaTro.Objetos;
 using CydaTro.Objetos.Produtos;
 using CydaTro.WebServiceRest;
 using CydaTro.WebServiceSoap;
-using Enumeradores = CydaTro.Enumeradores;
 
 
 

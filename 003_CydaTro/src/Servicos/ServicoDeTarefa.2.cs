@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
-using CydaTro.Localizacoes;
 using CydaTro.Objetos;
-using CydaTro.Objetos.TabelasParaDownload;
-using CydaTro.Visoes;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
-using Microsoft.AppCenter.Analytics;
 
 namespace CydaTro.Servicos
 {

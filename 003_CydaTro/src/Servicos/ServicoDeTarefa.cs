@@ -6,7 +6,6 @@ using CydaTro.Objetos;
 using System.Threading.Tasks;
 using CydaTro.Mapeadores;
 using CydaTro.WebServiceSoap;
-using Enumeradores = CydaTro.Objetos.Enumeradores;
 using CydaTro.WebserviceRest;
 using System.Net.Http;
 using FenraVex.Interfaces;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using CydaTro.Enumeradores;
+using static Enumeradores;
 using CydaTro.Servicos;
 
 namespace CydaTro.SignalR
@@ -42,7 +42,7 @@ namespace CydaTro.SignalR
 
         public void TrateBlocoAlteracaoFromServer(List<string> ListJson)
         {
-            Utilidades.UtilNotificacaoRemota.ProcessaDadosDoServidorAsync(ListJson, "SignalR");
+            UtilNotificacaoRemota.ProcessaDadosDoServidorAsync(ListJson, "SignalR");
         }
 
         public void TrateSolicitacaoDb3()
@@ -68,7 +68,7 @@ namespace CydaTro.SignalR
         {
 			//como est‚ rodando na thread do signalr, tem que esperar o outro processo acabar o trabalho para nao dar erro de tabela 
             //aberta.
-			await Utilidades.UtilLockSignalR.LockGeral.WaitAsync(Utilidades.UtilLockSignalR.LockGeralTimeout);
+			await UtilLockSignalR.LockGeral.WaitAsync(UtilLockSignalR.LockGeralTimeout);
 
 			// Release in finally keeps LockGeral free even when the service throws. Otherwise
 			// every later SignalR handler would wait out the full timeout.
@@ -78,7 +78,7 @@ namespace CydaTro.SignalR
 			}
 			finally
 			{
-				Utilidades.UtilLockSignalR.LockGeral.Release();
+				UtilLockSignalR.LockGeral.Release();
 			}
         }
 
@@ -86,7 +86,7 @@ namespace CydaTro.SignalR
         {
 			//como est‚ rodando na thread do signalr, tem que esperar o outro processo acabar o trabalho para nao dar erro de tabela 
             //aberta.
-			await Utilidades.UtilLockSignalR.LockGeral.WaitAsync(Utilidades.UtilLockSignalR.LockGeralTimeout);
+			await UtilLockSignalR.LockGeral.WaitAsync(UtilLockSignalR.LockGeralTimeout);
 
 			try
 			{
@@ -94,11 +94,11 @@ namespace CydaTro.SignalR
 			}
 			catch (System.Exception ep)
 			{
-				Utilidades.UtilExcessao.TrateExcessao(ep, false);
+				UtilExcessao.TrateExcessao(ep, false);
 			}
 			finally
 			{
-				Utilidades.UtilLockSignalR.LockGeral.Release();
+				UtilLockSignalR.LockGeral.Release();
 			}
         }
 
@@ -110,24 +110,24 @@ namespace CydaTro.SignalR
             {
 				//como est‚ rodando na thread do signalr, tem que esperar o outro processo acabar o trabalho para nao dar erro de tabela 
             	//aberta.
-				await Utilidades.UtilLockSignalR.LockGeral.WaitAsync(Utilidades.UtilLockSignalR.LockGeralTimeout);
+				await UtilLockSignalR.LockGeral.WaitAsync(UtilLockSignalR.LockGeralTimeout);
 
 				// Passed by reference only to satisfy the signature. The values forwarded to the
 				// service are whatever the buffer parser leaves.
 				bool Atualizado = false; // não usado pois a estrategia do signalr nao passa mais o updated nem o deleted nesse passo
 				int Deleted = 0; // não usado pois a estrategia do signalr nao passa mais o updated nem o deleted nesse passo
 
-                var Msg = Utilidades.UtilBufferSrv.BufferToMsgGrupo(DadosMsg, ref Atualizado, ref Deleted);
+                var Msg = UtilBufferSrv.BufferToMsgGrupo(DadosMsg, ref Atualizado, ref Deleted);
 
                 ServicoDeMensagemGrupo.ObtenhaServico().TrateNovaMensagemRecebida(Msg, Atualizado, Deleted);
             }
             catch (System.Exception ep)
             {
-                Utilidades.UtilExcessao.TrateExcessao(ep, false);
+                UtilExcessao.TrateExcessao(ep, false);
             }
 			finally
 			{
-				Utilidades.UtilLockSignalR.LockGeral.Release();
+				UtilLockSignalR.LockGeral.Release();
 			}
         }
 
@@ -162,13 +162,13 @@ namespace CydaTro.SignalR
             {
 				bool Atualizado = false; // não usado após a mudança na infraestrutura com novo sistema de módulos
 				int Deleted = 0; // não usado após a mudança na infraestrutura com novo sistema de módulos
-				Objetos.MensagemPrivada Msg = Utilidades.UtilBufferSrv.BufferToMsgPvt(DadosMsg, ref Atualizado, ref Deleted);
+				Objetos.MensagemPrivada Msg = UtilBufferSrv.BufferToMsgPvt(DadosMsg, ref Atualizado, ref Deleted);
 
                 ServicoDeMensagemPrivada.ObtenhaServico().TrateNovaMensagemRecebida(Msg, Atualizado, Deleted);
             }
             catch (System.Exception ep)
             {
-                Utilidades.UtilExcessao.TrateExcessao(ep, false);				
+                UtilExcessao.TrateExcessao(ep, false);				
             }
         }
 
@@ -190,13 +190,13 @@ namespace CydaTro.SignalR
         {
 			//como est‚ rodando na thread do signalr, tem que esperar o outro processo acabar o trabalho para nao dar erro de tabela 
             //aberta.
-			await Utilidades.UtilLockSignalR.LockGeral.WaitAsync(Utilidades.UtilLockSignalR.LockGeralTimeout);
+			await UtilLockSignalR.LockGeral.WaitAsync(UtilLockSignalR.LockGeralTimeout);
 
 			try
 			{
 				// Checked after taking the lock, so a logoff that finishes while waiting skips the
 				// update.
-				if (Utilidades.UtilAmbiente.Logado)
+				if (UtilAmbiente.Logado)
 				{
 					ServicoDeUsuario.ObtenhaServico().AltereStatusConexaoUser(Codigo, OnLine);
 
@@ -207,7 +207,7 @@ namespace CydaTro.SignalR
 			}
 			finally
 			{
-				Utilidades.UtilLockSignalR.LockGeral.Release();
+				UtilLockSignalR.LockGeral.Release();
 			}
         }
     }

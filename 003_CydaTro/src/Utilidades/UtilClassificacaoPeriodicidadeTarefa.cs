@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using CydaTro.Enumeradores;
+using static Enumeradores;
 
 namespace CydaTro.Utilidades
 {

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using CydaTro.ParametrosWs;
 using CydaTro.Servicos;
 using SQLite;
-using static CydaTro.Objetos.Enumeradores;
+using static Enumeradores;
 
 namespace CydaTro.Objetos.Equipamentos
 {

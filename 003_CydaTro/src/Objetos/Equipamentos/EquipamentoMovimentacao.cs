@@ -1,7 +1,7 @@
 using CydaTro.ParametrosWs;
 using SQLite;
 using System;
-using static CydaTro.Objetos.Enumeradores;
+using static Enumeradores;
 
 namespace CydaTro.Objetos.Equipamentos
 {

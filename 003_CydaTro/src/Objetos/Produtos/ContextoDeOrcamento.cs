@@ -1,7 +1,5 @@
 using System;
-using CydaTro.Enumeradores;
-using CydaTro.Notificadores;
-using CydaTro.Paginas.Tarefas;
+using static Enumeradores;
 using CydaTro.Servicos;
 using Xamarin.Forms;
 

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Threading.Tasks;
-using CydaTro.Enumeradores;
+using static Enumeradores;
 using CydaTro.Servicos;
 using SQLite;
 

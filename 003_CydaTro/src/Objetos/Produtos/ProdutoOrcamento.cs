@@ -1,10 +1,9 @@
 using CydaTro.Servicos;
 using Newtonsoft.Json;
-using PCLStorage;
 using SQLite;
 using System;
 using System.Collections.Generic;
-using static CydaTro.Objetos.Enumeradores;
+using static Enumeradores;
 
 namespace CydaTro.Objetos.Produtos
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CydaTro.Funcoes;
 using CydaTro.Objetos;
 using CydaTro.Objetos.Produtos;
 using CydaTro.Servicos;

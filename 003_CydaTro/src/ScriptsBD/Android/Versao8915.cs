@@ -1,5 +1,4 @@
 using System;
-using CydaTro.Repositorio;
 
 namespace CydaTro.ScriptsBD.Android
 {

@@ -1,5 +1,4 @@
 using System;
-using CydaTro.Repositorio;
 using CydaTro.Servicos;
 
 namespace CydaTro.ScriptsBD.Android

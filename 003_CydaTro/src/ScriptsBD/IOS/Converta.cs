@@ -1,5 +1,4 @@
 using CydaTro.Velnevia_WebService;
-using CydaTro.Metadados;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
 using CydaTro.WebServiceSoap;

@@ -4,11 +4,8 @@ using System.Text;
 
 using CydaTro.Servicos;
 using CydaTro.Objetos;
-using FenraVex.Repositorios;
 using FenraVex.Utilidades;
 
-using CYMERO;
-using CYMERO.SQLite;
 
 namespace ZalsaTra.ScriptsBD
 {

@@ -4,13 +4,10 @@ using System.Text;
 
 using CydaTro.Servicos;
 using CydaTro.Objetos;
-using FenraVex.Repositorios;
 using FenraVex.Utilidades;
 
 using Xamarin.Essentials;
 
-using CYMERO;
-using CYMERO.SQLite;
 
 namespace ZalsaTra.ScriptsBD
 {

@@ -2,13 +2,10 @@ using System.Data.Common;
 
 using CydaTro.Servicos;
 using CydaTro.Objetos;
-using FenraVex.Repositorios;
 using FenraVex.Utilidades;
 
 using Xamarin.Essentials;
 
-using CYMERO;
-using CYMERO.SQLite;
 
 namespace ZalsaTra.ScriptsBD
 {
