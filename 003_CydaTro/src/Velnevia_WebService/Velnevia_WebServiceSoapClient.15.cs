@@ -2,8 +2,6 @@ namespace CydaTro.Velnevia_WebService {
     using System;
     
     
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class Velnevia_WebServiceSoapClient : System.ServiceModel.ClientBase<Velnevia_WebServiceSoap>, Velnevia_WebServiceSoap {
         
         public void DeleteAnexoClienteAsync(string IDApp, long CodigoCliente, long CodigoAnexo, long CodigoUser, object userState) {

@@ -1,4 +1,3 @@
-using PCLStorage;
 using System;
 using System.Xml.Serialization;
 

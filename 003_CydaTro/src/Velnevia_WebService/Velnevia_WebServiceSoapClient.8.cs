@@ -5,8 +5,6 @@ namespace CydaTro.Velnevia_WebService {
     using System.Xml.Serialization;
     
     
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
     public partial class Velnevia_WebServiceSoapClient : System.ServiceModel.ClientBase<Velnevia_WebServiceSoap>, Velnevia_WebServiceSoap {
         public void ObtenhaQtdeTarefasHistoricoToDownloadAsync(string IDApp, long CodigoCliente, long CodigoUser, long UltimoIDApp, string DataApp, long CodigoEquipamento) {
             this.ObtenhaQtdeTarefasHistoricoToDownloadAsync(IDApp, CodigoCliente, CodigoUser, UltimoIDApp, DataApp, CodigoEquipamento, null);

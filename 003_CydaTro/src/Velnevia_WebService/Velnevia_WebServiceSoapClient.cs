@@ -9,24 +9,6 @@ namespace CydaTro.Velnevia_WebService {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     public partial class Velnevia_WebServiceSoapClient : System.ServiceModel.ClientBase<Velnevia_WebServiceSoap>, Velnevia_WebServiceSoap {
         
-        private BeginOperationDelegate onBeginGetCategoriasDoEquipamentoDelegate;
-        
-        private EndOperationDelegate onEndGetCategoriasDoEquipamentoDelegate;
-        
-        private System.Threading.SendOrPostCallback onGetCategoriasDoEquipamentoCompletedDelegate;
-        
-        private BeginOperationDelegate onBeginGetListaDeEquipamentosDelegate;
-        
-        private EndOperationDelegate onEndGetListaDeEquipamentosDelegate;
-        
-        private System.Threading.SendOrPostCallback onGetListaDeEquipamentosCompletedDelegate;
-        
-        private BeginOperationDelegate onBeginSalveMovimentacaoDeEquipamentoDelegate;
-        
-        private EndOperationDelegate onEndSalveMovimentacaoDeEquipamentoDelegate;
-        
-        private System.Threading.SendOrPostCallback onSalveMovimentacaoDeEquipamentoCompletedDelegate;
-        
         private BeginOperationDelegate onBeginEnvieOrcamentoPorEmailDelegate;
         
         private EndOperationDelegate onEndEnvieOrcamentoPorEmailDelegate;
@@ -783,22 +765,5 @@ namespace CydaTro.Velnevia_WebService {
         
         private System.Threading.SendOrPostCallback onObtenhaEtapasDeOrcamentoCompletedDelegate;
         
-        private BeginOperationDelegate onBeginGetOrcamentosDelegate;
-        
-        private EndOperationDelegate onEndGetOrcamentosDelegate;
-        
-        private System.Threading.SendOrPostCallback onGetOrcamentosCompletedDelegate;
-
-        private BeginOperationDelegate onBeginOpenDelegate;
-        
-        private EndOperationDelegate onEndOpenDelegate;
-        
-        private System.Threading.SendOrPostCallback onOpenCompletedDelegate;
-        
-        private BeginOperationDelegate onBeginCloseDelegate;
-        
-        private EndOperationDelegate onEndCloseDelegate;
-        
-        private System.Threading.SendOrPostCallback onCloseCompletedDelegate;
     }
 }
