@@ -77,7 +77,7 @@ namespace CydaTro
                 {
                     // The returned public URL joins a fixed bucket address with the key given by
                     // the pre-signed request.
-                    var url = "https://producao.bucket.example/" + urlPre.Key;
+                    var url = (Environment.GetEnvironmentVariable("QUAROTRO_URL_ARQUIVOS") ?? "https://producao.bucket.example/") + urlPre.Key;
                     FenraVex.Utilidades.UtilNewRelic.RecordBreadCrumb(
                         "UploadFileAsync",
                         new System.Collections.Generic.Dictionary<string, object>() { { "URL", url } }
@@ -114,7 +114,7 @@ namespace CydaTro
                 {
                     // Same flow as UploadFileAsync but builds the URL on a different fixed bucket
                     // and records no breadcrumb.
-                    return "https://staging.bucket.example/" + urlPre.Key;
+                    return (Environment.GetEnvironmentVariable("QUAROTRO_URL_ARQUIVOS") ?? "https://staging.bucket.example/") + urlPre.Key;
                 }
                 else
                 {

@@ -5,10 +5,9 @@ using System.Net.Http;
 using System.Reflection;
 using System.ServiceModel;
 using System.Threading.Tasks;
+using CydaTro;
 using CydaTro.Velnevia_WebService;
-using CydaTro.Enumeradores;
 using Newtonsoft.Json;
-using static CydaTro.Enumeradores.Enumeradores;
 
 /// <summary>
 /// Helpers for calling the HTTP and SOAP web services.
@@ -17,7 +16,7 @@ public class UtilWs
 {
     #region
 
-    private const string urlWebServiceSoap = "https://ws.sistema.example/Velnevia_WebService.asmx";
+    private static readonly string urlWebServiceSoap = Environment.GetEnvironmentVariable("QUAROTRO_URL_SOAP") ?? "https://ws.sistema.example/Velnevia_WebService.asmx";
 
     public static UtilWs ObtenhaUtil()
     {
@@ -155,7 +154,7 @@ public class UtilWs
     /// </summary>
     public static Velnevia_WebServiceSoapClient GetSoap(TimeSpan? Timeout = null, bool ValidaUserLogado = true)
     {
-        if (UtilAmbiente.StatusConexaoInternet != StatusConexaoInternet.Disponivel)
+        if (UtilAmbiente.StatusConexaoInternet != Enumeradores.StatusInternet.Conectado)
             UtilExcessao.LanceExPraIgnorar();
 
         if (ValidaUserLogado && UtilAmbiente.UserLogado == null)

@@ -1299,7 +1299,7 @@ namespace CydaTro.Mapeadores
 
                     if (!string.IsNullOrEmpty(resposta.DescricaoResposta))
                     {
-                        temFotoBucket = resposta.DescricaoResposta.Contains("velnevia-producao.s3.amazonaws.com");
+                        temFotoBucket = resposta.DescricaoResposta.Contains(Environment.GetEnvironmentVariable("QUAROTRO_URL_ARQUIVOS") ?? "velnevia-producao.s3.amazonaws.com");
                     }
 
                     // The SequencialFoto filter is added for photo questions, or when the

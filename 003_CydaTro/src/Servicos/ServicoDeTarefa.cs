@@ -138,7 +138,7 @@ namespace CydaTro.Servicos
             try
             {
                 var usuario = UtilAmbiente.UserLogado;
-                var url = "https://notificacoes.example/default/garantia-de-entrega-busca-notificacao-nao-enviada";
+                var url = Environment.GetEnvironmentVariable("QUAROTRO_URL_NOTIFICACOES") ?? "https://notificacoes.example/default/garantia-de-entrega-busca-notificacao-nao-enviada";
 
                 // Asks the notification service for notifications not yet delivered. codigoMinutos
                 // is sent as 30.

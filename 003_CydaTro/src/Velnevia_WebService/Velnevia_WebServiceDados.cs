@@ -391,7 +391,7 @@ namespace CydaTro.Velnevia_WebService
     public class PreSignedUrl
     {
         public string LinkToUp { get; set; }
-        public string Key { get; set; }
+        public string key { get; set; }
     }
 
     [XmlType(Namespace = "http://tempuri.org/")]

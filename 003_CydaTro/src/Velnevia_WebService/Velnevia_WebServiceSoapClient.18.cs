@@ -638,11 +638,14 @@ namespace CydaTro.Velnevia_WebService {
             }
         }
         
-        private static System.ServiceModel.Channels.Binding GetBindingForEndpoint(EndpointConfiguration endpointConfiguration) {
+        private static System.ServiceModel.Channels.Binding GetBindingForEndpoint(EndpointConfiguration endpointConfiguration, System.Uri endereco = null) {
             if ((endpointConfiguration == EndpointConfiguration.Velnevia_WebServiceSoap)) {
                 System.ServiceModel.BasicHttpBinding result = new System.ServiceModel.BasicHttpBinding();
                 result.MaxBufferSize = int.MaxValue;
                 result.MaxReceivedMessageSize = 2147483647;
+                if (endereco != null && endereco.Scheme == System.Uri.UriSchemeHttps) {
+                    result.Security.Mode = System.ServiceModel.BasicHttpSecurityMode.Transport;
+                }
                 return result;
             }
             throw new System.InvalidOperationException(string.Format("Could not find endpoint with name \'{0}\'.", endpointConfiguration));

@@ -36,11 +36,11 @@ namespace CydaTro.Velnevia_WebService {
         /// client is constructed, not at the first call.
         /// </summary>
         public Velnevia_WebServiceSoapClient(EndpointConfiguration endpointConfiguration, string remoteAddress) : 
-                base(GetBindingForEndpoint(endpointConfiguration), new System.ServiceModel.EndpointAddress(remoteAddress)) {
+                base(GetBindingForEndpoint(endpointConfiguration, new System.Uri(remoteAddress)), new System.ServiceModel.EndpointAddress(remoteAddress)) {
         }
 
         public Velnevia_WebServiceSoapClient(EndpointConfiguration endpointConfiguration, System.ServiceModel.EndpointAddress remoteAddress) : 
-                base(GetBindingForEndpoint(endpointConfiguration), remoteAddress) {
+                base(GetBindingForEndpoint(endpointConfiguration, remoteAddress.Uri), remoteAddress) {
         }
 
         /// <summary>

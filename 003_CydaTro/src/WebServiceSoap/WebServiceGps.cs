@@ -174,14 +174,14 @@ namespace CydaTro.WebServiceSoap
 
                 var stringContent = new StringContent(content, Encoding.UTF8, "application/json");
 
-                HttpResponseMessage response = await _client.PostAsync("https://gps-api.example/default/app-envia-salve-posicao", stringContent);
+                HttpResponseMessage response = await _client.PostAsync((Environment.GetEnvironmentVariable("QUAROTRO_URL_GPS") ?? "https://gps-api.example/default/app-envia-salve-posicao"), stringContent);
 
                 if (response.IsSuccessStatusCode)
                 {
                     // Only a success status marks the position as sent, so it leaves the pending
                     // list.
                     ServicoDeGps.ObtenhaServico().AtualizePosicaoSalvaServer(G.CodigoInterno);
-                    UtilNewRelic.GravaTransacao("https://gps-api.example/default/app-envia-salve-posicao", startTime, 0, 0, response);
+                    UtilNewRelic.GravaTransacao((Environment.GetEnvironmentVariable("QUAROTRO_URL_GPS") ?? "https://gps-api.example/default/app-envia-salve-posicao"), startTime, 0, 0, response);
                     return true;
                 }
                 else

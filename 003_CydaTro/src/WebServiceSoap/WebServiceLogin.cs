@@ -214,7 +214,7 @@ namespace CydaTro.WebServiceSoap
             Exception exWs = null;
             try
             {
-                Velnevia_WebServiceSoapClient WebService = UtilWs.GetSoap();
+                Velnevia_WebServiceSoapClient WebService = UtilWs.GetSoap( ValidaUserLogado: false );
                 if( WebService == null )
                 {
                     throw new Exception();
@@ -817,7 +817,7 @@ namespace CydaTro.WebServiceSoap
             Exception exWs = null;
             try
             {
-                Velnevia_WebServiceSoapClient WebService = UtilWs.GetSoap();
+                Velnevia_WebServiceSoapClient WebService = UtilWs.GetSoap( ValidaUserLogado: false );
                 if( WebService == null )
                 {
                     return false;

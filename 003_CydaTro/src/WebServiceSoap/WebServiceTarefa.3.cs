@@ -72,7 +72,7 @@ namespace CydaTro.WebServiceSoap
                     // or when its description points to the file storage URL. Otherwise it stays
                     // at 0.
                     if ((p != null && p.TipoResposta == (int)Enumeradores.TipoCampoRelatorio.ImagensComDescricao) ||
-                        (!string.IsNullOrEmpty(r.DescricaoResposta)? r.DescricaoResposta.Contains("https://producao-arquivos.storage.example") : false))
+                        (!string.IsNullOrEmpty(r.DescricaoResposta)? r.DescricaoResposta.Contains(Environment.GetEnvironmentVariable("QUAROTRO_URL_ARQUIVOS") ?? "https://producao-arquivos.storage.example") : false))
                         if (!string.IsNullOrWhiteSpace(R.Resposta))
                             r.SequencialFoto = 1;
                 }
@@ -122,7 +122,7 @@ namespace CydaTro.WebServiceSoap
                     r.SequencialFoto = 0;
 
                     if ((p != null && p.TipoResposta == (int)Enumeradores.TipoCampoRelatorio.ImagensComDescricao) ||
-                        (!string.IsNullOrEmpty(r.DescricaoResposta)? r.DescricaoResposta.Contains("https://producao-arquivos.storage.example") : false))
+                        (!string.IsNullOrEmpty(r.DescricaoResposta)? r.DescricaoResposta.Contains(Environment.GetEnvironmentVariable("QUAROTRO_URL_ARQUIVOS") ?? "https://producao-arquivos.storage.example") : false))
                         if (!string.IsNullOrWhiteSpace(R.Resposta))
                             r.SequencialFoto = 1;
                 }
@@ -599,7 +599,7 @@ namespace CydaTro.WebServiceSoap
             {
                 Usuario usuarioLogado = UtilAmbiente.UserLogado;
 
-                string urlUpload = $"https://eventos-alarme.api.example/default/get-sigma-events";
+                string urlUpload = Environment.GetEnvironmentVariable("QUAROTRO_URL_EVENTOS") ?? $"https://eventos-alarme.api.example/default/get-sigma-events";
 
                 var codigoAdm_codigoExternoCliente = new
                 {

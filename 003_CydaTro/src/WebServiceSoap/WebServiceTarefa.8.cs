@@ -15,10 +15,8 @@ using FenraVex.Utilidades;
 
 namespace CydaTro.WebServiceSoap
 {
-    public class WebServiceTarefa
+    public partial class WebServiceTarefa
     {
-        private static TimeSpan TIME_OUT_SEMAFOROS_WS;
-
         #region RecarregueResumoDeTarefasApp
         public static async Task<bool> RecarregueResumoDeTarefasApp(string Filtro)
         {
