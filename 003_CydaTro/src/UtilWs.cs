@@ -170,5 +170,31 @@ public class UtilWs
         return soap;
     }
 
+    /// <summary>
+    /// Calls one operation through its Begin/End pair on a client from GetSoap and waits for the
+    /// answer; a fault or a timeout is thrown to the caller.
+    /// </summary>
+    public static async Task<T> InvoqueSoapAsync<T>(string Operacao, Func<Velnevia_WebServiceSoap, AsyncCallback, IAsyncResult> Inicio,
+        Func<Velnevia_WebServiceSoap, IAsyncResult, T> Fim, TimeSpan? Timeout = null)
+    {
+        var soap = GetSoap(Timeout);
+        Velnevia_WebServiceSoap canal = soap;
+        long startTime = DateTimeOffset.Now.ToUnixTimeMilliseconds();
+
+        T retorno = await Task.Factory.FromAsync((cb, st) => Inicio(canal, cb), r => Fim(canal, r), null);
+
+        FenraVex.Utilidades.UtilNewRelic.GravaTransacao(soap.Endpoint.Address.Uri.AbsoluteUri + "/" + Operacao, startTime, 0, 0, retorno);
+        return retorno;
+    }
+
+    /// <summary>
+    /// The service's data classes and their ObjetosJSON twins carry the same field names, so one
+    /// becomes the other through JSON.
+    /// </summary>
+    public static T ConvertaSoap<T>(object Soap)
+    {
+        return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(Soap));
+    }
+
     #endregion
 }

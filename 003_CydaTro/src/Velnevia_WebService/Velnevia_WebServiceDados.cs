@@ -55,11 +55,25 @@ namespace CydaTro.Velnevia_WebService
         public string Descricao { get; set; }
         public string Cabecalho { get; set; }
         public string Rodape { get; set; }
-        public PerguntaApp1[] Perguntas { get; set; }
+        public PerguntaApp[] Perguntas { get; set; }
         public ItemRespostaApp[] ItensResposta { get; set; }
         public bool VinculadoEquipamento { get; set; }
         public bool EquipamentoObrigatorio { get; set; }
         public bool EhPmoc { get; set; }
+    }
+
+    [XmlType(Namespace = "http://tempuri.org/")]
+    public class PerguntaApp
+    {
+        public long Codigo { get; set; }
+        public string Descricao { get; set; }
+        public string SubDescricao { get; set; }
+        public int TipoResposta { get; set; }
+        public int Ordem { get; set; }
+        public bool Obrigatoria { get; set; }
+        public long CodigoChecklist { get; set; }
+        public int Periodicidade { get; set; }
+        public bool IncluirDadosGeograficosNaFoto { get; set; }
     }
 
     [XmlType(Namespace = "http://tempuri.org/")]
@@ -146,6 +160,7 @@ namespace CydaTro.Velnevia_WebService
         public FaturaServicoApp[] Servicos { get; set; }
         public FaturaCustoAdicionalApp[] Custos { get; set; }
         public FaturaFormaPagamentoApp[] FormaPagamentoFatura { get; set; }
+        public FaturaAnexoApp[] Anexos { get; set; }
     }
 
     [XmlType(Namespace = "http://tempuri.org/")]
@@ -183,6 +198,16 @@ namespace CydaTro.Velnevia_WebService
         public Guid CustoAdicionalId { get; set; }
         public long Codigo { get; set; }
         public decimal ValorUnitario { get; set; }
+    }
+
+    [XmlType(Namespace = "http://tempuri.org/")]
+    public class FaturaAnexoApp
+    {
+        public Guid Id { get; set; }
+        public DateTime DataCadastro { get; set; }
+        public string Nome { get; set; }
+        public string Url { get; set; }
+        public string AnexadoPor { get; set; }
     }
 
     [XmlType(Namespace = "http://tempuri.org/")]
@@ -511,7 +536,7 @@ namespace CydaTro.Velnevia_WebService
     public class RetCadAnotCliente
     {
         public long CodigoAnotacao { get; set; }
-        public bool OperacaoOk { get; set; }
+        public long CodigoAlteracao { get; set; }
     }
 
     [XmlType(Namespace = "http://tempuri.org/")]
