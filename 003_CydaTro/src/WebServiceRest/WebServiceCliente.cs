@@ -9,7 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using static CydaTro.Enumeradores;
+using static Enumeradores;
 
 namespace CydaTro.WebserviceRest
 {

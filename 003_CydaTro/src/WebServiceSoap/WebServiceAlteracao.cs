@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using System;
 using System.Threading;
 
-using CydaTro.Etiquetas;
 using CydaTro.Servicos;
 using CydaTro.Objetos;
-using CydaTro.Repositorios;
-using CydaTro.Repositorios.RepositoriosBD;
-using CydaTro.Tratamentos;
 
 using FenraVex.Utilidades;
 

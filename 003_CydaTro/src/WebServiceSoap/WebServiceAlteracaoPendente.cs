@@ -3,13 +3,7 @@ using System.Collections.Generic;
 using System;
 using System.Threading;
 
-using CydaTro.Tratamentos;
-using CydaTro.Etiquetas;
 using CydaTro.Velnevia_WebService;
-using CydaTro.Etiquetas.TagsVelnevia;
-using CydaTro.Repositorios;
-using CydaTro.Repositorios.RepositoriosBD;
-using CydaTro.Daos;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
 

@@ -5,9 +5,6 @@ using System.Threading;
 
 using CydaTro.Servicos;
 using CydaTro.Objetos;
-using CydaTro.Repositorios;
-using CydaTro.Repositorios.RepositoriosBD;
-using CydaTro.Tratamentos;
 
 using FenraVex.Utilidades;
 

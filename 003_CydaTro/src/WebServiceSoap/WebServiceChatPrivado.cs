@@ -1,18 +1,12 @@
-using Velnevia.Chat.Framework;
 using CydaTro.Objetos;
 using CydaTro.Velnevia_WebService;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using NewRelic.Xamarin.Plugin;
-using Plugin.Geolocator.Abstractions;
-using Plugin.Geolocator;
 using System.Diagnostics.CodeAnalysis;
 using Xamarin.Essentials;
-using CydaTro.WsMobile;
 using System.Collections.Generic;
 using CydaTro.Servicos;
-using PCLStorage;
 using System.Transactions;
 using FenraVex.Utilidades;
 

@@ -1,8 +1,6 @@
 using CydaTro.Velnevia_WebService;
-using CydaTro.Enumeradores;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
-using FenraVex.Servicos;
 using FenraVex.Utilidades;
 using System;
 using System.Collections.Generic;

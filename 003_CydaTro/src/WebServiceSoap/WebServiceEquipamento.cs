@@ -7,8 +7,7 @@ using CydaTro.Servicos;
 using CydaTro.Objetos;
 using CydaTro.Objetos.Equipamentos;
 using CydaTro.Velnevia_WebService;
-using CydaTro.Sub_Rotinas;
-using static CydaTro.Enumeradores;
+using static Enumeradores;
 
 
 namespace CydaTro.WebServiceSoap

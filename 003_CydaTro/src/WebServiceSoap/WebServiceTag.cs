@@ -1,7 +1,6 @@
 using CydaTro.Velnevia_WebService;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
-using CydaTro.WebServiceSoap.Enum;
 using System;
 using System.Collections.Generic;
 using System.Threading;

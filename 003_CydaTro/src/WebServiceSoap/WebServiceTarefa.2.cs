@@ -4,16 +4,12 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using CydaTro.Velnevia_WebService;
-using CydaTro.Enumeradores;
 using CydaTro.Objetos;
 using CydaTro.Objetos.Equipamentos;
 using CydaTro.Objetos.Fatura;
 using CydaTro.Objetos.Produtos;
 using CydaTro.Servicos;
-using CydaTro.Web_Services;
-using CydaTro.Web_Services.Rest;
 using Newtonsoft.Json;
-using Plugin.Geolocator;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -9,7 +9,7 @@ using CydaTro.Servicos;
 using CydaTro.SignalR;
 using CydaTro.Utilidades;
 using FenraVex.Utilidades;
-using Enumeradores;
+using static Enumeradores;
 using CydaTro.Objetos;
 using CydaTro.Objetos.Equipamentos;
 using CydaTro.Objetos.Fatura;

@@ -7,15 +7,10 @@ using System.Security.Cryptography;
 using System.ServiceModel;
 using System.Threading;
 using CydaTro.Velnevia_WebService;
-using CydaTro.Config;
-using CydaTro.Enumeradores;
-using CydaTro.Interfaces;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
-using CydaTro.Controles;
 using CydaTro.Utilidades;
 using CydaTro.SignalR;
-using static CydaTro.Servicos.ServicoDeMapa;
 using FenraVex.Utilidades;
 
 namespace CydaTro.WebServiceSoap

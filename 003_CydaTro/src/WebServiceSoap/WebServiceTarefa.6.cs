@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.ServiceModel;
 using System.Threading;
 using System.Threading.Tasks;
-using static CydaTro.Utilidades.Enumeradores;
+using static Enumeradores;
 
 namespace CydaTro.WebServiceSoap
 {

@@ -12,9 +12,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using static CydaTro.Objetos.DadosGeraisApp;
-using static CydaTro.Telas.TelaDetalhesDatatarefa;
-using static CydaTro.Utilidades.Enumeradores;
+using static Enumeradores;
 
 namespace CydaTro.WebServiceSoap
 {

@@ -6,9 +6,7 @@ using System.Threading.Tasks;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
 using CydaTro.Utilidades;
-using CydaTro.WebServiceRest.WSTarefa;
 using FenraVex.Utilidades;
-using static CydaTro.Utilidades.UtilColecao;
 using Tarefa = CydaTro.Objetos.Tarefa;
 
 namespace CydaTro.WebServiceSoap
