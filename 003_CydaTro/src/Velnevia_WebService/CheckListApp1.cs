@@ -14,7 +14,7 @@ namespace CydaTro.Velnevia_WebService
 
         private InfoCheckListApp[] todosCheckListsField;
 
-        private ItemRespostaApp1[] itensRespostaField;
+        private ItemRespostaApp[] itensRespostaField;
 
         [XmlArray(Order = 0)]
         public PerguntaApp1[] TodasPerguntas
@@ -45,7 +45,7 @@ namespace CydaTro.Velnevia_WebService
         }
 
         [XmlArray(Order = 2)]
-        public ItemRespostaApp1[] ItensResposta
+        public ItemRespostaApp[] ItensResposta
         {
             get
             {

@@ -46,7 +46,7 @@ namespace CydaTro.Velnevia_WebService
 
         private ContatoClienteApp[] contatosClienteField;
 
-        public string codigoExternoField;
+        private string codigoExternoField;
 
         [XmlElement(Order = 0)]
         public long Codigo

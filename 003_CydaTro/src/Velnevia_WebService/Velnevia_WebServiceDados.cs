@@ -48,32 +48,19 @@ namespace CydaTro.Velnevia_WebService
         public bool Removido { get; set; }
     }
 
-    [XmlType(Namespace = "http://tempuri.org/")]
+    // CheckListApp1 (ObtenhaTodosCheckLists) holds the XML name CheckListApp.
+    [XmlType(TypeName = "CheckListAppLote", Namespace = "http://tempuri.org/")]
     public class CheckListApp
     {
         public long Codigo { get; set; }
         public string Descricao { get; set; }
         public string Cabecalho { get; set; }
         public string Rodape { get; set; }
-        public PerguntaApp[] Perguntas { get; set; }
+        public PerguntaApp1[] Perguntas { get; set; }
         public ItemRespostaApp[] ItensResposta { get; set; }
         public bool VinculadoEquipamento { get; set; }
         public bool EquipamentoObrigatorio { get; set; }
         public bool EhPmoc { get; set; }
-    }
-
-    [XmlType(Namespace = "http://tempuri.org/")]
-    public class PerguntaApp
-    {
-        public long Codigo { get; set; }
-        public string Descricao { get; set; }
-        public string SubDescricao { get; set; }
-        public int TipoResposta { get; set; }
-        public int Ordem { get; set; }
-        public bool Obrigatoria { get; set; }
-        public long CodigoChecklist { get; set; }
-        public int Periodicidade { get; set; }
-        public bool IncluirDadosGeograficosNaFoto { get; set; }
     }
 
     [XmlType(Namespace = "http://tempuri.org/")]
@@ -235,15 +222,6 @@ namespace CydaTro.Velnevia_WebService
     {
         public long Codigo { get; set; }
         public string Descricao { get; set; }
-    }
-
-    [XmlType(Namespace = "http://tempuri.org/")]
-    public class ItemRespostaApp
-    {
-        public long Codigo { get; set; }
-        public long CodigoPergunta { get; set; }
-        public string Descricao { get; set; }
-        public int Ordem { get; set; }
     }
 
     [XmlType(Namespace = "http://tempuri.org/")]

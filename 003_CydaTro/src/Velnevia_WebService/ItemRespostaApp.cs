@@ -8,7 +8,7 @@ namespace CydaTro.Velnevia_WebService
     [GeneratedCode("System.Xml", "4.8.4161.0")]
     [DebuggerStepThrough]
     [XmlType(TypeName = "ItemRespostaApp", Namespace = "http://tempuri.org/")]
-    public class ItemRespostaApp1 : INotifyPropertyChanged
+    public class ItemRespostaApp : INotifyPropertyChanged
     {
         private int codigoField;
 
