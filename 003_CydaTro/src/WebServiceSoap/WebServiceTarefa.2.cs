@@ -302,7 +302,7 @@ namespace CydaTro.WebServiceSoap
 
                 // This client has a one-minute timeout and abort enabled, shorter than the other
                 // loaders here.
-                WebService = UtilWs.GetSoap(timeOut: TimeSpan.FromMinutes(value: 1), abortar: true);
+                WebService = UtilWs.GetSoap(Timeout: TimeSpan.FromMinutes(value: 1), ValidaUserLogado: true);
 
                 if (WebService == null)
                 {

@@ -184,7 +184,8 @@ namespace CydaTro.WebServiceSoap
                                                     T.CodigoTarefa,
                                                     0,
                                                     T.CodigoUser,
-                                                    T.Data));
+                                                    T.Data,
+                                                    true));
             }
 
             return Retorno;

@@ -579,7 +579,7 @@ namespace CydaTro.WebServiceSoap
                             // The local tag is deleted only after the server accepts the deletion,
                             // and it is located by the local task code rather than the server
                             // code.
-                            ServicoDeTarefa.ObtenhaServico().DeleteTagTarefa(Tag.CodigoInternoTarefa, Tag.CodigoTag);
+                            ServicoDeTarefa.ObtenhaServico().DeleteTagTarefa(Tag.CodigoInternoTarefa, Tag.CodigoTag, false);
                             retornoWs = true;
                         }
                         else

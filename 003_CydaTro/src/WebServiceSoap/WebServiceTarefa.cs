@@ -412,7 +412,7 @@ namespace CydaTro.WebServiceSoap
 
                 // The token is reloaded by force right before the call. The uploads above can take
                 // long enough for the old token to expire.
-                var token = await UtilAmbiente.RecarregarAutenticacaoAsync(forceReload: true);
+                var token = await UtilAmbiente.RecarregarAutenticacaoAsync(precisoDoTokenAgora: true);
                 WebService.SalveAusenciaAsync(UtilAmbiente.idApp, ausenciaApp, UtilAmbiente.UserLogado.Codigo, token);
             }
             catch (Exception exception)
