@@ -5,10 +5,9 @@ using System.Net.Http;
 using System.Reflection;
 using System.ServiceModel;
 using System.Threading.Tasks;
+using CydaTro;
 using CydaTro.Velnevia_WebService;
-using CydaTro.Enumeradores;
 using Newtonsoft.Json;
-using static CydaTro.Enumeradores.Enumeradores;
 
 /// <summary>
 /// Helpers for calling the HTTP and SOAP web services.
@@ -17,7 +16,7 @@ public class UtilWs
 {
     #region
 
-    private const string urlWebServiceSoap = "https://ws.sistema.example/Velnevia_WebService.asmx";
+    private static readonly string urlWebServiceSoap = Environment.GetEnvironmentVariable("QUAROTRO_URL_SOAP") ?? "https://ws.sistema.example/Velnevia_WebService.asmx";
 
     public static UtilWs ObtenhaUtil()
     {
@@ -155,7 +154,7 @@ public class UtilWs
     /// </summary>
     public static Velnevia_WebServiceSoapClient GetSoap(TimeSpan? Timeout = null, bool ValidaUserLogado = true)
     {
-        if (UtilAmbiente.StatusConexaoInternet != StatusConexaoInternet.Disponivel)
+        if (UtilAmbiente.StatusConexaoInternet != Enumeradores.StatusInternet.Conectado)
             UtilExcessao.LanceExPraIgnorar();
 
         if (ValidaUserLogado && UtilAmbiente.UserLogado == null)
@@ -169,6 +168,32 @@ public class UtilWs
             : (TimeSpan)Timeout;
 
         return soap;
+    }
+
+    /// <summary>
+    /// Calls one operation through its Begin/End pair on a client from GetSoap and waits for the
+    /// answer; a fault or a timeout is thrown to the caller.
+    /// </summary>
+    public static async Task<T> InvoqueSoapAsync<T>(string Operacao, Func<Velnevia_WebServiceSoap, AsyncCallback, IAsyncResult> Inicio,
+        Func<Velnevia_WebServiceSoap, IAsyncResult, T> Fim, TimeSpan? Timeout = null)
+    {
+        var soap = GetSoap(Timeout);
+        Velnevia_WebServiceSoap canal = soap;
+        long startTime = DateTimeOffset.Now.ToUnixTimeMilliseconds();
+
+        T retorno = await Task.Factory.FromAsync((cb, st) => Inicio(canal, cb), r => Fim(canal, r), null);
+
+        FenraVex.Utilidades.UtilNewRelic.GravaTransacao(soap.Endpoint.Address.Uri.AbsoluteUri + "/" + Operacao, startTime, 0, 0, retorno);
+        return retorno;
+    }
+
+    /// <summary>
+    /// The service's data classes and their ObjetosJSON twins carry the same field names, so one
+    /// becomes the other through JSON.
+    /// </summary>
+    public static T ConvertaSoap<T>(object Soap)
+    {
+        return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(Soap));
     }
 
     #endregion
