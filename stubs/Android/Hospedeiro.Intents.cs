@@ -1,0 +1,283 @@
+// Stand-in for the Android host: what the system does with intents, services, broadcasts, alarms,
+// positions and pushes.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Content;
+using Android.Locations;
+
+namespace Android
+{
+    public static partial class Hospedeiro
+    {
+        /// <summary>The app's package, as its push receiver's filters name it.</summary>
+        internal const string Pacote = "app.velnevia";
+
+        static readonly Dictionary<string, Java.Lang.Object> Servicos = new Dictionary<string, Java.Lang.Object>();
+
+        internal static Java.Lang.Object Servico(string nome)
+        {
+            lock (Servicos)
+            {
+                if (!Servicos.TryGetValue(nome, out var servico))
+                {
+                    switch (nome)
+                    {
+                        case Context.AlarmService: servico = new AlarmManager(); break;
+                        case Context.LocationService: servico = new LocationManager(); break;
+                        case Context.PowerService: servico = new OS.PowerManager(); break;
+                        case Context.ConnectivityService: servico = new Net.ConnectivityManager(); break;
+                        case Context.TelephonyService: servico = new Telephony.TelephonyManager(); break;
+                        case Context.WifiService: servico = new Net.Wifi.WifiManager(); break;
+                        case Context.InputMethodService: servico = new Views.InputMethods.InputMethodManager(); break;
+                        case Context.NotificationService: servico = new NotificationManager(); break;
+                        default: return null;
+                    }
+                    Servicos[nome] = servico;
+                }
+                return servico;
+            }
+        }
+
+        static IEnumerable<Type> TiposDoApp() => AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(TiposDe);
+
+        #region Atividades de fora
+
+        static TaskCompletionSource<string> EscolhaDeArquivo;
+
+        /// <summary>
+        /// An intent for an activity of the app starts it, after the caller returns, as Android does.
+        /// Any other screen (settings, dialer, share, chooser) is shown to the phone; asked for a
+        /// result, it answers Canceled when the user comes back, or the file the phone picks.
+        /// </summary>
+        internal static void Entregue(Intent intent, Context origem, int pedido = -1)
+        {
+            var tipo = intent.Componente?.Tipo;
+            if (tipo != null && typeof(Activity).IsAssignableFrom(tipo))
+            {
+                Poste(() => InicieAtividade(tipo, intent));
+                return;
+            }
+            Avise("Abrir: " + intent);
+            if (pedido < 0 || !(origem is Activity atividade))
+                return;
+            var alvo = intent.Action == Intent.ActionChooser ? (Intent)intent.Extra(Intent.ExtraIntent) : intent;
+            if (alvo?.Action == Intent.ActionGetContent)
+            {
+                EscolhaArquivoAsync().ContinueWith(t => Poste(() =>
+                {
+                    if (t.Result == null)
+                        atividade.EntregueResultado(pedido, Result.Canceled, null);
+                    else
+                        atividade.EntregueResultado(pedido, Result.Ok, new Intent().SetData(Net.Uri.FromFile(new Java.IO.File(t.Result))));
+                }));
+            }
+            else
+                Poste(() => atividade.EntregueResultado(pedido, Result.Canceled, null));
+        }
+
+        /// <summary>Waits for the file the phone picks (EntregueArquivo); null when it cancels.</summary>
+        internal static Task<string> EscolhaArquivoAsync()
+        {
+            var escolha = new TaskCompletionSource<string>(TaskCreationOptions.RunContinuationsAsynchronously);
+            Interlocked.Exchange(ref EscolhaDeArquivo, escolha)?.TrySetResult(null);
+            Avise("Escolha um arquivo");
+            return escolha.Task;
+        }
+
+        /// <summary>The file picker that is open returns this file (null: the user cancels).</summary>
+        public static void EntregueArquivo(string caminho)
+        {
+            Interlocked.Exchange(ref EscolhaDeArquivo, null)?.TrySetResult(caminho == null ? null : Path.GetFullPath(caminho));
+        }
+
+        #endregion
+
+        #region Serviços
+
+        static readonly Dictionary<Type, Service> ServicosRodando = new Dictionary<Type, Service>();
+
+        /// <summary>Creates the service once (OnCreate) and hands it each start on the UI loop.</summary>
+        internal static ComponentName InicieServico(Intent intent, Context origem)
+        {
+            var tipo = intent.Componente?.Tipo;
+            if (tipo == null || !typeof(Service).IsAssignableFrom(tipo))
+                return null;
+            Poste(() =>
+            {
+                Service servico;
+                lock (ServicosRodando)
+                {
+                    if (!ServicosRodando.TryGetValue(tipo, out servico))
+                        ServicosRodando[tipo] = servico = (Service)Activator.CreateInstance(tipo);
+                    else
+                        servico = null;
+                }
+                servico?.OnCreate();
+                lock (ServicosRodando)
+                    servico = ServicosRodando[tipo];
+                if (servico is IntentService)
+                    Task.Run(() =>
+                    {
+                        try { servico.Comando(intent); }
+                        catch (Exception ex) { Console.Error.WriteLine("Erro no serviço: " + ex); }
+                    });
+                else
+                    servico.Comando(intent);
+            });
+            return intent.Componente;
+        }
+
+        internal static bool PareServico(Intent intent)
+        {
+            var tipo = intent.Componente?.Tipo;
+            Service servico;
+            lock (ServicosRodando)
+            {
+                if (tipo == null || !ServicosRodando.TryGetValue(tipo, out servico))
+                    return false;
+                ServicosRodando.Remove(tipo);
+            }
+            Poste(servico.OnDestroy);
+            return true;
+        }
+
+        #endregion
+
+        #region Difusões
+
+        static readonly List<(BroadcastReceiver Receptor, IntentFilter Filtro)> Registrados = new List<(BroadcastReceiver, IntentFilter)>();
+
+        internal static void Registre(BroadcastReceiver receptor, IntentFilter filtro)
+        {
+            lock (Registrados)
+                Registrados.Add((receptor, filtro));
+        }
+
+        /// <summary>
+        /// A broadcast goes to its target class when named, else to the receivers registered at run
+        /// time and to the receiver classes whose [IntentFilter] takes the action and categories.
+        /// Each OnReceive runs on the UI loop.
+        /// </summary>
+        internal static void Difunda(Intent intent, Context contexto)
+        {
+            var receptores = new List<BroadcastReceiver>();
+            var tipo = intent.Componente?.Tipo;
+            if (tipo != null)
+                receptores.Add((BroadcastReceiver)Activator.CreateInstance(tipo));
+            else
+            {
+                lock (Registrados)
+                    receptores.AddRange(Registrados.Where(r => r.Filtro.Acoes.Contains(intent.Action)).Select(r => r.Receptor));
+                receptores.AddRange(TiposDoApp()
+                    .Where(t => typeof(BroadcastReceiver).IsAssignableFrom(t) && !t.IsAbstract && t.GetCustomAttributes<IntentFilterAttribute>()
+                        .Any(f => f.Actions.Contains(intent.Action) && intent.Categorias.All(c => f.Categories?.Contains(c) == true)))
+                    .Select(t => (BroadcastReceiver)Activator.CreateInstance(t)));
+            }
+            foreach (var receptor in receptores)
+                Poste(() => receptor.OnReceive(contexto ?? Application.Context, intent));
+        }
+
+        /// <summary>A push message as Firebase/SNS hands it to the app: the "message" extra.</summary>
+        public static void EntreguePush(string json)
+        {
+            var intent = new Intent("com.google.android.c2dm.intent.RECEIVE").AddCategory(Pacote);
+            intent.Coloque("message", json);
+            Difunda(intent, Application.Context);
+        }
+
+        /// <summary>BOOT_COMPLETED to the receivers that listen for it.</summary>
+        public static void Boot() => Difunda(new Intent(Intent.ActionBootCompleted), Application.Context);
+
+        #endregion
+
+        #region Alarmes
+
+        static readonly Dictionary<string, Timer> Alarmes = new Dictionary<string, Timer>();
+
+        /// <summary>At the wall-clock time (ms since 1970) the pending intent fires on the UI loop.</summary>
+        internal static void Agende(long quandoMillis, PendingIntent pendente)
+        {
+            var espera = Math.Clamp(quandoMillis - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), 0, uint.MaxValue - 1L);
+            lock (Alarmes)
+            {
+                if (Alarmes.Remove(pendente.Chave, out var anterior))
+                    anterior.Dispose();
+                Timer timer = null;
+                timer = new Timer(_ =>
+                {
+                    lock (Alarmes)
+                    {
+                        if (Alarmes.TryGetValue(pendente.Chave, out var atual) && atual == timer)
+                            Alarmes.Remove(pendente.Chave);
+                    }
+                    timer.Dispose();
+                    Poste(pendente.Envie);
+                });
+                Alarmes[pendente.Chave] = timer;
+                timer.Change(espera, Timeout.Infinite);
+            }
+        }
+
+        #endregion
+
+        #region Posição
+
+        internal static Location Posicao { get; private set; }
+
+        internal static event Action<Location> NovaPosicao;
+
+        /// <summary>The position the phone's GPS reports; listeners and proximity alerts get it on the UI loop.</summary>
+        public static void EntreguePosicao(double lat, double lon, float precisao = 5)
+        {
+            var posicao = new Location(LocationManager.GpsProvider) { Latitude = lat, Longitude = lon, Accuracy = precisao, Time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() };
+            Posicao = posicao;
+            Poste(() => NovaPosicao?.Invoke(posicao));
+        }
+
+        #endregion
+
+        #region Diálogos e bateria
+
+        /// <summary>
+        /// A native dialog reaches the phone as a Forms alert (the Xamarin.SendAlert message);
+        /// the answer (true = positive button) comes back on the UI loop.
+        /// </summary>
+        internal static void Pergunte(string titulo, string mensagem, string positivo, string negativo, Action<bool> resposta)
+        {
+            var argumentos = new Xamarin.Forms.Internals.AlertArguments(titulo, mensagem, positivo, negativo);
+            argumentos.Result.Task.ContinueWith(t => Poste(() => resposta(t.Result)));
+            var pagina = Xamarin.Forms.Application.Current?.MainPage ?? new Xamarin.Forms.ContentPage();
+            Xamarin.Forms.MessagingCenter.Send<Xamarin.Forms.Page, Xamarin.Forms.Internals.AlertArguments>(pagina, "Xamarin.SendAlert", argumentos);
+        }
+
+        /// <summary>The sticky battery broadcast, read from the machine's power supply when it has a battery.</summary>
+        internal static Intent Bateria()
+        {
+            int nivel = 100, status = (int)OS.BatteryStatus.Full, plugado = (int)OS.BatteryPlugged.Ac;
+            var bateria = Directory.Exists("/sys/class/power_supply") ? Directory.GetDirectories("/sys/class/power_supply", "BAT*").FirstOrDefault() : null;
+            if (bateria != null && int.TryParse(Leia(Path.Combine(bateria, "capacity")), out var capacidade))
+            {
+                nivel = capacidade;
+                var estado = Leia(Path.Combine(bateria, "status"));
+                status = (int)(estado == "Charging" ? OS.BatteryStatus.Charging : estado == "Full" ? OS.BatteryStatus.Full : OS.BatteryStatus.Discharging);
+                plugado = estado == "Discharging" ? 0 : (int)OS.BatteryPlugged.Ac;
+            }
+            var intent = new Intent(Intent.ActionBatteryChanged);
+            intent.Coloque(OS.BatteryManager.ExtraLevel, nivel);
+            intent.Coloque(OS.BatteryManager.ExtraScale, 100);
+            intent.Coloque(OS.BatteryManager.ExtraStatus, status);
+            intent.Coloque(OS.BatteryManager.ExtraPlugged, plugado);
+            return intent;
+        }
+
+        static string Leia(string arquivo) => File.Exists(arquivo) ? File.ReadAllText(arquivo).Trim() : null;
+
+        #endregion
+    }
+}
