@@ -3,7 +3,6 @@ using Android.Content;
 using Android.Gms.Extensions;
 using Android.OS;
 
-using AndroidX.Work;
 
 using QuaroTro;
 using QuaroTro.Util;
@@ -12,7 +11,6 @@ using CydaTro.Objetos;
 
 using Firebase.Messaging;
 
-using Plugin.CurrentActivity;
 
 using System;
 using System.Collections.Generic;
@@ -211,8 +209,8 @@ public static class UtilAmbienteAndroid
             QuaroTro.Util.Eventos.Instancia.Inicie();
 
             // A service context skips the location request and the service start.
-            if (Contexto != ContextoStartAmbienteAndroid.Service)
-                CentralDeEventos.LanceEventoSolicitacaoLocalizacao(Enumeradores.RazaoSolicitacaoPosicao.InicioApp);
+            if (Contexto != ContextoStartAmbienteAndroid.ViaServico)
+                CentralDeEventos.LanceEventoSolicitacaoLocalizacao(Enumeradores.RazaoSolicitacaoPosicao.Outros);
 
             // Set before LanceEventoAppIniciado, so listeners already see the environment as
             // started.
@@ -220,7 +218,7 @@ public static class UtilAmbienteAndroid
 
             CentralDeEventos.LanceEventoAppIniciado();
 
-            if (Contexto != ContextoStartAmbienteAndroid.Service)
+            if (Contexto != ContextoStartAmbienteAndroid.ViaServico)
                 UtilServico.ObtenhaUtil().InicieServicoVelnevia(Contexto);
 
             AmbienteForms.Instancia.LimpeAnexos();
@@ -255,7 +253,7 @@ public static class UtilAmbienteAndroid
 
             AuditeAmbiente();
 
-            if (Contexto != ContextoStartAmbienteAndroid.Service)
+            if (Contexto != ContextoStartAmbienteAndroid.ViaServico)
                 UtilServico.ObtenhaUtil().InicieServicoVelnevia(Contexto);
 
         }

@@ -8,7 +8,7 @@ using Android.Telephony;
 using Android.Views.InputMethods;
 using AndroidX.Core.Content;
 using CydaTro.Objetos;
-using Enumeradores;
+using static Enumeradores;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using QuaroTro.Droid;
@@ -191,11 +191,11 @@ public class UtilTelefone
                     return dados;
 
                 // SemConexao means neither check found anything. Erro means one of them threw.
-                return new InfoConexaoInternetApp(ProvedorInternetApp.SemConexao, "");
+                return new InfoConexaoInternetApp(ProvedorInternetApp.Nenhum, "");
             }
             catch { }
 
-            return new InfoConexaoInternetApp(ProvedorInternetApp.Erro, "");
+            return new InfoConexaoInternetApp(ProvedorInternetApp.Desconhecido, "");
         }
     }
 
@@ -226,23 +226,23 @@ public class UtilTelefone
 
                         // Unplugged and unrecognized plug types both map to Desconhecido.
                         if (!carregando)
-                            return CarregadorApp.Desconhecido;
+                            return CarregadorApp.NaoEstaCarregando;
 
                         if (usbCharge)
-                            return CarregadorApp.ViaUsb;
+                            return CarregadorApp.CarregandoViaUsb;
 
                         if (acCharge)
-                            return CarregadorApp.ViaAc;
+                            return CarregadorApp.CarregandoViaCaboForca;
 
                         if (wireless)
-                            return CarregadorApp.ViaSemFio;
+                            return CarregadorApp.CarregandoViaWireless;
 
-                        return CarregadorApp.Desconhecido;
+                        return CarregadorApp.Outros;
                     }
                 }
             }
             catch { }
-            return CarregadorApp.Desconhecido;
+            return CarregadorApp.Outros;
         }
     }
 

@@ -101,8 +101,9 @@ namespace Android
         #region Serviços
 
         static readonly Dictionary<Type, Service> ServicosRodando = new Dictionary<Type, Service>();
+        static int Inicios;
 
-        /// <summary>Creates the service once (OnCreate) and hands it each start on the UI loop.</summary>
+        /// <summary>Creates the service once (OnCreate) and hands it each start (OnStartCommand), on the UI loop.</summary>
         internal static ComponentName InicieServico(Intent intent, Context origem)
         {
             var tipo = intent.Componente?.Tipo;
@@ -111,24 +112,18 @@ namespace Android
             Poste(() =>
             {
                 Service servico;
+                bool novo = false;
                 lock (ServicosRodando)
                 {
                     if (!ServicosRodando.TryGetValue(tipo, out servico))
-                        ServicosRodando[tipo] = servico = (Service)Activator.CreateInstance(tipo);
-                    else
-                        servico = null;
-                }
-                servico?.OnCreate();
-                lock (ServicosRodando)
-                    servico = ServicosRodando[tipo];
-                if (servico is IntentService)
-                    Task.Run(() =>
                     {
-                        try { servico.Comando(intent); }
-                        catch (Exception ex) { Console.Error.WriteLine("Erro no serviço: " + ex); }
-                    });
-                else
-                    servico.Comando(intent);
+                        ServicosRodando[tipo] = servico = (Service)Activator.CreateInstance(tipo);
+                        novo = true;
+                    }
+                }
+                if (novo)
+                    servico.OnCreate();
+                servico.OnStartCommand(intent, 0, Interlocked.Increment(ref Inicios));
             });
             return intent.Componente;
         }

@@ -140,6 +140,15 @@ namespace Android
             return atividade;
         }
 
+        /// <summary>The app's process dies: every activity goes, the phone is told and the UI loop ends.</summary>
+        internal static void Encerre()
+        {
+            lock (Atividades)
+                Atividades.Clear();
+            Avise("O app foi encerrado");
+            Pare();
+        }
+
         internal static void Termine(Activity atividade)
         {
             lock (Atividades)

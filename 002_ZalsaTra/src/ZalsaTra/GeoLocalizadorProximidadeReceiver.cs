@@ -3,13 +3,9 @@ using System.Threading.Tasks;
 
 using Android.Content;
 
-using QuaroTro.Enumerations;
-using ZalsaTra.Util;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
 
-using Enumeradores = Velnevia.Core.Enumeradores;
-using EnumeradoresApp = QuaroTro.Enumerations;
 
 namespace ZalsaTra
 {
@@ -39,7 +35,7 @@ namespace ZalsaTra
                     // or check-out.
                     if (tarefa.MonitoraProximidadeCheckin || tarefa.MonitoraProximidadeCheckout)
                     {
-                        CentralDeEventos.LanceEventoSolicitacaoLocalizacao(Enumeradores.RazaoSolicitacaoPosicao.Proximo);
+                        CentralDeEventos.LanceEventoSolicitacaoLocalizacao(Enumeradores.RazaoSolicitacaoPosicao.Outros);
                     }
                 }
                 catch (Exception)

@@ -12,11 +12,8 @@ using Android.Runtime;
 
 using QuaroTro.Telas.Models;
 
-using ZalsaTra.Util;
 
-using CydaTro.Dao;
 using CydaTro.Objetos;
-using CydaTro.Ritmos;
 
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
@@ -26,7 +23,6 @@ using Xamarin.Forms;
 using QuaroTro.Controladores;
 using QuaroTro.Util;
 
-using Enumeradores = Velnevia.Core.Enumeradores;
 
 namespace ZalsaTra
 {
@@ -151,24 +147,24 @@ namespace ZalsaTra
 
                 bool GpsPermitido = await UtilPermissao.Instancia.Pode<LocationPermission>(Permission.Location);
                 string StatusPermissao = GpsPermitido ? "Permitido" : "Não permitido";
-                Enumeradores.IndicadorCellView IndicadorPermissao = GpsPermitido ? Enumeradores.IndicadorCellView.Sucesso : Enumeradores.IndicadorCellView.Erro;      
+                Enumeradores.IndicadorCellView IndicadorPermissao = GpsPermitido ? Enumeradores.IndicadorCellView.Check : Enumeradores.IndicadorCellView.Inconsistencia;      
                 CelulaGenericaViewModel ItemPermissao = UtilCelula.Instancia.CrieCelulaGenerica("", "Permissão do GPS", StatusPermissao, 1, IndicadorPermissao);
 
                 string Status = "";
-                var Indicador = Enumeradores.IndicadorCellView.Normal;
+                var Indicador = Enumeradores.IndicadorCellView.Nenhum;
                 switch (GpsForms.Instancia.GpsOperacao)
                 {
-                    case Enumeradores.OperacaoGps.Ativo:
+                    case Enumeradores.OperacaoGps.AltaPrecisao:
                         Status = "Ativo";
-                        Indicador = Enumeradores.IndicadorCellView.Sucesso;
+                        Indicador = Enumeradores.IndicadorCellView.Check;
                         break;
-                    case Enumeradores.OperacaoGps.AtivoBaixaPrecisao:
+                    case Enumeradores.OperacaoGps.BaixaPrecisao:
                         Status = "Ativo em baixa precisão";
-                        Indicador = Enumeradores.IndicadorCellView.Erro;
+                        Indicador = Enumeradores.IndicadorCellView.Inconsistencia;
                         break;
                     case Enumeradores.OperacaoGps.Inativo:
                         Status = "Inativo";
-                        Indicador = Enumeradores.IndicadorCellView.Erro;
+                        Indicador = Enumeradores.IndicadorCellView.Inconsistencia;
                         break;
                 }
 

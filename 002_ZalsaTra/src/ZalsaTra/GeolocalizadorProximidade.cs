@@ -5,7 +5,6 @@ using Android.OS;
 
 using AndroidX.LocalBroadcastManager.Content;
 
-using ZalsaTra.Util;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
 
@@ -15,7 +14,6 @@ using Xamarin.Forms;
 using System;
 using System.Collections.Generic;
 
-using Enumeradores = Velnevia.Core.Enumeradores;
 namespace ZalsaTra
 {
     public class GeolocalizadorProximidade
@@ -59,7 +57,7 @@ namespace ZalsaTra
         {
             // Only changes to today's tasks rearm the alerts. Deletions are skipped because the
             // task can no longer be read.
-            if(Alteracao == Enumeradores.Alteracao.Tarefa && Tipo != Enumeradores.TipoAlteracao.Delete) 
+            if(Alteracao == Enumeradores.Alteracao.Tarefas && Tipo != Enumeradores.TipoAlteracao.Exclusao) 
             {
                 Tarefa tarefa = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa(Chave);
 

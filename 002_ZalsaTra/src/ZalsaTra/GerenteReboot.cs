@@ -2,11 +2,9 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 
-using ZalsaTra.Util;
 
 using CydaTro.Objetos;
 
-using Enumeradores = Velnevia.Core.Enumeradores;
 
 namespace ZalsaTra
 {
@@ -20,7 +18,7 @@ namespace ZalsaTra
     {
         public override void OnReceive(Context context, Intent intent)
         {
-            UtilServico.ObtenhaUtil().InicieServicoVelnevia(Enumeradores.ContextoStartAmbienteAndroid.Reboot);
+            UtilServico.ObtenhaUtil().InicieServicoVelnevia(Enumeradores.ContextoStartAmbienteAndroid.ViaBoot);
 
             SetResult(Result.Ok, null, null);
         }

@@ -2,7 +2,6 @@
 
 namespace ZalsaTra
 {
-	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.2.120")]
 	public partial class Resource
 	{
 		static Resource()

@@ -8,12 +8,10 @@ using Android.OS;
 using QuaroTro.Util;
 
 using ZalsaTra.Alarmes;
-using ZalsaTra.Util;
 
 using CydaTro.Objetos;
 using CydaTro.Servicos;
 
-using Enumeradores = Velnevia.Core.Enumeradores;
 
 namespace ZalsaTra
 {
@@ -23,36 +21,36 @@ namespace ZalsaTra
 
         public static void ConfigureTodosAlarmes()
         {
-            ConfigureAlarme(Velnevia.Core.Enumeradores.AlarmesAndroid.Rastreio);
-            ConfigureAlarme(Velnevia.Core.Enumeradores.AlarmesAndroid.CargaHoraria);
-            ConfigureAlarme(Velnevia.Core.Enumeradores.AlarmesAndroid.Auditoria);
-            ConfigureAlarme(Velnevia.Core.Enumeradores.AlarmesAndroid.Sync);
+            ConfigureAlarme(Enumeradores.AlarmesAndroid.Rastreio);
+            ConfigureAlarme(Enumeradores.AlarmesAndroid.CargaHoraria);
+            ConfigureAlarme(Enumeradores.AlarmesAndroid.Auditoria);
+            ConfigureAlarme(Enumeradores.AlarmesAndroid.Sync);
             // Signal_R has no case in ConfigureAlarme, so this call does nothing.
-            ConfigureAlarme(Enumeradores.AlarmesAndroid.Signal_R);
-            ConfigureAlarme(Enumeradores.AlarmesAndroid.NotificaMobile);
+            ConfigureAlarme(Enumeradores.AlarmesAndroid.SessaoSignalR);
+            ConfigureAlarme(Enumeradores.AlarmesAndroid.NotificacoesPendentes);
         }
 
-        public static void ConfigureAlarme(Velnevia.Core.Enumeradores.AlarmesAndroid Alarme)
+        public static void ConfigureAlarme(Enumeradores.AlarmesAndroid Alarme)
         {
             switch (Alarme)
             {
-                case Velnevia.Core.Enumeradores.AlarmesAndroid.Rastreio:
+                case Enumeradores.AlarmesAndroid.Rastreio:
                     ConfigureAlarmeRastreio();
                     break;
 
-                case Velnevia.Core.Enumeradores.AlarmesAndroid.Auditoria:
+                case Enumeradores.AlarmesAndroid.Auditoria:
                     ConfigureAlarmeAuditoria();
                     break;
 
-                case Velnevia.Core.Enumeradores.AlarmesAndroid.CargaHoraria:
+                case Enumeradores.AlarmesAndroid.CargaHoraria:
                     ConfigureAlarmesCargaHoraria();
                     break;
 
-                case Velnevia.Core.Enumeradores.AlarmesAndroid.Sync:
+                case Enumeradores.AlarmesAndroid.Sync:
                     ConfigureAlarmeSync();
                     break;
 
-                case Enumeradores.AlarmesAndroid.NotificaMobile:
+                case Enumeradores.AlarmesAndroid.NotificacoesPendentes:
                     ConfigureAlarmesNotificacoesPendentes();
                     break;            
             }
@@ -114,7 +112,7 @@ namespace ZalsaTra
                 {
                     switch (C)
                     {
-                        case Enumeradores.CargaHoraria.InicioJornada:
+                        case Enumeradores.CargaHoraria.Inicio:
                             ConfigureAlarmeInicioCargaHoraria();
                             break;
                         case Enumeradores.CargaHoraria.InicioIntervalo:
@@ -123,7 +121,7 @@ namespace ZalsaTra
                         case Enumeradores.CargaHoraria.FimIntervalo:
                             ConfigureAlarmeFimIntervalo();
                             break;
-                        case Enumeradores.CargaHoraria.FimJornada:
+                        case Enumeradores.CargaHoraria.Fim:
                             ConfigureAlarmeFimCargaHoraria();
                             break;
                         case Enumeradores.CargaHoraria.MeiaNoite:
@@ -151,11 +149,11 @@ namespace ZalsaTra
 
         private static void ConfigureAlarmeInicioCargaHoraria()
         {
-            int? Intervalo = UtilCargaHoraria.ObtenhaIntervaloCargaHoraria(Enumeradores.CargaHoraria.InicioJornada);
+            int? Intervalo = UtilCargaHoraria.ObtenhaIntervaloCargaHoraria(Enumeradores.CargaHoraria.Inicio);
 
             // Request codes 1 to 5 identify each shift alarm. The lowercased event name is sent as
             // a boolean extra set to true.
-            if (Intervalo != null) ConfigureAlarmaManager(1, Intervalo.Value, typeof(BroadcastAlarmeCargaHoraria), ExtraBool: Enumeradores.CargaHoraria.InicioJornada.ToString().ToLower());
+            if (Intervalo != null) ConfigureAlarmaManager(1, Intervalo.Value, typeof(BroadcastAlarmeCargaHoraria), ExtraBool: Enumeradores.CargaHoraria.Inicio.ToString().ToLower());
         }
 
         private static void ConfigureAlarmeInicioIntervalo()
@@ -174,9 +172,9 @@ namespace ZalsaTra
 
         private static void ConfigureAlarmeFimCargaHoraria()
         {
-            int? Intervalo = UtilCargaHoraria.ObtenhaIntervaloCargaHoraria(Enumeradores.CargaHoraria.FimJornada);
+            int? Intervalo = UtilCargaHoraria.ObtenhaIntervaloCargaHoraria(Enumeradores.CargaHoraria.Fim);
 
-            if (Intervalo != null) ConfigureAlarmaManager(4, Intervalo.Value, typeof(BroadcastAlarmeCargaHoraria), ExtraBool: Enumeradores.CargaHoraria.FimJornada.ToString().ToLower());
+            if (Intervalo != null) ConfigureAlarmaManager(4, Intervalo.Value, typeof(BroadcastAlarmeCargaHoraria), ExtraBool: Enumeradores.CargaHoraria.Fim.ToString().ToLower());
         }
 
         private static void ConfigureAlarmeMeiaNoite()

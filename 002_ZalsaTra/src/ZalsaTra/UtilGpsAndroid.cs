@@ -3,8 +3,6 @@ using Android.Content;
 using Android.Locations;
 using Android.OS;
 using CydaTro.Objetos;
-using CydaTro.Util;
-using QuaroTro.Gerente;
 using ZalsaTra.Gerentes;
 using FenraVex.Utilidades;
 using Microsoft.Extensions.DependencyInjection;
@@ -103,11 +101,11 @@ namespace ZalsaTra
                 // Both providers off means no operation, and both on means GPS with network. A
                 // single enabled provider, including network alone, gives OperacaoGpsSoGPS.
                 if (ProviderGpsAtivo == false && ProviderNetworkAtivo == false)
-                    return Enumeradores.OperacaoGps.OperacaoGpsNaoAtiva;
+                    return Enumeradores.OperacaoGps.Inativo;
                 else if (ProviderNetworkAtivo && ProviderGpsAtivo)
-                    return Enumeradores.OperacaoGps.OperacaoGpsComNetwork;
+                    return Enumeradores.OperacaoGps.AltaPrecisao;
                 else
-                    return Enumeradores.OperacaoGps.OperacaoGpsSoGPS;
+                    return Enumeradores.OperacaoGps.BaixaPrecisao;
             }
         }
 
@@ -325,7 +323,7 @@ namespace ZalsaTra
                     JaEstaSolicitandoPosicao = true;
                     var Gps = await ObtenhaPosicaoAtual();
                     if (Gps != null)
-                        await ProcessePosicaoSafe(Gps, Enumeradores.ContextoValidacaoPosicaoSafe.Solicitacao).ConfigureAwait(false);
+                        await ProcessePosicaoSafe(Gps, Enumeradores.ContextoValidacaoPosicaoSafe.SolicitacaoDePosicao).ConfigureAwait(false);
 
                     // Sync starts whether or not a position was obtained.
                     UtilSync.SincronizeAsync();
@@ -362,7 +360,7 @@ namespace ZalsaTra
                 if (G != null)
                 {
                     GpsValidado RetVal = await GerenteDeValidacaoDePosicao.ObtenhaGerente().ValideNovaPosicao(G);
-                    if (Contexto == Enumeradores.ContextoValidacaoPosicaoSafe.Solicitacao)
+                    if (Contexto == Enumeradores.ContextoValidacaoPosicaoSafe.SolicitacaoDePosicao)
                         ProcessePosicaoSafeBySolicitacao(RetVal);
                     else
                         await ProcessePosicaoSafeByRastreio(RetVal).ConfigureAwait(false);
@@ -385,10 +383,10 @@ namespace ZalsaTra
                 // unprocessed.
                 switch (RetVal.Acao)
                 {
-                    case Enumeradores.AcaoValidacaoPosicao.RastreiaTarefas:
+                    case Enumeradores.AcaoValidacaoPosicao.ProcessaApenasTarefas:
                         UtilGps.ProcesseTarefas(RetVal.MelhorPosicao, UtilGpsAndroid.Operacao);
                         break;
-                    case Enumeradores.AcaoValidacaoPosicao.RegistroDePonto:
+                    case Enumeradores.AcaoValidacaoPosicao.ProcessaGeral:
                         await UtilGps.ProcesseAssync(RetVal.MelhorPosicao, UtilGpsAndroid.Operacao);
                         break;
                 }

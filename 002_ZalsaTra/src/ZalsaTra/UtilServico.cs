@@ -1,7 +1,6 @@
 using Android.App;
 using Android.Content;
 using System;
-using Enumeradores = CydaTro.Util.Enumeradores;
 
 namespace ZalsaTra
 {

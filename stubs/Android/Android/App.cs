@@ -83,42 +83,107 @@ namespace Android.App
         public bool Exported { get; set; }
     }
 
+    public enum StartCommandResult
+    {
+        NotSticky = 2,
+        Sticky = 1
+    }
+
+    [Flags]
+    public enum StartCommandFlags
+    {
+        Redelivery = 1,
+        Retry = 2
+    }
+
     public abstract class Service : ContextWrapper
     {
         public virtual void OnCreate() { }
 
-        internal virtual void Comando(Intent intent) { }
+        public virtual StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId) => StartCommandResult.Sticky;
 
         public virtual void OnDestroy() { }
+
+        public void StopSelf() => Hospedeiro.PareServico(new Intent(this, GetType()));
 
         /// <summary>A foreground service shows its notification for as long as it runs.</summary>
         public void StartForeground(int id, Notification notification) => Hospedeiro.Avise("Notificação: " + notification);
     }
 
+    /// <summary>Each start is handled off the UI thread, one at a time; the service then stops.</summary>
     public abstract class IntentService : Service
     {
+        static readonly System.Threading.SemaphoreSlim UmDeCada = new System.Threading.SemaphoreSlim(1);
+
         protected abstract void OnHandleIntent(Intent intent);
 
-        internal override void Comando(Intent intent) => OnHandleIntent(intent);
+        public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
+        {
+            System.Threading.Tasks.Task.Run(async () =>
+            {
+                await UmDeCada.WaitAsync();
+                try
+                {
+                    OnHandleIntent(intent);
+                }
+                catch (System.Exception ex)
+                {
+                    Console.Error.WriteLine("Erro no serviço: " + ex);
+                }
+                finally
+                {
+                    UmDeCada.Release();
+                }
+                StopSelf();
+            });
+            return StartCommandResult.NotSticky;
+        }
     }
 
     public class Notification : Java.Lang.Object
     {
-        public Notification(string titulo, string texto)
-        {
-            Titulo = titulo;
-            Texto = texto;
-        }
+        Notification() { }
 
-        public string Titulo { get; }
-        public string Texto { get; }
+        internal string Titulo { get; private set; }
+        internal string Texto { get; private set; }
 
         public override string ToString() => string.IsNullOrEmpty(Texto) ? Titulo : $"{Titulo}: {Texto}";
+
+        public class Builder
+        {
+            readonly Notification Notificacao = new Notification();
+
+            public Builder(Context context, string channelId) { }
+
+            public Builder SetContentTitle(string title) { Notificacao.Titulo = title; return this; }
+            public Builder SetContentText(string text) { Notificacao.Texto = text; return this; }
+            public Builder SetSmallIcon(int icon) => this;
+            public Builder SetAutoCancel(bool autoCancel) => this;
+            public Builder SetOngoing(bool ongoing) => this;
+
+            public Notification Build() => Notificacao;
+        }
     }
 
-    /// <summary>Each notification posted is handed to the phone; cancelling clears nothing it has shown.</summary>
+    public enum NotificationImportance
+    {
+        Low = 2,
+        Default = 3,
+        High = 4
+    }
+
+    public class NotificationChannel : Java.Lang.Object
+    {
+        public NotificationChannel(string id, string name, NotificationImportance importance) { Id = id; }
+
+        public string Id { get; }
+    }
+
+    /// <summary>Each notification posted is handed to the phone; the ones it has shown stay shown.</summary>
     public class NotificationManager : Java.Lang.Object
     {
+        public void CreateNotificationChannel(NotificationChannel channel) { }
+
         public void Notify(int id, Notification notification) => Hospedeiro.Avise("Notificação: " + notification);
 
         public void CancelAll() { }

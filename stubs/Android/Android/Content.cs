@@ -150,6 +150,7 @@ namespace Android.Content
         public Intent PutExtra(string name, string[] value) => Coloque(name, value);
 
         public string GetStringExtra(string name) => Extras?.GetString(name);
+        public IList<string> GetStringArrayListExtra(string name) => Extra(name) as IList<string>;
         public int GetIntExtra(string name, int defaultValue) => Extra(name) is int v ? v : defaultValue;
         public bool GetBooleanExtra(string name, bool defaultValue) => Extra(name) is bool v ? v : defaultValue;
 

@@ -94,6 +94,18 @@ namespace Android.OS
     public interface IBinder
     {
     }
+
+    public static class Process
+    {
+        public static int MyPid() => System.Environment.ProcessId;
+
+        /// <summary>Killing the app's own process ends the app: its activities and UI loop.</summary>
+        public static void KillProcess(int pid)
+        {
+            if (pid == MyPid())
+                Hospedeiro.Encerre();
+        }
+    }
 }
 
 namespace Android.Net

@@ -64,6 +64,8 @@ namespace Android.Content.Res
 {
     public class Resources : Java.Lang.Object
     {
+        public Util.DisplayMetrics DisplayMetrics { get; } = new Util.DisplayMetrics();
+
         /// <summary>No resource is packaged under a name here: 0, "not found".</summary>
         public int GetIdentifier(string name, string defType, string defPackage) => 0;
     }
@@ -83,5 +85,14 @@ namespace Android.Database
         int GetColumnIndexOrThrow(string columnName);
         string GetString(int columnIndex);
         void Close();
+    }
+}
+
+namespace Android.Util
+{
+    /// <summary>The screen is a baseline (mdpi) one: a dp is a pixel.</summary>
+    public class DisplayMetrics : Java.Lang.Object
+    {
+        public float Density => 1f;
     }
 }

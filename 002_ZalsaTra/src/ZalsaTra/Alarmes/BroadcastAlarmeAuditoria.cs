@@ -3,7 +3,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using static Android.Icu.Text.IDNA;
-using static CydaTro.Enumeradores;
+using static Enumeradores;
 
 namespace ZalsaTra.Alarmes
 {

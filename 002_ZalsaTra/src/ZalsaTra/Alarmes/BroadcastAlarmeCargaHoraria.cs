@@ -1,11 +1,10 @@
 using Android.Content;
-using QuaroTro.Droid.Util;
 using QuaroTro.Util;
 using CydaTro;
 using CydaTro.SignalR;
 using System;
 using System.Threading.Tasks;
-using static CydaTro.Enumeradores;
+using static Enumeradores;
 
 namespace ZalsaTra.Alarmes
 {
@@ -31,10 +30,10 @@ namespace ZalsaTra.Alarmes
                     UtilAlarme.ConfigureAlarmeRastreio();
                     // Extra keys are the lowercase enum names, and one intent can set several
                     // flags, which are handled in this order.
-                    bool InicioCargaHoraria = I.GetBooleanExtra(CargaHoraria.InicioCargaHoraria.ToString().ToLower(), false);
+                    bool InicioCargaHoraria = I.GetBooleanExtra(CargaHoraria.Inicio.ToString().ToLower(), false);
                     bool InicioIntervalo = I.GetBooleanExtra(CargaHoraria.InicioIntervalo.ToString().ToLower(), false);
                     bool FimIntervalo = I.GetBooleanExtra(CargaHoraria.FimIntervalo.ToString().ToLower(), false);
-                    bool FimCargaHoraria = I.GetBooleanExtra(CargaHoraria.FimCargaHoraria.ToString().ToLower(), false);
+                    bool FimCargaHoraria = I.GetBooleanExtra(CargaHoraria.Fim.ToString().ToLower(), false);
                     bool MeiaNoite = I.GetBooleanExtra(CargaHoraria.MeiaNoite.ToString().ToLower(), false);
 
                     if (InicioCargaHoraria)
@@ -60,36 +59,36 @@ namespace ZalsaTra.Alarmes
         {
             // Each handler first schedules the next alarm for its stage, then asks for a location
             // and then publishes the stage.
-            UtilAlarme.ConfigureAlarmesCargaHoraria(CargaHoraria.InicioCargaHoraria);
-            CentralDeEventos.LanceEventoSolicitacaoLocalizacao(RazaoSolicitacaoPosicao.ResetCargaHorariaPorAlarme);
-            CentralDeEventos.LanceEventoCargaHoraria(CargaHoraria.InicioCargaHoraria);
+            UtilAlarme.ConfigureAlarmesCargaHoraria(CargaHoraria.Inicio);
+            CentralDeEventos.LanceEventoSolicitacaoLocalizacao(RazaoSolicitacaoPosicao.Outros);
+            CentralDeEventos.LanceEventoCargaHoraria(CargaHoraria.Inicio);
         }
 
         private void TrateAlarmeInicioIntervalo()
         {
             UtilAlarme.ConfigureAlarmesCargaHoraria(CargaHoraria.InicioIntervalo);
-            CentralDeEventos.LanceEventoSolicitacaoLocalizacao(RazaoSolicitacaoPosicao.ResetCargaHorariaPorAlarme);
+            CentralDeEventos.LanceEventoSolicitacaoLocalizacao(RazaoSolicitacaoPosicao.Outros);
             CentralDeEventos.LanceEventoCargaHoraria(CargaHoraria.InicioIntervalo);
 
         }
         private void TrateAlarmeFimIntervalo()
         {
             UtilAlarme.ConfigureAlarmesCargaHoraria(CargaHoraria.FimIntervalo);
-            CentralDeEventos.LanceEventoSolicitacaoLocalizacao(RazaoSolicitacaoPosicao.ResetCargaHorariaPorAlarme);
+            CentralDeEventos.LanceEventoSolicitacaoLocalizacao(RazaoSolicitacaoPosicao.Outros);
             CentralDeEventos.LanceEventoCargaHoraria(CargaHoraria.FimIntervalo);
         }
 
         private void TrateAlarmeFimCargaHoraria()
         {
-            UtilAlarme.ConfigureAlarmesCargaHoraria(CargaHoraria.FimCargaHoraria);
-            CentralDeEventos.LanceEventoSolicitacaoLocalizacao(RazaoSolicitacaoPosicao.ResetCargaHorariaPorAlarme);
-            CentralDeEventos.LanceEventoCargaHoraria(CargaHoraria.FimCargaHoraria);
+            UtilAlarme.ConfigureAlarmesCargaHoraria(CargaHoraria.Fim);
+            CentralDeEventos.LanceEventoSolicitacaoLocalizacao(RazaoSolicitacaoPosicao.Outros);
+            CentralDeEventos.LanceEventoCargaHoraria(CargaHoraria.Fim);
         }
 
         private void TrateAlarmeMeiaNoite()
         {
             UtilAlarme.ConfigureAlarmesCargaHoraria(CargaHoraria.MeiaNoite);
-            CentralDeEventos.LanceEventoSolicitacaoLocalizacao(RazaoSolicitacaoPosicao.ResetCargaHorariaPorAlarme);
+            CentralDeEventos.LanceEventoSolicitacaoLocalizacao(RazaoSolicitacaoPosicao.Outros);
             CentralDeEventos.LanceEventoCargaHoraria(CargaHoraria.MeiaNoite);
             // At midnight the stored attachments are also cleared and a sync is requested.
             AmbienteForms.Instancia.LimpeAnexos();

@@ -2,13 +2,12 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using QuaroTro.Droid.ObjetosAndroid;
-using QuaroTro.Droid.Util;
 using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using static Android.OS.Build;
-using static CydaTro.Enumeradores;
+using static Enumeradores;
 
 namespace ZalsaTra.AmazonSns
 {

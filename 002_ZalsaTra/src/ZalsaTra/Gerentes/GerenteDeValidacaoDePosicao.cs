@@ -1,13 +1,11 @@
-using QuaroTro.Droid.Util;
 using CydaTro;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
-using Org.XmlPull.Parsers.Pull;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Timers;
-using static CydaTro.Enumeradores;
+using static Enumeradores;
 
 namespace ZalsaTra.Gerentes
 {
@@ -27,7 +25,7 @@ namespace ZalsaTra.Gerentes
             TaskCompletionSource<GpsValidado> Resultado = new TaskCompletionSource<GpsValidado>();
             // Starts as GpsDesligado, so a null fix or an early exception reports GPS off with the
             // action Enviar.
-            RetornoValidacaoPosicao ValidacaoGeral = RetornoValidacaoPosicao.GpsDesligado;
+            RetornoValidacaoPosicao ValidacaoGeral = RetornoValidacaoPosicao.SemPosicao;
             try
             {
                 if (NovaPosicao != null)
@@ -35,7 +33,7 @@ namespace ZalsaTra.Gerentes
                     ValidacaoGeral = UtilGps.ValidaPosicao(NovaPosicao);
                     List<TarefaImpactadaByPosicao> TasksImpactadas = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefasQueSofreraoImpactoByPosicao(NovaPosicao);
                     // A fix that affects a task is checked even when it failed general validation.
-                    bool ValidaPosicao = (ValidacaoGeral == RetornoValidacaoPosicao.Valida) || (TasksImpactadas.Count > 0);
+                    bool ValidaPosicao = (ValidacaoGeral == RetornoValidacaoPosicao.Ok) || (TasksImpactadas.Count > 0);
                     if (ValidaPosicao)
                     {
                         Gps Gps = await ObtenhaGpsValidadoAsync(NovaPosicao, TasksImpactadas);
@@ -43,24 +41,24 @@ namespace ZalsaTra.Gerentes
                         Gps PosicaoToSend = Gps == null ? NovaPosicao : Gps;
                         // A null from the vote means the majority rejected the task action, so the
                         // action is Enviar with the raw fix.
-                        AcaoValidacaoPosicao Acao = Gps == null ? AcaoValidacaoPosicao.Enviar : AcaoValidacaoPosicao.Atualizar;
+                        AcaoValidacaoPosicao Acao = Gps == null ? AcaoValidacaoPosicao.ProcessaGeral : AcaoValidacaoPosicao.ProcessaApenasTarefas;
                         TrySetResultado(ref Resultado, Acao, ValidacaoGeral, PosicaoToSend);
                     }
                     else
                     {
                         // Invalida turns GPS off; any other failed result only updates.
-                        AcaoValidacaoPosicao Acao = ValidacaoGeral == RetornoValidacaoPosicao.Invalida ? AcaoValidacaoPosicao.Desligar : AcaoValidacaoPosicao.Atualizar;
+                        AcaoValidacaoPosicao Acao = ValidacaoGeral == RetornoValidacaoPosicao.VelocidadeEstranha ? AcaoValidacaoPosicao.SemAcao : AcaoValidacaoPosicao.ProcessaApenasTarefas;
                         TrySetResultado(ref Resultado, Acao, ValidacaoGeral, NovaPosicao);
 
                     }
                 }
                 else
-                    TrySetResultado(ref Resultado, AcaoValidacaoPosicao.Enviar, ValidacaoGeral);
+                    TrySetResultado(ref Resultado, AcaoValidacaoPosicao.ProcessaGeral, ValidacaoGeral);
             }
             catch (Exception e)
             {
 
-                TrySetResultado(ref Resultado, AcaoValidacaoPosicao.Enviar, ValidacaoGeral);
+                TrySetResultado(ref Resultado, AcaoValidacaoPosicao.ProcessaGeral, ValidacaoGeral);
             }
 
             return await Resultado.Task;
@@ -102,8 +100,8 @@ namespace ZalsaTra.Gerentes
             {
                 // Open actions use the check-in radius and close actions use the check-out radius;
                 // any other action does not vote.
-                if ((TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.AbrirPorProximidadeManual) ||
-                (TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.AbrirPorProximidadeAutomatico))
+                if ((TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.RegistrarChegada) ||
+                (TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.RegistrarCheckin))
                 {
                     bool EstaNoRaio = UtilGps.EstaNoRaioDeCheckIn(GpsValidar.Latitude, GpsValidar.Longitude, TaskImpactada.Task.Latitude, TaskImpactada.Task.Longitude);
                     if (EstaNoRaio)
@@ -111,8 +109,8 @@ namespace ZalsaTra.Gerentes
                     else
                         QtdeNao++;
                 }
-                else if ((TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.FinalizarPorProximidadeAutomatico) ||
-                        (TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.FinalizarPorProximidadeManual))
+                else if ((TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.RegistrarCheckout) ||
+                        (TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.RegistrarSaida))
                 {
                     bool EstaNoRaio = UtilGps.EstaNoRaioDeCheckOut(GpsValidar.Latitude, GpsValidar.Longitude, TaskImpactada.Task.Latitude, TaskImpactada.Task.Longitude);
                     if (EstaNoRaio)

@@ -39,12 +39,12 @@ namespace QuaroTro.Droid.Controladores
 
         public void InicieAmbiente()
         {
-            UtilAmbienteAndroid.InicieAmbienteAndroid(Enumeradores.ContextoStartAmbienteAndroid.App);
+            UtilAmbienteAndroid.InicieAmbienteAndroid(Enumeradores.ContextoStartAmbienteAndroid.ViaApp);
         }
 
         public void InicieAmbienteDeServico()
         {
-            UtilAmbienteAndroid.InicieAmbienteDeServico(Enumeradores.ContextoStartAmbienteAndroid.App);
+            UtilAmbienteAndroid.InicieAmbienteDeServico(Enumeradores.ContextoStartAmbienteAndroid.ViaApp);
         }
 
         public bool EstaEmModoDeEconomiaDeBateria()
@@ -176,7 +176,7 @@ namespace QuaroTro.Droid.Controladores
 
         public void SignalROff()
         {
-            UtilAlarme.ConfigureAlarme(Enumeradores.AlarmesAndroid.SignalRStop);
+            UtilAlarme.ConfigureAlarme(Enumeradores.AlarmesAndroid.SignalROff);
 
         }
 

@@ -93,12 +93,12 @@ namespace QuaroTro.Droid.Controladores
 		{
 
 			if (!ProviderGpsAtivo && !ProviderNetworkAtivo)
-				return Enumeradores.OperacaoGps.Desabilitado;
+				return Enumeradores.OperacaoGps.Inativo;
 			else
 				if (ProviderNetworkAtivo && ProviderGpsAtivo)
 				return Enumeradores.OperacaoGps.AltaPrecisao;
 			else
-				return Enumeradores.OperacaoGps.Economico;
+				return Enumeradores.OperacaoGps.BaixaPrecisao;
 
 		}
 

@@ -1,17 +1,13 @@
 using Android;
 using Android.Content.Res;
 using Android.Graphics;
-using Android.Renderscripts;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using QuaroTro;
 using QuaroTro.Controladores;
 using QuaroTro.Droid.UtilAndroid;
-using CydaTro.Controladores;
 using CydaTro.Extensoes;
-using CydaTro.Module;
-using Java.Util;
 using System;
 using System.IO;
 using System.Linq;
@@ -20,7 +16,6 @@ using System.Net.NetworkInformation;
 using System.Threading.Tasks;
 using static Android.Graphics.ColorMatrix;
 using ExifInterface = Android.Media.ExifInterface;
-using Resource = Android.Resource;
 
 namespace QuaroTro.Droid.Controladores
 {

@@ -19,7 +19,6 @@ using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using CydaTro.Extensoes;
 using QuaroTro.Droid.ObjetosAndroid;
-using Java.Util.Logging;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using PermissionStatus = Plugin.Permissions.Abstractions.PermissionStatus;

@@ -15,7 +15,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using AppColor = Xamarin.Forms.Color;
 
-[assembly: ExportRenderer(typeof(VelneviaEntry), typeof(VelneviaEntryRenderer))]
+[assembly: ExportRenderer(typeof(VelneviaEntry), typeof(QuaroTro.Droid.CustomRender.VelneviaEntryRenderer))]
 namespace QuaroTro.Droid.CustomRender
 {
     /// <summary>
