@@ -110,10 +110,19 @@ namespace Xamarin.Forms
                 if (callback())
                     timer.Change(interval, Timeout.InfiniteTimeSpan);
                 else
+                {
+                    lock (Timers)
+                        Timers.Remove(timer);
                     timer.Dispose();
+                }
             }));
+            // A timer nothing refers to can be collected and stop: the running ones are kept here.
+            lock (Timers)
+                Timers.Add(timer);
             timer.Change(interval, Timeout.InfiniteTimeSpan);
         }
+
+        static readonly HashSet<Timer> Timers = new HashSet<Timer>();
 
         public void QuitApplication() => Hospedeiro.Avise("O app foi fechado");
 

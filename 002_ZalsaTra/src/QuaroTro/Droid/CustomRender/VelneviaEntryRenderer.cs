@@ -34,7 +34,7 @@ namespace QuaroTro.Droid.CustomRender
         /// Clears the text when a touch is released over the end compound drawable, and records on
         /// the entry whether the last touch hit that icon.
         /// </summary>
-        public class OnDrawableTouchListener : Java.Lang.Object, View.IOnTouchListener
+        public class OnDrawableTouchListener : Java.Lang.Object, Android.Views.View.IOnTouchListener
         {
             private readonly VelneviaEntry Entry;
             public OnDrawableTouchListener(VelneviaEntry entry)
@@ -45,7 +45,7 @@ namespace QuaroTro.Droid.CustomRender
             /// <summary>
             /// OnTouch(Event)
             /// </summary>
-            public bool OnTouch(View v, MotionEvent e)
+            public bool OnTouch(Android.Views.View v, MotionEvent e)
             {
                 try 
                 {
