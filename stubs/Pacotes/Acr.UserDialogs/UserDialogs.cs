@@ -89,7 +89,7 @@ namespace Acr.UserDialogs
         /// <summary>Answered with a time (HH:mm), OK for the time shown, or Cancelar.</summary>
         public void TimePrompt(TimePromptConfig config)
         {
-            var hora = config.SelectedTime ?? DateTime.Now.TimeOfDay;
+            var hora = config.SelectedTime ?? new TimeSpan(DateTime.Now.Hour, DateTime.Now.Minute, 0);
             Telefone.Abra(new Dialogo("texto", "Hora", hora.ToString(@"hh\:mm"), Botoes(config.IsCancellable), true, resposta =>
             {
                 if (config.IsCancellable && resposta == Cancelar)

@@ -107,6 +107,7 @@ namespace Microsoft.AppCenter.Crashes
             AppDomain.CurrentDomain.UnhandledException += (s, e) =>
             {
                 var relatorio = new ErrorReport { Id = Guid.NewGuid().ToString(), AppStartTime = inicio, AppErrorTime = DateTimeOffset.Now, StackTrace = e.ExceptionObject.ToString() };
+                Directory.CreateDirectory(Telefone.PastaDados);
                 File.WriteAllText(Arquivo, JsonSerializer.Serialize(relatorio));
             };
         }
