@@ -86,13 +86,13 @@ namespace Plugin.Media
             public async Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options)
             {
                 var foto = await Telefone.Fotos.Aguarde("Câmera aberta");
-                return foto == null ? null : Traga(foto, Path.Combine("Pictures", options.Directory ?? ""), options);
+                return foto == null ? null : Traga(foto, options.Directory ?? "", options);
             }
 
             public async Task<MediaFile> PickPhotoAsync(PickMediaOptions options = null)
             {
                 var foto = await Telefone.Fotos.Aguarde("Galeria aberta");
-                return foto == null ? null : Traga(foto, "cache", options ?? new PickMediaOptions());
+                return foto == null ? null : Traga(foto, "temp", options ?? new PickMediaOptions());
             }
 
             /// <summary>The phone picks one photo at a time; an empty pick returns null, as a cancelled picker does.</summary>
@@ -102,9 +102,10 @@ namespace Plugin.Media
                 return foto == null ? null : new List<MediaFile> { foto };
             }
 
+            /// <summary>Into the app's external Pictures folder, as the package does on Android.</summary>
             static MediaFile Traga(string origem, string pasta, PickMediaOptions options)
             {
-                var destino = Path.Combine(Telefone.PastaDados, pasta);
+                var destino = Path.Combine(Telefone.PastaDados, "externo", "files", "Pictures", pasta);
                 Directory.CreateDirectory(destino);
                 destino = Path.Combine(destino, "IMG_" + DateTime.Now.ToString("yyyyMMdd_HHmmss_fff") + ".jpg");
 
