@@ -17,6 +17,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.ViewModels.Produto
 {
@@ -868,7 +869,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
                 Task.Factory.StartNew(async () =>
                 {
                     var Ret = await UtilAwsS3.Download(Produto.UrlImagem);
-                    if (Ret.Retorno == Enumeradores.RetornoDownload.Sucesso)
+                    if (Ret.Retorno == Enumeradores.RetornoDownload.Ok)
                     {
                         var ThumbPath = await ImagemForms.Instancia.Redimensione(Ret.Arquivo, 120);
                         ServicoDeProduto.Instancia.UpdatePathFoto(Produto.CodigoApp, Ret.Arquivo, ThumbPath);
@@ -878,7 +879,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
             }
         }
 
-        public void Reload(CydaTro.Util.Enumeradores.Reload r, object o)
+        public void Reload(Enumeradores.Reload r, object o)
         {
         }
 
