@@ -10,6 +10,12 @@ namespace QuaroTro.Telas.Componentes.ViewCells
     [XamlCompilation(XamlCompilationOptions.Skip)]
     public partial class TarefaViewCell : ViewCell
     {
+        public TarefaViewCell()
+        {
+            InitializeComponent();
+            PropertyChanged += TarefaViewCell_PropertyChanged;
+        }
+
         private void TarefaViewCell_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // Reacts only when the cell gets a new context, not to other property changes.

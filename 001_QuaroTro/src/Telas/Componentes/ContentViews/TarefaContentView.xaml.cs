@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace QuaroTro.Telas.Componentes.ContentViews
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class TarefaContentView : ContentView
+    {
+        public TarefaContentView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace QuaroTro.Telas.Componentes.ViewCells
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CelulaGenericaViewCell : ViewCell
+    {
+        public CelulaGenericaViewCell()
+        {
+            InitializeComponent();
+        }
+    }
+}
