@@ -78,6 +78,13 @@ namespace QuaroTro.Telas.Views.Agenda.Relatorio.Questionario
             
         }
 
+        void ConfigueToqueAssinatura()
+        {
+            var toque = new TapGestureRecognizer();
+            toque.Tapped += CliqueAssinatura_Tapped;
+            GestureRecognizers.Add(toque);
+        }
+
         private void CliqueAssinatura_Tapped(object s, EventArgs e) => AssineOuLimpe();
 
 

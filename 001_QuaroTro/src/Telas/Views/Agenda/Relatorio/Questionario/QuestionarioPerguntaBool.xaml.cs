@@ -29,6 +29,20 @@ namespace QuaroTro.Telas.Views.Agenda.Relatorio.Questionario
             ConfigureToqueNao();
         }
 
+        void ConfigureToqueSim()
+        {
+            var toque = new TapGestureRecognizer();
+            toque.Tapped += Sim_Tapped;
+            @true.GestureRecognizers.Add(toque);
+        }
+
+        void ConfigureToqueNao()
+        {
+            var toque = new TapGestureRecognizer();
+            toque.Tapped += Nao_Tapped;
+            @false.GestureRecognizers.Add(toque);
+        }
+
         private void TrateSim() => CheckResposta(true);
 
         private void TrateNao() => CheckResposta(false);

@@ -111,6 +111,13 @@ namespace QuaroTro.Telas.Views.Agenda.Relatorio.Questionario
             }
         }
 
+        void ConfigueToqueEscolha()
+        {
+            var toque = new TapGestureRecognizer();
+            toque.Tapped += CliqueEscolha_Clicked;
+            GestureRecognizers.Add(toque);
+        }
+
         void CliqueEscolha_Clicked(object s, EventArgs e)
         {
             EscolhaItem();

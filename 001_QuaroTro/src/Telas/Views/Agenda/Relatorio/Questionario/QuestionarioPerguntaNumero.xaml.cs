@@ -29,6 +29,22 @@ namespace QuaroTro.Telas.Views.Agenda.Relatorio.Questionario
 
         #endregion Prop
 
+        public QuestionarioPerguntaNumero(Pergunta pergunta, int tipoResposta, bool PodeEditar, Action<long, string, bool> ActResposta, string resposta = "")
+        {
+            InitializeComponent();
+
+            Pergunta = pergunta;
+            TipoReposta = tipoResposta;
+            ActionResposta = ActResposta;
+
+            lblDescPergunta.Text = pergunta.DescricaoFormatada;
+            lblSubDescPergunta.Text = pergunta.SubDescricao;
+            lblSubDescPergunta.IsVisible = !string.IsNullOrWhiteSpace(pergunta.SubDescricao);
+
+            txtResposta.Text = resposta;
+            txtResposta.IsEnabled = PodeEditar;
+        }
+
         private async void txtResposta_Unfocused(object sender, FocusEventArgs e)
         {
             // Type 7 keeps digits only, so "123.456.789-09" becomes 11 digits before it is checked

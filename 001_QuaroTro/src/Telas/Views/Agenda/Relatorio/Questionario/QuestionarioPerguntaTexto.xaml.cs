@@ -23,6 +23,21 @@ namespace QuaroTro.Telas.Views.Agenda.Relatorio.Questionario
 
         #endregion Prop
 
+        public QuestionarioPerguntaTexto(Pergunta pergunta, bool PodeEditar, Action<long, String, bool> ActResposta, string resposta = "")
+        {
+            InitializeComponent();
+
+            Pergunta = pergunta;
+            ActionResposta = ActResposta;
+
+            lblDescPergunta.Text = pergunta.DescricaoFormatada;
+            lblSubDescPergunta.Text = pergunta.SubDescricao;
+            lblSubDescPergunta.IsVisible = !string.IsNullOrWhiteSpace(pergunta.SubDescricao);
+
+            Resposta = resposta;
+            txtResposta.IsEnabled = PodeEditar;
+        }
+
         #region Actions
 
 
