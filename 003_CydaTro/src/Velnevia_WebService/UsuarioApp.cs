@@ -118,17 +118,17 @@
 
             private bool podeVisualizarPropagandaField;
 
-            public bool possuiIntegracaoSigmaField { get; set; }
+            private bool possuiIntegracaoSigmaField;
 
-            public bool podeCompartilharOrcamentoField;
+            private bool podeCompartilharOrcamentoField;
 
-            public bool podeRegistrarAusenciaNaTarefaField;
+            private bool podeRegistrarAusenciaNaTarefaField;
 
-            public bool podeFazerCheckinForaDoDiaField;
+            private bool podeFazerCheckinForaDoDiaField;
 
-            public bool habilitarEscolhaCategoriaFinanceiraField;
+            private bool habilitarEscolhaCategoriaFinanceiraField;
 
-            public bool obrigarEscolhaCategoriaFinanceiraField;
+            private bool obrigarEscolhaCategoriaFinanceiraField;
 
             [System.Xml.Serialization.XmlElementAttribute(Order=0)]
             public long Codigo {
