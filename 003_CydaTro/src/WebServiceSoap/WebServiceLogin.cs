@@ -3,11 +3,9 @@ using CydaTro.ObjetosJSON;
 using CydaTro.ParametrosWs;
 using CydaTro.Objetos;
 using Xamarin.Forms;
-using CydaTro.Extensions;
 using System.Threading.Tasks;
 using CydaTro.Utilidades;
 using CydaTro.WebserviceRest;
-using CydaTro.Constantes;
 using CydaTro.Velnevia_WebService;
 using System.ServiceModel;
 using System.Threading;
@@ -214,7 +212,7 @@ namespace CydaTro.WebServiceSoap
             Exception exWs = null;
             try
             {
-                Velnevia_WebServiceSoapClient WebService = UtilWs.GetSoap();
+                Velnevia_WebServiceSoapClient WebService = UtilWs.GetSoap( ValidaUserLogado: false );
                 if( WebService == null )
                 {
                     throw new Exception();
@@ -817,7 +815,7 @@ namespace CydaTro.WebServiceSoap
             Exception exWs = null;
             try
             {
-                Velnevia_WebServiceSoapClient WebService = UtilWs.GetSoap();
+                Velnevia_WebServiceSoapClient WebService = UtilWs.GetSoap( ValidaUserLogado: false );
                 if( WebService == null )
                 {
                     return false;

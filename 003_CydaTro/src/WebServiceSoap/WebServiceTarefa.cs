@@ -4,7 +4,6 @@ using CydaTro.Objetos.Produtos;
 using CydaTro.Servicos;
 using CydaTro.WebServiceRest;
 using FenraVex.Objetos;
-using FenraVex.Persistencia;
 using FenraVex.Utilidades;
 using System;
 using System.Collections.Generic;
@@ -13,12 +12,10 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using static CydaTro.Velnevia_WebService.Velnevia_WebServiceSoapClient;
-using static CydaTro.Enumeradores;
-using static CydaTro.Objetos.Equipamentos;
-using static CydaTro.Objetos.Produtos;
-using static CydaTro.Servicos.ServicoDeSincronizacao;
-using static CydaTro.Utilidades.UtilAwsS3;
-using static CydaTro.Utilidades.UtilWs;
+using static Enumeradores;
+using CydaTro.Objetos.Equipamentos;
+using static CydaTro.UtilAwsS3;
+using static UtilWs;
 using static System.Convert;
 using static Xamarin.Essentials.Permissions;
 
@@ -415,7 +412,7 @@ namespace CydaTro.WebServiceSoap
 
                 // The token is reloaded by force right before the call. The uploads above can take
                 // long enough for the old token to expire.
-                var token = await UtilAmbiente.RecarregarAutenticacaoAsync(forceReload: true);
+                var token = await UtilAmbiente.RecarregarAutenticacaoAsync(precisoDoTokenAgora: true);
                 WebService.SalveAusenciaAsync(UtilAmbiente.idApp, ausenciaApp, UtilAmbiente.UserLogado.Codigo, token);
             }
             catch (Exception exception)
