@@ -12,6 +12,7 @@ using System.IO;
 using System.Threading.Tasks;
 using QuaroTro.Recursos;
 using CydaTro;
+using QuaroTro.Util;
 
 public class UtilCelula
 {

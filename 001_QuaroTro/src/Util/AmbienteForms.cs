@@ -309,6 +309,38 @@ namespace QuaroTro.Util
         }
 
         /// <summary>
+        /// Guarda o contexto da foto que está sendo tirada (origem, tarefa e estado do aparelho),
+        /// lido na próxima abertura do app caso ele seja fechado no meio da captura
+        /// </summary>
+        public static void CrieContexto(Enumeradores.FotoBy Origem, int ChaveInterna, string ObjetoJson = null)
+        {
+            try
+            {
+                var ambiente = UtilDependencyService.Instancia.isSafe ? DependencyService.Get<IControladorDeAmbiente>() : null;
+                var contexto = new ContextoFoto
+                {
+                    ChaveInterna = ChaveInterna,
+                    Origem = Origem,
+                    ArmazenamentoLivre = ambiente?.ObterArmazenamentoLivre() ?? 0,
+                    MemoriaHeapMaxima = ambiente?.ObterMemoriaHeapMaxima() ?? 0,
+                    MemoriaHeapDisponivel = ambiente?.ObterMemoriaHeapDisponivel() ?? 0,
+                    Conexao = Connectivity.NetworkAccess.ToString(),
+                    ObjetoJson = ObjetoJson
+                };
+
+                ContextoFoto.Del();
+                using (var db = new AppDb())
+                {
+                    db.Insert(contexto);
+                }
+            }
+            catch (Exception ex)
+            {
+                UtilExcessao.TrateExcessao(ex, true);
+            }
+        }
+
+        /// <summary>
         /// Envia o arquivo para a url pré-assinada do armazenamento (PUT)
         /// </summary>
         public static async Task<bool> UploadAsync(string Url, Stream Arquivo)

@@ -2,6 +2,7 @@ using QuaroTro.Telas.ViewModels;
 using CydaTro.Objetos.Produtos;
 using CydaTro.Objetos;
 using System;
+using QuaroTro.Util;
 
 namespace QuaroTro.Telas.Models
 {

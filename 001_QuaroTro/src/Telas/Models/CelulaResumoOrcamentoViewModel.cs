@@ -1,6 +1,7 @@
 using QuaroTro.Telas.ViewModels;
 using CydaTro.Objetos.Produtos;
 using CydaTro.Objetos;
+using QuaroTro.Util;
 
 namespace QuaroTro.Telas.Models
 {

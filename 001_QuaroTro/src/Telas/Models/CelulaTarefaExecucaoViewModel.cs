@@ -1,6 +1,7 @@
 using QuaroTro.Telas.ViewModels;
 using CydaTro.Objetos;
 using System;
+using QuaroTro.Util;
 
 namespace QuaroTro.Telas.Models
 {

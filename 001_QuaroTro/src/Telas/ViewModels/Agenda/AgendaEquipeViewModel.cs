@@ -15,6 +15,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
     using System.Threading.Tasks;
     using Xamarin.Forms;
 using CydaTro;
+using QuaroTro.Util;
 
 
     public class AgendaEquipeViewModel : BaseViewModel, ViewModels.Interfaces.INavegacaoView
