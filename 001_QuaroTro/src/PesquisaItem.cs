@@ -7,7 +7,6 @@ using CydaTro.Objetos.Produtos;
 using CydaTro.Servicos;
 using CydaTro.ObjetosJSON;
 using Xamarin.Forms;
-using Rg.Plugins.Popup.Extensions;
 using QuaroTro.Telas.ViewModels.Pesquisa;
 using QuaroTro.Util.Pesquisa;
 using CydaTro.Objetos.Equipamentos;

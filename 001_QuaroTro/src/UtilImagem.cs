@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using CydaTro.Objetos;
-using FFImageLoading.Forms;
 using Xamarin.Forms;
 
 public class UtilImagem

@@ -129,7 +129,7 @@ namespace QuaroTro.Util
 						}
 						break;
 					case Lembretes.CheckoutManualPendente:
-						if (ServicoDeTarefa.ObtenhaServico().ObtenhaTarefasEmExecucaoCheckoutPendente().Count > 0)
+						if (ServicoDeTarefa.ObtenhaServico().ObtenhaTarefasEmExecucaoCheckoutPendente(null).Count > 0)
 						{
 							retorno.Add(lemb);
 						}

@@ -296,7 +296,7 @@ namespace QuaroTro.Util
         {
             // The address is validated before navigating; this may update stored data, so the
             // customer is reloaded afterwards.
-            var validEndereco = await UtilValidaEndereco.Instancia.ValideEndereco(Cliente, tipo: ValidacaoEndereco.DetalhesDoCliente);
+            var validEndereco = await UtilValidaEndereco.Instancia.ValideEndereco(Cliente, null, ValidacaoEndereco.DetalhesDoCliente);
             var deveNavegar = validEndereco;
             Device.BeginInvokeOnMainThread(() =>
             {

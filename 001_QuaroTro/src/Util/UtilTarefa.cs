@@ -245,7 +245,7 @@ namespace QuaroTro.Util
 
         private async Task ValideEndereco(Cliente Cliente, Gps Posicao)
         {
-            if (!await UtilValidaEndereco.Instancia.ValideEndereco(Cliente, Posicao))
+            if (!await UtilValidaEndereco.Instancia.ValideEndereco(Cliente, Posicao, ValidacaoEndereco.ByTarefaNoLocal))
             {
                 // Reload may give null, and in that case the original instance is read. The
                 // message then depends on whether the client's record is complete.
@@ -580,7 +580,7 @@ namespace QuaroTro.Util
 
         private async Task<bool> ValideCheckinAutoByCliente(Cliente Cliente, Gps Posicao, Tarefa Tarefa)
         {
-            if (await UtilValidaEndereco.Instancia.ValideEndereco(Cliente, Posicao))
+            if (await UtilValidaEndereco.Instancia.ValideEndereco(Cliente, Posicao, ValidacaoEndereco.ByTarefaNoLocal))
             {
               
                 // The client address must be validated first. Only then is the position compared
@@ -683,7 +683,7 @@ namespace QuaroTro.Util
                 Msg.Append("mas não impediremos o check-in na Tarefa. ");
                 Msg.AppendLine("Deseja continuar ?");
             }
-            else if (!await UtilValidaEndereco.Instancia.ValideEndereco(Cliente, Posicao) && UtilAmbiente.UserLogado.PodeEditarEnderecoCliente)
+            else if (!await UtilValidaEndereco.Instancia.ValideEndereco(Cliente, Posicao, ValidacaoEndereco.ByTarefaNoLocal) && UtilAmbiente.UserLogado.PodeEditarEnderecoCliente)
             {
                 Msg.Append("Ok! Você optou por não validar o endereço do cliente, ");
                 Msg.Append("mas não impediremos o check-in na Tarefa. ");

@@ -705,22 +705,22 @@ namespace QuaroTro.Util
                     else if (vm is ViewModels.Agenda.AgendaEquipeShowTarefasViewModel agendaEquipe)
                     {
                         UtilAmbiente.DefinirEstaEmQuestionario(false);
-                        agendaEquipe.Reload(Enumeradores.Reload.AgendaGestor);
+                        agendaEquipe.Reload(Enumeradores.Reload.AgendaGestor, null);
                     }
                     else if (vm is ViewModels.Agenda.AgendaEquipeViewModel agendaEquipe2)
                     {
                         UtilAmbiente.DefinirEstaEmQuestionario(false);
-                        agendaEquipe2.Reload(Enumeradores.Reload.AgendaGestor);
+                        agendaEquipe2.Reload(Enumeradores.Reload.AgendaGestor, null);
                     }
                     else if (vm is ViewModels.Agenda.TarefaEquipamentosViewModel equipamentos)
                     {
                         UtilAmbiente.DefinirEstaEmQuestionario(false);
-                        equipamentos.Reload(Enumeradores.Reload.Equipamento);
+                        equipamentos.Reload(Enumeradores.Reload.Equipamento, null);
                     }
                     else if (vm is ViewModels.Produto.ProdutoOrcamentoHomeViewModel orcamento)
                     {
                         UtilAmbiente.DefinirEstaEmQuestionario(false);
-                        orcamento.Reload(Enumeradores.Reload.Orcamento);
+                        orcamento.Reload(Enumeradores.Reload.Orcamento, null);
                     }
                     else if (vm is ViewModels.Equipamento.EquipamentoShowViewModel equipamento)
                     {
@@ -909,7 +909,7 @@ namespace QuaroTro.Util
             }
         }
 
-        public static void MostrarBarraDeStatus(bool mostrar)
+        public static void MostrarBarraDeStatus(bool mostrar = true)
         {
             AmbienteForms.Instancia.ShowStatusBar(mostrar);
         }

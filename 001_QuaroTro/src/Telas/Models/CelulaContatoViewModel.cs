@@ -253,7 +253,7 @@ namespace QuaroTro.Telas.Models
                                 {
                                     // The downloaded file is resized with a default size of 250
                                     // before being used as the thumbnail.
-                                    var CaminhoArqExterno = await ImagemForms.Instancia.Redimensione(Retorno.Arquivo, DefautTamanhoImagem: 250);
+                                    var CaminhoArqExterno = await ImagemForms.Instancia.Redimensione(Retorno.Arquivo, TamanhoMaxKb: 250);
 
                                     // The path is set on the object before MostraFoto runs,
                                     // because MostraFoto reads it. It is then saved by user code

@@ -12,13 +12,10 @@ using CydaTro.Objetos.Equipamentos;
 using CydaTro.Objetos.Produtos;
 using CydaTro.Servicos;
 using CydaTro.WebServiceSoap;
-using ImageCircle.Forms.Plugin.Abstractions;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
-using Xamarin.CommunityToolkit.Extensions;
-using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using CydaTro;
@@ -169,11 +166,11 @@ namespace QuaroTro.Telas.ViewModels
                 //Se o usuario pode cadastrar cliente, ve o botao de contatos principal
                 if (UtilAmbiente.UserLogado.PodeCadastrarCliente)
                 {
-                    itensInfoClienteAdd.Add(UtilCelula.Instancia.CrieCelulaGenerica(imagem: "", titulo: "Contatos",
+                    itensInfoClienteAdd.Add(UtilCelula.Instancia.CrieCelulaGenerica(iconeFa: "", titulo: "Contatos",
                                                                                 subTitulo: "",
-                                                                                codigo: ((int)(Enumeradores.AcoesCelulaGenerica.ContatosCliente)),
-                                                                                tipoIndicador: Enumeradores.IndicadorCellView.Go,
-                                                                                caminhoImagem: ""));
+                                                                                objeto: ((int)(Enumeradores.AcoesCelulaGenerica.ContatosCliente)),
+                                                                                indicador: Enumeradores.IndicadorCellView.Go,
+                                                                                observacoesAdicionais: ""));
                     ShowEditCliente = true;
                 }
 
@@ -185,45 +182,45 @@ namespace QuaroTro.Telas.ViewModels
                 //caso o serviço esteja ativo, usa menu completo de orcamentos e equipamentos
                 if (UtilAmbiente.VelneviaServiceAtivo)
                 {
-                    itensInfoClienteAdd.Add(UtilCelula.Instancia.CrieCelulaGenerica(imagem: "", titulo: "Orçamentos",
+                    itensInfoClienteAdd.Add(UtilCelula.Instancia.CrieCelulaGenerica(iconeFa: "", titulo: "Orçamentos",
                                                                                 subTitulo: "",
-                                                                                codigo: ((int)(Enumeradores.AcoesCelulaGenerica.OrcamentoCliente)),
-                                                                                tipoIndicador: Enumeradores.IndicadorCellView.Go,
-                                                                                caminhoImagem: ""));
-                    itensInfoClienteAdd.Add(UtilCelula.Instancia.CrieCelulaGenerica(imagem: "", titulo: "Equipamentos",
+                                                                                objeto: ((int)(Enumeradores.AcoesCelulaGenerica.OrcamentoCliente)),
+                                                                                indicador: Enumeradores.IndicadorCellView.Go,
+                                                                                observacoesAdicionais: ""));
+                    itensInfoClienteAdd.Add(UtilCelula.Instancia.CrieCelulaGenerica(iconeFa: "", titulo: "Equipamentos",
                                                                               subTitulo: "",
-                                                                              codigo: ((int)(Enumeradores.AcoesCelulaGenerica.EquipamentosCliente)),
-                                                                              tipoIndicador: Enumeradores.IndicadorCellView.Go,
-                                                                              caminhoImagem: ""));
+                                                                              objeto: ((int)(Enumeradores.AcoesCelulaGenerica.EquipamentosCliente)),
+                                                                              indicador: Enumeradores.IndicadorCellView.Go,
+                                                                              observacoesAdicionais: ""));
 
                 }
 
-                itensInfoClienteAdd.Add(UtilCelula.Instancia.CrieCelulaGenerica(imagem: "", titulo: "Anotações",
+                itensInfoClienteAdd.Add(UtilCelula.Instancia.CrieCelulaGenerica(iconeFa: "", titulo: "Anotações",
                                                                              subTitulo: "",
-                                                                             codigo: ((int)(Enumeradores.AcoesCelulaGenerica.AnotacaoCliente)),
-                                                                             tipoIndicador: Enumeradores.IndicadorCellView.Go,
-                                                                             caminhoImagem: ""));
+                                                                             objeto: ((int)(Enumeradores.AcoesCelulaGenerica.AnotacaoCliente)),
+                                                                             indicador: Enumeradores.IndicadorCellView.Go,
+                                                                             observacoesAdicionais: ""));
 
-                itensInfoClienteAdd.Add(UtilCelula.Instancia.CrieCelulaGenerica(imagem: "", titulo: "Histórico de tarefas",
+                itensInfoClienteAdd.Add(UtilCelula.Instancia.CrieCelulaGenerica(iconeFa: "", titulo: "Histórico de tarefas",
                                                                              subTitulo: "",
-                                                                             codigo: ((int)(Enumeradores.AcoesCelulaGenerica.Historico)),
-                                                                             tipoIndicador: Enumeradores.IndicadorCellView.Go,
-                                                                             caminhoImagem: ""));
+                                                                             objeto: ((int)(Enumeradores.AcoesCelulaGenerica.Historico)),
+                                                                             indicador: Enumeradores.IndicadorCellView.Go,
+                                                                             observacoesAdicionais: ""));
 
-                itensInfoClienteAdd.Add(UtilCelula.Instancia.CrieCelulaGenerica(imagem: "", titulo: "Anexos",
+                itensInfoClienteAdd.Add(UtilCelula.Instancia.CrieCelulaGenerica(iconeFa: "", titulo: "Anexos",
                                                                              subTitulo: "",
-                                                                             codigo: ((int)(Enumeradores.AcoesCelulaGenerica.AnexoCliente)),
-                                                                             tipoIndicador: Enumeradores.IndicadorCellView.Go,
-                                                                             caminhoImagem: ""));
+                                                                             objeto: ((int)(Enumeradores.AcoesCelulaGenerica.AnexoCliente)),
+                                                                             indicador: Enumeradores.IndicadorCellView.Go,
+                                                                             observacoesAdicionais: ""));
 
                 //caso o cliente tenha alguma observacao, cria celula para entrar nela
                 if (!string.IsNullOrEmpty(Cliente.Observacao))
                 {
-                    itensInfoClienteAdd.Add(UtilCelula.Instancia.CrieCelulaGenerica(imagem: "", titulo: "Observação",
+                    itensInfoClienteAdd.Add(UtilCelula.Instancia.CrieCelulaGenerica(iconeFa: "", titulo: "Observação",
                                                                                  subTitulo: "",
-                                                                                 codigo: ((int)(Enumeradores.AcoesCelulaGenerica.Observacao)),
-                                                                                 tipoIndicador: Enumeradores.IndicadorCellView.Go,
-                                                                                 caminhoImagem: ""));
+                                                                                 objeto: ((int)(Enumeradores.AcoesCelulaGenerica.Observacao)),
+                                                                                 indicador: Enumeradores.IndicadorCellView.Go,
+                                                                                 observacoesAdicionais: ""));
                 }
 
                 ItensInfoCliente.AddRangeSafe(itensInfoClienteAdd);
@@ -304,7 +301,7 @@ namespace QuaroTro.Telas.ViewModels
             // range throws OverflowException.
             List<ContatoCliente> contatosList = ServicoDeCliente.ObtenhaServico().ConsultarTodosContatosCliente(Convert.ToInt32(Cliente.CodigoAbsoluto), Cliente.CodigoInterno);
                                                                             
-            await PesquisaItem.Instancia.PesquiseContatos(ContatosClienteToGenerico(contatosList), mostreOrdenar:false, mostreScrollButton:false, mostreLupa: false, Cliente, showCellRefatorada:false);
+            await PesquisaItem.Instancia.PesquiseContatos(ContatosClienteToGenerico(contatosList), false, false, false, Cliente, false);
         }
 
         private async void AbrirEdicaoCliente()
@@ -360,7 +357,7 @@ namespace QuaroTro.Telas.ViewModels
         public async void AbraNovaTarefa()
         {
             //cria a tarefa e caso a tarefa nao tenha sido criada por algum motivo, descarta o atual click sem mostrar nada para o usuario
-            Tarefa T = await UtilTarefa.Instancia.NovaTarefa(UtilAmbiente.UserLogado.Codigo, Cliente, DateTime.Now);
+            Tarefa T = await UtilTarefa.Instancia.NovaTarefa(UtilAmbiente.UserLogado.Codigo, Cliente, DateTime.Now, Enumeradores.ContextoCriacaoTarefa.ByCliente);
             if (T != null)
             {
                 UtilTrace.Instancia.TraceAcao("Cliente/Nova tarefa");

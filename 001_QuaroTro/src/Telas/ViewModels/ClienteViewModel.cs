@@ -14,7 +14,6 @@ using System.Windows.Input;
 using Xamarin.Forms;
 using QuaroTro.Telas.ViewModels;
 using QuaroTro.Telas.Views.Produto;
-using ImageCircle.Forms.Plugin.Abstractions;
 using CydaTro.Objetos.Equipamentos;
 using QuaroTro.Telas.Views.Equipamento;
 using QuaroTro.Telas.ViewModels.Agenda;

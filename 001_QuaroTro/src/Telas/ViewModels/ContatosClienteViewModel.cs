@@ -189,7 +189,7 @@ namespace QuaroTro.Telas.ViewModels
             {
                 // For a new customer, adicionarNaLista is set so that NovoContato gets the contact
                 // together with the flag used for the temporary list.
-                await UtilContato.Instancia.NovoContato(cliente, null, null, adicionarNaLista: true);
+                await UtilContato.Instancia.NovoContato(cliente, null, null, ehNovoCliente: true);
             }
         }
 
@@ -210,7 +210,7 @@ namespace QuaroTro.Telas.ViewModels
             }
             else
             {
-                await UtilContato.Instancia.NovoContato(cliente, null, contatoCliente, adicionarNaLista: true);
+                await UtilContato.Instancia.NovoContato(cliente, null, contatoCliente, ehNovoCliente: true);
             }
         }
     }

@@ -3,7 +3,6 @@ using QuaroTro.Util;
 using static Enumeradores;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
-using Rg.Plugins.Popup.Extensions;
 using SkiaSharp;
 using System;
 using System.Collections.Generic;
@@ -412,7 +411,7 @@ namespace QuaroTro.Telas.ViewModels
 
                 if (photo.Origem == OrigemImagem.Camera)
                 {
-                    var gps = await GpsForms.Instancia.GetPosicaoAtual(salvarPosicao: false, capturePlusCode: false);
+                    var gps = await GpsForms.Instancia.GetPosicaoAtual(SalvaNoBanco: false);
                     latitude = gps == null ? "0.00000" : gps.Latitude.ToString();
                     longitude = gps == null ? "0.00000" : gps.Longitude.ToString();
                 }

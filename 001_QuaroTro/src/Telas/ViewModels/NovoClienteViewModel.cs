@@ -627,7 +627,7 @@ namespace QuaroTro.Telas.ViewModels
                     {
                         if (await UtilDisplayAlert.DisplayAlertCustom("Cliente salvo com sucesso", "Nova tarefa", "Sair"))
                         {
-                            var NovaTask = await UtilTarefa.Instancia.NovaTarefa(UtilAmbiente.UserLogado.Codigo, ClienteCriado, UtilData.Now());
+                            var NovaTask = await UtilTarefa.Instancia.NovaTarefa(UtilAmbiente.UserLogado.Codigo, ClienteCriado, UtilData.Now(), Enumeradores.ContextoCriacaoTarefa.ByCliente);
 
                             if (NovaTask != null)
                             {

@@ -226,7 +226,7 @@ namespace QuaroTro.Util.Pesquisa
                 // unfiltered list only on a new instance.
                 if (this.ListaEmMemoria == null)
                 {
-                    var Lista = ServicoDeTarefa.ObtenhaServico().ObtenhaCategoriasFinanceirasTarefaEscolha();
+                    var Lista = ServicoDeTarefa.ObtenhaServico().ObtenhaCategoriasFinanceirasTarefaEscolha("");
                     this.ListaEmMemoria = UtilCelula.Instancia.CategoriasFinanceiraTarefaToListCell(Lista);
                 }
                 return ListaEmMemoria;

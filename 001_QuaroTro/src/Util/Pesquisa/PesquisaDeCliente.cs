@@ -217,7 +217,7 @@ namespace QuaroTro.Util.Pesquisa
                 {
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await VelneviaNavegacao.Push(new ExplicacaoPage(ExplicacaoApp.ClienteNaoEncontrado));
+                        await VelneviaNavegacao.Push(new ExplicacaoPage(Enumeradores.ExplicacaoApp.ClienteNaoEncontrado));
 
                     });
                 }
@@ -226,7 +226,7 @@ namespace QuaroTro.Util.Pesquisa
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await VelneviaNavegacao.Push(new ExplicacaoPage(ExplicacaoApp.ClienteNaoEncontrado));
+                    await VelneviaNavegacao.Push(new ExplicacaoPage(Enumeradores.ExplicacaoApp.ClienteNaoEncontrado));
 
                 });
             }
@@ -303,7 +303,7 @@ namespace QuaroTro.Util.Pesquisa
             {
                 if (this.ListaEmMemoria == null)
                 {
-                    var Lista = ServicoDeCliente.ObtenhaServico().ObtenhaClientesApresentacao();
+                    var Lista = ServicoDeCliente.ObtenhaServico().ObtenhaClientesApresentacao("");
                     this.ListaEmMemoria = UtilCelula.Instancia.ClienteToListCell(Lista);
                 }
                 return ListaEmMemoria;

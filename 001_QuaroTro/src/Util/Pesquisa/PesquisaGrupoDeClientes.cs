@@ -158,7 +158,7 @@ namespace QuaroTro.Util.Pesquisa
 
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await VelneviaNavegacao.Push(new ExplicacaoPage(ExplicacaoApp.GrupoDeClienteNaoEncontrado));
+                        await VelneviaNavegacao.Push(new ExplicacaoPage(Enumeradores.ExplicacaoApp.GrupoDeClienteNaoEncontrado));
                     });
                 }
                 catch (Exception ex)

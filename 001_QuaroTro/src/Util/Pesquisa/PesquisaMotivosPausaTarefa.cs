@@ -135,7 +135,7 @@ namespace QuaroTro.Util.Pesquisa
 
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await VelneviaNavegacao.Push(new ExplicacaoPage(ExplicacaoApp.MotivosPausaNaoEncontrado));
+                        await VelneviaNavegacao.Push(new ExplicacaoPage(Enumeradores.ExplicacaoApp.MotivosPausaNaoEncontrado));
                     });
                 }
                 catch (Exception ex)

@@ -206,7 +206,7 @@ namespace QuaroTro.Util.Pesquisa
 
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await VelneviaNavegacao.Push(new ExplicacaoPage(ExplicacaoApp.QuestionarioNaoEncontrado));
+                        await VelneviaNavegacao.Push(new ExplicacaoPage(Enumeradores.ExplicacaoApp.QuestionarioNaoEncontrado));
                     });
                 }
                 catch (Exception ex)

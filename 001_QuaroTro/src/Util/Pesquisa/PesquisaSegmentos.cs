@@ -149,7 +149,7 @@ namespace QuaroTro.Util.Pesquisa
 
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await VelneviaNavegacao.Push(new ExplicacaoPage(ExplicacaoApp.SegmentoNaoEncontrado));
+                        await VelneviaNavegacao.Push(new ExplicacaoPage(Enumeradores.ExplicacaoApp.SegmentoNaoEncontrado));
                     });
                 }
                 catch (Exception ex)

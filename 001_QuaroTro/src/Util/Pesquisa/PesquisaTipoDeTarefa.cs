@@ -215,7 +215,7 @@ namespace QuaroTro.Util.Pesquisa
             {
                 if (ListaEmMemoria == null)
                 {
-                    var Lista1 = ServicoDeTarefa.ObtenhaServico().ObtenhaTiposDeTarefaEscolha();
+                    var Lista1 = ServicoDeTarefa.ObtenhaServico().ObtenhaTiposDeTarefaEscolha("");
                     ListaEmMemoria = UtilCelula.Instancia.TiposDeTarefaToListCell(Lista1);
                 }
 

@@ -1,6 +1,5 @@
 using QuaroTro.Util;
 using System;
-using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
 
 namespace QuaroTro.Telas.Componentes.Forms

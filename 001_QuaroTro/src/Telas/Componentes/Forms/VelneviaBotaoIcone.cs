@@ -1,5 +1,4 @@
 using QuaroTro.Util;
-using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
 
 namespace QuaroTro.Telas.Componentes.Forms

@@ -38,7 +38,7 @@ namespace QuaroTro.Telas.Componentes.Forms
         }
 
         public static readonly BindableProperty ParametroComandoToqueProperty = BindableProperty.Create(
-            nameof(ParametroComandoToque), typeof(object), typeof(VelneviaClique), null, mode: BindingMode.TwoWay, propertyChanged: OnParametroComandoToque);
+            nameof(ParametroComandoToque), typeof(object), typeof(VelneviaClique), null, defaultBindingMode: BindingMode.TwoWay, propertyChanged: OnParametroComandoToque);
 
         public object ParametroComandoToque
         {

@@ -30,7 +30,7 @@ namespace QuaroTro.Telas.Componentes.Forms
             var icone = new Label()
             {
                 Text = FontAwesome.FACircle,
-                FontFamily = FontAwesome,
+                FontFamily = ComponenteForms.FontAwesome,
                 FontSize = 8,
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.Center,

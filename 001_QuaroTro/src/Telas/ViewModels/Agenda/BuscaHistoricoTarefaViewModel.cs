@@ -9,9 +9,7 @@ using CydaTro.Objetos;
 using CydaTro.Servicos;
 using CydaTro.Utilidades;
 using FenraVex.Utilidades;
-using FFImageLoading.Forms;
 using SignaturePad.Forms;
-using ImageCircle.Forms.Plugin.Abstractions;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Plugin.Permissions.Abstractions;
@@ -73,7 +71,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         /// Either argument may be null. The query later sends 0 in place of a missing client or
         /// equipment code.
         /// </summary>
-        public BuscaHistoricoTarefaViewModel(Cliente C, Equipamentos.Equipamento equipamento)
+        public BuscaHistoricoTarefaViewModel(Cliente C, CydaTro.Objetos.Equipamentos.Equipamento equipamento)
         {
             Cliente = C;
             Equipamento = equipamento;
@@ -183,7 +181,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         public Command ToquePendentes { get { return new Command(onSelPendentes); } }
 
         private Cliente Cliente { get; set; }
-        private Equipamentos.Equipamento Equipamento { get; set; }
+        private CydaTro.Objetos.Equipamentos.Equipamento Equipamento { get; set; }
         private List<Enumeradores.FiltroTarefasApp> Filtros { get; set; }
         public ObservableCollection<CelulaTarefaHistoricoViewModel> ItensHistorico { get; set; }        
 

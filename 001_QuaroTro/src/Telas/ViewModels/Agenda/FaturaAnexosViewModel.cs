@@ -48,7 +48,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         /// This is static and reassigned by each constructor, so only the most recently built
         /// screen receives upload or download status.
         /// </summary>
-        public static Command<StatusUpDownload> EventoUpDownload { get; set; }
+        public static Command<CydaTro.Objetos.StatusUpDownload> EventoUpDownload { get; set; }
         public Action<List<AnexoFatura>> FaturaAnexoFimEscolha { get; set; }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             this.itensAnexos = new ObservableCollection<CelulaGenericaViewModel>();
             ListaAnexosFatura = listaFaturas;
             // This routes status notifications to this instance's handler.
-            EventoUpDownload = new Command<StatusUpDownload>(OnAlteracaoUploadDownload);
+            EventoUpDownload = new Command<CydaTro.Objetos.StatusUpDownload>(OnAlteracaoUploadDownload);
         }
 
         public async Task PosConstrutorAsync()
@@ -78,7 +78,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             await CarregueAnexosAsync();
         }
 
-        void OnAlteracaoUploadDownload(StatusUpDownload S)
+        void OnAlteracaoUploadDownload(CydaTro.Objetos.StatusUpDownload S)
         {
             TrateUpDownload(S.Chave, S.Status);
         }
@@ -103,7 +103,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                         Item.Subtitulo = F.Exists ? UtilString.FormateTamanhoArquivo(F.Length) : "";
 
                     }
-                    else if (Status == StatusUpDownload.Fazendo)
+                    else if (Status == Enumeradores.StatusUpDownload.Fazendo)
                     {
                         Item.ShowProgressao = false;
                     }

@@ -1,4 +1,5 @@
 using CydaTro.Objetos;
+using CydaTro.Objetos.Produtos;
 using CydaTro.WebServiceSoap;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Util;

@@ -150,8 +150,8 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             {
                 List<EquipamentosIgnorar> Ret = new List<EquipamentosIgnorar>();
 
-                List<Equipamento> Equipamentos = (from x in this.itensView.Select(o => (o.Objeto as EquipamentoFull).Equipamento)
-                                                  select x).ToList<Equipamento>();
+                List<CydaTro.Objetos.Equipamentos.Equipamento> Equipamentos = (from x in this.itensView.Select(o => (o.Objeto as EquipamentoFull).Equipamento)
+                                                  select x).ToList<CydaTro.Objetos.Equipamentos.Equipamento>();
 
                 foreach (var item in Equipamentos)
                 {
@@ -226,7 +226,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 // equipment.
                 if (Acao == Enumeradores.MovimentacaoEquipamento.MostrarDetalhesDoEquipamento)
                 {
-                    await VelneviaNavegacao.PushNavegacao<EquipamentoShowViewModel, EquipamentoShowView>(ignoreNavegacaoBack: true, equipamentofull);
+                    await VelneviaNavegacao.PushNavegacao<EquipamentoShowViewModel, EquipamentoShowView>(mostrarBarraDeStatus: true, equipamentofull);
                     return;
                 }
 
@@ -253,7 +253,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 return;
             }
 
-            await VelneviaNavegacao.PushNavegacao<TarefaRelatorioQuestionarioViewModel, TarefaRelatorioQuestionarioView>(ignoreNavegacaoBack: true, Tarefa, equipamento);
+            await VelneviaNavegacao.PushNavegacao<TarefaRelatorioQuestionarioViewModel, TarefaRelatorioQuestionarioView>(mostrarBarraDeStatus: true, Tarefa, equipamento);
 
         }
 
@@ -333,13 +333,13 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             {
                 EnableAddEquipamento = false;
 
-                Equipamento NovoUsuario = new CydaTro.Objetos.Equipamentos.Equipamento()
+                CydaTro.Objetos.Equipamentos.Equipamento NovoUsuario = new CydaTro.Objetos.Equipamentos.Equipamento()
                 {
                     Vinculo = Enumeradores.VinculoEquipamento.Cliente,
                     CodigoEntidadeVinculado = this.Tarefa.CodigoCliente,
                 };
 
-                Equipamento NovoEquipamento = await UtilEquipamento.Intancia.NovoEquipamento(NovoUsuario);
+                CydaTro.Objetos.Equipamentos.Equipamento NovoEquipamento = await UtilEquipamento.Intancia.NovoEquipamento(NovoUsuario);
 
                 var NovoEquipamentoFull = new EquipamentoFull()
                 {
@@ -467,14 +467,14 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
                             if (CadastraNovo)
                             {
-                                Equipamento NovoEquipamento = new Equipamento()
+                                CydaTro.Objetos.Equipamentos.Equipamento NovoEquipamento = new CydaTro.Objetos.Equipamentos.Equipamento()
                                 {
                                     Identificador = qrcode,
                                     Vinculo = Enumeradores.VinculoEquipamento.Cliente,
                                     CodigoEntidadeVinculado = Tarefa.CodigoCliente,
                                 };
 
-                                Equipamento NovoEquipamentoSalvo = await UtilEquipamento.Intancia.NovoEquipamento(NovoEquipamento);
+                                CydaTro.Objetos.Equipamentos.Equipamento NovoEquipamentoSalvo = await UtilEquipamento.Intancia.NovoEquipamento(NovoEquipamento);
 
                                 // If the user declines to register a new item, the result is never
                                 // set.
@@ -489,7 +489,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 // before navigation completes.
                 Device.BeginInvokeOnMainThread(async () => 
                 {
-                    await VelneviaNavegacao.PushNavegacao<EquipamentoView>(View, ignoreNavegacaoBack: true);
+                    await VelneviaNavegacao.PushNavegacao<EquipamentoView>(View, mostrarBarraDeStatus: true);
                 });
 
                 return Ret.Task;

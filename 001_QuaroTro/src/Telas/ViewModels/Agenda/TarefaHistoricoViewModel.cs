@@ -13,7 +13,6 @@ using CydaTro.Objetos;
 using CydaTro.Servicos;
 using Acr.UserDialogs;
 using QuaroTro.Telas.ViewModels.Interfaces;
-using FFImageLoading.Forms;
 using Rg.Plugins.Popup.Pages;
 using CydaTro.Utilidades;
 using FenraVex.Utilidades;
@@ -34,7 +33,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
         #region Construtor
         private Cliente Cliente { get; set; }
-        private Equipamentos.Equipamento Equipamento { get; set; }
+        private CydaTro.Objetos.Equipamentos.Equipamento Equipamento { get; set; }
         public ObservableCollection<CelulaTarefaHistoricoViewModel> ItensHistorico { get; set; }
         public Command Pesquise { get { return new Command(PesquiseHistorico); } }
         /// <summary>
@@ -65,7 +64,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             ItensHistorico = new ObservableCollection<CelulaTarefaHistoricoViewModel>();
         }
 
-        public TarefaHistoricoViewModel(Equipamentos.Equipamento equipamento)
+        public TarefaHistoricoViewModel(CydaTro.Objetos.Equipamentos.Equipamento equipamento)
         {
             Equipamento = equipamento;
             ItensHistorico = new ObservableCollection<CelulaTarefaHistoricoViewModel>();

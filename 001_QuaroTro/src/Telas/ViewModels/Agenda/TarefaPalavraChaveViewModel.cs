@@ -20,7 +20,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
     public class TarefaPalavraChaveViewModel : BaseViewModel, INavegacaoView
     {
 
-        Objetos.Tarefa Tarefa;
+        CydaTro.Objetos.Tarefa Tarefa;
         readonly bool PodeAlterar;
         #region atributos
 
@@ -30,7 +30,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         #endregion
 
         #region construtor
-        public TarefaPalavraChaveViewModel(Objetos.Tarefa tarefa)
+        public TarefaPalavraChaveViewModel(CydaTro.Objetos.Tarefa tarefa)
         {
             Tarefa = tarefa.Reload(false);
             // Read from the task passed in, not from the reloaded copy, so edit rights follow the
@@ -81,13 +81,13 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 ShowConsulta = false;
             }
 
-            List<Objetos.AssociacaoTagTarefa> Tags = ServicoDeTarefa.ObtenhaServico().ObtenhaTagsAssociadaTarefa(Tarefa.CodigoInterno);
+            List<CydaTro.Objetos.AssociacaoTagTarefa> Tags = ServicoDeTarefa.ObtenhaServico().ObtenhaTagsAssociadaTarefa(Tarefa.CodigoInterno);
 
             if (Tags.Any())
             {
-                foreach (Objetos.AssociacaoTagTarefa tagAssociada in Tags)
+                foreach (CydaTro.Objetos.AssociacaoTagTarefa tagAssociada in Tags)
                 {
-                    Objetos.Tag tag = (ServicoDeTag.ObtenhaServico().ObtenhaTag(tagAssociada.CodigoTag));
+                    CydaTro.Objetos.Tag tag = (ServicoDeTag.ObtenhaServico().ObtenhaTag(tagAssociada.CodigoTag));
                     // Only tags created by the logged-in user stay removable, and only when the
                     // task allows editing. A tag that no longer resolves shows a null description.
                     Device.BeginInvokeOnMainThread(async () => await PalavrasChave.AddSafeAsync(new TagGenerica { ObjetoGenerico = tagAssociada, Descricao = tag?.Descricao, HabilitaEdicao = tagAssociada.ehMinhaTag && PodeAlterar }));
@@ -114,7 +114,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
         private async void AcaoPesquisePalavraChave()
         {
-            Objetos.Tag novaTag = await PesquisaItem.Instancia.PesquisePalavraChave();
+            CydaTro.Objetos.Tag novaTag = await PesquisaItem.Instancia.PesquisePalavraChave();
             // Duplicates are detected by description, not by code, so two tags with the same text
             // cannot both be added.
             if (novaTag != null && !PalavrasChave.Any(t => t.Descricao == novaTag.Descricao))
@@ -122,7 +122,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 await ValideTarefaNaoIniciada();
                 // The association is stored locally first and then sent to the server with the
                 // same object.
-                Objetos.AssociacaoTagTarefa novaTagAssociada = new Objetos.AssociacaoTagTarefa(novaTag.Codigo, Tarefa.CodigoTarefa, Tarefa.CodigoInterno, UtilAmbiente.UserLogado.Codigo, UtilData.Now(), false);
+                CydaTro.Objetos.AssociacaoTagTarefa novaTagAssociada = new CydaTro.Objetos.AssociacaoTagTarefa(novaTag.Codigo, Tarefa.CodigoTarefa, Tarefa.CodigoInterno, UtilAmbiente.UserLogado.Codigo, UtilData.Now(), false);
                 CydaTro.Servicos.ServicoDeTarefa S = ServicoDeTarefa.ObtenhaServico();
                 S.AddTagTarefa(novaTagAssociada);
                 S.AddTagTarefaToServer(novaTagAssociada);
@@ -149,7 +149,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             TagGenerica item = obj as TagGenerica;
             if (item != null)
             {
-                if (item.ObjetoGenerico is Objetos.AssociacaoTagTarefa tagAssociada)
+                if (item.ObjetoGenerico is CydaTro.Objetos.AssociacaoTagTarefa tagAssociada)
                 {
                     ServicoDeTarefa.ObtenhaServico().DeleteTagTarefa(tagAssociada.CodigoInternoTarefa, tagAssociada.CodigoTag, false);
                     ServicoDeTarefa.ObtenhaServico().DeleteTagTarefaToServer(tagAssociada);

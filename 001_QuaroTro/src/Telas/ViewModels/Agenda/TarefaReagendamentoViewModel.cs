@@ -24,13 +24,13 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
         #region Propriedades Internas
 
-        Objetos.Tarefa Tarefa { get; set; }
+        CydaTro.Objetos.Tarefa Tarefa { get; set; }
 
         #endregion
 
         #region construtor
 
-        public TarefaReagendamentoViewModel(Objetos.Tarefa T)
+        public TarefaReagendamentoViewModel(CydaTro.Objetos.Tarefa T)
         {
             Tarefa = T;
         }
@@ -130,7 +130,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 {
                     Reagendando = true;
 
-                    Objetos.ValidacaoAberturaTarefaByHora ValidacaoHabilitadaReagendamento = ServicoDeTarefa.ObtenhaServico().ValideNovaTarefaByHora(DataFull.Value);
+                    CydaTro.Objetos.ValidacaoAberturaTarefaByHora ValidacaoHabilitadaReagendamento = ServicoDeTarefa.ObtenhaServico().ValideNovaTarefaByHora(DataFull.Value);
 
                     // Valid times go straight through, blocking results only show the message, and
                     // any other result asks the user to confirm.

@@ -121,7 +121,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         {
             try
             {
-                TarefaRelatorioViewModel viewModel = VelneviaNavegacao.ObtenhaView<TarefaRelatorioViewModel, TarefaRelatorioView>(Item.Tarefa);
+                TarefaRelatorioView viewModel = VelneviaNavegacao.ObtenhaView<TarefaRelatorioViewModel, TarefaRelatorioView>(Item.Tarefa);
                 await VelneviaNavegacao.PushNavegacao<TarefaRelatorioView>(viewModel);
             }
             catch (Exception EX)

@@ -174,7 +174,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
                 equipamento.PathFotoThumbDetalhes = path_thumb;
 
                 // Saves the new thumbnail path so later openings take the first branch.
-                ServicoDeEquipamento.Instancia.UpdatePathEquipamentoDetalhes((long)equipamento.CodigoApp, path_thumb);
+                ServicoDeEquipamento.Instancia.UpdatePathEquipamentoDetalhes(equipamento.CodigoApp, path_thumb);
 
                 Imagem = ImageSource.FromFile(path_thumb);
                 ShowImage = true;

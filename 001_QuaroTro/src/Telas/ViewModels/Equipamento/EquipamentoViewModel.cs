@@ -337,7 +337,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
             Reload(Enumeradores.Reload.Equipamento, null);
         }
 
-        public void Reload(Enumeradores.Reload reload, object o)
+        public void Reload(Enumeradores.Reload reload, object o = null)
         {
             switch (reload)
             {

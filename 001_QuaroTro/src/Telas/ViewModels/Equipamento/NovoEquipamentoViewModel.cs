@@ -34,7 +34,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
         private DateTime? _dataInicioGarantia;
         private DateTime? _dataFimGarantia;
         private bool _salvandoEquipamento;
-        public Action<Equipamento> onEquipamento { get; set; }
+        public Action<CydaTro.Objetos.Equipamentos.Equipamento> onEquipamento { get; set; }
 
         public Command addFoto => new Command(AdicioneFoto);
         public Command delFoto => new Command(DeleteFoto);
@@ -96,7 +96,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
         public VinculoEquipamento? Vinculo { get; set; }
         public long ChaveVinculo { get; set; }
 
-        private Equipamento EquipamentoEdit { get; set; }
+        private CydaTro.Objetos.Equipamentos.Equipamento EquipamentoEdit { get; set; }
         private long CodigoTarefa { get; set; }
 
         public Command addCategoria => new Command(AdicioneCategoria);
@@ -143,7 +143,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
 
         #region Construtor
 
-        public NovoEquipamentoViewModel(Equipamento equipamentoEdit, Boolean fluxoTarefa = false)
+        public NovoEquipamentoViewModel(CydaTro.Objetos.Equipamentos.Equipamento equipamentoEdit, Boolean fluxoTarefa = false)
         {
             FluxoTarefa = fluxoTarefa;
             EquipamentoEdit = equipamentoEdit;
@@ -277,7 +277,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
                         // A new item gets CodigoApp and Codigo of 0. An edited one keeps both
                         // keys, so the background save updates that record instead of adding
                         // another.
-                        Equipamento equipamentoSave = new Equipamento
+                        CydaTro.Objetos.Equipamentos.Equipamento equipamentoSave = new CydaTro.Objetos.Equipamentos.Equipamento
                         {
                             CodigoApp = EquipamentoEdit?.CodigoApp ?? 0,
                             Codigo = EquipamentoEdit?.Codigo ?? 0,
@@ -534,7 +534,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
 
                             txtSelVinculo = cliente == null ? "Cliente" : cliente.Nome.FormataNome();
                             break;
-                        case VinculoEquipamento.Colaborador:
+                        case VinculoEquipamento.OutroColaborador:
                             var user = ServicoDeUsuario.ObtenhaServico().ObtenhaUsuario(chavevinculo);
 
                             txtSelVinculo = user == null ? "Colaborador" : user.Nome.FormataNome();
@@ -620,7 +620,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
 
             // The lookup runs even when the identifier is empty, so an empty identifier can clash
             // with another item whose identifier is also empty.
-            var exist = ServicoDeEquipamento.Instancia.GetEquipamentoByIdentificador(identificador: txtIdentificador);
+            var exist = ServicoDeEquipamento.Instancia.GetEquipamentoByIdentificador(Identificador: txtIdentificador);
             if (exist != null)
                 if (EquipamentoEdit == null || (EquipamentoEdit != null && EquipamentoEdit.Identificador != txtIdentificador))
                 {

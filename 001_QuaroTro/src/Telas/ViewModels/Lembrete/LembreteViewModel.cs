@@ -217,7 +217,7 @@ namespace QuaroTro.Telas.ViewModels.Lembrete
         }
         private async Task TrateCliqueCheckoutManualPendente()
         {
-            TarefasComCheckoutManualPendente = TarefasComCheckoutManualPendente ?? ServicoDeTarefa.ObtenhaServico().ObtenhaTarefasEmExecucaoCheckoutPendente();
+            TarefasComCheckoutManualPendente = TarefasComCheckoutManualPendente ?? ServicoDeTarefa.ObtenhaServico().ObtenhaTarefasEmExecucaoCheckoutPendente(null);
 
             TarefasEmExecucaoView v = VelneviaNavegacao.ObtenhaView<TarefasEmExecucaoViewModel, TarefasEmExecucaoView>(TarefasComCheckoutManualPendente);
             v.ViewModel.Finalizou = new Action<bool>(async (b) =>
@@ -322,7 +322,7 @@ namespace QuaroTro.Telas.ViewModels.Lembrete
                 {
                     cCheckout.ShowProgressao = true;
 
-                    TarefasComCheckoutManualPendente = TarefasComCheckoutManualPendente ?? ServicoDeTarefa.ObtenhaServico().ObtenhaTarefasEmExecucaoCheckoutPendente();
+                    TarefasComCheckoutManualPendente = TarefasComCheckoutManualPendente ?? ServicoDeTarefa.ObtenhaServico().ObtenhaTarefasEmExecucaoCheckoutPendente(null);
                     if (TarefasComCheckoutManualPendente.Count > 0)
                     {
                         var texto = TarefasComCheckoutManualPendente.Count > 1 ? "tarefas" : "tarefa";

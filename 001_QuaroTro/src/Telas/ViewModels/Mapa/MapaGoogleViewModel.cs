@@ -354,7 +354,7 @@ namespace QuaroTro.Telas.ViewModels.Mapa
             {
                 Type = PinType.Place,
                 Label = resumo.NomeUserFormatado,
-                Position = new Position(resumo.Latitude, resumo.Longitude)
+                Position = new Xamarin.Forms.Maps.Position(resumo.Latitude, resumo.Longitude)
             };
 
             return pin;
@@ -383,7 +383,7 @@ namespace QuaroTro.Telas.ViewModels.Mapa
         /// </summary>
         public void NaveguePara(double Latitude, double Longitude, double Zoom = 1.0)
         {
-            var Position = new Position(Latitude, Longitude);
+            var Position = new Xamarin.Forms.Maps.Position(Latitude, Longitude);
             Zoom = Zoom / 100;
 
             var mapSpan = new MapSpan(Position, Zoom, Zoom);

@@ -9,7 +9,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using QuaroTro.Telas.ViewModels.Interfaces;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 using QuaroTro.Recursos;
 using CydaTro;
@@ -803,7 +802,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
                 return;
             if (await UtilDisplayAlert.DisplayAlertYesNo("Confirma a exclusão do orçamento?"))
             {
-                ServicoDeProduto.Instancia.ExcluaOrcamento(Contexto.OrcamentoEdit, Contexto.OrcamentoEdit.Codigo > 0);
+                ServicoDeProduto.Instancia.ExcluaOrcamento(Contexto.OrcamentoEdit, Contexto.OrcamentoEdit.Codigo > 0, Contexto.OrcamentoEdit.Codigo > 0);
                 VelneviaNavegacao.Reload(Enumeradores.Reload.Orcamento);
                 await UtilDisplayAlert.DisplayAlertOk("Orçamento excluído com sucesso");
                 VelneviaNavegacao.Voltar();
@@ -1138,7 +1137,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
                         // passes the original history plus the entries added above.
                         var Anteriores = Original == null ? new List<ProdutoOrcamentoAlteracao>() : Original.Alteracoes;
                         var ObjSave = ServicoDeProduto.Instancia.SalveOrcamento(Orcamento, Produtos, Servicos, Custos,
-                            Contatos, Anteriores);
+                            Contatos, Anteriores, false);
                         // The callback runs before the success alert and the navigation back, so
                         // the caller gets the saved object while this page is still open.
                         onNovoOrcamento?.Invoke(ObjSave);

@@ -502,13 +502,13 @@ namespace QuaroTro.Telas.ViewModels.Produto
         /// <summary>
         /// Abre os detalhes do produto escolhido com a quantidade já selecionada e aplica a escolha do usuário.
         /// </summary>
-        public void TrateProdutoEscolhido(Produto produtoEscolhido)
+        public void TrateProdutoEscolhido(CydaTro.Objetos.Produtos.Produto produtoEscolhido)
         {
             try
             {
                 // Runs the add/remove to completion before telling the detail screen the choice
                 // was accepted.
-                Func<decimal, Produto, bool> aoConfirmar = (decimal quantidade, Produto produto) =>
+                Func<decimal, CydaTro.Objetos.Produtos.Produto, bool> aoConfirmar = (decimal quantidade, CydaTro.Objetos.Produtos.Produto produto) =>
                 {
                     AddRemoveProdutoAsync(produto, quantidade, true).Wait();
                     return true;
@@ -564,7 +564,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
         /// <summary>
         /// Faz adição/edição da seleção atual/já selecionada
         /// </summary>
-        public async Task AddRemoveProdutoAsync(Produto Produto, decimal quantidade, bool atualizeTela = true)
+        public async Task AddRemoveProdutoAsync(CydaTro.Objetos.Produtos.Produto Produto, decimal quantidade, bool atualizeTela = true)
         {
             // Serializes concurrent confirmations so two changes cannot interleave on the same
             // selection list.
@@ -762,9 +762,9 @@ namespace QuaroTro.Telas.ViewModels.Produto
         async Task ShowItens(string Texto)
         {
             ShowInfo = false;
-            List<Produto> ProdutosPorPesquisa = ServicoDeProduto.Instancia.GetProdutosToShow(Texto, false, 0);
+            List<CydaTro.Objetos.Produtos.Produto> ProdutosPorPesquisa = ServicoDeProduto.Instancia.GetProdutosToShow(Texto, false, 0);
 
-            foreach (Produto NaoEscolhido in ProdutosPorPesquisa)
+            foreach (CydaTro.Objetos.Produtos.Produto NaoEscolhido in ProdutosPorPesquisa)
             {
                 _itensView.Add(ProdutoToCell(NaoEscolhido));
             }
@@ -787,13 +787,13 @@ namespace QuaroTro.Telas.ViewModels.Produto
                 // reorders the selected cells in the existing list.
                 if (_itensView == null || !_itensView.Any())
                 {
-                    List<Produto> ProdutosNaoEscolhidos = ServicoDeProduto.Instancia.GetProdutosToShow(this.TextoPesquisa, false, paginacao);
+                    List<CydaTro.Objetos.Produtos.Produto> ProdutosNaoEscolhidos = ServicoDeProduto.Instancia.GetProdutosToShow(this.TextoPesquisa, false, paginacao);
 
                     // An empty page sets Paginacao to null, which stops PagineAsync.
                     if (ProdutosNaoEscolhidos.Count.Equals(0))
                         this.Paginacao = null;
 
-                    foreach (Produto NaoEscolhido in ProdutosNaoEscolhidos)
+                    foreach (CydaTro.Objetos.Produtos.Produto NaoEscolhido in ProdutosNaoEscolhidos)
                     {
                         // Skips products that already have a cell, so a page cannot duplicate one.
                         if (!await ItemJadAddView(NaoEscolhido.Codigo))
@@ -939,7 +939,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
         /// Only the quote selection is looked up here. In other flows, or for unselected products,
         /// the cell shows the catalogue name, unit price and quantity "0".
         /// </summary>
-        CelulaOrcamentoViewModel ProdutoToCell(Produto P)
+        CelulaOrcamentoViewModel ProdutoToCell(CydaTro.Objetos.Produtos.Produto P)
         {
             ProdutoAssociadoOrcamento PA = P.Codigo > 0 ? ProdutosEscolhidos.FirstOrDefault(x => x.CodigoProduto == P.Codigo) : ProdutosEscolhidos.FirstOrDefault(x => x.CodigoProdutoApp == P.CodigoApp);
             return new CelulaOrcamentoViewModel()

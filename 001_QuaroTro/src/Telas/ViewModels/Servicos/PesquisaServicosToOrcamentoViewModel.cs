@@ -555,7 +555,7 @@ namespace QuaroTro.Telas.ViewModels.Servicos
             {
                 ShowInfo = false;
 
-                var servicos = ServicoDeProduto.Instancia.GetServicosToShow(Texto);
+                var servicos = ServicoDeProduto.Instancia.GetServicosToShow(Texto, 0);
 
                 foreach (var item in servicos)
                     _itensView.Add(ServicoToCell(item));

@@ -60,71 +60,71 @@ namespace QuaroTro.Telas.ViewModels.Sync
             itensView = new ObservableCollection<CelulaGenericaViewModel>
             {
                 UtilCelula.Instancia.CrieCelulaGenerica(
-                  titulo:"",
-                  subtitulo:"Dados de tarefas",
-                  complemento:"",
+                  iconeFa:"",
+                  titulo:"Dados de tarefas",
+                  subTitulo:"",
                   objeto:Enumeradores.DadosToSync.Tarefas,
                   indicador:Enumeradores.IndicadorCellView.Go,
-                  descricao:""),
+                  observacoesAdicionais:""),
 
                  UtilCelula.Instancia.CrieCelulaGenerica(
-                  titulo:"",
-                  subtitulo:"Dados de clientes",
-                  complemento:"",
+                  iconeFa:"",
+                  titulo:"Dados de clientes",
+                  subTitulo:"",
                   objeto:Enumeradores.DadosToSync.Clientes,
                   indicador:Enumeradores.IndicadorCellView.Go,
-                  descricao:""),
+                  observacoesAdicionais:""),
 
                   UtilCelula.Instancia.CrieCelulaGenerica(
-                  titulo:"",
-                  subtitulo:"Dados de despesa",
-                  complemento:"",
+                  iconeFa:"",
+                  titulo:"Dados de despesa",
+                  subTitulo:"",
                   objeto:Enumeradores.DadosToSync.Despesas,
                   indicador:Enumeradores.IndicadorCellView.Go,
-                  descricao:""),
+                  observacoesAdicionais:""),
 
                   UtilCelula.Instancia.CrieCelulaGenerica(
-                  titulo:"",
-                  subtitulo:"Dados de GPS",
-                  complemento:"",
+                  iconeFa:"",
+                  titulo:"Dados de GPS",
+                  subTitulo:"",
                   objeto:Enumeradores.DadosToSync.GPS,
                   indicador:Enumeradores.IndicadorCellView.Go,
-                  descricao:""),
+                  observacoesAdicionais:""),
 
                   UtilCelula.Instancia.CrieCelulaGenerica(
-                  titulo:"",
-                  subtitulo:"Dados de Produtos",
-                  complemento:"",
+                  iconeFa:"",
+                  titulo:"Dados de Produtos",
+                  subTitulo:"",
                   objeto:Enumeradores.DadosToSync.Produtos,
                   indicador:Enumeradores.IndicadorCellView.Go,
-                  descricao:""),
+                  observacoesAdicionais:""),
 
                   UtilCelula.Instancia.CrieCelulaGenerica(
-                  titulo:"",
-                  subtitulo:"Dados de Servicos",
-                  complemento:"",
+                  iconeFa:"",
+                  titulo:"Dados de Servicos",
+                  subTitulo:"",
                   objeto:Enumeradores.DadosToSync.Servicos,
                   indicador:Enumeradores.IndicadorCellView.Go,
-                  descricao:""),
+                  observacoesAdicionais:""),
                   };
             // Quotes and equipment are listed only when this flag is on. Their cells are appended
             // after the six fixed categories.
             if (UtilAmbiente.VelneviaServiceAtivo) {
                     var CellOrcamentos = UtilCelula.Instancia.CrieCelulaGenerica(
-                   titulo: "",
-                   subtitulo: "Dados de orçamentos",
-                   complemento: "",
+                   iconeFa: "",
+                   titulo: "Dados de orçamentos",
+                   subTitulo: "",
                    objeto: Enumeradores.DadosToSync.Orcamentos,
                    indicador: Enumeradores.IndicadorCellView.Go,
-                   descricao: "");
+                   observacoesAdicionais: "");
 
                 var   CellEquipamentos = UtilCelula.Instancia.CrieCelulaGenerica(
-                   titulo: "",
-                   subtitulo: "Dados de equipamentos",
-                   complemento: "",
+                   iconeFa: "",
+                   titulo: "Dados de equipamentos",
+                   subTitulo: "",
                    objeto: Enumeradores.DadosToSync.Equipamentos,
                    indicador: Enumeradores.IndicadorCellView.Go,
-                   descricao: "");
+                   observacoesAdicionais: "");
                 await itensView.AddSafeAsync(CellOrcamentos);
                 await itensView.AddSafeAsync(CellEquipamentos);
             }

@@ -335,7 +335,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
                 }
 
                 List<AppImagem> imagens = DiretoDaGaleria == true ? await UtilPick.Instancia.ObtenhaImagemByGaleriaAsync(false)
-                                                                  : await UtilPick.Instancia.PickImagem(UtilAmbiente.UserLogado.PodePegarFotoGaleria);
+                                                                  : await UtilPick.Instancia.PickImagem(UtilAmbiente.UserLogado.PodePegarFotoGaleria, false, false);
 
                 #endregion
 

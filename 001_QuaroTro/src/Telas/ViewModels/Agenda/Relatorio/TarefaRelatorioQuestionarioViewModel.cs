@@ -307,7 +307,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
                                     .GetChecklistByTarefaFromServerAsync(Tarefa.CodigoTarefa);
 
 
-                        bool carregou2 = await ServicoDeChecklist.ObtenhaServico().CarregueQuestionariosFromServerAsync(timeout: TimeSpan.FromMinutes(1), somenteDemandadosPelaTarefa: true);
+                        bool carregou2 = await ServicoDeChecklist.ObtenhaServico().CarregueQuestionariosFromServerAsync(Timeout: TimeSpan.FromMinutes(1), todosQuestionarios: false);
 
                         // Success needs both the task's checklists and the questionnaires the task
                         // requires; only then is the list refreshed.

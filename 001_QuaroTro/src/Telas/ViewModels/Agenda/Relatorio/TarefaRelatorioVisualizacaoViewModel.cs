@@ -335,7 +335,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
             // The command parameter must be an int index. An index out of range gives a null image
             // rather than an exception.
             AppImagem ImagemSelecionada = ListaImagens.ElementAtOrDefault((int)indiceImagem);
-            await UtilPick.Instancia.TrataImagem(ImagemSelecionada, true);
+            await UtilPick.Instancia.TrataImagem(ImagemSelecionada, true, true, false);
         }
 
         private bool _ShowKm;

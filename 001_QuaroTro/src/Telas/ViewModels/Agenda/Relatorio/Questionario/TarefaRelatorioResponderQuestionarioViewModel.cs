@@ -22,7 +22,6 @@ using QuaroTro.Telas.Views.Cliente;
 using Command = Xamarin.Forms.Command;
 using Device = Xamarin.Forms.Device;
 using QuaroTro.Telas.ViewModels.Interfaces;
-using Xamarin.CommunityToolkit.ObjectModel;
 using QuaroTro.Recursos;
 using CydaTro;
 
@@ -89,9 +88,9 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
 
         public bool MostrarMsgEquipamentoObrigatorio { get; set; }
 
-        private Equipamento _equipamento;
+        private CydaTro.Objetos.Equipamentos.Equipamento _equipamento;
 
-        public Equipamento Equipamento
+        public CydaTro.Objetos.Equipamentos.Equipamento Equipamento
         {
             get => _equipamento;
             set
@@ -197,7 +196,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
                     }
                     IsBusy = true;
 
-                    Equipamento equipamentoEscolhido = await GetEquipamentoEscolha();
+                    CydaTro.Objetos.Equipamentos.Equipamento equipamentoEscolhido = await GetEquipamentoEscolha();
 
                     // Choosing the equipment that is already linked does nothing, so no move is
                     // recorded and the answers are not rewritten.
@@ -300,7 +299,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
                         return;
                     }
                     IsBusy = true;
-                    FiltroAtual = FiltroRespostaQuestionario.Todos;
+                    FiltroAtual = FiltroRespostaQuestionario.Todas;
                     FiltraTodasPerguntas();
                     IsBusy = false;
                 }
@@ -327,7 +326,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
                         return;
                     }
                     IsBusy = true;
-                    FiltroAtual = FiltroRespostaQuestionario.PendenteResposta;
+                    FiltroAtual = FiltroRespostaQuestionario.SemResposta;
                     FiltraTodasPerguntas();
                     IsBusy = false;
                 }
@@ -496,7 +495,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
 
                     // The pending filter drops answered questions here. That is before the
                     // periodicity filter and before the equipment copy below.
-                    if (FiltroAtual == FiltroRespostaQuestionario.PendenteResposta &&
+                    if (FiltroAtual == FiltroRespostaQuestionario.SemResposta &&
                         pergunta.RespostaTempPergunta.Respondido())
                     {
                         continue;
@@ -534,9 +533,9 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
         /// picks one. The result may be null. If the user leaves without picking, the task never
         /// completes.
         /// </summary>
-        private Task<Equipamento> GetEquipamentoEscolha()
+        private Task<CydaTro.Objetos.Equipamentos.Equipamento> GetEquipamentoEscolha()
         {
-            var retorno = new TaskCompletionSource<Equipamento>();
+            var retorno = new TaskCompletionSource<CydaTro.Objetos.Equipamentos.Equipamento>();
 
             List<FiltroVinculoEquipamento> filtros = new List<FiltroVinculoEquipamento>()
             {
@@ -690,7 +689,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
         /// async void, so callers continue before the write finishes and do not see its errors.
         /// Errors are shown on screen here instead.
         /// </summary>
-        internal async void AtualizeResposta(long codigoPergunta, string resposta, bool atualizaEquipamentoNaResposta)
+        internal async void AtualizeResposta(long codigoPergunta, string resposta, bool atualizaEquipamentoNaResposta = false)
         {
             try
             {
@@ -1203,7 +1202,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
                 Equipamento = ServicoDeEquipamento.Instancia.GetEquipamento(resposta.CodigoEquipamento);
                 if (Equipamento == null)
                 {
-                    Equipamento = new Equipamento { Codigo = resposta.CodigoEquipamento, Descricao = AppResource_ptBR.Wait_text };
+                    Equipamento = new CydaTro.Objetos.Equipamentos.Equipamento { Codigo = resposta.CodigoEquipamento, Descricao = AppResource_ptBR.Wait_text };
                 }
             }
             AnalyticEvent.SendEvent("Seta Equipamento.");
