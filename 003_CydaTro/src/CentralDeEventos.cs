@@ -201,7 +201,7 @@ public class CentralDeEventos
 
     public delegate void Alteracao(Enumeradores.Alteracao Alteracao, long Chave, long Valor, Enumeradores.TipoAlteracao Tipo, object Objeto);
 
-    public static void LanceEventoAlteracao(Enumeradores.Alteracao Alteracao, long Chave, long Valor, Enumeradores.TipoAlteracao Tipo, object Objeto)
+    public static void LanceEventoAlteracao(Enumeradores.Alteracao Alteracao, long Chave = 0, long Valor = 0, Enumeradores.TipoAlteracao Tipo = Enumeradores.TipoAlteracao.NaoInformado, object Objeto = null)
     {
         // The ?. check runs on the UI thread when the posted action executes, so a handler that
         // unsubscribes between the call and that moment is not called.

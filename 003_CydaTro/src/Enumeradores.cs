@@ -168,7 +168,7 @@ public class Enumeradores
     public enum DiretorioTemp { Arquivos = 0, Imagens, Downloads };
     public enum FiltroAnexoCliente { Nenhum = 0, Todos, EnviadosPorMim };
     public enum FiltroTipoAnotacao { ApenasMinhas = 1, Todas };
-    public enum TipoAnexo { Assinatura = 1, Foto, Arquivo };
+    public enum TipoAnexo { Assinatura = 1, Foto, Arquivo, QuestionarioRealizado };
     public enum OrigemImagem { Camera = 1, Galeria };
     public enum ContextoCriacaoTarefa { ByCliente = 0, ByTarefaNoLocal, ByRetorno, ByNovaTarefaGestor, ByEdicaoGestor };
     public enum PosicaoNotificacao { MensagemPrivada = 1, MensagemGrupo, NovaTarefa, Checkin, Checkout, TarefaExcluida, NovaMsgPrivada, SolicitacaoLogOff, Ultima };
@@ -252,4 +252,12 @@ public class Enumeradores
     public enum ConfigItensPerfil { ItemPermissoes = 0, ItemGPS, ItemTermoDeUso, ItemVersoesApp, ItemReportarErros, ItemSincronizarDados, ItemEviarDadosSuporte, ItemStatusInternet, ItemEncerrarApp, ItensXiaomi, ItemPolPrivacidade, ItensPerformance, RecarregarDbDoSns };
     public enum AcoesCelulaGenerica { ContatosCliente = 0, OrcamentoCliente, EquipamentosCliente, AnotacaoCliente, Historico, AnexoCliente, Observacao };
     public enum ProdutoDetalhe { Especificacoes = 0, Anexos };
+}
+
+public static class EnumeradoresExtensoes
+{
+    public static int Codigo(this Enumeradores.TipoResposta Tipo)
+    {
+        return (int)Tipo;
+    }
 }

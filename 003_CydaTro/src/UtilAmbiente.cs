@@ -12,6 +12,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using PreSignedUrl = CydaTro.ObjetosJSON.PreSignedUrl;
 
 namespace CydaTro
 {

@@ -2,6 +2,7 @@ using PCLStorage;
 using System;
 using System.IO;
 using System.Threading.Tasks;
+using FileAccess = PCLStorage.FileAccess;
 
 namespace CydaTro
 {

@@ -1,3 +1,4 @@
+using CydaTro;
 using System;
 using CydaTro.Objetos;
 using CydaTro.Servicos;

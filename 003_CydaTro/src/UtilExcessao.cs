@@ -1,3 +1,4 @@
+using CydaTro;
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -35,7 +36,7 @@ public static class UtilExcessao
         get; set;
     }
 
-    public static void TrateExcessao(Exception Ex, bool ApenasSalva = false)
+    public static void TrateExcessao(this Exception Ex, bool ApenasSalva = false)
     {
         try
         {

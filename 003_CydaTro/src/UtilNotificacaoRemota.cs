@@ -1,3 +1,4 @@
+using CydaTro;
 using CydaTro.Gerentes;
 using CydaTro.Objetos;
 using CydaTro.ObjetosJSON;

@@ -26,7 +26,7 @@ public static class UtilString
         return Total - Desconto;
     }
 
-    public static string DecimalToMoneyBr(decimal Valor)
+    public static string DecimalToMoneyBr(this decimal Valor)
     {
         return "R$ " + Valor.ToString("N2", CulturaBr);
     }
@@ -88,22 +88,20 @@ public static class UtilString
     #region Datas
 
     /// <summary>
-    /// "dd/MM/yyyy", or "Hoje"/"Ontem"/"Amanhã" when Relativa; ComHora adds " às HH:mm".
+    /// The day ("Hoje", "Ontem", "Amanhã" or dd/MM/yyyy) and/or the time (HH:mm), joined by " às ".
     /// </summary>
-    public static string FormataData(DateTime Data, bool ComHora = false, bool Relativa = true)
+    public static string FormataData(this DateTime Data, bool mostraHora = false, bool mostraData = true)
     {
         string dia = Data.ToString("dd/MM/yyyy");
-        if (Relativa)
-        {
-            var hoje = UtilData.Now().Date;
-            if (Data.Date == hoje) dia = "Hoje";
-            else if (Data.Date == hoje.AddDays(-1)) dia = "Ontem";
-            else if (Data.Date == hoje.AddDays(1)) dia = "Amanhã";
-        }
-        return ComHora ? $"{dia} às {Data:HH:mm}" : dia;
+        var hoje = UtilData.Now().Date;
+        if (Data.Date == hoje) dia = "Hoje";
+        else if (Data.Date == hoje.AddDays(-1)) dia = "Ontem";
+        else if (Data.Date == hoje.AddDays(1)) dia = "Amanhã";
+        if (!mostraHora) return dia;
+        return mostraData ? $"{dia} às {Data:HH:mm}" : Data.ToString("HH:mm");
     }
 
-    public static string FormataHora(TimeSpan Hora)
+    public static string FormataHora(this TimeSpan Hora)
     {
         return Hora.ToString(@"hh\:mm");
     }
@@ -150,14 +148,14 @@ public static class UtilString
     /// <summary>
     /// Each word with its first letter upper case and the rest lower case.
     /// </summary>
-    public static string FormataNome(string Nome)
+    public static string FormataNome(this string Nome)
     {
         if (string.IsNullOrWhiteSpace(Nome))
             return Nome;
         return string.Join(" ", Nome.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(p => PrimeiraLetraMaiscula(p.ToLower())));
     }
 
-    public static string PrimeiraLetraMaiscula(string Texto)
+    public static string PrimeiraLetraMaiscula(this string Texto)
     {
         if (string.IsNullOrEmpty(Texto))
             return Texto;
@@ -172,7 +170,7 @@ public static class UtilString
         return partes.Length == 1 ? partes[0] : partes[0] + " " + partes[partes.Length - 1];
     }
 
-    public static string RemovaAcento(string Texto)
+    public static string RemovaAcento(this string Texto)
     {
         if (string.IsNullOrEmpty(Texto))
             return Texto;
@@ -185,7 +183,7 @@ public static class UtilString
         return sb.ToString().Normalize(NormalizationForm.FormC);
     }
 
-    public static string Truncate(string Texto, int Tamanho)
+    public static string Truncate(this string Texto, int Tamanho)
     {
         if (string.IsNullOrEmpty(Texto) || Texto.Length <= Tamanho)
             return Texto;
@@ -200,7 +198,7 @@ public static class UtilString
         return $"{Coluna} LIKE '%{(Filtro ?? "").Replace("'", "''")}%'";
     }
 
-    public static List<string> SeparadoPontoVirgulaToList(string Texto)
+    public static List<string> SeparadoPontoVirgulaToList(this string Texto)
     {
         if (string.IsNullOrWhiteSpace(Texto))
             return new List<string>();

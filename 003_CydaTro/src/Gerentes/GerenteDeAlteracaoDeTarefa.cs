@@ -181,7 +181,7 @@ namespace CydaTro.Gerentes
                 case (int)Enumeradores.TipoAlteracao.Exclusao:
                     await TrateExclusaoDeTarefa(notificacao);
                     break;
-                case (int)Enumeradores.TipoAlteracao.ExclusaoValor:
+                case (int)Enumeradores.TipoAlteracao.ExclusaoValores:
                     TrateExclusaoDeValores(notificacao);
                     break;
             }

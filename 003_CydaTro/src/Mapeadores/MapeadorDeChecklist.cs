@@ -471,7 +471,7 @@ namespace CydaTro.Mapeadores
                 string SQL = $@"select resp.*
                              from tbResposta resp, tbPergunta perg
                              where resp.CodigoPergunta = perg.Codigo
-                                and perg.TipoResposta = {(int)TipoPergunta.Foto}
+                                and perg.TipoResposta = {(int)TipoResposta.Foto}
                                 and resp.CodigoTarefaInterno = ?
                                 and resp.CodigoChecklist = ?
                                 and resp.CodigoPergunta = ? 
@@ -503,7 +503,7 @@ namespace CydaTro.Mapeadores
                              from tbResposta resp
                              inner join tbPergunta perg
                              on resp.CodigoPergunta = perg.Codigo
-                             where perg.TipoResposta = {(int)TipoPergunta.Foto}
+                             where perg.TipoResposta = {(int)TipoResposta.Foto}
                                    and resp.CodigoTarefaInterno = ?
                                    and resp.CodigoChecklist = ?
                                    and resp.CodigoPergunta = ? 
@@ -532,7 +532,7 @@ namespace CydaTro.Mapeadores
                              from tbResposta resp
                              inner join tbPergunta perg
                              on resp.CodigoPergunta = perg.Codigo
-                             where perg.TipoResposta = {(int)TipoPergunta.Foto}
+                             where perg.TipoResposta = {(int)TipoResposta.Foto}
                                    and resp.CodigoTarefaInterno = ?
                                    and resp.CodigoChecklist = ?
                                    and resp.CodigoPergunta = ? 
@@ -581,7 +581,7 @@ namespace CydaTro.Mapeadores
                 string SQL = $@"select resp.*
                              from tbResposta resp, tbPergunta perg
                              where resp.CodigoPergunta = perg.Codigo
-                                and perg.TipoResposta = {(int)TipoPergunta.Foto}
+                                and perg.TipoResposta = {(int)TipoResposta.Foto}
                                 and resp.CodigoTarefaInterno = ?
                                 and resp.CodigoChecklist = ?
                                 and resp.CodigoPergunta = ?
@@ -729,7 +729,7 @@ namespace CydaTro.Mapeadores
         {
             // Answers of any type other than photo return without writing anything.
             // Resposta.Pergunta must not be null here.
-            if (resposta.Pergunta.TipoResposta != (int)TipoPergunta.Foto)
+            if (resposta.Pergunta.TipoResposta != (int)TipoResposta.Foto)
             {
                 return;
             }
@@ -1060,7 +1060,7 @@ namespace CydaTro.Mapeadores
                 // other photos in place. For every other type, all rows for that question, task
                 // and Id are replaced. Single quotes are doubled because the values are written
                 // straight into the SQL text, so an Id of O'B becomes 'O''B'.
-                var CAMPO_COM_MULTIPLOS_VALORES = resposta.Pergunta?.TipoResposta == (int)TipoPergunta.Foto ? "AND DescricaoResposta = '" + resposta.DescricaoResposta?.Replace("'", "''") + "'" : "";
+                var CAMPO_COM_MULTIPLOS_VALORES = resposta.Pergunta?.TipoResposta == (int)TipoResposta.Foto ? "AND DescricaoResposta = '" + resposta.DescricaoResposta?.Replace("'", "''") + "'" : "";
 
                 retorno.AppendLine(string.Format(@"delete from tbresposta
                                where CodigoPergunta = {0} 
@@ -1092,7 +1092,7 @@ namespace CydaTro.Mapeadores
                     // This is the same key rule as GetDeleteAntesResposta. Photo answers can have
                     // several rows per question and Id, so only the row with the same description
                     // is replaced. Other types keep a single row per question, task and Id.
-                    if (resposta.Pergunta?.TipoResposta == (int)TipoPergunta.Foto)
+                    if (resposta.Pergunta?.TipoResposta == (int)TipoResposta.Foto)
                     {
                         SQL.AppendLine("AND DescricaoResposta = ?");
                         Params.Add(resposta.DescricaoResposta);
@@ -1306,7 +1306,7 @@ namespace CydaTro.Mapeadores
                     // description contains the host text checked above even if the type differs.
                     // This way only that one photo row changes. Other answers update every row for
                     // the question, task, checklist and Id.
-                    if (resposta.Pergunta?.TipoResposta == (int)TipoPergunta.Foto || temFotoBucket)
+                    if (resposta.Pergunta?.TipoResposta == (int)TipoResposta.Foto || temFotoBucket)
                     {
                         SQL.AppendLine(" AND SequencialFoto = ?");
 
@@ -1815,8 +1815,8 @@ namespace CydaTro.Mapeadores
                 {
                     // Photo and signature answers are skipped. Each answer must have Pergunta set,
                     // or this throws and the method returns false.
-                    var _respostas = respostas.Where(x => (x.Pergunta.TipoResposta != (int)TipoPergunta.Foto) &&
-                                                          (x.Pergunta.TipoResposta != (int)TipoPergunta.Assinatura))
+                    var _respostas = respostas.Where(x => (x.Pergunta.TipoResposta != (int)TipoResposta.Foto) &&
+                                                          (x.Pergunta.TipoResposta != (int)TipoResposta.Assinatura))
                                                           .ToList();
                     foreach (var resposta in _respostas)
                     {

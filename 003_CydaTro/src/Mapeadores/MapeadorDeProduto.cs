@@ -2166,6 +2166,35 @@ namespace CydaTro.Mapeadores
             return fatura;
         }
 
+        /// <summary>
+        /// Removes the invoice and everything stored under it: items, attachments, payment method and installments.
+        /// </summary>
+        public void ExcluaFatura(System.Guid id)
+        {
+            try
+            {
+                using (AppDb db = new())
+                {
+                    var fatura = db.QuerySingle<FaturaObjeto>("SELECT * FROM tbFatura WHERE Id = ?", id);
+                    if (fatura == null)
+                        return;
+
+                    db.Execute("DELETE FROM tbProdutoAssociadoFatura WHERE CodigoFaturaApp = ? OR FaturaId = ?", fatura.CodigoInterno, id);
+                    db.Execute("DELETE FROM tbServicoAssociadoFatura WHERE CodigoFaturaApp = ? OR FaturaId = ?", fatura.CodigoInterno, id);
+                    db.Execute("DELETE FROM tbCustoAdicionalAssociadoFatura WHERE CodigoFaturaApp = ? OR FaturaId = ?", fatura.CodigoInterno, id);
+                    db.Execute("DELETE FROM tbAnexoFatura WHERE CodigoInternoFatura = ? OR IdFatura = ?", fatura.CodigoInterno, id);
+                    db.Execute("DELETE FROM tbPagamentos WHERE CodigoInternoFormaPagamento IN (SELECT _Codigo FROM tbFormaPagamentoAssociadoFatura WHERE FaturaId = ?)", id);
+                    db.Execute("DELETE FROM tbFormaPagamentoAssociadoFatura WHERE FaturaId = ?", id);
+                    db.Execute("DELETE FROM tbFatura WHERE Id = ?", id);
+                }
+            }
+            catch (System.Exception ex)
+            {
+                UtilExcessao.TrateExcessao(ex);
+                throw;
+            }
+        }
+
         public FaturaObjeto GetFatura(System.Guid id)
         {
             try

@@ -1756,7 +1756,7 @@ namespace CydaTro.Mapeadores
             try
             {
                 var sql = new StringBuilder();
-                var Fina = CheckOutManual ? Enumeradores.FinalizacaoTarefa.Manual : Enumeradores.FinalizacaoTarefa.CheckIn;
+                var Fina = CheckOutManual ? Enumeradores.FinalizacaoTarefa.FinalizadaManual : Enumeradores.FinalizacaoTarefa.FinalizadaAuto;
                 sql.AppendLine("UPDATE tbTarefa");
                 sql.AppendLine("SET CheckOut = ?,");
                 sql.AppendLine("     DataCheckOut = ?,");
@@ -3175,7 +3175,7 @@ namespace CydaTro.Mapeadores
                 var sql = "UPDATE tbTarefa SET Finalizacao = ?, emPausa = ? WHERE CodigoTarefa = ?";
                 using (var db = new AppDb())
                 {
-                    db.Execute(sql, Enumeradores.FinalizacaoTarefa.Manual, false, CodigoAbsTarefa);
+                    db.Execute(sql, Enumeradores.FinalizacaoTarefa.FinalizadaManual, false, CodigoAbsTarefa);
                 }
             }
             catch (Exception Ex)

@@ -144,7 +144,7 @@ namespace CydaTro.Objetos
                     {
                         Resposta resposta = ImagemOrigem as Resposta;
 
-                        if (resposta.Pergunta.TipoResposta == (int)Enumeradores.TipoResposta.FOTOGRAFICO)
+                        if (resposta.Pergunta.TipoResposta == (int)Enumeradores.TipoResposta.Foto)
                         {
                             return DownloadFotoQuestionario(resposta);
                         }
@@ -210,7 +210,7 @@ namespace CydaTro.Objetos
                     // exception.
                     Resposta resposta = ImagemOrigem as Resposta;
 
-                    if (resposta != null && resposta.Pergunta.TipoResposta == (int)Enumeradores.TipoResposta.FOTOGRAFICO)
+                    if (resposta != null && resposta.Pergunta.TipoResposta == (int)Enumeradores.TipoResposta.Foto)
                     {
                         CydaTro.Servicos.ServicoDeChecklist.ObtenhaServico().AtualizeThumbPathFoto(resposta, CaminhoThumb);
                     }

@@ -14,7 +14,7 @@ namespace CydaTro.Objetos
         /// CodigoTarefa is the cloud code and CodigoInternoTarefa is the local task key. Either one
         /// can locate the task.
         /// </summary>
-        public AssociacaoTagTarefa(long CodigoTag, long CodigoTarefa, int CodigoInternoTarefa,  long CodigoUser, DateTime Data, bool Sync)
+        public AssociacaoTagTarefa(long CodigoTag, long CodigoTarefa, int CodigoInternoTarefa,  long CodigoUser, DateTime Data, bool Sync = true)
         {
             this.CodigoTag = CodigoTag;
             this.CodigoTarefa = CodigoTarefa;

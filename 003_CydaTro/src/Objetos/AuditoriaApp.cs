@@ -152,7 +152,7 @@ namespace CydaTro.Objetos
 
 
             // 1 means internet is available. Every other status is stored as 2.
-            if (UtilAmbiente.StatusConexaoInternet ==  Enumeradores.StatusConexaoInternet.InternetDisponivel)
+            if (UtilAmbiente.StatusConexaoInternet ==  Enumeradores.StatusInternet.Conectado)
             {
                 auditoria.StatusInternet = 1;
             }

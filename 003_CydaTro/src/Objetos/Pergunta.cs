@@ -98,7 +98,7 @@ namespace CydaTro.Objetos
                 if (RespostaTempPergunta == null)
                     return new List<AppImagem>();
 
-                if (TipoResposta == (int)EnumTiposPerguntas.Foto)
+                if (TipoResposta == (int)Enumeradores.TipoResposta.Foto)
                 {
                     var respostas = ServicoDeChecklist.ObtenhaServico().ObtenhaFotosDaPergunta(RespostaTempPergunta.CodigoTarefaInterno, RespostaTempPergunta.CodigoCheckList, Codigo, RespostaTempPergunta.Id);
                     var listaFotos = new List<AppImagem>();

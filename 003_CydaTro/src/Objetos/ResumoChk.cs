@@ -102,7 +102,7 @@ namespace CydaTro.Objetos
                 var listaPerguntas = Perguntas;
                 // RemoveAll runs on the same list as Perguntas, so questions outside the task's
                 // periodicities are removed from this object for good.
-                if (tarefa != null && (int)tarefa.ClassificacaoPeriodicidade != (int)EnumPeriodicidade.Ignorada)
+                if (tarefa != null && (int)tarefa.ClassificacaoPeriodicidade != (int)ClassificacaoPeriodicidade.Padrao)
                 {
                     var periodicidadesHabilitadas = UtilClassificacaoPeriodicidadeTarefa.ObtenhaPeriodicidades(tarefa.ClassificacaoPeriodicidade);
                     listaPerguntas.RemoveAll(p => !periodicidadesHabilitadas.Contains((EnumPeriodicidade)p.Periodicidade));
@@ -112,7 +112,7 @@ namespace CydaTro.Objetos
                 {
                     Pergunta p = listaPerguntas[i];
                     // Signature questions are never counted as pending here.
-                    if (p.Obrigatorio && p.TipoResposta != (int) EnumTiposPerguntas.Assinatura && !respostas.Contains(new { p.Codigo }))
+                    if (p.Obrigatorio && p.TipoResposta != (int) TipoResposta.Assinatura && !respostas.Contains(new { p.Codigo }))
                     {
                         resultado++;
                     }

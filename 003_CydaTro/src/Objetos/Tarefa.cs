@@ -708,11 +708,11 @@ namespace CydaTro.Objetos
             {
                 switch (this.Prioridade)
                 {
-                    case (int)Enumeradores.PrioridadeTarefa.ALTA:
+                    case (int)Enumeradores.PrioridadeTarefa.Alta:
                         return "Alta";
-                    case (int)Enumeradores.PrioridadeTarefa.MEDIA:
+                    case (int)Enumeradores.PrioridadeTarefa.Media:
                         return "Média";
-                    case (int)Enumeradores.PrioridadeTarefa.BAIXA:
+                    case (int)Enumeradores.PrioridadeTarefa.Baixa:
                         return "Baixa";
                     default:
                         return string.Empty;

@@ -39,22 +39,22 @@ namespace CydaTro.ObjetosJSON
             // Enviada is always true and Anexo empty. Meu compares the sender with the logged
             // user, so a user must be logged in.
             return new MensagemPrivada(
-                CodigoMsg: CodigoMsg,
-                _CodigoDe: CodigoDe,
-                _CodigoPara: CodigoPara,
+                CodigoAbs: CodigoMsg,
+                CodigoDe: CodigoDe,
+                CodigoPara: CodigoPara,
                 Tipo: TipoMsg,
                 DataLocal: DataLocal,
-                DataServidor: DataLocal,
+                DataRemetente: DataLocal,
                 DataEntrega: DataEntrega,
-                DataEnvio: UtilData.Now(),
+                DataRecebimento: UtilData.Now(),
                 DataVisualizacao: DataVisualizacao,
-                Enviada: true,
-                FoiEntregue: Entregue,
-                Visualizado: Visualizada,
-                Meu: CodigoDe == UtilAmbiente.UserLogado.Codigo,
-                Msg: this.Msg,
-                Anexo: "",
-                ExcluirMsg: false
+                EntregueServidor: true,
+                EntregueDestino: Entregue,
+                Visualizada: Visualizada,
+                ehMsgEnviada: CodigoDe == UtilAmbiente.UserLogado.Codigo,
+                MsgTexto: this.Msg,
+                MsgBase64: "",
+                ehDivData: false
             );
         }
 

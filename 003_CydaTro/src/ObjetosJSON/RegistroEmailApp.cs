@@ -26,11 +26,11 @@ namespace CydaTro.ObjetosJSON
 
             return new RegistroEmailTarefa(
                     CodigoTarefa: this.CodigoTarefa,
-                    CodigoInterno: Tarefa?.CodigoInterno ?? 0,
-                    Destinatario: Destinatario,
+                    CodigoTarefaApp: Tarefa?.CodigoInterno ?? 0,
+                    Destinatarios: Destinatario,
                     Data: Data,
-                    SincronizadoServidor: true,
-                    CodigoUser: this.CodigoUser
+                    Sync: true,
+                    CodigoUserEnvio: this.CodigoUser
                 );
         }
     }

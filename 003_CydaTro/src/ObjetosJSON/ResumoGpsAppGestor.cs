@@ -94,7 +94,7 @@ namespace CydaTro.ObjetosJSON
                 // A null NomeUser throws. An empty one gives char '\0' and not a letter.
                 string Nome = UtilString.RemovaAcento(NomeUser.FirstOrDefault().ToString().ToLower());
                 string isOn = Online ? "on" : "off";
-                string Gps = (Online && StatusGps != (int)OperacaoGps.Ok) ? "_gps" : "";
+                string Gps = (Online && StatusGps != (int)Enumeradores.OperacaoGps.AltaPrecisao) ? "_gps" : "";
 
                 return (Nome + "_" + isOn + Gps).Trim();
             }

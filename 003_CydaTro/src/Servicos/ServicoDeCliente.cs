@@ -786,7 +786,7 @@ namespace CydaTro.Servicos
                 // A server code is only obtained while online. Offline, the client is saved
                 // locally with CodigoAbsoluto 0, and only when PermiteCpfCnpjDuplicado is set.
                 // Without that permission an exception is thrown and nothing is stored.
-                if (UtilAmbiente.StatusConexaoInternet == Enumeradores.ConexaoInternet.COM_CONEXAO)
+                if (UtilAmbiente.StatusConexaoInternet == Enumeradores.StatusInternet.Conectado)
                 {
                     if (UtilAmbiente.ehOnPremise)
                     {

@@ -106,6 +106,11 @@ namespace CydaTro.Servicos
             return MapeadorDeProduto.Instancia.GetProdutosDaFatura(CodigoTarefaApp, CodigoAbsTarefa);
         }
 
+        public void Excluir(Guid idFatura)
+        {
+            MapeadorDeProduto.Instancia.ExcluaFatura(idFatura);
+        }
+
         public FaturaObjeto GetFatura(Guid idFatura)
         {
             return MapeadorDeProduto.Instancia.GetFatura(idFatura);

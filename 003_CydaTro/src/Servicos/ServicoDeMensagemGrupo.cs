@@ -90,7 +90,7 @@ namespace CydaTro.Servicos
         /// Ignores messages whose CodigoAbs is already stored, and messages flagged as off, so a
         /// message the hub delivers twice is saved and announced only once.
         /// </summary>
-        public void TrateNovaMensagemRecebida(MensagemGrupo M, bool ehOff, int CodInternoOrigem)
+        public void TrateNovaMensagemRecebida(MensagemGrupo M, bool ehOff = false, int CodInternoOrigem = 0)
         {
             try
             {

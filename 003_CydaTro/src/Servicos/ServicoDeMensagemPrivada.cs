@@ -29,7 +29,7 @@ namespace CydaTro.Servicos
         }
         //Envia uma notificacao quando a mensagem chega
         //Entrega a msg
-        public void TrateNovaMensagemRecebida(MensagemPrivada Msg ,bool ehMsgOff, int CodigoInternoMsgOrigem)
+        public void TrateNovaMensagemRecebida(MensagemPrivada Msg ,bool ehMsgOff = false, int CodigoInternoMsgOrigem = 0)
         {
             try
             {

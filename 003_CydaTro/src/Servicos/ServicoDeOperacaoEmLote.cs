@@ -63,7 +63,7 @@ namespace CydaTro.Servicos
                 List<OperacaoEmLote> ListOperacao = MapeadorDeOperacaoEmLote.Instancia.ObtenhaTodasOperacoes();
                 foreach (OperacaoEmLote O in ListOperacao)
                 {
-                    if (O.Alteracao == Enumeradores.Alteracao.Tarefa)
+                    if (O.Alteracao == (int)Enumeradores.Alteracao.Tarefas)
                     {
                         await ProcesseOperacaoEmLoteTarefa(O);
                     }
@@ -103,11 +103,11 @@ namespace CydaTro.Servicos
 
         private async Task ProcesseOperacaoEmLoteTarefa(OperacaoEmLote O)
         {
-            if (O.Tipo == Enumeradores.TipoOperacaoEmLote.Exclusao)
+            if (O.Tipo == (int)Enumeradores.TipoOperacaoEmLote.Exclusao)
             {
                 await ExcluaTarefasEmLote(O);
             }
-            else if (O.Tipo == Enumeradores.TipoOperacaoEmLote.Altercao)
+            else if (O.Tipo == (int)Enumeradores.TipoOperacaoEmLote.Altercao)
             {
                 await AltereTarefaEmLote(O);
             }
@@ -116,7 +116,7 @@ namespace CydaTro.Servicos
 
         private async Task AltereTarefaEmLote(OperacaoEmLote O)
         {
-            if (O.Coluna == Enumeradores.OperacaoEmLoteColuna.Finalizar)
+            if (O.Coluna == (int)Enumeradores.OperacaoEmLoteColuna.Finalizar)
             {
                 await FinalizeTarefaEmLote(O);
             }

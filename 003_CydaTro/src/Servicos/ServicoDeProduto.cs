@@ -835,12 +835,12 @@ namespace CydaTro.Servicos
                 {
                     if (listaPendente.Where(x => x.CodigoObjeto == orcamento.Codigo || x.CodigoObjeto == orcamento.CodigoApp).Any())
                     {
-                        listaPendente.Where(x => x.CodigoObjeto == orcamento.Codigo || x.CodigoObjeto == orcamento.CodigoApp).FirstOrDefault().SubItensPendentes.Add(new Tuple<int, string>((int)Enumeradores.TipoItemNotSync.OrcamentoNaoSincronizado, "Orçamento pendente"));
+                        listaPendente.Where(x => x.CodigoObjeto == orcamento.Codigo || x.CodigoObjeto == orcamento.CodigoApp).FirstOrDefault().SubItensPendentes.Add(new Tuple<int, string>(1, "Orçamento pendente"));
                         continue;
                     }
 
                     var subItensPendentes = new List<Tuple<int, string>>();
-                    subItensPendentes.Add(new Tuple<int, string>((int)Enumeradores.TipoItemNotSync.OrcamentoNaoSincronizado, "Orçamento pendente"));
+                    subItensPendentes.Add(new Tuple<int, string>(1, "Orçamento pendente"));
 
                     listaPendente.Add(new ItemNotSyncDetail
                     {
@@ -860,12 +860,12 @@ namespace CydaTro.Servicos
                     {
                         // The deleted case reuses the OrcamentoNaoSincronizado type and differs
                         // only in its text.
-                        listaPendente.Where(x => x.CodigoObjeto == orcamento.Codigo || x.CodigoObjeto == orcamento.CodigoApp).FirstOrDefault().SubItensPendentes.Add(new Tuple<int, string>((int)Enumeradores.TipoItemNotSync.OrcamentoNaoSincronizado, "Orçamento excluido pendente"));
+                        listaPendente.Where(x => x.CodigoObjeto == orcamento.Codigo || x.CodigoObjeto == orcamento.CodigoApp).FirstOrDefault().SubItensPendentes.Add(new Tuple<int, string>(1, "Orçamento excluido pendente"));
                         continue;
                     }
 
                     var subItensPendentes = new List<Tuple<int, string>>();
-                    subItensPendentes.Add(new Tuple<int, string>((int)Enumeradores.TipoItemNotSync.OrcamentoNaoSincronizado, "Orçamento excluido pendente"));
+                    subItensPendentes.Add(new Tuple<int, string>(1, "Orçamento excluido pendente"));
 
                     listaPendente.Add(new ItemNotSyncDetail
                     {
@@ -1121,7 +1121,7 @@ namespace CydaTro.Servicos
                     }
                 }
 
-                if (salvaServer && !UtilAmbiente.ehOnPremise && UtilAmbiente.StatusConexaoInternet == Enumeradores.UltimoStatusInternet.NetOk)
+                if (salvaServer && !UtilAmbiente.ehOnPremise && UtilAmbiente.StatusConexaoInternet == Enumeradores.StatusInternet.Conectado)
                 {
                     // The -1 argument is passed as is alongside the task fields; only the costs in
                     // custosTemporarios are the new data being sent.

@@ -10,6 +10,8 @@ using CydaTro.WebserviceRest;
 using System.Net.Http;
 using FenraVex.Interfaces;
 using Newtonsoft.Json;
+using CydaTro.Objetos.Produtos;
+using CydaTro.Objetos.Equipamentos;
 
 namespace CydaTro.Servicos
 {
@@ -113,7 +115,7 @@ namespace CydaTro.Servicos
                 {
                     if (!listaDeTarefas.Any(x => x.CodigoTarefa == tarefaLocal.CodigoTarefa))
                     {
-                        ExcluaTarefa(tarefaLocal);
+                        Mapeador.ExcluaTarefa(tarefaLocal);
                     }
                     else
                     {
@@ -154,7 +156,7 @@ namespace CydaTro.Servicos
                         // handles it.
                         foreach (var item in notificacoes)
                         {
-                            await GerenteDeAlteracaoDeTarefa.ObtenhaGerente().ProcesseAlteracaoDeTarefaAsync(item, ToqueWebhook: "garantia");
+                            await GerenteDeAlteracaoDeTarefa.ObtenhaGerente().ProcesseAlteracaoDeTarefaAsync(item, caminhoSalveTarefa: "garantia");
 
                             // Publishing happens only when an MQTT facade was supplied through the
                             // constructor that takes one. Otherwise this step is skipped.
@@ -475,7 +477,7 @@ namespace CydaTro.Servicos
 
         bool ValideFotos(Tarefa T, ObgTipoTarefa O)
         {
-            List<AnexoTarefa> ListaFotos = ObtenhaAnexos(T.CodigoInterno, Objetos.Enumeradores.TipoAnexo.Foto, Enumeradores.FiltroArquivoTarefa.Todos);
+            List<AnexoTarefa> ListaFotos = ObtenhaAnexos(T.CodigoInterno, Enumeradores.TipoAnexo.Foto, Enumeradores.FiltroArquivoTarefa.Todos);
 
             // ChaveNumero is the minimum photo count. A value of 3 needs 3 or more photo
             // attachments of any file state.
@@ -486,7 +488,7 @@ namespace CydaTro.Servicos
         {
             // The report text is read from the Observacao field of the signature attachment. Only
             // the first attachment returned is looked at.
-            List<AnexoTarefa> ListAuxiliar = ObtenhaAnexos(T.CodigoInterno, Objetos.Enumeradores.TipoAnexo.Assinatura, Enumeradores.FiltroArquivoTarefa.Nenhum);
+            List<AnexoTarefa> ListAuxiliar = ObtenhaAnexos(T.CodigoInterno, Enumeradores.TipoAnexo.Assinatura, Enumeradores.FiltroArquivoTarefa.Nenhum);
 
             foreach (var assTrf in ListAuxiliar)
                 return !string.IsNullOrWhiteSpace(assTrf.Observacao);
@@ -495,7 +497,7 @@ namespace CydaTro.Servicos
 
         bool ValideAssinatura(Tarefa T)
         {
-            List<AnexoTarefa> ListAuxiliar = ObtenhaAnexos(T.CodigoInterno, Objetos.Enumeradores.TipoAnexo.Assinatura, Enumeradores.FiltroArquivoTarefa.Nenhum);
+            List<AnexoTarefa> ListAuxiliar = ObtenhaAnexos(T.CodigoInterno, Enumeradores.TipoAnexo.Assinatura, Enumeradores.FiltroArquivoTarefa.Nenhum);
 
             // A signature counts as present either once it is uploaded (Url) or while only a
             // temporary file exists, so the obligation is met before the sync finishes.
@@ -623,7 +625,7 @@ namespace CydaTro.Servicos
             Mapeador.AtualizeCodigoTarefaTag(CodigoTarefa, CodigoTag, codigoInternoTarefa);
         }
 
-        public void DeleteTagTarefa(int CodigoInternoTarefa, long CodigoTag, bool ApenasAtualiza)
+        public void DeleteTagTarefa(int CodigoInternoTarefa, long CodigoTag, bool ApenasAtualiza = false)
         {
             Mapeador.DeleteTagTarefa(CodigoInternoTarefa, CodigoTag, ApenasAtualiza);
         }
@@ -669,5 +671,576 @@ namespace CydaTro.Servicos
         }
 
 
+    
+
+        #region [ Mapeador ]
+        public MapeadorDeTarefa ObtenhaMapeador()
+        {
+            return Mapeador;
+        }
+
+        public void AssocieProdutosTarefa(int CodigoInternoTarefa, long CodigoTarefa, List<ProdutoAssociadoTarefa> Produtos)
+        {
+            Mapeador.AssociaProdutoTarefa(CodigoInternoTarefa, CodigoTarefa, Produtos);
+        }
+
+        public void AssocieServicosTarefa(int CodigoInternoTarefa, long CodigoTarefa, List<ServicoAssociadoTarefa> Servicos)
+        {
+            Mapeador.AssociaServicoTarefa(CodigoInternoTarefa, CodigoTarefa, Servicos);
+        }
+
+        public void AssocieCustosAdicionaisTarefa(int CodigoInternoTarefa, long CodigoTarefa, List<CustoAdicionalAssociadoTarefa> Custos)
+        {
+            Mapeador.AssociaCustosAdiconaisTarefa(CodigoInternoTarefa, CodigoTarefa, Custos);
+        }
+
+        public void DeletaCustoTarefa(int CodigoInternoTarefa, long CodigoTarefa, Guid CustoId)
+        {
+            Mapeador.DeletaCustosAdiconaisTarefa(CodigoInternoTarefa, CodigoTarefa, CustoId);
+        }
+
+        public void EditeDescontoTarefa(int CodigoInternoTarefa, long CodigoTarefa, decimal Desconto, int TipoDesconto)
+        {
+            Mapeador.EditarDescontoTarefa(CodigoInternoTarefa, CodigoTarefa, Desconto, TipoDesconto);
+        }
+
+        public PauseTarefa NovoPauseTarefa(PauseTarefa Pausa)
+        {
+            return Mapeador.PauseTarefa(Pausa);
+        }
+
+        public List<Tarefa> ObtenhaTarefasAbertaNoLocalNaoEnviadas()
+        {
+            return Mapeador.ObtenhaTarefasAbertaNoLocalNaoEnvidas();
+        }
+
+        public int QtdeTarefasNaoVisualizadas(DateTime Data)
+        {
+            return Mapeador.ObtenhaTarefasNaoVisualizadas(Data).Count;
+        }
+
+        /// <summary>
+        /// A reschedule made on the phone: it stays pending until the server has it.
+        /// </summary>
+        public void ReagendeTarefaApp(int CodigoTarefaInterno, DateTime NovaData, string Descricao)
+        {
+            Mapeador.ReagendeTarefa(CodigoTarefaInterno, NovaData, Descricao, false);
+        }
+
+        public void AtualizeStatusRecebimentoAnexo(int CodigoInternoAnexo, bool Recebendo)
+        {
+            Mapeador.AtualizeStatusRecebimento(CodigoInternoAnexo, Recebendo);
+        }
+
+        internal void AtualizeAnexosNaoSalvosNoServidor(Velnevia_WebService.RetornoDeConsultaDeResilienciaDeAnexo[] Retorno)
+        {
+            Mapeador.AtualizeAnexosNaoSalvosNoServidor(Retorno);
+        }
+
+        /// <summary>
+        /// Where the next download of tasks by batch starts.
+        /// </summary>
+        public void AtualizeUltimoIDAbsTarefa(long UltimoID)
+        {
+            ServicoDeAmbiente.ObtenhaServico().AtualizeUltimoIDAbsTarefaFromServer(UltimoID);
+        }
+
+        public async Task<RetornoDownload> FacaDownloadAnexoFromServer(AnexoTarefa A, string Nome)
+        {
+            return await WebServiceSoap.WebServiceTarefa.FacaDownloadAnexo(A, Nome);
+        }
+
+        public async Task<List<Tarefa>> ObtenhaTarefasParaProcessamentoEmLoteFromServerAsync(OperacaoEmLote O)
+        {
+            return await WebServiceSoap.WebServiceTarefa.ObtenhaTarefasByOperacaoEmLote(O);
+        }
+
+        public Task<bool> SincronizeAsync(bool StopSeErro, bool EhSyncManual)
+        {
+            return WebServiceSoap.WebServiceTarefa.SincronizeAsync(StopSeErro, EhSyncManual);
+        }
+
+        public static List<ProdutoAssociadoTarefa> ProdutosAppToProdutos(List<Velnevia_WebService.TarefaProdutosApp> Produtos)
+        {
+            return ObjetosJSON.TarefaProdutosApp.TarefaAssociadoProduto(Produtos.Select(P => new ObjetosJSON.TarefaProdutosApp
+            {
+                Id = P.Id, AdesaoId = P.AdesaoId, TarefaId = P.TarefaId, ProdutoId = P.ProdutoId, Quantidade = P.Quantidade, ValorUnitario = P.ValorUnitario,
+                DescontoTipo = P.DescontoTipo, DescontoValor = P.DescontoValor, DataCadatro = P.DataCadatro, DataEdicao = P.DataEdicao
+            }).ToList());
+        }
+
+        public static List<ServicoAssociadoTarefa> ServicosAppToServicos(List<Velnevia_WebService.TarefaServicosApp> Servicos)
+        {
+            return ObjetosJSON.TarefaServicosApp.TarefaAssociadoServico(Servicos.Select(S => new ObjetosJSON.TarefaServicosApp
+            {
+                Id = S.Id, AdesaoId = S.AdesaoId, TarefaId = S.TarefaId, ServicoId = S.ServicoId, Quantidade = S.Quantidade, ValorUnitario = S.ValorUnitario,
+                DescontoTipo = S.DescontoTipo, DescontoValor = S.DescontoValor, DataCadatro = S.DataCadatro, DataEdicao = S.DataEdicao
+            }).ToList());
+        }
+
+        public static List<CustoAdicionalAssociadoTarefa> CustosAdicionaisAppToCustosAdicionais(List<Velnevia_WebService.TarefaCustosAdicionaisApp> Custos)
+        {
+            return ObjetosJSON.TarefaCustosAdicionaisApp.TarefaAssociadoCustoAdicional(Custos.Select(C => new ObjetosJSON.TarefaCustosAdicionaisApp
+            {
+                Id = C.Id, AdesaoId = C.AdesaoId, TarefaId = C.TarefaId, CustoAdicionalId = C.CustoAdicionalId, ValorUnitario = C.ValorUnitario,
+                DataCadatro = C.DataCadatro, DataEdicao = C.DataEdicao
+            }).ToList());
+        }
+
+        public void AltereDataDaTarefa(long CodigoTarefa, DateTime NovaData)
+        {
+            Mapeador.AltereDataDaTarefa(CodigoTarefa, NovaData);
+        }
+
+        public void AltereOrientacaoDaTarefa(long CodigoTarefa, string NovaOrientacao)
+        {
+            Mapeador.AltereOrientacaoDaTarefa(CodigoTarefa, NovaOrientacao);
+        }
+
+        public void AltereTipoTarefa(long CodigoTarefaAbs, long CodigoTipoTarefa)
+        {
+            Mapeador.AltereTipoTarefa(CodigoTarefaAbs, CodigoTipoTarefa);
+        }
+
+        public void AssocieEquipamentosToTarefa(Tarefa T, List<Equipamento> Equipamentos, bool DeletaTudoAntes, bool AssociadoPorMim)
+        {
+            Mapeador.AssocieEquipamentosToTarefa(T, Equipamentos, DeletaTudoAntes, AssociadoPorMim);
+        }
+
+        public void AssocieOrcamentosToTarefa(Tarefa T, List<ProdutoOrcamento> Orcamentos, bool DeletaTudoAntes, bool AssociadoPorMim)
+        {
+            Mapeador.AssocieOrcamentosToTarefa(T, Orcamentos, DeletaTudoAntes, AssociadoPorMim);
+        }
+
+        public void AtualizeAnexoExcluidoServidor(long CodigoAnexo)
+        {
+            Mapeador.AtualizeAnexoExcluidoServidor(CodigoAnexo);
+        }
+
+        public void AtualizeAnexoSalvoNoServidor(long CodigoAbsAnexo, int CodigoAnexoInterno)
+        {
+            Mapeador.AtualizeAnexoSalvoNoServidor(CodigoAbsAnexo, CodigoAnexoInterno);
+        }
+
+        public void AtualizeAprovacaoKmTarefa(long CodigoTarefa, bool Aprovado)
+        {
+            Mapeador.AtualizeAprovacaoKmTarefa(CodigoTarefa, Aprovado);
+        }
+
+        public void AtualizeCancelamentoDeslocamentoSalvoServer(int CodigoTarefaInterno)
+        {
+            Mapeador.AtualizeCancelamentoDeslocamentoSalvoServer(CodigoTarefaInterno);
+        }
+
+        public void AtualizeCategoriaFinanceiraTarefa(long codigoTarefa, Guid categoriaFinanceiraId)
+        {
+            Mapeador.AtualizeCategoriaFinanceiraTarefa(codigoTarefa, categoriaFinanceiraId);
+        }
+
+        public void AtualizeCheckInSalvoServidor(int CodigoTarefaInterno)
+        {
+            Mapeador.AtualizeCheckInSalvoServidor(CodigoTarefaInterno);
+        }
+
+        public void AtualizeCheckListTarefa(long CodigoTarefaAbs, long CodigoChecklist, long CodigoChecklistAtual)
+        {
+            Mapeador.AtualizeCheckListTarefa(CodigoTarefaAbs, CodigoChecklist, CodigoChecklistAtual);
+        }
+
+        public void AtualizeCheckOut(int CodigoTarefaInterno, DateTime DataCheckOut, int DistanciaLocalCheckOut, int OperacaoCheckOut, bool CheckOutManual)
+        {
+            Mapeador.AtualizeCheckOut(CodigoTarefaInterno, DataCheckOut, DistanciaLocalCheckOut, OperacaoCheckOut, CheckOutManual);
+        }
+
+        public void AtualizeCheckOutSalvoServidor(int CodigoTarefaInterno)
+        {
+            Mapeador.AtualizeCheckOutSalvoServidor(CodigoTarefaInterno);
+        }
+
+        public void AtualizeCheckinAlteradoViaWeb(long codigoTarefa, DateTime dataCheckin)
+        {
+            Mapeador.AtualizeCheckinAlteradoViaWeb(codigoTarefa, dataCheckin);
+        }
+
+        public void AtualizeCheckoutAlteradoViaWeb(long codigoTarefa, DateTime dataCheckout)
+        {
+            Mapeador.AtualizeCheckoutAlteradoViaWeb(codigoTarefa, dataCheckout);
+        }
+
+        public void AtualizeClassificacaoPeriodicidade(long tarefaCodigo, int classificacaoPeriodicidade)
+        {
+            Mapeador.AtualizeClassificacaoPeriodicidade(tarefaCodigo, classificacaoPeriodicidade);
+        }
+
+        public void AtualizeCodigoExternoTarefa(long tarefaCodigo, string codigoExterno)
+        {
+            Mapeador.AtualizeCodigoExternoTarefa(tarefaCodigo, codigoExterno);
+        }
+
+        public void AtualizeCodigoTarefaNaPausa(int codigoInternoPausa, int codigoTarefaInterno, long codigoTarefa)
+        {
+            Mapeador.AtualizeCodigoTarefaNaPausa(codigoInternoPausa, codigoTarefaInterno, codigoTarefa);
+        }
+
+        public void AtualizeCodigoTarefaNoAnexo(int codigoInternoAnexo, int codigoTarefaInterno, long codigoTarefa)
+        {
+            Mapeador.AtualizeCodigoTarefaNoAnexo(codigoInternoAnexo, codigoTarefaInterno, codigoTarefa);
+        }
+
+        public void AtualizeCodigosTarefasDeEquipamentosVinculados()
+        {
+            Mapeador.AtualizeCodigosTarefasDeEquipamentosVinculados();
+        }
+
+        public void AtualizeDeslocamentoAlteradoViaWeb(long codigoTarefa, DateTime dataUltimoDeslocamento)
+        {
+            Mapeador.AtualizeDeslocamentoAlteradoViaWeb(codigoTarefa, dataUltimoDeslocamento);
+        }
+
+        public void AtualizeDeslocamentoSalvoServer(int CodigoTarefaInterno)
+        {
+            Mapeador.AtualizeDeslocamentoSalvoServer(CodigoTarefaInterno);
+        }
+
+        public void AtualizeDuracaoAlteradoViaWeb(long codigoTarefa, DateTime duracao)
+        {
+            Mapeador.AtualizeDuracaoAlteradoViaWeb(codigoTarefa, duracao);
+        }
+
+        public void AtualizeKmSyncServidor(long CodigoTarefaAbs)
+        {
+            Mapeador.AtualizeKmSyncServidor(CodigoTarefaAbs);
+        }
+
+        public void AtualizeKmTarefa(int CodigoInterno, double Km)
+        {
+            Mapeador.AtualizeKmTarefa(CodigoInterno, Km);
+        }
+
+        public void AtualizeKmTarefa(long CodigoAbs, double Km)
+        {
+            Mapeador.AtualizeKmTarefa(CodigoAbs, Km);
+        }
+
+        public void AtualizeLegendaAtualizada(long CodigoAbsAnexo)
+        {
+            Mapeador.AtualizeLegendaAtualizada(CodigoAbsAnexo);
+        }
+
+        public void AtualizeLegendaFotoTarefa(AnexoTarefa anexo)
+        {
+            Mapeador.AtualizeLegendaFotoTarefa(anexo);
+        }
+
+        public void AtualizeNomeArquivoTemporarioAnexo(int CodigoInternoAnexo, string NomeArquivoTemp)
+        {
+            Mapeador.AtualizeNomeArquivoTemporarioAnexo(CodigoInternoAnexo, NomeArquivoTemp);
+        }
+
+        public void AtualizePausaViaWeb(List<ObjetosJSON.PauseTarefaApp> pausas)
+        {
+            Mapeador.AtualizePausaViaWeb(pausas);
+        }
+
+        public void AtualizePrioridadeTarefa(long CodigoAbsTarefa, int Prioridade)
+        {
+            Mapeador.AtualizePrioridadeTarefa(CodigoAbsTarefa, Prioridade);
+        }
+
+        public void AtualizeRegistroEmailSync(int CodigoApp)
+        {
+            Mapeador.AtualizeRegistroEmailSync(CodigoApp);
+        }
+
+        public void AtualizeStatusEnvioAnexo(int CodigoInternoAnexo, bool Enviando)
+        {
+            Mapeador.AtualizeStatusEnvioAnexo(CodigoInternoAnexo, Enviando);
+        }
+
+        public void AtualizeSyncEntregue(int CodigoInternoTarefa)
+        {
+            Mapeador.AtualizeSyncEntregue(CodigoInternoTarefa);
+        }
+
+        public void AtualizeSyncTarefa(int CodigoTarefaInterno, Enumeradores.SyncTarefa Sync, bool Enviando = false)
+        {
+            Mapeador.AtualizeSyncTarefa(CodigoTarefaInterno, Sync, Enviando);
+        }
+
+        public void AtualizeSyncVisualizacao(int CodigoInternoTarefa)
+        {
+            Mapeador.AtualizeSyncVisualizacao(CodigoInternoTarefa);
+        }
+
+        public void AtualizeTarefaAbertaNoLocalSalvaNoServer(int CodigoTarefaInterno, int CodigoClienteInterno, long NovoCodigoTarefa, long NovoCodigoCliente, string Endereco, string guid, string chaveAcesso)
+        {
+            Mapeador.AtualizeTarefaAbertaNoLocalSalvaNoServer(CodigoTarefaInterno, CodigoClienteInterno, NovoCodigoTarefa, NovoCodigoCliente, Endereco, guid, chaveAcesso);
+        }
+
+        public void AtualizeTarefaVisualizada(int CodigoInternoTarefa, DateTime DataVisualizacao)
+        {
+            Mapeador.AtualizeTarefaVisualizada(CodigoInternoTarefa, DataVisualizacao);
+        }
+
+        public void AtualizeThumbAnexo(int CodigoInternoAnexo, string Path)
+        {
+            Mapeador.AtualizeThumbAnexo(CodigoInternoAnexo, Path);
+        }
+
+        public void AtualizeTipoCheckInTarefa(long CodigoTarefa, bool CheckInManual, bool CheckoutManual)
+        {
+            Mapeador.AtualizeTipoCheckInTarefa(CodigoTarefa, CheckInManual, CheckoutManual);
+        }
+
+        public void AtualizeUrlAnexo(int CodigoInterno, string Url, string hash)
+        {
+            Mapeador.AtualizeUrlAnexo(CodigoInterno, Url, hash);
+        }
+
+        public void DeletaProdutoTarefa(int codigoInternoTarefa, long codigoTarefa, Guid produtoId)
+        {
+            Mapeador.DeletaProdutoTarefa(codigoInternoTarefa, codigoTarefa, produtoId);
+        }
+
+        public void DeletaServicoTarefa(int codigoInternoTarefa, long codigoTarefa, Guid servicoId)
+        {
+            Mapeador.DeletaServicoTarefa(codigoInternoTarefa, codigoTarefa, servicoId);
+        }
+
+        public void DeleteHistoricoTarefa(long CodigoTarefa)
+        {
+            Mapeador.DeleteHistoricoTarefa(CodigoTarefa);
+        }
+
+        public void DeleteMotivoPausaTarefa(long Codigo)
+        {
+            Mapeador.DeleteMotivoPausaTarefa(Codigo);
+        }
+
+        public void DeletePausa(int codigoInternoTarefa, long codigoPausa)
+        {
+            Mapeador.DeletePausa(codigoInternoTarefa, codigoPausa);
+        }
+
+        public void EditeCategoriaFinanceiraTarefa(CategoriaFinanceiraTarefa categoria)
+        {
+            Mapeador.EditeCategoriaFinanceiraTarefa(categoria);
+        }
+
+        public void ExcluaAnexo(int CodigoInterno)
+        {
+            Mapeador.ExcluaAnexo(CodigoInterno);
+        }
+
+        public void ExcluaCategoriaFinanceiraTarefa(Guid categoriaId)
+        {
+            Mapeador.ExcluaCategoriaFinanceiraTarefa(categoriaId);
+        }
+
+        public void ExcluaCheckListDaTarefa(long CodigoTarefaAbs)
+        {
+            Mapeador.ExcluaCheckListDaTarefa(CodigoTarefaAbs);
+        }
+
+        public void ExcluaTarefa(Tarefa T)
+        {
+            Mapeador.ExcluaTarefa(T);
+        }
+
+        public void ExcluaTipoTarefa(long CodigoTipo)
+        {
+            Mapeador.ExcluaTipoTarefa(CodigoTipo);
+        }
+
+        public void FinalizeTarefaManualmente(long CodigoAbsTarefa)
+        {
+            Mapeador.FinalizeTarefaManualmente(CodigoAbsTarefa);
+        }
+
+        public List<RegistroEmailTarefa> GetEmailsTarefaNaoEnviados()
+        {
+            return Mapeador.GetEmailsTarefaNaoEnviados();
+        }
+
+        public PauseTarefa GetPausa(int CodigoInterno)
+        {
+            return Mapeador.GetPausa(CodigoInterno);
+        }
+
+        public RegistroEmailTarefa GetRegistroEnvioEmail(int CodigoApp)
+        {
+            return Mapeador.GetRegistroEnvioEmail(CodigoApp);
+        }
+
+        public List<Tarefa> GetTodasTarefaParaResponderQuestionario()
+        {
+            return Mapeador.GetTodasTarefaParaResponderQuestionario();
+        }
+
+        public AnexoTarefa ObtenhaAnexo(int CodigoInterno)
+        {
+            return Mapeador.ObtenhaAnexo(CodigoInterno);
+        }
+
+        public AnexoTarefa ObtenhaAnexo(long CodigoABs)
+        {
+            return Mapeador.ObtenhaAnexo(CodigoABs);
+        }
+
+        public List<AnexoTarefa> ObtenhaAnexosExcluidosNaoEnviados()
+        {
+            return Mapeador.ObtenhaAnexosExcluidosNaoEnviados();
+        }
+
+        public List<AnexoTarefa> ObtenhaAnexosNaoEnviados()
+        {
+            return Mapeador.ObtenhaAnexosNaoEnviados();
+        }
+
+        public List<AnexoTarefa> ObtenhaApenasAnexosSync(int CodigoTarefaInterno, Enumeradores.TipoAnexo Tipo)
+        {
+            return Mapeador.ObtenhaApenasAnexosSync(CodigoTarefaInterno, Tipo);
+        }
+
+        public AnexoTarefa ObtenhaAssinatura(int CodigoTarefaInterno)
+        {
+            return Mapeador.ObtenhaAssinatura(CodigoTarefaInterno);
+        }
+
+        public List<Tarefa> ObtenhaCancelamentosDeslocamentosNaoEnviados()
+        {
+            return Mapeador.ObtenhaCancelamentosDeslocamentosNaoEnviados();
+        }
+
+        public CategoriaFinanceiraTarefa ObtenhaCategoriaFinanceiraTarefa(Guid id)
+        {
+            return Mapeador.ObtenhaCategoriaFinanceiraTarefa(id);
+        }
+
+        public List<Tarefa> ObtenhaCheckInsNaoEnviados()
+        {
+            return Mapeador.ObtenhaCheckInsNaoEnviados();
+        }
+
+        public List<Tarefa> ObtenhaCheckOutsNaoEnviados()
+        {
+            return Mapeador.ObtenhaCheckOutsNaoEnviados();
+        }
+
+        public List<int> ObtenhaCodigosDeTarefasPorHoras(int faixaDeHorasLimiteDeHorasParaListagemDeTarefas)
+        {
+            return Mapeador.ObtenhaCodigosDeTarefasPorHoras(faixaDeHorasLimiteDeHorasParaListagemDeTarefas);
+        }
+
+        public List<Tarefa> ObtenhaDeslocamentosNaoEnviados()
+        {
+            return Mapeador.ObtenhaDeslocamentosNaoEnviados();
+        }
+
+        public HistoricoTarefa ObtenhaHistoricoClienteByTarefa(long CodigoTarefa)
+        {
+            return Mapeador.ObtenhaHistoricoClienteByTarefa(CodigoTarefa);
+        }
+
+        public List<Tarefa> ObtenhaKmNaoSync()
+        {
+            return Mapeador.ObtenhaKmNaoSync();
+        }
+
+        public List<AnexoTarefa> ObtenhaLegendasNaoEnviadas()
+        {
+            return Mapeador.ObtenhaLegendasNaoEnviadas();
+        }
+
+        public MotivoPausaTarefa ObtenhaMotivoPausaTarefa(long Codigo)
+        {
+            return Mapeador.ObtenhaMotivoPausaTarefa(Codigo);
+        }
+
+        public List<Tarefa> ObtenhaTarefasByCliente(long CodigoCliente)
+        {
+            return Mapeador.ObtenhaTarefasByCliente(CodigoCliente);
+        }
+
+        public List<Tarefa> ObtenhaTarefasEntreguesNaoSync()
+        {
+            return Mapeador.ObtenhaTarefasEntreguesNaoSync();
+        }
+
+        public List<Tarefa> ObtenhaTarefasNaoVisualizadas(DateTime Data)
+        {
+            return Mapeador.ObtenhaTarefasNaoVisualizadas(Data);
+        }
+
+        public List<Tarefa> ObtenhaTarefasReagendadasNoSync()
+        {
+            return Mapeador.ObtenhaTarefasReagendadasNoSync();
+        }
+
+        public List<Tarefa> ObtenhaTarefasVisualizadasNaoSync()
+        {
+            return Mapeador.ObtenhaTarefasVisualizadasNaoSync();
+        }
+
+        public long ObtenhaUltimoIDHistoricoTarefa(long CodigoCliente, long CodigoEquipamento)
+        {
+            return Mapeador.ObtenhaUltimoIDHistoricoTarefa(CodigoCliente, CodigoEquipamento);
+        }
+
+        public void RemovaTarefaRecorrente(Tarefa T)
+        {
+            Mapeador.RemovaTarefaRecorrente(T);
+        }
+
+        public void RevertaDadosTarefaReagendada(int CodigoInternoTarefa)
+        {
+            Mapeador.RevertaDadosTarefaReagendada(CodigoInternoTarefa);
+        }
+
+        public int SalveAnexo(AnexoTarefa A)
+        {
+            return Mapeador.SalveAnexo(A);
+        }
+
+        public void SalveCategoriaFinanceiraTarefa(CategoriaFinanceiraTarefa categoria)
+        {
+            Mapeador.SalveCategoriaFinanceiraTarefa(categoria);
+        }
+
+        public void SalveHistoricoTarefa(HistoricoTarefa H)
+        {
+            Mapeador.SalveHistoricoTarefa(H);
+        }
+
+        public void SalveMotivoPausaTarefa(MotivoPausaTarefa motivo)
+        {
+            Mapeador.SalveMotivoPausaTarefa(motivo);
+        }
+
+        public void SalveResumoTarefaAppGestor(List<ResumoTarefasAppGestor> Resumo)
+        {
+            Mapeador.SalveResumoTarefaAppGestor(Resumo);
+        }
+
+        public void SalveTagsByAlteracaoTarefa(long CodigoTarefaAbs, List<AssociacaoTagTarefa> Tags)
+        {
+            Mapeador.SalveTagsByAlteracaoTarefa(CodigoTarefaAbs, Tags);
+        }
+
+        public void SetReagendamentoSync(int CodigoInternoTarefa)
+        {
+            Mapeador.SetReagendamentoSync(CodigoInternoTarefa);
+        }
+
+        public void TrateAlteracaoAnexo(List<AnexoTarefa> AnexoAdd, List<AnexoTarefa> AnexoDel)
+        {
+            Mapeador.TrateAlteracaoAnexo(AnexoAdd, AnexoDel);
+        }
+
+        public void UpdateParaDeSugerirQuestionarioPadrao(int CodigoInternoTarefa)
+        {
+            Mapeador.UpdateParaDeSugerirQuestionarioPadrao(CodigoInternoTarefa);
+        }
+        #endregion
     }
 }

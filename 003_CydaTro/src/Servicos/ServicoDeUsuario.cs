@@ -5,6 +5,7 @@ using CydaTro.WebServiceSoap;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using EquipeApp = CydaTro.ObjetosJSON.EquipeApp;
 
 namespace CydaTro.Servicos
 {

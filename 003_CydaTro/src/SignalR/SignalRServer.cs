@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using static Enumeradores;
 using CydaTro.Servicos;
+using Microsoft.AspNet.SignalR.Client;
 
 namespace CydaTro.SignalR
 {

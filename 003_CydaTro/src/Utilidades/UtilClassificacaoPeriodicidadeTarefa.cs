@@ -5,6 +5,8 @@ namespace CydaTro.Utilidades
 {
     public static class UtilClassificacaoPeriodicidadeTarefa
     {
+        public static readonly ClassificacaoPeriodicidade SemPeriodicidade = ClassificacaoPeriodicidade.Padrao;
+
         /// <summary>
         /// Maps a task classification to the periodicities allowed for it. Built once in the static
         /// constructor and shared by all callers.

@@ -20,7 +20,7 @@ namespace CydaTro.BancoDeDados.ScriptsBD
                 {
                     // Only questionnaire attachments marked synced but with an empty Url are
                     // flagged to be sent again.
-                    db.Execute(query, false, string.Empty, true, (int)TipoAnexoTarefa.QuestionarioRealizado);
+                    db.Execute(query, false, string.Empty, true, (int)Enumeradores.TipoAnexo.QuestionarioRealizado);
                 }
             }
             catch (Exception e)

@@ -1,3 +1,4 @@
+using CydaTro;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -126,7 +127,7 @@ namespace FenraVex.Utilidades
 
                 // Anything other than Conectado, including an unknown state, is stored locally
                 // instead of being sent.
-                if (UtilAmbiente.StatusConexaoInternet != StatusConexao.Conectado)
+                if (UtilAmbiente.StatusConexaoInternet != Enumeradores.StatusInternet.Conectado)
                 {
                     // Marker key that flags the stored row as a pending breadcrumb; the name
                     // argument itself is not stored.
@@ -236,7 +237,7 @@ namespace FenraVex.Utilidades
         /// </summary>
         private static void AtualizeBreadCrumb()
         {
-            if (UtilAmbiente.StatusConexaoInternet == StatusConexao.Conectado)
+            if (UtilAmbiente.StatusConexaoInternet == Enumeradores.StatusInternet.Conectado)
             {
                 var mapeadorExcessao = new MapeadorDeExcessao();
                 var listaExcccess = mapeadorExcessao.ObtenhaExcessoesNewRelic();

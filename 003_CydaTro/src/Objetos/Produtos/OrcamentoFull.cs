@@ -220,7 +220,7 @@ namespace CydaTro.Objetos.Produtos
                         // The record stores the size and direction of the change, not the new
                         // quantity: going from 5 to 3 gives Remocao with "2".
                         var QuantidadeDif = produto.Quantidade - item.Quantidade;
-                        Enumeradores.TipoAlteracao TipoDif = QuantidadeDif > 0 ? Enumeradores.TipoAlteracao.Adicao : Enumeradores.TipoAlteracao.Remocao;
+                        Enumeradores.TipoAlteracao TipoDif = QuantidadeDif > 0 ? Enumeradores.TipoAlteracao.Inclusao : Enumeradores.TipoAlteracao.Exclusao;
 
                         LstDif.Add(ProdutoOrcamentoAlteracao.Crie(Original.Orcamento, UserResponsavel, Enumeradores.ColunaAlteracaoOrcamento.QuantidadeProduto, TipoDif, produto.CodigoProduto, Math.Abs(QuantidadeDif).ToString()));
                     }
@@ -266,7 +266,7 @@ namespace CydaTro.Objetos.Produtos
                     if (servico.Quantidade != item.Quantidade)
                     {
                         var QuantidadeDif = servico.Quantidade - item.Quantidade;
-                        Enumeradores.TipoAlteracao TipoDif = QuantidadeDif > 0 ? Enumeradores.TipoAlteracao.Adicao : Enumeradores.TipoAlteracao.Remocao;
+                        Enumeradores.TipoAlteracao TipoDif = QuantidadeDif > 0 ? Enumeradores.TipoAlteracao.Inclusao : Enumeradores.TipoAlteracao.Exclusao;
 
                         LstDif.Add(ProdutoOrcamentoAlteracao.Crie(Original.Orcamento, UserResponsavel, Enumeradores.ColunaAlteracaoOrcamento.QuantidadeServico, TipoDif, 0, Math.Abs(QuantidadeDif).ToString(), "", item.CodigoServico));
                     }

@@ -607,7 +607,7 @@ namespace CydaTro.ScriptsBD.IOS
             var tasks = db.Query<Tarefa>(Sql, DataFrom, DataTo);
             foreach (var task in tasks)
             {
-                db.Execute(@"update tbAnexoTarefa set Sync = ? WHERE CodigoInternoTarefa = ? And TipoAnexo = ?", false, task.CodigoInterno, (int)TiposAnexo.Assinatura);
+                db.Execute(@"update tbAnexoTarefa set Sync = ? WHERE CodigoInternoTarefa = ? And TipoAnexo = ?", false, task.CodigoInterno, (int)Enumeradores.TipoAnexo.Assinatura);
             }
         }
 

@@ -1,3 +1,4 @@
+using CydaTro;
 using System;
 using System.Data.Common;
 using System.Text;
