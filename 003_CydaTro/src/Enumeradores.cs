@@ -254,7 +254,4 @@ public class Enumeradores
     public enum TipoOperacaoEmLote { Altercao = 1, Exclusao };
     public enum OperacaoEmLoteColuna { Finalizar = 1 };
     public enum TipoCampoRelatorio { ImagensComDescricao = (int)TipoResposta.Foto };
-    public enum ConfigItensPerfil { ItemPermissoes = 0, ItemGPS, ItemTermoDeUso, ItemVersoesApp, ItemReportarErros, ItemSincronizarDados, ItemEviarDadosSuporte, ItemStatusInternet, ItemEncerrarApp, ItensXiaomi, ItemPolPrivacidade, ItensPerformance, RecarregarDbDoSns };
-    public enum AcoesCelulaGenerica { ContatosCliente = 0, OrcamentoCliente, EquipamentosCliente, AnotacaoCliente, Historico, AnexoCliente, Observacao };
-    public enum ProdutoDetalhe { Especificacoes = 0, Anexos };
 }
