@@ -1,8 +1,9 @@
 using QuaroTro.Telas.ViewModels;
 using QuaroTro.Util;
-using CydaTro.Util;
+using CydaTro;
 using System;
 using Xamarin.Forms;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.Models
 {

@@ -2,6 +2,8 @@ using System;
 using QuaroTro.Telas.ViewModels;
 using CydaTro.Objetos;
 using Xamarin.Forms;
+using QuaroTro.Recursos;
+using CydaTro;
 
 namespace QuaroTro.Telas.Models
 {

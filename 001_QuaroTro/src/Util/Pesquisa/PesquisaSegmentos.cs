@@ -2,10 +2,9 @@ using QuaroTro.Telas.Models;
 using QuaroTro.Telas.ViewModels.Pesquisa;
 using QuaroTro.Telas.Views;
 using QuaroTro.Telas.Views.Pesquisa;
-using QuaroTro.Util.Servicos;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
-using Enumeradores;
+using static Enumeradores;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -150,7 +149,7 @@ namespace QuaroTro.Util.Pesquisa
 
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await VelneviaNavegacao.Push(new ExplicacaoPage(ExplicacaoApp.Segmento));
+                        await VelneviaNavegacao.Push(new ExplicacaoPage(ExplicacaoApp.SegmentoNaoEncontrado));
                     });
                 }
                 catch (Exception ex)

@@ -1,11 +1,10 @@
-using QuaroTro.Controller.ControllerServicos;
-using QuaroTro.Telas.Controles;
 using QuaroTro.Telas.Models;
 using QuaroTro.Util;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using Xamarin.Forms;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.Componentes.Forms
 {

@@ -11,14 +11,13 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using CydaTro.ObjetosJSON;
 using QuaroTro.Telas.ViewModels.Agenda.Historico;
-using QuaroTro.Extensions;
 using QuaroTro.Util;
 using QuaroTro.Telas.Views.Agenda;
 using QuaroTro.Telas.Views.Agenda.Historico;
 using QuaroTro.Telas.ViewModels.Login;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Telas.ViewModels.Clientes;
-using CydaTro.Objetos.HelperObjetos;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Agenda
 {
@@ -125,7 +124,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
         public void Reload(Enumeradores.Reload r, object o)
         {
-            if (r==Enumeradores.Reload.TAREFA)
+            if (r==Enumeradores.Reload.Tarefa)
             {
                 // Not awaited; a refresh already in progress makes this call return at once.
                 RefreshTarefasAsync();
@@ -255,7 +254,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 if (HistoricoTarefa != null)
                 {
                     await UpdateFiltroAsync(this.Filtro);
-                    VelneviaNavegacao.Reload(Enumeradores.Reload.TAREFA);
+                    VelneviaNavegacao.Reload(Enumeradores.Reload.Tarefa);
                 }
             }
             catch (Exception e)
@@ -275,7 +274,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 // Incremented before loading; with LimpaView false the page is not reset to zero.
                 Filtro.Paginacao++;
                 // The busy indicator is skipped on Android while paging, and set on other systems.
-                await Inicie(false, (UtilAmbiente.SistemaOperacional == Enumeradores.SO.ANDROID));
+                await Inicie(false, (UtilAmbiente.SistemaOperacional == Enumeradores.SO.Android));
             }
             finally
             {

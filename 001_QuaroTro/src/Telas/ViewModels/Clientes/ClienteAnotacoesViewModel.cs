@@ -12,7 +12,6 @@ using QuaroTro.Util;
 using QuaroTro.Telas.ViewModels.Clientes;
 using QuaroTro.Telas.Views.Cliente;
 using System.Collections.Generic;
-using QuaroTro.Telas.ViewModels.Calendario;
 
 namespace QuaroTro.Telas.ViewModels.Clientes
 {
@@ -104,7 +103,7 @@ namespace QuaroTro.Telas.ViewModels.Clientes
                 {
                     try
                     {
-                        List<AnotacaoCliente> anotacoes = ServicoDeCliente.ObtenhaServico().ObtenhaAnotacoes(Cliente.CodigoAbsoluto, Enumeradores.FiltroTipoAnotacao.TODAS, Paginacao, "");
+                        List<AnotacaoCliente> anotacoes = ServicoDeCliente.ObtenhaServico().ObtenhaAnotacoes(Cliente.CodigoAbsoluto, Enumeradores.FiltroTipoAnotacao.Todas, Paginacao, "");
                         if (anotacoes.Count > 0)
                         {
                             // Advanced only when a page returned items, so an empty page is asked

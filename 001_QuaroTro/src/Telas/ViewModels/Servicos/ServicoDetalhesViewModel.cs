@@ -2,21 +2,17 @@ using System;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using QuaroTro.Telas.Models;
-using QuaroTro.Telas.Views.FiltroPersonalizado;
 using QuaroTro.Telas.Views.Servicos;
 using QuaroTro.Util;
 using CydaTro;
 using CydaTro.Servicos;
-using FenraVex.Helpers;
 using FenraVex.Utilidades;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
-using static Static_Api_Mobile_Util.Enumeradores;
+using static Enumeradores;
 using System.Linq;
-using QuaroTro.Telas.ViewModels.Popup;
-using FontAwesome = QuaroTro.Util.FontAwesome;
-using Aviso_Models;
+using FontAwesome = QuaroTro.Recursos.FontAwesome;
 
 namespace QuaroTro.Telas.ViewModels.Servicos
 {
@@ -351,8 +347,8 @@ namespace QuaroTro.Telas.ViewModels.Servicos
             // and 1 is a percentage. The same codes are used by AlteraIconeDesconto and
             // TrateDesconto.
             ItemPopup result = await UtilPopup.ShowAsync(new System.Collections.Generic.List<ItemPopup>(){
-                new ItemPopup(0, FontAwesome.FAMoney, "Real", "", Enumeradores.IndicadorCellView.Accessory),
-                new ItemPopup(1, FontAwesome.FAMoney, "Porcentagem", "", Enumeradores.IndicadorCellView.Accessory)
+                new ItemPopup(0, FontAwesome.FAMoney, "Real", "", Enumeradores.IndicadorCellView.Go),
+                new ItemPopup(1, FontAwesome.FAMoney, "Porcentagem", "", Enumeradores.IndicadorCellView.Go)
             }, "Tipo de desconto");
 
             // A null result means the popup was dismissed, so the current discount type is kept.

@@ -8,6 +8,7 @@ using System.IO;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.Views.Agenda.Relatorio.Questionario
 {
@@ -61,7 +62,7 @@ namespace QuaroTro.Telas.Views.Agenda.Relatorio.Questionario
                         // successful download the local path is stored on the answer and saved, so
                         // later opens skip the download.
                         var rDownload = await UtilAwsS3.Download(RespostaAtual.DescricaoResposta, "");
-                        if (rDownload.Retorno == Enumeradores.RetornoDownload.Sucesso)
+                        if (rDownload.Retorno == Enumeradores.RetornoDownload.Ok)
                         {
                             RespostaAtual.PathFoto = rDownload.Arquivo;
                             MostreAssinatura(rDownload.Arquivo);
@@ -76,6 +77,13 @@ namespace QuaroTro.Telas.Views.Agenda.Relatorio.Questionario
                 }
             });
             
+        }
+
+        void ConfigueToqueAssinatura()
+        {
+            var toque = new TapGestureRecognizer();
+            toque.Tapped += CliqueAssinatura_Tapped;
+            GestureRecognizers.Add(toque);
         }
 
         private void CliqueAssinatura_Tapped(object s, EventArgs e) => AssineOuLimpe();

@@ -1,6 +1,7 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.Views.Agenda.Relatorio.Questionario
 {
@@ -27,6 +28,20 @@ namespace QuaroTro.Telas.Views.Agenda.Relatorio.Questionario
 
             ConfigureToqueSim();
             ConfigureToqueNao();
+        }
+
+        void ConfigureToqueSim()
+        {
+            var toque = new TapGestureRecognizer();
+            toque.Tapped += Sim_Tapped;
+            @true.GestureRecognizers.Add(toque);
+        }
+
+        void ConfigureToqueNao()
+        {
+            var toque = new TapGestureRecognizer();
+            toque.Tapped += Nao_Tapped;
+            @false.GestureRecognizers.Add(toque);
         }
 
         private void TrateSim() => CheckResposta(true);
