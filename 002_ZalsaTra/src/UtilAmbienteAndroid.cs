@@ -210,7 +210,7 @@ public static class UtilAmbienteAndroid
 
             // A service context skips the location request and the service start.
             if (Contexto != ContextoStartAmbienteAndroid.ViaServico)
-                CentralDeEventos.LanceEventoSolicitacaoLocalizacao(Enumeradores.RazaoSolicitacaoPosicao.Outros);
+                CentralDeEventos.LanceEventoSolicitacaoLocalizacao(Enumeradores.RazaoSolicitacaoPosicao.InicioApp);
 
             // Set before LanceEventoAppIniciado, so listeners already see the environment as
             // started.

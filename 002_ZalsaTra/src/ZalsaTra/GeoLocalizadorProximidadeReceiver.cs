@@ -35,7 +35,7 @@ namespace ZalsaTra
                     // or check-out.
                     if (tarefa.MonitoraProximidadeCheckin || tarefa.MonitoraProximidadeCheckout)
                     {
-                        CentralDeEventos.LanceEventoSolicitacaoLocalizacao(Enumeradores.RazaoSolicitacaoPosicao.Outros);
+                        CentralDeEventos.LanceEventoSolicitacaoLocalizacao(Enumeradores.RazaoSolicitacaoPosicao.Proximo);
                     }
                 }
                 catch (Exception)

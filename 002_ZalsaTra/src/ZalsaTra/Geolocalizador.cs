@@ -147,24 +147,24 @@ namespace ZalsaTra
 
                 bool GpsPermitido = await UtilPermissao.Instancia.Pode<LocationPermission>(Permission.Location);
                 string StatusPermissao = GpsPermitido ? "Permitido" : "Não permitido";
-                Enumeradores.IndicadorCellView IndicadorPermissao = GpsPermitido ? Enumeradores.IndicadorCellView.Check : Enumeradores.IndicadorCellView.Inconsistencia;      
+                Enumeradores.IndicadorCellView IndicadorPermissao = GpsPermitido ? Enumeradores.IndicadorCellView.Sucesso : Enumeradores.IndicadorCellView.Erro;      
                 CelulaGenericaViewModel ItemPermissao = UtilCelula.Instancia.CrieCelulaGenerica("", "Permissão do GPS", StatusPermissao, 1, IndicadorPermissao);
 
                 string Status = "";
-                var Indicador = Enumeradores.IndicadorCellView.Nenhum;
+                var Indicador = Enumeradores.IndicadorCellView.Normal;
                 switch (GpsForms.Instancia.GpsOperacao)
                 {
                     case Enumeradores.OperacaoGps.AltaPrecisao:
                         Status = "Ativo";
-                        Indicador = Enumeradores.IndicadorCellView.Check;
+                        Indicador = Enumeradores.IndicadorCellView.Sucesso;
                         break;
                     case Enumeradores.OperacaoGps.BaixaPrecisao:
                         Status = "Ativo em baixa precisão";
-                        Indicador = Enumeradores.IndicadorCellView.Inconsistencia;
+                        Indicador = Enumeradores.IndicadorCellView.Erro;
                         break;
                     case Enumeradores.OperacaoGps.Inativo:
                         Status = "Inativo";
-                        Indicador = Enumeradores.IndicadorCellView.Inconsistencia;
+                        Indicador = Enumeradores.IndicadorCellView.Erro;
                         break;
                 }
 

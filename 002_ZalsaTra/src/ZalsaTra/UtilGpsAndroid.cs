@@ -383,10 +383,10 @@ namespace ZalsaTra
                 // unprocessed.
                 switch (RetVal.Acao)
                 {
-                    case Enumeradores.AcaoValidacaoPosicao.ProcessaApenasTarefas:
+                    case Enumeradores.AcaoValidacaoPosicao.RastreiaTarefas:
                         UtilGps.ProcesseTarefas(RetVal.MelhorPosicao, UtilGpsAndroid.Operacao);
                         break;
-                    case Enumeradores.AcaoValidacaoPosicao.ProcessaGeral:
+                    case Enumeradores.AcaoValidacaoPosicao.RegistroDePonto:
                         await UtilGps.ProcesseAssync(RetVal.MelhorPosicao, UtilGpsAndroid.Operacao);
                         break;
                 }

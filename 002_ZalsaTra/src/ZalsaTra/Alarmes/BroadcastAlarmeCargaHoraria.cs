@@ -60,35 +60,35 @@ namespace ZalsaTra.Alarmes
             // Each handler first schedules the next alarm for its stage, then asks for a location
             // and then publishes the stage.
             UtilAlarme.ConfigureAlarmesCargaHoraria(CargaHoraria.Inicio);
-            CentralDeEventos.LanceEventoSolicitacaoLocalizacao(RazaoSolicitacaoPosicao.Outros);
+            CentralDeEventos.LanceEventoSolicitacaoLocalizacao(RazaoSolicitacaoPosicao.ResetCargaHorariaPorAlarme);
             CentralDeEventos.LanceEventoCargaHoraria(CargaHoraria.Inicio);
         }
 
         private void TrateAlarmeInicioIntervalo()
         {
             UtilAlarme.ConfigureAlarmesCargaHoraria(CargaHoraria.InicioIntervalo);
-            CentralDeEventos.LanceEventoSolicitacaoLocalizacao(RazaoSolicitacaoPosicao.Outros);
+            CentralDeEventos.LanceEventoSolicitacaoLocalizacao(RazaoSolicitacaoPosicao.ResetCargaHorariaPorAlarme);
             CentralDeEventos.LanceEventoCargaHoraria(CargaHoraria.InicioIntervalo);
 
         }
         private void TrateAlarmeFimIntervalo()
         {
             UtilAlarme.ConfigureAlarmesCargaHoraria(CargaHoraria.FimIntervalo);
-            CentralDeEventos.LanceEventoSolicitacaoLocalizacao(RazaoSolicitacaoPosicao.Outros);
+            CentralDeEventos.LanceEventoSolicitacaoLocalizacao(RazaoSolicitacaoPosicao.ResetCargaHorariaPorAlarme);
             CentralDeEventos.LanceEventoCargaHoraria(CargaHoraria.FimIntervalo);
         }
 
         private void TrateAlarmeFimCargaHoraria()
         {
             UtilAlarme.ConfigureAlarmesCargaHoraria(CargaHoraria.Fim);
-            CentralDeEventos.LanceEventoSolicitacaoLocalizacao(RazaoSolicitacaoPosicao.Outros);
+            CentralDeEventos.LanceEventoSolicitacaoLocalizacao(RazaoSolicitacaoPosicao.ResetCargaHorariaPorAlarme);
             CentralDeEventos.LanceEventoCargaHoraria(CargaHoraria.Fim);
         }
 
         private void TrateAlarmeMeiaNoite()
         {
             UtilAlarme.ConfigureAlarmesCargaHoraria(CargaHoraria.MeiaNoite);
-            CentralDeEventos.LanceEventoSolicitacaoLocalizacao(RazaoSolicitacaoPosicao.Outros);
+            CentralDeEventos.LanceEventoSolicitacaoLocalizacao(RazaoSolicitacaoPosicao.ResetCargaHorariaPorAlarme);
             CentralDeEventos.LanceEventoCargaHoraria(CargaHoraria.MeiaNoite);
             // At midnight the stored attachments are also cleared and a sync is requested.
             AmbienteForms.Instancia.LimpeAnexos();

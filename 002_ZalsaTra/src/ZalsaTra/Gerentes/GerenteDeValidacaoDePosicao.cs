@@ -41,24 +41,24 @@ namespace ZalsaTra.Gerentes
                         Gps PosicaoToSend = Gps == null ? NovaPosicao : Gps;
                         // A null from the vote means the majority rejected the task action, so the
                         // action is Enviar with the raw fix.
-                        AcaoValidacaoPosicao Acao = Gps == null ? AcaoValidacaoPosicao.ProcessaGeral : AcaoValidacaoPosicao.ProcessaApenasTarefas;
+                        AcaoValidacaoPosicao Acao = Gps == null ? AcaoValidacaoPosicao.Enviar : AcaoValidacaoPosicao.Atualizar;
                         TrySetResultado(ref Resultado, Acao, ValidacaoGeral, PosicaoToSend);
                     }
                     else
                     {
                         // Invalida turns GPS off; any other failed result only updates.
-                        AcaoValidacaoPosicao Acao = ValidacaoGeral == RetornoValidacaoPosicao.VelocidadeEstranha ? AcaoValidacaoPosicao.SemAcao : AcaoValidacaoPosicao.ProcessaApenasTarefas;
+                        AcaoValidacaoPosicao Acao = ValidacaoGeral == RetornoValidacaoPosicao.Invalida ? AcaoValidacaoPosicao.Desligar : AcaoValidacaoPosicao.Atualizar;
                         TrySetResultado(ref Resultado, Acao, ValidacaoGeral, NovaPosicao);
 
                     }
                 }
                 else
-                    TrySetResultado(ref Resultado, AcaoValidacaoPosicao.ProcessaGeral, ValidacaoGeral);
+                    TrySetResultado(ref Resultado, AcaoValidacaoPosicao.Enviar, ValidacaoGeral);
             }
             catch (Exception e)
             {
 
-                TrySetResultado(ref Resultado, AcaoValidacaoPosicao.ProcessaGeral, ValidacaoGeral);
+                TrySetResultado(ref Resultado, AcaoValidacaoPosicao.Enviar, ValidacaoGeral);
             }
 
             return await Resultado.Task;
@@ -100,8 +100,8 @@ namespace ZalsaTra.Gerentes
             {
                 // Open actions use the check-in radius and close actions use the check-out radius;
                 // any other action does not vote.
-                if ((TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.RegistrarChegada) ||
-                (TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.RegistrarCheckin))
+                if ((TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.AbrirPorProximidadeManual) ||
+                (TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.AbrirPorProximidadeAutomatico))
                 {
                     bool EstaNoRaio = UtilGps.EstaNoRaioDeCheckIn(GpsValidar.Latitude, GpsValidar.Longitude, TaskImpactada.Task.Latitude, TaskImpactada.Task.Longitude);
                     if (EstaNoRaio)
@@ -109,8 +109,8 @@ namespace ZalsaTra.Gerentes
                     else
                         QtdeNao++;
                 }
-                else if ((TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.RegistrarCheckout) ||
-                        (TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.RegistrarSaida))
+                else if ((TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.FinalizarPorProximidadeAutomatico) ||
+                        (TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.FinalizarPorProximidadeManual))
                 {
                     bool EstaNoRaio = UtilGps.EstaNoRaioDeCheckOut(GpsValidar.Latitude, GpsValidar.Longitude, TaskImpactada.Task.Latitude, TaskImpactada.Task.Longitude);
                     if (EstaNoRaio)
