@@ -51,8 +51,7 @@ namespace Pacotes
             Leituras.Entregue(texto);
         }
 
-        internal static string PastaDados =>
-            Environment.GetEnvironmentVariable("QUAROTRO_DADOS") ?? Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+        internal static string PastaDados => Android.Hospedeiro.PastaDados;
 
         internal static void Abra(Dialogo dialogo)
         {

@@ -105,7 +105,7 @@ namespace Plugin.Media
             /// <summary>Into the app's external Pictures folder, as the package does on Android.</summary>
             static MediaFile Traga(string origem, string pasta, PickMediaOptions options)
             {
-                var destino = Path.Combine(Telefone.PastaDados, "externo", "files", "Pictures", pasta);
+                var destino = Path.Combine(Android.App.Application.Context.GetExternalFilesDir(Android.OS.Environment.DirectoryPictures).Path, pasta);
                 Directory.CreateDirectory(destino);
                 destino = Path.Combine(destino, "IMG_" + DateTime.Now.ToString("yyyyMMdd_HHmmss_fff") + ".jpg");
 
