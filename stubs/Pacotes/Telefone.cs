@@ -59,13 +59,12 @@ namespace Pacotes
             Notifique();
         }
 
-        internal static bool Feche(Dialogo dialogo)
+        internal static void Feche(Dialogo dialogo)
         {
             bool estava;
             lock (Trava) estava = dialogos.Remove(dialogo);
             if (estava)
                 Notifique();
-            return estava;
         }
 
         internal static void Mostre(string aviso)
