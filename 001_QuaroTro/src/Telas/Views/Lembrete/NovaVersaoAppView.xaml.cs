@@ -1,4 +1,3 @@
-using QuaroTro.Telas.Resources;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,4 +1,3 @@
-using QuaroTro.Telas.Resources;
 using QuaroTro.Telas.ViewModels.Mapa;
 using System;
 using Xamarin.Forms;
