@@ -1,4 +1,3 @@
-using QuaroTro.Resources.Styles;
 using QuaroTro.Telas.Componentes.Forms;
 using QuaroTro.Telas.ViewModels.ViewModelComponente;
 using QuaroTro.Util;

@@ -1,4 +1,3 @@
-using QuaroTro.Resources;
 using QuaroTro.Telas.ViewModels.ViewModelComponente;
 using System.Collections.Generic;
 using System.Collections.Specialized;

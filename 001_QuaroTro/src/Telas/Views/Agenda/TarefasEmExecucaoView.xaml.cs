@@ -1,5 +1,3 @@
-using QuaroTro.Recursos.Idioma;
-using QuaroTro.Servicos.Apis;
 using QuaroTro.Telas.Models;
 using QuaroTro.Telas.ViewModels;
 using QuaroTro.Telas.ViewModels.Agenda;

@@ -1,6 +1,5 @@
 using QuaroTro.Telas.Models;
 using QuaroTro.Telas.ViewModels.Configuracoes;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

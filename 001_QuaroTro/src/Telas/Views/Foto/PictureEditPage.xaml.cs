@@ -1,7 +1,6 @@
 using QuaroTro.Telas.ViewModels;
 using CydaTro.Objetos;
 using System.Collections.Generic;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,7 +1,5 @@
 using QuaroTro.Telas.Models;
-using QuaroTro.Telas.Resources;
 using QuaroTro.Telas.ViewModels.Lembrete;
-using ImageCircle.Forms.Plugin.Abstractions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

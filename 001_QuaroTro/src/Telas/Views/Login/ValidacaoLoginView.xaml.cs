@@ -1,4 +1,3 @@
-using QuaroTro.Telas.Resources;
 using QuaroTro.Telas.ViewModels.Login;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,6 +1,5 @@
 using QuaroTro.Telas.Models;
 using QuaroTro.Telas.ViewModels.Mapa;
-using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,9 +1,5 @@
-using QuaroTro.Shared.Servicos.Traducao;
-using QuaroTro.Telas.Fabricas;
 using QuaroTro.Telas.Models;
-using QuaroTro.Telas.Models.Enums;
 using QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario;
-using CydaTro.Forms.Controles.Arquivos;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,5 +1,4 @@
 using QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario;
-using QuaroTro.Model.DTO.Responses._11_Questionario;
 using System;
 using System.ComponentModel;
 using System.Linq;
@@ -8,36 +7,13 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using UtilPadAssinatura = QuaroTro.UtilUx.UtilPadAssinatura;
 using CydaTro.Objetos;
-using CydaTro.Widgets;
-using CydaTro.Interfaces;
-using QuaroTro.Telas.Componentes.Listas.TarefaOrdenacao;
-using QuaroTro.Telas.Componentes.Hyperlink;
 using QuaroTro.Telas.Componentes.Forms;
 using Xamarin.Essentials;
-using QuaroTro.Telas.Views.Compartilhar;
 using QuaroTro.Telas.ViewModels.Agenda.Relatorio;
-using QuaroTro.Resources.Mensagens;
 using QuaroTro.Telas.Componentes;
-using QuaroTro.Telas.UserControll;
-using QuaroTro.UtilUx.Controles;
-using QuaroTro.Telas.Views.Agenda.Acoes;
-using QuaroTro.Telas.Views.Assinatura;
-using QuaroTro.Resources.Idiomas;
-using QuaroTro.Model.DTO.Enums;
-using QuaroTro.Resources.Imagens;
-using QuaroTro.Model.DTO.Responses._2_Agenda._3_Tarefa;
 using System.Text.Json;
-using QuaroTro.Resources;
 using QuaroTro.Telas.ViewModels;
-using QuaroTro.Model.Controladores;
-using QuaroTro.Telas.UserControll.Twilio;
-using QuaroTro.Model.Exceptions;
-using QuaroTro.Resources.Configs.Constantes;
-using QuaroTro.Services.EntidadesServices._2_AgendaServices;
 using QuaroTro.UtilUx;
-using QuaroTro.Telas.UserControll.QuestionarioResponse;
-using QuaroTro.Resources.Configs;
-using QuaroTro.Resources.Configs.Exceptions;
 
 namespace QuaroTro.Telas.Views.Agenda.Relatorio.Questionario
 {

@@ -1,16 +1,10 @@
 using System;
 using System.Threading.Tasks;
-using QuaroTro.Modelos.Enuns.Gerais;
-using QuaroTro.Telas.Componentes.Telas;
 using QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using CydaTro.Objetos;
 using System.Linq;
-using Xamarin.Forms.Markup;
-using CydaTro.Enum;
-using static QuaroTro.Modelos.Enuns.AppComponenteContencao;
-using QuaroTro.Telas.Componentes.Telas.Agenda.Relatorio;
 using QuaroTro.Telas.Componentes.Forms;
 using QuaroTro.UtilUx;
 
