@@ -11,6 +11,9 @@ using CydaTro.Objetos;
 using System.Collections.Generic;
 using QuaroTro.UtilUx;
 using QuaroTro.Telas.ViewModels.Produto;
+using QuaroTro.Recursos;
+using CydaTro;
+using QuaroTro;
 
 public class UtilOrcamento
 {

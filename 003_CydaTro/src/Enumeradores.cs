@@ -17,7 +17,7 @@ public class Enumeradores
     public enum StartServicoVelnevia { InicioServico = 1, NovaTarefa, SolPosicao, AltCargaHoraria, SolStatusGeral, AlteracaoConfig, AltTipoCheckin, LogOff };
     public enum ItemConfigGeral { UtilizaProviderGps = 1, NotificaMsgGrupo };
     public enum SO { Android = 1, IOS };
-    public enum IndicadorCellView { Nenhum = 0, Go, Online, Info, Inconsistencia, Check, Download, Upload, Close };
+    public enum IndicadorCellView { Nenhum = 0, Go, Online, Info, Inconsistencia, Check, Download, Upload, Close, Sucesso, Erro, Normal };
     public enum Reload { Tarefa = 1, Questionario, Orcamento, Equipamento, AgendaGestor };
     public enum MenuSobreTarefa { Nenhum = 0, Sobre, Execucao, PalavrasChave, Sincronia };
     public enum AcaoAjudaTaskCheckinOut { ExplicaTarefaFinalizada = 0, ExplicaTarefaForaData, ValidaCheckInAuto, ValidaCheckinManual, ValidaCheckoutAuto, ValidaCheckoutManual };
@@ -44,7 +44,7 @@ public class Enumeradores
     /// </summary>
     public enum ColunasTbUsuario { Nenhuma = 0, Nome, Cargo, Foto, TipoCheckInCheckOut, TipoUsuario, PrecisaGps, TempoGps, AbrirTarefaLocal, PegarFotosGaleria, Logout, PontoBase, RaioCheckin, RaioCheckout, EditarTarefaCheckOut, UtilizaDeslocamento, IndisponivelParaExecutarTarefas, PodeAlterarPontoBase, PodeReagendarTarefa, PodeCriarCliente, VelneviaServiceAtivo, Contato, Email, Login, CodigoExterno, VelneviaBasic, ReloadSNS, PodePausarTarefa, PodeCriarClienteSemEndereco, PodeFazerCheckinComCheckoutManualPendente, PodeFazerCheckoutManualComPendencias, VisualizaContatoCliente, TiposDeTarefa, PodeEditarTarefa, PodeExcluirTarefa, PodeVisualizaValoresProdutosServicos, PodePreencherRelatorioSemCheckin, PodeCriarFatura, PodeEditarFatura, PodeVisualizarFatura, PodeExcluirFatura, PodeReceberPagamentoFatura, PodeCriarNotasFiscais, PodeEditarNotasFiscais, PodeVisualizarNotasFiscais, PodeExcluirNotasFiscais, PodeTransmitirNotasFiscais, PodeCancelarNotasFiscais, PodeEditarEnderecoCliente, PodeMovimentarEstoqueDaEmpresa, PodeEnviarOSPeloApp, PodeCompartilharOrcamento = 56, PodeFazerCheckInManualForaDoDiaAgendado = 58};
     public enum ContextoNovoOrcamento { ViaTarefa = 0, ViaCliente, Avulso, None };
-    public enum ContextoStartAmbienteAndroid { ViaApp = 1, ViaServico, ViaBoot };
+    public enum ContextoStartAmbienteAndroid { ViaApp = 1, ViaServico, ViaBoot, ApenasExecucao };
     public enum Fonte { AwesomeRegular = 1, AwesomeBold, ExoBold, ExoRegular };
     /// <summary>
     /// The DadosVet enums give positions in a flat array, which is why they start at 0; the
@@ -70,7 +70,7 @@ public class Enumeradores
     public enum DadosVetCargaHoraria { Codigo = 0, Dia, Inicio, Fim, IniIntervalo, FimIntervalo };
     public enum TipoResposta { Texto = 1, Numero, Booleano, Monetario, Data, Itens, CpfouCnpj, Hora, ItensME, AreaDeTexto, Assinatura, Foto};
     public enum CargaHoraria { Inicio = 1, InicioIntervalo, FimIntervalo, Fim, MeiaNoite };
-    public enum StatusInternet { Conectado = 0, ApenasLocal, AguardandoLogin, SemInternet, Desconhecido };
+    public enum StatusInternet { Conectado = 0, ApenasLocal, AguardandoLogin, SemInternet, Desconhecido, Ruim, Regular };
     /// <summary>
     /// Desconhecido = 0 makes the default value of an unset field read as unknown.
     /// </summary>
@@ -92,6 +92,7 @@ public class Enumeradores
                                         FimDownloadTiposDeDespesa, FimDownloadTiposDeTarefa, FimDownloadQuestionarios, FimDownloadTarefas, FimDownloadDespesas, FimDownloadTags,
                                         LogoutUserExcluido, LogoutByAdmin, FimDownloadProdutos, FimDownloadEquipamentos, FimDownloadOrcamentos, CustomNotificacaoVelnevia, ChatMensagemPrivada,
                                         ChatMensagemGrupo, MudancaEtapaOrcamento, AlteracaoGeralOrcamento, ExclusaoOrcamento, NovoOrcamento, EquipamentoAtribuido, EquipamentoTarefa, TarefaEnviadaPorEmail
+                                        , DespesaApagada, GedNovoPedidoPecas
     };
     /// <summary>
     /// Implicit numbering from NovaTarefa = 1, so the position of each member is its value; new
@@ -109,8 +110,8 @@ public class Enumeradores
     public enum DetalheCliente { Sobre = 0, Estatisticas, Anotacoes, NovaTarefa, Anexo };
     public enum AnexoPara { Tarefa = 1, Despesa, Cliente, VelneviaCS, Usuario, Produto, Equipamento, Desk, DeskTicket, DeskPaginaSol, RelatorioDesk, Temp, BdApp, LogIntegracao, AusenciaTarefa };
     public enum ContextoValidacaoPosicaoSafe { Rastreio = 1, SolicitacaoDePosicao };
-    public enum AcaoValidacaoPosicao { SemAcao = 0, ProcessaGeral, ProcessaApenasTarefas };
-    public enum RetornoValidacaoPosicao { VelocidadeEstranha = 1, ProximoDemais, Ok, SemPosicao, ExcessaoProcessamento };
+    public enum AcaoValidacaoPosicao { SemAcao = 0, ProcessaGeral, ProcessaApenasTarefas, Enviar, Atualizar, Desligar, RastreiaTarefas, RegistroDePonto };
+    public enum RetornoValidacaoPosicao { VelocidadeEstranha = 1, ProximoDemais, Ok, SemPosicao, ExcessaoProcessamento, Invalida };
     public enum Lembretes { NovaVersaoApp = 1, GpsInativo, CheckoutManualPendente, TarefaComPendencia, TarefaEmPausa };
     /// <summary>
     /// Nenhuma = 0, and every later column takes its position in the list as its value, so
@@ -120,7 +121,7 @@ public class Enumeradores
     public enum ModoEconomiaGpsIos { AccuracyThreeKilometers = 1, AccuracyNearestTenMeters, AccuracyKilometer, AccuracyHundredMeters };
     public enum StatusTarefa { Desconhecido = 1, CheckIn, CheckOut, Chegada, Saida, EmDeslocamento, DeslocamentoCancelado, FinalizadaManualmente  };
     public enum PrioridadeTarefa { Desconhecida = 0, Baixa, Media, Alta };
-    public enum EdicaoTarefa { Ok = 1, NaoPodeByFinalizacao, NaoPodeByHistorico };
+    public enum EdicaoTarefa { Ok = 1, NaoPodeByFinalizacao, NaoPodeByHistorico, VaiFinalizarSemPermissaoEdicao };
     public enum OpcaoNovaTarefa { None = 0, TarefaLocal, TarefaClienteEspecifico };
     public enum ValidacaoAberturaTarefa { Ok = 1, TarefaNaMesmaHora, TarefaMesmoIntervalo, IndisponivelParaExecutarTarefas };
     public enum RetornoConexaoSignalR { Conectou = 1, Falhou, JaEstaConectando, JaEstaConectado, EstaReconectando };
@@ -131,7 +132,7 @@ public class Enumeradores
     public enum SignalRState { Connecting = 0, Connected, Reconnecting, Disconnected };
     public enum SyncTarefa { CadastroTarefa = 0, CheckIn, CheckOut, Visualizacao, Recebimento, Chegada, Saida };
     public enum EscolhaItem { PalavraChave = 1, GrupoDeCliente, TipoDeTarefa, Questionario, SegmentoCliente, TipoDespesa };
-    public enum AcaoByPosicaoGps { SemAcao = 0, RegistrarChegada = 1, RegistrarSaida, RegistrarCheckin, RegistrarCheckout };
+    public enum AcaoByPosicaoGps { SemAcao = 0, RegistrarChegada = 1, RegistrarSaida, RegistrarCheckin, RegistrarCheckout, AbrirPorProximidadeManual, AbrirPorProximidadeAutomatico, FinalizarPorProximidadeManual, FinalizarPorProximidadeAutomatico };
     public enum TipoAlteracao { Inclusao = 1, Alteracao, Exclusao, NaoInformado, ExclusaoValores };
     public enum ObrigacaoTipoDeTarefa { Checklist = 1, Relato, Assinatura, Fotos, KmRodado, Email };
     /// <summary>
@@ -148,8 +149,8 @@ public class Enumeradores
     /// </summary>
     public enum OperacaoGps { Desconhecido = 0, Inativo = 1, AltaPrecisao = 2, BaixaPrecisao = 3 };
     public enum ProviderGps { Network = 1, GPS = 2 };
-    public enum ExplicacaoApp { TipoDepesaNaoEncontrado = 0, TipoTarefaNaoEncontrado, QuestionarioNaoEncontrado, SegmentoNaoEncontrado, GrupoDeClienteNaoEncontrado, PosicaoNaoDeterminada, NaoPodeEditarTarefa, ClienteNaoEncontrado, LogoutNegado, TagNaoEncontrda, ItemQuestionarioNaoEncontrado, CategoriaEquipamentoNaoEncontrado, MotivosPausaNaoEncontrado, UserNaoEncontrado, EquipamentoNaoEncontrado, TipoAusenciaNaoEncontrado, CategoriaProdutoNaoEncontrado};
-    public enum RazaoSolicitacaoPosicao { ViaWeb = 1, Alteracoes, Outros };
+    public enum ExplicacaoApp { TipoDepesaNaoEncontrado = 0, TipoTarefaNaoEncontrado, QuestionarioNaoEncontrado, SegmentoNaoEncontrado, GrupoDeClienteNaoEncontrado, PosicaoNaoDeterminada, NaoPodeEditarTarefa, ClienteNaoEncontrado, LogoutNegado, TagNaoEncontrda, ItemQuestionarioNaoEncontrado, CategoriaEquipamentoNaoEncontrado, MotivosPausaNaoEncontrado, UserNaoEncontrado, EquipamentoNaoEncontrado, TipoAusenciaNaoEncontrado, CategoriaProdutoNaoEncontrado, NaoEncontrouCategoriaFinanceira };
+    public enum RazaoSolicitacaoPosicao { ViaWeb = 1, Alteracoes, Outros, InicioApp, BotaoGpsRapido, Proximo, ResetCargaHorariaPorAlarme };
     public enum StatusMsg { Enviando = 1, EntregueNoServidor, EntregueNoDestino, Visualizada };
     public enum SituacaoHub { Reconnected = 1, Reconnecting, ConnectionSlow, Closed, Error };
     public enum TipoMsg { Texto = 0, Audio, Arquivo };
@@ -157,7 +158,7 @@ public class Enumeradores
     public enum DadosVetAnexoCliente { Codigo = 0, CodigoCliente, Data, Url, Nome, CodigoDono, Extensao };
     public enum MovimentacaoEquipamento { Nenhuma = 0, MostrarDetalhesDoEquipamento, AdicionarAoCliente, RemoverDoCliente, Substituir, DevolverBase, AdicionarTarefa, RemoverTarefa, VerQuestionarios };
     public enum ContextoTelaEquipamento { Home = 0, Cliente, Tarefa, Questionario };
-    public enum VinculoEquipamento { Base = 0, Colaborador, Cliente, OutroColaborador, Tarefa, Todos };
+    public enum VinculoEquipamento { Base = 0, Colaborador, Cliente, OutroColaborador, Tarefa, Todos, vazio };
     public enum DadosVetAnotacaoCliente { Codigo = 0, CodigoCliente, CodigoUsuario, Data, Anotacao };
     public enum TipoDeUsuario { Usuario = 1, GestorEquipes, Administrador, AdministradorPrincipal };
     public enum RetornoLogin { UserOuSenhaInvalido = 1, ErroConexaoServer, ContaBloqueada, Ok, EstaLogadoEmOutroAparelho, ContaOnPremise };
@@ -170,7 +171,11 @@ public class Enumeradores
     public enum FiltroTipoAnotacao { ApenasMinhas = 1, Todas };
     public enum TipoAnexo { Assinatura = 1, Foto, Arquivo };
     public enum OrigemImagem { Camera = 1, Galeria };
-    public enum ContextoCriacaoTarefa { ByCliente = 0, ByTarefaNoLocal, ByRetorno, ByNovaTarefaGestor, ByEdicaoGestor };
+    public enum TipoUsuario { Colaborador = 1, GestorDeEquipes, Administrador };
+    public enum ConfigItensPerfil { ItemPermissoes = 0, ItemGPS, ItemTermoDeUso, ItemVersoesApp, ItemReportarErros, ItemSincronizarDados, ItemEviarDadosSuporte, ItemStatusInternet, ItemEncerrarApp, ItensXiaomi, ItemPolPrivacidade, ItensPerformance, RecarregarDbDoSns };
+    public enum AcoesCelulaGenerica { ContatosCliente = 0, OrcamentoCliente, EquipamentosCliente, AnotacaoCliente, Historico, AnexoCliente, Observacao };
+    public enum ProdutoDetalhe { Especificacoes = 0, Anexos };
+    public enum ContextoCriacaoTarefa { ByCliente = 0, ByTarefaNoLocal, ByRetorno, ByNovaTarefaGestor, ByEdicaoGestor, Nenhum, ChecklistPreenchido, TarefaFinalizada };
     public enum PosicaoNotificacao { MensagemPrivada = 1, MensagemGrupo, NovaTarefa, Checkin, Checkout, TarefaExcluida, NovaMsgPrivada, SolicitacaoLogOff, Ultima };
     public enum MotivoLogOff { UsuarioExcluido = 1, SolicitadoAdm, ViaApp };
     public enum AcaoPausaTarefa { Pause = 0, Continue }
@@ -237,4 +242,16 @@ public class Enumeradores
         Enviada,
         Paga
     }
+
+    /// <summary>
+    /// Field of a task named by a remote change (NotificacaoApp.Coluna); same codes as ColunasTbTarefa.
+    /// </summary>
+    public enum CampoTarefa { Orientacao = (int)ColunasTbTarefa.Orientacao, TarefaReagendada = (int)ColunasTbTarefa.Data, Prioridade = (int)ColunasTbTarefa.Prioridade, Finalizacao = (int)ColunasTbTarefa.Finalizacao, TipoTarefaNaTarefa = (int)ColunasTbTarefa.TipoTarefa, KmInformado = (int)ColunasTbTarefa.KmInformado, TipoCheckin = (int)ColunasTbTarefa.TipoCheckIn, AprovacaoReprovacaoKmRodado = (int)ColunasTbTarefa.AprovacaoKm, Anexo = (int)ColunasTbTarefa.Anexo, Tag = (int)ColunasTbTarefa.Tags, AnexoEmFoto = (int)ColunasTbTarefa.Foto, Relato = (int)ColunasTbTarefa.Relato, QuestionarioRespondido = (int)ColunasTbTarefa.RespostaQuestionario, ItemResposta = (int)ColunasTbTarefa.RespostaQuestionarioExcluida, Equipamento = (int)ColunasTbTarefa.Equipamento, CodigoExterno = (int)ColunasTbTarefa.CodigoExterno, TempoDuracao = (int)ColunasTbTarefa.TempoDeDuracaoDaTarefa, QuestionarioComFotoRespondido = (int)ColunasTbTarefa.RespostaQuestionarioComFoto, Pausa = (int)ColunasTbTarefa.Pausa, Orcamento = (int)ColunasTbTarefa.Orcamentos, ClassificacaoPeriodicidade = (int)ColunasTbTarefa.ClassificacaoPeriodicidade, ProdutosDaTarefa = (int)ColunasTbTarefa.ProdutosDaTarefa, ServicosDaTarefa = (int)ColunasTbTarefa.ServicosDaTarefa, CustosAdicionaisDaTarefa = (int)ColunasTbTarefa.CustosAdicionaisDaTarefa, DescontoNaTarefa = (int)ColunasTbTarefa.Desconto, Deslocamento = (int)ColunasTbTarefa.Deslocamento, CheckIn = (int)ColunasTbTarefa.CheckIn, CheckOut = (int)ColunasTbTarefa.CheckOut, CategoriaFinanceira = (int)ColunasTbTarefa.CategoriaFinanceira, JustificativaPausaTarefa };
+    public enum TipoNotificacaoRemota { Tarefa = 1, Tracking, Usuario, ListaDeClientes, ConfigHorariosColisaoTarefa, ConfigObrigaFoto, VisibilidadeChat, NovaVersao, ConfiguracoesGerais, ConfigTracking, CargaHoraria, Cliente, CamposAdicionais, TipoDeTarefa, TipoDeDespesa, Questionario, Pergunta, Anotacao, GrupoDeClientes, Segmento, EstruturaOrganizacional, Solicitacao, SolicitacaoAlteracao, ScriptDB3, ConfiguracoesOffLine, Produto, Equipamento, Orcamento, CustoAdicional, TemplateDeProduto, CategoriaDeProduto, CategoriaDeEquipamento, FluxoDeOrcamento, CustomNotificacaoMobileVelnevia, MotivoPausaTarefa, StatusDaTarefa, PausasDaTarefa, RespostaComFoto, ServicoOrcamento, TarefaRecorrente, Fatura, FormaPagamento, CpfOuCnpjDuplicado, CategoriaFinanceira, PermissaoDaCategoriaFinanceira };
+    public enum CampoOuColuna { CAMPO_VISIBILIDADE_CHAT = 1 };
+    public enum TipoStatusTarefa { CheckIn = 1, CheckOut, InicioPausa, FimPausa };
+    public enum TipoCheckOut { Visita = 1 };
+    public enum TipoOperacaoEmLote { Altercao = 1, Exclusao };
+    public enum OperacaoEmLoteColuna { Finalizar = 1 };
+    public enum TipoCampoRelatorio { ImagensComDescricao = (int)TipoResposta.Foto };
 }

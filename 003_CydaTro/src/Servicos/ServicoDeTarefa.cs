@@ -6,7 +6,6 @@ using CydaTro.Objetos;
 using System.Threading.Tasks;
 using CydaTro.Mapeadores;
 using CydaTro.WebServiceSoap;
-using Enumeradores = CydaTro.Objetos.Enumeradores;
 using CydaTro.WebserviceRest;
 using System.Net.Http;
 using FenraVex.Interfaces;
@@ -138,7 +137,7 @@ namespace CydaTro.Servicos
             try
             {
                 var usuario = UtilAmbiente.UserLogado;
-                var url = "https://notificacoes.example/default/garantia-de-entrega-busca-notificacao-nao-enviada";
+                var url = Environment.GetEnvironmentVariable("QUAROTRO_URL_NOTIFICACOES") ?? "https://notificacoes.example/default/garantia-de-entrega-busca-notificacao-nao-enviada";
 
                 // Asks the notification service for notifications not yet delivered. codigoMinutos
                 // is sent as 30.

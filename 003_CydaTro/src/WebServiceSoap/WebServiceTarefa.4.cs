@@ -9,7 +9,7 @@ using CydaTro.Servicos;
 using CydaTro.SignalR;
 using CydaTro.Utilidades;
 using FenraVex.Utilidades;
-using Enumeradores;
+using static Enumeradores;
 using CydaTro.Objetos;
 using CydaTro.Objetos.Equipamentos;
 using CydaTro.Objetos.Fatura;
@@ -579,7 +579,7 @@ namespace CydaTro.WebServiceSoap
                             // The local tag is deleted only after the server accepts the deletion,
                             // and it is located by the local task code rather than the server
                             // code.
-                            ServicoDeTarefa.ObtenhaServico().DeleteTagTarefa(Tag.CodigoInternoTarefa, Tag.CodigoTag);
+                            ServicoDeTarefa.ObtenhaServico().DeleteTagTarefa(Tag.CodigoInternoTarefa, Tag.CodigoTag, false);
                             retornoWs = true;
                         }
                         else

@@ -6,9 +6,8 @@ using QuaroTro.Telas.Models;
 using QuaroTro.Telas.ViewModels.Pesquisa;
 using QuaroTro.Telas.Views;
 using QuaroTro.Telas.Views.Pesquisa;
-using QuaroTro.Telas.Windows;
 using System.Threading.Tasks;
-using CydaTro.Util;
+using CydaTro;
 
 namespace QuaroTro.Util.Pesquisa
 {
@@ -161,7 +160,7 @@ namespace QuaroTro.Util.Pesquisa
                         // worker thread.
                         Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                         {
-                            await VelneviaNavegacao.Push(new ExplicacaoPage(Enumeradores.ExplicacaoApp.LancarDespesa));
+                            await VelneviaNavegacao.Push(new ExplicacaoPage(Enumeradores.ExplicacaoApp.TipoDepesaNaoEncontrado));
                         });
                     }
                     catch (Exception ex)

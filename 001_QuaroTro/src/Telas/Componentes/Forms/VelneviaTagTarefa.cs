@@ -1,5 +1,4 @@
 using QuaroTro.EnumForms;
-using QuaroTro.Recursos.ComponenteForms;
 using QuaroTro.Util;
 using CydaTro;
 using CydaTro.Objetos;
@@ -7,6 +6,7 @@ using CydaTro.Servicos;
 using System;
 using System.Linq;
 using Xamarin.Forms;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.Componentes.Forms
 {

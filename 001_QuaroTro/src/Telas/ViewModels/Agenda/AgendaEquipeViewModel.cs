@@ -14,6 +14,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
     using System.Threading;
     using System.Threading.Tasks;
     using Xamarin.Forms;
+using CydaTro;
 
 
     public class AgendaEquipeViewModel : BaseViewModel, ViewModels.Interfaces.INavegacaoView
@@ -410,7 +411,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         {
             switch (r)
             {
-                case Enumeradores.Reload.RefreshView:
+                case Enumeradores.Reload.AgendaGestor:
                     this.Refresh();
                     break;
             }

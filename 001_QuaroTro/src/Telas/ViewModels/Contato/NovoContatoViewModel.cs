@@ -1,4 +1,3 @@
-using CydaTro.Logica.AmbienteCenario;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
 using QuaroTro;
@@ -10,9 +9,9 @@ using System;
 using System.Threading.Tasks;
 using System.Linq;
 using Xamarin.Forms;
-using CydaTro.Objetos.DTO;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Contato
 {
@@ -321,7 +320,7 @@ namespace QuaroTro.Telas.ViewModels.Contato
                             // 0).
                             ServicoDeCliente.ObtenhaServico().AtualizeContatoCliente(ContatoEditado);
 
-                            if (UtilAmbiente.StatusConexaoInternet == Enumeradores.StatusInternet.InternetDisponivel && ContatoEditado.CodigoAbsoluto > 0)
+                            if (UtilAmbiente.StatusConexaoInternet == Enumeradores.StatusInternet.Conectado && ContatoEditado.CodigoAbsoluto > 0)
                             {
                                 ServicoDeCliente.ObtenhaServico().EditeContatoClienteToServer(ContatoEditado.CodigoAbsoluto, Convert.ToInt32(ContatoEditado.CodigoCliente), ContatoEditado.Nome, ContatoEditado.Email, ContatoEditado.Telefone, ContatoEditado.Cargo);
                             }
@@ -359,7 +358,7 @@ namespace QuaroTro.Telas.ViewModels.Contato
                 int CodigoInterno = ServicoDeCliente.ObtenhaServico().SalveContatoCliente(contato);
                 contato.CodigoInterno = CodigoInterno;
 
-                if (UtilAmbiente.StatusConexaoInternet == Enumeradores.StatusInternet.InternetDisponivel)
+                if (UtilAmbiente.StatusConexaoInternet == Enumeradores.StatusInternet.Conectado)
                 {
                     resultRequisicao = await ServicoDeCliente.ObtenhaServico().SalveContatoClienteFromAppAsync(contato);
                 }

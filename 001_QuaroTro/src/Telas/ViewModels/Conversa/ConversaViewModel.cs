@@ -11,8 +11,7 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Util;
-using static QuaroTro.TratamentoExcessao.TratamentoExcessao;
-using static CydaTro.Enumeradores;
+using static Enumeradores;
 
 namespace QuaroTro.Telas.ViewModels.Conversa
 {
@@ -155,7 +154,7 @@ namespace QuaroTro.Telas.ViewModels.Conversa
             {
                 await MonteMensagemDeGrupo();
             }
-            else if (CelulaContato.TipoContato == EnumTipoContato.Conversa)
+            else if (CelulaContato.TipoContato == EnumTipoContato.Usuario)
             {
                 await MonteMensagemPrivada();
             }
@@ -177,7 +176,7 @@ namespace QuaroTro.Telas.ViewModels.Conversa
                 // Marks everything read before the history is read back, so that the badge refresh
                 // on the next two lines sees the updated state.
                 ServicoDeMsgGrupo.AtualizeTodasMensagensVisualizadasTelaChatAsync(grupo.Codigo);
-                CentralDeEventos.LanceEventoItemNaoVisualizado(Enumeradores.Menu.Conversas);
+                CentralDeEventos.LanceEventoItemNaoVisualizado(Enumeradores.Menu.Contatos);
                 MenuPrincipalViewModel.ReloadQtdDeMensagens();
                 var mensagens = ServicoDeMsgGrupo.ObtenhaHistorico(grupo.Codigo, UltimoIndexCarregado, 20);
                 // Deferred query: the frames are built only when the UI thread enumerates
@@ -348,7 +347,7 @@ namespace QuaroTro.Telas.ViewModels.Conversa
                     EhMensagemUsuario = true
                 };
                 
-                if (CelulaContato.TipoContato == EnumTipoContato.Conversa)
+                if (CelulaContato.TipoContato == EnumTipoContato.Usuario)
                 {
                     // The message is saved locally first so it has a CodigoInterno even when
                     // delivery fails.

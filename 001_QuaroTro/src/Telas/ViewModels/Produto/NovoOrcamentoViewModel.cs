@@ -11,6 +11,8 @@ using System.Threading.Tasks;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
+using QuaroTro.Recursos;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Produto
 {
@@ -299,7 +301,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
         /// </summary>
         private void MostreDadosSolicitante(string txt = "", bool ValidaAddCliente= false)
         {
-            if (Contexto.Contexto == Enumeradores.ContextoNovoOrcamento.lead)
+            if (Contexto.Contexto == Enumeradores.ContextoNovoOrcamento.Avulso)
             {
                 if (ValidaAddCliente)
                     ShowAddCliente = string.IsNullOrEmpty(txt);
@@ -802,7 +804,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
             if (await UtilDisplayAlert.DisplayAlertYesNo("Confirma a exclusão do orçamento?"))
             {
                 ServicoDeProduto.Instancia.ExcluaOrcamento(Contexto.OrcamentoEdit, Contexto.OrcamentoEdit.Codigo > 0);
-                VelneviaNavegacao.Reload(Enumeradores.Reload.Orcamentos);
+                VelneviaNavegacao.Reload(Enumeradores.Reload.Orcamento);
                 await UtilDisplayAlert.DisplayAlertOk("Orçamento excluído com sucesso");
                 VelneviaNavegacao.Voltar();
             }
@@ -865,7 +867,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
         /// </summary>
         public void Reload(Enumeradores.Reload r, object o)
         {
-            if (r == Util.Enumeradores.Reload.Orcamentos && o != null)
+            if (r == Enumeradores.Reload.Orcamento && o != null)
             {
                 try
                 {
@@ -999,7 +1001,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
         {
             switch (Contexto.Contexto)
             {
-                case Enumeradores.ContextoNovoOrcamento.lead:
+                case Enumeradores.ContextoNovoOrcamento.Avulso:
                     ShowDadosRadioSelect(0);
                     // Alteração para ajeitar a passagem de cliente na edição
                     if (Contexto.OrcamentoEdit != null && (Contexto.OrcamentoEdit.CodigoClienteApp > 0 || Contexto.OrcamentoEdit.CodigoCliente > 0))
@@ -1009,7 +1011,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
                             ClienteEscolhido = ServicoDeCliente.ObtenhaServico().ObtenhaCliente(Contexto.CodigoCliente);
                     }
                     break;
-                case Enumeradores.ContextoNovoOrcamento.cliente:
+                case Enumeradores.ContextoNovoOrcamento.ViaCliente:
                     ShowDadosRadioSelect(0);
                     if (Contexto.OrcamentoEdit != null && Contexto.OrcamentoEdit.CodigoClienteApp > 0)
                     {
@@ -1021,7 +1023,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
                         ClienteEscolhido = ServicoDeCliente.ObtenhaServico().ObtenhaCliente(Contexto.CodigoCliente);
                     }
                     break;
-                case Enumeradores.ContextoNovoOrcamento.tarefa:
+                case Enumeradores.ContextoNovoOrcamento.ViaTarefa:
 
                     if (Contexto.Tarefa != null)
                     {
@@ -1144,7 +1146,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
 
                         // The reload carries the saved object. Reload below uses it to rebuild an
                         // open editor of the same quote when CodigoApp matches.
-                        VelneviaNavegacao.Reload(Enumeradores.Reload.Orcamentos, ObjSave);
+                        VelneviaNavegacao.Reload(Enumeradores.Reload.Orcamento, ObjSave);
                         VelneviaNavegacao.Voltar();
                     }
                     

@@ -1,6 +1,4 @@
-using QuaroTro.K3.Telas;
 using QuaroTro.Telas.Models;
-using QuaroTro.Telas.Models.K3;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Util;
 using CydaTro.Objetos.Produtos;
@@ -12,6 +10,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Produto
 {
@@ -781,7 +780,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
         {
             try
             {
-                if (UtilAmbiente.SistemaOperacional == Enumeradores.SO.iOS)
+                if (UtilAmbiente.SistemaOperacional == Enumeradores.SO.IOS)
                     await Task.Delay(10);
 
                 // Only fetches from the catalogue when the view is empty. Otherwise it only

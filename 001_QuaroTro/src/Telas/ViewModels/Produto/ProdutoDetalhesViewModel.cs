@@ -1,15 +1,10 @@
-using QuaroTro.Estilos;
-using QuaroTro.Telas.AppCompartilhados;
 using QuaroTro.Telas.Models;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Util;
 using CydaTro;
-using CydaTro.Configuracoes;
 using CydaTro.Objetos;
 using CydaTro.Objetos.Produtos;
-using CydaTro.Objetos.Usuarios;
 using CydaTro.Servicos;
-using CydaTro.Util;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -17,6 +12,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.ViewModels.Produto
 {
@@ -868,7 +864,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
                 Task.Factory.StartNew(async () =>
                 {
                     var Ret = await UtilAwsS3.Download(Produto.UrlImagem);
-                    if (Ret.Retorno == Enumeradores.RetornoDownload.Sucesso)
+                    if (Ret.Retorno == Enumeradores.RetornoDownload.Ok)
                     {
                         var ThumbPath = await ImagemForms.Instancia.Redimensione(Ret.Arquivo, 120);
                         ServicoDeProduto.Instancia.UpdatePathFoto(Produto.CodigoApp, Ret.Arquivo, ThumbPath);
@@ -878,7 +874,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
             }
         }
 
-        public void Reload(CydaTro.Util.Enumeradores.Reload r, object o)
+        public void Reload(Enumeradores.Reload r, object o)
         {
         }
 

@@ -7,6 +7,7 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
+using QuaroTro.Util;
 
 namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
 {
@@ -85,7 +86,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
                             Justificativa = pause.Justificativa
                         };
                         await this.itensView.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", p.TituloRelatorio, p.TextoRelatorio,
-                                                          null, Enumeradores.IndicadorCellView.setaright));
+                                                          null, Enumeradores.IndicadorCellView.Go));
                     }
                     showInfo = Historico.TarefaApp.Pausas.Count.Equals(0);
 
@@ -116,7 +117,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
                     foreach (var pause in Lista)
                     {
                         await this.itensView.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", pause.TituloRelatorio, pause.TextoRelatorio,
-                                                          null, Enumeradores.IndicadorCellView.setaright));
+                                                          null, Enumeradores.IndicadorCellView.Go));
                     }
                     showInfo = Lista.Count.Equals(0);
                 }
