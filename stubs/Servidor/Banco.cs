@@ -88,13 +88,13 @@ namespace Servidor
                     var u = (JObject)c["Usuario"];
                     db.Insert( new Conta { Codigo = (long)u["Codigo"], Login = (string)u["Login"], Senha = (string)c["Senha"], Bloqueado = (bool?)c["Bloqueado"] ?? false, Aparelho = (string)c["Aparelho"] ?? "", Json = u.ToString( Formatting.None ) } );
                 }
+            }
 
-                foreach( JProperty tipo in ((JObject)semente["Registros"]).Properties() )
+            foreach( JProperty tipo in ((JObject)semente["Registros"]).Properties() )
+            {
+                foreach( JObject o in tipo.Value )
                 {
-                    foreach( JObject o in tipo.Value )
-                    {
-                        db.Insert( NovoRegistro( tipo.Name, o ) );
-                    }
+                    Salve( tipo.Name, o );
                 }
             }
         }
@@ -149,9 +149,10 @@ namespace Servidor
         }
 
         // Saves the object under its Codigo; codigo 0 takes the next free one. Returns the code.
-        public long Salve<T>( T objeto, long codigo = -1 ) => Salve( typeof( T ).Name, JObject.FromObject( objeto ), codigo );
+        // usuario -1: the one the object names, else the one it had.
+        public long Salve<T>( T objeto, long codigo = -1, long usuario = -1 ) => Salve( typeof( T ).Name, JObject.FromObject( objeto ), codigo, usuario );
 
-        public long Salve( string tipo, JObject o, long codigo = -1 )
+        public long Salve( string tipo, JObject o, long codigo = -1, long usuario = -1 )
         {
             lock( trava )
             {
@@ -159,6 +160,10 @@ namespace Servidor
                 if( codigo >= 0 )
                 {
                     r.Codigo = codigo;
+                }
+                if( usuario >= 0 )
+                {
+                    r.Usuario = usuario;
                 }
                 if( r.Codigo == 0 )
                 {
@@ -173,6 +178,7 @@ namespace Servidor
                 if( antigo != null )
                 {
                     r.Id = antigo.Id;
+                    r.Usuario = usuario < 0 && r.Usuario == 0 ? antigo.Usuario : r.Usuario;
                     db.Update( r );
                 }
                 else
@@ -189,6 +195,15 @@ namespace Servidor
             {
                 return db.Query<Registro>( "select * from Registro where Tipo = ? and (? = 0 or Usuario = ? or Usuario = 0) order by Codigo", tipo, usuario, usuario )
                     .Select( r => JObject.Parse( r.Json ) ).ToList();
+            }
+        }
+
+        // The code an object known by its Id (Guid) is kept under; 0 when none.
+        public long CodigoPorId<T>( Guid id )
+        {
+            lock( trava )
+            {
+                return db.Query<Registro>( "select * from Registro where Tipo = ?", typeof( T ).Name ).FirstOrDefault( r => (Guid?)JObject.Parse( r.Json )["Id"] == id )?.Codigo ?? 0;
             }
         }
 

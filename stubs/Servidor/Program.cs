@@ -123,7 +123,7 @@ namespace Servidor
             await app.StartAsync();
 
             var mqtt = new MqttServerFactory().CreateMqttServer( new MqttServerOptionsBuilder().WithDefaultEndpoint()
-                .WithDefaultEndpointBoundIPAddress( IPAddress.Loopback ).WithDefaultEndpointPort( portaMqtt ).Build() );
+                .WithDefaultEndpointBoundIPAddress( IPAddress.Loopback ).WithDefaultEndpointBoundIPV6Address( IPAddress.IPv6Loopback ).WithDefaultEndpointPort( portaMqtt ).Build() );
             // Positions and exceptions the app publishes are kept like those sent over HTTP.
             mqtt.InterceptingPublishAsync += a =>
             {
