@@ -102,10 +102,10 @@ namespace Servidor
         // Codigo is the object's Codigo (or CodigoAlteracao, Tipo); Usuario the user it belongs to (0: everyone of the company).
         private static Registro NovoRegistro( string tipo, JObject o )
         {
-            var codigo = o["Codigo"] ?? o["CodigoAlteracao"] ?? o["Tipo"];
-            var usuario = o["CodigoPara"] ?? o["CodigoUsuario"] ?? o["CodigoUser"] ?? o["CodUsuario"] ?? o["codusuario"];
-            return new Registro { Tipo = tipo, Codigo = codigo != null && codigo.Type == JTokenType.Integer ? (long)codigo : 0, Usuario = usuario != null && usuario.Type == JTokenType.Integer ? (long)usuario : 0, Json = o.ToString( Formatting.None ) };
+            return new Registro { Tipo = tipo, Codigo = Numero( o["Codigo"] ?? o["CodigoAlteracao"] ?? o["Tipo"] ), Usuario = Numero( o["CodigoPara"] ?? o["CodigoUsuario"] ?? o["CodigoUser"] ?? o["CodUsuario"] ?? o["codusuario"] ), Json = o.ToString( Formatting.None ) };
         }
+
+        private static long Numero( JToken t ) => t != null && (t.Type == JTokenType.Integer || t.Type == JTokenType.String) && long.TryParse( (string)t, out long n ) ? n : 0;
 
         public T Leia<T>( string json ) => JsonConvert.DeserializeObject<T>( json );
 

@@ -157,7 +157,7 @@ namespace Servidor
             return ts.GroupBy( t => t.CodigoPara ).Select( g => Resumo( g.ToList(), new ResumoTarefaAppGestor { CodigoUser = g.Key } ) ).ToArray();
         }
 
-        // Last position of each user of the company (GPS API and MQTT), with today's counters.
+        // Last position of each user of the company (GPS API or MQTT gpsdados), with today's counters.
         public ResumoGpsAppGestor[] GetResumoGpsGestor( string IDApp, long CodigoUser )
         {
             var c = Valide( IDApp );
@@ -165,7 +165,9 @@ namespace Servidor
             var hoje = banco.Liste<TarefaApp>().Where( t => t.DataDatarefa.Date == DateTime.Today ).ToList();
             return banco.Contas().Select( x => new { Conta = x, U = banco.Leia<UsuarioApp>( x.Json ) } ).Where( x => x.U.CodigoAdmin == admin ).Select( x =>
             {
-                var gps = banco.Liste( "GpsSoap", x.U.Codigo ).LastOrDefault( g => (long?)g["CodigoUsuario"] == x.U.Codigo );
+                var gps = banco.Liste( "GpsSoap", x.U.Codigo ).Where( g => (long?)g["CodigoUsuario"] == x.U.Codigo )
+                    .Concat( banco.Liste( "gpsdados", x.U.Codigo ).Where( g => (string)g["codusuario"] == x.U.Codigo.ToString() ).Select( g => { g["DataPosicao"] = g["Data"]; return g; } ) )
+                    .OrderBy( g => (DateTime?)g["DataPosicao"] ?? DateTime.MinValue ).LastOrDefault();
                 var r = new ResumoGpsAppGestor { CodigoUser = x.U.Codigo, NomeUser = x.U.Nome, Online = !string.IsNullOrEmpty( x.Conta.Token ) };
                 if( gps != null )
                 {
