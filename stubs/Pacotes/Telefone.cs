@@ -51,8 +51,7 @@ namespace Pacotes
             Leituras.Entregue(texto);
         }
 
-        internal static string PastaDados =>
-            Environment.GetEnvironmentVariable("QUAROTRO_DADOS") ?? Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+        internal static string PastaDados => Android.Hospedeiro.PastaDados;
 
         internal static void Abra(Dialogo dialogo)
         {
@@ -60,13 +59,12 @@ namespace Pacotes
             Notifique();
         }
 
-        internal static bool Feche(Dialogo dialogo)
+        internal static void Feche(Dialogo dialogo)
         {
             bool estava;
             lock (Trava) estava = dialogos.Remove(dialogo);
             if (estava)
                 Notifique();
-            return estava;
         }
 
         internal static void Mostre(string aviso)
