@@ -1,29 +1,28 @@
+using QuaroTro.Recursos;
 using QuaroTro.Telas.Models;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
-using Xamarin.Forms;
 
 namespace QuaroTro.Telas.ViewModels
 {
     /// <summary>
-    /// Escolha de um endereço entre as sugestões, ou a opção de informar outro
+    /// Escolha de um endereço entre as sugestões; a última opção é informar outro endereço
     /// </summary>
     public class EscolhaEnderecoViewModel : BaseViewModel, INavegacaoView
     {
         public EscolhaEnderecoViewModel(List<CydaTro.Objetos.Endereco> sugestoes)
         {
-            itens = new ObservableCollection<CelulaGenericaViewModel>(UtilCelula.Instancia.EnderecoToListCell(sugestoes ?? new List<CydaTro.Objetos.Endereco>()));
-            InformarEndereco = new Command(async () =>
-            {
-                if (InformeEndereco != null)
-                    await InformeEndereco();
-            });
+            Itens = new ObservableCollection<CelulaGenericaViewModel>(UtilCelula.Instancia.EnderecoToListCell(sugestoes ?? new List<CydaTro.Objetos.Endereco>()));
+            // Sem endereço no Objeto: é a opção de informar outro
+            Itens.Add(UtilCelula.Instancia.CrieCelulaGenerica(FontAwesome.FAPencil, "Informar outro endereço", string.Empty, null, Enumeradores.IndicadorCellView.Go));
         }
 
         public NavegacaoViewModel Navegacao { get; set; }
+
+        public string Titulo => "Escolha o endereço";
 
         /// <summary>
         /// Recebe o endereço escolhido, ou null quando o usuário volta sem escolher
@@ -35,9 +34,7 @@ namespace QuaroTro.Telas.ViewModels
         /// </summary>
         public Func<Task> InformeEndereco { get; set; }
 
-        public ObservableCollection<CelulaGenericaViewModel> itens { get; }
-
-        public Command InformarEndereco { get; }
+        public ObservableCollection<CelulaGenericaViewModel> Itens { get; }
 
         public void PosConstrutor()
         {
@@ -45,9 +42,16 @@ namespace QuaroTro.Telas.ViewModels
             Navegacao.ClicouVoltar = () => Endereco?.Invoke(null);
         }
 
-        public void TrateEnderecoEscolhido(CydaTro.Objetos.Endereco endereco)
+        public async void TrateEnderecoEscolhido(CydaTro.Objetos.Endereco endereco)
         {
-            Endereco?.Invoke(endereco);
+            if (endereco != null)
+            {
+                Endereco?.Invoke(endereco);
+            }
+            else if (InformeEndereco != null)
+            {
+                await InformeEndereco();
+            }
         }
     }
 }

@@ -32,15 +32,20 @@ namespace QuaroTro.Telas.ViewModels
             Tarefa = tarefa;
             AusenciaExistente = ausencia as AusenciaTarefa;
 
-            itens = new ObservableCollection<CelulaGenericaViewModel>();
+            Itens = new ObservableCollection<CelulaGenericaViewModel>();
             PodeEditar = AusenciaExistente == null;
+            if (PodeEditar)
+            {
+                // Sem imagem no Objeto: é a opção de adicionar um comprovante
+                Itens.Add(UtilCelula.Instancia.CrieCelulaGenerica(FontAwesome.FACamera, "Adicionar comprovante", string.Empty, null, Enumeradores.IndicadorCellView.Go));
+            }
             Descricao = AusenciaExistente?.Descricao;
 
             if (AusenciaExistente != null)
             {
                 foreach (var anexo in ServicoDeAusencia.Instancia.ObtenhaAnexosAusencia(AusenciaExistente.CodigoInterno))
                 {
-                    itens.Add(CrieCelulaFoto(new AppImagem { CaminhoFull = anexo.NomeArquivoTemp, Url = anexo.UrlAnexo, Rotacao = anexo.Rotacao }));
+                    Itens.Add(CrieCelulaFoto(new AppImagem { CaminhoFull = anexo.NomeArquivoTemp, Url = anexo.UrlAnexo, Rotacao = anexo.Rotacao }));
                 }
             }
 
@@ -49,7 +54,7 @@ namespace QuaroTro.Telas.ViewModels
 
         public NavegacaoViewModel Navegacao { get; set; }
 
-        public string TituloMotivo => TipoAusencia?.Descricao;
+        public string Titulo => TipoAusencia?.Descricao;
 
         public string Descricao
         {
@@ -66,7 +71,7 @@ namespace QuaroTro.Telas.ViewModels
         /// <summary>
         /// Fotos de comprovante da ausência
         /// </summary>
-        public ObservableCollection<CelulaGenericaViewModel> itens { get; }
+        public ObservableCollection<CelulaGenericaViewModel> Itens { get; }
 
         public Command ShowComprovante { get; }
 
@@ -94,7 +99,7 @@ namespace QuaroTro.Telas.ViewModels
                 var imagens = await UtilPick.Instancia.PickImagem(UtilAmbiente.UserLogado.PodePegarFotoGaleria, false, false, "Comprovante");
                 foreach (var imagem in imagens ?? new List<AppImagem>())
                 {
-                    itens.Add(CrieCelulaFoto(imagem));
+                    Itens.Add(CrieCelulaFoto(imagem));
                 }
             }
             catch (Exception ex)
@@ -108,17 +113,24 @@ namespace QuaroTro.Telas.ViewModels
         }
 
         /// <summary>
-        /// Uma foto tocada é mostrada; enquanto a ausência não foi salva, pode ser retirada
+        /// A opção de comprovante abre a câmera ou a galeria; uma foto tocada é mostrada, e enquanto a
+        /// ausência não foi salva pode ser retirada
         /// </summary>
         public async Task TrateItemSelecionadoAsync(CelulaGenericaViewModel celula)
         {
-            if (!(celula?.Objeto is AppImagem imagem)) return;
+            if (celula == null) return;
+
+            if (!(celula.Objeto is AppImagem imagem))
+            {
+                await AdicioneComprovanteAsync();
+                return;
+            }
 
             if (PodeEditar)
             {
                 if (await UtilDisplayAlert.DisplayAlertYesNo("Deseja retirar este comprovante?", "Velnevia", "Sim", "Não"))
                 {
-                    itens.Remove(celula);
+                    Itens.Remove(celula);
                 }
                 return;
             }
@@ -140,7 +152,7 @@ namespace QuaroTro.Telas.ViewModels
                     return;
                 }
 
-                if (TipoAusencia.AnexoObrigatorio && !itens.Any())
+                if (TipoAusencia.AnexoObrigatorio && !Itens.Any(c => c.Objeto is AppImagem))
                 {
                     await UtilDisplayAlert.DisplayAlertOk("Adicione uma foto de comprovante da ausência.", false);
                     return;
@@ -162,7 +174,7 @@ namespace QuaroTro.Telas.ViewModels
                     Sync = false
                 };
 
-                var anexos = itens.Select(c => c.Objeto as AppImagem).Where(i => i != null).Select(i => new AnexoAusenciaTarefa
+                var anexos = Itens.Select(c => c.Objeto as AppImagem).Where(i => i != null).Select(i => new AnexoAusenciaTarefa
                 {
                     Id = Guid.NewGuid(),
                     Rotacao = i.Rotacao,

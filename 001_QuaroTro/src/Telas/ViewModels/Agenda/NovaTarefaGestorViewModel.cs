@@ -44,15 +44,11 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             Custos = custos;
 
             OnNovaTask += t => SalvouContextoUser?.Invoke(t);
-
-            EscolhaCustos = new Command(async () => await EscolhaCustosAsync());
         }
 
         private bool EhContextoGestor => Contexto == Enumeradores.ContextoCriacaoTarefa.ByNovaTarefaGestor || Contexto == Enumeradores.ContextoCriacaoTarefa.ByEdicaoGestor;
 
-        public CustosTemporariosNovaTarefa Custos { get; private set; }
-
-        public Command EscolhaCustos { get; }
+        private CustosTemporariosNovaTarefa Custos { get; }
 
         public new void PosConstrutor()
         {
@@ -62,15 +58,6 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             {
                 Navegacao.SegundoBotao = new Command(async () => await SalveTarefaGestorAsync());
                 Navegacao.ClicouVoltar += () => SalvouContextoGestor?.Invoke(null);
-            }
-        }
-
-        private async Task EscolhaCustosAsync()
-        {
-            var custos = await UtilTarefa.Instancia.AdicionarCustosNovaTarefa(Custos, false, Contexto);
-            if (custos != null)
-            {
-                Custos = custos;
             }
         }
 

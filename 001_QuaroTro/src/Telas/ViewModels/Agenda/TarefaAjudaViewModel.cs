@@ -24,7 +24,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         public TarefaAjudaViewModel(Tarefa tarefa)
         {
             Tarefa = tarefa;
-            itens = new ObservableCollection<CelulaGenericaViewModel>
+            Itens = new ObservableCollection<CelulaGenericaViewModel>
             {
                 UtilCelula.Instancia.CrieCelulaGenerica(FontAwesome.FACheck, "Check-in e check-out", "Por que não consigo fazer check-in ou check-out", AjudaCheckinCheckout, Enumeradores.IndicadorCellView.Go),
                 UtilCelula.Instancia.CrieCelulaGenerica(FontAwesome.FACloudUpload, "Sincronização", "O que desta tarefa já foi enviado", AjudaSincronizacao, Enumeradores.IndicadorCellView.Go),
@@ -33,7 +33,9 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
         public NavegacaoViewModel Navegacao { get; set; }
 
-        public ObservableCollection<CelulaGenericaViewModel> itens { get; }
+        public string Titulo => "Ajuda";
+
+        public ObservableCollection<CelulaGenericaViewModel> Itens { get; }
 
         public void PosConstrutor()
         {

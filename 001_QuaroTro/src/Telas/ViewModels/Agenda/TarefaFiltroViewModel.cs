@@ -15,8 +15,6 @@ namespace QuaroTro.Telas.ViewModels.Agenda
     /// </summary>
     public class TarefaFiltroViewModel : BaseViewModel, INavegacaoView
     {
-        private string _txtData;
-
         /// <summary>
         /// Recebe os filtros escolhidos, ou null quando o usuário volta sem filtrar
         /// </summary>
@@ -24,8 +22,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
         public TarefaFiltroViewModel(DateTime data, List<Enumeradores.FiltroShowTarefa> filtroAtual)
         {
-            txtData = UtilString.FormataData(data, false, true);
-            itens = new ObservableCollection<CelulaCheckBoxViewModel>();
+            Itens = new ObservableCollection<CelulaCheckBoxViewModel>();
 
             foreach (Enumeradores.FiltroShowTarefa filtro in Enum.GetValues(typeof(Enumeradores.FiltroShowTarefa)))
             {
@@ -38,25 +35,17 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                     ShowCheck = true
                 };
                 celula.Set();
-                itens.Add(celula);
+                Itens.Add(celula);
             }
 
             Filtrar = new Command(Filtre);
-            Limpar = new Command(Limpe);
         }
 
         public NavegacaoViewModel Navegacao { get; set; }
 
-        public ObservableCollection<CelulaCheckBoxViewModel> itens { get; }
-
-        public string txtData
-        {
-            get { return _txtData; }
-            set { SetProperty(ref _txtData, value); }
-        }
+        public ObservableCollection<CelulaCheckBoxViewModel> Itens { get; }
 
         public Command Filtrar { get; }
-        public Command Limpar { get; }
 
         public void PosConstrutor()
         {
@@ -67,13 +56,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
         private void Filtre()
         {
-            onFiltro?.Invoke(itens.Where(c => c.isChecked).Select(c => c.ToObject<Enumeradores.FiltroShowTarefa>()).ToList());
-            VelneviaNavegacao.Voltar();
-        }
-
-        private void Limpe()
-        {
-            onFiltro?.Invoke(new List<Enumeradores.FiltroShowTarefa>());
+            onFiltro?.Invoke(Itens.Where(c => c.isChecked).Select(c => c.ToObject<Enumeradores.FiltroShowTarefa>()).ToList());
             VelneviaNavegacao.Voltar();
         }
 
