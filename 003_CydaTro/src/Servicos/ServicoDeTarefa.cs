@@ -1241,6 +1241,320 @@ namespace CydaTro.Servicos
         {
             Mapeador.UpdateParaDeSugerirQuestionarioPadrao(CodigoInternoTarefa);
         }
+
+        public void AtualizeAnexoExcluido(int CodigoInterno)
+        {
+            Mapeador.AtualizeAnexoExcluido(CodigoInterno);
+        }
+
+        public void AtualizeAnexoSincronizado(int codigoAnexoInterno, bool sincronizado)
+        {
+            Mapeador.AtualizeAnexoSincronizado(codigoAnexoInterno, sincronizado);
+        }
+
+        public void AtualizeLegendaAnexo(int CodigoInternoAnexo, string Legenda)
+        {
+            Mapeador.AtualizeLegendaAnexo(CodigoInternoAnexo, Legenda);
+        }
+
+        public List<Tarefa> GetTarefasComPendenciaLembrete()
+        {
+            return Mapeador.GetTarefasComPendenciaLembrete();
+        }
+
+        public ResumoTarefasAppGestor GetUltimoResumoAppGestor(long CodigoUser)
+        {
+            return Mapeador.GetUltimoResumoAppGestor(CodigoUser);
+        }
+
+        public void LimpeResumoTarefasAppGestor()
+        {
+            Mapeador.LimpeResumoTarefasAppGestor();
+        }
+
+        public List<CategoriaFinanceiraTarefa> ObtenhaCategoriasFinanceirasTarefaEscolha(string Descricao)
+        {
+            return Mapeador.ObtenhaCategoriasFinanceirasTarefaEscolha(Descricao);
+        }
+
+        public List<MotivoPausaTarefa> ObtenhaMotivosPausaTarefaEscolha(string Descricao)
+        {
+            return Mapeador.ObtenhaMotivosPausaTarefaEscolha(Descricao);
+        }
+
+        public List<Tarefa> ObtenhaTarefasEmExecucaoCheckoutPendente(int? CodigoInternoTarefaParaIgnorar)
+        {
+            return Mapeador.ObtenhaTarefasEmExecucaoCheckoutPendente(CodigoInternoTarefaParaIgnorar);
+        }
+
+        public List<TipoTarefa> ObtenhaTiposDeTarefaEscolha(string Descricao)
+        {
+            return Mapeador.ObtenhaTiposDeTarefaEscolha(Descricao);
+        }
+
+        public Tarefa ObtenhaUltimaTarefaEmDeslocamento()
+        {
+            return Mapeador.ObtenhaUltimaTarefaEmDeslocamento();
+        }
+
+        public void UpdatePathAssinatura(int CodigoTarefaInterno, string Path)
+        {
+            Mapeador.UpdatePathAssinatura(CodigoTarefaInterno, Path);
+        }
+
+        public Task<int?> SalveTarefa(Tarefa T, bool isAberta)
+        {
+            T.AbertaNoLocal = isAberta;
+            return Task.Run(() => Mapeador.SalveTarefa(T));
+        }
+
+        public async Task SalveNovaTarefaToServerAsync(Tarefa T)
+        {
+            await WebServiceSoap.WebServiceTarefa.SalveTarefaAbertaNoLocalAsync(T);
+        }
+
+        /// <summary>
+        /// A task already scheduled at the same hour and minute of the day, or a user who may not take tasks, stops or warns.
+        /// </summary>
+        public ValidacaoAberturaTarefaByHora ValideNovaTarefaByHora(DateTime Data)
+        {
+            if (UtilAmbiente.UserLogado != null && UtilAmbiente.UserLogado.IndisponivelParaExecutarTarefas)
+            {
+                return new ValidacaoAberturaTarefaByHora(Enumeradores.ValidacaoAberturaTarefa.IndisponivelParaExecutarTarefas, true, 0)
+                {
+                    Mensagem = "Você está indisponível para executar tarefas."
+                };
+            }
+
+            var concorrente = Mapeador.ObtenhaTarefasApresentacao(Data.Date)
+                .FirstOrDefault(T => T.DataDaTarefa.Date == Data.Date && T.DataDaTarefa.Hour == Data.Hour && T.DataDaTarefa.Minute == Data.Minute);
+            if (concorrente != null)
+            {
+                return new ValidacaoAberturaTarefaByHora(Enumeradores.ValidacaoAberturaTarefa.TarefaNaMesmaHora, UtilAmbiente.Ambiente.BloqueiaAberturaTarefaMesmoHorario, concorrente.CodigoInterno)
+                {
+                    Mensagem = $"Já existe uma tarefa agendada para {Data:dd/MM/yyyy} às {Data:HH:mm}."
+                };
+            }
+
+            return new ValidacaoAberturaTarefaByHora(Enumeradores.ValidacaoAberturaTarefa.Ok, false, 0);
+        }
+
+        public void ReagendeTarefa(int CodigoTarefaInterno, DateTime NovaData, string Descricao)
+        {
+            Mapeador.ReagendeTarefa(CodigoTarefaInterno, NovaData, Descricao, false);
+            WebServiceSoap.WebServiceTarefa.ReagendeTarefa(ObtenhaTarefa(CodigoTarefaInterno));
+        }
+
+        public async Task<bool> ExcluaTarefaAppGestor(Tarefa T)
+        {
+            var excluiu = await WebServiceSoap.WebServiceTarefa.ExcluaTarefa(T);
+            if (excluiu)
+            {
+                Mapeador.ExcluaTarefa(T);
+            }
+            return excluiu;
+        }
+
+        public async Task<List<Tarefa>> ObtenhaTarefasByBusca(string FiltroPalavra, List<Enumeradores.FiltroTarefasApp> Filtros)
+        {
+            return await Task.Run(() => Mapeador.ObtenhaTarefasByBusca(FiltroPalavra).Where(T => T.TarefaPassaNoFiltroByBusca(Filtros)).ToList());
+        }
+
+        public async Task<List<Tarefa>> ObtenhaTarefasPorFiltroCodigo(long CodigoTarefa)
+        {
+            return await WebServiceSoap.WebServiceTarefa.ObtenhaTarefaPorCodigo(CodigoTarefa);
+        }
+
+        public List<HistoricoTarefa> ObtenhaHistoricoCliente(long CodigoCliente, long CodigoEquipamento, int Paginacao, string Filtro, List<Enumeradores.FiltroTarefasApp> FiltroFinalizacao)
+        {
+            return Mapeador.ObtenhaHistoricoTarefa(CodigoCliente, CodigoEquipamento, Paginacao, Filtro, FiltroFinalizacao);
+        }
+
+        public async Task<bool> FacaDownloadHistoricoCliente(long CodigoCliente, long CodigoEquipamento)
+        {
+            return await WebServiceSoap.WebServiceTarefa.FacaDownloadHistoricoTarefasBycliente(CodigoCliente, CodigoEquipamento);
+        }
+
+        public async Task<bool> FazerDownloadHistoricoClienteByCodigoTarefa(HistoricoTarefa Historico)
+        {
+            return await WebServiceSoap.WebServiceTarefa.FazerDownloadHistoricoTarefaByCodigoTarefa(Historico);
+        }
+
+        public async Task<List<HistoricoEvento>> ObtenhaHistoricoEventosApresentacao(string CodigoExternoCliente)
+        {
+            return await WebServiceSoap.WebServiceTarefa.CarregueHistoricoEventos(CodigoExternoCliente);
+        }
+
+        public async Task<List<HistoricoTarefa>> GetTarefasAppGestor(string Filtro, bool OutrasAgendas)
+        {
+            return await WebServiceSoap.WebServiceTarefa.GetTarefasAppGestor(Filtro, OutrasAgendas);
+        }
+
+        public async Task<bool> RecarregueResumoDeTarefasApp(string Filtro)
+        {
+            return await WebServiceSoap.WebServiceTarefa.RecarregueResumoDeTarefasApp(Filtro);
+        }
+
+        public int GetQuantidadeTarefasDia()
+        {
+            return Mapeador.ObtenhaTarefasApresentacao(UtilData.Now().Date).Count;
+        }
+
+        /// <summary>
+        /// Tasks of the whole team in the last summary downloaded.
+        /// </summary>
+        public int GetQuantidadeTarefasResumo()
+        {
+            return Mapeador.GetUltimoResumoAppGestor().Sum(R => R.QuantidadeTarefas);
+        }
+
+        public async Task<bool> DownloadCategoriasFinanceirasManualAsync(TimeSpan Timeout)
+        {
+            return await WebServiceSoap.WebServiceTarefa.CarregueCategoriasFinanceira(Timeout);
+        }
+
+        public async Task<bool> DownloadListaMotivosPausaAsync(TimeSpan Timeout)
+        {
+            return await WebServiceSoap.WebServiceTarefa.CarregueMotivosPausa(Timeout);
+        }
+
+        public async Task<bool> DownloadListaTiposTarefaFromServer(TimeSpan Timeout)
+        {
+            return await WebServiceSoap.WebServiceTarefa.CarregueTiposDeTarefa(Timeout);
+        }
+
+        public bool TemMovitosPausaTarefa()
+        {
+            return Mapeador.ObtenhaMotivosPausaTarefaEscolha(string.Empty).Any();
+        }
+
+        /// <summary>
+        /// Pause opens a pause with the chosen reason; Continue closes the pause in force. Both go to the server.
+        /// </summary>
+        public void PauseContinueTask(Tarefa T, Enumeradores.AcaoPausaTarefa Acao, MotivoPausaTarefa Motivo)
+        {
+            PauseTarefa pausa;
+            if (Acao == Enumeradores.AcaoPausaTarefa.Pause)
+            {
+                pausa = Mapeador.PauseTarefa(new PauseTarefa
+                {
+                    CodigoTarefaApp = T.CodigoInterno,
+                    CodigoTarefa = T.CodigoTarefa,
+                    InicioPausa = UtilData.Now(),
+                    FimPausa = DateTime.MinValue,
+                    Motivo = Motivo?.Codigo ?? 0,
+                    Justificativa = string.Empty,
+                    ehPausaVigente = true,
+                    Sync = false
+                });
+            }
+            else
+            {
+                pausa = Mapeador.GetPausaVigente(T.CodigoInterno);
+                if (pausa == null)
+                {
+                    Mapeador.ContinueTarefa(T.CodigoInterno);
+                    return;
+                }
+                pausa.FimPausa = UtilData.Now();
+                pausa.ehPausaVigente = false;
+                pausa.Sync = false;
+                Mapeador.ContinueTarefa(pausa);
+            }
+            WebServiceSoap.WebServiceTarefa.PauseContinueTarefa(pausa);
+        }
+
+        public async Task AtualizeTarefaEmDeslocamentoAsync(Tarefa UltimaTarefaEmDeslocamento, Tarefa TarefaAtual, DateTime DataDeslocamento)
+        {
+            Mapeador.AtualizeTarefaEmDeslocamento(UltimaTarefaEmDeslocamento, TarefaAtual, DataDeslocamento);
+            if (UltimaTarefaEmDeslocamento != null)
+            {
+                await WebServiceSoap.WebServiceTarefa.AtualizeDeslocamentoCanceladoAssync(RecarregueTask(UltimaTarefaEmDeslocamento), false);
+            }
+            await WebServiceSoap.WebServiceTarefa.AtualizeDeslocamentoAssync(RecarregueTask(TarefaAtual), false);
+        }
+
+        public async Task CanceleDeslocamentoAsync(Tarefa T, DateTime DataCancelamento)
+        {
+            Mapeador.CanceleDeslocamento(T.CodigoInterno, DataCancelamento);
+            await WebServiceSoap.WebServiceTarefa.AtualizeDeslocamentoCanceladoAssync(RecarregueTask(T), false);
+        }
+
+        public async Task EnvieRelatorioTarefaPorEmailAsync(Tarefa T, string Destinatarios)
+        {
+            var registro = Mapeador.SalveRegistroEnvioEmail(new RegistroEmailTarefa(T.CodigoTarefa, T.CodigoInterno, UtilAmbiente.UserLogado.Codigo, Destinatarios, UtilData.Now(), false));
+            await WebServiceSoap.WebServiceTarefa.EnvieRelatorioTarefaPorEmailAsync(registro);
+        }
+
+        public void AddTagTarefaToServer(AssociacaoTagTarefa Tag)
+        {
+            WebServiceSoap.WebServiceTarefa.AddTagTarefa(Tag);
+        }
+
+        public void DeleteTagTarefaToServer(AssociacaoTagTarefa Tag)
+        {
+            WebServiceSoap.WebServiceTarefa.DeleteTag(Tag);
+        }
+
+        public void AtualizeKmTarefaToServer(int CodigoInterno, double Km)
+        {
+            var T = ObtenhaTarefa(CodigoInterno);
+            if (T != null && T.CodigoTarefa > 0)
+            {
+                WebServiceSoap.WebServiceTarefa.AtualizeKmTarefa(T.CodigoTarefa, Km);
+            }
+        }
+
+        public void AtualizeLegendaAnexoToServer(long CodigoAbsAnexo, string Legenda)
+        {
+            WebServiceSoap.WebServiceTarefa.AtualizeLegendaAnexo(CodigoAbsAnexo, Legenda);
+        }
+
+        public void ExcluaAnexoToServer(long CodigoAbsAnexo)
+        {
+            WebServiceSoap.WebServiceTarefa.ExcluaAnexo(CodigoAbsAnexo);
+        }
+
+        /// <summary>
+        /// What of each task still waits for the server, one line per kind with its count.
+        /// </summary>
+        public List<ItemNotSyncDetail> GetTarefasItensNotSync()
+        {
+            var itens = new List<ItemNotSyncDetail>();
+            void Adicione(int CodigoInternoTarefa, string Descricao)
+            {
+                var item = itens.FirstOrDefault(x => x.CodigoObjeto == CodigoInternoTarefa);
+                if (item == null)
+                {
+                    var tarefa = ObtenhaTarefa(CodigoInternoTarefa);
+                    item = new ItemNotSyncDetail
+                    {
+                        TituloItem = tarefa == null ? "Não identificado" : $"#{tarefa.CodigoTarefa} {tarefa.EnderecoFormatado}",
+                        CodigoObjeto = CodigoInternoTarefa,
+                        ItemPendente = tarefa,
+                        SubItensPendentes = new List<Tuple<int, string>>()
+                    };
+                    itens.Add(item);
+                }
+                var i = item.SubItensPendentes.FindIndex(s => s.Item2 == Descricao);
+                if (i < 0)
+                    item.SubItensPendentes.Add(new Tuple<int, string>(1, Descricao));
+                else
+                    item.SubItensPendentes[i] = new Tuple<int, string>(item.SubItensPendentes[i].Item1 + 1, Descricao);
+            }
+
+            foreach (var T in ObtenhaTarefasAbertaNoLocalNaoEnviadas()) Adicione(T.CodigoInterno, "Tarefa pendente");
+            foreach (var T in ObtenhaCheckInsNaoEnviados()) Adicione(T.CodigoInterno, "Check-in pendente");
+            foreach (var T in ObtenhaCheckOutsNaoEnviados()) Adicione(T.CodigoInterno, "Check-out pendente");
+            foreach (var T in ObtenhaTarefasReagendadasNoSync()) Adicione(T.CodigoInterno, "Reagendamento pendente");
+            foreach (var T in ObtenhaKmNaoSync()) Adicione(T.CodigoInterno, "Quilometragem pendente");
+            foreach (var T in ObtenhaTarefasEditadasNaoSync()) Adicione(T.CodigoInterno, "Edição pendente");
+            foreach (var A in ObtenhaAnexosNaoEnviados()) Adicione(A.CodigoInternoTarefa, "Anexo pendente");
+            foreach (var A in ObtenhaAnexosExcluidosNaoEnviados()) Adicione(A.CodigoInternoTarefa, "Exclusão de anexo pendente");
+            foreach (var A in ObtenhaLegendasNaoEnviadas()) Adicione(A.CodigoInternoTarefa, "Legenda pendente");
+            foreach (var P in GetPausasNaoSync()) Adicione(P.CodigoTarefaApp, "Pausa pendente");
+            return itens;
+        }
         #endregion
     }
 }
