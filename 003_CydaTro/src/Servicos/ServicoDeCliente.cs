@@ -235,7 +235,7 @@ namespace CydaTro.Servicos
         {
             this.ObtenhaMapeador().SalveAnotacoesFromAlteracao(CodigoCliente, Anotacoes);
         }
-        public List<Cliente> ObtenhaClientesApresentacao(string FiltroNome, Action<string> Percentual = null, int Qtd = 0)
+        public List<Cliente> ObtenhaClientesApresentacao(string FiltroNome = null, Action<string> Percentual = null, int Qtd = 0)
         {
             return this.ObtenhaMapeador().ObtenhaClientesApresentacao(FiltroNome, Percentual, Qtd);
         }

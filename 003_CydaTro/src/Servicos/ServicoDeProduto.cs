@@ -342,7 +342,7 @@ namespace CydaTro.Servicos
         /// <summary>
         /// The SalvaServer argument is ignored; the mapper is always called with false.
         /// </summary>
-        public ProdutoOrcamento SalveOrcamento(ProdutoOrcamento Orcamento, List<ProdutoAssociadoOrcamento> Produtos, List<ServicoAssociadoOrcamento> Servicos, List<ProdutoAssociadoCA> CustosAdicionais, List<ProdutoOrcamentoContato> Contatos, List<ProdutoOrcamentoAlteracao> Alteracoes, bool SalvaServer)
+        public ProdutoOrcamento SalveOrcamento(ProdutoOrcamento Orcamento, List<ProdutoAssociadoOrcamento> Produtos, List<ServicoAssociadoOrcamento> Servicos, List<ProdutoAssociadoCA> CustosAdicionais, List<ProdutoOrcamentoContato> Contatos, List<ProdutoOrcamentoAlteracao> Alteracoes, bool SalvaServer = true)
         {
             return MapeadorDeProduto.Instancia.SalveOrcamento(Orcamento, Produtos, Servicos, CustosAdicionais, Contatos, Alteracoes, false);
         }
@@ -377,7 +377,7 @@ namespace CydaTro.Servicos
         /// The local record is removed or updated first. The server delete call is started but not
         /// awaited, so its result and any failure are not seen here.
         /// </summary>
-        public void ExcluaOrcamento(ProdutoOrcamento Orcamento, bool ApenasAtualiza, bool ExcluiServer)
+        public void ExcluaOrcamento(ProdutoOrcamento Orcamento, bool ApenasAtualiza, bool ExcluiServer = true)
         {
             MapeadorDeProduto.Instancia.ExcluaOrcamento(Orcamento.CodigoApp, ApenasAtualiza);
 
@@ -900,7 +900,7 @@ namespace CydaTro.Servicos
 
         public void RemoverServicoOrcamento(int codigoInternoServico) => MapeadorDeProduto.Instancia.RemoverServicoOrcamento(codigoInternoServico);
 
-        public List<Objetos.Servicos> GetServicosToShow(string Filtro, int Paginacao) => MapeadorDeProduto.Instancia.GetServicosToShow(Filtro, Paginacao);
+        public List<Objetos.Servicos> GetServicosToShow(string Filtro, int Paginacao = 0) => MapeadorDeProduto.Instancia.GetServicosToShow(Filtro, Paginacao);
 
         public string GetTotalServicosOrcamentoFormatado(List<ServicoAssociadoOrcamento> Itens)
         {
