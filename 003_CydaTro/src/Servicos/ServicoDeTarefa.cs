@@ -1555,6 +1555,26 @@ namespace CydaTro.Servicos
             foreach (var P in GetPausasNaoSync()) Adicione(P.CodigoTarefaApp, "Pausa pendente");
             return itens;
         }
+        /// <summary>
+        /// Tasks whose automatic arrival, departure, check-in or check-out this position would register.
+        /// </summary>
+        public List<TarefaImpactadaByPosicao> ObtenhaTarefasQueSofreraoImpactoByPosicao(Gps Posicao)
+        {
+            var impactadas = new List<TarefaImpactadaByPosicao>();
+            foreach (var T in ObtenhaTarefasProcessamento().Where(T => T.GeolocalizacaoOk))
+            {
+                var acao = UtilGps.ObtenhaAcaoByPosicaoTarefa(T);
+                bool impacta = false;
+                if (acao == Enumeradores.AcaoByPosicaoGps.RegistrarChegada || acao == Enumeradores.AcaoByPosicaoGps.RegistrarCheckin)
+                    impacta = UtilGps.EstaNoRaioDeCheckIn(Posicao.Latitude, Posicao.Longitude, T.Latitude, T.Longitude);
+                else if (acao == Enumeradores.AcaoByPosicaoGps.RegistrarSaida || acao == Enumeradores.AcaoByPosicaoGps.RegistrarCheckout)
+                    impacta = UtilGps.EstaNoRaioDeCheckOut(Posicao.Latitude, Posicao.Longitude, T.Latitude, T.Longitude);
+
+                if (impacta)
+                    impactadas.Add(new TarefaImpactadaByPosicao { Task = T, AcaoByPosicao = acao });
+            }
+            return impactadas;
+        }
         #endregion
     }
 }
