@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
+using CydaTro;
 using CydaTro.Servicos;
 using FenraVex.Interfaces;
 using FenraVex.Objetos;

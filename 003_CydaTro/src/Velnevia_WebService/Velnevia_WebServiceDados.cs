@@ -212,9 +212,9 @@ namespace CydaTro.Velnevia_WebService
     public class GrupoApp
     {
         public long Codigo { get; set; }
-        public string Descricao { get; set; }
-        public string UrlAvatar { get; set; }
-        public int[] Users { get; set; }
+        public string Nome { get; set; }
+        public string Foto64 { get; set; }
+        public int[] Membros { get; set; }
     }
 
     [XmlType(Namespace = "http://tempuri.org/")]
@@ -689,7 +689,7 @@ namespace CydaTro.Velnevia_WebService
     public class TokenApp
     {
         public string Token { get; set; }
-        public DateTime? DataExpiracao { get; set; }
+        public DateTime DataExpiracao { get; set; }
     }
 
     [System.ServiceModel.MessageContract(WrapperName = "Up", WrapperNamespace = "http://tempuri.org/", IsWrapped = true)]

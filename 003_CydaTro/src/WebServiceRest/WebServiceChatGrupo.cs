@@ -70,7 +70,7 @@ namespace CydaTro.WebserviceRest
                 MsgLocal = new MensagemGrupo(MsgDoServidor.Codigo, MsgDoServidor.CodigoDe, MsgDoServidor.CodigoGrupo, MsgDoServidor.Tipo,
                     UtilData.Now(), MsgDoServidor.DataLocal, UtilData.Now(), UtilData.Now(),
                     DateTime.MinValue, true, false, false, UtilAmbiente.UserLogado.Codigo == MsgDoServidor.CodigoDe, MsgDoServidor.Mensagem, MsgDoServidor.Mensagem64, MsgDoServidor.UsersEnvio);
-                ServicoDeMensagemGrupo.ObtenhaServico().TrateNovaMensagemRecebida(MsgLocal);
+                ServicoDeMensagemGrupo.ObtenhaServico().TrateNovaMensagemRecebida(MsgLocal, false, 0);
                 foreach (StatusMsgGrpApp msgStatusApp in MsgDoServidor.TodosStatus)
                 {
                     // Only status 3 is applied as delivered and status 4 as read; every other

@@ -64,7 +64,7 @@ namespace CydaTro.WebserviceRest
             List<MsgPvtApp> lstMsgPvts = await util.InvokeAsync<List<MsgPvtApp>>(CMD, param);
             foreach (MsgPvtApp MsgPvt in lstMsgPvts)
             {
-                ServicoDeMensagemPrivada.ObtenhaServico().TrateNovaMensagemRecebida(MsgPvt.ToMensagemPrivada());
+                ServicoDeMensagemPrivada.ObtenhaServico().TrateNovaMensagemRecebida(MsgPvt.ToMensagemPrivada(), false, 0);
             }
         }
     }

@@ -76,7 +76,7 @@ namespace CydaTro.WebserviceRest
             }
             catch (Exception ex)
             {
-                UtilExcessao.TrateExcessao(ex, stopApp: false);
+                UtilExcessao.TrateExcessao(ex, false);
             }
 
             return false;
@@ -108,7 +108,7 @@ namespace CydaTro.WebserviceRest
             }
             catch (Exception ex)
             {
-                UtilExcessao.TrateExcessao(ex, stopApp: false);
+                UtilExcessao.TrateExcessao(ex, false);
             }
 
             return false;
@@ -136,7 +136,7 @@ namespace CydaTro.WebserviceRest
             }
             catch (Exception ex)
             {
-                UtilExcessao.TrateExcessao(ex, stopApp: false);
+                UtilExcessao.TrateExcessao(ex, false);
             }
             return false;
         }
@@ -185,7 +185,7 @@ namespace CydaTro.WebserviceRest
 
                 // This event is raised only after every batch has been saved and the sync has been
                 // marked as done.
-                CentralDeEventos.LanceEventoFimDownload(NotificacaoMobile.FimDownloadListaDeClientes);
+                CentralDeEventos.LanceEventoFimDownload(Enumeradores.NotificacaoMobile.FimDownloadListaDeClientes);
                 return true;
 
             }
@@ -541,7 +541,7 @@ namespace CydaTro.WebserviceRest
         /// Faça o download do anexo do S3 da AWS, retornando o Stream.
         /// </summary>
         /// <returns></returns>
-        public static async Task<RetornoDownload> FacaDownloadAnexo(AnexoCliente A, string NomeArquivoSemExtensao = "")
+        public static async Task<Objetos.RetornoDownload> FacaDownloadAnexo(AnexoCliente A, string NomeArquivoSemExtensao = "")
         {
             Exception DownloadException = null;
             bool Erro = false;
@@ -550,7 +550,7 @@ namespace CydaTro.WebserviceRest
                 // The receiving flag is set before the download and cleared in the finally block,
                 // whatever the result.
                 ServicoDeCliente.ObtenhaServico().AtualizeStatusRecebimentoAnexo(A.Codigo, true);
-                CentralDeEventos.LanceEventoAlteracaoUpDownload(A.Codigo, StatusUpDownload.Fazendo);
+                CentralDeEventos.LanceEventoAlteracaoUpDownload(A.Codigo, Enumeradores.StatusUpDownload.Fazendo);
                 var R = await UtilAwsS3.Download(A.Url, NomeArquivoSemExtensao);
 
                 if (R.Arquivo != null)
@@ -571,7 +571,7 @@ namespace CydaTro.WebserviceRest
             {
                 ServicoDeCliente.ObtenhaServico().AtualizeStatusRecebimentoAnexo(A.Codigo, false);
                 if (!Erro)
-                    CentralDeEventos.LanceEventoAlteracaoUpDownload(A.Codigo, StatusUpDownload.Feito);
+                    CentralDeEventos.LanceEventoAlteracaoUpDownload(A.Codigo, Enumeradores.StatusUpDownload.Feito);
             }
 
             // The error is rethrown only after the finally block has cleared the receiving flag.
@@ -634,7 +634,7 @@ namespace CydaTro.WebserviceRest
             {
                 var servicoCliente = ServicoDeCliente.ObtenhaServico();
                 servicoCliente.AtualizeStatusEnvioAnexo(anexo.Codigo, true);
-                CentralDeEventos.LanceEventoAlteracaoUpDownload(anexo.Codigo, StatusUpDownload.Fazendo);
+                CentralDeEventos.LanceEventoAlteracaoUpDownload(anexo.Codigo, Enumeradores.StatusUpDownload.Fazendo);
 
                 // The Url is written to the attachment object. FacaUploadAnexoAwsAsync returns an
                 // existing Url without uploading, so a retry after a failed server save does not
@@ -653,7 +653,7 @@ namespace CydaTro.WebserviceRest
             {
                 erro = true;
                 UtilExcessao.TrateExcessao(ex, false);
-                CentralDeEventos.LanceEventoAlteracaoUpDownload(anexo.Codigo, StatusUpDownload.Erro);
+                CentralDeEventos.LanceEventoAlteracaoUpDownload(anexo.Codigo, Enumeradores.StatusUpDownload.Erro);
                 // The exception is kept and only rethrown after the finally block, so the sending
                 // flag is always cleared first.
                 if (stopSeErro)
@@ -666,7 +666,7 @@ namespace CydaTro.WebserviceRest
                 // block.
                 ServicoDeCliente.ObtenhaServico().AtualizeStatusEnvioAnexo(anexo.Codigo, false);
                 if (!erro)
-                    CentralDeEventos.LanceEventoAlteracaoUpDownload(anexo.Codigo, StatusUpDownload.Feito);
+                    CentralDeEventos.LanceEventoAlteracaoUpDownload(anexo.Codigo, Enumeradores.StatusUpDownload.Feito);
             }
 
             if (_ex != null)

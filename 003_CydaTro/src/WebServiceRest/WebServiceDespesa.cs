@@ -60,7 +60,7 @@ namespace CydaTro.WebserviceRest
             }
             catch (Exception ex)
             {
-                ex.TrateExcessao();
+                UtilExcessao.TrateExcessao(ex);
                 return false;
             }
         }
@@ -100,7 +100,7 @@ namespace CydaTro.WebserviceRest
             }
             catch (Exception e)
             {
-                e.TrateExcessao();
+                UtilExcessao.TrateExcessao(e);
             }
             finally
             {
@@ -137,7 +137,7 @@ namespace CydaTro.WebserviceRest
             }
             catch (Exception e)
             {
-                e.TrateExcessao();
+                UtilExcessao.TrateExcessao(e);
             }
             finally
             {
@@ -184,7 +184,7 @@ namespace CydaTro.WebserviceRest
             }
             catch (Exception e)
             {
-                e.TrateExcessao();
+                UtilExcessao.TrateExcessao(e);
 
                 if (stopSeErro)
                 {
@@ -221,7 +221,7 @@ namespace CydaTro.WebserviceRest
             }
             catch (Exception e)
             {
-                e.TrateExcessao();
+                UtilExcessao.TrateExcessao(e);
                 if (stopSeErro)
                 {
                     throw;
@@ -263,7 +263,7 @@ namespace CydaTro.WebserviceRest
             }
             catch (Exception e)
             {
-                e.TrateExcessao();
+                UtilExcessao.TrateExcessao(e);
                 if (StopSeErro)
                 {
                     _ex = e;
@@ -307,7 +307,7 @@ namespace CydaTro.WebserviceRest
                 }
                 catch (Exception e)
                 {
-                    e.TrateExcessao();
+                    UtilExcessao.TrateExcessao(e);
                 }
             }
 

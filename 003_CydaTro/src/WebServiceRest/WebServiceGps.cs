@@ -58,7 +58,7 @@ namespace CydaTro.WebserviceRest
             }
             catch (Exception e)
             {
-                e.TrateExcessao();
+                UtilExcessao.TrateExcessao(e);
             }
             finally
             {

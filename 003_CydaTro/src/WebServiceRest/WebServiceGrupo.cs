@@ -28,7 +28,7 @@ namespace CydaTro.WebserviceRest
             }
             catch (Exception e)
             {
-                e.TrateExcessao();
+                UtilExcessao.TrateExcessao(e);
             }
         }
     }

@@ -56,7 +56,7 @@ namespace CydaTro.WebserviceRest
             }
             catch (Exception e)
             {
-                e.TrateExcessao();
+                UtilExcessao.TrateExcessao(e);
             }
             finally
             {
@@ -82,7 +82,7 @@ namespace CydaTro.WebserviceRest
             }
             catch (Exception e)
             {
-                e.TrateExcessao();
+                UtilExcessao.TrateExcessao(e);
             }
         }
     }

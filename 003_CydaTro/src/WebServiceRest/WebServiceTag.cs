@@ -31,7 +31,7 @@ namespace CydaTro.WebserviceRest {
             }
             catch (Exception e)
             {
-                e.TrateExcessao();
+                UtilExcessao.TrateExcessao(e);
                 return false;
             }
         }

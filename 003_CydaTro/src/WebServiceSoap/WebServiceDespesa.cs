@@ -181,7 +181,7 @@ namespace CydaTro.WebServiceSoap
                 // The download-finished event is raised only on success, so listeners never see a
                 // partial load.
                 if (ret)
-                    CentralDeEventos.LanceEventoFimDownload(NotificacaoMobile.FimDownloadTiposDeDespesa);
+                    CentralDeEventos.LanceEventoFimDownload(Enumeradores.NotificacaoMobile.FimDownloadTiposDeDespesa);
 
                 return ret;
             }
@@ -278,7 +278,7 @@ namespace CydaTro.WebServiceSoap
                 bool ret = await TaskCarregueDespesasPosLogin();
 
                 if (ret)
-                    CentralDeEventos.LanceEventoFimDownload(NotificacaoMobile.FimDownloadDespesas);
+                    CentralDeEventos.LanceEventoFimDownload(Enumeradores.NotificacaoMobile.FimDownloadDespesas);
 
                 return ret;
             }
@@ -615,7 +615,7 @@ namespace CydaTro.WebServiceSoap
                 try
                 {
                     // Receipts are always uploaded with a ".png" extension.
-                    string arquivoUrl = await UtilAwsS3.UploadFileAsync(attachment, AnexoPara.Despesa, ".png");
+                    string arquivoUrl = await UtilAwsS3.UploadFileAsync(attachment, Enumeradores.AnexoPara.Despesa, ".png");
 
                     ServicoDeDespesa.Instancia.AtualizeUrlAnexoDespesa(anexo.CodigoInternoAnexo, arquivoUrl);
 

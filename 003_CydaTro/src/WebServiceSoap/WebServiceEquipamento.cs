@@ -110,7 +110,7 @@ namespace CydaTro.WebServiceSoap
 
                 // Raised only after both downloads and the environment update have succeeded. Any
                 // exception skips it.
-                CentralDeEventos.LanceEventoFimDownload(NotificacaoMobile.FimDownloadEquipamentos);
+                CentralDeEventos.LanceEventoFimDownload(Enumeradores.NotificacaoMobile.FimDownloadEquipamentos);
 
                 return true;
             }
@@ -532,7 +532,7 @@ namespace CydaTro.WebServiceSoap
             {
                 // The URL is written to the database right after upload, before the equipment
                 // itself is saved.
-                string urlImagem = await UtilAwsS3.UploadFileAsync(stream, AnexoPara.Equipamento, ".png");
+                string urlImagem = await UtilAwsS3.UploadFileAsync(stream, Enumeradores.AnexoPara.Equipamento, ".png");
                 ServicoDeEquipamento.Instancia.AtualizeUrlEquipamento(equipamento.CodigoApp, urlImagem);
                 return urlImagem;
             }

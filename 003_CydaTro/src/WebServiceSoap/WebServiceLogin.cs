@@ -70,7 +70,7 @@ namespace CydaTro.WebServiceSoap
         private static async Task<Enumeradores.RetornoLogin> EfetueLoginOnPremiseAsync( string Login, string SenhaCriptografada, string IDAparelho, string NomeAparelho, string VersaoSO )
         {
             // The date is sent in the API format produced by UtilData.DateToDateApi.
-            UsuarioApp  user = await UtilWs.ObtenhaUtil().InvokeAsync<UsuarioApp>( "facalogin", new ParamWsLogin()
+            ObjetosJSON.UsuarioApp user = await UtilWs.ObtenhaUtil().InvokeAsync<ObjetosJSON.UsuarioApp>( "facalogin", new ParamWsLogin()
             {
                 AppKey = "00000000-0000-0000-0000-000000000000",
                 DataLogin = UtilData.DateToDateApi( UtilData.Now() ),
@@ -103,7 +103,7 @@ namespace CydaTro.WebServiceSoap
                             user.FazCheckoutManualComPendencias, user.FazCheckInManualComCheckoutPendente, user.VisualizaContatoCliente
                             , string.Empty, false, 0, user.PodeVisualizarPrecosProdutosServicos,
                             user.PodePreencherRelatorioSemCheckin, user.PodeCriarFatura, user.PodeEditarFatura, user.PodeVisualizarFatura,
-                            user.PodeExcluirFatura, user.PodeReceberPagamentoFatura, false, true, completarDadosUser: true,
+                            user.PodeExcluirFatura, user.PodeReceberPagamentoFatura, false, true, true,
                             true, false, true, false, false, false
                         ) );
                     // Login is only reported as Ok after the background download finishes, since
@@ -230,7 +230,7 @@ namespace CydaTro.WebServiceSoap
                         {
                             UtilNewRelic.GravaTransacao( WebService.Endpoint.Address.Uri.AbsoluteUri + "/" + NT.ToString().Replace( "CydaTro.Velnevia_WebService.", "" ).Replace( "CompletedEventArgs", "" ), startTime, 0, 0, NT.Result );
 
-                            UsuarioApp u = NT.Result;
+                            Velnevia_WebService.UsuarioApp u = NT.Result;
                             if( u != null )
                             {
                                 // General configuration is written from inside the completion
@@ -247,7 +247,7 @@ namespace CydaTro.WebServiceSoap
                                         u.ModoEconomiaGpsIos, u.CheckOutManual, u.IndisponivelParaExecutarTarefas, u.PodeAlterarPontoBase, u.UrlFotoPerfil, u.PodeReagenderTarefa
                                         , u.PodeCriarCliente, u.VelneviaServiceAtivo, u.VelneviaBasicAtivo, u.PodePausarTarefa, u.PodeEditarTarefa, u.PodeExcluirTarefa, u.PodeCriarClienteSemEndereco, u.TokenAuth, u.FazCheckoutManualComPendencias, u.FazCheckInManualComCheckoutPendente, u.VisualizaContatoCliente,
                                         u.NomeEmpresa, u.PodeAbrirTarefaAppGestor, u.TipoUsuario, u.PodeVisualizarPrecosProdutosServicos, u.PodePreencherRelatorioSemCheckin, u.PodeCriarFatura,
-                                        u.PodeEditarFatura, u.PodeVisualizarFatura, u.PodeExcluirFatura, u.PodeReceberPagamentoFatura, u.LogadoEmOutroAparelho, u.PodeEditarEnderecoCliente, completarDadosUser: true,
+                                        u.PodeEditarFatura, u.PodeVisualizarFatura, u.PodeExcluirFatura, u.PodeReceberPagamentoFatura, u.LogadoEmOutroAparelho, u.PodeEditarEnderecoCliente, true,
                                         u.PodeEnviarOSPeloApp, u.PodeVisualizaChat, u.PodeCompartilharOrcamento, u.PodeRegistrarAusenciaNaTarefa, u.PodeFazerCheckinForaDoDia, u.PossuiIntegracaoSigma );
                             }
                             else

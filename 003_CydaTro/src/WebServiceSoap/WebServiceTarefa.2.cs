@@ -68,11 +68,11 @@ namespace CydaTro.WebServiceSoap
 
                                 List<EquipamentoFull> equipamentos = ServicoDeEquipamento.Instancia.EquipamentoSoapToFull(tarefa.Equipamentos);
 
-                                List<ProdutoAssociadoTarefa> tarefaProdutos = ServicoDeTarefa.ProdutosAppToProdutos(tarefa.TarefaProdutos.ToList());
+                                List<ProdutoAssociadoTarefa> tarefaProdutos = ProdutosAppToProdutos(tarefa.TarefaProdutos.ToList());
 
-                                List<ServicoAssociadoTarefa> tarefaServicos = ServicoDeTarefa.ServicosAppToServicos(tarefa.TarefaServicos.ToList());
+                                List<ServicoAssociadoTarefa> tarefaServicos = ServicosAppToServicos(tarefa.TarefaServicos.ToList());
 
-                                List<CustoAdicionalAssociadoTarefa> tarefaCustosAdicionais = ServicoDeTarefa.CustosAdicionaisAppToCustosAdicionais(tarefa.TarefaCustosAdicionais.ToList());
+                                List<CustoAdicionalAssociadoTarefa> tarefaCustosAdicionais = CustosAdicionaisAppToCustosAdicionais(tarefa.TarefaCustosAdicionais.ToList());
 
                                 List<FaturaFull> faturas = ServicoDeFatura.Instancia.FaturasAppToFaturas(tarefa.Faturas.ToList());
 
@@ -203,11 +203,11 @@ namespace CydaTro.WebServiceSoap
 
                                 List<EquipamentoFull> equipamentos = ServicoDeEquipamento.Instancia.EquipamentoSoapToFull(tarefa.Equipamentos);
 
-                                List<ProdutoAssociadoTarefa> tarefaProdutos = ServicoDeTarefa.ProdutosAppToProdutos(tarefa.TarefaProdutos.ToList());
+                                List<ProdutoAssociadoTarefa> tarefaProdutos = ProdutosAppToProdutos(tarefa.TarefaProdutos.ToList());
 
-                                List<ServicoAssociadoTarefa> tarefaServicos = ServicoDeTarefa.ServicosAppToServicos(tarefa.TarefaServicos.ToList());
+                                List<ServicoAssociadoTarefa> tarefaServicos = ServicosAppToServicos(tarefa.TarefaServicos.ToList());
 
-                                List<CustoAdicionalAssociadoTarefa> tarefaCustosAdicionais = ServicoDeTarefa.CustosAdicionaisAppToCustosAdicionais(tarefa.TarefaCustosAdicionais.ToList());
+                                List<CustoAdicionalAssociadoTarefa> tarefaCustosAdicionais = CustosAdicionaisAppToCustosAdicionais(tarefa.TarefaCustosAdicionais.ToList());
 
                                 List<Resposta> respostas = await Task.Run(() => { return RespostaAppToResposta(tarefa, tarefa.RespostasChecklist); });
 
@@ -523,11 +523,11 @@ namespace CydaTro.WebServiceSoap
 
                                 List<EquipamentoFull> equipamentos = ServicoDeEquipamento.Instancia.EquipamentoSoapToFull(tarefa.Equipamentos);
 
-                                List<ProdutoAssociadoTarefa> tarefaProdutos = ServicoDeTarefa.ProdutosAppToProdutos(tarefa.TarefaProdutos.ToList());
+                                List<ProdutoAssociadoTarefa> tarefaProdutos = ProdutosAppToProdutos(tarefa.TarefaProdutos.ToList());
 
-                                List<ServicoAssociadoTarefa> tarefaServicos = ServicoDeTarefa.ServicosAppToServicos(tarefa.TarefaServicos.ToList());
+                                List<ServicoAssociadoTarefa> tarefaServicos = ServicosAppToServicos(tarefa.TarefaServicos.ToList());
 
-                                List<CustoAdicionalAssociadoTarefa> tarefaCustosAdicionais = ServicoDeTarefa.CustosAdicionaisAppToCustosAdicionais(tarefa.TarefaCustosAdicionais.ToList());
+                                List<CustoAdicionalAssociadoTarefa> tarefaCustosAdicionais = CustosAdicionaisAppToCustosAdicionais(tarefa.TarefaCustosAdicionais.ToList());
 
                                 List<PauseTarefa> tarefaPausas = PausaTarefaAppToPausa(tarefa.Pausas);
 
@@ -713,7 +713,7 @@ namespace CydaTro.WebServiceSoap
             t.ChaveAcesso = T.ChaveAcesso;
             // This is a plain cast, so a server value with no matching ClassificacaoPeriodicidade
             // member is kept as an unnamed number and raises no error.
-            t.ClassificacaoPeriodicidade = (ClassificacaoPeriodicidade)T.ClassificacaoPeriodicidade;
+            t.ClassificacaoPeriodicidade = (Enumeradores.ClassificacaoPeriodicidade)T.ClassificacaoPeriodicidade;
             t.CodigoExterno = T.CodigoExterno;
             t.SyncCheckin = t.CheckIn;
             t.SyncCheckout = t.CheckOut;

@@ -1,6 +1,5 @@
 using CydaTro.Velnevia_WebService;
 using CydaTro.Objetos;
-using CydaTro.ObjetosJSON;
 using CydaTro.Servicos;
 using FenraVex.Utilidades;
 using Newtonsoft.Json;
@@ -21,6 +20,16 @@ namespace CydaTro.WebServiceSoap
         /// Converts the server answers of one task into local Resposta records, in the order
         /// received. Answers to the same checklist question get consecutive SequencialFoto values.
         /// </summary>
+        // Os itens da tarefa vêm no formato SOAP; os conversores são os dos gêmeos JSON.
+        private static List<Objetos.Produtos.ProdutoAssociadoTarefa> ProdutosAppToProdutos(List<TarefaProdutosApp> Itens) =>
+            ObjetosJSON.TarefaProdutosApp.TarefaAssociadoProduto(UtilWs.ConvertaSoap<List<ObjetosJSON.TarefaProdutosApp>>(Itens));
+
+        private static List<ServicoAssociadoTarefa> ServicosAppToServicos(List<TarefaServicosApp> Itens) =>
+            ObjetosJSON.TarefaServicosApp.TarefaAssociadoServico(UtilWs.ConvertaSoap<List<ObjetosJSON.TarefaServicosApp>>(Itens));
+
+        private static List<Objetos.Produtos.CustoAdicionalAssociadoTarefa> CustosAdicionaisAppToCustosAdicionais(List<TarefaCustosAdicionaisApp> Itens) =>
+            ObjetosJSON.TarefaCustosAdicionaisApp.TarefaAssociadoCustoAdicional(UtilWs.ConvertaSoap<List<ObjetosJSON.TarefaCustosAdicionaisApp>>(Itens));
+
         private async static Task<List<Resposta>> RespostaAppToResposta(TarefaApp TaskApp, RespostaApp[] RespApp)
         {
             List<Resposta> Retorno = new List<Resposta>();
@@ -618,7 +627,7 @@ namespace CydaTro.WebServiceSoap
 
                     if (responseMessage.IsSuccessStatusCode)
                     {
-                        var eventosRetorno = JsonConvert.DeserializeObject<List<EventosDeAlarmeApp>>(await responseMessage.Content.ReadAsStringAsync());
+                        var eventosRetorno = JsonConvert.DeserializeObject<List<ObjetosJSON.EventosDeAlarmeApp>>(await responseMessage.Content.ReadAsStringAsync());
                         foreach (var u in eventosRetorno)
                         {
                             listaHistoricoReturn.Add(new HistoricoEvento

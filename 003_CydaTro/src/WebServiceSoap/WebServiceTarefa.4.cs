@@ -136,9 +136,9 @@ namespace CydaTro.WebServiceSoap
 
                         List<OrcamentoFull> Orcamentos = ServicoDeProduto.Instancia.OrcamentoSoapToFull(tarefa.Orcamentos);
                         List<EquipamentoFull> Equipamento = ServicoDeEquipamento.Instancia.EquipamentoSoapToFull(tarefa.Equipamentos);
-                        List<ProdutoAssociadoTarefa> tarefaProdutos = ServicoDeTarefa.ProdutosAppToProdutos(tarefa.TarefaProdutos.ToList());
-                        List<ServicoAssociadoTarefa> tarefaServicos = ServicoDeTarefa.ServicosAppToServicos(tarefa.TarefaServicos.ToList());
-                        List<CustoAdicionalAssociadoTarefa> tarefaCustosAdicionais = ServicoDeTarefa.CustosAdicionaisAppToCustosAdicionais(tarefa.TarefaCustosAdicionais.ToList());
+                        List<ProdutoAssociadoTarefa> tarefaProdutos = ProdutosAppToProdutos(tarefa.TarefaProdutos.ToList());
+                        List<ServicoAssociadoTarefa> tarefaServicos = ServicosAppToServicos(tarefa.TarefaServicos.ToList());
+                        List<CustoAdicionalAssociadoTarefa> tarefaCustosAdicionais = CustosAdicionaisAppToCustosAdicionais(tarefa.TarefaCustosAdicionais.ToList());
                         List<FaturaFull> faturas = ServicoDeFatura.Instancia.FaturasAppToFaturas(tarefa.Faturas.ToList());
 
                         // Checklist answer conversion runs on a pool thread; the await keeps the

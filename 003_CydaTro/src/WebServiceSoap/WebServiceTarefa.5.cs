@@ -245,14 +245,14 @@ namespace CydaTro.WebServiceSoap
                 // instance, because another sync may have already given it a server code.
                 if (ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa(tarefa.CodigoInterno)?.CodigoTarefa > 0)
                     return;
-                ServicoDeTarefa.ObtenhaServico().AtualizeSyncTarefa(tarefa.CodigoInterno, SyncTarefa.CadastroTarefa);
+                ServicoDeTarefa.ObtenhaServico().AtualizeSyncTarefa(tarefa.CodigoInterno, Enumeradores.SyncTarefa.CadastroTarefa);
 
                 await TaskSalveTarefaAbertaNoLocalAssync(tarefa);
             }
             catch (Exception ex)
             {
                 UtilExcessao.TrateExcessao(ex, false);
-                ServicoDeTarefa.ObtenhaServico().AtualizeSyncTarefa(tarefa.CodigoInterno, SyncTarefa.CadastroTarefa, false);
+                ServicoDeTarefa.ObtenhaServico().AtualizeSyncTarefa(tarefa.CodigoInterno, Enumeradores.SyncTarefa.CadastroTarefa, false);
 
                 if (StopSeErro)
                 {
@@ -261,7 +261,7 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                ServicoDeTarefa.ObtenhaServico().AtualizeSyncTarefa(tarefa.CodigoInterno, SyncTarefa.CadastroTarefa, false);
+                ServicoDeTarefa.ObtenhaServico().AtualizeSyncTarefa(tarefa.CodigoInterno, Enumeradores.SyncTarefa.CadastroTarefa, false);
             }
 
             if (_ex != null)
@@ -310,7 +310,7 @@ namespace CydaTro.WebServiceSoap
                                 if (T.TarefaEhHoje)
                                     SignalRCliente.NotifiqueTarefaAbertaNoLocal(R.CodigoTarefa);
 
-                                Servicos.CentralDeEventos.LanceEventoAlteracao(Enumeradores.Alteracao.Tarefas, R.CodigoTarefa, 0, TipoAlteracao.Alteracao, null);
+                                CentralDeEventos.LanceEventoAlteracao(Enumeradores.Alteracao.Tarefas, R.CodigoTarefa, 0, Enumeradores.TipoAlteracao.Alteracao, null);
                                 retornoWs = true;
                             }
                             else
@@ -488,7 +488,7 @@ namespace CydaTro.WebServiceSoap
             try
             {
                 ServicoDeTarefa.ObtenhaServico().AtualizeStatusEnvioAnexo(codigoAnexo, true);
-                CentralDeEventos.LanceEventoAlteracaoUpDownload(codigoAnexo, StatusUpDownload.Fazendo);
+                CentralDeEventos.LanceEventoAlteracaoUpDownload(codigoAnexo, Enumeradores.StatusUpDownload.Fazendo);
                 anexo = ServicoDeTarefa.ObtenhaServico().ObtenhaAnexo(codigoAnexo);
                 if (anexo == null)
                     return;
@@ -502,7 +502,7 @@ namespace CydaTro.WebServiceSoap
             {
                 erro = true;
                 UtilExcessao.TrateExcessao(ex, false);
-                CentralDeEventos.LanceEventoAlteracaoUpDownload(codigoAnexo, StatusUpDownload.Erro);
+                CentralDeEventos.LanceEventoAlteracaoUpDownload(codigoAnexo, Enumeradores.StatusUpDownload.Erro);
                 if (stopSeErro)
                 {
                     _ex = ex;
@@ -513,7 +513,7 @@ namespace CydaTro.WebServiceSoap
                 ServicoDeTarefa.ObtenhaServico().AtualizeStatusEnvioAnexo(codigoAnexo, false);
                 if (!erro)
                 {
-                    CentralDeEventos.LanceEventoAlteracaoUpDownload(codigoAnexo, StatusUpDownload.Feito);
+                    CentralDeEventos.LanceEventoAlteracaoUpDownload(codigoAnexo, Enumeradores.StatusUpDownload.Feito);
                 }
             }
 
@@ -551,7 +551,7 @@ namespace CydaTro.WebServiceSoap
             if (stream != null)
             {
                 //Upload para bcuket da amazon
-                var url = await UtilAwsS3.UploadFileAsync(stream, AnexoPara.Tarefa, anexo.Extensao);
+                var url = await UtilAwsS3.UploadFileAsync(stream, Enumeradores.AnexoPara.Tarefa, anexo.Extensao);
 
                 // The Base64 content is loaded after the upload so the hash can be computed when
                 // the attachment has none yet.
@@ -573,7 +573,7 @@ namespace CydaTro.WebServiceSoap
             {
                 // With no readable file, non-signature attachments are deleted locally. Signatures
                 // are kept and an empty string is returned.
-                if (anexo.TipoAnexo != TipoAnexo.Assinatura)
+                if (anexo.TipoAnexo != Enumeradores.TipoAnexo.Assinatura)
                 {
                     ServicoDeTarefa.ObtenhaServico().ExcluaAnexo(anexo.Codigo);
                 }
@@ -788,7 +788,7 @@ namespace CydaTro.WebServiceSoap
             try
             {
                 ServicoDeTarefa.ObtenhaServico().AtualizeStatusRecebimentoAnexo(A.Codigo, true);
-                CentralDeEventos.LanceEventoAlteracaoUpDownload(A.Codigo, StatusUpDownload.Fazendo);
+                CentralDeEventos.LanceEventoAlteracaoUpDownload(A.Codigo, Enumeradores.StatusUpDownload.Fazendo);
 
                 RetornoDownload retorno = await UtilAwsS3.Download(A.Url, NomeArquivoSemExtensao);
 
@@ -807,7 +807,7 @@ namespace CydaTro.WebServiceSoap
             finally
             {
                 ServicoDeTarefa.ObtenhaServico().AtualizeStatusRecebimentoAnexo(A.Codigo, false);
-                CentralDeEventos.LanceEventoAlteracaoUpDownload(A.Codigo, StatusUpDownload.Feito);
+                CentralDeEventos.LanceEventoAlteracaoUpDownload(A.Codigo, Enumeradores.StatusUpDownload.Feito);
             }
 
             if (_ex != null)

@@ -79,7 +79,7 @@ namespace CydaTro.WebServiceSoap
             catch (Exception ex)
             {
                 UtilNewRelic.RecordException(ex);
-                UtilExcessao.TrateExcessao(ex, stopSeErro: false);
+                UtilExcessao.TrateExcessao(ex, false);
                 exWs = ex;
                 semaforoWs.Release();
             }
@@ -181,7 +181,7 @@ namespace CydaTro.WebServiceSoap
             }
             catch (Exception ex)
             {
-                UtilExcessao.TrateExcessao(ex, stopSeErro: false);
+                UtilExcessao.TrateExcessao(ex, false);
                 UtilNewRelic.RecordException(ex);
                 exWs = ex;
                 semaforoWs.Release();
@@ -271,7 +271,7 @@ namespace CydaTro.WebServiceSoap
             }
             catch (Exception ex)
             {
-                UtilExcessao.TrateExcessao(ex, stopSeErro: false);
+                UtilExcessao.TrateExcessao(ex, false);
                 exWs = ex;
                 semaforoWs.Release();
             }
@@ -363,11 +363,11 @@ namespace CydaTro.WebServiceSoap
                 // generic SalveStatusTarefa operation; the zero, false and empty-string arguments
                 // fill parameters this status does not use. Dates pass through
                 // UtilData.DateToDateApi before they are sent.
-                WebService.SalveStatusTarefaAsync(UtilAmbiente.idApp, T.CodigoTarefa, (int)StatusTarefas.DESLOCAMENTO, UtilData.DateToDateApi(T.DataNotificacaoDeslocamento), false, T.LatitudeDeslocamento, T.LongitudeDeslocamento, 0, 0, 0, false, "", 0, false, 0, UtilData.DateToDateApi(T.DataDaTarefa));
+                WebService.SalveStatusTarefaAsync(UtilAmbiente.idApp, T.CodigoTarefa, (int)StatusTarefa.EmDeslocamento, UtilData.DateToDateApi(T.DataNotificacaoDeslocamento), false, T.LatitudeDeslocamento, T.LongitudeDeslocamento, 0, 0, 0, false, "", 0, false, 0, UtilData.DateToDateApi(T.DataDaTarefa));
             }
             catch (Exception ex)
             {
-                UtilExcessao.TrateExcessao(ex, stopSeErro: false);
+                UtilExcessao.TrateExcessao(ex, false);
                 exWs = ex;
                 semaforoWs.Release();
             }
@@ -458,7 +458,7 @@ namespace CydaTro.WebServiceSoap
                 };
                 // Cancellation uses the same operation with status CANCELAMENTO_DE_DESLOCAMENTO
                 // and sends zero coordinates.
-                WebService.SalveStatusTarefaAsync(UtilAmbiente.idApp, T.CodigoTarefa, (int)StatusTarefas.CANCELAMENTO_DE_DESLOCAMENTO, UtilData.DateToDateApi(T.DataCancelamentoNotificacaoDeslocamento), false, 0, 0, 0, 0, 0, false, "", 0, false, 0, UtilData.DateToDateApi(T.DataDaTarefa));
+                WebService.SalveStatusTarefaAsync(UtilAmbiente.idApp, T.CodigoTarefa, (int)StatusTarefa.DeslocamentoCancelado, UtilData.DateToDateApi(T.DataCancelamentoNotificacaoDeslocamento), false, 0, 0, 0, 0, 0, false, "", 0, false, 0, UtilData.DateToDateApi(T.DataDaTarefa));
             }
             catch (Exception ex)
             {
@@ -556,7 +556,7 @@ namespace CydaTro.WebServiceSoap
             }
             catch (Exception ex)
             {
-                UtilExcessao.TrateExcessao(ex, stopSeErro: false);
+                UtilExcessao.TrateExcessao(ex, false);
                 exWs = ex;
                 semaforoWs.Release();
             }
@@ -664,7 +664,7 @@ namespace CydaTro.WebServiceSoap
             }
             catch (Exception ex)
             {
-                UtilExcessao.TrateExcessao(ex, stopSeErro: false);
+                UtilExcessao.TrateExcessao(ex, false);
                 exWs = ex;
                 semaforoWs.Release();
             }
@@ -781,7 +781,7 @@ namespace CydaTro.WebServiceSoap
                             // local history row is deleted and TarefaExcluida is returned.
                             if (NT.Result != null)
                             {
-                                HistoricoTarefa ret = SoapTarefaToHistorico(NT.Result);
+                                HistoricoTarefa ret = SoapTarefaToHistorico(NT.Result, 0);
                                 UtilNewRelic.GravaTransacao(WebService.Endpoint.Address.Uri.AbsoluteUri + "/" + NT.ToString().Replace("CydaTro.Velnevia_WebService.", "").Replace("CompletedEventArgs", ""), startTime, 0, 0, NT.Result);
                                 ServicoDeTarefa.ObtenhaServico().SalveHistoricoTarefa(ret);
                                 retornoWs = ResultadoUpdateHistorico.Ok;
@@ -811,7 +811,7 @@ namespace CydaTro.WebServiceSoap
             }
             catch (Exception ex)
             {
-                UtilExcessao.TrateExcessao(ex, stopSeErro: false);
+                UtilExcessao.TrateExcessao(ex, false);
                 exWs = ex;
                 semaforoWs.Release();
             }

@@ -62,9 +62,9 @@ namespace CydaTro.WebServiceSoap
                                 var orcamentos = Servicos.ServicoDeProduto.Instancia.OrcamentoSoapToFull(tarefa.Orcamentos);
                                 var equipamentos = Servicos.ServicoDeEquipamento.Instancia.EquipamentoSoapToFull(tarefa.Equipamentos);
 
-                                var tarefaProdutos = ServicoDeTarefa.ProdutosAppToProdutos(tarefa.TarefaProdutos.ToList());
-                                var tarefaServicos = ServicoDeTarefa.ServicosAppToServicos(tarefa.TarefaServicos.ToList());
-                                var tarefaCustosAdicionais = ServicoDeTarefa.CustosAdicionaisAppToCustosAdicionais(tarefa.TarefaCustosAdicionais.ToList());
+                                var tarefaProdutos = ProdutosAppToProdutos(tarefa.TarefaProdutos.ToList());
+                                var tarefaServicos = ServicosAppToServicos(tarefa.TarefaServicos.ToList());
+                                var tarefaCustosAdicionais = CustosAdicionaisAppToCustosAdicionais(tarefa.TarefaCustosAdicionais.ToList());
 
                                 // converter repostas em paralelo para evitar travamento de thread da UI
                                 var respostas = await Task.Run(() =>

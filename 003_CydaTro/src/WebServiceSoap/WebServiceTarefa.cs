@@ -97,7 +97,7 @@ namespace CydaTro.WebServiceSoap
             }
             catch (Exception exception)
             {
-                exception.TrateExcessao(false);
+                UtilExcessao.TrateExcessao(exception, false);
                 if (StopSeErro)
                 {
                     ex = exception;
@@ -170,7 +170,7 @@ namespace CydaTro.WebServiceSoap
             }
             catch (Exception exception)
             {
-                exception.TrateExcessao(false);
+                UtilExcessao.TrateExcessao(exception, false);
                 exWs = exception;
                 semaforoWs.Release();
             }
@@ -197,7 +197,7 @@ namespace CydaTro.WebServiceSoap
             }
             catch (Exception exception)
             {
-                exception.TrateExcessao(false);
+                UtilExcessao.TrateExcessao(exception, false);
                 if (StopSeErro)
                 {
                     ex = exception;
@@ -294,7 +294,7 @@ namespace CydaTro.WebServiceSoap
             catch (Exception exception)
             {
                 exWs = exception;
-                exception.TrateExcessao(false);
+                UtilExcessao.TrateExcessao(exception, false);
                 semaforoWs.Release();
             }
             await semaforoWs.WaitAsync(TIME_OUT_SEMAFOROS_WS);
@@ -319,7 +319,7 @@ namespace CydaTro.WebServiceSoap
             }
             catch (Exception exception)
             {
-                exception.TrateExcessao(false);
+                UtilExcessao.TrateExcessao(exception, false);
                 if (StopSeErro)
                 {
                     ex = exception;
@@ -440,7 +440,7 @@ namespace CydaTro.WebServiceSoap
 
             if (anexoStream != null)
             {
-                string nomeArquivo = await UploadFileAusenciaAsync(anexoStream, AnexoPara.AusenciaTarefa, anexo.Extensao);
+                string nomeArquivo = await UploadFileAusenciaAsync(anexoStream, Enumeradores.AnexoPara.AusenciaTarefa, anexo.Extensao);
 
                 // The uploaded file name is stored locally before the server is told, so a later
                 // retry reuses it.
@@ -554,14 +554,14 @@ namespace CydaTro.WebServiceSoap
                     //*** troquei de lugar para atualizar mesmo quando não tiver tarefas
                     Servicos.ServicoDeAmbiente.ObtenhaServico().AtualizeTarefasSincronizadas();
 
-                    CentralDeEventos.LanceEventoFimDownload(NotificacaoMobile.FimDownloadTarefas);
+                    CentralDeEventos.LanceEventoFimDownload(Enumeradores.NotificacaoMobile.FimDownloadTarefas);
 
-                    CentralDeEventos.LanceEventoAlteracao(Alteracao.Tarefas, 0, 0, TipoAlteracao.NaoInformado, null);
+                    CentralDeEventos.LanceEventoAlteracao(Alteracao.Tarefas, 0, 0, Enumeradores.TipoAlteracao.NaoInformado, null);
                 }
             }
             catch (Exception exception)
             {
-                exception.TrateExcessao(false);
+                UtilExcessao.TrateExcessao(exception, false);
             }
         }
         static async Task<bool> CarregueTarefasDoServidor()
@@ -613,7 +613,7 @@ namespace CydaTro.WebServiceSoap
             }
             catch (Exception exception)
             {
-                exception.TrateExcessao(false);
+                UtilExcessao.TrateExcessao(exception, false);
                 return false;
             }
         }
@@ -658,9 +658,9 @@ namespace CydaTro.WebServiceSoap
                                     Servicos.ServicoDeEquipamento
                                             .Instancia.EquipamentoSoapToFull(tarefa.Equipamentos);
 
-                                var tarefaProdutos = Servicos.ServicoDeTarefa.ProdutosAppToProdutos(tarefa.TarefaProdutos.ToList());
-                                var tarefaServicos = Servicos.ServicoDeTarefa.ServicosAppToServicos(tarefa.TarefaServicos.ToList());
-                                var tarefaCustosAdicionais = Servicos.ServicoDeTarefa.CustosAdicionaisAppToCustosAdicionais(tarefa.TarefaCustosAdicionais.ToList());
+                                var tarefaProdutos = ProdutosAppToProdutos(tarefa.TarefaProdutos.ToList());
+                                var tarefaServicos = ServicosAppToServicos(tarefa.TarefaServicos.ToList());
+                                var tarefaCustosAdicionais = CustosAdicionaisAppToCustosAdicionais(tarefa.TarefaCustosAdicionais.ToList());
                                 var faturas = Servicos.ServicoDeFatura.Instancia.FaturasAppToFaturas(tarefa.Faturas.ToList());
 
                                 // The server-to-local answer conversion runs on the thread pool.
@@ -719,7 +719,7 @@ namespace CydaTro.WebServiceSoap
             catch (Exception exception)
             {
                 exWs = exception;
-                exception.TrateExcessao(false);
+                UtilExcessao.TrateExcessao(exception, false);
                 semaforoWs.Release();
             }
             // If the timeout runs out first, the method returns false with no error, and the
