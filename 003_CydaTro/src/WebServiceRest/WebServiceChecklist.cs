@@ -26,7 +26,7 @@ namespace CydaTro.WebserviceRest
 
                 // A signature is uploaded only once: when DescricaoResposta already holds a value,
                 // it is sent as it stands.
-                if (resposta.Pergunta?.TipoResposta == Enumeradores.TipoResposta.Assinatura.Codigo()
+                if (resposta.Pergunta?.TipoResposta == (int)Enumeradores.TipoResposta.Assinatura
                     && string.IsNullOrWhiteSpace(resposta.DescricaoResposta)
                     && await resposta.FotoStreamAsync() != null)
                 {

@@ -57,7 +57,7 @@ namespace CydaTro.WebserviceRest
                 U2.SalveListaDeContatos(ListaClientes);
                 Servicos.ServicoDeAmbiente.ObtenhaServico().AtualizeContatosSincronizados();
                 // Raised after the save so that listeners reading Usuarios see the new list.
-                CentralDeEventos.LanceEventoAlteracao(Enumeradores.Alteracao.Usuarios, 0, 0, Enumeradores.TipoAlteracao.NaoInformado);
+                CentralDeEventos.LanceEventoAlteracao(Enumeradores.Alteracao.Usuarios, 0, 0, Enumeradores.TipoAlteracao.NaoInformado, null);
                 return true;
             }
             catch (Exception ex)

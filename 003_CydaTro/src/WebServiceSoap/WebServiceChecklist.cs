@@ -23,7 +23,7 @@ namespace CydaTro.WebServiceSoap
                 ServicoDeChecklist.ObtenhaServico().AtualizeEnviandoRespostaServer(resposta.CodigoPergunta, true, resposta.Id);
 
                 // A assinatura sobe uma vez só: com a url já guardada ela vai como está.
-                if (resposta.Pergunta?.TipoResposta == Enumeradores.TipoResposta.Assinatura.Codigo()
+                if (resposta.Pergunta?.TipoResposta == (int)Enumeradores.TipoResposta.Assinatura
                     && string.IsNullOrWhiteSpace(resposta.DescricaoResposta)
                     && await resposta.FotoStreamAsync() != null)
                 {
