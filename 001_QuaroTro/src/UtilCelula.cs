@@ -1,4 +1,3 @@
-using QuaroTro.Extensions;
 using QuaroTro.Telas.Models;
 using CydaTro.Objetos.Equipamentos;
 using CydaTro.Objetos.Produtos;
@@ -11,6 +10,9 @@ using QuaroTro.EnumForms;
 using System;
 using System.IO;
 using System.Threading.Tasks;
+using QuaroTro.Recursos;
+using CydaTro;
+using QuaroTro.Util;
 
 public class UtilCelula
 {
@@ -28,7 +30,7 @@ public class UtilCelula
         }
     }
 
-    public CelulaGenericaViewModel CrieCelulaGenerica(string iconeFa, string titulo, string subTitulo = "", object objeto = null, Enumeradores.IndicadorCellView indicador = Enumeradores.IndicadorCellView.FrameCheck, string observacoesAdicionais = "")
+    public CelulaGenericaViewModel CrieCelulaGenerica(string iconeFa, string titulo, string subTitulo = "", object objeto = null, Enumeradores.IndicadorCellView indicador = Enumeradores.IndicadorCellView.Check, string observacoesAdicionais = "")
     {
         CelulaGenericaViewModel celula = new CelulaGenericaViewModel
         {
@@ -196,7 +198,7 @@ public class UtilCelula
 
         foreach (TipoDespesa T in L)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -208,7 +210,7 @@ public class UtilCelula
 
         foreach (ProdutoCategoria T in L)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -220,7 +222,7 @@ public class UtilCelula
 
         foreach (MotivoAusencia T in L)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -231,7 +233,7 @@ public class UtilCelula
         List<CelulaGenericaViewModel> Ret = new List<CelulaGenericaViewModel>();
         foreach (Checklist check in L)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, check.Descricao.FormataNome(), "", check, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, check.Descricao.FormataNome(), "", check, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -243,7 +245,7 @@ public class UtilCelula
 
         foreach (Segmento T in L)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -255,7 +257,7 @@ public class UtilCelula
 
         foreach (ItemResposta resposta in I)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, resposta.Descricao, "", resposta, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, resposta.Descricao, "", resposta, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -267,7 +269,7 @@ public class UtilCelula
 
         foreach (GrupoDeCliente T in G)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -279,7 +281,7 @@ public class UtilCelula
 
         foreach (TipoTarefa T in L)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -297,7 +299,7 @@ public class UtilCelula
 
         foreach (MotivoPausaTarefa T in motivos)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -314,7 +316,7 @@ public class UtilCelula
 
         foreach (CategoriaFinanceiraTarefa T in categorias)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, T.Descricao.FormataNome(), "", T, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -326,7 +328,7 @@ public class UtilCelula
 
         foreach (Cliente T in L)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, T.Nome.FormataNome(), T.EnderecoFormatado, T, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, T.Nome.FormataNome(), T.EnderecoFormatado, T, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -338,7 +340,7 @@ public class UtilCelula
 
         foreach (HistoricoEvento H in L)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, H.Descricao.FormataNome(), "", H, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, H.Descricao.FormataNome(), "", H, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -362,7 +364,7 @@ public class UtilCelula
 
         foreach (Endereco H in L)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, H.NomeLocal, H.DescricaoEndereco, H, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, H.NomeLocal, H.DescricaoEndereco, H, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -389,7 +391,7 @@ public class UtilCelula
                                         U.NomeFormatado,
                                         U.CargoFormatado,
                                         U,
-                                        Enumeradores.IndicadorCellView.Detalhe));
+                                        Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -401,7 +403,7 @@ public class UtilCelula
 
         foreach (EquipamentoFull equipamento in equipamentos)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, equipamento.Equipamento.Nome.FormataNome(), equipamento.Equipamento.Identificador, equipamento.Equipamento, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, equipamento.Equipamento.Nome.FormataNome(), equipamento.Equipamento.Identificador, equipamento.Equipamento, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -413,7 +415,7 @@ public class UtilCelula
 
         foreach (FormaPagamento forma in formasPagamento)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, forma.Descricao.FormataNome(), "", forma, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, forma.Descricao.FormataNome(), "", forma, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -425,7 +427,7 @@ public class UtilCelula
 
         foreach (Tag tag in listaTag)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, tag.Descricao, string.Empty, tag, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, tag.Descricao, string.Empty, tag, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;
@@ -740,7 +742,7 @@ public class UtilCelula
 
         switch (E.Vinculo)
         {
-            case Enumeradores.VinculoEquipamento.Estoque:
+            case Enumeradores.VinculoEquipamento.Base:
                 {
                     return "estoque";
                 }
@@ -748,11 +750,11 @@ public class UtilCelula
                 {
                     return "no cliente";
                 }
-            case Enumeradores.VinculoEquipamento.Tecnico:
+            case Enumeradores.VinculoEquipamento.Colaborador:
                 {
                     return "meu inventário";
                 }
-            case Enumeradores.VinculoEquipamento.OutroTecnico:
+            case Enumeradores.VinculoEquipamento.OutroColaborador:
                 {
                     // For equipment held by another technician, the tag shows that user's name. It
                     // falls back to a generic text when the user is not found locally.
@@ -775,7 +777,7 @@ public class UtilCelula
 
         foreach (EquipamentoCategoria C in L)
         {
-            Ret.Add(CrieCelulaGenerica(string.Empty, C.Descricao.FormataNome(), "", C, Enumeradores.IndicadorCellView.Detalhe));
+            Ret.Add(CrieCelulaGenerica(string.Empty, C.Descricao.FormataNome(), "", C, Enumeradores.IndicadorCellView.Go));
         }
 
         return Ret;

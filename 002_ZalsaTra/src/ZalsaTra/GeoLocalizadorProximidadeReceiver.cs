@@ -3,13 +3,9 @@ using System.Threading.Tasks;
 
 using Android.Content;
 
-using QuaroTro.Enumerations;
-using ZalsaTra.Util;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
 
-using Enumeradores = Velnevia.Core.Enumeradores;
-using EnumeradoresApp = QuaroTro.Enumerations;
 
 namespace ZalsaTra
 {

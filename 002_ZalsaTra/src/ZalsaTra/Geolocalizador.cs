@@ -12,11 +12,8 @@ using Android.Runtime;
 
 using QuaroTro.Telas.Models;
 
-using ZalsaTra.Util;
 
-using CydaTro.Dao;
 using CydaTro.Objetos;
-using CydaTro.Ritmos;
 
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
@@ -26,7 +23,6 @@ using Xamarin.Forms;
 using QuaroTro.Controladores;
 using QuaroTro.Util;
 
-using Enumeradores = Velnevia.Core.Enumeradores;
 
 namespace ZalsaTra
 {
@@ -158,11 +154,11 @@ namespace ZalsaTra
                 var Indicador = Enumeradores.IndicadorCellView.Normal;
                 switch (GpsForms.Instancia.GpsOperacao)
                 {
-                    case Enumeradores.OperacaoGps.Ativo:
+                    case Enumeradores.OperacaoGps.AltaPrecisao:
                         Status = "Ativo";
                         Indicador = Enumeradores.IndicadorCellView.Sucesso;
                         break;
-                    case Enumeradores.OperacaoGps.AtivoBaixaPrecisao:
+                    case Enumeradores.OperacaoGps.BaixaPrecisao:
                         Status = "Ativo em baixa precisão";
                         Indicador = Enumeradores.IndicadorCellView.Erro;
                         break;

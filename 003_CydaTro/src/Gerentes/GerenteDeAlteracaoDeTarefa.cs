@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CydaTro.Objetos;
-using CydaTro.Objetos.Dispositivos;
 using CydaTro.Objetos.Equipamentos;
 using CydaTro.Objetos.Produtos;
 using CydaTro.ObjetosJSON;
 using CydaTro.Servicos;
-using CydaTro.Servicos.Util;
 using CydaTro.WebserviceRest;
 using CydaTro.WebServiceSoap;
 
@@ -183,7 +181,7 @@ namespace CydaTro.Gerentes
                 case (int)Enumeradores.TipoAlteracao.Exclusao:
                     await TrateExclusaoDeTarefa(notificacao);
                     break;
-                case (int)Enumeradores.TipoAlteracao.ExclusaoValor:
+                case (int)Enumeradores.TipoAlteracao.ExclusaoValores:
                     TrateExclusaoDeValores(notificacao);
                     break;
             }

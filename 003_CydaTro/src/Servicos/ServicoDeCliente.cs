@@ -7,7 +7,7 @@ using CydaTro.Objetos;
 using CydaTro.Objetos.Produtos;
 using CydaTro.WebserviceRest;
 using CydaTro.WebServiceSoap;
-using static CydaTro.Enumeradores;
+using static Enumeradores;
 
 namespace CydaTro.Servicos
 {
@@ -532,7 +532,7 @@ namespace CydaTro.Servicos
             this.ObtenhaMapeador().ExcluaAnexo(A.Codigo, ApenasAtualiza);
         }
 
-        public async Task<RetornoDownload> FacaDownloadAnexo(AnexoCliente A, string Nome)
+        public async Task<Objetos.RetornoDownload> FacaDownloadAnexo(AnexoCliente A, string Nome)
         {
             if (UtilAmbiente.ehOnPremise)
             {
@@ -786,7 +786,7 @@ namespace CydaTro.Servicos
                 // A server code is only obtained while online. Offline, the client is saved
                 // locally with CodigoAbsoluto 0, and only when PermiteCpfCnpjDuplicado is set.
                 // Without that permission an exception is thrown and nothing is stored.
-                if (UtilAmbiente.StatusConexaoInternet == Enumeradores.ConexaoInternet.COM_CONEXAO)
+                if (UtilAmbiente.StatusConexaoInternet == Enumeradores.StatusInternet.Conectado)
                 {
                     if (UtilAmbiente.ehOnPremise)
                     {

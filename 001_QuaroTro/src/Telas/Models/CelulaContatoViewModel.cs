@@ -1,10 +1,9 @@
 using QuaroTro.EnumForms;
 using QuaroTro.Telas.ViewModels;
 using QuaroTro.Util;
-using CydaTro.Data.RestPoolConnection;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
-using CydaTro.Util;
+using CydaTro;
 using System;
 using System.IO;
 using System.Threading.Tasks;
@@ -250,7 +249,7 @@ namespace QuaroTro.Telas.Models
                             {
                                 var Retorno = await UtilAwsS3.Download(usuario.UrlFoto);
 
-                                if (Retorno != null && Retorno.Retorno == Enumeradores.RetornoDownload.SUCESSO)
+                                if (Retorno != null && Retorno.Retorno == Enumeradores.RetornoDownload.Ok)
                                 {
                                     // The downloaded file is resized with a default size of 250
                                     // before being used as the thumbnail.

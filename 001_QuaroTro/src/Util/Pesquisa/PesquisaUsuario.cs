@@ -2,13 +2,12 @@ using CydaTro.Objetos;
 using CydaTro.Servicos;
 using System;
 using System.Threading.Tasks;
-using CydaTro.Util;
+using CydaTro;
 using CydaTro.ObjetosJSON;
 using QuaroTro.Telas.Models;
 using QuaroTro.Telas.ViewModels.Pesquisa;
 using QuaroTro.Telas.Views;
 using QuaroTro.Telas.Views.Pesquisa;
-using QuaroTro.Telas.Windows;
 
 namespace QuaroTro.Util.Pesquisa
 {
@@ -102,7 +101,7 @@ namespace QuaroTro.Util.Pesquisa
 
                         Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                         {
-                            await VelneviaNavegacao.Push(new ExplicacaoPage(Enumeradores.ExplicacaoApp.PesquisaUsuario));
+                            await VelneviaNavegacao.Push(new ExplicacaoPage(Enumeradores.ExplicacaoApp.UserNaoEncontrado));
                         });
                     }
                     catch (Exception ex)

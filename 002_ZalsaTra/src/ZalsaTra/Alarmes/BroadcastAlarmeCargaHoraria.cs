@@ -1,11 +1,10 @@
 using Android.Content;
-using QuaroTro.Droid.Util;
 using QuaroTro.Util;
 using CydaTro;
 using CydaTro.SignalR;
 using System;
 using System.Threading.Tasks;
-using static CydaTro.Enumeradores;
+using static Enumeradores;
 
 namespace ZalsaTra.Alarmes
 {
@@ -31,10 +30,10 @@ namespace ZalsaTra.Alarmes
                     UtilAlarme.ConfigureAlarmeRastreio();
                     // Extra keys are the lowercase enum names, and one intent can set several
                     // flags, which are handled in this order.
-                    bool InicioCargaHoraria = I.GetBooleanExtra(CargaHoraria.InicioCargaHoraria.ToString().ToLower(), false);
+                    bool InicioCargaHoraria = I.GetBooleanExtra(CargaHoraria.Inicio.ToString().ToLower(), false);
                     bool InicioIntervalo = I.GetBooleanExtra(CargaHoraria.InicioIntervalo.ToString().ToLower(), false);
                     bool FimIntervalo = I.GetBooleanExtra(CargaHoraria.FimIntervalo.ToString().ToLower(), false);
-                    bool FimCargaHoraria = I.GetBooleanExtra(CargaHoraria.FimCargaHoraria.ToString().ToLower(), false);
+                    bool FimCargaHoraria = I.GetBooleanExtra(CargaHoraria.Fim.ToString().ToLower(), false);
                     bool MeiaNoite = I.GetBooleanExtra(CargaHoraria.MeiaNoite.ToString().ToLower(), false);
 
                     if (InicioCargaHoraria)
@@ -60,9 +59,9 @@ namespace ZalsaTra.Alarmes
         {
             // Each handler first schedules the next alarm for its stage, then asks for a location
             // and then publishes the stage.
-            UtilAlarme.ConfigureAlarmesCargaHoraria(CargaHoraria.InicioCargaHoraria);
+            UtilAlarme.ConfigureAlarmesCargaHoraria(CargaHoraria.Inicio);
             CentralDeEventos.LanceEventoSolicitacaoLocalizacao(RazaoSolicitacaoPosicao.ResetCargaHorariaPorAlarme);
-            CentralDeEventos.LanceEventoCargaHoraria(CargaHoraria.InicioCargaHoraria);
+            CentralDeEventos.LanceEventoCargaHoraria(CargaHoraria.Inicio);
         }
 
         private void TrateAlarmeInicioIntervalo()
@@ -81,9 +80,9 @@ namespace ZalsaTra.Alarmes
 
         private void TrateAlarmeFimCargaHoraria()
         {
-            UtilAlarme.ConfigureAlarmesCargaHoraria(CargaHoraria.FimCargaHoraria);
+            UtilAlarme.ConfigureAlarmesCargaHoraria(CargaHoraria.Fim);
             CentralDeEventos.LanceEventoSolicitacaoLocalizacao(RazaoSolicitacaoPosicao.ResetCargaHorariaPorAlarme);
-            CentralDeEventos.LanceEventoCargaHoraria(CargaHoraria.FimCargaHoraria);
+            CentralDeEventos.LanceEventoCargaHoraria(CargaHoraria.Fim);
         }
 
         private void TrateAlarmeMeiaNoite()

@@ -1,13 +1,11 @@
-using QuaroTro.Droid.Util;
 using CydaTro;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
-using Org.XmlPull.Parsers.Pull;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Timers;
-using static CydaTro.Enumeradores;
+using static Enumeradores;
 
 namespace ZalsaTra.Gerentes
 {
@@ -27,7 +25,7 @@ namespace ZalsaTra.Gerentes
             TaskCompletionSource<GpsValidado> Resultado = new TaskCompletionSource<GpsValidado>();
             // Starts as GpsDesligado, so a null fix or an early exception reports GPS off with the
             // action Enviar.
-            RetornoValidacaoPosicao ValidacaoGeral = RetornoValidacaoPosicao.GpsDesligado;
+            RetornoValidacaoPosicao ValidacaoGeral = RetornoValidacaoPosicao.SemPosicao;
             try
             {
                 if (NovaPosicao != null)
@@ -35,7 +33,7 @@ namespace ZalsaTra.Gerentes
                     ValidacaoGeral = UtilGps.ValidaPosicao(NovaPosicao);
                     List<TarefaImpactadaByPosicao> TasksImpactadas = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefasQueSofreraoImpactoByPosicao(NovaPosicao);
                     // A fix that affects a task is checked even when it failed general validation.
-                    bool ValidaPosicao = (ValidacaoGeral == RetornoValidacaoPosicao.Valida) || (TasksImpactadas.Count > 0);
+                    bool ValidaPosicao = (ValidacaoGeral == RetornoValidacaoPosicao.Ok) || (TasksImpactadas.Count > 0);
                     if (ValidaPosicao)
                     {
                         Gps Gps = await ObtenhaGpsValidadoAsync(NovaPosicao, TasksImpactadas);

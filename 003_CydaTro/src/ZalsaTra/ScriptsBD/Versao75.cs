@@ -1,16 +1,14 @@
+using CydaTro;
 using System;
 using System.Data.Common;
 using System.Text;
 
 using CydaTro.Servicos;
 using CydaTro.Objetos;
-using FenraVex.Repositorios;
 using FenraVex.Utilidades;
 
 using Xamarin.Essentials;
 
-using CYMERO;
-using CYMERO.SQLite;
 
 namespace ZalsaTra.ScriptsBD
 {

@@ -1,9 +1,9 @@
-using QuaroTro.Resources;
 using QuaroTro.Telas.ViewModels.ViewModelComponente;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using Xamarin.Forms;
 using Rg.Plugins.Popup.Pages;
+using QuaroTro.Recursos;
 
 namespace QuaroTro.Telas.Componentes.Popup
 {

@@ -14,6 +14,8 @@ namespace QuaroTro.Telas.ViewModels.Agenda
     using System.Threading;
     using System.Threading.Tasks;
     using Xamarin.Forms;
+using CydaTro;
+using QuaroTro.Util;
 
 
     public class AgendaEquipeViewModel : BaseViewModel, ViewModels.Interfaces.INavegacaoView
@@ -410,7 +412,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         {
             switch (r)
             {
-                case Enumeradores.Reload.RefreshView:
+                case Enumeradores.Reload.AgendaGestor:
                     this.Refresh();
                     break;
             }

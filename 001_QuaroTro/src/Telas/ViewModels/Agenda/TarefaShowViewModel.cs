@@ -3,9 +3,7 @@ using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 using System.Text;
 using QuaroTro.EnumForms;
-using QuaroTro.Telas.CellViewsCustomizadas;
 using QuaroTro.Telas.Models;
-using QuaroTro.Telas.ViewModels.Ausencia;
 using QuaroTro.Telas.ViewModels.Fatura;
 using QuaroTro.Telas.Views.Agenda;
 using QuaroTro.Telas.Views.Ausencia;
@@ -13,9 +11,7 @@ using QuaroTro.Telas.Views.Fatura;
 using QuaroTro.Util;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Telas.Views.Agenda.Relatorio;
-using QuaroTro.Util.Custos.Views;
 using QuaroTro.Telas.ViewModels.Agenda.Relatorio;
-using QuaroTro.Util.Menu;
 using Xamarin.Forms;
 using CydaTro.Servicos;
 using System.Collections.Generic;
@@ -24,7 +20,6 @@ using CydaTro;
 using FenraVex.Utilidades;
 using CydaTro.Objetos;
 using CydaTro.Objetos.Produtos;
-using QuaroTro.Util.Custos.ViewModels;
 using QuaroTro.Telas.ViewModels.Agenda;
 
 namespace QuaroTro.Telas.ViewModels.Agenda
@@ -270,10 +265,10 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             var taskReload = Tarefa.Reload(true);
             switch (taskReload.AcaoPausa)
             {
-                case Enumeradores.AcaoPausaTarefa.Pausar:
+                case Enumeradores.AcaoPausaTarefa.Pause:
                     PauseTarefa();
                     break;
-                case Enumeradores.AcaoPausaTarefa.Continuar:
+                case Enumeradores.AcaoPausaTarefa.Continue:
                     ContinueTarefa();
                     break;
             }
@@ -309,7 +304,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                         return;
                     }
 
-                    ServicoDeTarefa.ObtenhaServico().PauseContinueTask(Tarefa, Enumeradores.AcaoPausaTarefa.Pausar, motivo);
+                    ServicoDeTarefa.ObtenhaServico().PauseContinueTask(Tarefa, Enumeradores.AcaoPausaTarefa.Pause, motivo);
 
                     // Reloads the task after the pause so that TextoPausaContinua and
                     // HabilitaPausa reflect the new state before the action list is rebuilt.
@@ -318,7 +313,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                     this.HabiliteBotoes();
 
                     // Tells the task list, and this screen through Reload, that the task changed.
-                    VelneviaNavegacao.Reload(Enumeradores.Reload.LISTAGEM_TAREFAS, this.Tarefa);
+                    VelneviaNavegacao.Reload(Enumeradores.Reload.Tarefa, this.Tarefa);
                     UtilTrace.Instancia.TraceAcao("Tarefa/Detalhes/Pausa tarefa");
                 }
                 catch (System.Exception ex)
@@ -373,7 +368,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
                 if (Continua)
                 {
-                    ServicoDeTarefa.ObtenhaServico().PauseContinueTask(Tarefa, Enumeradores.AcaoPausaTarefa.Continuar, null);
+                    ServicoDeTarefa.ObtenhaServico().PauseContinueTask(Tarefa, Enumeradores.AcaoPausaTarefa.Continue, null);
 
                     this.Tarefa = Tarefa.Reload(true);
                     // Status is recomputed after resuming because PreencherListaDeAcoesDaTarefa
@@ -382,7 +377,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
                     await PreencherListaDeAcoesDaTarefa();
 
-                    VelneviaNavegacao.Reload(Enumeradores.Reload.LISTAGEM_TAREFAS, this.Tarefa);
+                    VelneviaNavegacao.Reload(Enumeradores.Reload.Tarefa, this.Tarefa);
                     UtilTrace.Instancia.TraceAcao("Tarefa/Detalhes/Despausa tarefa");
                 }
             }
@@ -445,7 +440,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
             var contextoNovoOrcamento = new ContextoDeOrcamento()
             {
-                Contexto = Enumeradores.ContextoNovoOrcamento.Tarefa,
+                Contexto = Enumeradores.ContextoNovoOrcamento.ViaTarefa,
                 ChaveInterna = Tarefa.CodigoInterno,
                 EhTarefa = true
             };
@@ -455,7 +450,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
         private async void ShowCustosTarefa()
         {
-            if (Tarefa.PodeEditar != Enumeradores.EdicaoTarefa.Pode)
+            if (Tarefa.PodeEditar != Enumeradores.EdicaoTarefa.Ok)
             {
                 await UtilDisplayAlert.ShowAlertNaoPodeEditarTarefa();
             }
@@ -624,7 +619,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             var cliente = GetClienteToNovaTarefa();
             // The original task is passed with the Reagendamento context, so the new task is
             // created as a return visit of this one.
-            var NovaTask = await UtilTarefa.Instancia.NovaTarefa(UtilAmbiente.UserLogado.Codigo, cliente, UtilData.Now(), Enumeradores.ContextoCriacaoTarefa.Reagendamento, null, Tarefa, null);
+            var NovaTask = await UtilTarefa.Instancia.NovaTarefa(UtilAmbiente.UserLogado.Codigo, cliente, UtilData.Now(), Enumeradores.ContextoCriacaoTarefa.ByRetorno, null, Tarefa, null);
             if (NovaTask != null)
             {
                 if (await UtilDisplayAlert.DisplayAlertCustom("Tarefa salva com sucesso.", "Ver tarefa", "Sair"))
@@ -808,7 +803,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 text = pendencias > 1 ? $"{pendencias} pendências" : $"{pendencias} pendência";
             }
 
-            VelneviaNavegacao.Reload(Enumeradores.Reload.LISTAGEM_TAREFAS, Tarefa);
+            VelneviaNavegacao.Reload(Enumeradores.Reload.Tarefa, Tarefa);
 
             // The report cell is always present and always first. The remaining cells depend on
             // permissions and environment flags.
@@ -1015,7 +1010,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
                 this.Tarefa = this.Tarefa.Reload(true);
                 this.SetColorsDeslocamento();
-                VelneviaNavegacao.Reload(Enumeradores.Reload.LISTAGEM_TAREFAS, Tarefa);
+                VelneviaNavegacao.Reload(Enumeradores.Reload.Tarefa, Tarefa);
                 await UtilDisplayAlert.DisplayAlertOk("Deslocamento cancelado com sucesso.");
             }
         }
@@ -1051,7 +1046,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 // IniciaDeslocamento state.
                 this.Tarefa = this.Tarefa.Reload(true);
                 this.SetColorsDeslocamento();
-                VelneviaNavegacao.Reload(Enumeradores.Reload.LISTAGEM_TAREFAS, Tarefa);
+                VelneviaNavegacao.Reload(Enumeradores.Reload.Tarefa, Tarefa);
                 await UtilDisplayAlert.DisplayAlertOk("Informação salva com sucesso.");
             }
         }
@@ -1315,7 +1310,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             {
                 try
                 {
-                    if (r == Enumeradores.Reload.LISTAGEM_TAREFAS &&
+                    if (r == Enumeradores.Reload.Tarefa &&
                         o != null &&
                         (o as CydaTro.Objetos.Tarefa).CodigoInterno == Tarefa.CodigoInterno)
                     {

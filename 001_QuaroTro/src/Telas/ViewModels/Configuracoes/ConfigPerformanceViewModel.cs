@@ -10,6 +10,7 @@ using QuaroTro.Telas.ViewModels.Interfaces;
 using Plugin.Permissions.Abstractions;
 using Plugin.Permissions;
 using Xamarin.Forms;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Configuracoes
 {
@@ -61,7 +62,7 @@ namespace QuaroTro.Telas.ViewModels.Configuracoes
                     "", 
                     "Limitar miniaturas de fotos nos questionários", 
                     "Ao habilitar, a visualização das miniaturas de fotos tirandas nos questionários será limitada a inicialmente 3, assim melhorando a velocidade da tela de questionários.",
-                    1, LimiteDeMidiasQuestionario ? Enumeradores.IndicadorCellView.ChevronAzul : Enumeradores.IndicadorCellView.ChevronCinza));
+                    1, LimiteDeMidiasQuestionario ? Enumeradores.IndicadorCellView.Go : Enumeradores.IndicadorCellView.Go));
         }
 
         public void TrateItemSelecionado(int Index)

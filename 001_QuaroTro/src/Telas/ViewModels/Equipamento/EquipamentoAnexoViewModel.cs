@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using QuaroTro.Telas.Interfaces;
 using QuaroTro.Telas.Models;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Util;
@@ -136,7 +135,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
                 var anexo = (celula.Objeto as CydaTro.Objetos.Equipamentos.EquipamentoAnexo).Reload();
                 switch (status.Status)
                 {
-                    case Enumeradores.StatusUpDownload.Executando:
+                    case Enumeradores.StatusUpDownload.Fazendo:
                         {
                             celula.ShowProgressao = true;
                             break;
@@ -146,9 +145,9 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
                             celula.ShowProgressao = false;
                             break;
                         }
-                    case Enumeradores.StatusUpDownload.Sucesso:
+                    case Enumeradores.StatusUpDownload.Feito:
                         {
-                            celula.Indicador = Enumeradores.IndicadorCellView.Linha;
+                            celula.Indicador = Enumeradores.IndicadorCellView.Nenhum;
                             celula.ShowProgressao = false;
                             // Size comes from the local file; a missing path or file gives 0,
                             // which leaves the subtitle empty.

@@ -4,24 +4,16 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Essentials;
-using Velnevia_Componentes.Rotas;
 using System.Collections.ObjectModel;
 using QuaroTro.Util;
-using QuaroTro.Util.App;
-using QuaroTro.Telas.Customizados;
-using Velnevia_Componentes.Rotas.Fluxos;
 using FenraVex;
-using CydaTro.AppSqLite.Util;
 using CydaTro.Servicos;
 using CydaTro.Objetos;
-using CydaTro.Objetos.Services;
 using CydaTro.Objetos.Produtos;
-using CydaTro.Utilitarios;
-using CydaTro.Componentes.Views;
-using CydaTro.Objetos.Services.UpdateModel;
 using QuaroTro.UtilUx;
 using QuaroTro.Telas.ViewModels.Interfaces;
-using static QuaroTro.Util.Enumeradores;
+using CydaTro;
+using static Enumeradores;
 
 namespace QuaroTro.Telas.ViewModels.Fatura
 {
@@ -76,7 +68,7 @@ namespace QuaroTro.Telas.ViewModels.Fatura
 		Color CorTxtPlaceHolder => (Color)Xamarin.Forms.Application.Current.Resources["CorPadraoEntryPlaceHolder"];
 		Color CorTxtDefault => (Color)Xamarin.Forms.Application.Current.Resources["CorPadraoEntryTxt"];
 
-		bool ehContextoGestor => Contexto == ContextoCriacaoTarefa.EditarGestorMobile || Contexto == ContextoCriacaoTarefa.DigitarCliente;
+		bool ehContextoGestor => Contexto == ContextoCriacaoTarefa.ByEdicaoGestor || Contexto == ContextoCriacaoTarefa.ByNovaTarefaGestor;
 
 		private string _txtCPFCnpj;
 		public string txtCPFCnpj
@@ -968,7 +960,7 @@ namespace QuaroTro.Telas.ViewModels.Fatura
 			int index = 0;
 			foreach (var condicao in listaFormaPagamento)
 			{
-				itemMenu.Add(new ItemPopup(index, "", condicao, "", IndicadorCellView.Somente_Texto, null));
+				itemMenu.Add(new ItemPopup(index, "", condicao, "", IndicadorCellView.Nenhum, null));
 				index++;
 			}
 			return await UtilPopup.ShowAsync(itemMenu, "Seleciona a condição de pagamento");

@@ -8,10 +8,10 @@ using QuaroTro.Telas.Models;
 using QuaroTro.Telas.Views.Agenda.Historico;
 using QuaroTro.Util;
 
-using CydaTro.Constantes;
 using CydaTro.Objetos;
 using CydaTro.ObjetosJSON;
 using CydaTro.Servicos;
+using CydaTro;
 
 namespace QuaroTro.Telas.ViewModels.Agenda.Historico
 {
@@ -84,7 +84,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Historico
                             {
                                 // The ItemID is stored in the cell so a tap can pass it to
                                 // MostreRespostas.
-                                await itenQuestionario.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", UtilString.FormataNome(checklist.Descricao), UtilString.FormataData(Data, true, true), idItem, Enumeradores.IndicadorCellView.Flecha));
+                                await itenQuestionario.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", UtilString.FormataNome(checklist.Descricao), UtilString.FormataData(Data, true, true), idItem, Enumeradores.IndicadorCellView.Go));
                             }
                         }
                     }

@@ -12,6 +12,8 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using System.Collections.ObjectModel;
 using QuaroTro.Telas.Models;
+using QuaroTro.Recursos;
+using CydaTro;
 
 #endregion
 
@@ -169,7 +171,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
             Navegacao.TextoSegundoBotao = "";
             // Only checkbox questions get a Save button, because they allow several answers. List
             // questions return as soon as one item is tapped.
-            if (Pergunta.TipoResposta == (long)Enumeradores.TipoPergunta.CheckBox)
+            if (Pergunta.TipoResposta == (long)Enumeradores.TipoResposta.ItensME)
             {
                 Navegacao.TextoSegundoBotao = "Salvar";
                 Navegacao.SegundoBotao = new Command(Salve);
@@ -284,7 +286,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
 
                 I.Check();
 
-                if (Pergunta.TipoResposta == (long)Enumeradores.TipoPergunta.List)//Lista
+                if (Pergunta.TipoResposta == (long)Enumeradores.TipoResposta.Itens)//Lista
                 {
                     // For a list question only one answer is allowed, so every cell is first reset
                     // to an empty box. After that only the selected cell gets the checked icon.
@@ -305,7 +307,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
                     UpdateResposta?.Invoke(RespostaAtual, Pergunta.Codigo);
                     VelneviaNavegacao.Voltar();
                 }
-                else if (Pergunta.TipoResposta == (long)Enumeradores.TipoPergunta.CheckBox)  //CheckBox
+                else if (Pergunta.TipoResposta == (long)Enumeradores.TipoResposta.ItensME)  //CheckBox
                 {
                     // Writing the cell back into its position raises a Replace change on the
                     // collection, so the list view redraws the cell with its new check state.
