@@ -209,7 +209,7 @@ namespace Servidor
         public GrupoApp[] ObtenhaGruposDoUsuario( string IDApp, long CodigoUsuario )
         {
             Valide( IDApp );
-            return banco.Liste<GrupoApp>().Where( g => (g.Users ?? new int[0]).Contains( (int)CodigoUsuario ) ).ToArray();
+            return banco.Liste<GrupoApp>().Where( g => (g.Membros ?? new int[0]).Contains( (int)CodigoUsuario ) ).ToArray();
         }
 
         public MsgPvtApp[] SincronizeMensagensPrivadas( string IDApp, long CodigoDe, long CodigoPara, long CodigoAbsMaiorQue )
