@@ -30,13 +30,10 @@ namespace Xamarin.Forms
 
         public static bool IsInitialized { get; private set; }
 
-        public static Context Context { get; private set; }
-
         public static void SetFlags(params string[] flags) => Flags.AddRange(flags);
 
         public static void Init(Context activity, Bundle bundle)
         {
-            Context = activity;
             if (IsInitialized)
                 return;
             Device.SetFlags(Flags);
