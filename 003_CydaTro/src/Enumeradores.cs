@@ -169,7 +169,7 @@ public class Enumeradores
     public enum DiretorioTemp { Arquivos = 0, Imagens, Downloads };
     public enum FiltroAnexoCliente { Nenhum = 0, Todos, EnviadosPorMim };
     public enum FiltroTipoAnotacao { ApenasMinhas = 1, Todas };
-    public enum TipoAnexo { Assinatura = 1, Foto, Arquivo };
+    public enum TipoAnexo { Assinatura = 1, Foto, Arquivo, QuestionarioRealizado };
     public enum OrigemImagem { Camera = 1, Galeria };
     public enum TipoUsuario { Colaborador = 1, GestorDeEquipes, Administrador };
     public enum ConfigItensPerfil { ItemPermissoes = 0, ItemGPS, ItemTermoDeUso, ItemVersoesApp, ItemReportarErros, ItemSincronizarDados, ItemEviarDadosSuporte, ItemStatusInternet, ItemEncerrarApp, ItensXiaomi, ItemPolPrivacidade, ItensPerformance, RecarregarDbDoSns };
@@ -254,4 +254,12 @@ public class Enumeradores
     public enum TipoOperacaoEmLote { Altercao = 1, Exclusao };
     public enum OperacaoEmLoteColuna { Finalizar = 1 };
     public enum TipoCampoRelatorio { ImagensComDescricao = (int)TipoResposta.Foto };
+}
+
+public static class EnumeradoresExtensoes
+{
+    public static int Codigo(this Enumeradores.TipoResposta Tipo)
+    {
+        return (int)Tipo;
+    }
 }
