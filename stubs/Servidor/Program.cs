@@ -38,9 +38,6 @@ namespace Servidor
 
     public static class Program
     {
-        // The base of the URLs the server hands out (pre-signed uploads).
-        public static string UrlBase;
-
         public static void Main( string[] args )
         {
             string Variavel( string nome, string padrao ) => string.IsNullOrEmpty( Environment.GetEnvironmentVariable( nome ) ) ? padrao : Environment.GetEnvironmentVariable( nome );
@@ -54,14 +51,13 @@ namespace Servidor
         public static async Task<Execucao> Inicie( int porta, int portaMqtt, string pasta )
         {
             var banco = new Banco( pasta, Path.Combine( AppContext.BaseDirectory, "dados.json" ) );
-            UrlBase = "http://127.0.0.1:" + porta;
+            var url = "http://127.0.0.1:" + porta;
 
             var builder = WebApplication.CreateBuilder( new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory } );
             builder.Logging.SetMinimumLevel( LogLevel.Warning );
-            builder.WebHost.UseUrls( UrlBase );
-            builder.Services.AddSingleton( banco );
+            builder.WebHost.UseUrls( url );
             builder.Services.AddSoapCore();
-            builder.Services.AddSingleton<ServicoVelnevia>();
+            builder.Services.AddSingleton( new ServicoVelnevia( banco, url ) );
             var app = builder.Build();
 
             ((IApplicationBuilder)app).UseSoapEndpoint<ServicoVelnevia>( "/Velnevia_WebService.asmx", new SoapEncoderOptions(), SoapSerializer.XmlSerializer );
@@ -142,7 +138,7 @@ namespace Servidor
             };
             await mqtt.StartAsync();
 
-            return new Execucao { App = app, Mqtt = mqtt, Url = UrlBase };
+            return new Execucao { App = app, Mqtt = mqtt, Url = url };
         }
 
         private static async Task<JObject> LeiaJson( HttpRequest req )

@@ -339,7 +339,7 @@ namespace Servidor
         {
             Valide( IDApp );
             var key = CodigoAdmin + "/" + ((Enumeradores.AnexoPara)AnexoPara).ToString().ToLowerInvariant() + "/" + Guid.NewGuid().ToString( "N" ) + (Extensao ?? "");
-            return new PreSignedUrl { LinkToUp = Program.UrlBase + "/arquivos/" + key, key = key };
+            return new PreSignedUrl { LinkToUp = urlBase + "/arquivos/" + key, key = key };
         }
 
         public string AlteracaoToJson( string IDApp, long CodigoAlteracao )

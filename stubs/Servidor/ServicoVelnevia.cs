@@ -10,10 +10,13 @@ namespace Servidor
     public partial class ServicoVelnevia : IServicoVelnevia
     {
         private readonly Banco banco;
+        // The server's own address, base of the upload URLs it hands out.
+        private readonly string urlBase;
 
-        public ServicoVelnevia( Banco banco )
+        public ServicoVelnevia( Banco banco, string urlBase )
         {
             this.banco = banco;
+            this.urlBase = urlBase;
         }
 
         // IDApp is "<Codigo>;<TokenAuth>" of the login in force; anything else is refused.
