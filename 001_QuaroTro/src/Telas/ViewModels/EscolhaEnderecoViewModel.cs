@@ -1,28 +1,29 @@
-using QuaroTro.Recursos;
 using QuaroTro.Telas.Models;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
+using Xamarin.Forms;
 
 namespace QuaroTro.Telas.ViewModels
 {
     /// <summary>
-    /// Escolha de um endereço entre as sugestões; a última opção é informar outro endereço
+    /// Escolha de um endereço entre as sugestões, ou a opção de informar outro
     /// </summary>
     public class EscolhaEnderecoViewModel : BaseViewModel, INavegacaoView
     {
         public EscolhaEnderecoViewModel(List<CydaTro.Objetos.Endereco> sugestoes)
         {
-            Itens = new ObservableCollection<CelulaGenericaViewModel>(UtilCelula.Instancia.EnderecoToListCell(sugestoes ?? new List<CydaTro.Objetos.Endereco>()));
-            // Sem endereço no Objeto: é a opção de informar outro
-            Itens.Add(UtilCelula.Instancia.CrieCelulaGenerica(FontAwesome.FAPencil, "Informar outro endereço", string.Empty, null, Enumeradores.IndicadorCellView.Go));
+            itens = new ObservableCollection<CelulaGenericaViewModel>(UtilCelula.Instancia.EnderecoToListCell(sugestoes ?? new List<CydaTro.Objetos.Endereco>()));
+            InformarEndereco = new Command(async () =>
+            {
+                if (InformeEndereco != null)
+                    await InformeEndereco();
+            });
         }
 
         public NavegacaoViewModel Navegacao { get; set; }
-
-        public string Titulo => "Escolha o endereço";
 
         /// <summary>
         /// Recebe o endereço escolhido, ou null quando o usuário volta sem escolher
@@ -34,7 +35,9 @@ namespace QuaroTro.Telas.ViewModels
         /// </summary>
         public Func<Task> InformeEndereco { get; set; }
 
-        public ObservableCollection<CelulaGenericaViewModel> Itens { get; }
+        public ObservableCollection<CelulaGenericaViewModel> itens { get; }
+
+        public Command InformarEndereco { get; }
 
         public void PosConstrutor()
         {
@@ -42,16 +45,9 @@ namespace QuaroTro.Telas.ViewModels
             Navegacao.ClicouVoltar = () => Endereco?.Invoke(null);
         }
 
-        public async void TrateEnderecoEscolhido(CydaTro.Objetos.Endereco endereco)
+        public void TrateEnderecoEscolhido(CydaTro.Objetos.Endereco endereco)
         {
-            if (endereco != null)
-            {
-                Endereco?.Invoke(endereco);
-            }
-            else if (InformeEndereco != null)
-            {
-                await InformeEndereco();
-            }
+            Endereco?.Invoke(endereco);
         }
     }
 }

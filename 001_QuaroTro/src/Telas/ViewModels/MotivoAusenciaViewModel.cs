@@ -32,20 +32,15 @@ namespace QuaroTro.Telas.ViewModels
             Tarefa = tarefa;
             AusenciaExistente = ausencia as AusenciaTarefa;
 
-            Itens = new ObservableCollection<CelulaGenericaViewModel>();
+            itens = new ObservableCollection<CelulaGenericaViewModel>();
             PodeEditar = AusenciaExistente == null;
-            if (PodeEditar)
-            {
-                // Sem imagem no Objeto: é a opção de adicionar um comprovante
-                Itens.Add(UtilCelula.Instancia.CrieCelulaGenerica(FontAwesome.FACamera, "Adicionar comprovante", string.Empty, null, Enumeradores.IndicadorCellView.Go));
-            }
             Descricao = AusenciaExistente?.Descricao;
 
             if (AusenciaExistente != null)
             {
                 foreach (var anexo in ServicoDeAusencia.Instancia.ObtenhaAnexosAusencia(AusenciaExistente.CodigoInterno))
                 {
-                    Itens.Add(CrieCelulaFoto(new AppImagem { CaminhoFull = anexo.NomeArquivoTemp, Url = anexo.UrlAnexo, Rotacao = anexo.Rotacao }));
+                    itens.Add(CrieCelulaFoto(new AppImagem { CaminhoFull = anexo.NomeArquivoTemp, Url = anexo.UrlAnexo, Rotacao = anexo.Rotacao }));
                 }
             }
 
@@ -54,7 +49,7 @@ namespace QuaroTro.Telas.ViewModels
 
         public NavegacaoViewModel Navegacao { get; set; }
 
-        public string Titulo => TipoAusencia?.Descricao;
+        public string TituloMotivo => TipoAusencia?.Descricao;
 
         public string Descricao
         {
@@ -71,7 +66,7 @@ namespace QuaroTro.Telas.ViewModels
         /// <summary>
         /// Fotos de comprovante da ausência
         /// </summary>
-        public ObservableCollection<CelulaGenericaViewModel> Itens { get; }
+        public ObservableCollection<CelulaGenericaViewModel> itens { get; }
 
         public Command ShowComprovante { get; }
 
@@ -99,7 +94,7 @@ namespace QuaroTro.Telas.ViewModels
                 var imagens = await UtilPick.Instancia.PickImagem(UtilAmbiente.UserLogado.PodePegarFotoGaleria, false, false, "Comprovante");
                 foreach (var imagem in imagens ?? new List<AppImagem>())
                 {
-                    Itens.Add(CrieCelulaFoto(imagem));
+                    itens.Add(CrieCelulaFoto(imagem));
                 }
             }
             catch (Exception ex)
@@ -113,24 +108,17 @@ namespace QuaroTro.Telas.ViewModels
         }
 
         /// <summary>
-        /// A opção de comprovante abre a câmera ou a galeria; uma foto tocada é mostrada, e enquanto a
-        /// ausência não foi salva pode ser retirada
+        /// Uma foto tocada é mostrada; enquanto a ausência não foi salva, pode ser retirada
         /// </summary>
         public async Task TrateItemSelecionadoAsync(CelulaGenericaViewModel celula)
         {
-            if (celula == null) return;
-
-            if (!(celula.Objeto is AppImagem imagem))
-            {
-                await AdicioneComprovanteAsync();
-                return;
-            }
+            if (!(celula?.Objeto is AppImagem imagem)) return;
 
             if (PodeEditar)
             {
                 if (await UtilDisplayAlert.DisplayAlertYesNo("Deseja retirar este comprovante?", "Velnevia", "Sim", "Não"))
                 {
-                    Itens.Remove(celula);
+                    itens.Remove(celula);
                 }
                 return;
             }
@@ -152,7 +140,7 @@ namespace QuaroTro.Telas.ViewModels
                     return;
                 }
 
-                if (TipoAusencia.AnexoObrigatorio && !Itens.Any(c => c.Objeto is AppImagem))
+                if (TipoAusencia.AnexoObrigatorio && !itens.Any())
                 {
                     await UtilDisplayAlert.DisplayAlertOk("Adicione uma foto de comprovante da ausência.", false);
                     return;
@@ -174,7 +162,7 @@ namespace QuaroTro.Telas.ViewModels
                     Sync = false
                 };
 
-                var anexos = Itens.Select(c => c.Objeto as AppImagem).Where(i => i != null).Select(i => new AnexoAusenciaTarefa
+                var anexos = itens.Select(c => c.Objeto as AppImagem).Where(i => i != null).Select(i => new AnexoAusenciaTarefa
                 {
                     Id = Guid.NewGuid(),
                     Rotacao = i.Rotacao,

@@ -25,6 +25,9 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         private static readonly TimeSpan LockTarefasTimeout = TimeSpan.FromMinutes(1);
         private static readonly SemaphoreSlim LockTarefas = new SemaphoreSlim(1);
         private string _txtData;
+        private bool _showInfo;
+        private bool _showFiltro;
+        private bool _showNovaTarefa;
         #endregion
 
         #region Construtor
@@ -33,9 +36,15 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             Data = UtilData.Now().Date;
             Filtro = new List<Enumeradores.FiltroShowTarefa>();
             itens = new ObservableCollection<CelulaTarefaViewModel>();
+            itensFiltro = new ObservableCollection<TagGenerica>();
 
-            Filtrar = new Command(async () => await ApliqueFiltroAsync());
+            ShowNovaTarefa = UtilAmbiente.PodeAbrirTarefaNoApp;
+
+            RefreshCommand = new Command(async () => await ShowTarefasAsync());
+            TrocaFiltro = new Command(async () => await ApliqueFiltroAsync());
+            limpaFiltro = new Command(async () => await AtualizeFiltroAsync(new List<Enumeradores.FiltroShowTarefa>()));
             NovaTarefa = new Command(async () => await AbraNovaTarefaAsync());
+            Hoje = new Command(() => TrocaData(UtilData.Now().Date));
 
             // A home monta a agenda sem chamar PosConstrutor, então a lista é carregada aqui
             _ = ShowTarefasAsync();
@@ -50,6 +59,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         private List<Enumeradores.FiltroShowTarefa> Filtro { get; set; }
 
         public ObservableCollection<CelulaTarefaViewModel> itens { get; set; }
+        public ObservableCollection<TagGenerica> itensFiltro { get; set; }
 
         public string txtData
         {
@@ -57,8 +67,29 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             set { SetProperty(ref _txtData, value); }
         }
 
-        public Command Filtrar { get; }
+        public bool showInfo
+        {
+            get { return _showInfo; }
+            set { SetProperty(ref _showInfo, value); }
+        }
+
+        public bool showFiltro
+        {
+            get { return _showFiltro; }
+            set { SetProperty(ref _showFiltro, value); }
+        }
+
+        public bool ShowNovaTarefa
+        {
+            get { return _showNovaTarefa; }
+            set { SetProperty(ref _showNovaTarefa, value); }
+        }
+
+        public Command RefreshCommand { get; }
+        public Command TrocaFiltro { get; }
+        public Command limpaFiltro { get; }
         public Command NovaTarefa { get; }
+        public Command Hoje { get; }
         #endregion
 
         #region Métodos
@@ -105,12 +136,6 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         {
             if (IsBusy) return;
 
-            if (!UtilAmbiente.PodeAbrirTarefaNoApp)
-            {
-                await UtilDisplayAlert.DisplayAlertOk("Você não tem permissão para abrir tarefas.", false);
-                return;
-            }
-
             await UtilTarefa.Instancia.NovaTarefa();
             await ShowTarefasAsync();
         }
@@ -127,6 +152,11 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         private async Task AtualizeFiltroAsync(List<Enumeradores.FiltroShowTarefa> filtroNovo)
         {
             Filtro = filtroNovo;
+
+            itensFiltro.Clear();
+            showFiltro = Filtro.Any();
+            await itensFiltro.AddRangeAsync(Filtro.Select(f => new TagGenerica { Descricao = TarefaFiltroViewModel.DescricaoFiltro(f), ObjetoGenerico = f }));
+
             await ShowTarefasAsync();
         }
 
@@ -143,10 +173,12 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
                 await itens.ClearSafeAsync();
                 itens.AddRangeSafe(celulas);
+                showInfo = !celulas.Any();
             }
             catch (Exception ex)
             {
                 UtilExcessao.TrateExcessao(ex, false);
+                showInfo = !itens.Any();
             }
             finally
             {

@@ -44,11 +44,15 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             Custos = custos;
 
             OnNovaTask += t => SalvouContextoUser?.Invoke(t);
+
+            EscolhaCustos = new Command(async () => await EscolhaCustosAsync());
         }
 
         private bool EhContextoGestor => Contexto == Enumeradores.ContextoCriacaoTarefa.ByNovaTarefaGestor || Contexto == Enumeradores.ContextoCriacaoTarefa.ByEdicaoGestor;
 
-        private CustosTemporariosNovaTarefa Custos { get; }
+        public CustosTemporariosNovaTarefa Custos { get; private set; }
+
+        public Command EscolhaCustos { get; }
 
         public new void PosConstrutor()
         {
@@ -58,6 +62,15 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             {
                 Navegacao.SegundoBotao = new Command(async () => await SalveTarefaGestorAsync());
                 Navegacao.ClicouVoltar += () => SalvouContextoGestor?.Invoke(null);
+            }
+        }
+
+        private async Task EscolhaCustosAsync()
+        {
+            var custos = await UtilTarefa.Instancia.AdicionarCustosNovaTarefa(Custos, false, Contexto);
+            if (custos != null)
+            {
+                Custos = custos;
             }
         }
 

@@ -24,7 +24,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         public TarefaAjudaViewModel(Tarefa tarefa)
         {
             Tarefa = tarefa;
-            Itens = new ObservableCollection<CelulaGenericaViewModel>
+            itens = new ObservableCollection<CelulaGenericaViewModel>
             {
                 UtilCelula.Instancia.CrieCelulaGenerica(FontAwesome.FACheck, "Check-in e check-out", "Por que não consigo fazer check-in ou check-out", AjudaCheckinCheckout, Enumeradores.IndicadorCellView.Go),
                 UtilCelula.Instancia.CrieCelulaGenerica(FontAwesome.FACloudUpload, "Sincronização", "O que desta tarefa já foi enviado", AjudaSincronizacao, Enumeradores.IndicadorCellView.Go),
@@ -33,9 +33,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
         public NavegacaoViewModel Navegacao { get; set; }
 
-        public string Titulo => "Ajuda";
-
-        public ObservableCollection<CelulaGenericaViewModel> Itens { get; }
+        public ObservableCollection<CelulaGenericaViewModel> itens { get; }
 
         public void PosConstrutor()
         {

@@ -15,6 +15,8 @@ namespace QuaroTro.Telas.ViewModels.Agenda
     /// </summary>
     public class TarefaFiltroViewModel : BaseViewModel, INavegacaoView
     {
+        private string _txtData;
+
         /// <summary>
         /// Recebe os filtros escolhidos, ou null quando o usuário volta sem filtrar
         /// </summary>
@@ -22,7 +24,8 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
         public TarefaFiltroViewModel(DateTime data, List<Enumeradores.FiltroShowTarefa> filtroAtual)
         {
-            Itens = new ObservableCollection<CelulaCheckBoxViewModel>();
+            txtData = UtilString.FormataData(data, false, true);
+            itens = new ObservableCollection<CelulaCheckBoxViewModel>();
 
             foreach (Enumeradores.FiltroShowTarefa filtro in Enum.GetValues(typeof(Enumeradores.FiltroShowTarefa)))
             {
@@ -35,17 +38,25 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                     ShowCheck = true
                 };
                 celula.Set();
-                Itens.Add(celula);
+                itens.Add(celula);
             }
 
             Filtrar = new Command(Filtre);
+            Limpar = new Command(Limpe);
         }
 
         public NavegacaoViewModel Navegacao { get; set; }
 
-        public ObservableCollection<CelulaCheckBoxViewModel> Itens { get; }
+        public ObservableCollection<CelulaCheckBoxViewModel> itens { get; }
+
+        public string txtData
+        {
+            get { return _txtData; }
+            set { SetProperty(ref _txtData, value); }
+        }
 
         public Command Filtrar { get; }
+        public Command Limpar { get; }
 
         public void PosConstrutor()
         {
@@ -56,7 +67,13 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
         private void Filtre()
         {
-            onFiltro?.Invoke(Itens.Where(c => c.isChecked).Select(c => c.ToObject<Enumeradores.FiltroShowTarefa>()).ToList());
+            onFiltro?.Invoke(itens.Where(c => c.isChecked).Select(c => c.ToObject<Enumeradores.FiltroShowTarefa>()).ToList());
+            VelneviaNavegacao.Voltar();
+        }
+
+        private void Limpe()
+        {
+            onFiltro?.Invoke(new List<Enumeradores.FiltroShowTarefa>());
             VelneviaNavegacao.Voltar();
         }
 
