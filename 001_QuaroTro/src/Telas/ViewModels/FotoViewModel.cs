@@ -99,6 +99,7 @@ namespace QuaroTro.Telas.ViewModels
         public Action<AppImagem> Delete { get; set; }
         public Action<List<AppImagem>> Edit { get; set; }
         public Action<object> AcaoVoltar { get; set; }
+        public Command Voltar => new Command(o => AcaoVoltar?.Invoke(o));
         public ImageSource ImagemBackground
         {
             get { return _imagemBackground; }
