@@ -60,7 +60,7 @@ namespace QuaroTro.Telas.ViewModels
             TituloDespesa = despesa == null ? "Nova despesa" : "Despesa";
             TipoDespesa = tipoDespesa?.Descricao ?? "Tipo de despesa";
             Valor = despesa == null ? string.Empty : UtilString.DoubleToMoneyBr(despesa.Valor);
-            Data = UtilString.FormataData(despesa?.Data ?? UtilData.Now(), false, false);
+            Data = (despesa?.Data ?? UtilData.Now()).ToString("dd/MM/yyyy");
             Descricao = despesa?.Descricao;
 
             Comprovante = anexo?.ToAppImagem();
@@ -166,9 +166,11 @@ namespace QuaroTro.Telas.ViewModels
 
                 var grupos = await ServicoDeDespesa.Instancia.ObtenhaDespesasAgrupadas(DataLista);
 
+                var celulas = grupos.Where(g => g.Despesas.Any()).Select(g => new CelulaDespesaViewModel(g)).ToList();
+
                 await Despesas.ClearSafeAsync();
-                Despesas.AddRangeSafe(grupos.Where(g => g.Despesas.Any()).Select(g => new CelulaDespesaViewModel(g)).ToList());
-                showInfo = !Despesas.Any();
+                Despesas.AddRangeSafe(celulas);
+                showInfo = !celulas.Any();
             }
             catch (Exception ex)
             {

@@ -40,7 +40,12 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
             ShowNovaTarefa = UtilAmbiente.PodeAbrirTarefaNoApp;
 
-            RefreshCommand = new Command(async () => await ShowTarefasAsync());
+            // A lista ligada ao IsBusy pede o refresh enquanto carrega: só recarrega se estiver livre
+            RefreshCommand = new Command(async () =>
+            {
+                if (!IsBusy)
+                    await ShowTarefasAsync();
+            });
             TrocaFiltro = new Command(async () => await ApliqueFiltroAsync());
             limpaFiltro = new Command(async () => await AtualizeFiltroAsync(new List<Enumeradores.FiltroShowTarefa>()));
             NovaTarefa = new Command(async () => await AbraNovaTarefaAsync());
