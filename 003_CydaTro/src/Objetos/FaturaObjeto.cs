@@ -60,6 +60,36 @@ namespace CydaTro.Objetos
         public List<AnexoFatura> AnexosFatura => ServicoDeFatura.Instancia.ObtenhaAnexos(CodigoInterno);
 
         [Ignore]
+        public string TxtStatus
+        {
+            get
+            {
+                switch ((Enumeradores.EnumStatusFatura)Status)
+                {
+                    case Enumeradores.EnumStatusFatura.AguardandoPagamento: return "Aguardando pagamento";
+                    case Enumeradores.EnumStatusFatura.Enviada: return "Enviada";
+                    case Enumeradores.EnumStatusFatura.Paga: return "Paga";
+                    default: return "Rascunho";
+                }
+            }
+        }
+
+        [Ignore]
+        public string CorStatus
+        {
+            get
+            {
+                switch ((Enumeradores.EnumStatusFatura)Status)
+                {
+                    case Enumeradores.EnumStatusFatura.AguardandoPagamento: return "#FFB232";
+                    case Enumeradores.EnumStatusFatura.Enviada: return "#1E88E5";
+                    case Enumeradores.EnumStatusFatura.Paga: return "#09B24C";
+                    default: return "#7460EE";
+                }
+            }
+        }
+
+        [Ignore]
         public decimal ValorTotalFatura => Convert.ToDecimal(ServicoDeFatura.Instancia.GetTotalCustosFatura(ProdutosAssociados, ServicosAssociados, CustosAdicionaisAssociados, Convert.ToDouble(Desconto), TipoDesconto));
     }
 
