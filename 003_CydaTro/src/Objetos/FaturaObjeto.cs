@@ -40,6 +40,7 @@ namespace CydaTro.Objetos
         /// </summary>
         public int Status { get; set; }
         public bool Sync { get; set; }
+        public decimal ValorTotalFatura { get; set; }
 
         [Ignore]
         public List<ProdutoAssociadoFatura> ProdutosAssociados => ServicoDeFatura.Instancia.GetProdutosDaFatura(CodigoInterno, Id);
@@ -89,8 +90,6 @@ namespace CydaTro.Objetos
             }
         }
 
-        [Ignore]
-        public decimal ValorTotalFatura => Convert.ToDecimal(ServicoDeFatura.Instancia.GetTotalCustosFatura(ProdutosAssociados, ServicosAssociados, CustosAdicionaisAssociados, Convert.ToDouble(Desconto), TipoDesconto));
     }
 
     [Table("tbFormaPagamento")]
