@@ -127,15 +127,16 @@ namespace Android
 
         public static Activity InicieAtividade(Type tipo, Intent intent = null)
         {
-            var atividade = (Activity)Activator.CreateInstance(tipo);
-            atividade.Intent = intent ?? new Intent(Application.Context, tipo);
+            Activity atividade;
             lock (Atividades)
             {
-                var atributo = tipo.GetCustomAttribute<ActivityAttribute>();
-                if (atributo?.LaunchMode == Content.PM.LaunchMode.SingleTop && Atividades.LastOrDefault()?.GetType() == tipo)
+                // A single-top activity already on top is not made again.
+                if (tipo.GetCustomAttribute<ActivityAttribute>()?.LaunchMode == Content.PM.LaunchMode.SingleTop && Atividades.LastOrDefault()?.GetType() == tipo)
                     return Atividades.Last();
+                atividade = (Activity)Activator.CreateInstance(tipo);
                 Atividades.Add(atividade);
             }
+            atividade.Intent = intent ?? new Intent(Application.Context, tipo);
             atividade.Crie(null);
             return atividade;
         }
