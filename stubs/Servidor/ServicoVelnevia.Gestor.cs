@@ -209,7 +209,7 @@ namespace Servidor
         public GrupoApp[] ObtenhaGruposDoUsuario( string IDApp, long CodigoUsuario )
         {
             Valide( IDApp );
-            return banco.Liste<GrupoApp>().Where( g => (g.Users ?? new int[0]).Contains( (int)CodigoUsuario ) ).ToArray();
+            return banco.Liste<GrupoApp>().Where( g => (g.Membros ?? new int[0]).Contains( (int)CodigoUsuario ) ).ToArray();
         }
 
         public MsgPvtApp[] SincronizeMensagensPrivadas( string IDApp, long CodigoDe, long CodigoPara, long CodigoAbsMaiorQue )
@@ -339,7 +339,7 @@ namespace Servidor
         {
             Valide( IDApp );
             var key = CodigoAdmin + "/" + ((Enumeradores.AnexoPara)AnexoPara).ToString().ToLowerInvariant() + "/" + Guid.NewGuid().ToString( "N" ) + (Extensao ?? "");
-            return new PreSignedUrl { LinkToUp = Program.UrlBase + "/arquivos/" + key, key = key };
+            return new PreSignedUrl { LinkToUp = urlBase + "/arquivos/" + key, key = key };
         }
 
         public string AlteracaoToJson( string IDApp, long CodigoAlteracao )
