@@ -107,7 +107,39 @@ namespace Servidor
 
         private static long Numero( JToken t ) => t != null && (t.Type == JTokenType.Integer || t.Type == JTokenType.String) && long.TryParse( (string)t, out long n ) ? n : 0;
 
-        public T Leia<T>( string json ) => JsonConvert.DeserializeObject<T>( json );
+        public T Leia<T>( string json ) => (T)Preencha( JsonConvert.DeserializeObject<T>( json ) );
+
+        // Lists the data classes hold go out empty, never missing, as the service sends them: the app walks them unchecked.
+        private static object Preencha( object o )
+        {
+            if( o == null || o.GetType().Namespace != "CydaTro.Velnevia_WebService" || o.GetType().IsEnum )
+            {
+                return o;
+            }
+            foreach( var p in o.GetType().GetProperties().Where( p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 ) )
+            {
+                var valor = p.GetValue( o );
+                if( p.PropertyType.IsArray )
+                {
+                    if( valor == null )
+                    {
+                        p.SetValue( o, Array.CreateInstance( p.PropertyType.GetElementType(), 0 ) );
+                    }
+                    else
+                    {
+                        foreach( var item in (Array)valor )
+                        {
+                            Preencha( item );
+                        }
+                    }
+                }
+                else if( p.PropertyType.IsClass )
+                {
+                    Preencha( valor );
+                }
+            }
+            return o;
+        }
 
         public Conta ObtenhaConta( string login )
         {

@@ -3,13 +3,15 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
-using CydaTro.Velnevia_WebService;
+using CydaTro;
+using CydaTro.WebServiceSoap;
 using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // Job 1-2: the core's SOAP client logs in against stubs/Servidor, started on a free local port with a
-    // temporary data folder; the password goes as UtilCriptografia makes it.
+    // Jobs 1-2: the core's login (WebServiceLogin, real SOAP client) against stubs/Servidor, started on a
+    // free local port with a temporary data folder; the app's DB in a temporary folder too. Wrong password
+    // and blocked account refused, a login held elsewhere freed by DesconecteApp, the right one downloads.
     public class LoginTests : IAsyncLifetime
     {
         private Servidor.Execucao servidor;
@@ -25,7 +27,14 @@ namespace QuaroTro.Tests
 
         public async Task InitializeAsync()
         {
-            servidor = await Servidor.Program.Inicie( PortaLivre(), PortaLivre(), Path.Combine( Path.GetTempPath(), "quarotro-servidor-" + Guid.NewGuid().ToString( "N" ) ) );
+            var pasta = Path.Combine( Path.GetTempPath(), "quarotro-teste-" + Guid.NewGuid().ToString( "N" ) );
+            servidor = await Servidor.Program.Inicie( PortaLivre(), PortaLivre(), Path.Combine( pasta, "servidor" ) );
+            Environment.SetEnvironmentVariable( "QUAROTRO_URL_SOAP", servidor.Url + "/Velnevia_WebService.asmx" );
+            Directory.CreateDirectory( Path.Combine( pasta, "app" ) );
+            UtilBD.ArquivoBDFull = Path.Combine( pasta, "app", "app.db3" );
+            AppDb.dbProvider.Start();
+            UtilDiretorio.DiretorioRaiz = Path.Combine( pasta, "app" );
+            UtilBD.CrieBanco();
         }
 
         public async Task DisposeAsync()
@@ -33,36 +42,30 @@ namespace QuaroTro.Tests
             await servidor.DisposeAsync();
         }
 
-        private Velnevia_WebServiceSoapClient Cliente() => new Velnevia_WebServiceSoapClient( Velnevia_WebServiceSoapClient.EndpointConfiguration.Velnevia_WebServiceSoap, servidor.Url + "/Velnevia_WebService.asmx" );
-
-        private Task<UsuarioApp> Entre( string login, string senha, string aparelho )
-        {
-            var ws = Cliente();
-            var fim = new TaskCompletionSource<UsuarioApp>();
-            ws.EfetueLoginAppCompleted += ( s, e ) => { if( e.Error != null ) fim.SetException( e.Error ); else fim.SetResult( e.Result ); };
-            ws.EfetueLoginAppAsync( "", login, UtilCriptografia.Criptografe( senha ), aparelho, "Fabricante-Modelo", "14", DateTime.Now.ToString( "yyyy-MM-ddTHH:mm:ss" ) );
-            return fim.Task;
-        }
+        private static Task<Enumeradores.RetornoLogin> Entre( string login, string senha ) => WebServiceLogin.EfetueLogin( login, UtilCriptografia.Criptografe( senha ), "aparelho-teste", "Fabricante-Modelo", "14" );
 
         [Fact]
         public async Task SenhaCertaEntraSenhaErradaNaoEOutroAparelhoELiberado()
         {
-            var usuario = await Entre( "tecnico", "senha123", "aparelho-1" );
-            Assert.NotNull( usuario );
-            Assert.Equal( 101, usuario.Codigo );
-            Assert.False( usuario.LogadoEmOutroAparelho );
-            Assert.False( string.IsNullOrEmpty( usuario.TokenAuth ) );
+            Assert.Equal( Enumeradores.RetornoLogin.UserOuSenhaInvalido, await Entre( "tecnico", "errada" ) );
+            Assert.Equal( Enumeradores.RetornoLogin.UserOuSenhaInvalido, await Entre( "bloqueado", "senha123" ) );
 
-            Assert.Null( await Entre( "tecnico", "errada", "aparelho-1" ) );
-            Assert.Null( await Entre( "bloqueado", "senha123", "aparelho-1" ) );
+            Assert.Equal( Enumeradores.RetornoLogin.EstaLogadoEmOutroAparelho, await Entre( "outro", "senha123" ) );
+            Assert.True( await WebServiceLogin.DesconecteApp( "outro" ) );
 
-            Assert.True( (await Entre( "outro", "senha123", "aparelho-1" )).LogadoEmOutroAparelho );
-            var ws = Cliente();
-            var liberado = new TaskCompletionSource<Exception>();
-            ws.DesconecteAppCompleted += ( s, e ) => liberado.SetResult( e.Error );
-            ws.DesconecteAppAsync( "", "outro" );
-            Assert.Null( await liberado.Task );
-            Assert.False( (await Entre( "outro", "senha123", "aparelho-1" )).LogadoEmOutroAparelho );
+            Assert.Equal( Enumeradores.RetornoLogin.Ok, await Entre( "tecnico", "senha123" ) );
+            Assert.Equal( 101, UtilAmbiente.UserLogado.Codigo );
+            Assert.Equal( "101;", UtilAmbiente.idApp.Substring( 0, 4 ) );
+            // FinalizeLogin brought the seed's agenda of "tecnico" (7 tasks, 3 of them today) and its registers.
+            Assert.True( UtilAmbiente.Logado );
+            using( var db = new AppDb() )
+            {
+                Assert.Equal( 7, db.ExecuteScalar<int>( "select count(*) from tbTarefa" ) );
+                Assert.Equal( 3, db.ExecuteScalar<int>( "select count(*) from tbCliente" ) );
+            }
+
+            // The login DesconecteApp freed is taken on this device.
+            Assert.Equal( Enumeradores.RetornoLogin.Ok, await Entre( "outro", "senha123" ) );
         }
     }
 }

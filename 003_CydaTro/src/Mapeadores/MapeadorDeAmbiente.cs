@@ -111,7 +111,7 @@ namespace CydaTro.Mapeadores
                     string SQLTableExists = "SELECT name FROM sqlite_master WHERE type = 'table' AND name = 'tbAmbiente'";
                     // Checks sqlite_master first so that databases from older releases without
                     // tbAmbiente give false instead of throwing.
-                    var res = Db.Query<object>(SQLTableExists);
+                    var res = Db.QueryScalars<string>(SQLTableExists);
                     if (res.Count == 0)
                     {
                         return false;
@@ -200,7 +200,7 @@ namespace CydaTro.Mapeadores
                     string SQLTableExists = "SELECT name FROM sqlite_master WHERE type = 'table' AND name = 'tbAmbiente'";
                     // Checked before the SELECT so a database that predates tbAmbiente returns
                     // null instead of going through the exception path.
-                    var res = Db.Query<object>(SQLTableExists);
+                    var res = Db.QueryScalars<string>(SQLTableExists);
                     if (res.Count == 0)
                     {
                         return null;

@@ -200,6 +200,7 @@ namespace CydaTro.WebServiceSoap
         {
             ServicoDeUsuario.ObtenhaServico().SalveUsuario( U );
             ServicoDeAmbiente.ObtenhaServico().AtualizeLoginEfetuado();
+            UtilAmbiente.UserLogado = ServicoDeUsuario.ObtenhaServico().ObtenhaUserLogado();
         }
 
         private static async Task<Usuario> ObtenhaUserLogin( string Login, string SenhaCriptografada, string IDAparelho, string NomeAparelho, string VersaoSO )
