@@ -107,12 +107,12 @@ namespace Servidor
                 return Results.Content( ((tarefa?["Anexos"] as JArray)?.Count ?? 0).ToString(), "application/json" );
             } );
 
-            // Alarm-monitoring events of a client ({CodigoAdm, codigoExternoCliente}).
+            // Alarm-monitoring events of a client ({CodigoAdm, codigoExternoCliente}: the client's CodigoExterno).
             app.MapPost( "/default/get-sigma-events", async ( HttpRequest req ) =>
             {
                 var pedido = await LeiaJson( req );
                 var cliente = (string)pedido["codigoExternoCliente"];
-                var eventos = banco.Liste( "EventosDeAlarmeApp" ).Where( e => (string)e["ClientId"] == cliente ).ToList();
+                var eventos = banco.Liste( "EventosDeAlarmeApp" ).Where( e => (string)e["CodigoExternoCliente"] == cliente ).ToList();
                 return Results.Content( JsonConvert.SerializeObject( eventos ), "application/json" );
             } );
 
