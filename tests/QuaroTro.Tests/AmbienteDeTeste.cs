@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using CydaTro;
+
+namespace QuaroTro.Tests
+{
+    // What the tests share: a temporary data folder, the server stand-in on a free port with every
+    // setting pointed at it, the app's database, and Xamarin.Forms on a UI loop of the Android stand-in.
+    public static class AmbienteDeTeste
+    {
+        private static Thread threadDaUi;
+
+        public static string NovaPasta()
+        {
+            var pasta = Path.Combine( Path.GetTempPath(), "quarotro-teste-" + Guid.NewGuid().ToString( "N" ) );
+            Directory.CreateDirectory( pasta );
+            return pasta;
+        }
+
+        public static int PortaLivre()
+        {
+            var l = new TcpListener( IPAddress.Loopback, 0 );
+            l.Start();
+            var porta = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return porta;
+        }
+
+        public static async Task<Servidor.Execucao> InicieServidor( string pasta )
+        {
+            var servidor = await Servidor.Program.Inicie( PortaLivre(), PortaLivre(), Path.Combine( pasta, "servidor" ) );
+            Environment.SetEnvironmentVariable( "QUAROTRO_URL_SOAP", servidor.Url + "/Velnevia_WebService.asmx" );
+            return servidor;
+        }
+
+        /// <summary>The app's data folder and a fresh database in it, as the start creates them.</summary>
+        public static void PrepareApp( string pasta )
+        {
+            var app = Path.Combine( pasta, "app" );
+            Directory.CreateDirectory( app );
+            Android.Hospedeiro.Inicie( app );
+            UtilBD.ArquivoBDFull = Path.Combine( app, "app.db3" );
+            AppDb.dbProvider.Start();
+            UtilDiretorio.DiretorioRaiz = app;
+            UtilBD.CrieBanco();
+        }
+
+        /// <summary>Xamarin.Forms started as MainActivity starts it, its main thread a UI loop of its own.</summary>
+        public static void InicieForms()
+        {
+            if( threadDaUi != null )
+                return;
+            threadDaUi = new Thread( Android.Hospedeiro.RodeLaco ) { IsBackground = true, Name = "UI" };
+            threadDaUi.Start();
+            NaUi( () => Xamarin.Forms.Forms.Init( null, null ) ).Wait();
+        }
+
+        /// <summary>Runs on the UI loop, as a tap would, and waits for it.</summary>
+        public static Task NaUi( Action acao ) => NaUi( () => { acao(); return Task.CompletedTask; } );
+
+        public static Task NaUi( Func<Task> acao )
+        {
+            var tcs = new TaskCompletionSource<bool>( TaskCreationOptions.RunContinuationsAsynchronously );
+            Android.Hospedeiro.Poste( async () =>
+            {
+                try { await acao(); tcs.SetResult( true ); }
+                catch( Exception ex ) { tcs.SetException( ex ); }
+            } );
+            return tcs.Task;
+        }
+
+        public static Task<Enumeradores.RetornoLogin> Entre( string login, string senha ) =>
+            CydaTro.WebServiceSoap.WebServiceLogin.EfetueLogin( login, UtilCriptografia.Criptografe( senha ), "aparelho-teste", "Fabricante-Modelo", "14" );
+    }
+}
