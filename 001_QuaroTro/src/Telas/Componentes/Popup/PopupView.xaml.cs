@@ -27,7 +27,7 @@ namespace QuaroTro.Telas.Componentes.Popup
 		{
 			// The binding is set again on every BindingContext change, so the new context must
 			// expose ListaItens.
-			SetBinding(ListaItemPopupProperty, "ListaItens");
+			this.SetBinding(ListaItemPopupProperty, "ListaItens");
 			base.OnBindingContextChanged();
 		}
 
