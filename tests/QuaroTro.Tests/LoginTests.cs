@@ -1,7 +1,3 @@
-using System;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading.Tasks;
 using CydaTro;
 using CydaTro.WebServiceSoap;
@@ -9,54 +5,39 @@ using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // Jobs 1-2: the core's login (WebServiceLogin, real SOAP client) against stubs/Servidor, started on a
-    // free local port with a temporary data folder; the app's DB in a temporary folder too. Wrong password
-    // and blocked account refused, a login held elsewhere freed by DesconecteApp, the right one downloads.
+    // Jobs 1-2: the core's login (WebServiceLogin, real SOAP client) against stubs/Servidor on a free port,
+    // server data and app DB in a temporary folder. Wrong password and blocked account refused, a login held
+    // elsewhere freed by DesconecteApp, the right one downloads the agenda.
     public class LoginTests : IAsyncLifetime
     {
         private Servidor.Execucao servidor;
 
-        private static int PortaLivre()
-        {
-            var l = new TcpListener( IPAddress.Loopback, 0 );
-            l.Start();
-            var porta = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return porta;
-        }
-
         public async Task InitializeAsync()
         {
-            var pasta = Path.Combine( Path.GetTempPath(), "quarotro-teste-" + Guid.NewGuid().ToString( "N" ) );
-            servidor = await Servidor.Program.Inicie( PortaLivre(), PortaLivre(), Path.Combine( pasta, "servidor" ) );
-            Environment.SetEnvironmentVariable( "QUAROTRO_URL_SOAP", servidor.Url + "/Velnevia_WebService.asmx" );
-            Directory.CreateDirectory( Path.Combine( pasta, "app" ) );
-            UtilBD.ArquivoBDFull = Path.Combine( pasta, "app", "app.db3" );
-            AppDb.dbProvider.Start();
-            UtilDiretorio.DiretorioRaiz = Path.Combine( pasta, "app" );
-            UtilBD.CrieBanco();
+            var pasta = AmbienteDeTeste.NovaPasta();
+            servidor = await AmbienteDeTeste.InicieServidor( pasta );
+            AmbienteDeTeste.PrepareApp( pasta );
         }
 
         public async Task DisposeAsync()
         {
+            UtilAmbiente.UserLogado = null;
             await servidor.DisposeAsync();
         }
-
-        private static Task<Enumeradores.RetornoLogin> Entre( string login, string senha ) => WebServiceLogin.EfetueLogin( login, UtilCriptografia.Criptografe( senha ), "aparelho-teste", "Fabricante-Modelo", "14" );
 
         [Fact]
         public async Task SenhaCertaEntraSenhaErradaNaoEOutroAparelhoELiberado()
         {
-            Assert.Equal( Enumeradores.RetornoLogin.UserOuSenhaInvalido, await Entre( "tecnico", "errada" ) );
-            Assert.Equal( Enumeradores.RetornoLogin.UserOuSenhaInvalido, await Entre( "bloqueado", "senha123" ) );
+            Assert.Equal( Enumeradores.RetornoLogin.UserOuSenhaInvalido, await AmbienteDeTeste.Entre( "tecnico", "errada" ) );
+            Assert.Equal( Enumeradores.RetornoLogin.UserOuSenhaInvalido, await AmbienteDeTeste.Entre( "bloqueado", "senha123" ) );
 
-            Assert.Equal( Enumeradores.RetornoLogin.EstaLogadoEmOutroAparelho, await Entre( "outro", "senha123" ) );
+            Assert.Equal( Enumeradores.RetornoLogin.EstaLogadoEmOutroAparelho, await AmbienteDeTeste.Entre( "outro", "senha123" ) );
             Assert.True( await WebServiceLogin.DesconecteApp( "outro" ) );
 
-            Assert.Equal( Enumeradores.RetornoLogin.Ok, await Entre( "tecnico", "senha123" ) );
+            Assert.Equal( Enumeradores.RetornoLogin.Ok, await AmbienteDeTeste.Entre( "tecnico", "senha123" ) );
             Assert.Equal( 101, UtilAmbiente.UserLogado.Codigo );
             Assert.Equal( "101;", UtilAmbiente.idApp.Substring( 0, 4 ) );
-            // FinalizeLogin brought the seed's agenda of "tecnico" (7 tasks, 3 of them today) and its registers.
+            // FinalizeLogin brought the seed's agenda of "tecnico" (7 tasks, 3 of them today) and its clients.
             Assert.True( UtilAmbiente.Logado );
             using( var db = new AppDb() )
             {
@@ -65,7 +46,7 @@ namespace QuaroTro.Tests
             }
 
             // The login DesconecteApp freed is taken on this device.
-            Assert.Equal( Enumeradores.RetornoLogin.Ok, await Entre( "outro", "senha123" ) );
+            Assert.Equal( Enumeradores.RetornoLogin.Ok, await AmbienteDeTeste.Entre( "outro", "senha123" ) );
         }
     }
 }
