@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using CydaTro;
+using Xunit;
 
 namespace QuaroTro.Tests
 {
@@ -34,6 +35,11 @@ namespace QuaroTro.Tests
         {
             var servidor = await Servidor.Program.Inicie( PortaLivre(), PortaLivre(), Path.Combine( pasta, "servidor" ) );
             Environment.SetEnvironmentVariable( "QUAROTRO_URL_SOAP", servidor.Url + "/Velnevia_WebService.asmx" );
+            Environment.SetEnvironmentVariable( "QUAROTRO_URL_ARQUIVOS", servidor.Url + "/arquivos/" );
+            Environment.SetEnvironmentVariable( "QUAROTRO_URL_ANEXOS", servidor.Url + "/tarefas/quantidade-anexos/" );
+            Environment.SetEnvironmentVariable( "QUAROTRO_URL_GPS", servidor.Url + "/default/app-envia-salve-posicao" );
+            Environment.SetEnvironmentVariable( "QUAROTRO_URL_NOTIFICACOES", servidor.Url + "/default/garantia-de-entrega-busca-notificacao-nao-enviada" );
+            Environment.SetEnvironmentVariable( "QUAROTRO_URL_EVENTOS", servidor.Url + "/default/get-sigma-events" );
             return servidor;
         }
 
@@ -73,7 +79,41 @@ namespace QuaroTro.Tests
             return tcs.Task;
         }
 
+        /// <summary>The server's data as it keeps it (a second connection to its SQLite file).</summary>
+        public static Servidor.Banco BancoDoServidor( string pasta ) => new Servidor.Banco( Path.Combine( pasta, "servidor" ), null );
+
+        /// <summary>Waits for work the app leaves running in the background (fire-and-forget uploads).</summary>
+        public static async Task<bool> Espere( Func<bool> condicao, int segundos = 5 )
+        {
+            for( var fim = DateTime.Now.AddSeconds( segundos ); DateTime.Now < fim; await Task.Delay( 50 ) )
+            {
+                if( condicao() )
+                    return true;
+            }
+            return condicao();
+        }
+
         public static Task<Enumeradores.RetornoLogin> Entre( string login, string senha ) =>
             CydaTro.WebServiceSoap.WebServiceLogin.EfetueLogin( login, UtilCriptografia.Criptografe( senha ), "aparelho-teste", "Fabricante-Modelo", "14" );
+    }
+
+    // A test of a logged-in user: its own data folder, its own server, the app's DB, the login done.
+    public abstract class TesteComLogin : IAsyncLifetime
+    {
+        protected string pasta = AmbienteDeTeste.NovaPasta();
+        protected Servidor.Execucao servidor;
+        protected Servidor.Banco banco;
+
+        protected virtual string Login => "tecnico";
+
+        public async Task InitializeAsync()
+        {
+            servidor = await AmbienteDeTeste.InicieServidor( pasta );
+            AmbienteDeTeste.PrepareApp( pasta );
+            Xunit.Assert.Equal( Enumeradores.RetornoLogin.Ok, await AmbienteDeTeste.Entre( Login, "senha123" ) );
+            banco = AmbienteDeTeste.BancoDoServidor( pasta );
+        }
+
+        public async Task DisposeAsync() => await servidor.DisposeAsync();
     }
 }

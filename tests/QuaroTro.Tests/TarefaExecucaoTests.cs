@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using CydaTro;
+using CydaTro.Servicos;
+using CydaTro.Velnevia_WebService;
+using Xunit;
+
+namespace QuaroTro.Tests
+{
+    // Jobs 5, 6, 11, 12: the day's agenda and its filters, a manual check-in and check-out reaching the server.
+    public class TarefaExecucaoTests : TesteComLogin
+    {
+        [Fact]
+        public async Task AgendaDoDiaCheckInECheckOutChegamAoServidor()
+        {
+            var servico = ServicoDeTarefa.ObtenhaServico();
+            var hoje = servico.ObtenhaTarefasApresentacao( DateTime.Today, new List<Enumeradores.FiltroShowTarefa>() );
+            Assert.Equal( new long[] { 3, 4, 5 }, hoje.Select( t => t.CodigoTarefa ).OrderBy( c => c ) );
+
+            var tarefa = hoje.First( t => t.CodigoTarefa == 3 );
+            UtilCheckinCheckout.FacaCheckin( tarefa, 10, DateTime.Now, true, 0 );
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Obtenha<TarefaApp>( 3 ).DataCheckIn.Date == DateTime.Today ) );
+            var emExecucao = servico.ObtenhaTarefasApresentacao( DateTime.Today, new List<Enumeradores.FiltroShowTarefa> { Enumeradores.FiltroShowTarefa.EmExecucao } );
+            Assert.Equal( 3, emExecucao.Single().CodigoTarefa );
+
+            UtilCheckinCheckout.FacaCheckOut( servico.ObtenhaTarefa( tarefa.CodigoInterno ), 10, DateTime.Now, true, 0 );
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Obtenha<TarefaApp>( 3 ).DataCheckOut.Date == DateTime.Today ) );
+            var finalizadas = servico.ObtenhaTarefasApresentacao( DateTime.Today, new List<Enumeradores.FiltroShowTarefa> { Enumeradores.FiltroShowTarefa.Finalizadas } );
+            Assert.Equal( 3, finalizadas.Single().CodigoTarefa );
+            Assert.Equal( 2, servico.ObtenhaTarefasApresentacao( DateTime.Today, new List<Enumeradores.FiltroShowTarefa> { Enumeradores.FiltroShowTarefa.EmAberto } ).Count );
+        }
+    }
+}
