@@ -181,7 +181,7 @@ namespace Servidor
             p.FimPausa = DataFim;
             p.Motivo = CodigoMotivo;
             p.Justificativa = Justificativa;
-            p.ehPausaVigente = string.IsNullOrEmpty( DataFim );
+            p.ehPausaVigente = Data( DataFim ) == DateTime.MinValue;
             t.Pausas = pausas.ToArray();
             t.emPause = p.ehPausaVigente;
             banco.Salve( t );
