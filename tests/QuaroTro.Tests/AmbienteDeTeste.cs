@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -91,6 +92,13 @@ namespace QuaroTro.Tests
                     return true;
             }
             return condicao();
+        }
+
+        /// <summary>What the app caught and kept (tbExcessao), to show beside a failed check.</summary>
+        public static string Excessoes()
+        {
+            using( var db = new AppDb() )
+                return string.Join( "\n", db.Query<CydaTro.Objetos.Excessao>( "select * from tbExcessao" ).Select( e => e.Ex ) );
         }
 
         public static Task<Enumeradores.RetornoLogin> Entre( string login, string senha ) =>

@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using CydaTro;
+using CydaTro.Objetos;
+using CydaTro.Servicos;
+using CydaTro.Velnevia_WebService;
+using Xunit;
+
+namespace QuaroTro.Tests
+{
+    // Jobs 10, 14, 17, 18: what the task detail does to a task of today, local first and then on the server.
+    public class TarefaAcoesTests : TesteComLogin
+    {
+        private static ServicoDeTarefa Servico => ServicoDeTarefa.ObtenhaServico();
+
+        private static Tarefa DoDia( long codigo ) => Servico.ObtenhaTarefasApresentacao( DateTime.Today, new List<Enumeradores.FiltroShowTarefa>() ).Single( t => t.CodigoTarefa == codigo );
+
+        [Fact]
+        public async Task DeslocamentoIniciadoECanceladoVaoAoServidor()
+        {
+            var tarefa = DoDia( 4 );
+            await Servico.AtualizeTarefaEmDeslocamentoAsync( Servico.ObtenhaUltimaTarefaEmDeslocamento(), tarefa, DateTime.Now );
+            Assert.Equal( 4, Servico.ObtenhaUltimaTarefaEmDeslocamento().CodigoTarefa );
+            Assert.Empty( Servico.ObtenhaDeslocamentosNaoEnviados() );
+
+            await Servico.CanceleDeslocamentoAsync( ServicoDeTarefa.RecarregueTask( tarefa ), DateTime.Now );
+            Assert.Null( Servico.ObtenhaUltimaTarefaEmDeslocamento() );
+            Assert.Empty( Servico.ObtenhaCancelamentosDeslocamentosNaoEnviados() );
+            Assert.Equal( 2, banco.Liste( "StatusTarefa" ).Count( s => (long)s["CodigoTarefa"] == 4 ) );
+        }
+
+        [Fact]
+        public async Task PausaEContinuacaoChegamAoServidor()
+        {
+            var tarefa = DoDia( 3 );
+            UtilCheckinCheckout.FacaCheckin( tarefa, 0, DateTime.Now, true, 0 );
+            var motivo = Servico.ObtenhaMotivosPausaTarefaEscolha( "" ).First();
+            Servico.PauseContinueTask( Servico.ObtenhaTarefa( tarefa.CodigoInterno ), Enumeradores.AcaoPausaTarefa.Pause, motivo );
+            Assert.True( Servico.ObtenhaTarefa( tarefa.CodigoInterno ).EmPausa );
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Obtenha<TarefaApp>( 3 ).emPause ), AmbienteDeTeste.Excessoes() );
+            Assert.Equal( motivo.Codigo, banco.Obtenha<TarefaApp>( 3 ).Pausas.Single().Motivo );
+
+            Servico.PauseContinueTask( Servico.ObtenhaTarefa( tarefa.CodigoInterno ), Enumeradores.AcaoPausaTarefa.Continue, null );
+            Assert.False( Servico.ObtenhaTarefa( tarefa.CodigoInterno ).EmPausa );
+            Assert.True( await AmbienteDeTeste.Espere( () => !banco.Obtenha<TarefaApp>( 3 ).emPause ) );
+            Assert.Single( banco.Obtenha<TarefaApp>( 3 ).Pausas );
+            Assert.Single( Servico.GetPausasTarefa( tarefa.CodigoInterno ) );
+            Assert.Empty( Servico.GetPausasNaoSync() );
+        }
+
+        [Fact]
+        public async Task ReagendamentoMudaADataNoServidor()
+        {
+            var tarefa = DoDia( 5 );
+            var amanha = DateTime.Today.AddDays( 1 ).AddHours( 8 );
+            Assert.Equal( Enumeradores.ValidacaoAberturaTarefa.Ok, Servico.ValideNovaTarefaByHora( amanha ).Validacao );
+            Assert.Equal( Enumeradores.ValidacaoAberturaTarefa.TarefaNaMesmaHora, Servico.ValideNovaTarefaByHora( DateTime.Today.AddDays( 1 ).AddHours( 9.5 ) ).Validacao );
+
+            Servico.ReagendeTarefa( tarefa.CodigoInterno, amanha, "Cliente pediu amanhã" );
+            Assert.DoesNotContain( Servico.ObtenhaTarefasApresentacao( DateTime.Today, new List<Enumeradores.FiltroShowTarefa>() ), t => t.CodigoTarefa == 5 );
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Obtenha<TarefaApp>( 5 ).DataDatarefa == amanha ) );
+            Assert.Equal( "Cliente pediu amanhã", banco.Obtenha<TarefaApp>( 5 ).Orientacao );
+        }
+
+        [Fact]
+        public async Task ExclusaoApagaNoServidorEDepoisNoAparelho()
+        {
+            Assert.True( await Servico.ExcluaTarefaAppGestor( DoDia( 4 ) ) );
+            Assert.Null( banco.Obtenha<TarefaApp>( 4 ) );
+            Assert.DoesNotContain( Servico.ObtenhaTarefasApresentacao( DateTime.Today, new List<Enumeradores.FiltroShowTarefa>() ), t => t.CodigoTarefa == 4 );
+        }
+    }
+}
