@@ -111,7 +111,7 @@ namespace Servidor
 
         #region status
 
-        // 2 check-in, 3 check-out; a task moved to another day on the server meanwhile refuses the status.
+        // Check-in, check-out and travel land on the task; a task moved to another day on the server meanwhile refuses the status.
         public RetCadStatusTarefa SalveStatusTarefa( string IDApp, long CodigoTarefa, int CodigoStatus, string DataStatus, bool TemPosicao, double Latitude, double Longitude, int Precisao, int Bateria, int Provider, bool ProvedorGpsAtivo, string Operadora, int OperacaoGps, bool Manual, int Distancia, string DataTarefaApp )
         {
             Valide( IDApp );
@@ -120,15 +120,26 @@ namespace Servidor
             {
                 return new RetCadStatusTarefa { TarefaReagendada = true };
             }
-            if( CodigoStatus == 2 )
+            switch( (Enumeradores.StatusTarefa)CodigoStatus )
             {
-                t.DataCheckIn = Data( DataStatus );
-                t.CheckInManual = Manual;
-            }
-            else if( CodigoStatus == 3 )
-            {
-                t.DataCheckOut = Data( DataStatus );
-                t.CheckOutManual = Manual;
+                case Enumeradores.StatusTarefa.CheckIn:
+                    t.DataCheckIn = Data( DataStatus );
+                    t.CheckInManual = Manual;
+                    t.EmDeslocamento = false;
+                    break;
+                case Enumeradores.StatusTarefa.CheckOut:
+                    t.DataCheckOut = Data( DataStatus );
+                    t.CheckOutManual = Manual;
+                    t.EmDeslocamento = false;
+                    break;
+                case Enumeradores.StatusTarefa.EmDeslocamento:
+                    t.EmDeslocamento = true;
+                    t.DataUltimoDeslocamento = Data( DataStatus );
+                    break;
+                case Enumeradores.StatusTarefa.DeslocamentoCancelado:
+                    t.EmDeslocamento = false;
+                    t.DataCancelamentoUltimoDeslocamento = Data( DataStatus );
+                    break;
             }
             banco.Salve( t );
             banco.Salve( new StatusTarefa { CodigoTarefa = CodigoTarefa, CodigoStatus = CodigoStatus, Data = DataStatus, Latitude = Latitude, Longitude = Longitude, Manual = Manual }, 0 );
