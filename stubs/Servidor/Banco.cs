@@ -49,7 +49,7 @@ namespace Servidor
         public byte[] Conteudo { get; set; }
     }
 
-    public class Banco
+    public class Banco : IDisposable
     {
         private readonly SQLiteConnection db;
         private readonly object trava = new object();
@@ -254,6 +254,11 @@ namespace Servidor
         public Arquivo ObtenhaArquivo( string chave )
         {
             lock( trava ) return db.Find<Arquivo>( chave );
+        }
+
+        public void Dispose()
+        {
+            lock( trava ) db.Dispose();
         }
     }
 }

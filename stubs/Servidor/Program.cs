@@ -26,6 +26,7 @@ namespace Servidor
     {
         public WebApplication App;
         public MqttServer Mqtt;
+        public Banco Banco;
         public string Url;
 
         public async ValueTask DisposeAsync()
@@ -33,6 +34,7 @@ namespace Servidor
             await Mqtt.StopAsync();
             await App.StopAsync();
             await App.DisposeAsync();
+            Banco.Dispose();
         }
     }
 
@@ -138,7 +140,7 @@ namespace Servidor
             };
             await mqtt.StartAsync();
 
-            return new Execucao { App = app, Mqtt = mqtt, Url = url };
+            return new Execucao { App = app, Mqtt = mqtt, Banco = banco, Url = url };
         }
 
         private static async Task<JObject> LeiaJson( HttpRequest req )
