@@ -363,6 +363,7 @@ namespace CydaTro.WebServiceSoap
                     {
                         if (!e.Cancelled && e.Error == null)
                         {
+                            Servicos.ServicoDeAusencia.Instancia.AtualizeAusenciaSalvaNoServidor(ausencia.CodigoInterno, ausencia.Id);
                             retornoWs = true;
                         }
                         else
