@@ -54,6 +54,13 @@ namespace QuaroTro.Tests
             AppDb.dbProvider.Start();
             UtilDiretorio.DiretorioRaiz = app;
             UtilBD.CrieBanco();
+            // Uploads go out through the hook UtilAmbienteAndroid wires to AmbienteForms.UploadAsync (a PUT of the
+            // file to the pre-signed URL); neither is in the build yet, so the same PUT is wired here.
+            CentralDeEventos.Upload = async ( url, arquivo ) =>
+            {
+                using( var http = new System.Net.Http.HttpClient() )
+                    return (await http.PutAsync( url, new System.Net.Http.StreamContent( arquivo ) )).IsSuccessStatusCode;
+            };
         }
 
         /// <summary>Xamarin.Forms started as MainActivity starts it, its main thread a UI loop of its own.</summary>

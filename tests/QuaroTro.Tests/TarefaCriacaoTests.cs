@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using CydaTro;
+using CydaTro.Objetos;
+using CydaTro.Objetos.Produtos;
+using CydaTro.Servicos;
+using CydaTro.Velnevia_WebService;
+using CydaTro.WebServiceSoap;
+using Xunit;
+
+namespace QuaroTro.Tests
+{
+    // Jobs 8, 15, 16: a task opened on site, an absence with its evidence photo, a manager-style edit.
+    public class TarefaCriacaoTests : TesteComLogin
+    {
+        private static ServicoDeTarefa Servico => ServicoDeTarefa.ObtenhaServico();
+
+        [Fact]
+        public async Task TarefaAbertaNoLocalVaiAoServidorComOCheckIn()
+        {
+            var cliente = ServicoDeCliente.ObtenhaServico().ObtenhaCliente( 2L );
+            var agora = UtilData.Now();
+            var t = new Tarefa
+            {
+                CodigoDe = UtilAmbiente.UserLogado.Codigo, DataDaTarefa = agora, Endereco = cliente.Endereco, Orientacao = "Troca de compressor", Prioridade = 1,
+                Latitude = cliente.Latitude, Longitude = cliente.Longitude, CheckIn = true, DataCheckin = agora, Visualizada = true, DataVisualizacao = agora,
+                CodigoCliente = cliente.CodigoAbsoluto, CodigoInternoCliente = cliente.CodigoInterno, AbertaNoLocal = true, TipoDaVisita = 3, CheckinManual = true, FezCheckInManual = true,
+                UtcDataCriacaoTarefa = TimeZoneInfo.Local.GetUtcOffset( agora ).ToString()
+            };
+            t.CodigoInterno = (await Servico.SalveTarefa( t, true )).Value;
+            await Servico.SalveNovaTarefaToServerAsync( t );
+
+            var local = Servico.ObtenhaTarefa( t.CodigoInterno );
+            Assert.True( local.CodigoTarefa > 9, AmbienteDeTeste.Excessoes() );
+            Assert.Empty( Servico.ObtenhaTarefasAbertaNoLocalNaoEnviadas() );
+            var noServidor = banco.Obtenha<TarefaApp>( local.CodigoTarefa );
+            Assert.Equal( 101, noServidor.CodigoPara );
+            Assert.Equal( 2, noServidor.CodigoCliente );
+            Assert.Equal( agora.Date, noServidor.DataCheckIn.Date );
+            Assert.Equal( "Troca de compressor", noServidor.Orientacao );
+        }
+
+        [Fact]
+        public async Task AusenciaComComprovanteSobeNaSincronizacao()
+        {
+            var tarefa = Servico.ObtenhaTarefa( 4L );
+            var motivo = ServicoDeAusencia.Instancia.ObtenhaTiposDeAusencia().First();
+            var foto = Path.Combine( pasta, "porta.jpg" );
+            File.WriteAllBytes( foto, new byte[] { 0xFF, 0xD8, 1, 2, 3, 0xFF, 0xD9 } );
+            var ausencia = new AusenciaTarefa
+            {
+                Id = Guid.NewGuid(), CodigoTarefa = tarefa.CodigoTarefa, CodigoInternoTarefa = tarefa.CodigoInterno, MotivoId = motivo.Id, Descricao = "Portão fechado",
+                DataCadastro = DateTime.Now, DataTarefa = tarefa.DataDaTarefa, CodigoUsuarioResponsavel = 101, CodigoUsuarioAusente = 101, Ativo = true
+            };
+            var anexo = new AnexoAusenciaTarefa { Id = Guid.NewGuid(), TipoAnexo = Enumeradores.TipoAnexo.Foto, NomeArquivoTemp = foto, NomeArquivo = "porta.jpg", Extensao = ".jpg", DataCadastro = DateTime.Now };
+            Assert.True( await ServicoDeAusencia.Instancia.SalveAusenciaAsync( ausencia, new List<AnexoAusenciaTarefa> { anexo } ) );
+
+            Assert.True( await Servico.SincronizeAsync( false, true ), AmbienteDeTeste.Excessoes() );
+
+            Assert.True( ServicoDeAusencia.Instancia.GetAusenciasNaoSync().Count == 0, AmbienteDeTeste.Excessoes() );
+            var noServidor = banco.Liste<AusenciaTarefaApp>().Single();
+            Assert.Equal( "Portão fechado", noServidor.Descricao );
+            Assert.Equal( motivo.Id, noServidor.MotivoAusenciaId );
+            var url = noServidor.Anexos.Single().UrlAnexo;
+            Assert.Equal( new byte[] { 0xFF, 0xD8, 1, 2, 3, 0xFF, 0xD9 }, banco.ObtenhaArquivo( url.Substring( url.IndexOf( "/arquivos/" ) + 10 ) ).Conteudo );
+        }
+
+        [Fact]
+        public async Task EdicaoDoGestorMudaATarefaERecusaColaboradorInexistente()
+        {
+            var tarefa = Servico.ObtenhaTarefa( 5L );
+            var custos = new CustosTemporariosNovaTarefa { ProdutosAssociados = new List<ProdutoAssociadoTarefa>(), ServicosAssociados = new List<ServicoAssociadoTarefa>(), CustosAdicionaisAssociados = new List<CustoAdicionalAssociadoTarefa>() };
+            var novaData = DateTime.Today.AddHours( 17 );
+
+            Assert.Empty( await WebServiceTarefa.EditeTarefaAppGestorAsync( 5, tarefa.CodigoInterno, 101, novaData, 3, 2, 0, "Levar escada", custos, Guid.Empty ) );
+            var noServidor = banco.Obtenha<TarefaApp>( 5 );
+            Assert.Equal( ("Levar escada", 3, 2L, novaData), (noServidor.Orientacao, noServidor.Prioridade, noServidor.TipoTarefa, noServidor.DataDatarefa) );
+
+            Assert.Equal( "Colaborador 999 não existe", Assert.Single( await WebServiceTarefa.EditeTarefaAppGestorAsync( 5, tarefa.CodigoInterno, 999, novaData, 3, 2, 0, "x", custos, Guid.Empty ) ) );
+        }
+    }
+}
