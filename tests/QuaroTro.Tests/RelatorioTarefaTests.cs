@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using CydaTro;
+using CydaTro.Objetos;
+using CydaTro.Servicos;
+using CydaTro.Velnevia_WebService;
+using Xunit;
+
+namespace QuaroTro.Tests
+{
+    // Jobs 22, 24, 29-37: the task report. Its pending items, photos, report text and signature going up with
+    // the sync, mileage, keywords and the e-mailed report, a questionnaire answered and an entry deleted.
+    public class RelatorioTarefaTests : TesteComLogin
+    {
+        private static ServicoDeTarefa Servico => ServicoDeTarefa.ObtenhaServico();
+
+        private string Arquivo( string nome, byte[] conteudo )
+        {
+            var caminho = Path.Combine( pasta, nome );
+            File.WriteAllBytes( caminho, conteudo );
+            return caminho;
+        }
+
+        [Fact]
+        public async Task FotoRelatoEAssinaturaZeramPendenciasESobemNaSincronizacao()
+        {
+            // Task 4 is of type 2: at least one photo and the report text.
+            var tarefa = Servico.ObtenhaTarefa( 4L );
+            UtilCheckinCheckout.FacaCheckin( tarefa, 0, DateTime.Now, true, 0 );
+            Servico.AtualizePendenciaTarefa( true, 4 );
+            Assert.Equal( 2, await Servico.ObtenhaPendenciasDaTarefa( Servico.ObtenhaTarefa( 4L ) ) );
+
+            var foto = Arquivo( "foto.png", new byte[] { 0x89, 0x50, 0x4E, 0x47, 1, 2 } );
+            Servico.SalveAnexo( new AnexoTarefa( 0, tarefa.CodigoInterno, 4, Enumeradores.TipoAnexo.Foto, "Quadro elétrico", 0, "", 101, ".png", "", false, foto ) );
+            var assinatura = Arquivo( "assinatura.png", new byte[] { 0x89, 0x50, 0x4E, 0x47, 9 } );
+            Servico.SalveAnexo( new AnexoTarefa( 0, tarefa.CodigoInterno, 4, Enumeradores.TipoAnexo.Assinatura, "Disjuntor trocado", 0, "", 101, ".png", "", false, assinatura ) { NomeAssinatura = "Carlos", DocumentoAssinatura = "123" } );
+            Servico.AtualizePendenciaTarefa( true, 4 );
+            Assert.Equal( 0, await Servico.ObtenhaPendenciasDaTarefa( Servico.ObtenhaTarefa( 4L ) ) );
+
+            Assert.True( await Servico.SincronizeAsync( false, true ), AmbienteDeTeste.Excessoes() );
+            var noServidor = banco.Obtenha<TarefaApp>( 4 );
+            Assert.Equal( ("Disjuntor trocado", "Carlos", "123"), (noServidor.Relato, noServidor.NomeAssinatura, noServidor.DocAssinatura) );
+            Assert.Equal( new[] { "Quadro elétrico", "Carlos" }, noServidor.Anexos.Select( a => a.Descricao ).OrderByDescending( d => d ) );
+            var url = noServidor.Anexos.Single( a => a.Descricao == "Quadro elétrico" ).Url;
+            Assert.Equal( File.ReadAllBytes( foto ), banco.ObtenhaArquivo( url.Substring( url.IndexOf( "/arquivos/" ) + 10 ) ).Conteudo );
+            Assert.Empty( Servico.ObtenhaAnexosNaoEnviados() );
+        }
+
+        [Fact]
+        public async Task QuilometragemPalavraChaveEEmailDoRelatorioChegamAoServidor()
+        {
+            var tarefa = Servico.ObtenhaTarefa( 3L );
+            Servico.AtualizeKmTarefa( tarefa.CodigoInterno, 42.5 );
+            Servico.AtualizeKmTarefaToServer( tarefa.CodigoInterno, 42.5 );
+
+            var tag = new AssociacaoTagTarefa( 2, 3, tarefa.CodigoInterno, 101, UtilData.Now(), false );
+            Servico.AddTagTarefa( tag );
+            Servico.AddTagTarefaToServer( tag );
+
+            await Servico.EnvieRelatorioTarefaPorEmailAsync( tarefa, "cliente@exemplo.com" );
+
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Obtenha<TarefaApp>( 3 ).Quilometragem == 42.5 && banco.Obtenha<TarefaApp>( 3 ).Tags.Length == 1 ), AmbienteDeTeste.Excessoes() );
+            Assert.Equal( 2, banco.Obtenha<TarefaApp>( 3 ).Tags.Single().CodigoTag );
+            Assert.Equal( "cliente@exemplo.com", banco.Liste<RegistroEmailApp>().Single().Destinatario );
+            Assert.Equal( "cliente@exemplo.com", Servico.ObtenhaRegistrosEnvioTarefaPorEmail( 3 ).Single().Destinatarios );
+            Assert.Empty( Servico.GetEmailsTarefaNaoEnviados() );
+            Assert.Single( Servico.ObtenhaTagsAssociadaTarefa( tarefa.CodigoInterno ) );
+        }
+
+        [Fact]
+        public async Task QuestionarioRespondidoSobeEEntradaExcluidaSaiDoServidor()
+        {
+            var tarefa = Servico.ObtenhaTarefa( 3L );
+            var checklist = ServicoDeChecklist.ObtenhaServico();
+            var id = Guid.NewGuid().ToString();
+            checklist.Responda( new Resposta( 1, 11, 3, tarefa.CodigoInterno, "Sim", UtilData.Now(), id, "", 0, 0, false ) );
+            checklist.Responda( new Resposta( 1, 12, 3, tarefa.CodigoInterno, "4", UtilData.Now(), id, "", 0, 0, false ) );
+
+            Assert.True( await Servico.SincronizeAsync( false, true ), AmbienteDeTeste.Excessoes() );
+            Assert.Equal( new[] { "Sim", "4" }, banco.Obtenha<TarefaApp>( 3 ).RespostasChecklist.OrderBy( r => r.CodigoPergunta ).Select( r => r.Resposta ) );
+            Assert.Empty( checklist.ObtenhaRespostasNaoEnviadasServer() );
+
+            var resposta = checklist.ObtenhaResposta( tarefa.CodigoInterno, 12, id );
+            checklist.ExcluaRespostaChecklist( resposta, true, false );
+            await checklist.ExcluaItemChecklistToServerAsync( resposta );
+            Assert.Equal( 11, banco.Obtenha<TarefaApp>( 3 ).RespostasChecklist.Single().CodigoPergunta );
+        }
+    }
+}
