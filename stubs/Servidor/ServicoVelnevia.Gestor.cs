@@ -119,7 +119,7 @@ namespace Servidor
             long para = (long?)f["CodigoUserPara"] ?? 0, cliente = (long?)f["CodigoCliente"] ?? 0, tipo = (long?)f["CodigoTipoTarefa"] ?? 0, prioridade = (long?)f["Prioridade"] ?? 0;
             var admin = banco.Leia<UsuarioApp>( c.Json ).CodigoAdmin;
             var usuarios = banco.Contas().Select( x => banco.Leia<UsuarioApp>( x.Json ) ).Where( u => u.CodigoAdmin == admin ).Select( u => u.Codigo ).ToList();
-            return banco.Liste<TarefaApp>().Where( t => usuarios.Contains( t.CodigoPara ) && (outrasAgendas || t.CodigoPara == c.Codigo) )
+            return banco.Liste<TarefaApp>().Where( t => usuarios.Contains( t.CodigoPara ) )
                 .Where( t => inicio.Year < 2000 || (t.DataDatarefa.Date >= inicio.Date && t.DataDatarefa.Date <= fim.Date) )
                 .Where( t => (para == 0 || t.CodigoPara == para) && (cliente == 0 || t.CodigoCliente == cliente) && (tipo == 0 || t.TipoTarefa == tipo) && (prioridade == 0 || t.Prioridade == prioridade) );
         }
