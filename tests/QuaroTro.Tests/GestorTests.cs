@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using CydaTro;
+using CydaTro.Objetos;
+using CydaTro.Objetos.Produtos;
+using CydaTro.ObjetosJSON;
+using CydaTro.Servicos;
+using CydaTro.Velnevia_WebService;
+using CydaTro.WebServiceSoap;
+using Xunit;
+
+namespace QuaroTro.Tests
+{
+    // Jobs 41-44: the manager's screens. The team's day (colleagues with their counts), one collaborator's
+    // tasks and the record of one of them, a task created for a collaborator.
+    public class GestorTests : TesteComLogin
+    {
+        protected override string Login => "gestor";
+
+        private static FiltroTarefaApp FiltroDe( long usuario, DateTime dia )
+        {
+            var filtro = FiltroTarefaApp.GereFiltroDefaultObj( true );
+            filtro.CodigoUserPara = (int)usuario;
+            filtro.DataInicio = filtro.DataFim = dia;
+            return filtro;
+        }
+
+        [Fact]
+        public async Task DiaDaEquipeMostraColegasComSuasContagens()
+        {
+            Assert.Contains( ServicoDeUsuario.ObtenhaServico().ObtenhaListaDeContatosAgendaGestor(), u => u.Codigo == 101 );
+            Assert.True( await ServicoDeTarefa.ObtenhaServico().RecarregueResumoDeTarefasApp( UtilAmbiente.FiltroAgendaGestor.toJson() ), AmbienteDeTeste.Excessoes() );
+            var resumo = ServicoDeTarefa.ObtenhaServico().GetUltimoResumoAppGestor( 101 );
+            Assert.Equal( (3, 3), (resumo.QuantidadeTarefas, resumo.QuantidadeEmAberto) );
+        }
+
+        [Fact]
+        public async Task TarefasDoColaboradorSeuRegistroENovaTarefaParaEle()
+        {
+            var ontem = await ServicoDeTarefa.ObtenhaServico().GetTarefasAppGestor( FiltroDe( 101, DateTime.Today.AddDays( -1 ) ).toJson(), false );
+            var registro = Assert.Single( ontem ).TarefaApp;
+            Assert.Equal( (2L, 15), (registro.Codigo, registro.DataCheckIn.Hour) );
+            Assert.True( registro.DataCheckOut > registro.DataCheckIn );
+
+            var custos = new CustosTemporariosNovaTarefa { ProdutosAssociados = new List<ProdutoAssociadoTarefa>(), ServicosAssociados = new List<ServicoAssociadoTarefa>(), CustosAdicionaisAssociados = new List<CustoAdicionalAssociadoTarefa>() };
+            var amanha = DateTime.Today.AddDays( 1 ).AddHours( 15 );
+            Assert.Empty( await WebServiceTarefa.SalveTarefaGestor( UtilData.DateToDateApi( amanha ), 2, 101, 1, "", 1, "", 1, "Trocar filtro", TimeZoneInfo.Local.GetUtcOffset( DateTime.Now ).ToString(), custos ) );
+            var doDia = await ServicoDeTarefa.ObtenhaServico().GetTarefasAppGestor( FiltroDe( 101, amanha.Date ).toJson(), false );
+            Assert.Contains( doDia, h => h.TarefaApp.Orientacao == "Trocar filtro" && h.TarefaApp.DataDatarefa == amanha );
+
+            Assert.Equal( "Cliente 99 não existe", Assert.Single( await WebServiceTarefa.SalveTarefaGestor( UtilData.DateToDateApi( amanha ), 2, 101, 99, "", 1, "", 1, "x", "-03:00:00", custos ) ) );
+        }
+    }
+}
