@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using CydaTro;
+using CydaTro.Objetos;
+using CydaTro.Objetos.Produtos;
+using CydaTro.Servicos;
+using CydaTro.Velnevia_WebService;
+using Xunit;
+
+namespace QuaroTro.Tests
+{
+    // Jobs 23, 25, 26: what a task carries besides the report. Its values (products, services, discount),
+    // a file attachment and equipment moved to the task's client.
+    public class TarefaItensTests : TesteComLogin
+    {
+        private static ServicoDeTarefa Servico => ServicoDeTarefa.ObtenhaServico();
+
+        [Fact]
+        public async Task ValoresDaTarefaVaoAoServidor()
+        {
+            var tarefa = Servico.ObtenhaTarefa( 4L );
+            var filtro = new ProdutoAssociadoTarefa { Id = new Guid( "00000000-0000-0000-0000-000000000101" ), ProdutoId = new Guid( "00000000-0000-0000-0000-000000000101" ), Codigo = 1, NomeProduto = "Filtro de ar", ValorUnitario = "45.90", Quantidade = 2, CodigoTarefa = 4, CodigoTarefaApp = tarefa.CodigoInterno };
+            var custos = new CustosTemporariosNovaTarefa { ProdutosAssociados = new List<ProdutoAssociadoTarefa> { filtro }, ServicosAssociados = new List<ServicoAssociadoTarefa>(), CustosAdicionaisAssociados = new List<CustoAdicionalAssociadoTarefa>(), Desconto = 10, TipoDesconto = 2 };
+            var originais = new CustosTemporariosNovaTarefa { ProdutosAssociados = new List<ProdutoAssociadoTarefa>(), ServicosAssociados = new List<ServicoAssociadoTarefa>(), CustosAdicionaisAssociados = new List<CustoAdicionalAssociadoTarefa>() };
+
+            Assert.Equal( "", await ServicoDeProduto.Instancia.SalveCustosTarefaAsync( tarefa, custos, originais, true ) );
+            var noServidor = banco.Obtenha<TarefaApp>( 4 );
+            Assert.Equal( (2m, 45.90m, 10m), (noServidor.TarefaProdutos.Single().Quantidade, noServidor.TarefaProdutos.Single().ValorUnitario, noServidor.Desconto) );
+            Assert.Equal( 2m, Servico.ObtenhaTarefa( 4L ).ProdutosAssociados.Single().Quantidade );
+        }
+
+        [Fact]
+        public async Task AnexoDeArquivoSobeNaSincronizacao()
+        {
+            var tarefa = Servico.ObtenhaTarefa( 3L );
+            var pdf = Path.Combine( pasta, "laudo.pdf" );
+            File.WriteAllBytes( pdf, new byte[] { 0x25, 0x50, 0x44, 0x46, 7 } );
+            Servico.SalveAnexo( new AnexoTarefa( 0, tarefa.CodigoInterno, 3, Enumeradores.TipoAnexo.Arquivo, "Laudo", 0, "", 101, ".pdf", "laudo.pdf", false, pdf ) );
+
+            Assert.True( await Servico.SincronizeAsync( false, true ), AmbienteDeTeste.Excessoes() );
+            var anexo = banco.Obtenha<TarefaApp>( 3 ).Anexos.Single();
+            Assert.Equal( ("Laudo", ".pdf"), (anexo.Descricao, anexo.Extensao) );
+            Assert.Equal( File.ReadAllBytes( pdf ), banco.ObtenhaArquivo( anexo.Url.Substring( anexo.Url.IndexOf( "/arquivos/" ) + 10 ) ).Conteudo );
+            Assert.Empty( Servico.ObtenhaAnexosNaoEnviados() );
+        }
+
+        [Fact]
+        public async Task EquipamentoLevadoAoClienteDaTarefaVaiAoServidor()
+        {
+            var tarefa = Servico.ObtenhaTarefa( 4L );
+            ServicoDeEquipamento.Instancia.MovimenteEquipamento( Enumeradores.MovimentacaoEquipamento.AdicionarAoCliente, ServicoDeEquipamento.Instancia.GetEquipamento( 1L ), tarefa );
+            Assert.Contains( ServicoDeEquipamento.Instancia.GetEquipamentosDaTarefa( tarefa.CodigoInterno, 4, "" ), e => e.Codigo == 1 );
+
+            Assert.True( await CydaTro.WebServiceSoap.WebServiceEquipamento.SincronizeAsync( true ), AmbienteDeTeste.Excessoes() );
+            Assert.Equal( 2, banco.Obtenha<EquipamentoApp>( 1 ).CodigoClienteAssociado );
+            Assert.Contains( banco.Obtenha<TarefaApp>( 4 ).Equipamentos, e => e.Codigo == 1 );
+        }
+    }
+}
