@@ -129,6 +129,7 @@ namespace Servidor
             {
                 t.DataCheckOut = Data( DataStatus );
                 t.CheckOutManual = Manual;
+                t.Finalizacao = Manual ? 2 : 1;
             }
             banco.Salve( t );
             banco.Salve( new StatusTarefa { CodigoTarefa = CodigoTarefa, CodigoStatus = CodigoStatus, Data = DataStatus, Latitude = Latitude, Longitude = Longitude, Manual = Manual }, 0 );
