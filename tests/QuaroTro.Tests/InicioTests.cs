@@ -8,7 +8,7 @@ using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // P1, P2: the start-up environment (UtilAmbiente.InicieAmbiente, as UtilAmbienteAndroid calls it) on a
+    // P1, P2, job 4: the start-up environment (UtilAmbiente.InicieAmbiente, as UtilAmbienteAndroid calls it) on a
     // first run and on the next start after a login, whose first sync sends what was left waiting; the
     // periodic sync then runs at most once every five minutes.
     public class InicioTests : IAsyncLifetime
@@ -56,6 +56,26 @@ namespace QuaroTro.Tests
             await UtilSync.SincronizeAsync( "teste" );
             Assert.Equal( 12, banco.Obtenha<TarefaApp>( 3 ).Quilometragem );
             Assert.Single( ServicoDeTarefa.ObtenhaServico().ObtenhaKmNaoSync() );
+        }
+    
+        // Job 4: leaving from the app keeps the data for the next login; a logoff the server asks for wipes it.
+        [Fact]
+        public async Task LogoffPeloAppGuardaOsDadosPedidoPeloAdmApaga()
+        {
+            AmbienteDeTeste.PrepareApp( pasta );
+            Assert.Equal( Enumeradores.RetornoLogin.Ok, await AmbienteDeTeste.Entre( "tecnico", "senha123" ) );
+
+            UtilAmbiente.EfetueLogOff( Enumeradores.MotivoLogOff.ViaApp );
+            Assert.False( UtilAmbiente.Logado );
+            using( var db = new AppDb() )
+                Assert.Equal( 7, db.ExecuteScalar<int>( "select count(*) from tbTarefa" ) );
+
+            Assert.Equal( Enumeradores.RetornoLogin.Ok, await AmbienteDeTeste.Entre( "tecnico", "senha123" ) );
+            UtilAmbiente.EfetueLogOff( Enumeradores.MotivoLogOff.SolicitadoAdm );
+            Assert.False( UtilAmbiente.Logado );
+            Assert.Null( UtilAmbiente.UserLogado );
+            using( var db = new AppDb() )
+                Assert.Equal( 0, db.ExecuteScalar<int>( "select count(*) from tbTarefa" ) );
         }
     }
 }

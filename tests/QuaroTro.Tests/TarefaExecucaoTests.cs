@@ -19,6 +19,12 @@ namespace QuaroTro.Tests
             var hoje = servico.ObtenhaTarefasApresentacao( DateTime.Today, new List<Enumeradores.FiltroShowTarefa>() );
             Assert.Equal( new long[] { 3, 4, 5 }, hoje.Select( t => t.CodigoTarefa ).OrderBy( c => c ) );
 
+            // The agenda's cell marks a task seen; the sync tells the server.
+            servico.AtualizeTarefaVisualizada( hoje.First( t => t.CodigoTarefa == 4 ).CodigoInterno, DateTime.Now );
+            Assert.True( await servico.SincronizeAsync( false, true ) );
+            Assert.True( banco.Obtenha<TarefaApp>( 4 ).Visualizada );
+            Assert.Empty( servico.ObtenhaTarefasVisualizadasNaoSync() );
+
             var tarefa = hoje.First( t => t.CodigoTarefa == 3 );
             UtilCheckinCheckout.FacaCheckin( tarefa, 10, DateTime.Now, true, 0 );
             Assert.True( await AmbienteDeTeste.Espere( () => banco.Obtenha<TarefaApp>( 3 ).DataCheckIn.Date == DateTime.Today ) );
