@@ -130,6 +130,7 @@ namespace Servidor
                 case Enumeradores.StatusTarefa.CheckOut:
                     t.DataCheckOut = Data( DataStatus );
                     t.CheckOutManual = Manual;
+                    t.Finalizacao = Manual ? 2 : 1;
                     t.EmDeslocamento = false;
                     break;
                 case Enumeradores.StatusTarefa.EmDeslocamento:
