@@ -45,7 +45,7 @@ public class UtilSync
     /// call and so applies to every request made through it.
     /// </summary>
     private static readonly HttpClient httpClient = new HttpClient();
-    private static readonly string apiUrl = Environment.GetEnvironmentVariable("QUAROTRO_URL_ANEXOS") ?? "https://api.sistema.example/tarefas/quantidade-anexos/";
+    private static string apiUrl => Environment.GetEnvironmentVariable("QUAROTRO_URL_ANEXOS") ?? "https://api.sistema.example/tarefas/quantidade-anexos/";
     private static bool SyncTarefaManual = false;
     private static bool SincronizeTarefasManualIOS = false;
 

@@ -16,7 +16,7 @@ public class UtilWs
 {
     #region
 
-    private static readonly string urlWebServiceSoap = Environment.GetEnvironmentVariable("QUAROTRO_URL_SOAP") ?? "https://ws.sistema.example/Velnevia_WebService.asmx";
+    private static string urlWebServiceSoap => Environment.GetEnvironmentVariable("QUAROTRO_URL_SOAP") ?? "https://ws.sistema.example/Velnevia_WebService.asmx";
 
     public static UtilWs ObtenhaUtil()
     {
