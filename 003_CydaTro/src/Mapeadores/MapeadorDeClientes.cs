@@ -1236,6 +1236,7 @@ using static Enumeradores;
             ContatoClienteLocal.Email = C.Email;
             ContatoClienteLocal.Telefone = C.Telefone;
             ContatoClienteLocal.Cargo = C.Cargo;
+            ContatoClienteLocal.Sync = C.Sync;
 
             Conexao.Update(ContatoClienteLocal);
         }
