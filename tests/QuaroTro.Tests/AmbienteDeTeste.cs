@@ -32,8 +32,16 @@ namespace QuaroTro.Tests
 
         public static async Task<Servidor.Execucao> InicieServidor( string pasta )
         {
-            var servidor = await Servidor.Program.Inicie( PortaLivre(), PortaLivre(), Path.Combine( pasta, "servidor" ) );
+            var portaMqtt = PortaLivre();
+            var servidor = await Servidor.Program.Inicie( PortaLivre(), portaMqtt, Path.Combine( pasta, "servidor" ) );
             Environment.SetEnvironmentVariable( "QUAROTRO_URL_SOAP", servidor.Url + "/Velnevia_WebService.asmx" );
+            Environment.SetEnvironmentVariable( "QUAROTRO_URL_ARQUIVOS", servidor.Url + "/arquivos/" );
+            Environment.SetEnvironmentVariable( "QUAROTRO_URL_GPS", servidor.Url + "/default/app-envia-salve-posicao" );
+            Environment.SetEnvironmentVariable( "QUAROTRO_URL_NOTIFICACOES", servidor.Url + "/default/garantia-de-entrega-busca-notificacao-nao-enviada" );
+            Environment.SetEnvironmentVariable( "QUAROTRO_URL_ANEXOS", servidor.Url + "/tarefas/quantidade-anexos/" );
+            Environment.SetEnvironmentVariable( "QUAROTRO_URL_EVENTOS", servidor.Url + "/default/get-sigma-events" );
+            Environment.SetEnvironmentVariable( "QUAROTRO_MQTT_HOST", "127.0.0.1" );
+            Environment.SetEnvironmentVariable( "QUAROTRO_MQTT_PORTA", portaMqtt.ToString() );
             return servidor;
         }
 
@@ -71,6 +79,18 @@ namespace QuaroTro.Tests
                 catch( Exception ex ) { tcs.SetException( ex ); }
             } );
             return tcs.Task;
+        }
+
+        /// <summary>A fresh data folder, the server on it, the app's DB, and the login of "tecnico" (or another) done.</summary>
+        public static async Task<Servidor.Execucao> InicieLogado( string login = "tecnico" )
+        {
+            var pasta = NovaPasta();
+            var servidor = await InicieServidor( pasta );
+            PrepareApp( pasta );
+            var r = await Entre( login, "senha123" );
+            if( r != Enumeradores.RetornoLogin.Ok )
+                throw new InvalidOperationException( "login de " + login + ": " + r );
+            return servidor;
         }
 
         public static Task<Enumeradores.RetornoLogin> Entre( string login, string senha ) =>

@@ -1,0 +1,121 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using CydaTro;
+using CydaTro.Objetos;
+using CydaTro.Servicos;
+using CydaTro.WebServiceSoap;
+using Xunit;
+
+namespace QuaroTro.Tests
+{
+    // Jobs 46-53 (clients) through ServicoDeCliente and the SOAP WebServiceCliente against stubs/Servidor,
+    // as the client screens call them (their view models are not in the build yet).
+    public class ClienteTests : IAsyncLifetime
+    {
+        private Servidor.Execucao servidor;
+
+        public async Task InitializeAsync() => servidor = await AmbienteDeTeste.InicieLogado();
+
+        public async Task DisposeAsync() => await servidor.DisposeAsync();
+
+        private static ServicoDeCliente Servico => ServicoDeCliente.ObtenhaServico();
+
+        // Job 46: the list is downloaded again (ClienteViewModel.ForcaNovaSync) and searched by name.
+        [Fact]
+        public async Task ListaBaixadaDeNovoEPesquisadaPeloNome()
+        {
+            Servico.ResetListaDeClientes();
+            Assert.Empty( Servico.ObtenhaClientesApresentacao( "" ) );
+
+            Assert.True( await Servico.DownloadListaDeClientesFromServerAsync() );
+
+            Assert.Equal( 3, Servico.ObtenhaClientesApresentacao( "" ).Count );
+            Assert.Equal( "Padaria Central", Assert.Single( Servico.ObtenhaClientesApresentacao( "padaria" ) ).Nome );
+        }
+
+        // Job 47: the detail's ForcaNovaSync brings the client with its contacts from the server.
+        [Fact]
+        public async Task DetalheRecarregadoDoServidorComContatos()
+        {
+            Servico.ExcluaCliente( 1 );
+            Assert.Null( Servico.ObtenhaCliente( 1L ) );
+
+            await WebServiceCliente.CarregueCliente( 1, true );
+
+            var cliente = Servico.ObtenhaCliente( 1L );
+            Assert.Equal( "Padaria Central", cliente.Nome );
+            Assert.Equal( "João Padeiro", Assert.Single( Servico.ConsultarTodosContatosCliente( 1, cliente.CodigoInterno ) ).Nome );
+        }
+
+        // Jobs 48-49: a new client gets its server code, an edit saved on the device goes up with the sync,
+        // and a later download brings the edited client back.
+        [Fact]
+        public async Task NovoClienteSalvoNoServidorEEdicaoSobePelaSync()
+        {
+            var novo = await Servico.SalveClienteFromApp( new Cliente { Nome = "Oficina Nova", Endereco = "Rua A, 1", Latitude = -23.5, Longitude = -46.6, Contato = "(11) 1111-1111", Email = "a@b.example", CPFouCnpj = "11222333000181" } );
+            Assert.True( novo.CodigoAbsoluto > 3 );
+            Assert.Equal( novo.CodigoAbsoluto, Servico.ObtenhaCliente( novo.CodigoInterno ).CodigoAbsoluto );
+
+            Servico.AtualizeCliente( novo.CodigoInterno, novo.CodigoAbsoluto, "Oficina Renovada", "Rua B, 2", novo.Contato, novo.Email, -23.6, -46.7, "", 0, "", novo.CPFouCnpj, false );
+            Assert.Single( Servico.ObtenhaEdicoesNaoEnviadasServer() );
+            Assert.True( await WebServiceCliente.SincronizeAsync( true ) );
+            Assert.Empty( Servico.ObtenhaEdicoesNaoEnviadasServer() );
+
+            Servico.ExcluaCliente( novo.CodigoAbsoluto );
+            await WebServiceCliente.CarregueCliente( novo.CodigoAbsoluto, true );
+            var lido = Servico.ObtenhaCliente( novo.CodigoAbsoluto );
+            Assert.Equal( "Oficina Renovada", lido.Nome );
+            Assert.Equal( "Rua B, 2", lido.Endereco );
+        }
+
+        // Job 50: a new contact gets its server code; an edited one goes up with the sync.
+        [Fact]
+        public async Task ContatoNovoEEditadoChegamAoServidor()
+        {
+            var cliente = Servico.ObtenhaCliente( 2L );
+            var contato = new ContatoCliente( 0, Guid.NewGuid(), 0, 2, "Pedro Novo", "pedro@bemestar.example", "(11) 97777-0000", "Técnico", false ) { CodigoInternoCliente = cliente.CodigoInterno };
+            contato.CodigoInterno = Servico.SalveContatoCliente( contato );
+            await Servico.SalveContatoClienteFromAppAsync( contato );
+            Assert.True( contato.CodigoAbsoluto > 0 );
+
+            contato.Telefone = "(11) 96666-0000";
+            Servico.AtualizeContatoCliente( contato );
+            Assert.True( await WebServiceCliente.SincronizeAsync( true ) );
+            Assert.Empty( Servico.ObtenhaContatosEditadosNaoEnviadosServer() );
+
+            Servico.ExcluaCliente( 2 );
+            await WebServiceCliente.CarregueCliente( 2, true );
+            var lidos = Servico.ConsultarTodosContatosCliente( 2, Servico.ObtenhaCliente( 2L ).CodigoInterno );
+            Assert.Equal( "(11) 96666-0000", lidos.Single( c => c.Nome == "Pedro Novo" ).Telefone );
+        }
+
+        // Job 51: a note is saved, edited and deleted on the device; each step reaches the server by sync.
+        [Fact]
+        public async Task AnotacaoCriadaEditadaEExcluidaPelaSync()
+        {
+            var nota = new AnotacaoCliente( 0, 101, 1, "Forno com ruído", DateTime.Now, false );
+            nota.CodigoInterno = Servico.SalveAnotacao( nota );
+            Assert.True( await WebServiceCliente.SincronizeAsync( true ) );
+            nota = Servico.ObtenhaAnotacao( nota.CodigoInterno );
+            Assert.True( nota.CodigoAbs > 0 );
+
+            Servico.AtualizeAnotacao( nota.CodigoInterno, "Forno consertado" );
+            Assert.True( await WebServiceCliente.SincronizeAsync( true ) );
+            Assert.Empty( Servico.ObtenhaAnotacoesNaoEnviadasServer() );
+
+            Servico.ExcluaCliente( 1 );
+            await WebServiceCliente.CarregueCliente( 1, true );
+            Assert.Equal( "Forno consertado", Assert.Single( Servico.ObtenhaAnotacoes( 1, Enumeradores.FiltroTipoAnotacao.Todas, 0 ) ).Anotacao );
+
+            nota = Servico.ObtenhaAnotacoes( 1, Enumeradores.FiltroTipoAnotacao.Todas, 0 ).Single();
+            Servico.ExcluaAnotacao( nota.CodigoInterno, false );
+            Assert.True( await WebServiceCliente.SincronizeAsync( true ) );
+            Assert.Empty( Servico.ObtenhaAnotacoesExcluidasNaoEnviadasServer() );
+            Servico.ExcluaCliente( 1 );
+            await WebServiceCliente.CarregueCliente( 1, true );
+            Assert.Empty( Servico.ObtenhaAnotacoes( 1, Enumeradores.FiltroTipoAnotacao.Todas, 0 ) );
+        }
+    }
+}
