@@ -35,6 +35,13 @@ namespace CydaTro.WebServiceSoap
             {
                 await LockSync.WaitAsync(LockSyncTimeout);
 
+                // Os produtos sobem antes dos orçamentos, que recebem o código que o servidor lhes dá.
+                foreach (var produto in ServicoDeProduto.Instancia.GetProdutosNaoSincronizados())
+                    await SalveProdutoAssync(produto);
+
+                foreach (var produto in ServicoDeProduto.Instancia.GetProdutosExcluidosNaoSincronizados())
+                    await ExcluaProdutoAssync(produto);
+
                 foreach (var orcamento in ServicoDeProduto.Instancia.GetOrcamentosNaoSincronizados())
                     if (!orcamento.IgnoraSync)
                         await SalveOrcamentoAssync(orcamento, orcamento.Produtos, orcamento.CustosAdicionais, orcamento.Contatos);
@@ -101,6 +108,42 @@ namespace CydaTro.WebServiceSoap
             finally
             {
                 LockOrcamento.Release();
+            }
+        }
+
+        private static async Task SalveProdutoAssync(Produto Produto)
+        {
+            try
+            {
+                var P = new ProdutoApp() { Codigo = Produto.Codigo, Id = Produto.Id, Nome = Produto.Nome, Descricao = Produto.Descricao, Ativo = Produto.Ativo,
+                    QtdeEstoque = Produto.QtdeEstoque, DescricaoCategoria = Produto.DescricaoCategoria, ValorUnitario = Produto.ValorUnitario, UrlImagem = Produto.UrlImagem };
+                var chave = await UtilAmbiente.RecarregarAutenticacaoAsync(true);
+                var retorno = await UtilWs.InvoqueSoapAsync("SalveEditeProduto",
+                    (ws, cb) => ws.BeginSalveEditeProduto(UtilAmbiente.idApp, P, UtilAmbiente.UserLogado.Codigo, chave, cb, null),
+                    (ws, r) => ws.EndSalveEditeProduto(r));
+
+                if (retorno != null && (retorno.Erros == null || retorno.Erros.Length == 0))
+                    ServicoDeProduto.Instancia.AtualizeProdutoSalvoServer(Produto.CodigoApp, retorno.Codigo);
+            }
+            catch (Exception Excecao)
+            {
+                UtilExcessao.TrateExcessao(Excecao, false);
+            }
+        }
+
+        private static async Task ExcluaProdutoAssync(Produto Produto)
+        {
+            try
+            {
+                await UtilWs.InvoqueSoapAsync("ExcluaProduto",
+                    (ws, cb) => ws.BeginExcluaProduto(UtilAmbiente.idApp, Produto.Reload().Codigo, UtilAmbiente.UserLogado.Codigo, cb, null),
+                    (ws, r) => { ws.EndExcluaProduto(r); return true; });
+
+                ServicoDeProduto.Instancia.ExcluaProduto(Produto.CodigoApp);
+            }
+            catch (Exception Excecao)
+            {
+                UtilExcessao.TrateExcessao(Excecao, false);
             }
         }
 
