@@ -1,0 +1,128 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using CydaTro;
+using CydaTro.Objetos;
+using CydaTro.Objetos.Produtos;
+using CydaTro.Servicos;
+using CydaTro.WebServiceSoap;
+using Xunit;
+
+namespace QuaroTro.Tests
+{
+    // Jobs 55-62 (products, services, quotes) through ServicoDeProduto and the SOAP wrappers against
+    // stubs/Servidor, as their screens call them (their view models are not in the build yet).
+    public class ProdutoTests : IAsyncLifetime
+    {
+        private Servidor.Execucao servidor;
+
+        public async Task InitializeAsync() => servidor = await AmbienteDeTeste.InicieLogado();
+
+        public async Task DisposeAsync() => await servidor.DisposeAsync();
+
+        private static ServicoDeProduto Servico => ServicoDeProduto.Instancia;
+
+        // Job 55: the catalogue downloaded at login is searched, and a product's stock is asked of the server.
+        [Fact]
+        public async Task CatalogoPesquisadoEEstoqueDoServidor()
+        {
+            var filtro = Assert.Single( Servico.GetProdutosToShow( "filtro", false, 0 ) );
+            Assert.Equal( "Filtro de ar", filtro.Nome );
+
+            Servico.AtualizeQtdeEmEstoque( filtro.Codigo, 0 );
+            Assert.True( await Servico.GetQuantidadeEmEstoque( filtro.Codigo ) );
+            Assert.Equal( 25m, filtro.Reload().QtdeEstoque );
+        }
+
+        // Job 56: a product made on the phone goes up with the sync and gets its server code; removed, it
+        // leaves the phone and the server (a fresh download no longer brings it).
+        [Fact]
+        public async Task ProdutoNovoSobeEExcluidoSaiDoServidor()
+        {
+            var novo = Servico.SalveEditeNovoProduto( new Produto { Nome = "Válvula", Ativo = true, Descricao = "Válvula de expansão", ValorUnitario = "120,00", CustoUnitario = "80,00", Sync = false } );
+            Assert.True( await WebServiceProduto.SincronizeAssync( true ) );
+            var salvo = novo.Reload();
+            Assert.True( salvo.Sync );
+            Assert.True( salvo.Codigo > 2 );
+
+            Servico.ExcluaProdutoSoftRemove( salvo.CodigoApp );
+            Assert.True( await WebServiceProduto.SincronizeAssync( true ) );
+            Assert.Empty( Servico.GetProdutosToShow( "válvula", false, 0 ) );
+
+            ServicoDeAmbiente.ObtenhaServico().AtualizeUltimoIdAbsProdutoFromServer( 0 );
+            await WebServiceProduto.CarregueProdutosFromServerAsync();
+            Assert.Empty( Servico.GetProdutosToShow( "válvula", false, 0 ) );
+            Assert.Equal( 2, Servico.GetProdutosToShow( "", false, 0 ).Count );
+        }
+
+        // Job 57: a service made, edited and removed on the phone; each step reaches the server by sync.
+        [Fact]
+        public async Task ServicoCriadoEditadoEExcluidoPelaSync()
+        {
+            var novo = new Servicos { Titulo = "Higienização", Descricao = "Split até 18.000 BTU", Preco = 150, Ativo = true, Sync = false };
+            Servico.InserirServicoOrcamento( novo );
+            Assert.True( await WebServiceServico.SincronizeAssync( true ) );
+            var salvo = Servico.GetServicosToShow( "higieniza" ).Single();
+            Assert.True( salvo.Sync );
+            Assert.NotEqual( Guid.Empty, salvo.Id );
+
+            salvo.Preco = 175;
+            salvo.Sync = false;
+            Servico.AtualizarServicoOrcamento( salvo, true );
+            Assert.True( await WebServiceServico.SincronizeAssync( true ) );
+            Assert.True( await WebServiceServico.TaskCarregueServicosAsync() );
+            Assert.Equal( 175, Servico.GetServicosToShow( "higieniza" ).Single().Preco );
+
+            Servico.ExcluaServicoSoftRemove( salvo.Codigointerno );
+            Assert.True( await WebServiceServico.SincronizeAssync( true ) );
+            Assert.True( await WebServiceServico.TaskCarregueServicosAsync() );
+            Assert.Empty( Servico.GetServicosToShow( "higieniza" ) );
+        }
+
+        private static ProdutoOrcamento NovoOrcamento()
+        {
+            var cliente = ServicoDeCliente.ObtenhaServico().ObtenhaCliente( 1L );
+            var orcamento = new ProdutoOrcamento { CodigoUser = 101, NomeUser = "Ana Técnica", Data = DateTime.Today, EtapaAtual = 1, Desconto = "0", ValorTotal = "91.8",
+                CodigoCliente = 1, CodigoClienteApp = cliente.CodigoInterno, NomeCliente = cliente.Nome, Observacao = "Troca de filtros", Sync = false };
+            var filtro = Servico.GetProdutosToShow( "filtro", false, 0 ).Single();
+            var itens = new List<ProdutoAssociadoOrcamento> { new ProdutoAssociadoOrcamento { CodigoProduto = filtro.Codigo, CodigoProdutoApp = filtro.CodigoApp, NomeProduto = filtro.Nome, ValorUnitario = filtro.ValorUnitario, Quantidade = 2, DataAdd = DateTime.Now } };
+            return Servico.SalveOrcamento( orcamento, itens, new List<ServicoAssociadoOrcamento>(), new List<ProdutoAssociadoCA>(), new List<ProdutoOrcamentoContato>(), new List<ProdutoOrcamentoAlteracao>(), false );
+        }
+
+        // Jobs 58-59: a quote saved on the phone goes up with the sync, and the quotes download brings it
+        // back, with its item, to the list of the client.
+        [Fact]
+        public async Task OrcamentoSobePelaSyncEVoltaNoDownload()
+        {
+            var salvo = NovoOrcamento();
+            Assert.True( await WebServiceProduto.SincronizeAssync( true ) );
+            var enviado = Servico.GetOrcamento( salvo.CodigoApp );
+            Assert.True( enviado.Sync );
+            Assert.True( enviado.Codigo > 0 );
+
+            await WebServiceProduto.CarregarAtualizarOrcamentosAsync();
+            var lista = Servico.GetOrcamentosToShow().SelectMany( g => g.Value ).ToList();
+            var baixado = Assert.Single( lista );
+            Assert.Equal( enviado.Codigo, baixado.Codigo );
+            Assert.Equal( "Filtro de ar", Assert.Single( baixado.Produtos ).NomeProduto );
+        }
+
+        // Jobs 61-62: a synced quote is e-mailed through the server, then deleted on the phone and the server.
+        [Fact]
+        public async Task OrcamentoEnviadoPorEmailEExcluido()
+        {
+            NovoOrcamento();
+            Assert.True( await WebServiceProduto.SincronizeAssync( true ) );
+            var orcamento = Servico.GetOrcamentosToShow().SelectMany( g => g.Value ).Single();
+
+            Assert.True( await Servico.EnvieOrcamentoPorEmail( orcamento.Codigo, "cliente@padariacentral.example" ) );
+
+            Servico.ExcluaOrcamento( orcamento, true, false );
+            Assert.True( await WebServiceProduto.SincronizeAssync( true ) );
+            Assert.Empty( Servico.GetOrcamentosExcluidosNaoSync() );
+            await WebServiceProduto.CarregarAtualizarOrcamentosAsync();
+            Assert.Empty( Servico.GetOrcamentosToShow().SelectMany( g => g.Value ) );
+        }
+    }
+}
