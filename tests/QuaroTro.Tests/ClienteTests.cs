@@ -12,14 +12,8 @@ namespace QuaroTro.Tests
 {
     // Jobs 46-53 (clients) through ServicoDeCliente and the SOAP WebServiceCliente against stubs/Servidor,
     // as the client screens call them (their view models are not in the build yet).
-    public class ClienteTests : IAsyncLifetime
+    public class ClienteTests : TesteComLogin
     {
-        private Servidor.Execucao servidor;
-
-        public async Task InitializeAsync() => servidor = await AmbienteDeTeste.InicieLogado();
-
-        public async Task DisposeAsync() => await servidor.DisposeAsync();
-
         private static ServicoDeCliente Servico => ServicoDeCliente.ObtenhaServico();
 
         // Job 46: the list is downloaded again (ClienteViewModel.ForcaNovaSync) and searched by name.

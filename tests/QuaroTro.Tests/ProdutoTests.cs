@@ -13,14 +13,8 @@ namespace QuaroTro.Tests
 {
     // Jobs 55-62 (products, services, quotes) through ServicoDeProduto and the SOAP wrappers against
     // stubs/Servidor, as their screens call them (their view models are not in the build yet).
-    public class ProdutoTests : IAsyncLifetime
+    public class ProdutoTests : TesteComLogin
     {
-        private Servidor.Execucao servidor;
-
-        public async Task InitializeAsync() => servidor = await AmbienteDeTeste.InicieLogado();
-
-        public async Task DisposeAsync() => await servidor.DisposeAsync();
-
         private static ServicoDeProduto Servico => ServicoDeProduto.Instancia;
 
         // Job 55: the catalogue downloaded at login is searched, and a product's stock is asked of the server.
