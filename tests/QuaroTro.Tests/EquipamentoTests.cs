@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using CydaTro;
+using CydaTro.Objetos.Equipamentos;
+using CydaTro.Servicos;
+using CydaTro.WebServiceSoap;
+using Xunit;
+
+namespace QuaroTro.Tests
+{
+    // Jobs 63-66 (equipment) through ServicoDeEquipamento and the SOAP WebServiceEquipamento against
+    // stubs/Servidor, as the equipment screens call them (their view models are not in the build yet).
+    public class EquipamentoTests : TesteComLogin
+    {
+        private static ServicoDeEquipamento Servico => ServicoDeEquipamento.Instancia;
+
+        private static List<EquipamentoFull> Todos( string filtro ) =>
+            Servico.GetEquipamentosPorVinculo( new List<FiltroVinculoEquipamento> { new FiltroVinculoEquipamento { Vinculo = Enumeradores.VinculoEquipamento.Todos } }, 0, filtro, 0 );
+
+        // EquipamentoViewModel.ForcaNovaSync: the download starts again from the first equipment.
+        private static Task<bool> BaixeDeNovo()
+        {
+            ServicoDeAmbiente.ObtenhaServico().AtualizeUltimoIdAbsEquipamentoFromServer( 0 );
+            return WebServiceEquipamento.CarregueEquipamentosAsync( null, true );
+        }
+
+        // Job 63: the list is downloaded again and searched by name.
+        [Fact]
+        public async Task ListaBaixadaDeNovoEPesquisada()
+        {
+            Servico.ExcluaEquipamento( "1,2" );
+            Assert.Empty( Todos( "" ) );
+
+            Assert.True( await BaixeDeNovo() );
+
+            Assert.Equal( 2, Todos( "" ).Count );
+            Assert.Equal( "Câmara fria", Assert.Single( Todos( "câmara" ) ).Equipamento.Nome );
+        }
+
+        // Jobs 64-65: a scanned (URL-encoded) identifier finds the equipment, with its category for the
+        // detail; an unknown one finds nothing (the screen then offers a new one).
+        [Fact]
+        public void IdentificadorLidoAchaEquipamentoEDetalhe()
+        {
+            var lido = "EQ0000%32";
+            var achado = Servico.GetEquipamentoByQrcodeIdentificador( ref lido );
+            Assert.Equal( "Ar-condicionado split", achado.Equipamento.Nome );
+
+            var detalhe = Servico.GetEquipamentoFull( achado.Equipamento.Codigo );
+            Assert.Equal( "Climatização", detalhe.Categoria.Descricao );
+
+            var desconhecido = "EQ99999";
+            Assert.Null( Servico.GetEquipamentoByQrcodeIdentificador( ref desconhecido ) );
+        }
+
+        // Job 66: equipment made on the phone is saved in the background, goes up with the sync, and a
+        // fresh download brings it back with its server code.
+        [Fact]
+        public async Task NovoEquipamentoSobePelaSync()
+        {
+            var novo = Servico.SalveEquipamentoFromAppSegundoPlano( new Equipamento { Nome = "Freezer horizontal", Identificador = "EQ00077", Ativo = true, Descricao = "500 L", CodigoCategoria = 1,
+                Vinculo = Enumeradores.VinculoEquipamento.Cliente, CodigoEntidadeVinculado = 1, CodigoCriador = 101, DataDeValidade = DateTime.MinValue, Sync = false } );
+            Assert.Single( Servico.GetEquipamentosNaoEnviados() );
+
+            Assert.True( await WebServiceEquipamento.SincronizeAsync( true ) );
+            Assert.Empty( Servico.GetEquipamentosNaoEnviados() );
+            var codigo = Servico.GetEquipamento( novo.CodigoApp ).Codigo;
+            Assert.True( codigo > 2 );
+
+            Servico.ExcluaEquipamento( codigo.ToString() );
+            Assert.True( await BaixeDeNovo() );
+            var baixado = Servico.GetEquipamentoFull( codigo );
+            Assert.Equal( "Freezer horizontal", baixado.Equipamento.Nome );
+            Assert.Equal( 1, baixado.Equipamento.CodigoEntidadeVinculado );
+        }
+    }
+}
