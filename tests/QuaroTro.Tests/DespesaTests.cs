@@ -1,0 +1,46 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using CydaTro.Objetos;
+using CydaTro.Servicos;
+using CydaTro.Velnevia_WebService;
+using CydaTro.WebServiceSoap;
+using Xunit;
+
+namespace QuaroTro.Tests
+{
+    // Job 67 (expenses) through ServicoDeDespesa and the SOAP WebServiceDespesa against stubs/Servidor, as
+    // DespesaViewModel.Salvar and the row's ExclueDespesa call them (neither is in the build yet).
+    public class DespesaTests : TesteComLogin
+    {
+        private static ServicoDeDespesa Servico => ServicoDeDespesa.Instancia;
+
+        // A new expense is listed under its type and goes up with the sync; an edit goes up the same way;
+        // deleted on the phone, it leaves the server too.
+        [Fact]
+        public async Task DespesaNovaEditadaEExcluidaChegamAoServidor()
+        {
+            var hoje = DateTime.Today.AddHours( 12 );
+            var despesa = new Despesa( 0, 2, hoje, "Almoço com cliente", 42.5, false );
+            Assert.True( await Servico.SalveDespesaAsync( despesa ) );
+            var grupo = Assert.Single( await Servico.ObtenhaDespesasAgrupadas( hoje ) );
+            Assert.Equal( "Alimentação", grupo.TipoDeDespesa.Descricao );
+
+            Assert.True( await WebServiceDespesa.SincronizeAsync( true ) );
+            var codigo = Servico.ObtenhaDespesa( despesa.Codigointerno ).Codigo;
+            Assert.Equal( 42.5, banco.Obtenha<DespesaApp>( codigo ).Valor );
+
+            despesa = Servico.ObtenhaDespesa( despesa.Codigointerno );
+            despesa.Valor = 55;
+            despesa.Sync = false;
+            Assert.True( await Servico.EditeDespesaAsync( despesa ) );
+            Assert.True( await WebServiceDespesa.SincronizeAsync( true ) );
+            Assert.Equal( 55, banco.Obtenha<DespesaApp>( codigo ).Valor );
+            Assert.Single( banco.Liste<DespesaApp>() );
+
+            Assert.True( Servico.ExcluaDespesa( despesa.Codigointerno ) );
+            Assert.Empty( await Servico.ObtenhaDespesasAgrupadas( hoje ) );
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Obtenha<DespesaApp>( codigo ) == null ), AmbienteDeTeste.Excessoes() );
+        }
+    }
+}
