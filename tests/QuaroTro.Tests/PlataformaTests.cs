@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using CydaTro;
+using CydaTro.Objetos;
+using CydaTro.ObjetosJSON;
+using CydaTro.Servicos;
+using CydaTro.WebServiceSoap;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace QuaroTro.Tests
+{
+    // Platform and background jobs where the core takes them over from the Android side (receivers,
+    // GPS and push classes of 002 are not in the build yet): push processing, GPS tracking, push
+    // registration and the device audit, against stubs/Servidor.
+    public class PlataformaTests : TesteComLogin
+    {
+        // P3: a push naming a new client (as the SNS receiver or MQTT hands it on) saves the client and
+        // acknowledges the change to the server.
+        [Fact]
+        public async Task PushDeClienteNovoSalvaEConfirmaAlteracao()
+        {
+            banco.Salve( new Servidor.Alteracao { CodigoUsuario = 101, Json = "{}" }, 900, 101 );
+            var cliente = new JObject { ["Codigo"] = 50, ["Nome"] = "Mercado Norte", ["Endereco"] = "Rua C, 3", ["Latitude"] = -23.4, ["Longitude"] = -46.5, ["ListaResponsaveis"] = new JArray( 101 ),
+                ["Anexos"] = new JArray(), ["Anotacoes"] = new JArray(), ["Orcamentos"] = new JArray(), ["Contatos"] = new JArray() };
+            var push = new NotificacaoApp( (int)Enumeradores.TipoNotificacaoRemota.Cliente, 900, (int)Enumeradores.TipoAlteracao.Inclusao, 50, 0, 0, "", cliente );
+
+            await UtilNotificacaoRemota.ProcessaDadosDoServidorAsync( new List<string> { JsonConvert.SerializeObject( push ) }, "teste" );
+
+            Assert.True( ServicoDeCliente.ObtenhaServico().ObtenhaCliente( 50L )?.Nome == "Mercado Norte", AmbienteDeTeste.Excessoes() );
+            Assert.Null( banco.Obtenha<Servidor.Alteracao>( 900 ) );
+        }
+
+        // P7: a new position far enough from the last one is kept and sent to the GPS API; one a few
+        // metres away is not kept (no working hours set: tracking runs at any time).
+        [Fact]
+        public async Task PosicaoNovaSobeEPosicaoProximaNaoESalva()
+        {
+            using( var db = new AppDb() )
+                db.Execute( "DELETE FROM tbCargaHoraria" );
+            var agora = DateTime.Now;
+            await UtilGps.ProcesseAssync( new Gps( -23.60, -46.70, 10, agora.AddMinutes( -5 ), false, 80, "gps", true, "Operadora" ), Enumeradores.OperacaoGps.AltaPrecisao );
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Liste<GpsSoap>().Any( g => g.CodigoUsuario == 101 && Math.Abs( g.Latitude + 23.60 ) < 0.001 ) ), AmbienteDeTeste.Excessoes() );
+
+            var perto = new Gps( -23.60001, -46.70001, 10, agora, false, 80, "gps", true, "Operadora" );
+            Assert.Equal( Enumeradores.RetornoValidacaoPosicao.ProximoDemais, UtilGps.ValidaPosicao( perto ) );
+        }
+
+        // P4: the platform's push token is registered: the server gives an endpoint, kept in tbAmbiente,
+        // and the session is created on the server.
+        [Fact]
+        public async Task TokenDePushRegistradoGuardaEndpointECriaSessao()
+        {
+            var endpoint = await UtilAwsSNS.ObtenhaUtil().ResgistreTokenAsync( "token-fcm-1", "teste" );
+
+            Assert.Equal( "endpoint/101/token-fcm-1", endpoint );
+            Assert.Equal( endpoint, UtilAmbiente.Ambiente.IDPushNotification );
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Obtenha<Servidor.Sessao>( 101 )?.IDSessao == endpoint ), AmbienteDeTeste.Excessoes() );
+        }
+
+        // P10: an audit of the device is kept and sent; the server keeps it and the phone marks it sent.
+        [Fact]
+        public async Task AuditoriaDoAparelhoChegaAoServidor()
+        {
+            ServicoDeAuditoriaApp.ObtenhaServico().SalveAuditoria( new AuditoriaApp { CodigoUsuario = 101, Data = DateTime.Now, NomeAparelho = "Fabricante-Modelo", VersaoSo = "14", NivelBateria = 77, Observacao = "teste", LogadoApp = true } );
+
+            await WebServiceAuditoriaApp.SincronizeAsync();
+
+            Assert.Empty( ServicoDeAuditoriaApp.ObtenhaServico().ObtenhaAuditoriasNaoEnviadas() );
+            Assert.Contains( banco.Liste<Servidor.Ocorrencia>(), o => o.Texto.Contains( "Fabricante-Modelo" ) && o.Texto.Contains( "bateria 77" ) );
+        }
+    }
+}
