@@ -54,8 +54,8 @@ namespace QuaroTro.Droid
 
             RegistreServicos();
 
-            UtilAmbienteAndroid.InicieAmbienteAndroid(Enumeradores.ContextoStartAmbienteAndroid.ViaApp);
-
+            // The App starts the Android environment itself (AmbienteForms.InicieAmbiente ->
+            // UtilAmbienteAndroid.InicieAmbienteAndroid), so it is not started here a second time.
             LoadApplication(new App());
 
             Fim?.Invoke();
