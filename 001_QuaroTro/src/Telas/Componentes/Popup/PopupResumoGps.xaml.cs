@@ -1,8 +1,10 @@
 using QuaroTro.Telas.ViewModels.Agenda;
 using QuaroTro.Telas.Views.Agenda;
 using QuaroTro.Util;
+using CydaTro;
 using CydaTro.Objetos;
 using CydaTro.ObjetosJSON;
+using CydaTro.Servicos;
 using Rg.Plugins.Popup.Pages;
 using System;
 using System.Linq;
@@ -67,6 +69,15 @@ namespace QuaroTro.Telas.Componentes.Popup
         /// Every status row is hidden and cleared first; then only the statuses with a count above
         /// zero are shown.
         /// </summary>
+        private void ShowInfo(ResumoGpsAppGestor resumo)
+        {
+            Usuario = ServicoDeUsuario.ObtenhaServico().ObtenhaUsuario(resumo.CodigoUser);
+
+            ShowTarefas(resumo);
+            ShowEndereco(resumo);
+            ShowFoto(resumo);
+        }
+
         private void ShowTarefas(ResumoGpsAppGestor resumo)
         {
             //Escondendo

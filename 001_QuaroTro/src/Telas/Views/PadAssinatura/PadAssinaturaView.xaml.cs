@@ -3,6 +3,7 @@ using System.IO;
 using System.Threading.Tasks;
 using QuaroTro.Telas.Componentes.Forms;
 using QuaroTro.Util;
+using CydaTro;
 using SignaturePad.Forms;
 using Xamarin.Forms;
 

@@ -1,5 +1,6 @@
 using QuaroTro.Telas.Componentes.Forms;
 using QuaroTro.Util;
+using CydaTro;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
 using System;
