@@ -18,6 +18,8 @@ using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+
+[assembly: XamlCompilation(XamlCompilationOptions.Compile)]
 namespace QuaroTro
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
