@@ -75,6 +75,9 @@ namespace Aparelho
                 _pronto.WaitOne();
             }
             Hospedeiro.Poste(Hospedeiro.Pare);
+            Thread.Sleep(TimeSpan.FromSeconds(10));
+            Escreva("! o laço da UI não responde");
+            Environment.Exit(1);
         }
 
         static Func<string> Interprete(string comando, string resto)
