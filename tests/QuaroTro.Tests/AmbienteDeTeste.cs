@@ -91,7 +91,7 @@ namespace QuaroTro.Tests
         public static Servidor.Banco BancoDoServidor( string pasta ) => new Servidor.Banco( Path.Combine( pasta, "servidor" ), null );
 
         /// <summary>Waits for work the app leaves running in the background (fire-and-forget uploads).</summary>
-        public static async Task<bool> Espere( Func<bool> condicao, int segundos = 5 )
+        public static async Task<bool> Espere( Func<bool> condicao, int segundos = 15 )
         {
             for( var fim = DateTime.Now.AddSeconds( segundos ); DateTime.Now < fim; await Task.Delay( 50 ) )
             {

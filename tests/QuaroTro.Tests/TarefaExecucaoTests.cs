@@ -9,7 +9,8 @@ using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // Jobs 5, 6, 11, 12: the day's agenda and its filters, a manual check-in and check-out reaching the server.
+    // Jobs 5, 6, 11, 12: the day's agenda and its filters, a manual check-in and check-out reaching the server, or
+    // the next sync when the server could not be reached.
     public class TarefaExecucaoTests : TesteComLogin
     {
         [Fact]
@@ -36,6 +37,24 @@ namespace QuaroTro.Tests
             var finalizadas = servico.ObtenhaTarefasApresentacao( DateTime.Today, new List<Enumeradores.FiltroShowTarefa> { Enumeradores.FiltroShowTarefa.Finalizadas } );
             Assert.Equal( 3, finalizadas.Single().CodigoTarefa );
             Assert.Equal( 2, servico.ObtenhaTarefasApresentacao( DateTime.Today, new List<Enumeradores.FiltroShowTarefa> { Enumeradores.FiltroShowTarefa.EmAberto } ).Count );
+        }
+    
+        // Without the server the check-in stays on the device, waiting; the next sync sends it.
+        [Fact]
+        public async Task CheckInSemServidorSobeNaSincronizacaoSeguinte()
+        {
+            var servico = ServicoDeTarefa.ObtenhaServico();
+            var url = Environment.GetEnvironmentVariable( "QUAROTRO_URL_SOAP" );
+            Environment.SetEnvironmentVariable( "QUAROTRO_URL_SOAP", "http://127.0.0.1:" + AmbienteDeTeste.PortaLivre() + "/Velnevia_WebService.asmx" );
+            var tarefa = servico.ObtenhaTarefa( 4L );
+            UtilCheckinCheckout.FacaCheckin( tarefa, 0, DateTime.Now, true, 0 );
+            Environment.SetEnvironmentVariable( "QUAROTRO_URL_SOAP", url );
+            Assert.True( servico.ObtenhaTarefa( 4L ).EstaEmExecucao );
+            Assert.Equal( 4, servico.ObtenhaCheckInsNaoEnviados().Single().CodigoTarefa );
+
+            Assert.True( await servico.SincronizeAsync( false, true ) );
+            Assert.Equal( DateTime.Today, banco.Obtenha<TarefaApp>( 4 ).DataCheckIn.Date );
+            Assert.Empty( servico.ObtenhaCheckInsNaoEnviados() );
         }
     }
 }
