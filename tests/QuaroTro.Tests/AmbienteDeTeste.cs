@@ -34,13 +34,16 @@ namespace QuaroTro.Tests
 
         public static async Task<Servidor.Execucao> InicieServidor( string pasta )
         {
-            var servidor = await Servidor.Program.Inicie( PortaLivre(), PortaLivre(), Path.Combine( pasta, "servidor" ) );
+            var portaMqtt = PortaLivre();
+            var servidor = await Servidor.Program.Inicie( PortaLivre(), portaMqtt, Path.Combine( pasta, "servidor" ) );
             Environment.SetEnvironmentVariable( "QUAROTRO_URL_SOAP", servidor.Url + "/Velnevia_WebService.asmx" );
             Environment.SetEnvironmentVariable( "QUAROTRO_URL_ARQUIVOS", servidor.Url + "/arquivos/" );
-            Environment.SetEnvironmentVariable( "QUAROTRO_URL_ANEXOS", servidor.Url + "/tarefas/quantidade-anexos/" );
             Environment.SetEnvironmentVariable( "QUAROTRO_URL_GPS", servidor.Url + "/default/app-envia-salve-posicao" );
             Environment.SetEnvironmentVariable( "QUAROTRO_URL_NOTIFICACOES", servidor.Url + "/default/garantia-de-entrega-busca-notificacao-nao-enviada" );
+            Environment.SetEnvironmentVariable( "QUAROTRO_URL_ANEXOS", servidor.Url + "/tarefas/quantidade-anexos/" );
             Environment.SetEnvironmentVariable( "QUAROTRO_URL_EVENTOS", servidor.Url + "/default/get-sigma-events" );
+            Environment.SetEnvironmentVariable( "QUAROTRO_MQTT_HOST", "127.0.0.1" );
+            Environment.SetEnvironmentVariable( "QUAROTRO_MQTT_PORTA", portaMqtt.ToString() );
             return servidor;
         }
 
