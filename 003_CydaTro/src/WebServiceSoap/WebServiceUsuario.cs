@@ -539,6 +539,8 @@ namespace CydaTro.WebServiceSoap
                     return false;
 
                 var urlFotoEnviada = await FacaUploadFotoPerfilAsync();
+                if (string.IsNullOrEmpty(urlFotoEnviada))
+                    return false;
 
                 // When there is no photo URL, no callback is ever attached. The catch that
                 // releases the semaphore only runs on exceptions, so in this case the wait below
