@@ -1,0 +1,99 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using CydaTro;
+using CydaTro.Objetos;
+using CydaTro.Objetos.Produtos;
+using CydaTro.Servicos;
+using CydaTro.Velnevia_WebService;
+using CydaTro.WebServiceSoap;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace QuaroTro.Tests
+{
+    // Jobs 73-82 (profile, sync, settings) through the services and SOAP wrappers the profile, sync and
+    // settings screens call (their view models are not in the build yet), against stubs/Servidor.
+    public class PerfilTests : TesteComLogin
+    {
+        private UsuarioApp UsuarioNoServidor() => banco.Leia<UsuarioApp>( banco.ObtenhaConta( 101 ).Json );
+
+        // Job 73: a new base point is kept on the phone and goes up with the user's sync.
+        [Fact]
+        public async Task PontoBaseAlteradoSobePelaSync()
+        {
+            ServicoDeUsuario.ObtenhaServico().AlterePontoBaseUsuario( 101, -23.52, -46.61 );
+            Assert.False( ServicoDeUsuario.ObtenhaServico().ObtenhaUserLogado().SyncBase );
+
+            await WebServiceUsuario.SincronizeAsync();
+
+            Assert.True( ServicoDeUsuario.ObtenhaServico().ObtenhaUserLogado().SyncBase );
+            Assert.Equal( -23.52, UsuarioNoServidor().LatitudeBase );
+            Assert.Equal( -46.61, UsuarioNoServidor().LongitudeBase );
+        }
+
+        // Job 74: a permission the server changed reaches the logged user when the profile asks again.
+        [Fact]
+        public async Task PermissaoAlteradaNoServidorChegaAoUsuario()
+        {
+            Assert.True( UtilAmbiente.UserLogado.PodeCriarFatura );
+            var conta = banco.ObtenhaConta( 101 );
+            var json = JObject.Parse( conta.Json );
+            json["PodeCriarFatura"] = false;
+            conta.Json = json.ToString();
+            banco.Atualize( conta );
+
+            Assert.NotNull( await WebServiceUsuario.ObtenhaConfigUsuario() );
+
+            Assert.False( UtilAmbiente.UserLogado.PodeCriarFatura );
+        }
+
+        // Job 75: what waits to be sent is counted per area, and "sync now" sends it all.
+        [Fact]
+        public async Task SyncAgoraEnviaOQueEstavaPendente()
+        {
+            await ServicoDeDespesa.Instancia.SalveDespesaAsync( new Despesa( 0, 1, DateTime.Now, "Gasolina", 120, false ) );
+            ServicoDeProduto.Instancia.SalveEditeNovoProduto( new Produto { Nome = "Parafuso", Ativo = true, ValorUnitario = "1,00", Sync = false } );
+            var pendentes = ServicoDeAmbiente.ObtenhaServico().GetDadosNaoSincronizados();
+            Assert.Equal( 1, pendentes.Single( p => p.Entidade == Enumeradores.DadosToSync.Despesas ).Quantidade );
+            Assert.Equal( 1, pendentes.Single( p => p.Entidade == Enumeradores.DadosToSync.Produtos ).Quantidade );
+
+            Assert.True( await UtilSync.SincronizeDadosSeguroAsync(), AmbienteDeTeste.Excessoes() );
+
+            Assert.All( ServicoDeAmbiente.ObtenhaServico().GetDadosNaoSincronizados(), p => Assert.Equal( 0, p.Quantidade ) );
+            Assert.Single( banco.Liste<DespesaApp>() );
+        }
+
+        // Job 76: the connection test answers through the server.
+        [Fact]
+        public async Task TesteDeConexaoRespondeDoServidor()
+        {
+            Assert.True( await WebServiceAuditoriaApp.TesteConexao() );
+        }
+
+        // Job 81 and P21: an error the app caught is kept, and "report errors" sends it to the server.
+        [Fact]
+        public async Task ErroCapturadoEEnviadoAoServidor()
+        {
+            UtilExcessao.TrateExcessao( new InvalidOperationException( "falha de teste 81" ), true );
+
+            await UtilExcessao.DescarregueExcessoesAssync( TimeSpan.FromSeconds( 30 ) );
+
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Liste<Servidor.Ocorrencia>().Any( o => o.Texto.Contains( "falha de teste 81" ) ) ) );
+        }
+
+        // Job 82: "reload all" clears the download marks, and the background sync downloads again what
+        // was lost on the phone.
+        [Fact]
+        public async Task RecarregarTudoBaixaDeNovo()
+        {
+            ServicoDeCliente.ObtenhaServico().ResetListaDeClientes();
+            Assert.Empty( ServicoDeCliente.ObtenhaServico().ObtenhaClientesApresentacao( "" ) );
+
+            ServicoDeTarefa.ObtenhaServico().ResetFlagsControleTarefa();
+            ServicoDeAmbiente.ObtenhaServico().ReloadTodasInformacoes();
+
+            Assert.True( await AmbienteDeTeste.Espere( () => ServicoDeCliente.ObtenhaServico().ObtenhaClientesApresentacao( "" ).Count == 3, 10 ), AmbienteDeTeste.Excessoes() );
+        }
+    }
+}
