@@ -1,6 +1,7 @@
 using QuaroTro.Telas.ViewModels.Agenda;
 using QuaroTro.Telas.Views.Agenda;
 using QuaroTro.Util;
+using CydaTro;
 using CydaTro.Objetos;
 using CydaTro.ObjetosJSON;
 using Rg.Plugins.Popup.Pages;
@@ -62,6 +63,17 @@ namespace QuaroTro.Telas.Componentes.Popup
 
         #endregion
         #region Private
+
+        /// <summary>
+        /// Mostra o colaborador do resumo: as tarefas do dia, o endereço e a foto.
+        /// </summary>
+        private void ShowInfo(ResumoGpsAppGestor resumo)
+        {
+            Usuario = resumo.Usuario;
+            ShowTarefas(resumo);
+            _ = ShowEndereco(resumo);
+            ShowFoto(resumo);
+        }
 
         /// <summary>
         /// Every status row is hidden and cleared first; then only the statuses with a count above

@@ -5,6 +5,7 @@ using QuaroTro.Telas.Componentes.Forms;
 using QuaroTro.Util;
 using SignaturePad.Forms;
 using Xamarin.Forms;
+using CydaTro;
 
 namespace QuaroTro.Telas.Views.PadAssinatura
 {

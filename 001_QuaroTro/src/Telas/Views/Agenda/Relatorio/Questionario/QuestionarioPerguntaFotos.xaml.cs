@@ -11,6 +11,7 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using static Xamarin.Essentials.Permissions;
+using CydaTro;
 
 namespace QuaroTro.Telas.Views.Agenda.Relatorio.Questionario
 {
