@@ -337,7 +337,7 @@ namespace Servidor
                 c.Id = c.Id == Guid.Empty ? Guid.NewGuid() : c.Id;
             }
             banco.Salve( O, O.CodigoOrcamento );
-            return new RetornoSalvaOrcamento { Codigo = O.CodigoOrcamento, CodigoPublico = O.CodigoPublico, Id = O.Id, Contatos = O.Contatos };
+            return new RetornoSalvaOrcamento { Codigo = O.CodigoOrcamento, CodigoPublico = O.CodigoPublico, Id = O.Id, Contatos = O.Contatos ?? new ContatoNoOrcamentoApp[0] };
         }
 
         public void ExcluaOrcamento( string IDApp, long CodigoUser, long CodigoOrcamento, Guid IdOrcamento, string UserToken )
