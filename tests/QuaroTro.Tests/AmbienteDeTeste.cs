@@ -104,6 +104,15 @@ namespace QuaroTro.Tests
             return condicao();
         }
 
+        /// <summary>Runs what the app does while its SOAP server can't be reached (nothing listens on the address).</summary>
+        public static async Task SemServidor( Func<Task> acao )
+        {
+            var url = Environment.GetEnvironmentVariable( "QUAROTRO_URL_SOAP" );
+            Environment.SetEnvironmentVariable( "QUAROTRO_URL_SOAP", "http://127.0.0.1:" + PortaLivre() + "/Velnevia_WebService.asmx" );
+            try { await acao(); }
+            finally { Environment.SetEnvironmentVariable( "QUAROTRO_URL_SOAP", url ); }
+        }
+
         /// <summary>What the app caught and kept (tbExcessao), to show beside a failed check.</summary>
         public static string Excessoes()
         {

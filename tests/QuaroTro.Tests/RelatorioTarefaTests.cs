@@ -87,5 +87,29 @@ namespace QuaroTro.Tests
             await checklist.ExcluaItemChecklistToServerAsync( resposta );
             Assert.Equal( 11, banco.Obtenha<TarefaApp>( 3 ).RespostasChecklist.Single().CodigoPergunta );
         }
+    
+        // Task 3 is of type 1: its questionnaire (two mandatory questions) and the signature. All the
+        // questionnaire's open questions count as one pending item.
+        [Fact]
+        public async Task PendenciasDoQuestionarioContamUmaSoAteAsObrigatoriasRespondidas()
+        {
+            var tarefa = Servico.ObtenhaTarefa( 3L );
+            UtilCheckinCheckout.FacaCheckin( tarefa, 0, DateTime.Now, true, 0 );
+            async Task<int> Pendencias()
+            {
+                Servico.AtualizePendenciaTarefa( true, 3 );
+                return await Servico.ObtenhaPendenciasDaTarefa( Servico.ObtenhaTarefa( 3L ) );
+            }
+            Assert.Equal( 2, await Pendencias() );
+
+            var id = Guid.NewGuid().ToString();
+            ServicoDeChecklist.ObtenhaServico().Responda( new Resposta( 1, 11, 3, tarefa.CodigoInterno, "Sim", UtilData.Now(), id, "", 0, 0, false ) );
+            Assert.Equal( 2, await Pendencias() );
+            ServicoDeChecklist.ObtenhaServico().Responda( new Resposta( 1, 12, 3, tarefa.CodigoInterno, "4", UtilData.Now(), id, "", 0, 0, false ) );
+            Assert.Equal( 1, await Pendencias() );
+
+            Servico.SalveAnexo( new AnexoTarefa( 0, tarefa.CodigoInterno, 3, Enumeradores.TipoAnexo.Assinatura, "", 0, "", 101, ".png", "", false, Arquivo( "a.png", new byte[] { 1 } ) ) );
+            Assert.Equal( 0, await Pendencias() );
+        }
     }
 }

@@ -67,6 +67,10 @@ namespace QuaroTro.Tests
         [Fact]
         public async Task ExclusaoApagaNoServidorEDepoisNoAparelho()
         {
+            // Without the server nothing is deleted, on the device either.
+            await AmbienteDeTeste.SemServidor( () => Assert.ThrowsAnyAsync<Exception>( () => Servico.ExcluaTarefaAppGestor( DoDia( 4 ) ) ) );
+            Assert.NotNull( DoDia( 4 ) );
+
             Assert.True( await Servico.ExcluaTarefaAppGestor( DoDia( 4 ) ) );
             Assert.Null( banco.Obtenha<TarefaApp>( 4 ) );
             Assert.DoesNotContain( Servico.ObtenhaTarefasApresentacao( DateTime.Today, new List<Enumeradores.FiltroShowTarefa>() ), t => t.CodigoTarefa == 4 );

@@ -44,11 +44,7 @@ namespace QuaroTro.Tests
         public async Task CheckInSemServidorSobeNaSincronizacaoSeguinte()
         {
             var servico = ServicoDeTarefa.ObtenhaServico();
-            var url = Environment.GetEnvironmentVariable( "QUAROTRO_URL_SOAP" );
-            Environment.SetEnvironmentVariable( "QUAROTRO_URL_SOAP", "http://127.0.0.1:" + AmbienteDeTeste.PortaLivre() + "/Velnevia_WebService.asmx" );
-            var tarefa = servico.ObtenhaTarefa( 4L );
-            UtilCheckinCheckout.FacaCheckin( tarefa, 0, DateTime.Now, true, 0 );
-            Environment.SetEnvironmentVariable( "QUAROTRO_URL_SOAP", url );
+            await AmbienteDeTeste.SemServidor( () => { UtilCheckinCheckout.FacaCheckin( servico.ObtenhaTarefa( 4L ), 0, DateTime.Now, true, 0 ); return Task.CompletedTask; } );
             Assert.True( servico.ObtenhaTarefa( 4L ).EstaEmExecucao );
             Assert.Equal( 4, servico.ObtenhaCheckInsNaoEnviados().Single().CodigoTarefa );
 
