@@ -49,6 +49,24 @@ namespace QuaroTro.Tests
             Assert.Equal( Enumeradores.RetornoValidacaoPosicao.ProximoDemais, UtilGps.ValidaPosicao( perto ) );
         }
 
+        // P8: arriving at a task with manual check-in registers the arrival, and moving well away the
+        // departure, each on the phone and on the server.
+        [Fact]
+        public async Task ChegadaESaidaRegistradasPelaPosicao()
+        {
+            var agora = DateTime.Now;
+            var servico = ServicoDeTarefa.ObtenhaServico();
+            Tarefa Tarefa4() => servico.ObtenhaTarefasApresentacao( DateTime.Today, new List<Enumeradores.FiltroShowTarefa>() ).Single( t => t.CodigoTarefa == 4 );
+
+            await UtilGps.ProcesseAssync( new Gps( -23.5614, -46.6559, 10, agora.AddMinutes( -10 ), false, 80, "gps", true, "" ), Enumeradores.OperacaoGps.AltaPrecisao );
+            Assert.True( Tarefa4().RegistrouChegada );
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Liste<Servidor.StatusTarefa>().Any( s => s.CodigoTarefa == 4 && s.CodigoStatus == (int)Enumeradores.StatusTarefa.Chegada ) ), AmbienteDeTeste.Excessoes() );
+
+            await UtilGps.ProcesseAssync( new Gps( -23.5800, -46.6700, 10, agora, false, 80, "gps", true, "" ), Enumeradores.OperacaoGps.AltaPrecisao );
+            Assert.True( Tarefa4().RegistrouSaida );
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Liste<Servidor.StatusTarefa>().Any( s => s.CodigoTarefa == 4 && s.CodigoStatus == (int)Enumeradores.StatusTarefa.Saida ) ), AmbienteDeTeste.Excessoes() );
+        }
+
         // P4: the platform's push token is registered: the server gives an endpoint, kept in tbAmbiente,
         // and the session is created on the server.
         [Fact]
