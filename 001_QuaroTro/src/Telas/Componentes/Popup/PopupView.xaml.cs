@@ -77,9 +77,8 @@ namespace QuaroTro.Telas.Componentes.Popup
 			// several.
 			if (sender is IEnumerable<ItemPopup> collection && e.NewItems != null && e.NewItems.SyncRoot != null)
 			{
-				// The cast assumes SyncRoot is an object array; another backing type throws
-				// InvalidCastException.
-				var novoItem = CrieNovoItemDePopup(((object[])e.NewItems.SyncRoot)?[0] as ItemPopup, parent);
+				// NewItems is read by index: on .NET its SyncRoot is not an object array.
+				var novoItem = CrieNovoItemDePopup(e.NewItems[0] as ItemPopup, parent);
 				parent.lstItens.Children.Add(novoItem);
 			}
 		}
