@@ -195,6 +195,16 @@ namespace Android
 
         static readonly Dictionary<string, Timer> Alarmes = new Dictionary<string, Timer>();
 
+        static void CanceleAlarmes()
+        {
+            lock (Alarmes)
+            {
+                foreach (var timer in Alarmes.Values)
+                    timer.Dispose();
+                Alarmes.Clear();
+            }
+        }
+
         /// <summary>At the wall-clock time (ms since 1970) the pending intent fires on the UI loop.</summary>
         internal static void Agende(long quandoMillis, PendingIntent pendente)
         {

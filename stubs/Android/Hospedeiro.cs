@@ -31,9 +31,17 @@ namespace Android
             }
         }
 
-        /// <summary>The app's data folder; as on Mono.Android, SpecialFolder.Personal (HOME) is its "files" folder.</summary>
+        /// <summary>Counts the app's process starts; a timer of an earlier start does not run.</summary>
+        internal static int Partida { get; private set; }
+
+        /// <summary>
+        /// A new start of the app's process on this data folder: the timers and alarms of an earlier
+        /// start are gone. As on Mono.Android, SpecialFolder.Personal (HOME) is its "files" folder.
+        /// </summary>
         public static void Inicie(string pastaDados)
         {
+            Partida++;
+            CanceleAlarmes();
             pastaDados = Path.GetFullPath(pastaDados);
             Directory.CreateDirectory(Path.Combine(pastaDados, "files"));
             _PastaDados = pastaDados;

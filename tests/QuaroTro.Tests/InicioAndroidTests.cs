@@ -1,57 +1,42 @@
 using System;
-using System.Collections.Generic;
 using System.Threading.Tasks;
 using Android;
-using Android.App;
-using Android.Content;
-using CydaTro.Objetos;
-using CydaTro.Servicos;
+using QuaroTro.Controladores;
+using QuaroTro.Droid;
+using QuaroTro.Droid.Activitys;
+using Xamarin.Forms;
 using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // The Android host stand-in runs the Android project's classes as a phone would. The start chain
-    // (SplashActivity -> MainActivity -> App) waits on the app's App class; what is reachable is an
-    // alarm of the host reaching the project's receiver, which hands the notification to the phone.
+    // Start as Android does it: the host creates the MainLauncher activity (SplashActivity), which
+    // starts MainActivity; its OnCreate starts Forms, registers the Android controllers and loads the
+    // App (which starts the Android environment), then closes the splash.
     public class InicioAndroidTests
     {
         [Fact]
-        public async Task AlarmeDaNotificacaoChegaAoReceptorQueAvisaOTelefone()
+        public async Task SplashAbreMainActivityQueCriaOApp()
         {
             AmbienteDeTeste.PrepareApp( AmbienteDeTeste.NovaPasta() );
             AmbienteDeTeste.InicieForms();
 
-            var N = ServicoDeNotificacaoMobile.Instancia.SalveNotificacao( new NotificacaoMobile
-            {
-                Tipo = Enumeradores.NotificacaoMobile.FimDownloadListaDeClientes,
-                DataCriacao = UtilData.Now(),
-                AgendadoPara = UtilData.Now()
-            } );
-            Assert.NotNull( N );
+            var inicial = Hospedeiro.AtividadeInicial( typeof( MainActivity ).Assembly );
+            Assert.Equal( typeof( SplashActivity ), inicial );
 
-            var avisos = new List<string>();
-            var notificou = new TaskCompletionSource<string>( TaskCreationOptions.RunContinuationsAsynchronously );
-            Action<string> aviso = t => { if( t.StartsWith( "Notificação:" ) ) notificou.TrySetResult( t ); };
-            Hospedeiro.Aviso += aviso;
-            try
-            {
-                // As UtilAlarme schedules it: the receiver class, the notification's code under "key".
-                var intent = new Intent( Application.Context, typeof( QuaroTro.Droid.Alarmes.BroadcastAlarmeNotificacaoMobile ) );
-                intent.PutExtra( "key", N.Codigo );
-                var alarme = (AlarmManager)Application.Context.GetSystemService( Context.AlarmService );
-                alarme.Set( AlarmType.RtcWakeup, UtilData.CurrentTimeMillis + 200, PendingIntent.GetBroadcast( Application.Context, N.Codigo, intent, PendingIntentFlags.Immutable ) );
+            await AmbienteDeTeste.NaUi( () => Hospedeiro.InicieAtividade( inicial ) );
 
-                var texto = await Task.WhenAny( notificou.Task, Task.Delay( 10000 ) ) == notificou.Task ? notificou.Task.Result : null;
-                Assert.Equal( "Notificação: " + N.Titulo + ": " + N.Texto, texto );
-            }
-            finally
-            {
-                Hospedeiro.Aviso -= aviso;
-            }
+            // MainActivity is created after the splash's OnCreate returns, and makes the App in its own.
+            var limite = DateTime.UtcNow.AddSeconds( 30 );
+            while( !(Application.Current is App && Hospedeiro.AtividadeCorrente is MainActivity) && DateTime.UtcNow < limite )
+                await Task.Delay( 50 );
 
-            // The receiver marks it processed once shown.
-            await Task.Delay( 200 );
-            Assert.True( ServicoDeNotificacaoMobile.Instancia.ObtenhaNotificacao( N.Codigo ).Processada );
+            Assert.IsType<App>( Application.Current );
+            Assert.Same( MainActivity.Activity, Hospedeiro.AtividadeCorrente );
+            Assert.IsType<QuaroTro.Droid.Controladores.ControladorDeAmbiente>( DependencyService.Get<IControladorDeAmbiente>() );
+            Assert.True( DependencyService.Get<IControladorDeAmbiente>().FormsIniciado() );
+
+            // The App started the Android environment: the database is in the app's files folder.
+            Assert.True( System.IO.File.Exists( UtilDiretorioAndroid.ObtenhaDiretorioBDFull() ) );
         }
     }
 }

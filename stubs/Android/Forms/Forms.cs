@@ -98,13 +98,14 @@ namespace Xamarin.Forms
 
         public void OpenUriAction(Uri uri) => Hospedeiro.Avise("Abrir: " + uri);
 
-        /// <summary>The callback runs on the UI loop every interval while it returns true.</summary>
+        /// <summary>The callback runs on the UI loop every interval while it returns true and the app's process lives.</summary>
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
+            var partida = Hospedeiro.Partida;
             Timer timer = null;
             timer = new Timer(_ => Hospedeiro.Poste(() =>
             {
-                if (callback())
+                if (partida == Hospedeiro.Partida && callback())
                     timer.Change(interval, Timeout.InfiniteTimeSpan);
                 else
                 {
