@@ -25,6 +25,7 @@ namespace QuaroTro.Tests
         {
             UtilAmbiente.UserLogado = null;
             UtilAmbiente.TokenNovaArquitetura = null;
+            typeof( UtilSync ).GetField( "_ultimaExecucao", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).SetValue( null, DateTime.MinValue );
             UtilAmbiente.InicieAmbiente( Path.Combine( app, "app.db3" ), app, "aparelho-teste", "1.0", "14", 1, "serial-teste", Enumeradores.SO.Android );
         }
 
