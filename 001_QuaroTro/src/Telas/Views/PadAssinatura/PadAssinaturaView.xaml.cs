@@ -6,7 +6,6 @@ using QuaroTro.Util;
 using CydaTro;
 using SignaturePad.Forms;
 using Xamarin.Forms;
-using CydaTro;
 
 namespace QuaroTro.Telas.Views.PadAssinatura
 {

@@ -12,7 +12,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using static Xamarin.Essentials.Permissions;
-using CydaTro;
 
 namespace QuaroTro.Telas.Views.Agenda.Relatorio.Questionario
 {
