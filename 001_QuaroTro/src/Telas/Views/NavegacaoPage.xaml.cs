@@ -1,3 +1,4 @@
+using QuaroTro.Telas.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -9,6 +10,15 @@ namespace QuaroTro.Telas.Views
         public NavegacaoPage()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// The back key does what the bar's back button does.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            (BindingContext as NavegacaoViewModel)?.Voltar?.Execute(null);
+            return true;
         }
     }
 }
