@@ -62,6 +62,14 @@ namespace Servidor
             builder.Services.AddSingleton( new ServicoVelnevia( banco, url ) );
             var app = builder.Build();
 
+            // One SOAP call at a time: the operations read and write the same objects.
+            var umaChamada = new System.Threading.SemaphoreSlim( 1 );
+            app.Use( async ( contexto, proximo ) =>
+            {
+                await umaChamada.WaitAsync();
+                try { await proximo(); }
+                finally { umaChamada.Release(); }
+            } );
             ((IApplicationBuilder)app).UseSoapEndpoint<ServicoVelnevia>( "/Velnevia_WebService.asmx", new SoapEncoderOptions(), SoapSerializer.XmlSerializer );
 
             app.MapPut( "/arquivos/{**chave}", async ( string chave, HttpRequest req ) =>

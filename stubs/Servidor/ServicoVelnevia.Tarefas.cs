@@ -177,13 +177,13 @@ namespace Servidor
             AltereTarefa( CodigoTarefa, t => { t.DataDatarefa = Data( DataReagendamento ); t.Orientacao = NovaOrientacao; } );
         }
 
-        // A pause with no end starts (new code); the same pause with an end closes it.
+        // A pause with no end starts (new code; sent again, the same pause); the same pause with an end closes it.
         public long PauseContinueTarefa( string IDApp, long CodigoUser, long CodigoPausa, long CodigoTarefa, long CodigoMotivo, string DataInicio, string DataFim, string Justificativa )
         {
             Valide( IDApp );
             var t = Tarefa( CodigoTarefa );
             var pausas = (t.Pausas ?? new PauseTarefaApp[0]).ToList();
-            var p = pausas.FirstOrDefault( x => x.Codigo == CodigoPausa && CodigoPausa > 0 );
+            var p = pausas.FirstOrDefault( x => CodigoPausa > 0 ? x.Codigo == CodigoPausa : x.InicioPausa == DataInicio );
             if( p == null )
             {
                 p = new PauseTarefaApp { Codigo = banco.Liste<TarefaApp>().SelectMany( x => x.Pausas ?? new PauseTarefaApp[0] ).Select( x => x.Codigo ).DefaultIfEmpty( 0 ).Max() + 1, CodigoTarefa = CodigoTarefa };
