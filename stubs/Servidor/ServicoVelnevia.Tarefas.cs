@@ -75,11 +75,11 @@ namespace Servidor
             return Tarefas( CodigoUsuarioPara ).Where( t => t.Codigo == CodigoTarefa ).ToArray();
         }
 
-        // The history of a client (or of one of its equipment), newest first, paged by the last code the app holds.
+        // The history of a client (or of one of its equipment), in code order after the last (highest) code the app holds.
         private IEnumerable<TarefaApp> Historico( long CodigoCliente, long CodigoEquipamento, long UltimoIDApp )
         {
             return banco.Liste<TarefaApp>().Where( t => t.CodigoCliente == CodigoCliente && (CodigoEquipamento == 0 || (t.Equipamentos ?? new EquipamentoApp[0]).Any( e => e.Codigo == CodigoEquipamento )) )
-                .Where( t => UltimoIDApp == 0 || t.Codigo < UltimoIDApp ).OrderByDescending( t => t.Codigo );
+                .Where( t => t.Codigo > UltimoIDApp ).OrderBy( t => t.Codigo );
         }
 
         public TarefaApp[] ObtenhaHistoricoDeTarefasCliente( string IDApp, long CodigoCliente, long CodigoUsuario, long UltimoIDApp, string DataApp, long CodigoEquipamento )
