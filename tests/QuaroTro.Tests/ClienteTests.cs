@@ -111,5 +111,18 @@ namespace QuaroTro.Tests
             await WebServiceCliente.CarregueCliente( 1, true );
             Assert.Empty( Servico.ObtenhaAnotacoes( 1, Enumeradores.FiltroTipoAnotacao.Todas, 0 ) );
         }
+
+        // Job 53: the client's task history is downloaded and listed, finished ones apart.
+        [Fact]
+        public async Task HistoricoDeTarefasDoClienteBaixado()
+        {
+            var tarefas = ServicoDeTarefa.ObtenhaServico();
+            Assert.True( await tarefas.FacaDownloadHistoricoCliente( 1, 0 ) );
+
+            var todas = tarefas.ObtenhaHistoricoCliente( 1, 0, 0, "", null );
+            Assert.Equal( new long[] { 2, 3, 9 }, todas.Select( h => h.CodigoTarefa ).OrderBy( c => c ) );
+            var finalizadas = tarefas.ObtenhaHistoricoCliente( 1, 0, 0, "", new System.Collections.Generic.List<Enumeradores.FiltroTarefasApp> { Enumeradores.FiltroTarefasApp.Finalizadas } );
+            Assert.Equal( 2, Assert.Single( finalizadas ).CodigoTarefa );
+        }
     }
 }

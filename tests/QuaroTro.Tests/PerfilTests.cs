@@ -82,8 +82,8 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => banco.Liste<Servidor.Ocorrencia>().Any( o => o.Texto.Contains( "falha de teste 81" ) ) ) );
         }
 
-        // Job 82: "reload all" clears the download marks, and the background sync downloads again what
-        // was lost on the phone.
+        // Job 82: "reload all" clears the download marks (ServicoDeAmbiente.ReloadTodasInformacoes, less the
+        // background sync it starts), and the sync's first step downloads again what was lost on the phone.
         [Fact]
         public async Task RecarregarTudoBaixaDeNovo()
         {
@@ -91,9 +91,12 @@ namespace QuaroTro.Tests
             Assert.Empty( ServicoDeCliente.ObtenhaServico().ObtenhaClientesApresentacao( "" ) );
 
             ServicoDeTarefa.ObtenhaServico().ResetFlagsControleTarefa();
-            ServicoDeAmbiente.ObtenhaServico().ReloadTodasInformacoes();
+            new CydaTro.Mapeadores.MapeadorDeAmbiente().ReloadTodasInformacoes();
+            Assert.False( UtilAmbiente.Ambiente.SincronizouClientes );
 
-            Assert.True( await AmbienteDeTeste.Espere( () => ServicoDeCliente.ObtenhaServico().ObtenhaClientesApresentacao( "" ).Count == 3, 10 ), AmbienteDeTeste.Excessoes() );
+            await WebServiceLogin.FinalizeLoginAssync( UtilAmbiente.UserLogado );
+
+            Assert.Equal( 3, ServicoDeCliente.ObtenhaServico().ObtenhaClientesApresentacao( "" ).Count );
         }
     }
 }

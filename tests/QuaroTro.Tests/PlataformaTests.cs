@@ -67,6 +67,20 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => banco.Liste<Servidor.StatusTarefa>().Any( s => s.CodigoTarefa == 4 && s.CodigoStatus == (int)Enumeradores.StatusTarefa.Saida ) ), AmbienteDeTeste.Excessoes() );
         }
 
+        // P9: the working-hours alarm for the end of the shift is set for the next day with hours whose
+        // end is still ahead (days stored 1 = Sunday .. 7 = Saturday).
+        [Fact]
+        public void AlarmeDoFimDoExpedienteNoProximoDiaComHorario()
+        {
+            var agora = DateTime.Now;
+            var dias = UtilCargaHoraria.Carga.Select( c => c.DiaDaSemana ).ToList();
+            var fim = Enumerable.Range( 0, 7 ).Select( d => agora.Date.AddDays( d ).AddHours( 18 ) ).First( d => dias.Contains( (int)d.DayOfWeek + 1 ) && d > agora );
+
+            var ms = UtilCargaHoraria.ObtenhaIntervaloCargaHoraria( Enumeradores.CargaHoraria.Fim );
+
+            Assert.InRange( ms.Value, ( fim - agora ).TotalMilliseconds - 2000, ( fim - agora ).TotalMilliseconds + 2000 );
+        }
+
         // P4: the platform's push token is registered: the server gives an endpoint, kept in tbAmbiente,
         // and the session is created on the server.
         [Fact]
