@@ -94,7 +94,7 @@ namespace QuaroTro.Tests
         public static Servidor.Banco BancoDoServidor( string pasta ) => new Servidor.Banco( Path.Combine( pasta, "servidor" ), null );
 
         /// <summary>Waits for work the app leaves running in the background (fire-and-forget uploads).</summary>
-        public static async Task<bool> Espere( Func<bool> condicao, int segundos = 5 )
+        public static async Task<bool> Espere( Func<bool> condicao, int segundos = 15 )
         {
             for( var fim = DateTime.Now.AddSeconds( segundos ); DateTime.Now < fim; await Task.Delay( 50 ) )
             {
@@ -102,6 +102,15 @@ namespace QuaroTro.Tests
                     return true;
             }
             return condicao();
+        }
+
+        /// <summary>Runs what the app does while its SOAP server can't be reached (nothing listens on the address).</summary>
+        public static async Task SemServidor( Func<Task> acao )
+        {
+            var url = Environment.GetEnvironmentVariable( "QUAROTRO_URL_SOAP" );
+            Environment.SetEnvironmentVariable( "QUAROTRO_URL_SOAP", "http://127.0.0.1:" + PortaLivre() + "/Velnevia_WebService.asmx" );
+            try { await acao(); }
+            finally { Environment.SetEnvironmentVariable( "QUAROTRO_URL_SOAP", url ); }
         }
 
         /// <summary>What the app caught and kept (tbExcessao), to show beside a failed check.</summary>

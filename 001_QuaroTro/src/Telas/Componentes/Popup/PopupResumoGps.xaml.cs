@@ -1,8 +1,10 @@
 using QuaroTro.Telas.ViewModels.Agenda;
 using QuaroTro.Telas.Views.Agenda;
 using QuaroTro.Util;
+using CydaTro;
 using CydaTro.Objetos;
 using CydaTro.ObjetosJSON;
+using CydaTro.Servicos;
 using Rg.Plugins.Popup.Pages;
 using System;
 using System.Linq;
