@@ -1,6 +1,12 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using CydaTro;
 using CydaTro.WebServiceSoap;
+using QuaroTro.Telas.ViewModels;
+using QuaroTro.Telas.ViewModels.Login;
+using QuaroTro.Telas.Views;
+using Xamarin.Forms;
 using Xunit;
 
 namespace QuaroTro.Tests
@@ -47,6 +53,89 @@ namespace QuaroTro.Tests
 
             // The login DesconecteApp freed is taken on this device.
             Assert.Equal( Enumeradores.RetornoLogin.Ok, await AmbienteDeTeste.Entre( "outro", "senha123" ) );
+        }
+    }
+
+    // Jobs 1, 2, 4 through the app as the phone starts it (MainActivity -> App) against stubs/Servidor:
+    // wrong password alerts, the right one opens the home, a login held elsewhere is freed on the validation
+    // screen, and log off goes back to the login page.
+    public class LoginTelaTests : IAsyncLifetime
+    {
+        private readonly string pasta = AmbienteDeTeste.NovaPasta();
+        private Servidor.Execucao servidor;
+        private readonly List<string> alertas = new List<string>();
+
+        public async Task InitializeAsync()
+        {
+            servidor = await AmbienteDeTeste.InicieServidor( pasta );
+            AmbienteDeTeste.PrepareApp( pasta );
+            AmbienteDeTeste.InicieForms();
+            MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>( this, "Xamarin.SendAlert", ( p, a ) => { lock( alertas ) alertas.Add( a.Message ); a.SetResult( true ); } );
+            await AmbienteDeTeste.NaUi( () => Android.Hospedeiro.InicieAtividade( typeof( QuaroTro.Droid.MainActivity ) ) );
+        }
+
+        public async Task DisposeAsync()
+        {
+            MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>( this, "Xamarin.SendAlert" );
+            UtilAmbiente.UserLogado = null;
+            await servidor.DisposeAsync();
+        }
+
+        private static Page Topo()
+        {
+            var raiz = Application.Current.MainPage;
+            var topo = raiz.Navigation.ModalStack.LastOrDefault() ?? raiz;
+            raiz.IsPlatformEnabled = topo.IsPlatformEnabled = true;
+            return topo;
+        }
+
+        private static async Task Entre( string login, string senha )
+        {
+            await AmbienteDeTeste.NaUi( () =>
+            {
+                var vm = (LoginViewModel)Topo().BindingContext;
+                vm.Login = login;
+                vm.Senha = senha;
+                vm.Entrar.Execute( null );
+            } );
+        }
+
+        [Fact]
+        public async Task SenhaErradaAlertaCertaAbreAHomeELogoffVoltaAoLogin()
+        {
+            Assert.IsType<LoginPage>( Topo() );
+            await Entre( "tecnico", "errada" );
+            Assert.True( await AmbienteDeTeste.Espere( () => { lock( alertas ) return alertas.Contains( "Login ou senha inválida." ); } ) );
+
+            await Entre( "tecnico", "senha123" );
+            Assert.True( await AmbienteDeTeste.Espere( () => Application.Current.MainPage is HomePage ), AmbienteDeTeste.Excessoes() );
+            using( var db = new AppDb() )
+                Assert.Equal( 3, db.ExecuteScalar<int>( "select count(*) from tbTarefa where DataDaTarefa >= ? and DataDaTarefa < ?", System.DateTime.Today.Ticks, System.DateTime.Today.AddDays( 1 ).Ticks ) );
+
+            // Job 4: log off from the app, as the profile's "Desconectar" does once confirmed.
+            var logoff = AmbienteDeTeste.NaUi( () => QuaroTro.Util.AmbienteForms.Instancia.EfetueLogOff( Enumeradores.MotivoLogOff.ViaApp ) );
+            Assert.True( await AmbienteDeTeste.Espere( () => Application.Current.MainPage is LoginPage ), AmbienteDeTeste.Excessoes() );
+            Assert.False( UtilAmbiente.Logado );
+            await logoff;
+        }
+
+        [Fact]
+        public async Task LoginEmOutroAparelhoELiberadoNaValidacao()
+        {
+            await Entre( "outro", "senha123" );
+            Assert.True( await AmbienteDeTeste.Espere( () => Achado<ValidacaoLoginViewModel>( Application.Current.MainPage ) != null ) );
+            await AmbienteDeTeste.NaUi( () => Achado<ValidacaoLoginViewModel>( Application.Current.MainPage ).DesconecteApp.Execute( null ) );
+            Assert.True( await AmbienteDeTeste.Espere( () => Application.Current.MainPage is HomePage ), AmbienteDeTeste.Excessoes() );
+            Assert.Equal( 104, UtilAmbiente.UserLogado.Codigo );
+        }
+
+        // The view model of that kind on the screen: the page, its modals, and what they hold.
+        private static T Achado<T>( Element e ) where T : class
+        {
+            if( e.BindingContext is T vm )
+                return vm;
+            var filhos = ((IElementController)e).LogicalChildren.Concat( e == Application.Current.MainPage ? ((Page)e).Navigation.ModalStack : Enumerable.Empty<Element>() );
+            return filhos.Select( Achado<T> ).FirstOrDefault( x => x != null );
         }
     }
 }
