@@ -124,5 +124,27 @@ namespace QuaroTro.Tests
             var finalizadas = tarefas.ObtenhaHistoricoCliente( 1, 0, 0, "", new System.Collections.Generic.List<Enumeradores.FiltroTarefasApp> { Enumeradores.FiltroTarefasApp.Finalizadas } );
             Assert.Equal( 2, Assert.Single( finalizadas ).CodigoTarefa );
         }
+
+        // Job 52: a file attached to a client is uploaded to the storage (through the upload the Android
+        // start wires, UtilAmbienteAndroid) and registered; the client's download brings it back.
+        [Fact]
+        public async Task AnexoSobeEVoltaNoDownload()
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor( typeof( UtilAmbienteAndroid ).TypeHandle );
+            var arquivo = Path.Combine( UtilDiretorio.DiretorioRaiz, "orcamento.txt" );
+            File.WriteAllText( arquivo, "conteúdo do anexo" );
+            var cliente = Servico.ObtenhaCliente( 1L );
+            var anexo = new AnexoCliente( 0, cliente.CodigoInterno, 1, DateTime.Now, "", arquivo, 101, ".txt", false, true );
+            anexo.Codigo = Servico.SalveAnexoCliente( anexo );
+
+            await WebServiceCliente.SalveAnexoClienteAsync( anexo, true );
+            Assert.True( Servico.ObtenhaAnexosNaoEnviados().Count == 0, AmbienteDeTeste.Excessoes() );
+
+            Servico.ExcluaCliente( 1 );
+            await WebServiceCliente.CarregueCliente( 1, true );
+            var baixado = Assert.Single( Servico.ObtenhaAnexosCliente( Servico.ObtenhaCliente( 1L ).CodigoInterno, Enumeradores.FiltroAnexoCliente.Todos ) );
+            var r = await WebServiceCliente.FacaDownloadAnexo( baixado, "copia" );
+            Assert.Equal( "conteúdo do anexo", File.ReadAllText( r.Arquivo ) );
+        }
     }
 }

@@ -18,6 +18,23 @@ namespace QuaroTro.Tests
     {
         private UsuarioApp UsuarioNoServidor() => banco.Leia<UsuarioApp>( banco.ObtenhaConta( 101 ).Json );
 
+        // Job 72: a new profile photo is uploaded to the storage (through the upload the Android start wires)
+        // and its address reaches the user on the server; the phone marks it sent.
+        [Fact]
+        public async Task FotoDePerfilSobeParaOServidor()
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor( typeof( UtilAmbienteAndroid ).TypeHandle );
+            var foto = System.IO.Path.Combine( UtilDiretorio.DiretorioRaiz, "perfil.png" );
+            System.IO.File.WriteAllBytes( foto, new byte[] { 137, 80, 78, 71, 1, 2, 3 } );
+
+            await ServicoDeUsuario.ObtenhaServico().AtualizeFotoPerfilAsync( foto );
+
+            Assert.True( ServicoDeUsuario.ObtenhaServico().ObtenhaUserLogado().SyncFoto, AmbienteDeTeste.Excessoes() );
+            var url = UsuarioNoServidor().UrlFotoPerfil;
+            Assert.EndsWith( ".png", url );
+            Assert.Equal( new byte[] { 137, 80, 78, 71, 1, 2, 3 }, await new System.Net.Http.HttpClient().GetByteArrayAsync( url ) );
+        }
+
         // Job 73: a new base point is kept on the phone and goes up with the user's sync.
         [Fact]
         public async Task PontoBaseAlteradoSobePelaSync()
