@@ -66,17 +66,6 @@ namespace QuaroTro.Telas.Componentes.Popup
         #region Private
 
         /// <summary>
-        /// Mostra o colaborador do resumo: as tarefas do dia, o endereço e a foto.
-        /// </summary>
-        private void ShowInfo(ResumoGpsAppGestor resumo)
-        {
-            Usuario = resumo.Usuario;
-            ShowTarefas(resumo);
-            _ = ShowEndereco(resumo);
-            ShowFoto(resumo);
-        }
-
-        /// <summary>
         /// Every status row is hidden and cleared first; then only the statuses with a count above
         /// zero are shown.
         /// </summary>
