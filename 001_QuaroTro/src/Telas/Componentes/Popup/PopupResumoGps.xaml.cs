@@ -69,6 +69,15 @@ namespace QuaroTro.Telas.Componentes.Popup
         /// Every status row is hidden and cleared first; then only the statuses with a count above
         /// zero are shown.
         /// </summary>
+        private void ShowInfo(ResumoGpsAppGestor resumo)
+        {
+            Usuario = ServicoDeUsuario.ObtenhaServico().ObtenhaUsuario(resumo.CodigoUser);
+
+            ShowTarefas(resumo);
+            ShowEndereco(resumo);
+            ShowFoto(resumo);
+        }
+
         private void ShowTarefas(ResumoGpsAppGestor resumo)
         {
             //Escondendo
