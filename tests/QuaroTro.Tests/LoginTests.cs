@@ -56,9 +56,9 @@ namespace QuaroTro.Tests
         }
     }
 
-    // Jobs 1, 2, 4 through the app as the phone starts it (MainActivity -> App) against stubs/Servidor:
+    // Jobs 1-4 through the app as the phone starts it (MainActivity -> App) against stubs/Servidor:
     // wrong password alerts, the right one opens the home, a login held elsewhere is freed on the validation
-    // screen, and log off goes back to the login page.
+    // screen, the demonstration page opens in the browser, and log off goes back to the login page.
     public class LoginTelaTests : IAsyncLifetime
     {
         private readonly string pasta = AmbienteDeTeste.NovaPasta();
@@ -127,6 +127,32 @@ namespace QuaroTro.Tests
             await AmbienteDeTeste.NaUi( () => Achado<ValidacaoLoginViewModel>( Application.Current.MainPage ).DesconecteApp.Execute( null ) );
             Assert.True( await AmbienteDeTeste.Espere( () => Application.Current.MainPage is HomePage ), AmbienteDeTeste.Excessoes() );
             Assert.Equal( 104, UtilAmbiente.UserLogado.Codigo );
+        }
+
+        // Job 3: the login page's demonstration button opens its page in the browser.
+        [Fact]
+        public async Task DemonstracaoAbreAPaginaNoNavegador()
+        {
+            var avisos = new List<string>();
+            System.Action<string> aviso = t => { lock( avisos ) avisos.Add( t ); };
+            Android.Hospedeiro.Aviso += aviso;
+            try
+            {
+                string url = null;
+                await AmbienteDeTeste.NaUi( () =>
+                {
+                    var vm = (LoginViewModel)Topo().BindingContext;
+                    Assert.True( vm.VisibilidadeBotaoDemonstracao );
+                    url = vm.UrlDemonstracaoGratis;
+                    vm.EsqueceuSenha.Execute( url );
+                } );
+                lock( avisos )
+                    Assert.Contains( "Abrir: " + new System.Uri( url ), avisos );
+            }
+            finally
+            {
+                Android.Hospedeiro.Aviso -= aviso;
+            }
         }
 
         // The view model of that kind on the screen: the page, its modals, and what they hold.
