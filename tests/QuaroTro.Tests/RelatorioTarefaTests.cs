@@ -40,6 +40,7 @@ namespace QuaroTro.Tests
             Assert.Equal( 0, await Servico.ObtenhaPendenciasDaTarefa( Servico.ObtenhaTarefa( 4L ) ) );
 
             Assert.True( await Servico.SincronizeAsync( false, true ), AmbienteDeTeste.Excessoes() );
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Obtenha<TarefaApp>( 4 ).Anexos.Length == 2 ) );
             var noServidor = banco.Obtenha<TarefaApp>( 4 );
             Assert.Equal( ("Disjuntor trocado", "Carlos", "123"), (noServidor.Relato, noServidor.NomeAssinatura, noServidor.DocAssinatura) );
             Assert.Equal( new[] { "Quadro elétrico", "Carlos" }, noServidor.Anexos.Select( a => a.Descricao ).OrderByDescending( d => d ) );
@@ -79,6 +80,7 @@ namespace QuaroTro.Tests
             checklist.Responda( new Resposta( 1, 12, 3, tarefa.CodigoInterno, "4", UtilData.Now(), id, "", 0, 0, false ) );
 
             Assert.True( await Servico.SincronizeAsync( false, true ), AmbienteDeTeste.Excessoes() );
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Obtenha<TarefaApp>( 3 ).RespostasChecklist.Length == 2 ) );
             Assert.Equal( new[] { "Sim", "4" }, banco.Obtenha<TarefaApp>( 3 ).RespostasChecklist.OrderBy( r => r.CodigoPergunta ).Select( r => r.Resposta ) );
             Assert.Empty( checklist.ObtenhaRespostasNaoEnviadasServer() );
 

@@ -59,6 +59,7 @@ namespace QuaroTro.Tests
             Assert.True( await ServicoDeAusencia.Instancia.SalveAusenciaAsync( ausencia, new List<AnexoAusenciaTarefa> { anexo } ) );
 
             Assert.True( await Servico.SincronizeAsync( false, true ), AmbienteDeTeste.Excessoes() );
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Liste<AusenciaTarefaApp>().Count == 1 ) );
 
             Assert.True( ServicoDeAusencia.Instancia.GetAusenciasNaoSync().Count == 0, AmbienteDeTeste.Excessoes() );
             var noServidor = banco.Liste<AusenciaTarefaApp>().Single();

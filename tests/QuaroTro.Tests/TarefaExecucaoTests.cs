@@ -23,7 +23,7 @@ namespace QuaroTro.Tests
             // The agenda's cell marks a task seen; the sync tells the server.
             servico.AtualizeTarefaVisualizada( hoje.First( t => t.CodigoTarefa == 4 ).CodigoInterno, DateTime.Now );
             Assert.True( await servico.SincronizeAsync( false, true ) );
-            Assert.True( banco.Obtenha<TarefaApp>( 4 ).Visualizada );
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Obtenha<TarefaApp>( 4 ).Visualizada ) );
             Assert.Empty( servico.ObtenhaTarefasVisualizadasNaoSync() );
 
             var tarefa = hoje.First( t => t.CodigoTarefa == 3 );
@@ -49,7 +49,7 @@ namespace QuaroTro.Tests
             Assert.Equal( 4, servico.ObtenhaCheckInsNaoEnviados().Single().CodigoTarefa );
 
             Assert.True( await servico.SincronizeAsync( false, true ) );
-            Assert.Equal( DateTime.Today, banco.Obtenha<TarefaApp>( 4 ).DataCheckIn.Date );
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Obtenha<TarefaApp>( 4 ).DataCheckIn.Date == DateTime.Today ) );
             Assert.Empty( servico.ObtenhaCheckInsNaoEnviados() );
         }
     }

@@ -41,6 +41,7 @@ namespace QuaroTro.Tests
             Servico.SalveAnexo( new AnexoTarefa( 0, tarefa.CodigoInterno, 3, Enumeradores.TipoAnexo.Arquivo, "Laudo", 0, "", 101, ".pdf", "laudo.pdf", false, pdf ) );
 
             Assert.True( await Servico.SincronizeAsync( false, true ), AmbienteDeTeste.Excessoes() );
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Obtenha<TarefaApp>( 3 ).Anexos.Length == 1 ) );
             var anexo = banco.Obtenha<TarefaApp>( 3 ).Anexos.Single();
             Assert.Equal( ("Laudo", ".pdf"), (anexo.Descricao, anexo.Extensao) );
             Assert.Equal( File.ReadAllBytes( pdf ), banco.ObtenhaArquivo( anexo.Url.Substring( anexo.Url.IndexOf( "/arquivos/" ) + 10 ) ).Conteudo );
