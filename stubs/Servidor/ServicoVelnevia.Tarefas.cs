@@ -75,11 +75,11 @@ namespace Servidor
             return Tarefas( CodigoUsuarioPara ).Where( t => t.Codigo == CodigoTarefa ).ToArray();
         }
 
-        // The history of a client (or of one of its equipment), newest first, paged by the last code the app holds.
+        // The history of a client (or of one of its equipment), in code order after the last (highest) code the app holds.
         private IEnumerable<TarefaApp> Historico( long CodigoCliente, long CodigoEquipamento, long UltimoIDApp )
         {
             return banco.Liste<TarefaApp>().Where( t => t.CodigoCliente == CodigoCliente && (CodigoEquipamento == 0 || (t.Equipamentos ?? new EquipamentoApp[0]).Any( e => e.Codigo == CodigoEquipamento )) )
-                .Where( t => UltimoIDApp == 0 || t.Codigo < UltimoIDApp ).OrderByDescending( t => t.Codigo );
+                .Where( t => t.Codigo > UltimoIDApp ).OrderBy( t => t.Codigo );
         }
 
         public TarefaApp[] ObtenhaHistoricoDeTarefasCliente( string IDApp, long CodigoCliente, long CodigoUsuario, long UltimoIDApp, string DataApp, long CodigoEquipamento )
@@ -177,13 +177,13 @@ namespace Servidor
             AltereTarefa( CodigoTarefa, t => { t.DataDatarefa = Data( DataReagendamento ); t.Orientacao = NovaOrientacao; } );
         }
 
-        // A pause with no end starts (new code); the same pause with an end closes it.
+        // A pause with no end starts (new code; sent again, the same pause); the same pause with an end closes it.
         public long PauseContinueTarefa( string IDApp, long CodigoUser, long CodigoPausa, long CodigoTarefa, long CodigoMotivo, string DataInicio, string DataFim, string Justificativa )
         {
             Valide( IDApp );
             var t = Tarefa( CodigoTarefa );
             var pausas = (t.Pausas ?? new PauseTarefaApp[0]).ToList();
-            var p = pausas.FirstOrDefault( x => x.Codigo == CodigoPausa && CodigoPausa > 0 );
+            var p = pausas.FirstOrDefault( x => CodigoPausa > 0 ? x.Codigo == CodigoPausa : x.InicioPausa == DataInicio );
             if( p == null )
             {
                 p = new PauseTarefaApp { Codigo = banco.Liste<TarefaApp>().SelectMany( x => x.Pausas ?? new PauseTarefaApp[0] ).Select( x => x.Codigo ).DefaultIfEmpty( 0 ).Max() + 1, CodigoTarefa = CodigoTarefa };

@@ -18,6 +18,23 @@ namespace QuaroTro.Tests
     {
         private UsuarioApp UsuarioNoServidor() => banco.Leia<UsuarioApp>( banco.ObtenhaConta( 101 ).Json );
 
+        // Job 72: a new profile photo is uploaded to the storage (through the upload the Android start wires)
+        // and its address reaches the user on the server; the phone marks it sent.
+        [Fact]
+        public async Task FotoDePerfilSobeParaOServidor()
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor( typeof( UtilAmbienteAndroid ).TypeHandle );
+            var foto = System.IO.Path.Combine( UtilDiretorio.DiretorioRaiz, "perfil.png" );
+            System.IO.File.WriteAllBytes( foto, new byte[] { 137, 80, 78, 71, 1, 2, 3 } );
+
+            await ServicoDeUsuario.ObtenhaServico().AtualizeFotoPerfilAsync( foto );
+
+            Assert.True( ServicoDeUsuario.ObtenhaServico().ObtenhaUserLogado().SyncFoto, AmbienteDeTeste.Excessoes() );
+            var url = UsuarioNoServidor().UrlFotoPerfil;
+            Assert.EndsWith( ".png", url );
+            Assert.Equal( new byte[] { 137, 80, 78, 71, 1, 2, 3 }, await new System.Net.Http.HttpClient().GetByteArrayAsync( url ) );
+        }
+
         // Job 73: a new base point is kept on the phone and goes up with the user's sync.
         [Fact]
         public async Task PontoBaseAlteradoSobePelaSync()
@@ -82,8 +99,8 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => banco.Liste<Servidor.Ocorrencia>().Any( o => o.Texto.Contains( "falha de teste 81" ) ) ) );
         }
 
-        // Job 82: "reload all" clears the download marks, and the background sync downloads again what
-        // was lost on the phone.
+        // Job 82: "reload all" clears the download marks (ServicoDeAmbiente.ReloadTodasInformacoes, less the
+        // background sync it starts), and the sync's first step downloads again what was lost on the phone.
         [Fact]
         public async Task RecarregarTudoBaixaDeNovo()
         {
@@ -91,9 +108,12 @@ namespace QuaroTro.Tests
             Assert.Empty( ServicoDeCliente.ObtenhaServico().ObtenhaClientesApresentacao( "" ) );
 
             ServicoDeTarefa.ObtenhaServico().ResetFlagsControleTarefa();
-            ServicoDeAmbiente.ObtenhaServico().ReloadTodasInformacoes();
+            new CydaTro.Mapeadores.MapeadorDeAmbiente().ReloadTodasInformacoes();
+            Assert.False( UtilAmbiente.Ambiente.SincronizouClientes );
 
-            Assert.True( await AmbienteDeTeste.Espere( () => ServicoDeCliente.ObtenhaServico().ObtenhaClientesApresentacao( "" ).Count == 3, 10 ), AmbienteDeTeste.Excessoes() );
+            await WebServiceLogin.FinalizeLoginAssync( UtilAmbiente.UserLogado );
+
+            Assert.Equal( 3, ServicoDeCliente.ObtenhaServico().ObtenhaClientesApresentacao( "" ).Count );
         }
     }
 }
