@@ -43,6 +43,7 @@ namespace Aparelho
         static List<Alvo> _alvos;
         static readonly List<object> _caminho = new List<object>();
         static int _nivel;
+        static Application _app;
 
         public static void Assine()
         {
@@ -53,6 +54,17 @@ namespace Aparelho
         // The screen as text, or null while no page is shown. Runs on the UI loop.
         public static string Desenhe()
         {
+            if (Application.Current != null && Application.Current != _app)
+            {
+                // As Android's platform does when the root page is set, the modals over the old root go.
+                _app = Application.Current;
+                _app.PropertyChanging += (s, e) =>
+                {
+                    var nav = e.PropertyName == nameof(Application.MainPage) ? _app.MainPage?.Navigation : null;
+                    while (nav != null && nav.ModalStack.Count > 0)
+                        nav.PopModalAsync(false);
+                };
+            }
             var raiz = Application.Current?.MainPage;
             if (raiz == null)
                 return null;
