@@ -5,7 +5,7 @@ using Xamarin.Forms.Xaml;
 
 namespace QuaroTro.Telas.Componentes.Popup
 {
-    [XamlCompilation(XamlCompilationOptions.Skip)]
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PopupJustificaPausaTarefa : PopupPage
     {
         /// <summary>

@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 
 namespace QuaroTro.Telas.Componentes.Popup
 {
-    [XamlCompilation(XamlCompilationOptions.Skip)]
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PopupMensagemIndiqueGanhe : PopupPage
     {
         public PopupMensagemIndiqueGanheViewModel ViewModel => BindingContext as PopupMensagemIndiqueGanheViewModel;

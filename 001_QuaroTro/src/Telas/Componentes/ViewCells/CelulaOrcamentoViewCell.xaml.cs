@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 
 namespace QuaroTro.Telas.Componentes.ViewCells
 {
-    [XamlCompilation(XamlCompilationOptions.Skip)]
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CelulaOrcamentoViewCell : ViewCell
     {
         public CelulaOrcamentoViewCell()

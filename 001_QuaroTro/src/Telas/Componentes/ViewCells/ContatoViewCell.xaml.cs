@@ -3,7 +3,7 @@ using Xamarin.Forms.Xaml;
 
 namespace QuaroTro.Telas.Componentes.ViewCells
 {
-    [XamlCompilation(XamlCompilationOptions.Skip)]
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ContatoViewCell : ViewCell
     {
         public ContatoViewCell()

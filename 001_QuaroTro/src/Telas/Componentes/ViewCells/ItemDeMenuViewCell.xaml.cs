@@ -4,7 +4,7 @@ using Xamarin.Forms.Xaml;
 
 namespace QuaroTro.Telas.Componentes.ViewCells
 {
-    [XamlCompilation(XamlCompilationOptions.Skip)]
+    [XamlCompilation(XamlCompilationOptions.Compile)]
 
     public partial class ItemDeMenuViewCell : ViewCell
     {
