@@ -203,7 +203,7 @@ namespace QuaroTro.Telas.Componentes.Forms
             // matched by its text. Removed message bubbles stay in Stack.
             if (e.Action == NotifyCollectionChangedAction.Remove)
             {
-                if (e.OldItems?.SyncRoot is object[] source && source?[0] is FrameChat tagToRemove && tagToRemove.EhDivisoria)
+                if (e.OldItems?.Count > 0 && e.OldItems[0] is FrameChat tagToRemove && tagToRemove.EhDivisoria)
                 {
                     var removed = componente.Stack.Children.FirstOrDefault(v => v is Label l && l.Text == tagToRemove.DataDivisoria);
                     if (removed != null)
@@ -218,7 +218,7 @@ namespace QuaroTro.Telas.Componentes.Forms
             // go through this path to keep the indexes aligned.
             if (sender is Collection<FrameChat> usuarios)
             {
-                if (e.NewItems?.SyncRoot is object[] source && source?[0] is FrameChat tag)
+                if (e.NewItems?.Count > 0 && e.NewItems[0] is FrameChat tag)
                 {
                     if (tag.EhDivisoria)
                     {
