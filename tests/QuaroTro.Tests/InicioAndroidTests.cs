@@ -23,12 +23,15 @@ namespace QuaroTro.Tests
             var inicial = Hospedeiro.AtividadeInicial( typeof( MainActivity ).Assembly );
             Assert.Equal( typeof( SplashActivity ), inicial );
 
+            var appAnterior = Application.Current;
             await AmbienteDeTeste.NaUi( () => Hospedeiro.InicieAtividade( inicial ) );
 
             // MainActivity is created after the splash's OnCreate returns, and makes the App in its own.
             var limite = DateTime.UtcNow.AddSeconds( 30 );
-            while( !(Application.Current is App && Hospedeiro.AtividadeCorrente is MainActivity) && DateTime.UtcNow < limite )
+            while( !(Application.Current is App && Application.Current != appAnterior && Hospedeiro.AtividadeCorrente is MainActivity) && DateTime.UtcNow < limite )
                 await Task.Delay( 50 );
+            // Application.Current is set by the base constructor: let MainActivity.OnCreate finish on the UI loop.
+            await AmbienteDeTeste.NaUi( () => { } );
 
             Assert.IsType<App>( Application.Current );
             Assert.Same( MainActivity.Activity, Hospedeiro.AtividadeCorrente );
