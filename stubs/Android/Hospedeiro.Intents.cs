@@ -103,9 +103,14 @@ namespace Android
         static readonly Dictionary<Type, Service> ServicosRodando = new Dictionary<Type, Service>();
         static int Inicios;
 
-        /// <summary>Creates the service once (OnCreate) and hands it each start (OnStartCommand), on the UI loop.</summary>
-        internal static ComponentName InicieServico(Intent intent, Context origem)
+        /// <summary>
+        /// Creates the service once (OnCreate) and hands it each start (OnStartCommand), on the UI loop.
+        /// As from Android 8, a plain start while no activity of the app is in front is refused.
+        /// </summary>
+        internal static ComponentName InicieServico(Intent intent, Context origem, bool primeiroPlano = false)
         {
+            if (!primeiroPlano && AtividadeCorrente == null)
+                throw new Java.Lang.IllegalStateException("Not allowed to start service " + intent + ": app is in background");
             var tipo = intent.Componente?.Tipo;
             if (tipo == null || !typeof(Service).IsAssignableFrom(tipo))
                 return null;
@@ -126,6 +131,13 @@ namespace Android
                 servico.OnStartCommand(intent, 0, Interlocked.Increment(ref Inicios));
             });
             return intent.Componente;
+        }
+
+        /// <summary>Whether a service of this class is running (started and not stopped).</summary>
+        public static bool ServicoRodando(Type tipo)
+        {
+            lock (ServicosRodando)
+                return ServicosRodando.ContainsKey(tipo);
         }
 
         internal static bool PareServico(Intent intent)

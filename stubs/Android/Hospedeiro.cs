@@ -35,13 +35,18 @@ namespace Android
         internal static int Partida { get; private set; }
 
         /// <summary>
-        /// A new start of the app's process on this data folder: the timers and alarms of an earlier
-        /// start are gone. As on Mono.Android, SpecialFolder.Personal (HOME) is its "files" folder.
+        /// A new start of the app's process on this data folder: the timers, alarms, activities and
+        /// services of an earlier start are gone. As on Mono.Android, SpecialFolder.Personal (HOME) is
+        /// its "files" folder.
         /// </summary>
         public static void Inicie(string pastaDados)
         {
             Partida++;
             CanceleAlarmes();
+            lock (Atividades)
+                Atividades.Clear();
+            lock (ServicosRodando)
+                ServicosRodando.Clear();
             pastaDados = Path.GetFullPath(pastaDados);
             Directory.CreateDirectory(Path.Combine(pastaDados, "files"));
             _PastaDados = pastaDados;
@@ -147,6 +152,23 @@ namespace Android
             atividade.Intent = intent ?? new Intent(Application.Context, tipo);
             atividade.Crie(null);
             return atividade;
+        }
+
+        /// <summary>
+        /// Android destroys the activity (rotation, memory) and makes it again: a new instance of its
+        /// class, with its intent, whose OnCreate gets the state the old one saved.
+        /// </summary>
+        public static Activity Recrie(Activity atividade)
+        {
+            var nova = (Activity)Activator.CreateInstance(atividade.GetType());
+            lock (Atividades)
+            {
+                Atividades.Remove(atividade);
+                Atividades.Add(nova);
+            }
+            nova.Intent = atividade.Intent;
+            nova.Crie(new OS.Bundle());
+            return nova;
         }
 
         /// <summary>The app's process dies: every activity goes, the phone is told and the UI loop ends.</summary>

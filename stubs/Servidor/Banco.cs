@@ -256,6 +256,12 @@ namespace Servidor
             lock( trava ) return db.Find<Arquivo>( chave );
         }
 
+        /// <summary>Keys of the stored files under a folder, such as "1/bdapp/".</summary>
+        public List<string> ChavesDeArquivos( string pasta )
+        {
+            lock( trava ) return db.Table<Arquivo>().Where( a => a.Chave.StartsWith( pasta ) ).Select( a => a.Chave ).ToList();
+        }
+
         public void Dispose()
         {
             lock( trava ) db.Dispose();

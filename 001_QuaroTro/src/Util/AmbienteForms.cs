@@ -242,9 +242,16 @@ namespace QuaroTro.Util
             servicos.AddSingleton<MqttService>();
             servicos.AddSingleton<IMqttServiceFacade, MqttServiceFacade>();
             servicos.AddSingleton<MapeadorDeExcessao>();
+            servicos.AddSingleton<UtilSync>();
+            servicos.AddSingleton<CydaTro.WebServiceSoap.WebServiceGps>();
+            servicos.AddSingleton<ServicoDeTarefa>();
 
             ServiceLocator.ServiceProvider = servicos.BuildServiceProvider();
             UtilExcessao.Configure(ServiceLocator.ServiceProvider);
+            // A sincronização, o GPS e as tarefas recebem a fachada do MQTT no construtor
+            ServiceLocator.ServiceProvider.GetRequiredService<UtilSync>();
+            ServiceLocator.ServiceProvider.GetRequiredService<CydaTro.WebServiceSoap.WebServiceGps>();
+            ServiceLocator.ServiceProvider.GetRequiredService<ServicoDeTarefa>();
         }
 
         /// <summary>

@@ -52,7 +52,7 @@ namespace Android.Content
 
         public ComponentName StartService(Intent service) => Hospedeiro.InicieServico(service, this);
 
-        public ComponentName StartForegroundService(Intent service) => Hospedeiro.InicieServico(service, this);
+        public ComponentName StartForegroundService(Intent service) => Hospedeiro.InicieServico(service, this, true);
 
         public bool StopService(Intent service) => Hospedeiro.PareServico(service);
 

@@ -96,6 +96,12 @@ namespace Microsoft.AppCenter.Crashes
             lock (erros) erros.Add((exception, properties, attachments));
         }
 
+        /// <summary>Not of the SDK: the errors tracked in this run, as the service would list them.</summary>
+        public static IReadOnlyList<(Exception Erro, IDictionary<string, string> Propriedades)> Registrados
+        {
+            get { lock (erros) return erros.Select(e => (e.Erro, e.Propriedades)).ToArray(); }
+        }
+
         /// <summary>Takes the crash the last run left, and writes this run's, should it come.</summary>
         internal static void Inicie()
         {

@@ -11,6 +11,11 @@ using QuaroTro.Droid.Controladores;
 using QuaroTro.Droid.Servico;
 using QuaroTro.Recursos;
 using QuaroTro.Services;
+using QuaroTro.Util;
+
+using CydaTro.Objetos;
+
+using Newtonsoft.Json;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -54,9 +59,19 @@ namespace QuaroTro.Droid
 
             RegistreServicos();
 
+            // Made again by Android: the screens open in the App still in memory are kept, to be
+            // opened again on the new one.
+            if (savedInstanceState != null)
+                VelneviaNavegacao.CacheViewsToOnCreateAndroid();
+
             // The App starts the Android environment itself (AmbienteForms.InicieAmbiente ->
             // UtilAmbienteAndroid.InicieAmbienteAndroid), so it is not started here a second time.
-            LoadApplication(new App());
+            // Opened from a notification, the intent carries it (JSON) under "notificacao".
+            var notificacao = Intent?.GetStringExtra("notificacao");
+            LoadApplication(string.IsNullOrEmpty(notificacao) ? new App() : new App(JsonConvert.DeserializeObject<NotificacaoMobile>(notificacao)));
+
+            if (savedInstanceState != null)
+                VelneviaNavegacao.RelanceViesPosOnCreateAndroid();
 
             Fim?.Invoke();
         }
