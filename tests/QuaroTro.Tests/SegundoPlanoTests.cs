@@ -161,10 +161,11 @@ namespace QuaroTro.Tests
             await AmbienteDeTeste.NaUi( () => new TarefaRelatorioFotoViewModel( tarefa ).NovaFoto.Execute( null ) );
             Assert.True( await AmbienteDeTeste.Espere( () => ContextoFoto.Get() != null ), AmbienteDeTeste.Excessoes() );
 
+            var antes = Microsoft.AppCenter.Crashes.Crashes.Registrados.Count;
             UtilAmbienteAndroid.IniciouAmbiente = false;
             await AbraApp();
 
-            Assert.True( await AmbienteDeTeste.Espere( () => Microsoft.AppCenter.Crashes.Crashes.Registrados.Any( e => e.Erro is QuaroTro.Recursos.FotoRelancaAppEx && e.Propriedades["Contexto"] == "Tarefa" ) ), AmbienteDeTeste.Excessoes() );
+            Assert.True( await AmbienteDeTeste.Espere( () => Microsoft.AppCenter.Crashes.Crashes.Registrados.Skip( antes ).Any( e => e.Erro is QuaroTro.Recursos.FotoRelancaAppEx && e.Propriedades["Contexto"] == "Tarefa" ) ), AmbienteDeTeste.Excessoes() );
             Assert.True( await AmbienteDeTeste.Espere( () => ContextoFoto.Get() == null ) );
             // The camera-or-gallery choice of the dead process goes with it.
             await AmbienteDeTeste.NaUi( () => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync() );
