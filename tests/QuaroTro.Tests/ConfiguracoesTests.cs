@@ -1,0 +1,168 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using CydaTro;
+using QuaroTro.Telas.Models;
+using QuaroTro.Telas.ViewModels;
+using QuaroTro.Telas.ViewModels.Configuracoes;
+using QuaroTro.Telas.Views.Configuracoes;
+using QuaroTro.Util;
+using Xamarin.Forms;
+using Xunit;
+
+namespace QuaroTro.Tests
+{
+    // The app as the phone starts it (MainActivity -> App, the Android controllers registered), then the
+    // login of "tecnico" against stubs/Servidor: screens are opened and tapped as a finger would, alerts
+    // answered with their first button (Ok / Sim).
+    public abstract class TesteNaTela : IAsyncLifetime
+    {
+        protected readonly string pasta = AmbienteDeTeste.NovaPasta();
+        protected Servidor.Execucao servidor;
+        protected Servidor.Banco banco;
+        protected readonly List<string> alertas = new List<string>();
+
+        public async Task InitializeAsync()
+        {
+            servidor = await AmbienteDeTeste.InicieServidor( pasta );
+            AmbienteDeTeste.PrepareApp( pasta );
+            AmbienteDeTeste.InicieForms();
+            MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>( this, "Xamarin.SendAlert", ( p, a ) => { lock( alertas ) alertas.Add( a.Message ); a.SetResult( true ); } );
+            await AmbienteDeTeste.NaUi( () => Android.Hospedeiro.InicieAtividade( typeof( QuaroTro.Droid.MainActivity ) ) );
+            await AmbienteDeTeste.NaUi( () => Application.Current.MainPage.IsPlatformEnabled = true );
+            Assert.Equal( Enumeradores.RetornoLogin.Ok, await AmbienteDeTeste.Entre( "tecnico", "senha123" ) );
+            banco = AmbienteDeTeste.BancoDoServidor( pasta );
+        }
+
+        public async Task DisposeAsync()
+        {
+            MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>( this, "Xamarin.SendAlert" );
+            await servidor.DisposeAsync();
+        }
+
+        protected Task<bool> Alertou( string texto ) => AmbienteDeTeste.Espere( () => { lock( alertas ) return alertas.Any( a => a.Contains( texto ) ); } );
+
+        /// <summary>The screen on top (the content of the last navigation modal), once it is of that kind.</summary>
+        protected static async Task<T> Aberta<T>() where T : ContentView
+        {
+            T tela = null;
+            Assert.True( await AmbienteDeTeste.Espere( () => (tela = Topo() as T) != null ), AmbienteDeTeste.Excessoes() );
+            return tela;
+        }
+
+        private static ContentView Topo() => (Application.Current.MainPage.Navigation.ModalStack.LastOrDefault()?.BindingContext as NavegacaoViewModel)?.Conteudo;
+
+        /// <summary>Opens a screen as the menu does.</summary>
+        protected static async Task<TView> Abra<TViewModel, TView>( params object[] args ) where TViewModel : BaseViewModel where TView : ContentView
+        {
+            await AmbienteDeTeste.NaUi( () => VelneviaNavegacao.PushNavegacao<TViewModel, TView>( true, args ) );
+            return await Aberta<TView>();
+        }
+
+        /// <summary>A finger on the row of that title in the screen's list, once it shows.</summary>
+        protected static async Task Toque( ContentView tela, string titulo )
+        {
+            Assert.True( await AmbienteDeTeste.Espere( () => Linha( tela, titulo ) != null ), titulo );
+            await AmbienteDeTeste.NaUi( () => Descendentes( tela ).OfType<ListView>().First().SelectedItem = Linha( tela, titulo ) );
+        }
+
+        protected static CelulaGenericaViewModel Linha( ContentView tela, string titulo ) =>
+            Descendentes( tela ).OfType<ListView>().First().ItemsSource.Cast<CelulaGenericaViewModel>().ToList().FirstOrDefault( c => c.Titulo == titulo );
+
+        protected static IEnumerable<Element> Descendentes( Element e ) =>
+            ((IElementController)e).LogicalChildren.SelectMany( f => new[] { f }.Concat( Descendentes( f ) ) );
+    }
+
+    // Jobs 77-80 and 83: the settings screens (Configurações), opened from its list as the menu opens it.
+    public class ConfiguracoesTests : TesteNaTela
+    {
+        private static async Task<T> AbraDaLista<T>( string item ) where T : ContentView
+        {
+            await Toque( await Abra<ConfiguracaoViewModel, ConfiguracaoView>(), item );
+            return await Aberta<T>();
+        }
+
+        // Job 77: with the camera taken back, "Permitir todas" asks Android for it again; allowed on the phone,
+        // the list shows it granted.
+        [Fact]
+        public async Task PermitirTodasPedeOQueFaltaEAtualizaALista()
+        {
+            lock( Pacotes.Telefone.PermissoesRevogadas )
+                Pacotes.Telefone.PermissoesRevogadas.Add( Plugin.Permissions.Abstractions.Permission.Camera );
+            try
+            {
+                var tela = await AbraDaLista<ConfigPermissoesView>( "Permissões" );
+                Assert.True( await AmbienteDeTeste.Espere( () => Linha( tela, "Câmera" )?.Indicador == Enumeradores.IndicadorCellView.Info ) );
+
+                await AmbienteDeTeste.NaUi( () => ((ConfigPermissoesViewModel)tela.BindingContext).Permitir.Execute( null ) );
+
+                Pacotes.Dialogo pedido = null;
+                Assert.True( await AmbienteDeTeste.Espere( () => (pedido = Pacotes.Telefone.Dialogos.FirstOrDefault( d => d.Mensagem.Contains( "Camera" ) )) != null ), AmbienteDeTeste.Excessoes() );
+                pedido.Responda( "Permitir" );
+                Assert.True( await AmbienteDeTeste.Espere( () => Linha( tela, "Câmera" )?.Indicador == Enumeradores.IndicadorCellView.Go ), AmbienteDeTeste.Excessoes() );
+            }
+            finally
+            {
+                lock( Pacotes.Telefone.PermissoesRevogadas )
+                    Pacotes.Telefone.PermissoesRevogadas.Remove( Plugin.Permissions.Abstractions.Permission.Camera );
+            }
+        }
+
+        // Job 78: "Testar GPS" waits for the phone's position and tells its precision.
+        [Fact]
+        public async Task TesteDeGpsMostraAPrecisaoDaPosicao()
+        {
+            // A fresh process: no position kept from an earlier request.
+            typeof( ZalsaTra.UtilGpsAndroid ).GetProperty( "UltimoGpsSolicitado", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).SetValue( null, null );
+            var tela = await AbraDaLista<ConfigGpsView>( "GPS" );
+
+            await AmbienteDeTeste.NaUi( () => ((ConfigGpsViewModel)tela.BindingContext).TestarGps.Execute( null ) );
+
+            Assert.True( await AmbienteDeTeste.Espere( () =>
+            {
+                Android.Hospedeiro.EntreguePosicao( -23.5614, -46.6559, 17 );
+                lock( alertas ) return alertas.Any( a => a.Contains( "determinamos sua localização com 17 metro(s) de precisão" ) );
+            } ), AmbienteDeTeste.Excessoes() );
+        }
+
+        // Job 80: "Versão do App" lists the app's version and Android's, as the host reports them.
+        [Fact]
+        public async Task VersaoDoAppEDoAndroid()
+        {
+            var tela = await AbraDaLista<ConfigVersaoAppView>( "Versão do App" );
+
+            var pacote = Android.App.Application.Context.PackageManager.GetPackageInfo( Android.App.Application.Context.PackageName, 0 );
+            Assert.Equal( pacote.VersionName, Linha( tela, "Versão do app" ).Subtitulo );
+            Assert.Equal( Android.OS.Build.VERSION.Release, Linha( tela, "Versão do android" ).Subtitulo );
+        }
+
+        // Job 83: "Enviar dados suporte" uploads the app's SQLite file to the storage and says so.
+        [Fact]
+        public async Task DadosDeSuporteSobemParaOArmazenamento()
+        {
+            await Toque( await Abra<ConfiguracaoViewModel, ConfiguracaoView>(), "Enviar dados suporte" );
+
+            Assert.True( await Alertou( "Dados enviados com sucesso" ), AmbienteDeTeste.Excessoes() );
+            using( var db = new SQLite.SQLiteConnection( System.IO.Path.Combine( pasta, "servidor", "servidor.db3" ) ) )
+            {
+                var arquivo = Assert.Single( db.Query<Servidor.Arquivo>( "select * from Arquivo where Chave like ?", "%/bdapp/%.db3" ) );
+                Assert.Equal( "SQLite format 3", System.Text.Encoding.ASCII.GetString( arquivo.Conteudo, 0, 15 ) );
+            }
+        }
+
+        // Job 79: "Performance" flips the photo limit of the questionnaires once confirmed; tbAmbiente keeps it.
+        [Fact]
+        public async Task PerformanceGuardaOLimiteDeFotos()
+        {
+            await Toque( await Abra<ConfiguracaoViewModel, ConfiguracaoView>(), "Performance" );
+            var performance = await Aberta<ConfigPerformanceView>();
+
+            await Toque( performance, "Limitar miniaturas de fotos nos questionários" );
+
+            Assert.True( await Alertou( "Desabilitar limite de fotos nos questionários?" ) );
+            using( var db = new AppDb() )
+                Assert.True( await AmbienteDeTeste.Espere( () => !db.ExecuteScalar<bool>( "select PermitidoLimiteFotoQuestionario from tbAmbiente" ) ) );
+        }
+    }
+}
