@@ -47,7 +47,8 @@ namespace QuaroTro.Tests
         protected static async Task<T> Aberta<T>() where T : ContentView
         {
             T tela = null;
-            Assert.True( await AmbienteDeTeste.Espere( () => (tela = Topo() as T) != null ), AmbienteDeTeste.Excessoes() );
+            if( !await AmbienteDeTeste.Espere( () => (tela = Topo() as T) != null ) )
+                Assert.Fail( typeof( T ).Name + " não abriu; no topo: " + Topo() + " " + (Topo()?.BindingContext as QuaroTro.Telas.ViewModels.Erro.ErroViewModel)?.Erro );
             return tela;
         }
 

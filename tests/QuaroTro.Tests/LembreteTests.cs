@@ -1,0 +1,128 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using CydaTro;
+using CydaTro.Objetos;
+using CydaTro.Objetos.Produtos;
+using CydaTro.Servicos;
+using CydaTro.Velnevia_WebService;
+using CydaTro.WebServiceSoap;
+using QuaroTro.Telas.ViewModels;
+using QuaroTro.Telas.ViewModels.Lembrete;
+using QuaroTro.Telas.ViewModels.Produto;
+using QuaroTro.Telas.Views;
+using QuaroTro.Telas.Views.Lembrete;
+using QuaroTro.Telas.Views.Produto;
+using QuaroTro.Util;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xunit;
+
+namespace QuaroTro.Tests
+{
+    // Job 70: the reminders the start looks for (AppLembretes.ProcesseAsync, as App.InitAsync calls it)
+    // open their screen; "lembrar novamente" snoozes them, and the next check shows nothing.
+    public class LembreteTests : TesteNaTela
+    {
+        [Fact]
+        public async Task LembretesAbremATelaEReagendarAdia()
+        {
+            await AppLembretes.Instancia.ProcesseAsync();
+            var tela = await Aberta<LembreteView>();
+            var vm = (LembreteViewModel)tela.BindingContext;
+            Assert.StartsWith( "Você possui", vm.SubTitulo );
+
+            await AmbienteDeTeste.NaUi( () => vm.Reagende.Execute( null ) );
+            TapGestureRecognizer toque = null;
+            Assert.True( await AmbienteDeTeste.Espere( () => (toque = PopupNavigation.Instance.PopupStack.ToList().SelectMany( Descendentes ).OfType<View>().SelectMany( v => v.GestureRecognizers )
+                .OfType<TapGestureRecognizer>().FirstOrDefault( t => (t.CommandParameter as ItemPopup)?.Titulo == "em 2 horas" )) != null ) );
+            await AmbienteDeTeste.NaUi( () => toque.Command.Execute( toque.CommandParameter ) );
+
+            Assert.True( await AmbienteDeTeste.Espere( () => !(Application.Current.MainPage.Navigation.ModalStack.LastOrDefault()?.BindingContext is NavegacaoViewModel n && n.Conteudo is LembreteView) ) );
+            var lembrete = ServicoDeLembrete.Instancia.GetLembreParaProcessamento();
+            Assert.InRange( lembrete.AgendadoPara, DateTime.Now.AddHours( 2 ).AddMinutes( -1 ), DateTime.Now.AddHours( 2 ) );
+            Assert.False( AppLembretes.Instancia.ProcesseLembretes() );
+        }
+    }
+
+    // Job 54: a client's address checked against the worker's position; "Corrige" takes the address the
+    // worker types (no geocoder on this phone) and the current position, and the sync takes it to the server.
+    public class ValidaEnderecoTests : TesteNaTela
+    {
+        [Fact]
+        public async Task EnderecoCorrigidoSobePelaSync()
+        {
+            var cliente = ServicoDeCliente.ObtenhaServico().ObtenhaCliente( 1L );
+            var aqui = new Gps( -23.6100, -46.7000, 8, DateTime.Now, false, 80, "gps", true, "" );
+            var validacao = UtilValidaEndereco.Instancia.ValideEndereco( cliente, aqui, Enumeradores.ValidacaoEndereco.ByTarefaNoLocal );
+
+            var valida = await Aberta<ValidaEnderecoView>();
+            await AmbienteDeTeste.NaUi( () => valida.ViewModel.Corrige.Execute( null ) );
+            var informe = (InformeEnderecoViewModel)(await Aberta<QuaroTro.Telas.Views.Endereco.InformeEnderecoView>()).BindingContext;
+            await AmbienteDeTeste.NaUi( () =>
+            {
+                informe.Rua = "Rua das Flores, 10";
+                informe.Bairro = "Vila Nova";
+                informe.Cidade = "São Paulo";
+                informe.Estado = "sp";
+                informe.Navegacao.SegundoBotao.Execute( null );
+            } );
+
+            Assert.True( await validacao, AmbienteDeTeste.Excessoes() );
+            Assert.True( await Alertou( "o endereço do cliente foi alterado" ) );
+            Assert.True( await WebServiceCliente.SincronizeAsync( true ), AmbienteDeTeste.Excessoes() );
+            var noServidor = banco.Obtenha<ClienteApp>( 1 );
+            Assert.Equal( ("Rua das Flores, 10, Vila Nova, São Paulo-SP ", -23.61, -46.70), (noServidor.Endereco, noServidor.Latitude, noServidor.Longitude) );
+        }
+    }
+
+    // Job 60: a quote in a stage that can't be edited opens read-only, with its task; its history lists the
+    // change of stage.
+    public class OrcamentoHistoricoTests : TesteNaTela
+    {
+        [Fact]
+        public async Task OrcamentoAprovadoSoLeituraComHistorico()
+        {
+            var cliente = ServicoDeCliente.ObtenhaServico().ObtenhaCliente( 1L );
+            var tarefa = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( 3L );
+            var orcamento = new ProdutoOrcamento { CodigoUser = 101, NomeUser = "Ana Técnica", Data = DateTime.Today, EtapaAtual = 2, Desconto = "0", ValorTotal = "91.8", CodigoTarefaApp = tarefa.CodigoInterno,
+                CodigoCliente = 1, CodigoClienteApp = cliente.CodigoInterno, NomeCliente = cliente.Nome, Observacao = "Troca de filtros", Sync = false };
+            var historico = new List<ProdutoOrcamentoAlteracao> { ProdutoOrcamentoAlteracao.Crie( orcamento, UtilAmbiente.UserLogado, Enumeradores.ColunaAlteracaoOrcamento.Etapa, Enumeradores.TipoAlteracao.Alteracao, 2 ) };
+            orcamento = ServicoDeProduto.Instancia.SalveOrcamento( orcamento, new List<ProdutoAssociadoOrcamento>(), new List<ServicoAssociadoOrcamento>(), new List<ProdutoAssociadoCA>(), new List<ProdutoOrcamentoContato>(), historico, false );
+
+            await AmbienteDeTeste.NaUi( () => UtilOrcamento.Instancia.MostreDetalhesOrcamento( orcamento ) );
+            var detalhe = (await Aberta<ProdutoOrcamentoShowView>()).ViewModel;
+            Assert.True( detalhe.temTarefa );
+            Assert.Equal( "Troca de filtros", detalhe.Observacao );
+
+            await AmbienteDeTeste.NaUi( () => detalhe.showAlteracoes.Execute( null ) );
+            var alteracoes = (AlteracaoDeOrcamentoViewModel)(await Aberta<AlteracaoDeOrcamentoView>()).BindingContext;
+            Assert.True( await AmbienteDeTeste.Espere( () => alteracoes.itensView.Count == 1 ), AmbienteDeTeste.Excessoes() );
+            Assert.Equal( "Você alterou a etapa do orçamento  para Aprovado", alteracoes.itensView[0].Subtitulo );
+        }
+    }
+
+    // Job 88: the explanation the app opens when it can't get a position ("Me explique melhor"); "Entendi"
+    // keeps the answer and closes it.
+    public class ExplicacaoTests : TesteNaTela
+    {
+        [Fact]
+        public async Task EntendiGuardaARespostaEFecha()
+        {
+            UtilDisplayAlert.ShowAlertSemPosicao();
+            ExplicacaoPage pagina = null;
+            Assert.True( await AmbienteDeTeste.Espere( () => (pagina = Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as ExplicacaoPage) != null ) );
+            Assert.Equal( "Não conseguimos determinar sua localização", ((ExplicacaoViewModel)pagina.BindingContext).TituloExplicacao );
+
+            await AmbienteDeTeste.NaUi( () => ((ExplicacaoViewModel)pagina.BindingContext).Entendi.Execute( null ) );
+
+            Assert.True( await AmbienteDeTeste.Espere( () => !Application.Current.MainPage.Navigation.ModalStack.Contains( pagina ) ) );
+            using( var db = new AppDb() )
+            {
+                var resposta = Assert.Single( db.Query<CydaTro.Objetos.ExplicacaoApp>( "select * from tbExplicacaoApp" ) );
+                Assert.Equal( (Enumeradores.ExplicacaoApp.PosicaoNaoDeterminada, true), (resposta.Explicacao, resposta.Entendeu) );
+            }
+        }
+    }
+}
