@@ -21,17 +21,21 @@ using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // Job 70: the reminders the start looks for (AppLembretes.ProcesseAsync, as App.InitAsync calls it)
-    // open their screen; "lembrar novamente" snoozes them, and the next check shows nothing.
+    // Job 70: a paused task is among the reminders the start looks for (AppLembretes.ProcesseAsync, as
+    // App.InitAsync calls it) and opens their screen; "lembrar novamente" snoozes them, and the next check shows nothing.
     public class LembreteTests : TesteNaTela
     {
         [Fact]
         public async Task LembretesAbremATelaEReagendarAdia()
         {
+            var tarefas = ServicoDeTarefa.ObtenhaServico();
+            var tarefa = tarefas.ObtenhaTarefa( 3L );
+            UtilCheckinCheckout.FacaCheckin( tarefa, 0, DateTime.Now, true, 0 );
+            tarefas.PauseContinueTask( tarefas.ObtenhaTarefa( tarefa.CodigoInterno ), Enumeradores.AcaoPausaTarefa.Pause, tarefas.ObtenhaMotivosPausaTarefaEscolha( "" ).First() );
+
             await AppLembretes.Instancia.ProcesseAsync();
-            var tela = await Aberta<LembreteView>();
-            var vm = (LembreteViewModel)tela.BindingContext;
-            Assert.StartsWith( "Você possui", vm.SubTitulo );
+            var vm = (LembreteViewModel)(await Aberta<LembreteView>()).BindingContext;
+            Assert.True( await AmbienteDeTeste.Espere( () => vm.itensLembrete.ToList().Any( i => i.Titulo == "Tarefas em pausa" ) ) );
 
             await AmbienteDeTeste.NaUi( () => vm.Reagende.Execute( null ) );
             TapGestureRecognizer toque = null;
