@@ -54,7 +54,9 @@ namespace QuaroTro.Tests
         {
             Hospedeiro.Aviso -= Avise;
             MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>( this, "Xamarin.SendAlert" );
+            // The process ends: the next start of the app starts its Android environment again.
             UtilAmbiente.UserLogado = null;
+            UtilAmbienteAndroid.IniciouAmbiente = false;
             await servidor.DisposeAsync();
         }
 
