@@ -60,6 +60,8 @@ namespace QuaroTro.Tests
             // A fresh process: the sync's five-minute gate open (a start-up test leaves it stamped and its 30-second
             // timer running, so a sync may also start in the background: checks of what a sync sent wait for it).
             typeof( UtilSync ).GetField( "_ultimaExecucao", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).SetValue( null, DateTime.MinValue );
+            // and its Android environment not started yet (MainActivity starts it again, its DB in the new folder).
+            UtilAmbienteAndroid.IniciouAmbiente = false;
             // Uploads go out through the hook UtilAmbienteAndroid wires to AmbienteForms.UploadAsync (a PUT of the
             // file to the pre-signed URL); neither is in the build yet, so the same PUT is wired here.
             CentralDeEventos.Upload = async ( url, arquivo ) =>
