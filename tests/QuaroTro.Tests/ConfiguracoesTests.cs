@@ -23,6 +23,7 @@ namespace QuaroTro.Tests
         protected Servidor.Banco banco;
         protected readonly List<string> alertas = new List<string>();
 
+        // MainActivity moves the app's database into the Android data folder: the login comes after it.
         public async Task InitializeAsync()
         {
             servidor = await AmbienteDeTeste.InicieServidor( pasta );
@@ -31,13 +32,20 @@ namespace QuaroTro.Tests
             MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>( this, "Xamarin.SendAlert", ( p, a ) => { lock( alertas ) alertas.Add( a.Message ); a.SetResult( true ); } );
             await AmbienteDeTeste.NaUi( () => Android.Hospedeiro.InicieAtividade( typeof( QuaroTro.Droid.MainActivity ) ) );
             await AmbienteDeTeste.NaUi( () => Application.Current.MainPage.IsPlatformEnabled = true );
-            Assert.Equal( Enumeradores.RetornoLogin.Ok, await AmbienteDeTeste.Entre( "tecnico", "senha123" ) );
             banco = AmbienteDeTeste.BancoDoServidor( pasta );
+            PrepareConta( banco.ObtenhaConta( 101 ) );
+            Assert.Equal( Enumeradores.RetornoLogin.Ok, await AmbienteDeTeste.Entre( "tecnico", "senha123" ) );
         }
 
-        public async Task DisposeAsync()
+        /// <summary>The user's account on the server as the login will find it.</summary>
+        protected virtual void PrepareConta( Servidor.Conta conta )
+        {
+        }
+
+        public virtual async Task DisposeAsync()
         {
             MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>( this, "Xamarin.SendAlert" );
+            UtilAmbiente.UserLogado = null;
             await servidor.DisposeAsync();
         }
 

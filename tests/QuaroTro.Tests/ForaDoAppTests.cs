@@ -20,36 +20,19 @@ namespace QuaroTro.Tests
     // Jobs that hand off to something outside the app: the user logged in, MainActivity started as the
     // phone starts it (the Android controllers registered), and what the Android host is handed (an
     // intent, a link, a share) read from what it shows the phone (Hospedeiro.Aviso).
-    public abstract class TesteForaDoApp : IAsyncLifetime
+    public abstract class TesteForaDoApp : TesteNaTela
     {
-        private readonly string pasta = AmbienteDeTeste.NovaPasta();
         private readonly List<string> avisos = new List<string>();
-        private Servidor.Execucao servidor;
-        protected Servidor.Banco banco;
 
-        // MainActivity moves the app's database into the Android data folder: the login comes after it.
-        public async Task InitializeAsync()
+        protected TesteForaDoApp()
         {
-            servidor = await AmbienteDeTeste.InicieServidor( pasta );
-            AmbienteDeTeste.PrepareApp( pasta );
-            AmbienteDeTeste.InicieForms();
-            await AmbienteDeTeste.NaUi( () => Android.Hospedeiro.InicieAtividade( typeof( MainActivity ) ) );
-            banco = AmbienteDeTeste.BancoDoServidor( pasta );
-            PrepareConta( banco.ObtenhaConta( 101 ) );
-            Assert.Equal( Enumeradores.RetornoLogin.Ok, await AmbienteDeTeste.Entre( "tecnico", "senha123" ) );
             Android.Hospedeiro.Aviso += Avise;
         }
 
-        /// <summary>The user's account on the server as the login will find it.</summary>
-        protected virtual void PrepareConta( Servidor.Conta conta )
-        {
-        }
-
-        public async Task DisposeAsync()
+        public override Task DisposeAsync()
         {
             Android.Hospedeiro.Aviso -= Avise;
-            UtilAmbiente.UserLogado = null;
-            await servidor.DisposeAsync();
+            return base.DisposeAsync();
         }
 
         private void Avise( string texto )
