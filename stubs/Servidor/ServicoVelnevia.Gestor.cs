@@ -5,6 +5,7 @@ using System.Linq;
 using System.ServiceModel;
 using CydaTro.Velnevia_WebService;
 using Newtonsoft.Json.Linq;
+using FaturaJson = CydaTro.ObjetosJSON.Fatura.FaturaApp;
 
 namespace Servidor
 {
@@ -246,9 +247,34 @@ namespace Servidor
             return codigo == 0 ? null : banco.Obtenha<FaturaApp>( codigo );
         }
 
+        // The invoice saved goes back to the phones as an invoice change (Alteracao, fetched by AlteracaoToJson), with
+        // the ids given here; installments point at their invoice's payment method.
+        private void AviseFatura( Conta c, FaturaApp f )
+        {
+            var objeto = new FaturaJson
+            {
+                Id = f.Id, CodigoPublico = f.CodigoPublico, ColaboradorId = f.ColaboradorId, ColaboradorCodigo = f.ColaboradorCodigo, ClienteId = f.ClienteId, IdTarefa = f.IdTarefa ?? Guid.Empty,
+                CodigoTarefa = f.CodigoTarefa ?? 0, Assunto = f.Assunto, Observacao = f.Observacao, NotaInterna = f.NotaInterna, Rodape = f.Rodape, Enviada = f.Enviada, DataEmissao = f.DataEmissao,
+                DataCadastro = f.DataCadastro, Desconto = f.Desconto, TipoDesconto = f.TipoDesconto, CodigoCliente = f.CodigoCliente,
+                Produtos = (f.Produtos ?? new FaturaProdutoApp[0]).Select( p => new FaturaJson.FaturaProdutoApp { Id = p.Id, CodigoProduto = p.Codigo, NomeProduto = p.NomeProduto, ValorUnitario = p.ValorUnitario.ToString( System.Globalization.CultureInfo.InvariantCulture ), Quantidade = p.Quantidade, TipoDesconto = p.DescontoTipo, ValorDesconto = p.DescontoValor } ).ToList(),
+                Servicos = (f.Servicos ?? new FaturaServicoApp[0]).Select( s => new FaturaJson.FaturaServicoApp { Id = s.Id, IdServico = s.ServicoId, Titulo = s.Descricao, Preco = s.ValorUnitario, Quantidade = (int)s.Quantidade, TipoDesconto = s.DescontoTipo, ValorDesconto = s.DescontoValor } ).ToList(),
+                Custos = (f.Custos ?? new FaturaCustoAdicionalApp[0]).Select( x => new FaturaJson.FaturaCustoAdicionalApp { Id = x.Id, CodigoCusto = x.Codigo, Valor = x.ValorUnitario.ToString( System.Globalization.CultureInfo.InvariantCulture ), Quantidade = 1 } ).ToList(),
+                FormasDePagamento = (f.FormaPagamentoFatura ?? new FaturaFormaPagamentoApp[0]).Select( fp => new FaturaJson.FaturaFormaDePagamentoApp
+                {
+                    Id = fp.Id, FormaDePagamentoId = fp.FormaPagamentoId, Descricao = fp.Descricao, Condicoes = fp.Condicoes,
+                    Recebimentos = (fp.ListaRecebimentos ?? new FaturaRecebimentosApp[0]).Select( r => new FaturaJson.RecebimentosApp { Id = r.Id, FaturaFormaDePagamentoId = fp.Id, Numero = r.NumeroParcela, Valor = r.ValorPagamento,
+                        DataVencimento = r.DataVencimento, DataRecebimento = r.DataRecebimento, ValorRecebido = r.ValorPagamentoRecebido, Recebida = r.Recebido, Observacao = r.ObservacaoPagamento, Status = r.StatusPagamento, Desconto = r.Desconto, Acrescimo = r.Acrescimo } ).ToList()
+                } ).ToList(),
+                Anexos = (f.Anexos ?? new FaturaAnexoApp[0]).Select( a => new FaturaJson.FaturaAnexoApp { Id = a.Id, DataCadastro = a.DataCadastro, Nome = a.Nome, Url = a.Url, AnexadoPor = a.AnexadoPor } ).ToList()
+            };
+            var codigo = banco.Salve( new Alteracao { CodigoUsuario = c.Codigo }, 0 );
+            var notificacao = new CydaTro.ObjetosJSON.NotificacaoApp( (int)Enumeradores.TipoNotificacaoRemota.Fatura, codigo, (int)Enumeradores.TipoAlteracao.Alteracao, f.CodigoPublico, 0, 0, "", objeto, f.Id );
+            banco.Salve( new Alteracao { Codigo = codigo, CodigoUsuario = c.Codigo, Json = Newtonsoft.Json.JsonConvert.SerializeObject( notificacao ) } );
+        }
+
         public RetornoSalvaFatura SalveEditeFatura( string IDApp, FaturaApp fatura, string UserToken )
         {
-            Valide( IDApp );
+            var c = Valide( IDApp );
             if( fatura == null || (fatura.CodigoCliente > 0 && banco.Obtenha<ClienteApp>( fatura.CodigoCliente ) == null) )
             {
                 return new RetornoSalvaFatura { Erros = new[] { "Cliente não encontrado" } };
@@ -277,6 +303,7 @@ namespace Servidor
                 }
             }
             SalveFatura( fatura );
+            AviseFatura( c, fatura );
             return new RetornoSalvaFatura { Id = fatura.Id, CodigoPublico = fatura.CodigoPublico, IdFormaPagamento = fatura.FormaPagamentoFatura?.FirstOrDefault()?.Id ?? Guid.Empty, Recebimentos = recebimentos.ToArray(), Erros = new string[0] };
         }
 

@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using CydaTro;
+using CydaTro.Objetos;
+using CydaTro.Objetos.Produtos;
+using CydaTro.ObjetosJSON;
+using CydaTro.Servicos;
+using CydaTro.Velnevia_WebService;
+using Newtonsoft.Json;
+using QuaroTro.Telas.Componentes.Popup;
+using QuaroTro.Telas.ViewModels.Fatura;
+using QuaroTro.Telas.Views.Fatura;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xunit;
+
+namespace QuaroTro.Tests
+{
+    // Job 39: an invoice saved on the phone (as in job 38) comes back from the server as an invoice change, its
+    // installments with the server's ids; one tapped in the invoice screen is marked received in the receipt popup.
+    public class FaturaRecebimentoTests : TesteNaTela
+    {
+        [Fact]
+        public async Task ParcelaTocadaNaFaturaRegistradaComoRecebida()
+        {
+            var tarefa = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( 3L );
+            var dinheiro = new Guid( "00000000-0000-0000-0000-000000000401" );
+            var fatura = new FaturaObjeto { Assunto = "Manutenção", CodigoTarefa = 3, TarefaId = new Guid( tarefa.Guid ), CodigoTarefaInterno = tarefa.CodigoInterno, ColaboradorCodigo = 101, DataEmissao = DateTime.Now, CodigoCliente = 1, ValorTotalFatura = 91.80m };
+            var produtos = new List<ProdutoAssociadoFatura> { new ProdutoAssociadoFatura { ProdutoId = new Guid( "00000000-0000-0000-0000-000000000101" ), Codigo = 1, NomeProduto = "Filtro de ar", Quantidade = 2, ValorUnitario = "45.90", CodigoTarefa = 3 } };
+            var parcelas = new List<Pagamento> { new Pagamento { NumeroParcela = 1, QuantidadeParcela = 1, DataVencimento = DateTime.Today.AddDays( 30 ), FaturaFormaPagamentoId = dinheiro, ValorPagamento = 91.80m } };
+            var salva = await ServicoDeFatura.Instancia.SalveFatura( fatura, produtos, new List<ServicoAssociadoFatura>(), new List<CustoAdicionalAssociadoFatura>(), new FormaPagamentoAssociadoFatura { Descricao = "Dinheiro", FormaPagamentoId = dinheiro }, 1, parcelas, new List<AnexoFatura>(), true );
+            Assert.True( salva.RetornoWs, salva.MensagemRetornoWs + AmbienteDeTeste.Excessoes() );
+
+            // The push asking for the server's change, as the receiver hands it on: the app fetches the invoice and stores its installments.
+            var alteracao = banco.Liste<Servidor.Alteracao>().Single().Codigo;
+            await UtilNotificacaoRemota.ProcessaDadosDoServidorAsync( new List<string> { JsonConvert.SerializeObject( new NotificacaoApp( (int)Enumeradores.TipoNotificacaoRemota.SolicitacaoAlteracao, alteracao, 0, 0, 0, 0, "", null ) ) }, "SNS" );
+            var local = ServicoDeFatura.Instancia.GetFaturasDaTarefa( 3, tarefa.CodigoInterno ).Single();
+            Assert.NotEqual( Guid.Empty, local.FaturaParcelamentos.Single().Id );
+
+            var tela = await Abra<NovaFaturaViewModel, NovaFaturaView>( tarefa, local, true );
+            var vm = (NovaFaturaViewModel)tela.BindingContext;
+            Assert.True( await AmbienteDeTeste.Espere( () => vm.ListaPagamentos?.Count == 1 ), AmbienteDeTeste.Excessoes() );
+            await AmbienteDeTeste.NaUi( () => vm.ShowPopupRecebimento( 1 ) );
+            PopupRecebimentoView popup = null;
+            Assert.True( await AmbienteDeTeste.Espere( () => (popup = PopupNavigation.Instance.PopupStack.LastOrDefault() as PopupRecebimentoView)?.ViewModel != null ) );
+            await AmbienteDeTeste.NaUi( () => Descendentes( popup ).OfType<CheckBox>().Single().IsChecked = true );
+            await AmbienteDeTeste.NaUi( () => popup.ViewModel.Continuar.Execute( null ) );
+
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Liste<FaturaApp>().Single().FormaPagamentoFatura.Single().ListaRecebimentos.Single().Recebido ), AmbienteDeTeste.Excessoes() );
+            Assert.Equal( 91.80m, banco.Liste<FaturaApp>().Single().FormaPagamentoFatura.Single().ListaRecebimentos.Single().ValorPagamentoRecebido );
+            Assert.True( await AmbienteDeTeste.Espere( () => !PopupNavigation.Instance.PopupStack.Contains( popup ) ) );
+        }
+    }
+}
