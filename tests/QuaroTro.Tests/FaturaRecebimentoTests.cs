@@ -42,7 +42,12 @@ namespace QuaroTro.Tests
             var tela = await Abra<NovaFaturaViewModel, NovaFaturaView>( tarefa, local, true );
             var vm = (NovaFaturaViewModel)tela.BindingContext;
             Assert.True( await AmbienteDeTeste.Espere( () => vm.ListaPagamentos?.Count == 1 ), AmbienteDeTeste.Excessoes() );
-            await AmbienteDeTeste.NaUi( () => vm.ShowPopupRecebimento( 1 ) );
+            // A finger on the installment's row.
+            await AmbienteDeTeste.NaUi( () =>
+            {
+                var linha = Descendentes( tela ).OfType<StackLayout>().Single( l => l.BindingContext is Pagamento );
+                ((TapGestureRecognizer)linha.GestureRecognizers.Single()).SendTapped( linha );
+            } );
             PopupRecebimentoView popup = null;
             Assert.True( await AmbienteDeTeste.Espere( () => (popup = PopupNavigation.Instance.PopupStack.LastOrDefault() as PopupRecebimentoView)?.ViewModel != null ) );
             await AmbienteDeTeste.NaUi( () => Descendentes( popup ).OfType<CheckBox>().Single().IsChecked = true );

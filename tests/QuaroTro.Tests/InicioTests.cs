@@ -50,7 +50,8 @@ namespace QuaroTro.Tests
             Assert.True( UtilAmbiente.Logado );
             Assert.Equal( 101, UtilAmbiente.UserLogado.Codigo );
             var banco = AmbienteDeTeste.BancoDoServidor( pasta );
-            Assert.True( await AmbienteDeTeste.Espere( () => banco.Obtenha<TarefaApp>( 3 ).Quilometragem == 12 ), AmbienteDeTeste.Excessoes() );
+            // Sent, and marked sent once the server took it (the start's sync is over).
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Obtenha<TarefaApp>( 3 ).Quilometragem == 12 && ServicoDeTarefa.ObtenhaServico().ObtenhaKmNaoSync().Count == 0 ), AmbienteDeTeste.Excessoes() );
 
             // Within five minutes of that sync, the next one does nothing.
             ServicoDeTarefa.ObtenhaServico().AtualizeKmTarefa( tarefa.CodigoInterno, 20 );

@@ -202,7 +202,8 @@ namespace QuaroTro.Tests
 
             await AbraApp( () => Hospedeiro.Recrie( MainActivity.Activity ) );
 
-            Assert.True( await AmbienteDeTeste.Espere( () => Topo() == foto ), AmbienteDeTeste.Excessoes() );
+            // Among the new App's screens (a start-up reminder may have come on top of it before).
+            Assert.True( await AmbienteDeTeste.Espere( () => Application.Current.MainPage.Navigation.ModalStack.Any( m => (m.BindingContext as NavegacaoViewModel)?.Conteudo == foto ) ), AmbienteDeTeste.Excessoes() );
             Assert.True( await AmbienteDeTeste.Espere( () => Alertado( "Feche todos os aplicativos" ) ) );
         }
 

@@ -1,3 +1,5 @@
+using CydaTro.Objetos;
+using QuaroTro.Telas.ViewModels.Fatura;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -9,6 +11,12 @@ namespace QuaroTro.Telas.Views.Fatura
         public NovaFaturaView()
         {
             InitializeComponent();
+        }
+
+        // A tap on an installment opens its receipt popup.
+        private void Parcela_Tapped(object sender, System.EventArgs e)
+        {
+            ((NovaFaturaViewModel)BindingContext).ShowPopupRecebimento(((Pagamento)((BindableObject)sender).BindingContext).NumeroParcela);
         }
     }
 }
