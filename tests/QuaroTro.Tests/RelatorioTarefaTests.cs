@@ -114,4 +114,31 @@ namespace QuaroTro.Tests
             Assert.Equal( 0, await Pendencias() );
         }
     }
+
+    // Jobs 31, 32: an earlier entry opened again with "Responder" draws the form, every question kind in the
+    // template they share, with the stored answers.
+    public class QuestionarioNaTelaTests : TesteNaTela
+    {
+        [Fact]
+        public async Task EntradaAnteriorAbreOFormularioComAsRespostas()
+        {
+            var tarefa = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( 3L );
+            var id = Guid.NewGuid().ToString();
+            ServicoDeChecklist.ObtenhaServico().Responda( new Resposta( 1, 11, 3, tarefa.CodigoInterno, "Sim", UtilData.Now(), id, "", 0, 0, false ) );
+            ServicoDeChecklist.ObtenhaServico().Responda( new Resposta( 1, 13, 3, tarefa.CodigoInterno, "2", UtilData.Now(), id, "", 0, 0, false ) );
+
+            var tela = await Abra<QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario.TarefaRelatorioResponderQuestionarioViewModel, QuaroTro.Telas.Views.Agenda.Relatorio.Questionario.TarefaRelatorioResponderQuestionarioView>( tarefa, 1L, id, null );
+            var lista = Descendentes( tela ).OfType<Xamarin.Forms.ListView>().Single();
+            Assert.True( await AmbienteDeTeste.Espere( () => lista.ItemsSource?.Cast<object>().Count() == 4 ), AmbienteDeTeste.Excessoes() );
+            // Each row drawn from the template, as the list's renderer draws it.
+            var textos = new System.Collections.Generic.List<string>();
+            await AmbienteDeTeste.NaUi( () =>
+            {
+                var celulas = (Xamarin.Forms.ITemplatedItemsList<Xamarin.Forms.Cell>)lista.TemplatedItems;
+                for( var i = 0; i < celulas.Count; i++ )
+                    textos.AddRange( Descendentes( celulas[i] ).OfType<Xamarin.Forms.Label>().Where( l => l.IsVisible ).Select( l => l.Text ) );
+            } );
+            Assert.Contains( "Regular", textos );
+        }
+    }
 }
