@@ -5,6 +5,12 @@ using System.Threading.Tasks;
 using CydaTro;
 using CydaTro.Servicos;
 using CydaTro.Velnevia_WebService;
+using QuaroTro.Telas.Componentes.Forms;
+using QuaroTro.Telas.ViewModels;
+using QuaroTro.Telas.ViewModels.Agenda;
+using QuaroTro.Telas.Views;
+using QuaroTro.Telas.Views.Agenda;
+using Xamarin.Forms;
 using Xunit;
 
 namespace QuaroTro.Tests
@@ -51,6 +57,37 @@ namespace QuaroTro.Tests
             Assert.True( await servico.SincronizeAsync( false, true ) );
             Assert.True( await AmbienteDeTeste.Espere( () => banco.Obtenha<TarefaApp>( 4 ).DataCheckIn.Date == DateTime.Today ) );
             Assert.Empty( servico.ObtenhaCheckInsNaoEnviados() );
+        }
+    }
+
+    // Jobs 5 and 7 on the agenda's screen: its cells, as the list's renderer builds them, mark the day's tasks seen (the sync
+    // tells the server); the list's swipe (its renderer registered for Android) moves a day; "Buscar" opens the task search.
+    public class AgendaTelaTests : TesteNaTela
+    {
+        [Fact]
+        public async Task CelulasMarcamVistasESwipeTrocaODia()
+        {
+            var tela = await Abra<AgendaViewModel, TarefaView>();
+            var lista = Descendentes( tela ).OfType<VelneviaListSwipe>().Single();
+            Assert.True( await AmbienteDeTeste.Espere( () => tela.ViewModel.itens.Count == 3 && !tela.ViewModel.IsBusy ), AmbienteDeTeste.Excessoes() );
+            await AmbienteDeTeste.NaUi( () => { foreach( var item in tela.ViewModel.itens.ToList() ) ((View)lista.ItemTemplate.CreateContent()).BindingContext = item; } );
+
+            Assert.True( ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( 4L ).DataVisualizacao.DataEhValida(), AmbienteDeTeste.Excessoes() );
+            Assert.True( await ServicoDeTarefa.ObtenhaServico().SincronizeAsync( false, true ) );
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Obtenha<TarefaApp>( 4 ).Visualizada ) );
+
+            Assert.Contains( typeof( QuaroTro.Droid.MainActivity ).Assembly.GetCustomAttributes( typeof( ExportRendererAttribute ), false ).Cast<ExportRendererAttribute>(), a => a.HandlerType == typeof( VelneviaListSwipe ) );
+            var hoje = tela.ViewModel.txtData;
+            await AmbienteDeTeste.NaUi( () => lista.OnSwipeLeft() );
+            Assert.True( await AmbienteDeTeste.Espere( () => tela.ViewModel.txtData != hoje && !tela.ViewModel.IsBusy ) );
+        }
+
+        [Fact]
+        public async Task BuscarAbreABuscaDeTarefas()
+        {
+            var tela = await Abra<AgendaViewModel, TarefaView>();
+            await AmbienteDeTeste.NaUi( () => Descendentes( tela ).OfType<Button>().Single( b => b.Text == "Buscar" ).SendClicked() );
+            Assert.IsType<BuscaTarefaViewModel>( (await Aberta<BuscaTarefaView>()).BindingContext );
         }
     }
 }

@@ -2,6 +2,7 @@ using CydaTro.Objetos;
 using CydaTro.Servicos;
 using QuaroTro.Telas.Models;
 using QuaroTro.Telas.ViewModels.Interfaces;
+using QuaroTro.Telas.Views;
 using QuaroTro.Telas.Views.Agenda;
 using QuaroTro.Util;
 using System;
@@ -50,6 +51,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             limpaFiltro = new Command(async () => await AtualizeFiltroAsync(new List<Enumeradores.FiltroShowTarefa>()));
             NovaTarefa = new Command(async () => await AbraNovaTarefaAsync());
             Hoje = new Command(() => TrocaData(UtilData.Now().Date));
+            Buscar = new Command(async () => await VelneviaNavegacao.PushNavegacao<BuscaTarefaViewModel, BuscaTarefaView>());
 
             // A home monta a agenda sem chamar PosConstrutor, então a lista é carregada aqui
             _ = ShowTarefasAsync();
@@ -95,6 +97,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         public Command limpaFiltro { get; }
         public Command NovaTarefa { get; }
         public Command Hoje { get; }
+        public Command Buscar { get; }
         #endregion
 
         #region Métodos
