@@ -51,6 +51,17 @@ namespace QuaroTro.Tests
         }
 
         [Fact]
+        public async Task PausaPorOutrosMotivoGuardaAJustificativa()
+        {
+            var tarefa = DoDia( 3 );
+            UtilCheckinCheckout.FacaCheckin( tarefa, 0, DateTime.Now, true, 0 );
+            Servico.PauseContinueTask( Servico.ObtenhaTarefa( tarefa.CodigoInterno ), Enumeradores.AcaoPausaTarefa.Pause, new MotivoPausaTarefa { Descricao = "Falta de peça" } );
+            Assert.Equal( "Falta de peça", Servico.GetPausasTarefa( tarefa.CodigoInterno ).Single().Justificativa );
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Obtenha<TarefaApp>( 3 ).emPause ), AmbienteDeTeste.Excessoes() );
+            Assert.Equal( "Falta de peça", banco.Obtenha<TarefaApp>( 3 ).Pausas.Single().Justificativa );
+        }
+
+        [Fact]
         public async Task ReagendamentoMudaADataNoServidor()
         {
             var tarefa = DoDia( 5 );

@@ -1443,7 +1443,7 @@ namespace CydaTro.Servicos
                     InicioPausa = UtilData.Now(),
                     FimPausa = DateTime.MinValue,
                     Motivo = Motivo?.Codigo ?? 0,
-                    Justificativa = string.Empty,
+                    Justificativa = Motivo?.Codigo == 0 ? Motivo.Descricao : string.Empty,
                     ehPausaVigente = true,
                     Sync = false
                 });
