@@ -9,6 +9,8 @@ using CydaTro.Objetos.Produtos;
 using CydaTro.Servicos;
 using CydaTro.Velnevia_WebService;
 using CydaTro.WebServiceSoap;
+using QuaroTro.Telas.ViewModels.Agenda;
+using QuaroTro.Telas.Views.Agenda;
 using Xunit;
 
 namespace QuaroTro.Tests
@@ -81,6 +83,31 @@ namespace QuaroTro.Tests
             Assert.Equal( ("Levar escada", 3, 2L, novaData), (noServidor.Orientacao, noServidor.Prioridade, noServidor.TipoTarefa, noServidor.DataDatarefa) );
 
             Assert.Equal( "Colaborador 999 não existe", Assert.Single( await WebServiceTarefa.EditeTarefaAppGestorAsync( 5, tarefa.CodigoInterno, 999, novaData, 3, 2, 0, "x", custos, Guid.Empty ) ) );
+        }
+    }
+    // Job 16: "Editar" on one's own task goes to the server, and the phone's row takes the new text, date and priority.
+    public class EdicaoDaTarefaTests : TesteNaTela
+    {
+        [Fact]
+        public async Task EdicaoDaPropriaTarefaMudaORegistroDoAparelho()
+        {
+            var tarefa = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( 5L );
+            await AmbienteDeTeste.NaUi( () => new TarefaShowViewModel( tarefa ).editaTarefa.Execute( null ) );
+            var vm = (NovaTarefaGestorViewModel)(await Aberta<NovaTarefaGestorView>()).BindingContext;
+            await AmbienteDeTeste.NaUi( () =>
+            {
+                vm.DescricaoTarefa = "Levar escada";
+                vm.HoraPicked = new TimeSpan( 17, 0, 0 );
+                vm.ToquePriAlta.Execute( null );
+                vm.Navegacao.SegundoBotao.Execute( null );
+            } );
+
+            var novaData = tarefa.DataDaTarefa.Date.AddHours( 17 );
+            Assert.True( await AmbienteDeTeste.Espere( () => ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( tarefa.CodigoInterno ).Orientacao == "Levar escada" ), AmbienteDeTeste.Excessoes() );
+            var local = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( tarefa.CodigoInterno );
+            Assert.Equal( (novaData, (int)Enumeradores.PrioridadeTarefa.Alta), (local.DataDaTarefa, local.Prioridade) );
+            var noServidor = banco.Obtenha<TarefaApp>( 5 );
+            Assert.Equal( ("Levar escada", novaData, (int)Enumeradores.PrioridadeTarefa.Alta), (noServidor.Orientacao, noServidor.DataDatarefa, noServidor.Prioridade) );
         }
     }
 }

@@ -1,5 +1,6 @@
 using CydaTro.Objetos;
 using CydaTro.Objetos.Produtos;
+using CydaTro.Servicos;
 using CydaTro.WebServiceSoap;
 using QuaroTro.Telas.ViewModels.Interfaces;
 using QuaroTro.Util;
@@ -134,6 +135,8 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
                 if (Contexto == Enumeradores.ContextoCriacaoTarefa.ByEdicaoGestor)
                 {
+                    if (TarefaEdicao.CodigoInterno > 0)
+                        ServicoDeTarefa.ObtenhaServico().ObtenhaMapeador().EditeTarefaAppGestor(TarefaEdicao, DataTaskFull.Value, PrioridadeTask, TipoDeTarefaTask?.Codigo ?? 0, QuestionarioTask?.Codigo ?? 0, DescricaoTarefa, custos, true);
                     SalvouContextoUser?.Invoke(TarefaEdicao.Reload(false) ?? TarefaEdicao);
                     return;
                 }
