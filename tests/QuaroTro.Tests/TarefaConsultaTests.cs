@@ -3,7 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using CydaTro;
+using CydaTro.Objetos;
 using CydaTro.Servicos;
+using QuaroTro.Telas.ViewModels;
+using QuaroTro.Telas.ViewModels.Agenda;
+using QuaroTro.Telas.ViewModels.Sync;
+using QuaroTro.Telas.Views.Agenda;
+using QuaroTro.Telas.Views.Sync;
 using Xunit;
 
 namespace QuaroTro.Tests
@@ -56,6 +62,36 @@ namespace QuaroTro.Tests
             var evento = ( await Servico.ObtenhaHistoricoEventosApresentacao( cliente.CodigoExterno ) ).Single();
             Assert.Equal( ("Disparo de alarme - zona 1", "E130"), (evento.Descricao, evento.CodigoEvento) );
             Assert.Empty( await Servico.ObtenhaHistoricoEventosApresentacao( "CB-002" ) );
+        }
+    }
+    // Job 75: in the sync details, "Abrir" on a task not yet on the server opens that task.
+    public class SyncDetalhesTests : TesteNaTela
+    {
+        [Fact]
+        public async Task AbrirTarefaNaoSincronizadaAbreAMesma()
+        {
+            // The server out of reach, so no background sync sends the task before it is tapped.
+            await AmbienteDeTeste.SemServidor( async () =>
+            {
+                var servico = ServicoDeTarefa.ObtenhaServico();
+                var cliente = ServicoDeCliente.ObtenhaServico().ObtenhaCliente( 2L );
+                var t = new Tarefa
+                {
+                    CodigoDe = UtilAmbiente.UserLogado.Codigo, DataDaTarefa = UtilData.Now(), Endereco = cliente.Endereco, Orientacao = "Sem rede", Prioridade = 1,
+                    CodigoCliente = cliente.CodigoAbsoluto, CodigoInternoCliente = cliente.CodigoInterno, AbertaNoLocal = true, TipoDaVisita = 3,
+                    UtcDataCriacaoTarefa = TimeZoneInfo.Local.GetUtcOffset( DateTime.Now ).ToString()
+                };
+                t.CodigoInterno = (await servico.SalveTarefa( t, true )).Value;
+
+                var sync = (SyncViewModel)(await Abra<SyncViewModel, SyncView>()).BindingContext;
+                await AmbienteDeTeste.NaUi( () => sync.ShowDetalhesStatus( "Tarefas" ) );
+                var detalhes = (SyncDetalhesViewModel)(await Aberta<SyncDetalhesView>()).BindingContext;
+                var item = detalhes.ItensCelula.Single( i => i.SubItensPendentes.Any( s => s.Item2 == "Tarefa pendente" ) );
+                await AmbienteDeTeste.NaUi( () => detalhes.NavegacaoItemSelecionado( item ) );
+
+                var aberta = (TarefaShowViewModel)(await Aberta<TarefaShowView>()).BindingContext;
+                Assert.Equal( (t.CodigoInterno, "Sem rede"), (aberta.Tarefa.CodigoInterno, aberta.Tarefa.Orientacao) );
+            } );
         }
     }
 }

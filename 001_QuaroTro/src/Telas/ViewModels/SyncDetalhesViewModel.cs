@@ -152,11 +152,11 @@ namespace QuaroTro.Telas.ViewModels
             // literal titles.
             if (TituloSync == "Tarefas")
             {
-                long idTarefa = item.CodigoObjeto;
+                int idTarefa = (int)item.CodigoObjeto;
 
-                // Tasks are looked up again by CodigoObjeto; the other kinds use the object kept
+                // Tasks are looked up again by CodigoObjeto (the task's internal code); the other kinds use the object kept
                 // in ItemPendente.
-                Tarefa tarefa = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa(idTarefa, "");
+                Tarefa tarefa = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa(idTarefa);
 
 
                 if (tarefa != null)
