@@ -36,7 +36,7 @@ namespace QuaroTro.Tests
 
             var noServidor = banco.Liste<FaturaApp>().Single();
             Assert.Equal( (3L, "Manutenção", 2m), (noServidor.CodigoTarefa.Value, noServidor.Assunto, noServidor.Produtos.Single().Quantidade) );
-            Assert.Equal( 91.80m, noServidor.FormaPagamentoFatura.Single().ListaRecebimentos.Single().ValorPagamento );
+            Assert.Equal( (91.80m, 91.80m), (noServidor.Valor, noServidor.FormaPagamentoFatura.Single().ListaRecebimentos.Single().ValorPagamento) );
             var local = ServicoDeFatura.Instancia.GetFaturasDaTarefa( 3, tarefa.CodigoInterno ).Single();
             Assert.Equal( noServidor.Id, local.Id );
 

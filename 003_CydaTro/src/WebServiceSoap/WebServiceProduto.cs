@@ -378,6 +378,7 @@ namespace CydaTro.WebServiceSoap
                     Observacao = fatura.Observacao,
                     NotaInterna = fatura.NotaInterna,
                     Rodape = fatura.RodaPe,
+                    Valor = fatura.ValorTotalFatura,
                     Enviada = fatura.Enviada,
                     Status = fatura.Status,
                     DataEmissao = fatura.DataEmissao,
