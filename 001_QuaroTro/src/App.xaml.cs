@@ -58,6 +58,8 @@ namespace QuaroTro
                 UtilTrace.Instancia.Trace("OnResume");
 
                 IsActive = true;
+
+                CydaTro.SignalR.SignalRCliente.ForceConexaoByAberturaAppAsync();
             }
             catch { }
         }

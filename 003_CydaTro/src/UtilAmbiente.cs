@@ -365,7 +365,7 @@ namespace CydaTro
             {
                 Ambiente envAtual = Ambiente;
                 // Empty or missing environment URLs fall back to fixed defaults.
-                return (envAtual == null || string.IsNullOrEmpty(envAtual.UrlSignalR)) ? "http://signalr.servidor.example/" : envAtual.UrlSignalR;
+                return (envAtual == null || string.IsNullOrEmpty(envAtual.UrlSignalR)) ? (Environment.GetEnvironmentVariable("QUAROTRO_URL_SIGNALR") ?? "http://signalr.servidor.example/") : envAtual.UrlSignalR;
             }
         }
         

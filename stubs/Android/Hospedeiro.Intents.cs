@@ -241,6 +241,15 @@ namespace Android
             }
         }
 
+        internal static void Cancele(PendingIntent pendente)
+        {
+            lock (Alarmes)
+            {
+                if (Alarmes.Remove(pendente.Chave, out var anterior))
+                    anterior.Dispose();
+            }
+        }
+
         #endregion
 
         #region Posição

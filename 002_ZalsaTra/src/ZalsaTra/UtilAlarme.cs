@@ -25,7 +25,6 @@ namespace ZalsaTra
             ConfigureAlarme(Enumeradores.AlarmesAndroid.CargaHoraria);
             ConfigureAlarme(Enumeradores.AlarmesAndroid.Auditoria);
             ConfigureAlarme(Enumeradores.AlarmesAndroid.Sync);
-            // Signal_R has no case in ConfigureAlarme, so this call does nothing.
             ConfigureAlarme(Enumeradores.AlarmesAndroid.SessaoSignalR);
             ConfigureAlarme(Enumeradores.AlarmesAndroid.NotificacoesPendentes);
         }
@@ -50,6 +49,14 @@ namespace ZalsaTra
                     ConfigureAlarmeSync();
                     break;
 
+                case Enumeradores.AlarmesAndroid.SessaoSignalR:
+                    ConfigureAlarmeValidaSessaoSignalR();
+                    break;
+
+                case Enumeradores.AlarmesAndroid.SignalROff:
+                    ConfigureAlarmeSignalROff();
+                    break;
+
                 case Enumeradores.AlarmesAndroid.NotificacoesPendentes:
                     ConfigureAlarmesNotificacoesPendentes();
                     break;            
@@ -71,10 +78,20 @@ namespace ZalsaTra
             }
         }
 
+        /// <summary>
+        /// With SignalR off (log-off) the session alarm is cancelled, so it no longer reconnects.
+        /// </summary>
         public static void ConfigureAlarmeSignalROff()
         {
             try
             {
+                Intent Intt = new Intent(UtilApp.Contexto, typeof(BroadcastAlarmeSessaoSignalR));
+
+                PendingIntent P = Build.VERSION.SdkInt >= BuildVersionCodes.S ? PendingIntent.GetBroadcast(UtilApp.Contexto, 6, Intt, PendingIntentFlags.Immutable) : PendingIntent.GetBroadcast(UtilApp.Contexto, 6, Intt, 0);
+
+                AlarmManager Alarme = (AlarmManager)UtilApp.Contexto.GetSystemService(Context.AlarmService);
+
+                Alarme.Cancel(P);
             }
             catch (Exception ex)
             {
@@ -198,6 +215,8 @@ namespace ZalsaTra
 
         private static void ConfigureAlarmeValidaSessaoSignalR()
         {
+            // 600000 ms is 10 minutes. Request code 6 is the session alarm's own.
+            ConfigureAlarmaManager(6, 600000, typeof(BroadcastAlarmeSessaoSignalR), "");
         }
 
         public static void ConfigureAlarmeNotificacaoMobile(NotificacaoMobile N)

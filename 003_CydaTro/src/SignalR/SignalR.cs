@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Microsoft.AspNet.SignalR.Client;
 using Xamarin.Forms;
 
@@ -11,9 +12,13 @@ namespace CydaTro.SignalR
         private SignalRServer SignalrServer { get; set; }
         private SignalRConexao SignalRConexao { get; set; }
 
-        public SignalR() { }
+        public SignalR()
+        {
+            SignalrServer = new SignalRServer();
+            SignalRConexao = new SignalRConexao();
+        }
 
-        public bool Conectado { get; }
+        public bool Conectado { get; private set; }
         public static TimeSpan TimeoutWaitDefault => TimeSpan.FromSeconds(120);
 
         public void Desconecte()
@@ -23,6 +28,20 @@ namespace CydaTro.SignalR
                 Hub.Stop(TimeSpan.FromSeconds(5));
             }
             catch { }
+        }
+
+        /// <summary>
+        /// A connection that is not connected (closed, or still trying to reconnect) is stopped and
+        /// a new one is made on the current address, with its handlers, and started.
+        /// </summary>
+        public async Task ConecteAsync()
+        {
+            if (Hub != null && Hub.State != ConnectionState.Disconnected)
+                Desconecte();
+
+            ConfigureSignalR();
+            await Hub.Start();
+            Conectado = Hub.State == ConnectionState.Connected;
         }
 
         /// <summary>
@@ -44,6 +63,7 @@ namespace CydaTro.SignalR
 
         private void Hub_StateChanged(StateChange obj)
         {
+            Conectado = obj.NewState == ConnectionState.Connected;
             // The cast assumes SignalRState has the same numeric values as the client library's
             // ConnectionState.
             MessagingCenter.Send<SignalR, Enumeradores.SignalRState>(this, "SignalRState", (Enumeradores.SignalRState)obj.NewState);

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
@@ -20,12 +21,39 @@ namespace CydaTro.SignalR
             SignalR = new SignalR();
         }
 
+        /// <summary>
+        /// On opening the app, a logged-in session whose connection fell while it was closed
+        /// connects again.
+        /// </summary>
         public static async Task ForceConexaoByAberturaAppAsync()
         {
+            if (UtilAmbiente.Logado && !SignalR.Conectado)
+                await ConecteAsync();
         }
 
+        private static readonly TimeSpan LockConexaoTimeout = SignalR.TimeoutWaitDefault;
+        private static readonly SemaphoreSlim LockConexao = new SemaphoreSlim(1);
+
+        /// <summary>
+        /// Starts the hub when it is not connected, then creates this device's session on it.
+        /// One connection attempt at a time; true when the server took the session.
+        /// </summary>
         public static async Task<bool> ConecteAsync()
         {
+            if (!await LockConexao.WaitAsync(LockConexaoTimeout))
+                return false;
+            try
+            {
+                if (!SignalR.Conectado)
+                    await SignalR.ConecteAsync();
+
+                return await CrieSessaoReconexaoAsync();
+            }
+            catch { }
+            finally
+            {
+                LockConexao.Release();
+            }
             return false;
         }
 
@@ -47,8 +75,7 @@ namespace CydaTro.SignalR
 
         /// <summary>
         /// When the server reports no session and disconnecting is requested, it marks all users
-        /// offline, stops the hub and reports the reconnect result. ConecteAsync here always
-        /// returns false.
+        /// offline, stops the hub and reports the reconnect result.
         /// </summary>
         public static async Task<bool> ValideSessaoAsync(bool DesconectaSeNaoTiverSessao)
         {

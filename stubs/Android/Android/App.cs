@@ -248,6 +248,9 @@ namespace Android.App
         public void Set(AlarmType type, long triggerAtMillis, PendingIntent operation) => Hospedeiro.Agende(triggerAtMillis, operation);
 
         public void SetAlarmClock(AlarmClockInfo info, PendingIntent operation) => Hospedeiro.Agende(info.TriggerTime, operation);
+
+        /// <summary>Removes the alarm set with the same pending intent, if any.</summary>
+        public void Cancel(PendingIntent operation) => Hospedeiro.Cancele(operation);
     }
 
     public class Dialog : Java.Lang.Object
