@@ -1,6 +1,7 @@
 // Stand-in for the program's servers, on 127.0.0.1: the SOAP web service (/Velnevia_WebService.asmx), the file
 // storage behind GetPreSignedUrl (/arquivos/...: PUT stores, GET returns), the HTTP APIs for GPS positions,
-// undelivered notifications, attachment counts and alarm events, and the MQTT broker of the app's topics.
+// undelivered notifications, attachment counts and alarm events, the SignalR hub (/signalr, HubVelnevia.cs) and the
+// MQTT broker of the app's topics.
 // Port QUAROTRO_PORTA (5080), MQTT port QUAROTRO_MQTT_PORTA (1883), data folder QUAROTRO_SERVIDOR_DADOS
 // (~/.quarotro-servidor), seeded on first start from dados.json.
 using System;
@@ -61,6 +62,8 @@ namespace Servidor
             builder.Services.AddSoapCore();
             builder.Services.AddSingleton( new ServicoVelnevia( banco, url ) );
             var app = builder.Build();
+            // The SignalR hub keeps its streams open, so it goes before the one-call-at-a-time lock.
+            ((IApplicationBuilder)app).Map( "/signalr", a => a.Run( new HubVelnevia( banco ).AtendaAsync ) );
 
             // One SOAP call at a time: the operations read and write the same objects.
             var umaChamada = new System.Threading.SemaphoreSlim( 1 );

@@ -42,6 +42,7 @@ namespace QuaroTro.Tests
             Environment.SetEnvironmentVariable( "QUAROTRO_URL_NOTIFICACOES", servidor.Url + "/default/garantia-de-entrega-busca-notificacao-nao-enviada" );
             Environment.SetEnvironmentVariable( "QUAROTRO_URL_ANEXOS", servidor.Url + "/tarefas/quantidade-anexos/" );
             Environment.SetEnvironmentVariable( "QUAROTRO_URL_EVENTOS", servidor.Url + "/default/get-sigma-events" );
+            Environment.SetEnvironmentVariable( "QUAROTRO_URL_SIGNALR", servidor.Url + "/" );
             Environment.SetEnvironmentVariable( "QUAROTRO_MQTT_HOST", "127.0.0.1" );
             Environment.SetEnvironmentVariable( "QUAROTRO_MQTT_PORTA", portaMqtt.ToString() );
             return servidor;
