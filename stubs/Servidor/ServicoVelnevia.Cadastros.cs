@@ -147,7 +147,7 @@ namespace Servidor
             {
                 return 0;
             }
-            var a = new AnexoClienteApp { Codigo = banco.Liste<ClienteApp>().SelectMany( x => x.Anexos ?? new AnexoClienteApp[0] ).Select( x => x.Codigo ).DefaultIfEmpty( 0 ).Max() + 1, CodigoCliente = CodigoCliente, Descricao = Descricao, CodigoDono = CodigoUser, Nome = Nome, Url = Url, Extensao = System.IO.Path.GetExtension( Nome ?? "" ), Data = ServicoVelnevia.Data( Data ) };
+            var a = new AnexoClienteApp { Codigo = banco.Liste<ClienteApp>().SelectMany( x => x.Anexos ?? new AnexoClienteApp[0] ).Select( x => x.Codigo ).DefaultIfEmpty( 0 ).Max() + 1, CodigoCliente = CodigoCliente, Descricao = Descricao, CodigoDono = CodigoUser, Nome = Nome, Url = Url, Extensao = System.IO.Path.GetExtension( Url ?? "" ), Data = ServicoVelnevia.Data( Data ) };
             c.Anexos = Mais( c.Anexos, a );
             banco.Salve( c );
             return a.Codigo;

@@ -286,9 +286,9 @@ namespace Servidor
             AltereTarefa( codigoTarefa, t =>
             {
                 var lista = (t.RespostasChecklist ?? new RespostaApp[0]).ToList();
+                lista.RemoveAll( x => respostas.Any( r => MesmaResposta( x, r ) ) );
                 foreach( var r in respostas )
                 {
-                    lista.RemoveAll( x => MesmaResposta( x, r ) );
                     r.CodigoTarefa = codigoTarefa;
                     r.CodigoResposta = lista.Select( x => x.CodigoResposta ).DefaultIfEmpty( 0 ).Max() + 1;
                     lista.Add( r );
