@@ -68,7 +68,7 @@ namespace Servidor
                 return erros;
             }
             var codigosEquipamento = (Equipamentos ?? "").Split( new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries ).Select( long.Parse ).ToList();
-            banco.Salve( new TarefaApp
+            var nova = new TarefaApp
             {
                 Codigo = NovoCodigoTarefa(), CodigoDe = c.Codigo, CodigoPara = para.Codigo, NomePara = para.Nome, DataDatarefa = ServicoVelnevia.Data( Data ), Prioridade = Prioridade,
                 CodigoCliente = CodigoCliente, NomeCliente = cliente?.Nome, Endereco = cliente?.Endereco, Latitude = cliente?.Latitude ?? 0, Longitude = cliente?.Longitude ?? 0, TelefoneCliente = cliente?.Contato,
@@ -76,8 +76,25 @@ namespace Servidor
                 Equipamentos = banco.Liste<EquipamentoApp>().Where( e => codigosEquipamento.Contains( (long)e.Codigo ) ).ToArray(),
                 TarefaProdutos = listaProdutos, TarefaServicos = listaServicos, TarefaCustosAdicionais = listaCustosAdicionais, Desconto = desconto, TipoDesconto = tipoDesconto,
                 Guid = Guid.NewGuid().ToString(), ChaveAcesso = Guid.NewGuid().ToString( "N" ).Substring( 0, 12 )
-            } );
+            };
+            banco.Salve( nova );
+            AviseTarefa( nova, nova.CodigoPara, Enumeradores.TipoAlteracao.Inclusao, 0 );
             return new string[0];
+        }
+
+        // The manager's change to a task goes to its collaborator's phone as a task change (Alteracao, fetched by
+        // AlteracaoToJson): a new or removed task, or one changed field (Coluna) with the task as it is now (its lists
+        // empty, not null, when it has none).
+        private void AviseTarefa( TarefaApp t, long usuario, Enumeradores.TipoAlteracao tipo, Enumeradores.CampoTarefa campo )
+        {
+            var objeto = JObject.FromObject( t );
+            foreach( var p in typeof( TarefaApp ).GetProperties().Where( p => p.PropertyType.IsArray && p.GetValue( t ) == null ) )
+            {
+                objeto[p.Name] = new JArray();
+            }
+            var codigo = banco.Salve( new Alteracao { CodigoUsuario = usuario }, 0 );
+            var notificacao = new CydaTro.ObjetosJSON.NotificacaoApp( (int)Enumeradores.TipoNotificacaoRemota.Tarefa, codigo, (int)tipo, t.Codigo, 0, (int)campo, "", objeto );
+            banco.Salve( new Alteracao { Codigo = codigo, CodigoUsuario = usuario, Json = Newtonsoft.Json.JsonConvert.SerializeObject( notificacao ) } );
         }
 
         public string[] EditeTarefaAppGestor( string IdApp, long CodigoUserLogado, long CodigoNovoUser, long CodigoTarefa, string Data, int Prioridade, long NovoTipoTarefa, long NovoQuestionario, string NovaDescricao, TarefaProdutosApp[] listaProdutos, TarefaServicosApp[] listaServicos, TarefaCustosAdicionaisApp[] listaCustosAdicionais, decimal desconto, int tipoDesconto, bool possuiCustos, Guid categoriaFinanceira )
@@ -89,6 +106,7 @@ namespace Servidor
             {
                 return new[] { t == null ? "Tarefa " + CodigoTarefa + " não existe" : "Colaborador " + CodigoNovoUser + " não existe" };
             }
+            var antes = banco.Obtenha<TarefaApp>( CodigoTarefa );
             t.CodigoPara = para.Codigo; t.NomePara = para.Nome; t.Prioridade = Prioridade; t.TipoTarefa = NovoTipoTarefa; t.CodigoChecklist = NovoQuestionario; t.Orientacao = NovaDescricao; t.CategoriaFinanceira = categoriaFinanceira;
             if( !string.IsNullOrEmpty( Data ) )
             {
@@ -99,13 +117,31 @@ namespace Servidor
                 t.TarefaProdutos = listaProdutos; t.TarefaServicos = listaServicos; t.TarefaCustosAdicionais = listaCustosAdicionais; t.Desconto = desconto; t.TipoDesconto = tipoDesconto;
             }
             banco.Salve( t );
+            if( antes.CodigoPara != t.CodigoPara )
+            {
+                AviseTarefa( t, antes.CodigoPara, Enumeradores.TipoAlteracao.Exclusao, 0 );
+                AviseTarefa( t, t.CodigoPara, Enumeradores.TipoAlteracao.Inclusao, 0 );
+            }
+            else
+            {
+                foreach( var campo in new[] { (antes.Orientacao != t.Orientacao, Enumeradores.CampoTarefa.Orientacao), (antes.DataDatarefa != t.DataDatarefa, Enumeradores.CampoTarefa.TarefaReagendada),
+                    (antes.Prioridade != t.Prioridade, Enumeradores.CampoTarefa.Prioridade), (antes.TipoTarefa != t.TipoTarefa, Enumeradores.CampoTarefa.TipoTarefaNaTarefa) }.Where( c => c.Item1 ) )
+                {
+                    AviseTarefa( t, t.CodigoPara, Enumeradores.TipoAlteracao.Alteracao, campo.Item2 );
+                }
+            }
             return new string[0];
         }
 
         public void ExcluaTarefaAppGestor( string IdApp, long CodigoUser, long CodigoTarefa )
         {
             Valide( IdApp );
+            var t = banco.Obtenha<TarefaApp>( CodigoTarefa );
             banco.Exclua<TarefaApp>( CodigoTarefa );
+            if( t != null )
+            {
+                AviseTarefa( t, t.CodigoPara, Enumeradores.TipoAlteracao.Exclusao, 0 );
+            }
         }
 
         #endregion

@@ -52,5 +52,30 @@ namespace QuaroTro.Tests
 
             Assert.Equal( "Cliente 99 não existe", Assert.Single( await WebServiceTarefa.SalveTarefaGestor( UtilData.DateToDateApi( amanha ), 2, 101, 99, "", 1, "", 1, "x", "-03:00:00", custos ) ) );
         }
+
+        // Jobs 43 and 16: the task the manager creates for a collaborator (here his own agenda), and its edit, reach
+        // the collaborator's phone as the server's task changes, fetched through the push's SolicitacaoAlteracao.
+        [Fact]
+        public async Task NovaTarefaESuaEdicaoChegamAoAparelhoDoColaborador()
+        {
+            async Task RecebaAlteracoes()
+            {
+                foreach( var alteracao in banco.Liste<Servidor.Alteracao>().Select( a => a.Codigo ).ToList() )
+                    await UtilNotificacaoRemota.ProcessaDadosDoServidorAsync( new List<string> { Newtonsoft.Json.JsonConvert.SerializeObject( new NotificacaoApp( (int)Enumeradores.TipoNotificacaoRemota.SolicitacaoAlteracao, alteracao, 0, 0, 0, 0, "", null ) ) }, "SNS" );
+            }
+            var custos = new CustosTemporariosNovaTarefa { ProdutosAssociados = new List<ProdutoAssociadoTarefa>(), ServicosAssociados = new List<ServicoAssociadoTarefa>(), CustosAdicionaisAssociados = new List<CustoAdicionalAssociadoTarefa>() };
+            var amanha = DateTime.Today.AddDays( 1 ).AddHours( 15 );
+            Assert.Empty( await WebServiceTarefa.SalveTarefaGestor( UtilData.DateToDateApi( amanha ), 2, 102, 1, "", 1, "", 1, "Trocar filtro", TimeZoneInfo.Local.GetUtcOffset( DateTime.Now ).ToString(), custos ) );
+            var codigo = banco.Liste<CydaTro.Velnevia_WebService.TarefaApp>().Max( t => t.Codigo );
+
+            await RecebaAlteracoes();
+            var tarefa = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( codigo );
+            Assert.True( tarefa != null, AmbienteDeTeste.Excessoes() );
+            Assert.Equal( "Trocar filtro", tarefa.Orientacao );
+
+            Assert.Empty( await WebServiceTarefa.EditeTarefaAppGestorAsync( codigo, tarefa.CodigoInterno, 102, amanha, 2, 1, 1, "Trocar filtro e correia", custos, Guid.Empty ) );
+            await RecebaAlteracoes();
+            Assert.Equal( "Trocar filtro e correia", ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( codigo ).Orientacao );
+        }
     }
 }
