@@ -143,11 +143,18 @@ namespace QuaroTro.Tests
                 ["Anexos"] = new JArray(), ["Anotacoes"] = new JArray(), ["Orcamentos"] = new JArray(), ["Contatos"] = new JArray() };
             var push = JObject.FromObject( new NotificacaoApp( (int)Enumeradores.TipoNotificacaoRemota.Cliente, 0, (int)Enumeradores.TipoAlteracao.Inclusao, 51, 0, 0, "", cliente ) );
             push["tipo"] = "push";
+            // The app ignores a client change until the login's first client sync has ended (GerenteDeAlteracaoDeCliente):
+            // that sync may still run in the background (the start's, when an earlier one held the login's).
+            Assert.True( await AmbienteDeTeste.Espere( () => UtilAmbiente.Ambiente.SincronizouClientes ), AmbienteDeTeste.Excessoes() );
             await servidor.Mqtt.InjectApplicationMessage( new InjectedMqttApplicationMessage( new MqttApplicationMessageBuilder().WithTopic( topico ).WithPayload( push.ToString() ).Build() ) { SenderClientId = "servidor" } );
 
             Assert.True( await AmbienteDeTeste.Espere( () => ServicoDeCliente.ObtenhaServico().ObtenhaCliente( 51L )?.Nome == "Oficina Sul" ), AmbienteDeTeste.Excessoes() );
             Assert.True( await AmbienteDeTeste.Espere( () => { lock( publicadas ) return publicadas.Contains( "geral" ) && publicadas.Contains( "geral-push-return" ); } ) );
 
+            // No working hours (the login's sync brings the seed's, then nothing brings them again): tracking runs at any time.
+            Assert.True( await AmbienteDeTeste.Espere( () => UtilAmbiente.Ambiente.SincronizouCargaHoraria ), AmbienteDeTeste.Excessoes() );
+            using( var db = new AppDb() )
+                db.Execute( "DELETE FROM tbCargaHoraria" );
             await UtilGps.ProcesseAssync( new Gps( -23.61, -46.71, 10, DateTime.Now, false, 80, "gps", true, "Operadora" ), Enumeradores.OperacaoGps.AltaPrecisao );
             Assert.True( await AmbienteDeTeste.Espere( () => { lock( publicadas ) return publicadas.Contains( "gpsdados" ); } ), AmbienteDeTeste.Excessoes() );
         }
