@@ -81,19 +81,20 @@ namespace QuaroTro.Tests
             await servidor.DisposeAsync();
         }
 
-        private static Page Topo()
+        // The login page where it stands, under any modal: the start-up reminders of an earlier test's login (App.InitAsync ->
+        // AppLembretes, pushed once their screen is built) may come over it after this start.
+        private static LoginPage Login()
         {
-            var raiz = Application.Current.MainPage;
-            var topo = raiz.Navigation.ModalStack.LastOrDefault() ?? raiz;
-            raiz.IsPlatformEnabled = topo.IsPlatformEnabled = true;
-            return topo;
+            var raiz = (LoginPage)Application.Current.MainPage;
+            raiz.IsPlatformEnabled = true;
+            return raiz;
         }
 
         private static async Task Entre( string login, string senha )
         {
             await AmbienteDeTeste.NaUi( () =>
             {
-                var vm = (LoginViewModel)Topo().BindingContext;
+                var vm = (LoginViewModel)Login().BindingContext;
                 vm.Login = login;
                 vm.Senha = senha;
                 vm.Entrar.Execute( null );
@@ -103,7 +104,7 @@ namespace QuaroTro.Tests
         [Fact]
         public async Task SenhaErradaAlertaCertaAbreAHomeELogoffVoltaAoLogin()
         {
-            Assert.IsType<LoginPage>( Topo() );
+            Assert.IsType<LoginPage>( Application.Current.MainPage );
             await Entre( "tecnico", "errada" );
             Assert.True( await AmbienteDeTeste.Espere( () => { lock( alertas ) return alertas.Contains( "Login ou senha inválida." ); } ) );
 
@@ -141,7 +142,7 @@ namespace QuaroTro.Tests
                 string url = null;
                 await AmbienteDeTeste.NaUi( () =>
                 {
-                    var vm = (LoginViewModel)Topo().BindingContext;
+                    var vm = (LoginViewModel)Login().BindingContext;
                     Assert.True( vm.VisibilidadeBotaoDemonstracao );
                     url = vm.UrlDemonstracaoGratis;
                     vm.EsqueceuSenha.Execute( url );
