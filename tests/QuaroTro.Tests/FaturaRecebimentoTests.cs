@@ -20,6 +20,8 @@ namespace QuaroTro.Tests
 {
     // Job 39: an invoice saved on the phone (as in job 38) comes back from the server as an invoice change, its
     // installments with the server's ids; one tapped in the invoice screen is marked received in the receipt popup.
+    // Jobs 38-40: a new invoice's costs selector opens the values screen; "Ver fatura" lists the task's invoices
+    // and the one tapped opens.
     public class FaturaRecebimentoTests : TesteNaTela
     {
         [Fact]
@@ -56,6 +58,43 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => banco.Liste<FaturaApp>().Single().FormaPagamentoFatura.Single().ListaRecebimentos.Single().Recebido ), AmbienteDeTeste.Excessoes() );
             Assert.Equal( 91.80m, banco.Liste<FaturaApp>().Single().FormaPagamentoFatura.Single().ListaRecebimentos.Single().ValorPagamentoRecebido );
             Assert.True( await AmbienteDeTeste.Espere( () => !PopupNavigation.Instance.PopupStack.Contains( popup ) ) );
+        }
+
+        [Fact]
+        public async Task FaturaNovaAbreOsValoresAoTocarOsCustos()
+        {
+            var tela = await Abra<NovaFaturaViewModel, NovaFaturaView>( ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( 3L ), null, false );
+
+            // A finger on the first selector the screen shows: products, services and extra costs.
+            await AmbienteDeTeste.NaUi( () =>
+            {
+                var custos = Descendentes( tela ).OfType<Label>().First( l => l.IsVisible && l.GestureRecognizers.Any() );
+                ((TapGestureRecognizer)custos.GestureRecognizers.Single()).SendTapped( custos );
+            } );
+            await Aberta<QuaroTro.Telas.Views.Agenda.TarefaCustosView>();
+        }
+
+        [Fact]
+        public async Task VerFaturaListaAsFaturasEAbreATocada()
+        {
+            var tarefa = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( 3L );
+            var dinheiro = new Guid( "00000000-0000-0000-0000-000000000401" );
+            var fatura = new FaturaObjeto { Assunto = "Manutenção", CodigoTarefa = 3, TarefaId = new Guid( tarefa.Guid ), CodigoTarefaInterno = tarefa.CodigoInterno, ColaboradorCodigo = 101, DataEmissao = DateTime.Now, CodigoCliente = 1, ValorTotalFatura = 45.90m };
+            var parcelas = new List<Pagamento> { new Pagamento { NumeroParcela = 1, QuantidadeParcela = 1, DataVencimento = DateTime.Today.AddDays( 30 ), FaturaFormaPagamentoId = dinheiro, ValorPagamento = 45.90m } };
+            Assert.True( (await ServicoDeFatura.Instancia.SalveFatura( fatura, new List<ProdutoAssociadoFatura>(), new List<ServicoAssociadoFatura>(), new List<CustoAdicionalAssociadoFatura>(), new FormaPagamentoAssociadoFatura { Descricao = "Dinheiro", FormaPagamentoId = dinheiro }, 1, parcelas, new List<AnexoFatura>(), true )).RetornoWs, AmbienteDeTeste.Excessoes() );
+
+            var detalhe = await Abra<QuaroTro.Telas.ViewModels.Agenda.TarefaShowViewModel, QuaroTro.Telas.Views.Agenda.TarefaShowView>( tarefa.Reload() );
+            await AmbienteDeTeste.NaUi( () => ((QuaroTro.Telas.ViewModels.Agenda.TarefaShowViewModel)detalhe.BindingContext).VisualizarFatura.Execute( null ) );
+            PopupSelecaoFatura popup = null;
+            Assert.True( await AmbienteDeTeste.Espere( () => (popup = PopupNavigation.Instance.PopupStack.LastOrDefault() as PopupSelecaoFatura) != null ), AmbienteDeTeste.Excessoes() );
+            await AmbienteDeTeste.NaUi( () =>
+            {
+                var linha = Descendentes( popup ).OfType<Grid>().Single( g => g.BindingContext is FaturaObjeto );
+                ((TapGestureRecognizer)linha.GestureRecognizers.Single()).SendTapped( linha );
+            } );
+
+            var vm = (NovaFaturaViewModel)(await Aberta<NovaFaturaView>()).BindingContext;
+            Assert.True( await AmbienteDeTeste.Espere( () => vm.txtAssunto == "Manutenção" ), AmbienteDeTeste.Excessoes() );
         }
     }
 }
