@@ -5,6 +5,7 @@ using CydaTro.Objetos;
 using CydaTro.Servicos;
 using CydaTro.Velnevia_WebService;
 using CydaTro.WebServiceSoap;
+using Xamarin.Forms;
 using Xunit;
 
 namespace QuaroTro.Tests
@@ -41,6 +42,31 @@ namespace QuaroTro.Tests
             Assert.True( Servico.ExcluaDespesa( despesa.Codigointerno ) );
             Assert.Empty( await Servico.ObtenhaDespesasAgrupadas( hoje ) );
             Assert.True( await AmbienteDeTeste.Espere( () => banco.Obtenha<DespesaApp>( codigo ) == null ), AmbienteDeTeste.Excessoes() );
+        }
+    }
+
+    // Job 67 on its screen: a tap on an expense type lists that type's expenses, each with "Editar" / "Excluir";
+    // "Excluir", confirmed, deletes it on the phone.
+    public class DespesaTelaTests : TesteNaTela
+    {
+        [Fact]
+        public async Task TipoTocadoListaAsDespesasParaExcluir()
+        {
+            var despesa = new Despesa( 0, 2, DateTime.Today.AddHours( 12 ), "Almoço com cliente", 42.5, false );
+            Assert.True( await ServicoDeDespesa.Instancia.SalveDespesaAsync( despesa ) );
+            var lista = await Abra<QuaroTro.Telas.ViewModels.DespesaViewModel, QuaroTro.Telas.Views.Despesa.DespesaView>();
+            var despesas = ((QuaroTro.Telas.ViewModels.DespesaViewModel)lista.BindingContext).Despesas;
+            Assert.True( await AmbienteDeTeste.Espere( () => despesas.Count == 1 ), AmbienteDeTeste.Excessoes() );
+
+            await AmbienteDeTeste.NaUi( () => Descendentes( lista ).OfType<Xamarin.Forms.ListView>().Single().SelectedItem = despesas[0] );
+            QuaroTro.Telas.ViewModels.DespesaViewModel doTipo = null;
+            Assert.True( await AmbienteDeTeste.Espere( () => (doTipo = (Application.Current.MainPage.Navigation.ModalStack.LastOrDefault()?.BindingContext as QuaroTro.Telas.ViewModels.NavegacaoViewModel)?.Conteudo?.BindingContext as QuaroTro.Telas.ViewModels.DespesaViewModel) != null
+                && doTipo.Despesas != despesas && !doTipo.IsBusy ), AmbienteDeTeste.Excessoes() );
+            var linha = Assert.Single( doTipo.Despesas );
+            Assert.Equal( "Almoço com cliente", linha.Descricao );
+
+            await AmbienteDeTeste.NaUi( () => linha.ExclueDespesa.Execute( null ) );
+            Assert.True( await AmbienteDeTeste.Espere( () => ServicoDeDespesa.Instancia.ObtenhaDespesasAgrupadas( despesa.Data ).Result.Count == 0 ), AmbienteDeTeste.Excessoes() );
         }
     }
 }

@@ -33,6 +33,7 @@ namespace QuaroTro.Telas.ViewModels
         private TipoDespesa TipoDeDespesa;
         private readonly Despesa DespesaEdicao;
         private AppImagem Comprovante;
+        private DespesaAgrupada DespesasDoTipo;
         private bool AlterouComprovante;
         #endregion
 
@@ -165,6 +166,7 @@ namespace QuaroTro.Telas.ViewModels
                 TituloDespesa = "Despesas " + UtilString.FormataData(DataLista, false, true);
 
                 var grupos = await ServicoDeDespesa.Instancia.ObtenhaDespesasAgrupadas(DataLista);
+                if (DespesasDoTipo != null) return;
 
                 var celulas = grupos.Where(g => g.Despesas.Any()).Select(g => new CelulaDespesaViewModel(g)).ToList();
 
@@ -201,6 +203,7 @@ namespace QuaroTro.Telas.ViewModels
 
         private void MostreDespesasDoTipo(DespesaAgrupada despesaAgrupada)
         {
+            DespesasDoTipo = despesaAgrupada;
             TituloDespesa = despesaAgrupada.TipoDeDespesa?.Descricao;
             Despesas.Clear();
             foreach (var despesa in despesaAgrupada.Despesas)
