@@ -9,6 +9,8 @@ using CydaTro.ObjetosJSON;
 using CydaTro.Servicos;
 using CydaTro.Velnevia_WebService;
 using CydaTro.WebServiceSoap;
+using QuaroTro.Telas.Views.Agenda;
+using QuaroTro.Util;
 using Xunit;
 
 namespace QuaroTro.Tests
@@ -51,6 +53,19 @@ namespace QuaroTro.Tests
             Assert.Contains( doDia, h => h.TarefaApp.Orientacao == "Trocar filtro" && h.TarefaApp.DataDatarefa == amanha );
 
             Assert.Equal( "Cliente 99 não existe", Assert.Single( await WebServiceTarefa.SalveTarefaGestor( UtilData.DateToDateApi( amanha ), 2, 101, 99, "", 1, "", 1, "x", "-03:00:00", custos ) ) );
+        }
+    }
+
+    // Job 43 on the form: "Valores" of a new task for a collaborator (no costs chosen yet) opens the costs screen.
+    public class NovaTarefaGestorTelaTests : TesteNaTela
+    {
+        [Fact]
+        public async Task ValoresDaNovaTarefaAbremOsCustos()
+        {
+            await AmbienteDeTeste.NaUi( () => { _ = UtilTarefa.Instancia.NovaTarefaByGestor( 101 ); } );
+            var form = await Aberta<NovaTarefaGestorView>();
+            await AmbienteDeTeste.NaUi( () => form.ViewModel.EscolhaCustos.Execute( null ) );
+            await Aberta<TarefaCustosView>();
         }
     }
 }

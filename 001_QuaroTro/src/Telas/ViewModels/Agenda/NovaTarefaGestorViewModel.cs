@@ -41,7 +41,12 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             ClienteTarefa = cliente;
             Contexto = contexto;
             TarefaEdicao = tarefaRetornoOuEdit;
-            Custos = custos;
+            Custos = custos ?? new CustosTemporariosNovaTarefa
+            {
+                ProdutosAssociados = new List<ProdutoAssociadoTarefa>(),
+                ServicosAssociados = new List<ServicoAssociadoTarefa>(),
+                CustosAdicionaisAssociados = new List<CustoAdicionalAssociadoTarefa>()
+            };
 
             OnNovaTask += t => SalvouContextoUser?.Invoke(t);
 
@@ -102,12 +107,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             Salvando = true;
             try
             {
-                var custos = Custos ?? new CustosTemporariosNovaTarefa
-                {
-                    ProdutosAssociados = new List<ProdutoAssociadoTarefa>(),
-                    ServicosAssociados = new List<ServicoAssociadoTarefa>(),
-                    CustosAdicionaisAssociados = new List<CustoAdicionalAssociadoTarefa>()
-                };
+                var custos = Custos;
 
                 List<string> recusas = null;
 
