@@ -8,6 +8,11 @@ using CydaTro.Objetos;
 using CydaTro.Objetos.Produtos;
 using CydaTro.Servicos;
 using CydaTro.Velnevia_WebService;
+using QuaroTro.Recursos;
+using QuaroTro.Telas.ViewModels.Produto;
+using QuaroTro.Telas.Views.Produto;
+using QuaroTro.Util;
+using Xamarin.Forms;
 using Xunit;
 
 namespace QuaroTro.Tests
@@ -58,6 +63,34 @@ namespace QuaroTro.Tests
             Assert.True( await CydaTro.WebServiceSoap.WebServiceEquipamento.SincronizeAsync( true ), AmbienteDeTeste.Excessoes() );
             Assert.Equal( 2, banco.Obtenha<EquipamentoApp>( 1 ).CodigoClienteAssociado );
             Assert.Contains( banco.Obtenha<TarefaApp>( 4 ).Equipamentos, e => e.Codigo == 1 );
+        }
+    }
+
+    // Job 23's pickers: a product's box between "-" and "+" shows the quantity "Adicionar" puts in the task's cart, and
+    // a chosen extra cost shows its mark in its row (the cell as the list builds it from its template).
+    public class TarefaValoresTelaTests : TesteNaTela
+    {
+        [Fact]
+        public async Task QuantidadeNaCaixaEMarcaDoCustoEscolhido()
+        {
+            var produto = Assert.Single( ServicoDeProduto.Instancia.GetProdutosToShow( "filtro", false, 0 ) );
+            decimal noCarrinho = -1;
+            await AmbienteDeTeste.NaUi( () => UtilProduto.Instancia.MostreDetalhesProduto( produto, true, 0, ( q, p ) => { noCarrinho = q; return true; }, null, true, false, false, false ) );
+            var detalhe = await Aberta<ProdutoDetalhesView>();
+            var botoes = Descendentes( detalhe ).OfType<Button>().ToList();
+            await AmbienteDeTeste.NaUi( () => { botoes.Single( b => b.Text == "+" ).SendClicked(); botoes.Single( b => b.Text == "+" ).SendClicked(); } );
+            Assert.True( await AmbienteDeTeste.Espere( () => Descendentes( detalhe ).OfType<Editor>().Single().Text == "2" ) );
+            await AmbienteDeTeste.NaUi( () => botoes.Single( b => b.Text == "Adicionar" ).SendClicked() );
+            Assert.Equal( 2m, noCarrinho );
+
+            await AmbienteDeTeste.NaUi( () => { _ = UtilProduto.Instancia.GetCustoAdicionalParaTarefa( new List<ProdutoCustoAdicional>() ); } );
+            var custos = await Aberta<PesquisaCustoAdicionalView>();
+            Assert.True( await AmbienteDeTeste.Espere( () => custos.ViewModel.itensView.Count > 0 ), AmbienteDeTeste.Excessoes() );
+            var linha = custos.ViewModel.itensView.First();
+            await AmbienteDeTeste.NaUi( () => linha.TrateCheck.Execute( null ) );
+            var celula = (ViewCell)Descendentes( custos ).OfType<ListView>().Single().ItemTemplate.CreateContent();
+            celula.BindingContext = linha;
+            Assert.Contains( Descendentes( celula.View ).OfType<Label>(), l => l.Text == FontAwesome.FACheckSquare );
         }
     }
 }
