@@ -6,6 +6,12 @@ using CydaTro;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
 using CydaTro.WebServiceSoap;
+using QuaroTro.Telas.Models;
+using QuaroTro.Telas.ViewModels;
+using QuaroTro.Telas.ViewModels.Clientes;
+using QuaroTro.Telas.Views.Cliente;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
 using Xunit;
 
 namespace QuaroTro.Tests
@@ -145,6 +151,62 @@ namespace QuaroTro.Tests
             var baixado = Assert.Single( Servico.ObtenhaAnexosCliente( Servico.ObtenhaCliente( 1L ).CodigoInterno, Enumeradores.FiltroAnexoCliente.Todos ) );
             var r = await WebServiceCliente.FacaDownloadAnexo( baixado, "copia" );
             Assert.Equal( "conteúdo do anexo", File.ReadAllText( r.Arquivo ) );
+        }
+    }
+
+    // Jobs 47, 51, 52 on the client screens: the detail's "Sincronizar" brings the client from the server, the notes'
+    // search shows its "Minhas / De outros" filter, a download started on the attachments' list stops its spinner.
+    public class ClienteTelaTests : TesteNaTela
+    {
+        private static ServicoDeCliente Servico => ServicoDeCliente.ObtenhaServico();
+
+        [Fact]
+        public async Task SincronizarTrazOClienteDoServidor()
+        {
+            var noServidor = banco.Obtenha<CydaTro.Velnevia_WebService.ClienteApp>( 1 );
+            noServidor.Nome = "Padaria Central Nova";
+            banco.Salve( noServidor, 1 );
+
+            var tela = await Abra<ClienteShowViewModel, ClienteShowView>( Servico.ObtenhaCliente( 1L ), false );
+            await AmbienteDeTeste.NaUi( () => Descendentes( tela ).OfType<Button>().Single( b => b.Text == "Sincronizar" ).SendClicked() );
+
+            Assert.True( await Alertou( "o download pode demorar" ) );
+            Assert.True( await AmbienteDeTeste.Espere( () => Servico.ObtenhaCliente( 1L ).Nome == "Padaria Central Nova" ), AmbienteDeTeste.Excessoes() );
+        }
+
+        [Fact]
+        public async Task PesquisaDeAnotacoesMostraOFiltro()
+        {
+            var tela = await Abra<ClienteAnotacoesPesquisaViewModel, ClienteAnotacoesPesquisaView>( Servico.ObtenhaCliente( 1L ) );
+            var minhas = Descendentes( tela ).OfType<Button>().Single( b => b.Text == "Minhas" );
+            Assert.True( await AmbienteDeTeste.Espere( () => ((VisualElement)minhas.Parent).IsVisible ) );
+        }
+
+        [Fact]
+        public async Task DownloadDoAnexoParaOSpinner()
+        {
+            var arquivo = Path.Combine( UtilDiretorio.DiretorioRaiz, "orcamento.txt" );
+            File.WriteAllText( arquivo, "conteúdo do anexo" );
+            var anexo = new AnexoCliente( 0, Servico.ObtenhaCliente( 1L ).CodigoInterno, 1, DateTime.Now, "", arquivo, 101, ".txt", false, true );
+            anexo.Codigo = Servico.SalveAnexoCliente( anexo );
+            await WebServiceCliente.SalveAnexoClienteAsync( anexo, true );
+            Servico.ExcluaCliente( 1 );
+            await WebServiceCliente.CarregueCliente( 1, true );
+
+            // The events as the Android start hands them on once a user is logged in (UtilAmbienteAndroid).
+            QuaroTro.Util.Eventos.Instancia.Inicie();
+            var tela = await Abra<ClienteAnexosViewModel, ClienteAnexosView>( Servico.ObtenhaCliente( 1L ) );
+            var vm = (ClienteAnexosViewModel)tela.BindingContext;
+            CelulaGenericaViewModel celula = null;
+            Assert.True( await AmbienteDeTeste.Espere( () => (celula = vm.itensAnexos.FirstOrDefault()) != null ), AmbienteDeTeste.Excessoes() );
+            // A finger on the row, then "Fazer download" in its menu (the file is not on the phone since the client came down again).
+            await AmbienteDeTeste.NaUi( () => Descendentes( tela ).OfType<ListView>().First().SelectedItem = celula );
+            TapGestureRecognizer toque = null;
+            Assert.True( await AmbienteDeTeste.Espere( () => (toque = PopupNavigation.Instance.PopupStack.ToList().SelectMany( Descendentes ).OfType<View>().SelectMany( v => v.GestureRecognizers )
+                .OfType<TapGestureRecognizer>().FirstOrDefault( t => (t.CommandParameter as ItemPopup)?.Titulo == "Fazer download" )) != null ) );
+            await AmbienteDeTeste.NaUi( () => toque.Command.Execute( toque.CommandParameter ) );
+
+            Assert.True( await AmbienteDeTeste.Espere( () => celula.Indicador == Enumeradores.IndicadorCellView.Nenhum && !celula.ShowProgressao ), AmbienteDeTeste.Excessoes() );
         }
     }
 }

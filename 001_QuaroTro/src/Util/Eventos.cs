@@ -1,6 +1,10 @@
 using CydaTro.Objetos;
 using QuaroTro.EnumForms;
 using QuaroTro.Telas.ViewModels;
+using QuaroTro.Telas.ViewModels.Agenda;
+using QuaroTro.Telas.ViewModels.Clientes;
+using QuaroTro.Telas.ViewModels.Equipamento;
+using QuaroTro.Telas.ViewModels.Produto;
 using QuaroTro.Telas.ViewModels.Conversa;
 using QuaroTro.Telas.ViewModels.Notificacoes;
 using QuaroTro.Telas.Views.Conversa;
@@ -40,6 +44,8 @@ namespace QuaroTro.Util
             CentralDeEventos.OnSolicitacaoLocalizacao += TrateSolicitacaoLocalizacao;
             CentralDeEventos.OnPercentual -= TratePercentual;
             CentralDeEventos.OnPercentual += TratePercentual;
+            CentralDeEventos.OnAlteracaoUpDownload -= TrateAlteracaoUpDownload;
+            CentralDeEventos.OnAlteracaoUpDownload += TrateAlteracaoUpDownload;
             CentralDeEventos.OnMsgPrivadaRecebida -= TrateMsgPrivadaRecebida;
             CentralDeEventos.OnMsgPrivadaRecebida += TrateMsgPrivadaRecebida;
             CentralDeEventos.OnMsgGrupoRecebida -= TrateMsgGrupoRecebida;
@@ -90,6 +96,16 @@ namespace QuaroTro.Util
         private void TratePercentual(string Percentual)
         {
             VelneviaNavegacao.AltereTextoBusy(Percentual);
+        }
+
+        private void TrateAlteracaoUpDownload(int CodigoInterno, Enumeradores.StatusUpDownload Status)
+        {
+            var S = new StatusUpDownload { Chave = CodigoInterno, Status = Status };
+            TarefaAnexosViewModel.EventoUpDownload?.Execute(S);
+            FaturaAnexosViewModel.EventoUpDownload?.Execute(S);
+            ClienteAnexosViewModel.EventoUpDownload?.Execute(S);
+            EquipamentoAnexoViewModel.EventoUpDownload?.Execute(S);
+            ProdutoDetalhesAnexosViewModel.EventoUpDownload?.Execute(S);
         }
 
         private void TrateMsgPrivadaRecebida(MensagemPrivada Msg)
