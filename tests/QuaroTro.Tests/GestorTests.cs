@@ -9,6 +9,8 @@ using CydaTro.ObjetosJSON;
 using CydaTro.Servicos;
 using CydaTro.Velnevia_WebService;
 using CydaTro.WebServiceSoap;
+using QuaroTro.Telas.Views.Agenda;
+using QuaroTro.Util;
 using Xunit;
 
 namespace QuaroTro.Tests
@@ -76,6 +78,19 @@ namespace QuaroTro.Tests
             Assert.Empty( await WebServiceTarefa.EditeTarefaAppGestorAsync( codigo, tarefa.CodigoInterno, 102, amanha, 2, 1, 1, "Trocar filtro e correia", custos, Guid.Empty ) );
             await RecebaAlteracoes();
             Assert.Equal( "Trocar filtro e correia", ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( codigo ).Orientacao );
+        }
+    }
+
+    // Job 43 on the form: "Valores" of a new task for a collaborator (no costs chosen yet) opens the costs screen.
+    public class NovaTarefaGestorTelaTests : TesteNaTela
+    {
+        [Fact]
+        public async Task ValoresDaNovaTarefaAbremOsCustos()
+        {
+            await AmbienteDeTeste.NaUi( () => { _ = UtilTarefa.Instancia.NovaTarefaByGestor( 101 ); } );
+            var form = await Aberta<NovaTarefaGestorView>();
+            await AmbienteDeTeste.NaUi( () => form.ViewModel.EscolhaCustos.Execute( null ) );
+            await Aberta<TarefaCustosView>();
         }
     }
 }
