@@ -81,6 +81,24 @@ namespace QuaroTro.Tests
 
         protected static IEnumerable<Element> Descendentes( Element e ) =>
             ((IElementController)e).LogicalChildren.SelectMany( f => new[] { f }.Concat( Descendentes( f ) ) );
+
+        /// <summary>"Galeria" in the camera-or-gallery popup, a picture the phone hands over, and "Salvar" in the photo editor.</summary>
+        protected async Task EscolhaFotoNaGaleria()
+        {
+            TapGestureRecognizer toque = null;
+            Assert.True( await AmbienteDeTeste.Espere( () => (toque = Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.ToList().SelectMany( Descendentes ).OfType<View>().SelectMany( v => v.GestureRecognizers )
+                .OfType<TapGestureRecognizer>().FirstOrDefault( t => (t.CommandParameter as ItemPopup)?.Titulo == "Galeria" )) != null ) );
+            var arquivo = System.IO.Path.Combine( pasta, "foto.png" );
+            using( var bmp = new SkiaSharp.SKBitmap( 8, 8 ) )
+            using( var png = System.IO.File.Create( arquivo ) )
+                SkiaSharp.SKImage.FromBitmap( bmp ).Encode( SkiaSharp.SKEncodedImageFormat.Png, 100 ).SaveTo( png );
+            Pacotes.Telefone.EntregueFoto( arquivo );
+            await AmbienteDeTeste.NaUi( () => toque.Command.Execute( toque.CommandParameter ) );
+            FotoViewModel editor = null;
+            Assert.True( await AmbienteDeTeste.Espere( () => (editor = Application.Current.MainPage.Navigation.ModalStack.LastOrDefault()?.BindingContext as FotoViewModel)?.Salvar != null ), AmbienteDeTeste.Excessoes() );
+            Assert.True( editor.ShowBotaoSalvar, "o editor da foto não oferece Salvar" );
+            await AmbienteDeTeste.NaUi( () => editor.Salvar.Execute( null ) );
+        }
     }
 
     // Jobs 77-80 and 83: the settings screens (Configurações), opened from its list as the menu opens it.

@@ -6,7 +6,12 @@ using CydaTro;
 using CydaTro.Objetos;
 using CydaTro.Objetos.Produtos;
 using CydaTro.Servicos;
+using CydaTro.Velnevia_WebService;
 using CydaTro.WebServiceSoap;
+using QuaroTro.Telas.ViewModels.Produto;
+using QuaroTro.Telas.Views.Pesquisa;
+using QuaroTro.Telas.Views.Produto;
+using QuaroTro.Util;
 using Xunit;
 
 namespace QuaroTro.Tests
@@ -117,6 +122,35 @@ namespace QuaroTro.Tests
             Assert.Empty( Servico.GetOrcamentosExcluidosNaoSync() );
             await WebServiceProduto.CarregarAtualizarOrcamentosAsync();
             Assert.Empty( Servico.GetOrcamentosToShow().SelectMany( g => g.Value ) );
+        }
+    }
+    // Job 56: a new product saved from its screen with a photo and a category reaches the server with both.
+    public class ProdutoNovoNaTelaTests : TesteNaTela
+    {
+        [Fact]
+        public async Task ProdutoNovoSobeComFotoECategoria()
+        {
+            await AmbienteDeTeste.NaUi( () => UtilProduto.Instancia.MostreDetalhesProduto( null, ehNovoEditeProduto: true ) );
+            var vm = (ProdutoDetalhesViewModel)(await Aberta<ProdutoDetalhesView>()).BindingContext;
+            await AmbienteDeTeste.NaUi( () => vm.addCategoria.Execute( null ) );
+            await Toque( await Aberta<PesquisaGenericaView>(), "Peças" );
+            Assert.True( await AmbienteDeTeste.Espere( () => vm.txtSelCategoria == "Peças" ) );
+            await AmbienteDeTeste.NaUi( () => vm.addFoto.Execute( null ) );
+            await EscolhaFotoNaGaleria();
+            Assert.True( await AmbienteDeTeste.Espere( () => vm.ShowFoto ) );
+            await AmbienteDeTeste.NaUi( () =>
+            {
+                vm.TxtNomeProduto = "Válvula";
+                vm.Navegacao.SegundoBotao.Execute( null );
+            } );
+            Assert.True( await Alertou( "Produto salvo com sucesso" ), AmbienteDeTeste.Excessoes() );
+
+            Assert.True( await WebServiceProduto.SincronizeAssync( true ), AmbienteDeTeste.Excessoes() );
+            var local = ServicoDeProduto.Instancia.GetProdutosToShow( "válvula", false, 0 ).Single();
+            Assert.Equal( ("Peças", 1L), (local.DescricaoCategoria, local.CodigoCategoria) );
+            var noServidor = banco.Liste<ProdutoApp>().First( p => p.Nome == "Válvula" );
+            Assert.Equal( ("Peças", local.UrlImagem), (noServidor.DescricaoCategoria, noServidor.UrlImagem) );
+            Assert.NotNull( banco.ObtenhaArquivo( noServidor.UrlImagem.Substring( noServidor.UrlImagem.IndexOf( "/arquivos/" ) + 10 ) ) );
         }
     }
 }

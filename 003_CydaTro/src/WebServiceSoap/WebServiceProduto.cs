@@ -115,6 +115,10 @@ namespace CydaTro.WebServiceSoap
         {
             try
             {
+                // Reloaded so the URL saved by the upload is included in the SOAP call.
+                await UploadFotoProdutoAsync(Produto);
+                Produto = Produto.Reload();
+
                 var P = new ProdutoApp() { Codigo = Produto.Codigo, Id = Produto.Id, Nome = Produto.Nome, Descricao = Produto.Descricao, Ativo = Produto.Ativo,
                     QtdeEstoque = Produto.QtdeEstoque, DescricaoCategoria = Produto.DescricaoCategoria, ValorUnitario = Produto.ValorUnitario, UrlImagem = Produto.UrlImagem };
                 var chave = await UtilAmbiente.RecarregarAutenticacaoAsync(true);
@@ -128,6 +132,18 @@ namespace CydaTro.WebServiceSoap
             catch (Exception Excecao)
             {
                 UtilExcessao.TrateExcessao(Excecao, false);
+            }
+        }
+
+        private static async Task UploadFotoProdutoAsync(Produto produto)
+        {
+            // A photo that already has a URL is not uploaded again.
+            if (!string.IsNullOrEmpty(produto?.UrlImagem)) return;
+            var stream = await produto.FotoStreamAsync();
+            if (stream != null)
+            {
+                string urlImagem = await UtilAwsS3.UploadFileAsync(stream, Enumeradores.AnexoPara.Produto, ".png");
+                ServicoDeProduto.Instancia.AtualizeUrlProduto(produto.CodigoApp, urlImagem);
             }
         }
 

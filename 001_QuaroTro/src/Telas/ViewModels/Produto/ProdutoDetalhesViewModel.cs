@@ -672,6 +672,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
                             PathFotoThumbDetalhes = Produto.PathFotoThumbDetalhes,
                             QtdeEstoque = ValorQtdeEstoque,
                             CodigoCategoria = CodigoCategoriaEscolhida,
+                            DescricaoCategoria = Produto.DescricaoCategoria,
                             Sync = false
                         };
                         ServicoDeProduto.Instancia.SalveEditeNovoProduto(novoProduto);
