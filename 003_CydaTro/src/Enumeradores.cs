@@ -110,8 +110,8 @@ public class Enumeradores
     public enum DetalheCliente { Sobre = 0, Estatisticas, Anotacoes, NovaTarefa, Anexo };
     public enum AnexoPara { Tarefa = 1, Despesa, Cliente, VelneviaCS, Usuario, Produto, Equipamento, Desk, DeskTicket, DeskPaginaSol, RelatorioDesk, Temp, BdApp, LogIntegracao, AusenciaTarefa };
     public enum ContextoValidacaoPosicaoSafe { Rastreio = 1, SolicitacaoDePosicao };
-    public enum AcaoValidacaoPosicao { SemAcao = 0, ProcessaGeral, ProcessaApenasTarefas, Enviar, Atualizar, Desligar, RastreiaTarefas, RegistroDePonto };
-    public enum RetornoValidacaoPosicao { VelocidadeEstranha = 1, ProximoDemais, Ok, SemPosicao, ExcessaoProcessamento, Invalida };
+    public enum AcaoValidacaoPosicao { SemAcao = 0, ProcessaGeral, ProcessaApenasTarefas };
+    public enum RetornoValidacaoPosicao { VelocidadeEstranha = 1, ProximoDemais, Ok, SemPosicao, ExcessaoProcessamento };
     public enum Lembretes { NovaVersaoApp = 1, GpsInativo, CheckoutManualPendente, TarefaComPendencia, TarefaEmPausa };
     /// <summary>
     /// Nenhuma = 0, and every later column takes its position in the list as its value, so
@@ -132,7 +132,7 @@ public class Enumeradores
     public enum SignalRState { Connecting = 0, Connected, Reconnecting, Disconnected };
     public enum SyncTarefa { CadastroTarefa = 0, CheckIn, CheckOut, Visualizacao, Recebimento, Chegada, Saida };
     public enum EscolhaItem { PalavraChave = 1, GrupoDeCliente, TipoDeTarefa, Questionario, SegmentoCliente, TipoDespesa };
-    public enum AcaoByPosicaoGps { SemAcao = 0, RegistrarChegada = 1, RegistrarSaida, RegistrarCheckin, RegistrarCheckout, AbrirPorProximidadeManual, AbrirPorProximidadeAutomatico, FinalizarPorProximidadeManual, FinalizarPorProximidadeAutomatico };
+    public enum AcaoByPosicaoGps { SemAcao = 0, RegistrarChegada = 1, RegistrarSaida, RegistrarCheckin, RegistrarCheckout };
     public enum TipoAlteracao { Inclusao = 1, Alteracao, Exclusao, NaoInformado, ExclusaoValores };
     public enum ObrigacaoTipoDeTarefa { Checklist = 1, Relato, Assinatura, Fotos, KmRodado, Email };
     /// <summary>

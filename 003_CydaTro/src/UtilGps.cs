@@ -260,7 +260,7 @@ public class UtilGps
                 return -1;
 
             Location finalLocation = new Location(latFinal, longFinal);
-            return Location.CalculateDistance(latInicial, longInicial, finalLocation, DistanceUnits.Kilometers);
+            return Location.CalculateDistance(latInicial, longInicial, finalLocation, DistanceUnits.Kilometers) * 1000;
         }
         catch (Exception ex)
         {

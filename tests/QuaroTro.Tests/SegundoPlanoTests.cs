@@ -23,6 +23,7 @@ using QuaroTro.Telas.ViewModels.Agenda.Relatorio;
 using QuaroTro.Util;
 using Xamarin.Forms;
 using Xunit;
+using ZalsaTra;
 using ZalsaTra.Servico;
 
 namespace QuaroTro.Tests
@@ -150,6 +151,50 @@ namespace QuaroTro.Tests
 
             await UtilGps.ProcesseAssync( new Gps( -23.61, -46.71, 10, DateTime.Now, false, 80, "gps", true, "Operadora" ), Enumeradores.OperacaoGps.AltaPrecisao );
             Assert.True( await AmbienteDeTeste.Espere( () => { lock( publicadas ) return publicadas.Contains( "gpsdados" ); } ), AmbienteDeTeste.Excessoes() );
+        }
+
+        // The phone's GPS goes on reporting the place until the app's request for positions is done.
+        private static async Task Informe( Func<Task> pedir, double lat, double lon )
+        {
+            var pedido = pedir();
+            for( var fim = DateTime.Now.AddSeconds( 90 ); !pedido.IsCompleted && DateTime.Now < fim; await Task.WhenAny( pedido, Task.Delay( 500 ) ) )
+                Hospedeiro.EntreguePosicao( lat, lon );
+            Assert.True( pedido.IsCompleted );
+            await pedido;
+        }
+
+        // P7: a fix about 1 km from the last one the GPS gave is kept and reaches the GPS API.
+        [Fact]
+        public async Task MudancaDeUmKmRastreadaSobe()
+        {
+            await Partida();
+            await AbraApp();
+            Assert.True( await AmbienteDeTeste.Espere( () => UtilAmbienteAndroid.IniciouAmbiente ), AmbienteDeTeste.Excessoes() );
+            using( var db = new AppDb() )
+                db.Execute( "DELETE FROM tbCargaHoraria" );
+            await Informe( () => Geolocalizador.ObtenhaGeolocalizador().ObtenhaPosicaoAtualAsync(), -23.600, -46.70 );
+
+            await Informe( () => Geolocalizador.ObtenhaGeolocalizador().ObtenhaPosicaoAtualAsync(), -23.609, -46.70 );
+
+            var banco = AmbienteDeTeste.BancoDoServidor( pasta );
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Liste<GpsSoap>().Any( g => g.CodigoUsuario == 101 && Math.Abs( g.Latitude + 23.609 ) < 0.0001 ) ), AmbienteDeTeste.Excessoes() );
+        }
+
+        // P8: a tracked fix at a task with manual check-in, confirmed by the fixes the validation takes after it,
+        // registers the arrival on the phone and on the server.
+        [Fact]
+        public async Task ChegadaPeloRastreio()
+        {
+            await Partida();
+            await AbraApp();
+            Assert.True( await AmbienteDeTeste.Espere( () => UtilAmbienteAndroid.IniciouAmbiente ), AmbienteDeTeste.Excessoes() );
+            var fixo = new Gps( -23.5615, -46.6560, 5, DateTime.Now, false, 80, "gps", true, "" );
+
+            await Informe( () => UtilGpsAndroid.ProcessePosicaoSafe( fixo, Enumeradores.ContextoValidacaoPosicaoSafe.Rastreio ), fixo.Latitude, fixo.Longitude );
+
+            Assert.True( ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( 4L ).RegistrouChegada, AmbienteDeTeste.Excessoes() );
+            var banco = AmbienteDeTeste.BancoDoServidor( pasta );
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Liste<Servidor.StatusTarefa>().Any( s => s.CodigoTarefa == 4 && s.CodigoStatus == (int)Enumeradores.StatusTarefa.Chegada ) ), AmbienteDeTeste.Excessoes() );
         }
 
         // P16: the app dies while the camera of the task's photo screen is open; the next start reports the

@@ -379,14 +379,14 @@ namespace ZalsaTra
         {
             if (RetVal.MelhorPosicao != null)
             {
-                // Actions other than RastreiaTarefas and RegistroDePonto leave the position
+                // Actions other than ProcessaApenasTarefas and ProcessaGeral leave the position
                 // unprocessed.
                 switch (RetVal.Acao)
                 {
-                    case Enumeradores.AcaoValidacaoPosicao.RastreiaTarefas:
+                    case Enumeradores.AcaoValidacaoPosicao.ProcessaApenasTarefas:
                         UtilGps.ProcesseTarefas(RetVal.MelhorPosicao, UtilGpsAndroid.Operacao);
                         break;
-                    case Enumeradores.AcaoValidacaoPosicao.RegistroDePonto:
+                    case Enumeradores.AcaoValidacaoPosicao.ProcessaGeral:
                         await UtilGps.ProcesseAssync(RetVal.MelhorPosicao, UtilGpsAndroid.Operacao);
                         break;
                 }

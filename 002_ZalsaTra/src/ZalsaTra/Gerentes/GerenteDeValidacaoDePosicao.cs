@@ -23,8 +23,8 @@ namespace ZalsaTra.Gerentes
         public async Task<GpsValidado> ValideNovaPosicao(Gps NovaPosicao)
         {
             TaskCompletionSource<GpsValidado> Resultado = new TaskCompletionSource<GpsValidado>();
-            // Starts as GpsDesligado, so a null fix or an early exception reports GPS off with the
-            // action Enviar.
+            // Starts as SemPosicao, so a null fix or an early exception reports no position with the
+            // action ProcessaGeral.
             RetornoValidacaoPosicao ValidacaoGeral = RetornoValidacaoPosicao.SemPosicao;
             try
             {
@@ -40,25 +40,25 @@ namespace ZalsaTra.Gerentes
 
                         Gps PosicaoToSend = Gps == null ? NovaPosicao : Gps;
                         // A null from the vote means the majority rejected the task action, so the
-                        // action is Enviar with the raw fix.
-                        AcaoValidacaoPosicao Acao = Gps == null ? AcaoValidacaoPosicao.Enviar : AcaoValidacaoPosicao.Atualizar;
+                        // action is ProcessaGeral with the raw fix.
+                        AcaoValidacaoPosicao Acao = Gps == null ? AcaoValidacaoPosicao.ProcessaGeral : AcaoValidacaoPosicao.ProcessaApenasTarefas;
                         TrySetResultado(ref Resultado, Acao, ValidacaoGeral, PosicaoToSend);
                     }
                     else
                     {
-                        // Invalida turns GPS off; any other failed result only updates.
-                        AcaoValidacaoPosicao Acao = ValidacaoGeral == RetornoValidacaoPosicao.Invalida ? AcaoValidacaoPosicao.Desligar : AcaoValidacaoPosicao.Atualizar;
+                        // VelocidadeEstranha is dropped; any other failed result only processes tasks.
+                        AcaoValidacaoPosicao Acao = ValidacaoGeral == RetornoValidacaoPosicao.VelocidadeEstranha ? AcaoValidacaoPosicao.SemAcao : AcaoValidacaoPosicao.ProcessaApenasTarefas;
                         TrySetResultado(ref Resultado, Acao, ValidacaoGeral, NovaPosicao);
 
                     }
                 }
                 else
-                    TrySetResultado(ref Resultado, AcaoValidacaoPosicao.Enviar, ValidacaoGeral);
+                    TrySetResultado(ref Resultado, AcaoValidacaoPosicao.ProcessaGeral, ValidacaoGeral);
             }
             catch (Exception e)
             {
 
-                TrySetResultado(ref Resultado, AcaoValidacaoPosicao.Enviar, ValidacaoGeral);
+                TrySetResultado(ref Resultado, AcaoValidacaoPosicao.ProcessaGeral, ValidacaoGeral);
             }
 
             return await Resultado.Task;
@@ -100,8 +100,8 @@ namespace ZalsaTra.Gerentes
             {
                 // Open actions use the check-in radius and close actions use the check-out radius;
                 // any other action does not vote.
-                if ((TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.AbrirPorProximidadeManual) ||
-                (TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.AbrirPorProximidadeAutomatico))
+                if ((TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.RegistrarChegada) ||
+                (TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.RegistrarCheckin))
                 {
                     bool EstaNoRaio = UtilGps.EstaNoRaioDeCheckIn(GpsValidar.Latitude, GpsValidar.Longitude, TaskImpactada.Task.Latitude, TaskImpactada.Task.Longitude);
                     if (EstaNoRaio)
@@ -109,8 +109,8 @@ namespace ZalsaTra.Gerentes
                     else
                         QtdeNao++;
                 }
-                else if ((TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.FinalizarPorProximidadeAutomatico) ||
-                        (TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.FinalizarPorProximidadeManual))
+                else if ((TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.RegistrarCheckout) ||
+                        (TaskImpactada.AcaoByPosicao == AcaoByPosicaoGps.RegistrarSaida))
                 {
                     bool EstaNoRaio = UtilGps.EstaNoRaioDeCheckOut(GpsValidar.Latitude, GpsValidar.Longitude, TaskImpactada.Task.Latitude, TaskImpactada.Task.Longitude);
                     if (EstaNoRaio)
