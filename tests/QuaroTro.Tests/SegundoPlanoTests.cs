@@ -197,6 +197,36 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => banco.Liste<Servidor.StatusTarefa>().Any( s => s.CodigoTarefa == 4 && s.CodigoStatus == (int)Enumeradores.StatusTarefa.Chegada ) ), AmbienteDeTeste.Excessoes() );
         }
 
+        // P13: the broker restarts (its sessions gone); the sync timer's runs connect the app again and it subscribes
+        // its topic again, so a push there is still processed.
+        [Fact]
+        public async Task MqttAssinaDeNovoDepoisDoReinicioDoBroker()
+        {
+            await Partida();
+            await AbraApp();
+            Assert.True( await AmbienteDeTeste.Espere( () => ServiceLocator.ServiceProvider != null ) );
+            var mqtt = ServiceLocator.ServiceProvider.GetRequiredService<MqttService>();
+            var topico = UtilAmbiente.UserLogado.CodigoAdm + "-" + UtilAmbiente.UserLogado.Codigo;
+            await UtilSync.SincronizeAsync( "teste" );
+            await UtilSync.SincronizeAsync( "teste" );
+            Assert.True( await AmbienteDeTeste.Espere( () => mqtt.IsConnected ), AmbienteDeTeste.Excessoes() );
+
+            await servidor.Mqtt.StopAsync();
+            Assert.True( await AmbienteDeTeste.Espere( () => !mqtt.IsConnected ) );
+            await servidor.Mqtt.StartAsync();
+            for( var fim = DateTime.Now.AddSeconds( 30 ); !mqtt.IsConnected && DateTime.Now < fim; await Task.Delay( 200 ) )
+                await UtilSync.SincronizeAsync( "teste" );
+            Assert.True( mqtt.IsConnected, AmbienteDeTeste.Excessoes() );
+
+            var cliente = new JObject { ["Codigo"] = 52, ["Nome"] = "Oficina Leste", ["Endereco"] = "Rua E, 5", ["Latitude"] = -23.5, ["Longitude"] = -46.6, ["ListaResponsaveis"] = new JArray( 101 ),
+                ["Anexos"] = new JArray(), ["Anotacoes"] = new JArray(), ["Orcamentos"] = new JArray(), ["Contatos"] = new JArray() };
+            var push = JObject.FromObject( new NotificacaoApp( (int)Enumeradores.TipoNotificacaoRemota.Cliente, 0, (int)Enumeradores.TipoAlteracao.Inclusao, 52, 0, 0, "", cliente ) );
+            push["tipo"] = "push";
+            await servidor.Mqtt.InjectApplicationMessage( new InjectedMqttApplicationMessage( new MqttApplicationMessageBuilder().WithTopic( topico ).WithPayload( push.ToString() ).Build() ) { SenderClientId = "servidor" } );
+
+            Assert.True( await AmbienteDeTeste.Espere( () => ServicoDeCliente.ObtenhaServico().ObtenhaCliente( 52L )?.Nome == "Oficina Leste" ), AmbienteDeTeste.Excessoes() );
+        }
+
         // P16: the app dies while the camera of the task's photo screen is open; the next start reports the
         // interrupted capture to the crash service with its context, once.
         [Fact]

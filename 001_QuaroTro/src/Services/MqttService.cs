@@ -321,9 +321,8 @@ namespace QuaroTro.Services
         /// <returns></returns>
         public bool IsSubscribed(string topic)
         {
-            // This only checks the local set. The set is never cleared on disconnect, so after a
-            // reconnect to a new session a topic can be reported as subscribed when the broker no
-            // longer has it.
+            // This only checks the local set. The set is cleared on disconnect, since the session
+            // (expiry 0) ends with the connection and the broker forgets its subscriptions.
             return _subscribedTopics.Contains(topic);
         }
 
@@ -540,6 +539,7 @@ namespace QuaroTro.Services
         /// </summary>
         private async Task MqttClient_DisconnectedAsync(MqttClientDisconnectedEventArgs e)
         {
+            _subscribedTopics.Clear();
             await Task.Run(async () =>
             {
                 //Tenta reconectar no máximo uma vez a cada 30 segundos
