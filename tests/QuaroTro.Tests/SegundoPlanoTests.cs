@@ -23,6 +23,7 @@ using QuaroTro.Telas.ViewModels.Agenda.Relatorio;
 using QuaroTro.Util;
 using Xamarin.Forms;
 using Xunit;
+using ZalsaTra;
 using ZalsaTra.Servico;
 
 namespace QuaroTro.Tests
@@ -157,6 +158,80 @@ namespace QuaroTro.Tests
                 db.Execute( "DELETE FROM tbCargaHoraria" );
             await UtilGps.ProcesseAssync( new Gps( -23.61, -46.71, 10, DateTime.Now, false, 80, "gps", true, "Operadora" ), Enumeradores.OperacaoGps.AltaPrecisao );
             Assert.True( await AmbienteDeTeste.Espere( () => { lock( publicadas ) return publicadas.Contains( "gpsdados" ); } ), AmbienteDeTeste.Excessoes() );
+        }
+
+        // The phone's GPS goes on reporting the place until the app's request for positions is done.
+        private static async Task Informe( Func<Task> pedir, double lat, double lon )
+        {
+            var pedido = pedir();
+            for( var fim = DateTime.Now.AddSeconds( 90 ); !pedido.IsCompleted && DateTime.Now < fim; await Task.WhenAny( pedido, Task.Delay( 500 ) ) )
+                Hospedeiro.EntreguePosicao( lat, lon );
+            Assert.True( pedido.IsCompleted );
+            await pedido;
+        }
+
+        // P7: a fix about 1 km from the last one the GPS gave is kept and reaches the GPS API.
+        [Fact]
+        public async Task MudancaDeUmKmRastreadaSobe()
+        {
+            await Partida();
+            await AbraApp();
+            Assert.True( await AmbienteDeTeste.Espere( () => UtilAmbienteAndroid.IniciouAmbiente ), AmbienteDeTeste.Excessoes() );
+            using( var db = new AppDb() )
+                db.Execute( "DELETE FROM tbCargaHoraria" );
+            await Informe( () => Geolocalizador.ObtenhaGeolocalizador().ObtenhaPosicaoAtualAsync(), -23.600, -46.70 );
+
+            await Informe( () => Geolocalizador.ObtenhaGeolocalizador().ObtenhaPosicaoAtualAsync(), -23.609, -46.70 );
+
+            var banco = AmbienteDeTeste.BancoDoServidor( pasta );
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Liste<GpsSoap>().Any( g => g.CodigoUsuario == 101 && Math.Abs( g.Latitude + 23.609 ) < 0.0001 ) ), AmbienteDeTeste.Excessoes() );
+        }
+
+        // P8: a tracked fix at a task with manual check-in, confirmed by the fixes the validation takes after it,
+        // registers the arrival on the phone and on the server.
+        [Fact]
+        public async Task ChegadaPeloRastreio()
+        {
+            await Partida();
+            await AbraApp();
+            Assert.True( await AmbienteDeTeste.Espere( () => UtilAmbienteAndroid.IniciouAmbiente ), AmbienteDeTeste.Excessoes() );
+            var fixo = new Gps( -23.5615, -46.6560, 5, DateTime.Now, false, 80, "gps", true, "" );
+
+            await Informe( () => UtilGpsAndroid.ProcessePosicaoSafe( fixo, Enumeradores.ContextoValidacaoPosicaoSafe.Rastreio ), fixo.Latitude, fixo.Longitude );
+
+            Assert.True( ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( 4L ).RegistrouChegada, AmbienteDeTeste.Excessoes() );
+            var banco = AmbienteDeTeste.BancoDoServidor( pasta );
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Liste<Servidor.StatusTarefa>().Any( s => s.CodigoTarefa == 4 && s.CodigoStatus == (int)Enumeradores.StatusTarefa.Chegada ) ), AmbienteDeTeste.Excessoes() );
+        }
+
+        // P13: the broker restarts (its sessions gone); the sync timer's runs connect the app again and it subscribes
+        // its topic again, so a push there is still processed.
+        [Fact]
+        public async Task MqttAssinaDeNovoDepoisDoReinicioDoBroker()
+        {
+            await Partida();
+            await AbraApp();
+            Assert.True( await AmbienteDeTeste.Espere( () => ServiceLocator.ServiceProvider != null ) );
+            var mqtt = ServiceLocator.ServiceProvider.GetRequiredService<MqttService>();
+            var topico = UtilAmbiente.UserLogado.CodigoAdm + "-" + UtilAmbiente.UserLogado.Codigo;
+            await UtilSync.SincronizeAsync( "teste" );
+            await UtilSync.SincronizeAsync( "teste" );
+            Assert.True( await AmbienteDeTeste.Espere( () => mqtt.IsConnected ), AmbienteDeTeste.Excessoes() );
+
+            await servidor.Mqtt.StopAsync();
+            Assert.True( await AmbienteDeTeste.Espere( () => !mqtt.IsConnected ) );
+            await servidor.Mqtt.StartAsync();
+            for( var fim = DateTime.Now.AddSeconds( 30 ); !mqtt.IsConnected && DateTime.Now < fim; await Task.Delay( 200 ) )
+                await UtilSync.SincronizeAsync( "teste" );
+            Assert.True( mqtt.IsConnected, AmbienteDeTeste.Excessoes() );
+
+            var cliente = new JObject { ["Codigo"] = 52, ["Nome"] = "Oficina Leste", ["Endereco"] = "Rua E, 5", ["Latitude"] = -23.5, ["Longitude"] = -46.6, ["ListaResponsaveis"] = new JArray( 101 ),
+                ["Anexos"] = new JArray(), ["Anotacoes"] = new JArray(), ["Orcamentos"] = new JArray(), ["Contatos"] = new JArray() };
+            var push = JObject.FromObject( new NotificacaoApp( (int)Enumeradores.TipoNotificacaoRemota.Cliente, 0, (int)Enumeradores.TipoAlteracao.Inclusao, 52, 0, 0, "", cliente ) );
+            push["tipo"] = "push";
+            await servidor.Mqtt.InjectApplicationMessage( new InjectedMqttApplicationMessage( new MqttApplicationMessageBuilder().WithTopic( topico ).WithPayload( push.ToString() ).Build() ) { SenderClientId = "servidor" } );
+
+            Assert.True( await AmbienteDeTeste.Espere( () => ServicoDeCliente.ObtenhaServico().ObtenhaCliente( 52L )?.Nome == "Oficina Leste" ), AmbienteDeTeste.Excessoes() );
         }
 
         // P16: the app dies while the camera of the task's photo screen is open; the next start reports the
