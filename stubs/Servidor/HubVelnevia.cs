@@ -156,6 +156,7 @@ namespace Servidor
             catch( IOException )
             {
             }
+            var caiu = DateTime.Now;
             lock( trava )
             {
                 if( c.Fluxo != fluxo || !conexoes.ContainsKey( c.Id ) )
@@ -163,7 +164,7 @@ namespace Servidor
                     return;
                 }
                 c.Fluxo = null;
-                c.Caiu = DateTime.Now;
+                c.Caiu = caiu;
             }
             // A stream that fell and is not taken again by a reconnect within the disconnect timeout ends the connection.
             _ = Task.Delay( TempoParaDesconectar ).ContinueWith( _ =>
@@ -171,7 +172,7 @@ namespace Servidor
                 bool fim;
                 lock( trava )
                 {
-                    fim = c.Fluxo == null && c.Caiu != null && DateTime.Now - c.Caiu.Value >= TempoParaDesconectar;
+                    fim = c.Fluxo == null && c.Caiu == caiu;
                 }
                 if( fim )
                 {
