@@ -4,13 +4,18 @@ using System.Threading.Tasks;
 using CydaTro;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
+using CydaTro.SignalR;
+using Microsoft.AspNet.SignalR.Client;
 using Newtonsoft.Json;
+using QuaroTro.EnumForms;
+using QuaroTro.Telas.Models;
+using QuaroTro.Telas.ViewModels.Conversa;
 using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // Jobs 68-69 (chat, notifications) through the services the chat and notification screens call
-    // (their view models are not in the build yet). The chat's SignalR hub is not served here.
+    // Jobs 68-69 (chat, notifications) through the services the chat and notification screens call, and
+    // the chat over the server's SignalR hub.
     public class ComunicacaoTests : TesteComLogin
     {
         // Job 68: the user's groups came with the login; a message received counts as unread until the
@@ -33,6 +38,57 @@ namespace QuaroTro.Tests
             enviada.CodigoInterno = mensagens.SalveMsgPrivada( enviada );
             Assert.Equal( 0, await mensagens.EnvieMsgPrivadaAsync( enviada ) );
             Assert.Contains( mensagens.ObtenhaHistoricoMsg( 102, 0, 10 ), m => m.CodigoInterno == enviada.CodigoInterno && m.ErroNoEnvio );
+        }
+
+        // Job 68 over the hub: the app connects; the other user's device (a hub connection with the gestor's
+        // login) shows on line; the conversation refuses an empty message, sends a typed one, which reaches
+        // the other device and is kept by the server, and gets its receipt back; the answer is received.
+        [Fact]
+        public async Task ConversaPeloHubComOutroAparelho()
+        {
+            AmbienteDeTeste.InicieForms();
+            var gestor = banco.ObtenhaConta( 102 );
+            gestor.Token = "token-do-gestor";
+            banco.Atualize( gestor );
+            var idAppGestor = "102;token-do-gestor";
+            var recebidas = new System.Collections.Concurrent.ConcurrentQueue<object[]>();
+            var entregues = new System.Collections.Concurrent.ConcurrentQueue<long>();
+            using var outroAparelho = new HubConnection( servidor.Url + "/" );
+            var hub = outroAparelho.CreateHubProxy( "VelneviaHub" );
+            hub.On<object[]>( "onMsgTextoPrivada", recebidas.Enqueue );
+            hub.On<long, int>( "onMensagemPrivadaEntregueDestino", ( codigo, interno ) => entregues.Enqueue( codigo ) );
+            try
+            {
+                Assert.True( await SignalRCliente.ConecteAsync() );
+                await outroAparelho.Start();
+                Assert.True( await hub.Invoke<bool>( "ReconecteDevice", idAppGestor, 102L, 1, "outro", DateTime.Now, "", "1.0", 1 ) );
+                Assert.True( await AmbienteDeTeste.Espere( () => ServicoDeUsuario.ObtenhaServico().ObtenhaUsuario( 102 ).OnLine ) );
+
+                var conversa = new ConversaViewModel( new CelulaContatoViewModel { TipoContato = EnumTipoContato.Usuario, Contato = ServicoDeUsuario.ObtenhaServico().ObtenhaUsuario( 102 ) } );
+                await AmbienteDeTeste.NaUi( () => { conversa.MensagemUsuario = "  "; conversa.EnviarMensagem.Execute( null ); } );
+                Assert.Empty( ServicoDeMensagemPrivada.ObtenhaServico().ObtenhaHistoricoMsg( 102, 0, 10 ) );
+                await AmbienteDeTeste.NaUi( () => { conversa.MensagemUsuario = "Chego às 15h"; conversa.EnviarMensagem.Execute( null ); } );
+
+                Assert.True( await AmbienteDeTeste.Espere( () => !recebidas.IsEmpty ) );
+                recebidas.TryPeek( out var buffer );
+                Assert.Equal( "Chego às 15h", (string)buffer[4] );
+                Assert.Equal( 101L, Convert.ToInt64( buffer[2] ) );
+                var codigo = Convert.ToInt64( buffer[0] );
+                var noServidor = banco.Liste( "MsgPvtApp" ).Single( m => (long)m["CodigoMsg"] == codigo );
+                Assert.Equal( "Chego às 15h", (string)noServidor["Msg"] );
+                Assert.Equal( 102L, (long)noServidor["CodigoPara"] );
+
+                await hub.Invoke( "NotifiqueMensagemTextoPrivadaEntregue", idAppGestor, 101L, codigo, Convert.ToInt32( buffer[1] ), DateTime.Now );
+                Assert.True( await AmbienteDeTeste.Espere( () => ServicoDeMensagemPrivada.ObtenhaServico().ObtenhaHistoricoMsg( 102, 0, 10 ).Any( m => m.CodigoAbs == codigo && m.EntregueDestino ) ) );
+
+                var resposta = await hub.Invoke<long>( "EnvieMensagemTextoPrivada", idAppGestor, 7, 102L, 101L, "Bruno Gestor", "Ana Técnica", DateTime.Now, "Combinado" );
+                Assert.True( await AmbienteDeTeste.Espere( () => entregues.Contains( resposta ) ) );
+                Assert.Equal( 1, ServicoDeMensagemPrivada.ObtenhaServico().ObtenhaQtdeMensagensRecebidasNaoVisualizadas( 102 ) );
+            }
+            finally
+            {
+                SignalRCliente.Desconecte();
+            }
         }
 
         // Job 69: a notification kept by the app is listed with its title, counted until seen, and
