@@ -49,6 +49,7 @@ namespace Android
         #region Atividades de fora
 
         static TaskCompletionSource<string> EscolhaDeArquivo;
+        static readonly Queue<string> ArquivosGuardados = new Queue<string>();
 
         /// <summary>
         /// An intent for an activity of the app starts it, after the caller returns, as Android does.
@@ -84,16 +85,34 @@ namespace Android
         /// <summary>Waits for the file the phone picks (EntregueArquivo); null when it cancels.</summary>
         internal static Task<string> EscolhaArquivoAsync()
         {
+            var guardado = TomeArquivoGuardado();
+            if (guardado != null)
+                return Task.FromResult(guardado);
             var escolha = new TaskCompletionSource<string>(TaskCreationOptions.RunContinuationsAsynchronously);
             Interlocked.Exchange(ref EscolhaDeArquivo, escolha)?.TrySetResult(null);
             Avise("Escolha um arquivo");
             return escolha.Task;
         }
 
-        /// <summary>The file picker that is open returns this file (null: the user cancels).</summary>
+        /// <summary>
+        /// The file picker that is open returns this file (null: the user cancels); with none open, the next pick
+        /// takes it (a file picker, or the camera or gallery through TomeArquivoGuardado).
+        /// </summary>
         public static void EntregueArquivo(string caminho)
         {
-            Interlocked.Exchange(ref EscolhaDeArquivo, null)?.TrySetResult(caminho == null ? null : Path.GetFullPath(caminho));
+            var escolha = Interlocked.Exchange(ref EscolhaDeArquivo, null);
+            if (escolha != null)
+                escolha.TrySetResult(caminho == null ? null : Path.GetFullPath(caminho));
+            else if (caminho != null)
+                lock (ArquivosGuardados)
+                    ArquivosGuardados.Enqueue(Path.GetFullPath(caminho));
+        }
+
+        /// <summary>The file the phone picked before this pick opened, or null.</summary>
+        public static string TomeArquivoGuardado()
+        {
+            lock (ArquivosGuardados)
+                return ArquivosGuardados.Count > 0 ? ArquivosGuardados.Dequeue() : null;
         }
 
         #endregion

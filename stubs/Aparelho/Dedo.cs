@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Runtime.CompilerServices;
 
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -13,11 +14,12 @@ namespace Aparelho
 {
     public static class Dedo
     {
-        // Returns null when done, or what the phone says back.
+        // Returns null when done, or what the phone says back. A disabled control (button, switch, box) takes the touch
+        // and does nothing; any other disabled element lets it through to the enclosing element that handles it.
         public static string Toque(Alvo a)
         {
             var e = a.Elemento;
-            if (e is VisualElement ve && !ve.IsEnabled)
+            if (e is VisualElement ve && !ve.IsEnabled && (e is Button || e is Switch || e is CheckBox || e is RadioButton || e is InputView))
                 return "inativo";
             switch (e)
             {
@@ -50,6 +52,8 @@ namespace Aparelho
             {
                 if (c is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
                 {
+                    if (!v.IsEnabled)
+                        return "inativo";
                     foreach (var g in v.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
                         g.SendTapped(v);
                     return null;
@@ -84,7 +88,8 @@ namespace Aparelho
             return null;
         }
 
-        // Focus, the text as typed, the keyboard's action key, and focus gone, as the renderers send them.
+        // Focus, the text as typed (a picker's date or time, as its dialog sets it), the keyboard's action key, and focus
+        // gone, as the renderers send them.
         public static string Digite(Alvo a, string texto)
         {
             var e = a.Elemento;
@@ -114,10 +119,14 @@ namespace Aparelho
                     ec.Text = texto;
                     return null;
                 case TimePicker tp:
+                    Foque(tp, true);
                     Defina(tp, TimePicker.TimeProperty, TimeSpan.Parse(texto, CultureInfo.InvariantCulture));
+                    Foque(tp, false);
                     return null;
                 case DatePicker dp:
+                    Foque(dp, true);
                     Defina(dp, DatePicker.DateProperty, DateTime.Parse(texto, CultureInfo.InvariantCulture));
+                    Foque(dp, false);
                     return null;
             }
             return "não é um campo";
@@ -133,6 +142,44 @@ namespace Aparelho
                 return "não há a opção " + indice;
             Defina(pk, Picker.SelectedIndexProperty, indice);
             return null;
+        }
+
+        static readonly ConditionalWeakTable<VisualElement, Android.Views.View> _renderizadores = new ConditionalWeakTable<VisualElement, Android.Views.View>();
+
+        // A finger across the element, 600 px in 100 ms: its touches go to the nearest element, itself or enclosing, with a
+        // custom renderer the app registers (made once per element), else the swipe recognizers of the nearest that has them.
+        public static string Deslize(Alvo a, bool esquerda)
+        {
+            foreach (var ve in a.Caminho.OfType<VisualElement>())
+            {
+                if (!_renderizadores.TryGetValue(ve, out var r))
+                {
+                    r = Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(ve, Android.Hospedeiro.AtividadeCorrente);
+                    if (r == null)
+                        continue;
+                    _renderizadores.Add(ve, r);
+                }
+                long t = Environment.TickCount64;
+                float x = esquerda ? 800 : 200, passo = esquerda ? -60 : 60;
+                r.DispatchTouchEvent(new Android.Views.MotionEvent { Action = Android.Views.MotionEventActions.Down, RawX = x, RawY = 600, EventTime = t });
+                for (int i = 1; i <= 10; i++)
+                    r.DispatchTouchEvent(new Android.Views.MotionEvent { Action = Android.Views.MotionEventActions.Move, RawX = x + i * passo, RawY = 600, EventTime = t + i * 10 });
+                r.DispatchTouchEvent(new Android.Views.MotionEvent { Action = Android.Views.MotionEventActions.Up, RawX = x + 10 * passo, RawY = 600, EventTime = t + 100 });
+                return null;
+            }
+            foreach (var v in a.Caminho.OfType<View>())
+            {
+                var gestos = v.GestureRecognizers.OfType<SwipeGestureRecognizer>().ToList();
+                if (gestos.Count == 0)
+                    continue;
+                foreach (var g in gestos)
+                {
+                    ((ISwipeGestureController)g).SendSwipe(v, esquerda ? -600 : 600, 0);
+                    ((ISwipeGestureController)g).DetectSwipe(v, g.Direction);
+                }
+                return null;
+            }
+            return "nada acontece";
         }
 
         // A drawing element (the signature pad) takes strokes through its Desenhe(IEnumerable<Point>).

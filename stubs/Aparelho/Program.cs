@@ -18,6 +18,8 @@ namespace Aparelho
 
         public static void Main(string[] args)
         {
+            // The phone is set to Portuguese (Brazil), as the app's texts, amounts and dates expect.
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo("pt-BR");
             var pasta = Environment.GetEnvironmentVariable("QUAROTRO_DADOS");
             if (string.IsNullOrEmpty(pasta))
                 pasta = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".quarotro");
@@ -67,7 +69,7 @@ namespace Aparelho
                 var acao = Interprete(comando, resto);
                 if (acao == null)
                 {
-                    Escreva("? comandos: tap N, type N texto, pick N i, back, answer texto, gps lat lon, push json, boot, photo arquivo, scan texto, draw N, wait s, quit");
+                    Escreva("? comandos: tap N, type N texto, pick N i, swipe N left|right, back, answer texto, gps lat lon, push json, boot, photo arquivo, scan texto, draw N, wait s, quit");
                     continue;
                 }
                 Hospedeiro.Poste(() => Execute(acao));
@@ -95,6 +97,8 @@ namespace Aparelho
                     return () => Com(n, a => Dedo.Escolha(a, i));
                 case "draw" when temN:
                     return () => Com(n, Dedo.Desenhe);
+                case "swipe" when temN && arg.Length > 1 && (arg[1] == "left" || arg[1] == "right"):
+                    return () => Com(n, a => Dedo.Deslize(a, arg[1] == "left"));
                 case "back":
                     return Dedo.Volte;
                 case "answer" when resto.Length > 0:
@@ -107,7 +111,17 @@ namespace Aparelho
                 case "boot":
                     return () => { Hospedeiro.Boot(); return null; };
                 case "photo" when resto.Length > 0:
-                    return () => { Hospedeiro.EntregueArquivo(resto); Pacotes.Telefone.EntregueFoto(Path.GetFullPath(resto)); return null; };
+                    return () =>
+                    {
+                        if (!File.Exists(resto))
+                            return "não há o arquivo " + resto;
+                        // To the camera or gallery that waits, else to the open file picker, else to the next pick.
+                        if (Pacotes.Telefone.AguardaFoto)
+                            Pacotes.Telefone.EntregueFoto(Path.GetFullPath(resto));
+                        else
+                            Hospedeiro.EntregueArquivo(resto);
+                        return null;
+                    };
                 case "scan" when resto.Length > 0:
                     return () => { Pacotes.Telefone.EntregueLeitura(resto); return null; };
             }

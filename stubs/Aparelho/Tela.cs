@@ -293,6 +293,8 @@ namespace Aparelho
                     Percorra(vazio);
                 else if (iv.EmptyView != null)
                     Texto(Aspas(iv.EmptyView.ToString()));
+                else
+                    Linha(iv, "lista vazia");
             }
 
             var antigos = _itens.GetValue(iv, k => new Dictionary<object, View>());

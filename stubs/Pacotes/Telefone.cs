@@ -45,6 +45,9 @@ namespace Pacotes
             Fotos.Entregue(caminho);
         }
 
+        /// <summary>Whether a camera or gallery is open, waiting for the phone's photo.</summary>
+        public static bool AguardaFoto => Fotos.Aguardando;
+
         /// <summary>The text the open (or next) code scanner reads; null cancels an open one.</summary>
         public static void EntregueLeitura(string texto)
         {
@@ -129,6 +132,11 @@ namespace Pacotes
         readonly Queue<string> entregues = new Queue<string>();
         TaskCompletionSource<string> espera;
         string aviso;
+
+        public bool Aguardando
+        {
+            get { lock (Telefone.Trava) return espera != null; }
+        }
 
         public Task<string> Aguarde(string avisoDeEspera)
         {

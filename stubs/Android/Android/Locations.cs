@@ -66,11 +66,18 @@ namespace Android.Locations
 
         public bool IsProviderEnabled(string provider) => provider == GpsProvider || provider == NetworkProvider;
 
+        /// <summary>A listener that starts listening gets the fix the phone already has (the last known location) first.</summary>
         public void RequestLocationUpdates(string provider, long minTimeMs, float minDistanceM, ILocationListener listener, Looper looper)
         {
             lock (Ouvintes)
-                if (!Ouvintes.Contains(listener))
-                    Ouvintes.Add(listener);
+            {
+                if (Ouvintes.Contains(listener))
+                    return;
+                Ouvintes.Add(listener);
+            }
+            var ultima = Hospedeiro.Posicao;
+            if (ultima != null)
+                Hospedeiro.Poste(() => listener.OnLocationChanged(ultima));
         }
 
         public void RemoveUpdates(ILocationListener listener)

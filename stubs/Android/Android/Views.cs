@@ -72,20 +72,71 @@ namespace Android.Views
     public enum MotionEventActions
     {
         Down = 0,
-        Up = 1
+        Up = 1,
+        Move = 2
     }
 
     public class MotionEvent : Java.Lang.Object
     {
         public MotionEventActions Action { get; set; }
         public float RawX { get; set; }
+        public float RawY { get; set; }
+        public long EventTime { get; set; }
     }
 
+    /// <summary>
+    /// As Android's: a finger that leaves the touch slop (8 dp) scrolls; lifted, it flings when its speed over the last
+    /// 100 ms passes 50 dp/s (at most 8000), else a finger that never left the slop taps. Density 1: dp are pixels.
+    /// </summary>
     public class GestureDetector : Java.Lang.Object
     {
-        public GestureDetector(Context context, IOnGestureListener listener) { }
+        const float Folga = 8, VelocidadeMinima = 50, VelocidadeMaxima = 8000;
 
-        public bool OnTouchEvent(MotionEvent e) => false;
+        readonly IOnGestureListener Ouvinte;
+        readonly System.Collections.Generic.List<MotionEvent> Movimento = new System.Collections.Generic.List<MotionEvent>();
+        MotionEvent Toque;
+        bool NaFolga;
+
+        public GestureDetector(Context context, IOnGestureListener listener) { Ouvinte = listener; }
+
+        public bool OnTouchEvent(MotionEvent e)
+        {
+            if (e.Action == MotionEventActions.Down)
+                Movimento.Clear();
+            Movimento.Add(e);
+            switch (e.Action)
+            {
+                case MotionEventActions.Down:
+                    Toque = e;
+                    NaFolga = true;
+                    return Ouvinte.OnDown(e);
+                case MotionEventActions.Move:
+                    if (Toque == null)
+                        return false;
+                    if (NaFolga && Math.Abs(e.RawX - Toque.RawX) <= Folga && Math.Abs(e.RawY - Toque.RawY) <= Folga)
+                        return false;
+                    NaFolga = false;
+                    var anterior = Movimento.Count > 1 ? Movimento[Movimento.Count - 2] : Toque;
+                    return Ouvinte.OnScroll(Toque, e, anterior.RawX - e.RawX, anterior.RawY - e.RawY);
+                case MotionEventActions.Up:
+                    var tratou = false;
+                    if (Toque != null && NaFolga)
+                        tratou = Ouvinte.OnSingleTapUp(e);
+                    else if (Toque != null)
+                    {
+                        var inicio = Movimento.Find(m => m.EventTime >= e.EventTime - 100);
+                        var tempo = (e.EventTime - inicio.EventTime) / 1000f;
+                        float vx = tempo > 0 ? Limite((e.RawX - inicio.RawX) / tempo) : 0, vy = tempo > 0 ? Limite((e.RawY - inicio.RawY) / tempo) : 0;
+                        if (Math.Abs(vx) > VelocidadeMinima || Math.Abs(vy) > VelocidadeMinima)
+                            tratou = Ouvinte.OnFling(Toque, e, vx, vy);
+                    }
+                    Movimento.Clear();
+                    return tratou;
+            }
+            return false;
+        }
+
+        static float Limite(float v) => Math.Max(-VelocidadeMaxima, Math.Min(VelocidadeMaxima, v));
 
         public interface IOnGestureListener
         {

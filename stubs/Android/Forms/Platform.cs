@@ -1,7 +1,10 @@
 // Stand-in for Xamarin.Forms.Platform.Android (the platform assembly of Xamarin.Forms): the Forms
-// activity and the renderer bases. No renderer is made here; Forms runs without one.
+// activity and the renderer bases. Forms runs without renderers; only a custom renderer the app registers
+// (ExportRenderer) is made, for an element the phone touches (Platform.CreateRendererWithContext).
 using System;
 using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
 using Android.Content;
 using Android.Widget;
 
@@ -52,6 +55,8 @@ namespace Xamarin.Forms.Platform.Android
         public TView Element { get; private set; }
         public TNativeView Control { get; }
 
+        public void SetElement(TView element) => OnElementChanged(new ElementChangedEventArgs<TView>(Element, element));
+
         protected virtual void OnElementChanged(ElementChangedEventArgs<TView> e)
         {
             if (e.OldElement != null)
@@ -62,6 +67,28 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         protected virtual void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e) { }
+    }
+
+    public static class Platform
+    {
+        /// <summary>
+        /// The renderer registered (ExportRenderer) for the element's type or the nearest base type, set to the element;
+        /// null when none is registered.
+        /// </summary>
+        public static global::Android.Views.View CreateRendererWithContext(VisualElement element, Context context)
+        {
+            var registrados = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(a => a.GetCustomAttributes(typeof(ExportRendererAttribute), false).Cast<ExportRendererAttribute>()).ToList();
+            for (var tipo = element.GetType(); tipo != null; tipo = tipo.BaseType)
+            {
+                var registro = registrados.FirstOrDefault(r => r.HandlerType == tipo);
+                if (registro == null)
+                    continue;
+                var renderizador = (global::Android.Views.View)Activator.CreateInstance(registro.TargetType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { context }, null);
+                renderizador.GetType().GetMethod("SetElement").Invoke(renderizador, new object[] { element });
+                return renderizador;
+            }
+            return null;
+        }
     }
 
     public class FormsEditText : EditText

@@ -85,13 +85,13 @@ namespace Plugin.Media
 
             public async Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options)
             {
-                var foto = await Telefone.Fotos.Aguarde("Câmera aberta");
+                var foto = Android.Hospedeiro.TomeArquivoGuardado() ?? await Telefone.Fotos.Aguarde("Câmera aberta");
                 return foto == null ? null : Traga(foto, options.Directory ?? "", options);
             }
 
             public async Task<MediaFile> PickPhotoAsync(PickMediaOptions options = null)
             {
-                var foto = await Telefone.Fotos.Aguarde("Galeria aberta");
+                var foto = Android.Hospedeiro.TomeArquivoGuardado() ?? await Telefone.Fotos.Aguarde("Galeria aberta");
                 return foto == null ? null : Traga(foto, "temp", options ?? new PickMediaOptions());
             }
 

@@ -6,6 +6,7 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(VelneviaListSwipe), typeof(ZalsaTra.CustomRender.VelneviaListSwipeRenderer))]
 namespace ZalsaTra.CustomRender
 {
     /// <summary>
