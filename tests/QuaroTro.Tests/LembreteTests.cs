@@ -108,7 +108,7 @@ namespace QuaroTro.Tests
     }
 
     // Job 88: the explanation the app opens when it can't get a position ("Me explique melhor"); "Entendi"
-    // keeps the answer and closes it.
+    // or "Não entendi" keeps the answer and closes it.
     public class ExplicacaoTests : TesteNaTela
     {
         [Fact]
@@ -127,6 +127,22 @@ namespace QuaroTro.Tests
                 var resposta = Assert.Single( db.Query<CydaTro.Objetos.ExplicacaoApp>( "select * from tbExplicacaoApp" ) );
                 Assert.Equal( (Enumeradores.ExplicacaoApp.PosicaoNaoDeterminada, true), (resposta.Explicacao, resposta.Entendeu) );
             }
+        }
+
+        // "Não entendi" tapped on the page: the alert answered, the page closes and the answer is kept.
+        [Fact]
+        public async Task NaoEntendiTocadoGuardaARespostaEFecha()
+        {
+            UtilDisplayAlert.ShowAlertSemPosicao();
+            ExplicacaoPage pagina = null;
+            Assert.True( await AmbienteDeTeste.Espere( () => (pagina = Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as ExplicacaoPage) != null ) );
+
+            await AmbienteDeTeste.NaUi( () => Descendentes( pagina ).OfType<Button>().Single( b => b.Text == "Não entendi" ).SendClicked() );
+
+            Assert.True( await Alertou( "registramos que você não entendeu" ) );
+            Assert.True( await AmbienteDeTeste.Espere( () => !Application.Current.MainPage.Navigation.ModalStack.Contains( pagina ) ) );
+            using( var db = new AppDb() )
+                Assert.True( await AmbienteDeTeste.Espere( () => db.Query<CydaTro.Objetos.ExplicacaoApp>( "select * from tbExplicacaoApp where Entendeu = 0" ).Count == 1 ) );
         }
     }
 }
