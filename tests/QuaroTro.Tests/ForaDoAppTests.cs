@@ -175,4 +175,23 @@ namespace QuaroTro.Tests
             await Abriu( "Abrir: android.settings.REQUEST_IGNORE_BATTERY_OPTIMIZATIONS package:app.velnevia" );
         }
     }
+
+    // Job 71 / P15: a new version announced by push is shown at the next start (AmbienteForms.NotifiqueNovaVersaoApp,
+    // as App starts it) with the days left of the running one; "Atualizar" opens the store.
+    public class NovaVersaoTests : TesteForaDoApp
+    {
+        [Fact]
+        public async Task NovaVersaoMostraAExpiracaoEAbreALoja()
+        {
+            var aviso = new CydaTro.ObjetosJSON.NotificacaoApp( (int)Enumeradores.TipoNotificacaoRemota.NovaVersao, 0, 0, UtilAmbiente.NumeroCompilacao + 1, 0, 0, ((int)UtilAmbiente.SistemaOperacional).ToString(), null );
+            await UtilNotificacaoRemota.ProcessaDadosDoServidorAsync( new List<string> { Newtonsoft.Json.JsonConvert.SerializeObject( aviso ) }, "SNS" );
+
+            QuaroTro.Util.AmbienteForms.Instancia.NotifiqueNovaVersaoApp();
+            var tela = await Aberta<QuaroTro.Telas.Views.Lembrete.NovaVersaoAppView>();
+            Assert.True( await AmbienteDeTeste.Espere( () => Descendentes( tela ).OfType<Label>().Any( l => l.Text == "Esta versão expira em 15 dias" ) ), AmbienteDeTeste.Excessoes() );
+
+            await AmbienteDeTeste.NaUi( () => Descendentes( tela ).OfType<Button>().Single( b => b.Text == "Atualizar" ).SendClicked() );
+            await Abriu( "Abrir: https://play.google.com/store/apps/details?id=app.velnevia" );
+        }
+    }
 }
