@@ -5,6 +5,7 @@ using CydaTro;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
 using Newtonsoft.Json;
+using Xamarin.Forms;
 using Xunit;
 
 namespace QuaroTro.Tests
@@ -53,6 +54,33 @@ namespace QuaroTro.Tests
 
             servico.DeleteNotificacao( tarefa.CodigoTarefa, Enumeradores.NotificacaoMobile.NovaTarefa );
             Assert.Empty( servico.ObtenhaNotificacoesToShow( 0 ).SelectMany( g => g.Value ) );
+        }
+    }
+
+    // Job 68 on its screens: the menu's "Conversas" (for a user who may see the chat) opens the contacts, and a
+    // contact tapped opens its conversation.
+    public class ConversaTelaTests : TesteNaTela
+    {
+        [Fact]
+        public async Task ConversasDoMenuAbremAConversaDoContato()
+        {
+            // The menu the start after a login caches (App.InicieApp), opened as the home's "Menu" opens it.
+            await AmbienteDeTeste.NaUi( () => QuaroTro.Util.GerenciadorDeCache.Paginas.AdicionePaginasPrincipais() );
+            await AmbienteDeTeste.NaUi( () => QuaroTro.Util.VelneviaNavegacao.Push<QuaroTro.Telas.ViewModels.MenuPrincipalViewModel, QuaroTro.Telas.Views.MenuPrincipalPage>( false ) );
+            Xamarin.Forms.Button conversas = null;
+            Assert.True( await AmbienteDeTeste.Espere( () => (conversas = Application.Current.MainPage.Navigation.ModalStack.OfType<QuaroTro.Telas.Views.MenuPrincipalPage>().SelectMany( Descendentes )
+                .OfType<Xamarin.Forms.Button>().FirstOrDefault( b => b.Text == "Conversas" && b.IsVisible )) != null ) );
+            await AmbienteDeTeste.NaUi( () => conversas.SendClicked() );
+
+            QuaroTro.Telas.Views.Conversa.ContatosView contatos = null;
+            Assert.True( await AmbienteDeTeste.Espere( () => (contatos = Descendentes( Application.Current.MainPage ).OfType<QuaroTro.Telas.Views.Conversa.ContatosView>().FirstOrDefault()) != null ) );
+            var lista = Descendentes( contatos ).OfType<Xamarin.Forms.ListView>().Single();
+            QuaroTro.Telas.Models.CelulaContatoViewModel bruno = null;
+            Assert.True( await AmbienteDeTeste.Espere( () => (bruno = lista.ItemsSource?.Cast<QuaroTro.Telas.Models.CelulaContatoViewModel>().ToList().FirstOrDefault( c => c.NomeContato == "Bruno Gestor" )) != null ) );
+            await AmbienteDeTeste.NaUi( () => lista.SelectedItem = bruno );
+
+            var conversa = await Aberta<QuaroTro.Telas.Views.Conversa.ConversaView>();
+            Assert.Same( bruno, ((QuaroTro.Telas.ViewModels.Conversa.ConversaViewModel)conversa.BindingContext).CelulaContato );
         }
     }
 }

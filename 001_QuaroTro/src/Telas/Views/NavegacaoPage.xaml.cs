@@ -13,6 +13,16 @@ namespace QuaroTro.Telas.Views
         }
 
         /// <summary>
+        /// The navigation view model knows the page that shows it.
+        /// </summary>
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            if (BindingContext is NavegacaoViewModel navegacao)
+                navegacao.Page = this;
+        }
+
+        /// <summary>
         /// The back key does what the bar's back button does.
         /// </summary>
         protected override bool OnBackButtonPressed()
