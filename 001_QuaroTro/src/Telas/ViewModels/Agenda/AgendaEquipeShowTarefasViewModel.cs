@@ -119,7 +119,9 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
         private async Task CommandRefreshAsync()
         {
-           await RefreshTarefasAsync();
+            // A lista ligada ao IsBusy pede o refresh enquanto carrega: só recarrega se estiver livre
+            if (!IsBusy)
+                await RefreshTarefasAsync();
         }
 
         public void Reload(Enumeradores.Reload r, object o)

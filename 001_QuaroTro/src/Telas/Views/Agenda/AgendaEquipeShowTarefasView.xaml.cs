@@ -1,5 +1,6 @@
 using QuaroTro.Telas.Models;
 using QuaroTro.Telas.ViewModels.Agenda;
+using QuaroTro.Util;
 
 using System;
 using System.Linq;
@@ -34,19 +35,22 @@ namespace QuaroTro.Telas.Views.Agenda
             if (string.IsNullOrEmpty(ent1.Text))
                 ViewModel?.Pesquise("");
         }
-        private void ListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        private void VelneviaListSwipe_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (e.SelectedItem != null)
+            if (e.CurrentSelection?.FirstOrDefault() != null)
             {
                 // Selections of any other type are ignored but still cleared.
-                if (e.SelectedItem is CelulaTarefaViewModel celulaTarefaViewModel)
+                if (e.CurrentSelection.FirstOrDefault() is CelulaTarefaViewModel celulaTarefaViewModel)
                 {
                     ViewModel?.TrateItemEscolhido(celulaTarefaViewModel);
                 }
-                ((ListView)sender).SelectedItem = null;
+                ((CollectionView)sender).SelectedItem = null;
             }
         }
-        private void ListView_ItemAppearing(object sender, ItemVisibilityEventArgs e)
+        /// <summary>
+        /// Pages when the last task comes into view (RemainingItemsThreshold 0).
+        /// </summary>
+        private void VelneviaListSwipe_RemainingItemsThresholdReached(object sender, EventArgs e)
         {
             try
             {
@@ -55,17 +59,27 @@ namespace QuaroTro.Telas.Views.Agenda
                 if (ViewModel.IsBusy || ViewModel.itens.Count == 0)
                     return;
 
-                var view = e.Item as CelulaTarefaViewModel;
-
-                // Pages only when the appearing task has the same CodigoTarefa as the last item.
-                // If the last item has no Tarefa, the comparison is against null.
-                if (view.Tarefa.CodigoTarefa == ViewModel.itens.LastOrDefault()?.Tarefa?.CodigoTarefa)
-                    ViewModel.PagineAsync();
+                ViewModel.PagineAsync();
             }
             catch (Exception)
             {
 
             }
+        }
+
+        /// <summary>
+        /// Swipe navigation is ignored while the view model is busy, as in the home's agenda.
+        /// </summary>
+        private void LstAgenda_SwipeRight(object sender, EventArgs e)
+        {
+            if (ViewModel.IsBusy) return;
+            VelneviaNavegacao.SlideDireita();
+        }
+
+        private void LstAgenda_SwipeLeft(object sender, EventArgs e)
+        {
+            if (ViewModel.IsBusy) return;
+            VelneviaNavegacao.SlideEsquerda();
         }
     }
 }
