@@ -34,8 +34,10 @@ namespace QuaroTro.Tests
             await AmbienteDeTeste.NaUi( () => Application.Current.MainPage.IsPlatformEnabled = true );
             banco = AmbienteDeTeste.BancoDoServidor( pasta );
             PrepareConta( banco.ObtenhaConta( 101 ) );
-            Assert.Equal( Enumeradores.RetornoLogin.Ok, await AmbienteDeTeste.Entre( "tecnico", "senha123" ) );
+            Assert.Equal( Enumeradores.RetornoLogin.Ok, await AmbienteDeTeste.Entre( Login, "senha123" ) );
         }
+
+        protected virtual string Login => "tecnico";
 
         /// <summary>The user's account on the server as the login will find it.</summary>
         protected virtual void PrepareConta( Servidor.Conta conta )

@@ -9,8 +9,12 @@ using CydaTro.ObjetosJSON;
 using CydaTro.Servicos;
 using CydaTro.Velnevia_WebService;
 using CydaTro.WebServiceSoap;
+using QuaroTro.Telas.Componentes.Forms;
+using QuaroTro.Telas.Models;
+using QuaroTro.Telas.ViewModels.Agenda;
 using QuaroTro.Telas.Views.Agenda;
 using QuaroTro.Util;
+using Xamarin.Forms;
 using Xunit;
 
 namespace QuaroTro.Tests
@@ -66,6 +70,42 @@ namespace QuaroTro.Tests
             var form = await Aberta<NovaTarefaGestorView>();
             await AmbienteDeTeste.NaUi( () => form.ViewModel.EscolhaCustos.Execute( null ) );
             await Aberta<TarefaCustosView>();
+        }
+    }
+
+    // Jobs 41 and 42 on the manager's screens: in "Completa" a colleague's row shows the counts the phone holds (the
+    // cell as the list builds it from its template); a colleague's agenda moves a day with its list's swipe.
+    public class GestorTelaTests : TesteNaTela
+    {
+        protected override string Login => "gestor";
+
+        [Fact]
+        public async Task CompletaMostraAsContagensDoColaborador()
+        {
+            var tela = await Abra<AgendaEquipeViewModel, AgendaEquipeView>();
+            var vm = (AgendaEquipeViewModel)tela.BindingContext;
+            await AmbienteDeTeste.NaUi( () => vm.visuFull.Execute( null ) );
+            CelulaContatoViewModel ana = null;
+            Assert.True( await AmbienteDeTeste.Espere( () => (ana = vm.Users.ToList().FirstOrDefault( u => u.showResumoTarefas && u.showQtdeAberta )) != null ), AmbienteDeTeste.Excessoes() );
+
+            var celula = (ViewCell)Descendentes( tela ).OfType<ListView>().Single().ItemTemplate.CreateContent();
+            celula.BindingContext = ana;
+            var aberto = Descendentes( celula.View ).OfType<Label>().Single( l => l.Text == ana.txtQtdeTarefaAberto );
+            Assert.True( aberto.IsVisible && ((VisualElement)aberto.Parent).IsVisible );
+        }
+
+        [Fact]
+        public async Task SwipeNaAgendaDoColaboradorTrocaODia()
+        {
+            var ana = ServicoDeUsuario.ObtenhaServico().ObtenhaListaDeContatosAgendaGestor().Single( u => u.Codigo == 101 );
+            var tela = await Abra<AgendaEquipeShowTarefasViewModel, AgendaEquipeShowTarefasView>( ana );
+            var vm = (AgendaEquipeShowTarefasViewModel)tela.BindingContext;
+            var hoje = UtilString.FormataData( DateTime.Today, false, true );
+            Assert.True( await AmbienteDeTeste.Espere( () => vm.txtData == hoje && !vm.IsBusy ), vm.txtData + AmbienteDeTeste.Excessoes() );
+
+            await AmbienteDeTeste.NaUi( () => Descendentes( tela ).OfType<VelneviaListSwipe>().Single().OnSwipeLeft() );
+            var amanha = UtilString.FormataData( DateTime.Today.AddDays( 1 ), false, true );
+            Assert.True( await AmbienteDeTeste.Espere( () => vm.txtData == amanha && !vm.IsBusy ), vm.txtData + AmbienteDeTeste.Excessoes() );
         }
     }
 }
