@@ -82,18 +82,24 @@ namespace QuaroTro.Tests
         protected static IEnumerable<Element> Descendentes( Element e ) =>
             ((IElementController)e).LogicalChildren.SelectMany( f => new[] { f }.Concat( Descendentes( f ) ) );
 
-        /// <summary>"Galeria" in the camera-or-gallery popup, a picture the phone hands over, and "Salvar" in the photo editor.</summary>
-        protected async Task EscolhaFotoNaGaleria()
+        /// <summary>A finger on the item of that title in the popup on top, once it shows.</summary>
+        protected static async Task ToqueNoPopup( string titulo )
         {
             TapGestureRecognizer toque = null;
             Assert.True( await AmbienteDeTeste.Espere( () => (toque = Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.ToList().SelectMany( Descendentes ).OfType<View>().SelectMany( v => v.GestureRecognizers )
-                .OfType<TapGestureRecognizer>().FirstOrDefault( t => (t.CommandParameter as ItemPopup)?.Titulo == "Galeria" )) != null ) );
+                .OfType<TapGestureRecognizer>().FirstOrDefault( t => (t.CommandParameter as ItemPopup)?.Titulo == titulo )) != null ), titulo );
+            await AmbienteDeTeste.NaUi( () => toque.Command.Execute( toque.CommandParameter ) );
+        }
+
+        /// <summary>"Galeria" in the camera-or-gallery popup, a picture the phone hands over, and "Salvar" in the photo editor.</summary>
+        protected async Task EscolhaFotoNaGaleria()
+        {
             var arquivo = System.IO.Path.Combine( pasta, "foto.png" );
             using( var bmp = new SkiaSharp.SKBitmap( 8, 8 ) )
             using( var png = System.IO.File.Create( arquivo ) )
                 SkiaSharp.SKImage.FromBitmap( bmp ).Encode( SkiaSharp.SKEncodedImageFormat.Png, 100 ).SaveTo( png );
             Pacotes.Telefone.EntregueFoto( arquivo );
-            await AmbienteDeTeste.NaUi( () => toque.Command.Execute( toque.CommandParameter ) );
+            await ToqueNoPopup( "Galeria" );
             FotoViewModel editor = null;
             Assert.True( await AmbienteDeTeste.Espere( () => (editor = Application.Current.MainPage.Navigation.ModalStack.LastOrDefault()?.BindingContext as FotoViewModel)?.Salvar != null ), AmbienteDeTeste.Excessoes() );
             Assert.True( editor.ShowBotaoSalvar, "o editor da foto não oferece Salvar" );

@@ -5,7 +5,11 @@ using System.Threading.Tasks;
 using CydaTro;
 using CydaTro.Objetos.Equipamentos;
 using CydaTro.Servicos;
+using CydaTro.Velnevia_WebService;
 using CydaTro.WebServiceSoap;
+using QuaroTro.Telas.ViewModels.Equipamento;
+using QuaroTro.Telas.Views.Equipamento;
+using QuaroTro.Util;
 using Xunit;
 
 namespace QuaroTro.Tests
@@ -74,6 +78,35 @@ namespace QuaroTro.Tests
             var baixado = Servico.GetEquipamentoFull( codigo );
             Assert.Equal( "Freezer horizontal", baixado.Equipamento.Nome );
             Assert.Equal( 1, baixado.Equipamento.CodigoEntidadeVinculado );
+        }
+    }
+    // Job 66: a photo attached on the new-equipment screen (the editor's "Salvar") goes up with the equipment.
+    public class EquipamentoNovoNaTelaTests : TesteNaTela
+    {
+        [Fact]
+        public async Task FotoDoEquipamentoNovoSobeComEle()
+        {
+            await AmbienteDeTeste.NaUi( () => { UtilEquipamento.Intancia.NovoEquipamento(); } );
+            var vm = (NovoEquipamentoViewModel)(await Aberta<NovoEquipamentoView>()).BindingContext;
+            await AmbienteDeTeste.NaUi( () => vm.addVinculo.Execute( null ) );
+            await ToqueNoPopup( "Meus equipamentos" );
+            await AmbienteDeTeste.NaUi( () => vm.addFoto.Execute( null ) );
+            await EscolhaFotoNaGaleria();
+            Assert.True( await AmbienteDeTeste.Espere( () => vm.showFoto ) );
+            await AmbienteDeTeste.NaUi( () =>
+            {
+                vm.txtNome = "Freezer";
+                vm.txtIdentificador = "EQ00088";
+                vm.Navegacao.SegundoBotao.Execute( null );
+            } );
+            Assert.True( await Alertou( "Equipamento salvo com sucesso" ), AmbienteDeTeste.Excessoes() );
+
+            Assert.True( await WebServiceEquipamento.SincronizeAsync( true ), AmbienteDeTeste.Excessoes() );
+            var local = ServicoDeEquipamento.Instancia.GetEquipamentoByIdentificador( Identificador: "EQ00088" ).Equipamento;
+            Assert.False( string.IsNullOrEmpty( local.UrlImagem ) );
+            var noServidor = banco.Liste<EquipamentoApp>().First( e => e.Nome == "Freezer" );
+            Assert.Equal( local.UrlImagem, noServidor.UrlImagem );
+            Assert.NotNull( banco.ObtenhaArquivo( noServidor.UrlImagem.Substring( noServidor.UrlImagem.IndexOf( "/arquivos/" ) + 10 ) ) );
         }
     }
 }

@@ -550,7 +550,7 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
         private async void AdicioneFoto()
         {
             List<AppImagem> imagens =
-                await UtilPick.Instancia.PickImagem(true, true, true);
+                await UtilPick.Instancia.PickImagem(true, true, true, "Escolha uma opção", true);
 
             // Only the first picked image is used.
             if (imagens != null && imagens.Any())
