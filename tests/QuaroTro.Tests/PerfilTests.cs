@@ -8,6 +8,8 @@ using CydaTro.Servicos;
 using CydaTro.Velnevia_WebService;
 using CydaTro.WebServiceSoap;
 using Newtonsoft.Json.Linq;
+using QuaroTro.Telas.ViewModels.Perfil;
+using QuaroTro.Telas.Views.Perfil;
 using Xunit;
 
 namespace QuaroTro.Tests
@@ -114,6 +116,24 @@ namespace QuaroTro.Tests
             await WebServiceLogin.FinalizeLoginAssync( UtilAmbiente.UserLogado );
 
             Assert.Equal( 3, ServicoDeCliente.ObtenhaServico().ObtenhaClientesApresentacao( "" ).Count );
+        }
+    }
+    // Job 73: "Usar localização atual" on the base-point screen: the profile in memory (its text, "Ver no mapa") and the server take the new point.
+    public class PontoBaseNaTelaTests : TesteNaTela
+    {
+        [Fact]
+        public async Task NovoPontoBaseValeParaOPerfil()
+        {
+            typeof( ZalsaTra.UtilGpsAndroid ).GetProperty( "UltimoGpsSolicitado", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).SetValue( null, null );
+            var vm = (PerfilPontoBaseViewModel)(await Abra<PerfilPontoBaseViewModel, PerfilPontoBaseView>()).BindingContext;
+            await AmbienteDeTeste.NaUi( () => vm.TrateItem( 2 ) );
+            Assert.True( await AmbienteDeTeste.Espere( () =>
+            {
+                Android.Hospedeiro.EntreguePosicao( -23.5614, -46.6559, 17 );
+                return vm.LatitudeLongitude == "-23.5614, -46.6559";
+            } ), vm.LatitudeLongitude + AmbienteDeTeste.Excessoes() );
+            Assert.Equal( (-23.5614, -46.6559), (UtilAmbiente.UserLogado.LatitudeBase, UtilAmbiente.UserLogado.LongitudeBase) );
+            Assert.True( await AmbienteDeTeste.Espere( () => banco.Leia<UsuarioApp>( banco.ObtenhaConta( 101 ).Json ).LatitudeBase == -23.5614 ), AmbienteDeTeste.Excessoes() );
         }
     }
 }

@@ -105,6 +105,7 @@ namespace QuaroTro.Telas.ViewModels.Perfil
                 {
                     //atualiza no banco local
                     ServicoDeUsuario.ObtenhaServico().AlterePontoBaseUsuario(UtilAmbiente.UserLogado.Codigo, Gps.Latitude, Gps.Longitude);
+                    UtilAmbiente.UserLogado = ServicoDeUsuario.ObtenhaServico().ObtenhaUserLogado();
                     //atualiza no banco do server
                     ServicoDeUsuario.ObtenhaServico().AtualizePontoBaseToServer(UtilAmbiente.UserLogado.Codigo, Gps.Latitude, Gps.Longitude);
                     await UtilDisplayAlert.DisplayAlertOk("Ponto base alterado com sucesso.", false);
