@@ -60,4 +60,24 @@ namespace QuaroTro.Tests
             Assert.Contains( banco.Obtenha<TarefaApp>( 4 ).Equipamentos, e => e.Codigo == 1 );
         }
     }
+    // Job 26: equipment of the task's client picked on the task's equipment screen shows in its list at once.
+    public class TarefaEquipamentosNaTelaTests : TesteNaTela
+    {
+        [Fact]
+        public async Task EquipamentoEscolhidoApareceNaLista()
+        {
+            var tarefa = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( 4L );
+            var vm = (QuaroTro.Telas.ViewModels.Agenda.TarefaEquipamentosViewModel)(await Abra<QuaroTro.Telas.ViewModels.Agenda.TarefaEquipamentosViewModel, QuaroTro.Telas.Views.Agenda.TarefaEquipamentosView>( tarefa )).BindingContext;
+            await AmbienteDeTeste.NaUi( () => vm.AddEquipamento.Execute( null ) );
+            var picker = (QuaroTro.Telas.ViewModels.Equipamento.EquipamentoViewModel)(await Aberta<QuaroTro.Telas.Views.Equipamento.EquipamentoView>()).BindingContext;
+            CydaTro.Objetos.Equipamentos.EquipamentoFull ar = null;
+            Assert.True( await AmbienteDeTeste.Espere( () => (ar = picker.Equipamentos.ToList().Select( c => c.Objeto as CydaTro.Objetos.Equipamentos.EquipamentoFull ).FirstOrDefault( e => e?.Equipamento.Codigo == 2 )) != null ) );
+            await AmbienteDeTeste.NaUi( () => picker.ExecuteAcaoDoClique( ar ) );
+
+            Assert.True( await Alertou( "Informações salvas com sucesso" ), AmbienteDeTeste.Excessoes() );
+            Assert.True( await AmbienteDeTeste.Espere( () => vm.itensView.ToList().Any( c => (c.Objeto as CydaTro.Objetos.Equipamentos.EquipamentoFull)?.Equipamento.Codigo == 2 ) ), AmbienteDeTeste.Excessoes() );
+            Assert.True( await CydaTro.WebServiceSoap.WebServiceEquipamento.SincronizeAsync( true ), AmbienteDeTeste.Excessoes() );
+            Assert.Contains( banco.Obtenha<TarefaApp>( 4 ).Equipamentos, e => e.Codigo == 2 );
+        }
+    }
 }

@@ -542,8 +542,8 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         }
 
         /// <summary>
-        /// Asks for confirmation and then applies the move through the service. The list is not
-        /// reloaded here; only the search text is cleared.
+        /// Asks for confirmation, applies the move through the service and reloads the list, as
+        /// the remove path does; the search text is cleared.
         /// </summary>
         private async void MovimenteEquipamento(EquipamentoFull equipamento, string MensagemConfirma, Enumeradores.MovimentacaoEquipamento Acao, EquipamentoFull EquipamentoQueIraSubstituir = null)
         {
@@ -552,6 +552,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 if (await UtilDisplayAlert.DisplayAlertYesNo(MensagemConfirma))
                 {
                     ServicoDeEquipamento.Instancia.MovimenteEquipamento(Acao, equipamento.Equipamento, Tarefa, EquipamentoQueIraSubstituir?.Equipamento);
+                    this.MostreEquipamentos();
                     await UtilDisplayAlert.DisplayAlertOk("Informações salvas com sucesso", false);
                     TextoPesquisa = "";
                 }
