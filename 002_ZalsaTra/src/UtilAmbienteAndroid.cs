@@ -236,7 +236,7 @@ public static class UtilAmbienteAndroid
 
     /// <summary>
     /// Lighter startup for the service: no geolocation, events, app-start event or attachment
-    /// cleanup. IniciouAmbiente is left unchanged.
+    /// cleanup. IniciouAmbiente is left unchanged, unless a fresh process needs the app's start first.
     /// </summary>
     private static async Task InicieAmbienteAndroidService(ContextoStartAmbienteAndroid Contexto)
     {
@@ -244,6 +244,13 @@ public static class UtilAmbienteAndroid
 
         try
         {
+            // A fresh process (after a reboot) has set up neither Forms nor the database yet.
+            if (string.IsNullOrEmpty(UtilBD.ArquivoBDFull))
+            {
+                await StartXamarinForms(Application.Context);
+                InicieAmbienteAndroid(Contexto);
+            }
+
             if (!UtilAmbiente.Logado)
                 return;
 

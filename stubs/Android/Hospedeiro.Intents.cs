@@ -129,8 +129,34 @@ namespace Android
                 if (novo)
                     servico.OnCreate();
                 servico.OnStartCommand(intent, 0, Interlocked.Increment(ref Inicios));
+                if (primeiroPlano)
+                    EspereStartForeground(servico);
             });
             return intent.Componente;
+        }
+
+        /// <summary>
+        /// As from Android 8, a service started with StartForegroundService that has not called StartForeground
+        /// within 10 seconds is stopped and the app's process crashes.
+        /// </summary>
+        static void EspereStartForeground(Service servico)
+        {
+            var partida = Partida;
+            Task.Delay(10000).ContinueWith(_ => Poste(() =>
+            {
+                if (partida != Partida || servico.EmPrimeiroPlano || !ServicoRodando(servico.GetType()))
+                    return;
+                PareServico(new Intent(Application.Context, servico.GetType()));
+                Avise("Context.startForegroundService() did not then call Service.startForeground(): " + servico.GetType().Name);
+                Encerre();
+            }));
+        }
+
+        /// <summary>Whether a running service of this class called StartForeground.</summary>
+        public static bool ServicoEmPrimeiroPlano(Type tipo)
+        {
+            lock (ServicosRodando)
+                return ServicosRodando.TryGetValue(tipo, out var servico) && servico.EmPrimeiroPlano;
         }
 
         /// <summary>Whether a service of this class is running (started and not stopped).</summary>

@@ -106,8 +106,24 @@ namespace QuaroTro.Tests
 
             Hospedeiro.Boot();
 
-            Assert.True( await AmbienteDeTeste.Espere( () => Hospedeiro.ServicoRodando( typeof( BackgroundService ) ) ), AmbienteDeTeste.Excessoes() );
+            Assert.True( await AmbienteDeTeste.Espere( () => Hospedeiro.ServicoEmPrimeiroPlano( typeof( BackgroundService ) ) ), AmbienteDeTeste.Excessoes() );
             Assert.True( await AmbienteDeTeste.Espere( () => Avisado( "Notificação: Velnevia: Sincronizando em segundo plano" ) ) );
+        }
+
+        // P5: after a reboot the app's process is new (no database path, no user in memory): the service the boot
+        // receiver starts opens the database itself, finds the logged-in user and arms the tracking alarm again.
+        [Fact]
+        public async Task ReinicioNumProcessoNovoReativaORastreio()
+        {
+            await Partida();
+            UtilAmbiente.UserLogado = null;
+            UtilBD.ArquivoBDFull = null;
+            UtilAlarme.ConfigurouAlarmeRastreio = false;
+
+            Hospedeiro.Boot();
+
+            Assert.True( await AmbienteDeTeste.Espere( () => UtilAlarme.ConfigurouAlarmeRastreio ) );
+            Assert.True( UtilAmbiente.Logado, AmbienteDeTeste.Excessoes() );
         }
 
         // P6: the app's start (a logged-in user, the app in front) starts the background service plainly.

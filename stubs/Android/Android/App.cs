@@ -106,8 +106,14 @@ namespace Android.App
 
         public void StopSelf() => Hospedeiro.PareServico(new Intent(this, GetType()));
 
+        internal bool EmPrimeiroPlano { get; private set; }
+
         /// <summary>A foreground service shows its notification for as long as it runs.</summary>
-        public void StartForeground(int id, Notification notification) => Hospedeiro.Avise("Notificação: " + notification);
+        public void StartForeground(int id, Notification notification)
+        {
+            EmPrimeiroPlano = true;
+            Hospedeiro.Avise("Notificação: " + notification);
+        }
     }
 
     /// <summary>Each start is handled off the UI thread, one at a time; the service then stops.</summary>

@@ -1,5 +1,8 @@
 using Android.App;
 using Android.Content;
+using Android.OS;
+
+using QuaroTro.Droid.ObjetosAndroid;
 
 namespace ZalsaTra.Servico
 {
@@ -11,6 +14,16 @@ namespace ZalsaTra.Servico
     public class BackgroundService : Service
     {
         public const string AcaoIniciar = "ServicesDemo3.action.START_SERVICE";
+
+        public override void OnCreate()
+        {
+            base.OnCreate();
+
+            // Started from the background (UtilServico's fallback) on Android 8 or later it must go to the
+            // foreground, which the flag asks for.
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O && VelneviaServico.CriaNotificacaoServicoPrimeiroPlano)
+                StartForeground(102, Notificador.Instancia.GetNotificationToService());
+        }
 
         public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
         {
