@@ -229,6 +229,42 @@ namespace Android
 
         #endregion
 
+        #region Notificações
+
+        static readonly List<(int Id, Notification Notificacao)> Notificacoes = new List<(int, Notification)>();
+
+        /// <summary>Keeps a posted notification shown (one with the same id replaces it); a null id clears them all.</summary>
+        internal static void Mostre(int? id, Notification notificacao)
+        {
+            lock (Notificacoes)
+            {
+                Notificacoes.RemoveAll(n => id == null || n.Id == id);
+                if (id != null)
+                    Notificacoes.Insert(0, (id.Value, notificacao));
+            }
+        }
+
+        /// <summary>
+        /// The user taps the n-th notification shown (1 = the latest): its content intent is sent, and an
+        /// auto-cancel notification goes. Returns what was tapped, or null when there is no such one.
+        /// </summary>
+        public static string ToqueNotificacao(int n)
+        {
+            Notification notificacao;
+            lock (Notificacoes)
+            {
+                if (n < 1 || n > Notificacoes.Count)
+                    return null;
+                notificacao = Notificacoes[n - 1].Notificacao;
+                if (notificacao.SomeNoToque)
+                    Notificacoes.RemoveAt(n - 1);
+            }
+            notificacao.Toque?.Envie();
+            return notificacao.ToString();
+        }
+
+        #endregion
+
         #region Alarmes
 
         static readonly Dictionary<string, Timer> Alarmes = new Dictionary<string, Timer>();

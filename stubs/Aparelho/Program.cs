@@ -67,7 +67,7 @@ namespace Aparelho
                 var acao = Interprete(comando, resto);
                 if (acao == null)
                 {
-                    Escreva("? comandos: tap N, type N texto, pick N i, back, answer texto, gps lat lon, push json, boot, photo arquivo, scan texto, draw N, wait s, quit");
+                    Escreva("? comandos: tap N, type N texto, pick N i, back, answer texto, gps lat lon, push json, boot, notification N, photo arquivo, scan texto, draw N, wait s, quit");
                     continue;
                 }
                 Hospedeiro.Poste(() => Execute(acao));
@@ -106,6 +106,8 @@ namespace Aparelho
                     return () => { Hospedeiro.EntreguePush(resto); return null; };
                 case "boot":
                     return () => { Hospedeiro.Boot(); return null; };
+                case "notification" when temN:
+                    return () => Hospedeiro.ToqueNotificacao(n) == null ? "não há notificação " + n : null;
                 case "photo" when resto.Length > 0:
                     return () => { Hospedeiro.EntregueArquivo(resto); Pacotes.Telefone.EntregueFoto(Path.GetFullPath(resto)); return null; };
                 case "scan" when resto.Length > 0:

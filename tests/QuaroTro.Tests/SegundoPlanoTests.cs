@@ -279,6 +279,51 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => Avisado( "Abrir: https://exemplo.com/treinamento" ) ) );
         }
 
+        private static List<NotificacaoMobile> Listadas() => ServicoDeNotificacaoMobile.Instancia.ObtenhaNotificacoesToShow( 0 ).Values.SelectMany( l => l ).ToList();
+
+        // P11: a custom notification pushed by the server is kept for the notifications screen and shown by Android.
+        [Fact]
+        public async Task NotificacaoDoServidorListadaEMostrada()
+        {
+            await Partida();
+            await AbraApp();
+            Assert.True( await AmbienteDeTeste.Espere( () => UtilAmbienteAndroid.IniciouAmbiente ), AmbienteDeTeste.Excessoes() );
+            var aviso = new CustomNotificacaoVelnevia { Titulo = "Aviso", Texto = "Reunião às 8h", Link = "" };
+
+            Hospedeiro.EntreguePush( JsonConvert.SerializeObject( new NotificacaoApp( (int)Enumeradores.TipoNotificacaoRemota.CustomNotificacaoMobileVelnevia, 0, 0, 0, 0, 0, "", aviso ) ) );
+
+            Assert.True( await AmbienteDeTeste.Espere( () => Listadas().Any( n => n.Tipo == Enumeradores.NotificacaoMobile.CustomNotificacaoVelnevia && n.Texto == "Reunião às 8h" ) ), AmbienteDeTeste.Excessoes() );
+            Assert.True( await AmbienteDeTeste.Espere( () => Avisado( "Notificação: Aviso: Reunião às 8h" ) ) );
+        }
+
+        // Jobs 69/82: a server change to a task's instructions becomes a notification of that task.
+        [Fact]
+        public async Task AlteracaoDaTarefaPeloServidorViraNotificacao()
+        {
+            await Partida();
+            await AbraApp();
+            Assert.True( await AmbienteDeTeste.Espere( () => UtilAmbienteAndroid.IniciouAmbiente ), AmbienteDeTeste.Excessoes() );
+
+            Hospedeiro.EntreguePush( JsonConvert.SerializeObject( new NotificacaoApp( (int)Enumeradores.TipoNotificacaoRemota.Tarefa, 0, (int)Enumeradores.TipoAlteracao.Alteracao, 3, 0,
+                (int)Enumeradores.CampoTarefa.Orientacao, "", new JObject { ["Orientacao"] = "Levar a escada grande" } ) ) );
+
+            Assert.True( await AmbienteDeTeste.Espere( () => Listadas().Any( n => n.Tipo == Enumeradores.NotificacaoMobile.TarefaOrientacaoAlterada && n.Chave == 3 ) ), AmbienteDeTeste.Excessoes() );
+        }
+
+        // P17: the notification Android shows carries itself in its tap action: a tap opens the notifications screen.
+        [Fact]
+        public async Task ToqueNaNotificacaoMostradaAbreNotificacoes()
+        {
+            await Partida();
+            var n = ServicoDeNotificacaoMobile.Instancia.SalveNotificacao( new NotificacaoMobile { Tipo = Enumeradores.NotificacaoMobile.CustomNotificacaoVelnevia, DataCriacao = DateTime.Now, AgendadoPara = DateTime.Now,
+                ShowNoMenuNotificacoes = true, ObjetoJson = new CustomNotificacaoVelnevia { Titulo = "Aviso", Texto = "Prova amanhã", Link = "" }.ToJson() } );
+            await AmbienteDeTeste.NaUi( () => new QuaroTro.Droid.Alarmes.BroadcastAlarmeNotificacaoMobile().ProcesseNotificacao( n ) );
+
+            await AbraApp( () => { Assert.NotNull( Hospedeiro.ToqueNotificacao( 1 ) ); return null; } );
+
+            Assert.True( await AmbienteDeTeste.Espere( () => Topo() is NotificacoesView ), AmbienteDeTeste.Excessoes() );
+        }
+
         // P18: Android makes MainActivity again while the task's photo screen is open: the new App opens it
         // again and shows the "close other apps" tip.
         [Fact]

@@ -56,6 +56,10 @@ namespace QuaroTro.Util
             CentralDeEventos.OnNovoItemNaoVisualizado += TrateNovoItemNaoVisualizado;
             CentralDeEventos.OnFimDownload -= TrateFimDownload;
             CentralDeEventos.OnFimDownload += TrateFimDownload;
+            CentralDeEventos.onNotificacaoCustomVelnevia -= TrateNotificacaoCustomVelnevia;
+            CentralDeEventos.onNotificacaoCustomVelnevia += TrateNotificacaoCustomVelnevia;
+            CentralDeEventos.OnAlteracao -= TrateAlteracaoNotificacao;
+            CentralDeEventos.OnAlteracao += TrateAlteracaoNotificacao;
         }
 
         private async void TrateSolicitacaoLogOff(Enumeradores.MotivoLogOff Motivo)
@@ -149,6 +153,37 @@ namespace QuaroTro.Util
         private void TrateFimDownload(Enumeradores.NotificacaoMobile N)
         {
             Device.BeginInvokeOnMainThread(() => NotificacoesViewModel.Reload?.Invoke());
+        }
+
+        private async void TrateNotificacaoCustomVelnevia(CydaTro.ObjetosJSON.CustomNotificacaoVelnevia C)
+        {
+            try
+            {
+                await NotificacaoForms.Instancia.NotifiqueAsync(new NotificacaoMobile { Tipo = Enumeradores.NotificacaoMobile.CustomNotificacaoVelnevia, TabelaAlteracao = Enumeradores.Alteracao.CustomNotificacaoVelnevia,
+                    DataCriacao = UtilData.Now(), AgendadoPara = UtilData.Now(), ShowNoMenuNotificacoes = true, ObjetoJson = C.ToJson() });
+            }
+            catch (Exception ex)
+            {
+                UtilExcessao.TrateExcessao(ex);
+            }
+        }
+
+        /// <summary>
+        /// Uma alteração do servidor numa coluna da tarefa que tem notificação vira uma notificação do app
+        /// </summary>
+        private async void TrateAlteracaoNotificacao(Enumeradores.Alteracao Alteracao, long Chave, long Valor, Enumeradores.TipoAlteracao Tipo, object Objeto)
+        {
+            try
+            {
+                var TipoNotificacao = NotificacaoMobile.ColunaAlteradaToEnum(Alteracao, Valor);
+                if (TipoNotificacao != Enumeradores.NotificacaoMobile.None)
+                    await NotificacaoForms.Instancia.NotifiqueAsync(new NotificacaoMobile { Chave = Chave, TabelaAlteracao = Alteracao, Tipo = TipoNotificacao,
+                        DataCriacao = UtilData.Now(), AgendadoPara = UtilData.Now(), ShowNoMenuNotificacoes = true, ObjetoJson = Newtonsoft.Json.JsonConvert.SerializeObject(Objeto) });
+            }
+            catch (Exception ex)
+            {
+                UtilExcessao.TrateExcessao(ex);
+            }
         }
     }
 }

@@ -152,6 +152,8 @@ namespace Android.App
 
         internal string Titulo { get; private set; }
         internal string Texto { get; private set; }
+        internal PendingIntent Toque { get; private set; }
+        internal bool SomeNoToque { get; private set; }
 
         public override string ToString() => string.IsNullOrEmpty(Texto) ? Titulo : $"{Titulo}: {Texto}";
 
@@ -164,7 +166,8 @@ namespace Android.App
             public Builder SetContentTitle(string title) { Notificacao.Titulo = title; return this; }
             public Builder SetContentText(string text) { Notificacao.Texto = text; return this; }
             public Builder SetSmallIcon(int icon) => this;
-            public Builder SetAutoCancel(bool autoCancel) => this;
+            public Builder SetAutoCancel(bool autoCancel) { Notificacao.SomeNoToque = autoCancel; return this; }
+            public Builder SetContentIntent(PendingIntent intent) { Notificacao.Toque = intent; return this; }
             public Builder SetOngoing(bool ongoing) => this;
 
             public Notification Build() => Notificacao;
@@ -190,9 +193,13 @@ namespace Android.App
     {
         public void CreateNotificationChannel(NotificationChannel channel) { }
 
-        public void Notify(int id, Notification notification) => Hospedeiro.Avise("Notificação: " + notification);
+        public void Notify(int id, Notification notification)
+        {
+            Hospedeiro.Mostre(id, notification);
+            Hospedeiro.Avise("Notificação: " + notification);
+        }
 
-        public void CancelAll() { }
+        public void CancelAll() => Hospedeiro.Mostre(null, null);
     }
 
     [Flags]

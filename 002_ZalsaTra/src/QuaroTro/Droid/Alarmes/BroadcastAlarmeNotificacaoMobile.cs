@@ -90,7 +90,7 @@ namespace QuaroTro.Droid.Alarmes
             {
 
                 if (Not.Notifica)
-                    QuaroTro.Droid.ObjetosAndroid.Notificador.Instancia.Notifique(Not.Titulo, Not.Texto, Not.Codigo, "");
+                    QuaroTro.Droid.ObjetosAndroid.Notificador.Instancia.Notifique(Not.Titulo, Not.Texto, Not.Codigo, Newtonsoft.Json.JsonConvert.SerializeObject(Not));
 
             }
             finally

@@ -30,11 +30,16 @@ namespace QuaroTro.Droid.ObjetosAndroid
         /// </summary>
         public void Notifique(string titulo, string texto, int codigo, string extra)
         {
+            // A tap opens MainActivity with the notification (JSON in extra) under "notificacao".
+            var intent = new Intent(UtilApp.Contexto, typeof(MainActivity)).PutExtra("notificacao", extra);
+            var toque = PendingIntent.GetActivity(UtilApp.Contexto, codigo, intent, PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
+
             var notificacao = new Notification.Builder(UtilApp.Contexto, Canal)
                 .SetContentTitle(titulo)
                 .SetContentText(texto)
                 .SetSmallIcon(Resource.Drawable.logoahut_preto_24dp)
                 .SetAutoCancel(true)
+                .SetContentIntent(toque)
                 .Build();
 
             Gerenciador.Notify(codigo, notificacao);
