@@ -148,8 +148,34 @@ namespace Android
                 if (novo)
                     servico.OnCreate();
                 servico.OnStartCommand(intent, 0, Interlocked.Increment(ref Inicios));
+                if (primeiroPlano)
+                    EspereStartForeground(servico);
             });
             return intent.Componente;
+        }
+
+        /// <summary>
+        /// As from Android 8, a service started with StartForegroundService that has not called StartForeground
+        /// within 10 seconds is stopped and the app's process crashes.
+        /// </summary>
+        static void EspereStartForeground(Service servico)
+        {
+            var partida = Partida;
+            Task.Delay(10000).ContinueWith(_ => Poste(() =>
+            {
+                if (partida != Partida || servico.EmPrimeiroPlano || !ServicoRodando(servico.GetType()))
+                    return;
+                PareServico(new Intent(Application.Context, servico.GetType()));
+                Avise("Context.startForegroundService() did not then call Service.startForeground(): " + servico.GetType().Name);
+                Encerre();
+            }));
+        }
+
+        /// <summary>Whether a running service of this class called StartForeground.</summary>
+        public static bool ServicoEmPrimeiroPlano(Type tipo)
+        {
+            lock (ServicosRodando)
+                return ServicosRodando.TryGetValue(tipo, out var servico) && servico.EmPrimeiroPlano;
         }
 
         /// <summary>Whether a service of this class is running (started and not stopped).</summary>
@@ -219,6 +245,42 @@ namespace Android
 
         /// <summary>BOOT_COMPLETED to the receivers that listen for it.</summary>
         public static void Boot() => Difunda(new Intent(Intent.ActionBootCompleted), Application.Context);
+
+        #endregion
+
+        #region Notificações
+
+        static readonly List<(int Id, Notification Notificacao)> Notificacoes = new List<(int, Notification)>();
+
+        /// <summary>Keeps a posted notification shown (one with the same id replaces it); a null id clears them all.</summary>
+        internal static void Mostre(int? id, Notification notificacao)
+        {
+            lock (Notificacoes)
+            {
+                Notificacoes.RemoveAll(n => id == null || n.Id == id);
+                if (id != null)
+                    Notificacoes.Insert(0, (id.Value, notificacao));
+            }
+        }
+
+        /// <summary>
+        /// The user taps the n-th notification shown (1 = the latest): its content intent is sent, and an
+        /// auto-cancel notification goes. Returns what was tapped, or null when there is no such one.
+        /// </summary>
+        public static string ToqueNotificacao(int n)
+        {
+            Notification notificacao;
+            lock (Notificacoes)
+            {
+                if (n < 1 || n > Notificacoes.Count)
+                    return null;
+                notificacao = Notificacoes[n - 1].Notificacao;
+                if (notificacao.SomeNoToque)
+                    Notificacoes.RemoveAt(n - 1);
+            }
+            notificacao.Toque?.Envie();
+            return notificacao.ToString();
+        }
 
         #endregion
 

@@ -106,8 +106,14 @@ namespace Android.App
 
         public void StopSelf() => Hospedeiro.PareServico(new Intent(this, GetType()));
 
+        internal bool EmPrimeiroPlano { get; private set; }
+
         /// <summary>A foreground service shows its notification for as long as it runs.</summary>
-        public void StartForeground(int id, Notification notification) => Hospedeiro.Avise("Notificação: " + notification);
+        public void StartForeground(int id, Notification notification)
+        {
+            EmPrimeiroPlano = true;
+            Hospedeiro.Avise("Notificação: " + notification);
+        }
     }
 
     /// <summary>Each start is handled off the UI thread, one at a time; the service then stops.</summary>
@@ -146,6 +152,8 @@ namespace Android.App
 
         internal string Titulo { get; private set; }
         internal string Texto { get; private set; }
+        internal PendingIntent Toque { get; private set; }
+        internal bool SomeNoToque { get; private set; }
 
         public override string ToString() => string.IsNullOrEmpty(Texto) ? Titulo : $"{Titulo}: {Texto}";
 
@@ -158,7 +166,8 @@ namespace Android.App
             public Builder SetContentTitle(string title) { Notificacao.Titulo = title; return this; }
             public Builder SetContentText(string text) { Notificacao.Texto = text; return this; }
             public Builder SetSmallIcon(int icon) => this;
-            public Builder SetAutoCancel(bool autoCancel) => this;
+            public Builder SetAutoCancel(bool autoCancel) { Notificacao.SomeNoToque = autoCancel; return this; }
+            public Builder SetContentIntent(PendingIntent intent) { Notificacao.Toque = intent; return this; }
             public Builder SetOngoing(bool ongoing) => this;
 
             public Notification Build() => Notificacao;
@@ -184,9 +193,13 @@ namespace Android.App
     {
         public void CreateNotificationChannel(NotificationChannel channel) { }
 
-        public void Notify(int id, Notification notification) => Hospedeiro.Avise("Notificação: " + notification);
+        public void Notify(int id, Notification notification)
+        {
+            Hospedeiro.Mostre(id, notification);
+            Hospedeiro.Avise("Notificação: " + notification);
+        }
 
-        public void CancelAll() { }
+        public void CancelAll() => Hospedeiro.Mostre(null, null);
     }
 
     [Flags]
