@@ -127,6 +127,25 @@ namespace QuaroTro.Tests
 
         public static Task<Enumeradores.RetornoLogin> Entre( string login, string senha ) =>
             CydaTro.WebServiceSoap.WebServiceLogin.EfetueLogin( login, UtilCriptografia.Criptografe( senha ), "aparelho-teste", "Fabricante-Modelo", "14" );
+
+        /// <summary>
+        /// Waits for the sync that runs in the background: a location request (an earlier test's start or a task change
+        /// asks for one) syncs 15 s later (UtilGpsAndroid.SolicitePosicaoUserAssync), in whatever test runs then. While its
+        /// FinalizeLoginAssync runs (EstaSync) a login's own returns at once and that one brings the login's data, and its
+        /// UtilSync tasks send what is pending beside the test's own sync.
+        /// </summary>
+        public static Task<bool> FimDaSincronizacao() => Espere( () =>
+        {
+            try
+            {
+                var tarefas = (System.Collections.Generic.Dictionary<string, Task>)typeof( UtilSync ).GetField( "_tasks", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).GetValue( null );
+                return !CydaTro.WebServiceSoap.WebServiceLogin.EstaSync && (tarefas == null || tarefas.Values.All( t => t == null || t.IsCompleted ));
+            }
+            catch( InvalidOperationException )
+            {
+                return false;
+            }
+        }, 60 );
     }
 
     // A test of a logged-in user: its own data folder, its own server, the app's DB, the login done.
@@ -141,8 +160,10 @@ namespace QuaroTro.Tests
         public async Task InitializeAsync()
         {
             servidor = await AmbienteDeTeste.InicieServidor( pasta );
+            Xunit.Assert.True( await AmbienteDeTeste.FimDaSincronizacao() );
             AmbienteDeTeste.PrepareApp( pasta );
             Xunit.Assert.Equal( Enumeradores.RetornoLogin.Ok, await AmbienteDeTeste.Entre( Login, "senha123" ) );
+            Xunit.Assert.True( await AmbienteDeTeste.FimDaSincronizacao() );
             banco = AmbienteDeTeste.BancoDoServidor( pasta );
         }
 

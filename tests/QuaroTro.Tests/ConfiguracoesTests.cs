@@ -27,6 +27,7 @@ namespace QuaroTro.Tests
         public async Task InitializeAsync()
         {
             servidor = await AmbienteDeTeste.InicieServidor( pasta );
+            Assert.True( await AmbienteDeTeste.FimDaSincronizacao() );
             AmbienteDeTeste.PrepareApp( pasta );
             AmbienteDeTeste.InicieForms();
             MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>( this, "Xamarin.SendAlert", ( p, a ) => { lock( alertas ) alertas.Add( a.Message ); a.SetResult( true ); } );
@@ -35,6 +36,7 @@ namespace QuaroTro.Tests
             banco = AmbienteDeTeste.BancoDoServidor( pasta );
             PrepareConta( banco.ObtenhaConta( 101 ) );
             Assert.Equal( Enumeradores.RetornoLogin.Ok, await AmbienteDeTeste.Entre( "tecnico", "senha123" ) );
+            Assert.True( await AmbienteDeTeste.FimDaSincronizacao() );
         }
 
         /// <summary>The user's account on the server as the login will find it.</summary>
