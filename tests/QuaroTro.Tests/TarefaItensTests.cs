@@ -60,24 +60,48 @@ namespace QuaroTro.Tests
             Assert.Contains( banco.Obtenha<TarefaApp>( 4 ).Equipamentos, e => e.Codigo == 1 );
         }
     }
-    // Job 26: equipment of the task's client picked on the task's equipment screen shows in its list at once.
+    // Job 26: equipment of the task's client picked on the task's equipment screen shows in its list at once. The search
+    // box is already empty (clearing it again reloads nothing), and the worker confirms after the list's reload on
+    // return from the picker is over, as a finger does.
     public class TarefaEquipamentosNaTelaTests : TesteNaTela
     {
         [Fact]
         public async Task EquipamentoEscolhidoApareceNaLista()
         {
+            var confirmacao = new TaskCompletionSource<Xamarin.Forms.Internals.AlertArguments>( TaskCreationOptions.RunContinuationsAsynchronously );
+            Xamarin.Forms.MessagingCenter.Unsubscribe<Xamarin.Forms.Page, Xamarin.Forms.Internals.AlertArguments>( this, "Xamarin.SendAlert" );
+            Xamarin.Forms.MessagingCenter.Subscribe<Xamarin.Forms.Page, Xamarin.Forms.Internals.AlertArguments>( this, "Xamarin.SendAlert", ( p, a ) =>
+            {
+                if( a.Message.Contains( "Confirma" ) ) confirmacao.TrySetResult( a );
+                else { lock( alertas ) alertas.Add( a.Message ); a.SetResult( true ); }
+            } );
             var tarefa = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( 4L );
+            ServicoDeEquipamento.Instancia.MovimenteEquipamento( Enumeradores.MovimentacaoEquipamento.AdicionarTarefa, ServicoDeEquipamento.Instancia.GetEquipamento( 2L ), tarefa );
+            ServicoDeEquipamento.Instancia.SalveEquipamentoFromAppSegundoPlano( new CydaTro.Objetos.Equipamentos.Equipamento { Nome = "Bebedouro", Identificador = "EQ00099", Ativo = true, CodigoCategoria = 1,
+                Vinculo = Enumeradores.VinculoEquipamento.Cliente, CodigoEntidadeVinculado = 2, CodigoCriador = 101, DataDeValidade = DateTime.MinValue, Sync = false } );
             var vm = (QuaroTro.Telas.ViewModels.Agenda.TarefaEquipamentosViewModel)(await Abra<QuaroTro.Telas.ViewModels.Agenda.TarefaEquipamentosViewModel, QuaroTro.Telas.Views.Agenda.TarefaEquipamentosView>( tarefa )).BindingContext;
+            // A reload is over once the list holds cells other than the ones before it.
+            async Task Recarregou( List<QuaroTro.Telas.Models.CelulaFotoComTagViewModel> antes ) =>
+                Assert.True( await AmbienteDeTeste.Espere( () => { var agora = vm.itensView.ToList(); return agora.Count > 0 && !agora.Intersect( antes ).Any(); } ), AmbienteDeTeste.Excessoes() );
+            await Recarregou( new List<QuaroTro.Telas.Models.CelulaFotoComTagViewModel>() );
+            var celulas = vm.itensView.ToList();
+            await AmbienteDeTeste.NaUi( () => vm.TextoPesquisa = "" );
+            await Recarregou( celulas );
+
+            celulas = vm.itensView.ToList();
             await AmbienteDeTeste.NaUi( () => vm.AddEquipamento.Execute( null ) );
             var picker = (QuaroTro.Telas.ViewModels.Equipamento.EquipamentoViewModel)(await Aberta<QuaroTro.Telas.Views.Equipamento.EquipamentoView>()).BindingContext;
-            CydaTro.Objetos.Equipamentos.EquipamentoFull ar = null;
-            Assert.True( await AmbienteDeTeste.Espere( () => (ar = picker.Equipamentos.ToList().Select( c => c.Objeto as CydaTro.Objetos.Equipamentos.EquipamentoFull ).FirstOrDefault( e => e?.Equipamento.Codigo == 2 )) != null ) );
-            await AmbienteDeTeste.NaUi( () => picker.ExecuteAcaoDoClique( ar ) );
+            CydaTro.Objetos.Equipamentos.EquipamentoFull item = null;
+            Assert.True( await AmbienteDeTeste.Espere( () => (item = picker.Equipamentos.ToList().Select( c => c.Objeto as CydaTro.Objetos.Equipamentos.EquipamentoFull ).FirstOrDefault( e => e?.Equipamento.Identificador == "EQ00099" )) != null ) );
+            await AmbienteDeTeste.NaUi( () => picker.ExecuteAcaoDoClique( item ) );
+            var confirma = await confirmacao.Task.WaitAsync( TimeSpan.FromSeconds( 15 ) );
+            await Recarregou( celulas );
+            confirma.SetResult( true );
 
             Assert.True( await Alertou( "Informações salvas com sucesso" ), AmbienteDeTeste.Excessoes() );
-            Assert.True( await AmbienteDeTeste.Espere( () => vm.itensView.ToList().Any( c => (c.Objeto as CydaTro.Objetos.Equipamentos.EquipamentoFull)?.Equipamento.Codigo == 2 ) ), AmbienteDeTeste.Excessoes() );
+            Assert.True( await AmbienteDeTeste.Espere( () => vm.itensView.ToList().Any( c => (c.Objeto as CydaTro.Objetos.Equipamentos.EquipamentoFull)?.Equipamento.Identificador == "EQ00099" ) ), AmbienteDeTeste.Excessoes() );
             Assert.True( await CydaTro.WebServiceSoap.WebServiceEquipamento.SincronizeAsync( true ), AmbienteDeTeste.Excessoes() );
-            Assert.Contains( banco.Obtenha<TarefaApp>( 4 ).Equipamentos, e => e.Codigo == 2 );
+            Assert.Contains( banco.Obtenha<TarefaApp>( 4 ).Equipamentos, e => e.Nome == "Bebedouro" );
         }
     }
 }
