@@ -346,6 +346,18 @@ namespace Servidor
             {
                 Chame( c, "onMsgTextoGrupo", (object)BufferGrupo( m ) );
             }
+            // Receipts the user's device did not take yet (ProcesseStatus*) go again.
+            foreach( var m in banco.Liste( "MsgPvtApp" ).Where( m => (long)m["CodigoDe"] == codigo && (bool)m["Entregue"] && (int)m["StatusProcessado"] < ((bool)m["Visualizada"] ? 4 : 3) ) )
+            {
+                Chame( c, (bool)m["Visualizada"] ? "onMensagemVisualizada" : "onMensagemPrivadaEntregueDestino", (long)m["CodigoMsg"], (int)m["CodigoInterno"] );
+            }
+            foreach( var m in banco.Liste( "MsgGrpApp" ).Where( m => (long)m["CodigoDe"] == codigo ) )
+            {
+                foreach( var st in m["TodosStatus"].Where( st => !((bool?)st["Processado"] ?? false) ) )
+                {
+                    Chame( c, (int)st["Status"] == 3 ? "onMensagemGrupoEntregueDestino" : "onMensagemGrupoVisualizada", (long)st["Codigo"], (int)(long)st["CodigoUsuario"], (long)m["Codigo"], (int)m["CodigoInterno"] );
+                }
+            }
             return true;
         }
 
