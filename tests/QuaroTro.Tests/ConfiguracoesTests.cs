@@ -118,19 +118,20 @@ namespace QuaroTro.Tests
             }
         }
 
-        // Job 78: "Testar GPS" waits for the phone's position and tells its precision.
+        // Job 78: "Testar GPS" takes the phone's position (here a fix the phone had before the test, its last known
+        // location) and tells its precision.
         [Fact]
         public async Task TesteDeGpsMostraAPrecisaoDaPosicao()
         {
             // A fresh process: no position kept from an earlier request.
             typeof( ZalsaTra.UtilGpsAndroid ).GetProperty( "UltimoGpsSolicitado", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).SetValue( null, null );
             var tela = await AbraDaLista<ConfigGpsView>( "GPS" );
+            Android.Hospedeiro.EntreguePosicao( -23.5614, -46.6559, 17 );
 
             await AmbienteDeTeste.NaUi( () => ((ConfigGpsViewModel)tela.BindingContext).TestarGps.Execute( null ) );
 
             Assert.True( await AmbienteDeTeste.Espere( () =>
             {
-                Android.Hospedeiro.EntreguePosicao( -23.5614, -46.6559, 17 );
                 lock( alertas ) return alertas.Any( a => a.Contains( "determinamos sua localização com 17 metro(s) de precisão" ) );
             } ), AmbienteDeTeste.Excessoes() );
         }
