@@ -126,7 +126,8 @@ namespace QuaroTro.Tests
         }
 
         // Job 52: a file attached to a client is uploaded to the storage (through the upload the Android
-        // start wires, UtilAmbienteAndroid) and registered; the client's download brings it back.
+        // start wires, UtilAmbienteAndroid) and registered; the client's download brings it back, listed
+        // with its extension.
         [Fact]
         public async Task AnexoSobeEVoltaNoDownload()
         {
@@ -143,6 +144,7 @@ namespace QuaroTro.Tests
             Servico.ExcluaCliente( 1 );
             await WebServiceCliente.CarregueCliente( 1, true );
             var baixado = Assert.Single( Servico.ObtenhaAnexosCliente( Servico.ObtenhaCliente( 1L ).CodigoInterno, Enumeradores.FiltroAnexoCliente.Todos ) );
+            Assert.Equal( "orcamento.txt", await baixado.ArquivoFullAsync() );
             var r = await WebServiceCliente.FacaDownloadAnexo( baixado, "copia" );
             Assert.Equal( "conteúdo do anexo", File.ReadAllText( r.Arquivo ) );
         }

@@ -6,6 +6,7 @@ using CydaTro;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
 using CydaTro.Velnevia_WebService;
+using CydaTro.WebServiceSoap;
 using Xunit;
 
 namespace QuaroTro.Tests
@@ -68,6 +69,21 @@ namespace QuaroTro.Tests
             Assert.Equal( "cliente@exemplo.com", Servico.ObtenhaRegistrosEnvioTarefaPorEmail( 3 ).Single().Destinatarios );
             Assert.Empty( Servico.GetEmailsTarefaNaoEnviados() );
             Assert.Single( Servico.ObtenhaTagsAssociadaTarefa( tarefa.CodigoInterno ) );
+        }
+
+        // Job 31: the photos answering one question go up together and the server's answer keeps them all.
+        [Fact]
+        public async Task FotosDeUmaPerguntaFicamTodasNoServidor()
+        {
+            var tarefa = Servico.ObtenhaTarefa( 3L );
+            var checklist = ServicoDeChecklist.ObtenhaServico();
+            var id = Guid.NewGuid().ToString();
+            var fotos = new[] { 1, 2 }.Select( i => checklist.RespondaPerguntaFoto( new Resposta( 1, 14, 3, tarefa.CodigoInterno, "", UtilData.Now(), id, "", 0, 0 )
+                { PathFoto = Arquivo( "foto" + i + ".jpg", new byte[] { 0xFF, 0xD8, (byte)i } ), SequencialFoto = i } ) ).ToList();
+
+            await WebServiceChecklist.RespondaPerguntaComFotoAsync( 3, 1, 14, id, fotos );
+
+            Assert.Equal( 2, banco.Obtenha<TarefaApp>( 3 ).RespostasChecklist.Count( r => r.CodigoPergunta == 14 && r.Resposta.EndsWith( ".jpg" ) ) );
         }
 
         [Fact]
