@@ -63,6 +63,8 @@ namespace QuaroTro.Tests
             typeof( UtilSync ).GetField( "_ultimaExecucao", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).SetValue( null, DateTime.MinValue );
             // and its Android environment not started yet (MainActivity starts it again, its DB in the new folder).
             UtilAmbienteAndroid.IniciouAmbiente = false;
+            // and no SignalR connection (an earlier start's may still be open, or reconnecting to its stopped server).
+            CydaTro.SignalR.SignalRCliente.Desconecte();
             // Uploads go out through the hook UtilAmbienteAndroid wires to AmbienteForms.UploadAsync (a PUT of the
             // file to the pre-signed URL); neither is in the build yet, so the same PUT is wired here.
             CentralDeEventos.Upload = async ( url, arquivo ) =>
