@@ -136,7 +136,10 @@ namespace QuaroTro.Tests
             await AmbienteDeTeste.NaUi( () => lista.SelectedItem = bruno );
 
             var conversa = await Aberta<QuaroTro.Telas.Views.Conversa.ConversaView>();
-            Assert.Same( bruno, ((QuaroTro.Telas.ViewModels.Conversa.ConversaViewModel)conversa.BindingContext).CelulaContato );
+            var vm = (QuaroTro.Telas.ViewModels.Conversa.ConversaViewModel)conversa.BindingContext;
+            Assert.Same( bruno, vm.CelulaContato );
+            // Leaving it as Android does (the page disappears), so no later test's messages reach this screen.
+            await AmbienteDeTeste.NaUi( () => ((Page)vm.Navegacao.Page).SendDisappearing() );
         }
     }
 }
