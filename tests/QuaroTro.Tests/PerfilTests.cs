@@ -126,12 +126,9 @@ namespace QuaroTro.Tests
         {
             typeof( ZalsaTra.UtilGpsAndroid ).GetProperty( "UltimoGpsSolicitado", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).SetValue( null, null );
             var vm = (PerfilPontoBaseViewModel)(await Abra<PerfilPontoBaseViewModel, PerfilPontoBaseView>()).BindingContext;
+            Android.Hospedeiro.EntreguePosicao( -23.5614, -46.6559, 17 );
             await AmbienteDeTeste.NaUi( () => vm.TrateItem( 2 ) );
-            Assert.True( await AmbienteDeTeste.Espere( () =>
-            {
-                Android.Hospedeiro.EntreguePosicao( -23.5614, -46.6559, 17 );
-                return vm.LatitudeLongitude == "-23.5614, -46.6559";
-            } ), vm.LatitudeLongitude + AmbienteDeTeste.Excessoes() );
+            Assert.True( await AmbienteDeTeste.Espere( () => vm.LatitudeLongitude == "-23.5614, -46.6559" ), vm.LatitudeLongitude + AmbienteDeTeste.Excessoes() );
             Assert.Equal( (-23.5614, -46.6559), (UtilAmbiente.UserLogado.LatitudeBase, UtilAmbiente.UserLogado.LongitudeBase) );
             Assert.True( await AmbienteDeTeste.Espere( () => banco.Leia<UsuarioApp>( banco.ObtenhaConta( 101 ).Json ).LatitudeBase == -23.5614 ), AmbienteDeTeste.Excessoes() );
         }
