@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using CydaTro;
 using CydaTro.Objetos;
 using CydaTro.Servicos;
+using CydaTro.Velnevia_WebService;
 using CydaTro.WebServiceSoap;
 using Xunit;
 
@@ -145,6 +146,27 @@ namespace QuaroTro.Tests
             var baixado = Assert.Single( Servico.ObtenhaAnexosCliente( Servico.ObtenhaCliente( 1L ).CodigoInterno, Enumeradores.FiltroAnexoCliente.Todos ) );
             var r = await WebServiceCliente.FacaDownloadAnexo( baixado, "copia" );
             Assert.Equal( "conteúdo do anexo", File.ReadAllText( r.Arquivo ) );
+        }
+    }
+    // Job 49: a seeded client edited on its form keeps its group (a code) and the edit reaches the server.
+    public class ClienteEdicaoNaTelaTests : TesteNaTela
+    {
+        [Fact]
+        public async Task ClienteSemeadoEditadoNaTela()
+        {
+            var cliente = ServicoDeCliente.ObtenhaServico().ObtenhaCliente( 1L );
+            await AmbienteDeTeste.NaUi( () => { _ = QuaroTro.Util.UtilCliente.Instancia.NovoCliente( false, cliente: cliente ); } );
+            var vm = (QuaroTro.Telas.ViewModels.NovoClienteViewModel)(await Aberta<QuaroTro.Telas.Views.Cliente.NovoClienteView>()).BindingContext;
+            Assert.True( await AmbienteDeTeste.Espere( () => vm.txtNomeCliente != null ), AmbienteDeTeste.Excessoes() );
+            await AmbienteDeTeste.NaUi( () =>
+            {
+                vm.txtNomeCliente = "Padaria Pão Quente";
+                vm.Navegacao.SegundoBotao.Execute( null );
+            } );
+            Assert.True( await Alertou( "Cliente editado com sucesso" ), string.Join( " | ", alertas ) + AmbienteDeTeste.Excessoes() );
+            Assert.Equal( ("Padaria Pão Quente", "1"), (ServicoDeCliente.ObtenhaServico().ObtenhaCliente( 1L ).Nome, ServicoDeCliente.ObtenhaServico().ObtenhaCliente( 1L ).CodigosGrupoCliente) );
+            Assert.True( await WebServiceCliente.SincronizeAsync( true ), AmbienteDeTeste.Excessoes() );
+            Assert.Equal( ("Padaria Pão Quente", "1"), (banco.Obtenha<ClienteApp>( 1 ).Nome, banco.Obtenha<ClienteApp>( 1 ).GrupoCliente) );
         }
     }
 }

@@ -94,4 +94,14 @@ namespace QuaroTro.Tests
             } );
         }
     }
+    // Job 27: the seeded technician has the alarm-monitoring integration, so the task detail offers the event history.
+    public class HistoricoEventosNaTelaTests : TesteNaTela
+    {
+        [Fact]
+        public async Task DetalheDaTarefaOfereceOHistoricoDeEventos()
+        {
+            var tela = await Abra<TarefaShowViewModel, TarefaShowView>( ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( 3L ) );
+            Assert.True( await AmbienteDeTeste.Espere( () => ((TarefaShowViewModel)tela.BindingContext).AcoesDaTarefa.ToList().Any( c => c.Titulo == "Sigma - Histórico de eventos" ) ), AmbienteDeTeste.Excessoes() );
+        }
+    }
 }
