@@ -107,6 +107,37 @@ namespace QuaroTro.Tests
             Assert.Equal( "Filtro de ar", Assert.Single( baixado.Produtos ).NomeProduto );
         }
 
+        // Job 59: a quote with a service picked at 10 % off, an item discount, its discount type and an internal note goes
+        // up whole; edited after its sync, it stays one quote on the server.
+        [Fact]
+        public async Task OrcamentoComServicoSobeInteiroEEditadoNaoDuplica()
+        {
+            var catalogo = Servico.GetServicosToShow( "manutenção" ).Single();
+            catalogo.ValorDesconto = 10;
+            catalogo.TipoDesconto = 1;
+            var servico = ServicoAssociadoOrcamento.FromEscolha( catalogo, 2 );
+            Assert.Equal( 324m, servico.TotalByItem );
+            var cliente = ServicoDeCliente.ObtenhaServico().ObtenhaCliente( 1L );
+            var filtro = Servico.GetProdutosToShow( "filtro", false, 0 ).Single();
+            var salvo = Servico.SalveOrcamento( new ProdutoOrcamento { CodigoUser = 101, NomeUser = "Ana Técnica", Data = DateTime.Today, EtapaAtual = 1, Desconto = "5", TipoDesconto = 1, ValorTotal = "392.03",
+                    CodigoCliente = 1, CodigoClienteApp = cliente.CodigoInterno, NomeCliente = cliente.Nome, Observacao = "Revisão", NotaInterna = "Cliente antigo", Sync = false },
+                new List<ProdutoAssociadoOrcamento> { new ProdutoAssociadoOrcamento { CodigoProduto = filtro.Codigo, CodigoProdutoApp = filtro.CodigoApp, NomeProduto = filtro.Nome, ValorUnitario = filtro.ValorUnitario, Quantidade = 2, ValorDesconto = 5, DataAdd = DateTime.Now } },
+                new List<ServicoAssociadoOrcamento> { servico }, new List<ProdutoAssociadoCA>(), new List<ProdutoOrcamentoContato>(), new List<ProdutoOrcamentoAlteracao>(), false );
+            Assert.True( await WebServiceProduto.SincronizeAssync( true ), AmbienteDeTeste.Excessoes() );
+
+            var noServidor = banco.Liste<OrcamentoApp>().Single();
+            Assert.Equal( (1, "Cliente antigo", 5m), (noServidor.TipoDesconto, noServidor.NotaInterna, noServidor.Produtos.Single().ValorDesconto) );
+            var servicoNoServidor = noServidor.Servicos.Single();
+            Assert.Equal( (catalogo.Id, 2, 10m, 1), (servicoNoServidor.IdServico, servicoNoServidor.Quantidade, servicoNoServidor.ValorDesconto, servicoNoServidor.TipoDesconto) );
+
+            var enviado = Servico.GetOrcamento( salvo.CodigoApp );
+            enviado.Observacao = "Revisão e troca de filtro";
+            enviado.Sync = false;
+            Servico.SalveOrcamento( enviado, enviado.Produtos, enviado.Servicos, enviado.CustosAdicionais, enviado.Contatos, new List<ProdutoOrcamentoAlteracao>(), false );
+            Assert.True( await WebServiceProduto.SincronizeAssync( true ), AmbienteDeTeste.Excessoes() );
+            Assert.Equal( "Revisão e troca de filtro", banco.Liste<OrcamentoApp>().Single().Observacao );
+        }
+
         // Jobs 61-62: a synced quote is e-mailed through the server, then deleted on the phone and the server.
         [Fact]
         public async Task OrcamentoEnviadoPorEmailEExcluido()

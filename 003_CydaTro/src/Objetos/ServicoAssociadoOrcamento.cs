@@ -167,7 +167,8 @@ namespace CydaTro.Objetos
                 TituloServico = S.Titulo,
                 Preco = S.ValorUnitario,
                 Quantidade = Qtde,
-                ValorDesconto = S.ValorDesconto
+                ValorDesconto = S.ValorDesconto,
+                TipoDesconto = S.TipoDesconto
             };
         }
     }

@@ -75,8 +75,41 @@ namespace CydaTro.WebServiceSoap
                 if (Orcamento.Reload().Sync)
                     return;
 
-                // O orçamento vai no mesmo formato do envio REST.
-                var O = JsonConvert.DeserializeObject<OrcamentoApp>(ParamWsOrcamento.FromOrcamento(Orcamento, Produtos, CustosAdicionais, Contatos).OrcamentoJson);
+                var O = new OrcamentoApp
+                {
+                    Id = Orcamento.Id,
+                    CodigoOrcamento = Orcamento.Codigo,
+                    CodigoPublico = Orcamento.IDPublico,
+                    CodigoTarefa = Orcamento.CodigoTarefa,
+                    ListaCodigoTarefa = Orcamento.ListaCodigoTarefa,
+                    CodigoCliente = Orcamento.CodigoCliente,
+                    NomeCliente = Orcamento.NomeCliente,
+                    Data = UtilData.DateToDateApi(Orcamento.Data),
+                    EtapaAtual = Orcamento.EtapaAtual,
+                    Desconto = Orcamento.Desconto,
+                    TipoDesconto = Orcamento.TipoDesconto,
+                    CodigoUser = Orcamento.CodigoUser,
+                    Observacao = Orcamento.Observacao,
+                    EmailsPosSave = Orcamento.EmailsPosSave,
+                    NotaInterna = Orcamento.NotaInterna,
+                    Produtos = Produtos.Select(P => new ProdutoNoOrcamentoApp
+                    {
+                        Id = P.Id, CodigoProduto = P.CodigoProduto, NomeProduto = P.NomeProduto, UrlFoto = P.UrlFoto, ValorUnitario = P.ValorUnitario,
+                        Quantidade = P.Quantidade, QuantidadeFracionada = P.Quantidade, ValorDesconto = P.ValorDesconto, TipoDesconto = P.TipoDesconto
+                    }).ToArray(),
+                    Servicos = Orcamento.Servicos.Select(S => new ServicoAssociadoOrcamentoApp
+                    {
+                        Id = S.Id, IdServico = S.CodigoServico, Titulo = S.TituloServico, Preco = S.Preco, Quantidade = S.Quantidade, ValorDesconto = S.ValorDesconto, TipoDesconto = S.TipoDesconto
+                    }).ToArray(),
+                    Custos = CustosAdicionais.Select(C => new CustoAdiconalNoOrcamentoApp
+                    {
+                        Id = C.Id, CodigoCusto = C.CodigoCusto, DescricaoCusto = C.DescricaoCusto, Valor = C.Valor, Quantidade = C.Quantidade
+                    }).ToArray(),
+                    Contatos = Contatos.Select(C => new ContatoNoOrcamentoApp
+                    {
+                        Id = C.Id, Codigo = C.Codigo, NomeContato = C.NomeContato, CargoContato = C.CargoContato, WhatsApp = C.WhatsApp, Email = C.Email
+                    }).ToArray()
+                };
                 var chave = await UtilAmbiente.RecarregarAutenticacaoAsync(true);
                 var orcamentoSalvo = await UtilWs.InvoqueSoapAsync("SalveEditeOrcamento",
                     (ws, cb) => ws.BeginSalveEditeOrcamento(UtilAmbiente.idApp, O, chave, cb, null),
