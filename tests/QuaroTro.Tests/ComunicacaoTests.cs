@@ -43,7 +43,7 @@ namespace QuaroTro.Tests
 
         // Job 68 over the hub: the app connects; the other user's device (a hub connection with the gestor's
         // login) shows on line; the conversation refuses an empty message, sends a typed one, which reaches
-        // the other device and is kept by the server, and gets its receipt back; the answer is received.
+        // the other device and is kept by the server, and gets its receipt back; the answer shows in it, read.
         [Fact]
         public async Task ConversaPeloHubComOutroAparelho()
         {
@@ -84,10 +84,14 @@ namespace QuaroTro.Tests
 
                 var resposta = await hub.Invoke<long>( "EnvieMensagemTextoPrivada", idAppGestor, 7, 102L, 101L, "Bruno Gestor", "Ana Técnica", DateTime.Now, "Combinado" );
                 Assert.True( await AmbienteDeTeste.Espere( () => entregues.Contains( resposta ) ) );
-                Assert.Equal( 1, ServicoDeMensagemPrivada.ObtenhaServico().ObtenhaQtdeMensagensRecebidasNaoVisualizadas( 102 ) );
+                // The conversation with the sender is open: the answer shows in it and is read.
+                Assert.True( await AmbienteDeTeste.Espere( () => conversa.Mensagens.ToList().Any( m => m.Mensagem == "Combinado" ) ) );
+                Assert.True( await AmbienteDeTeste.Espere( () => ServicoDeMensagemPrivada.ObtenhaServico().ObtenhaQtdeMensagensRecebidasNaoVisualizadas( 102 ) == 0 ) );
             }
             finally
             {
+                // The conversation closes, as its page's Disappearing closes it.
+                await AmbienteDeTeste.NaUi( () => typeof( ConversaViewModel ).GetProperty( nameof( ConversaViewModel.CarregueNovaMensagemPrivada ) ).SetValue( null, null ) );
                 SignalRCliente.Desconecte();
             }
         }

@@ -75,7 +75,7 @@ namespace QuaroTro.Telas.ViewModels.Clientes
                         Item.Indicador = Enumeradores.IndicadorCellView.Nenhum;
                         Item.Subtitulo = FileTemp.Exists ? UtilString.FormateTamanhoArquivo(FileTemp.Length) : "";
                     }
-                    else if (Status == Enumeradores.StatusUpDownload.Feito)
+                    else if (Status == Enumeradores.StatusUpDownload.Erro)
                     {
                         Item.ShowProgressao = false;
                     }
