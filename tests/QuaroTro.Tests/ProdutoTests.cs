@@ -138,6 +138,21 @@ namespace QuaroTro.Tests
             Assert.Equal( "Revisão e troca de filtro", banco.Liste<OrcamentoApp>().Single().Observacao );
         }
 
+        // Job 60: a quote made on the server for a task of the phone comes down with "Baixar" linked to that task and its client.
+        [Fact]
+        public async Task OrcamentoBaixadoFicaLigadoATarefaEAoCliente()
+        {
+            var tarefa = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( 3L );
+            var cliente = ServicoDeCliente.ObtenhaServico().ObtenhaCliente( tarefa.CodigoCliente );
+            banco.Salve( new OrcamentoApp { Id = Guid.NewGuid(), CodigoOrcamento = 7, CodigoPublico = 7, CodigoTarefa = 3, CodigoCliente = cliente.CodigoAbsoluto, NomeCliente = cliente.Nome,
+                Data = DateTime.Today.ToString( "yyyy-MM-dd" ), EtapaAtual = 1, Desconto = "0", CodigoUser = 101, Produtos = new ProdutoNoOrcamentoApp[0], Servicos = new ServicoAssociadoOrcamentoApp[0],
+                Custos = new CustoAdiconalNoOrcamentoApp[0], Contatos = new ContatoNoOrcamentoApp[0], Alteracoes = new AlteracaoNoOrcamentoApp[0] }, 7 );
+
+            await WebServiceProduto.CarregarAtualizarOrcamentosAsync();
+            var baixado = Servico.GetAllOrcamentos().Single( o => o.Codigo == 7 );
+            Assert.Equal( (tarefa.CodigoInterno, cliente.CodigoInterno), (baixado.CodigoTarefaApp, baixado.CodigoClienteApp) );
+        }
+
         // Jobs 61-62: a synced quote is e-mailed through the server, then deleted on the phone and the server.
         [Fact]
         public async Task OrcamentoEnviadoPorEmailEExcluido()

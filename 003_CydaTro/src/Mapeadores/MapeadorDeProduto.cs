@@ -1648,6 +1648,11 @@ namespace CydaTro.Mapeadores
                 {
                     if (GetOrcamento(orcamento.Orcamento.Codigo) == null)
                     {
+                        // As the push path does: server codes of the task and client mapped to their local keys.
+                        var Tarefa = orcamento.Orcamento.CodigoTarefa > 0 ? CydaTro.Servicos.ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa(orcamento.Orcamento.CodigoTarefa) : null;
+                        var Cliente = orcamento.Orcamento.CodigoCliente > 0 ? CydaTro.Servicos.ServicoDeCliente.ObtenhaServico().ObtenhaCliente(orcamento.Orcamento.CodigoCliente) : null;
+                        orcamento.Orcamento.CodigoTarefaApp = Tarefa == null ? 0 : Tarefa.CodigoInterno;
+                        orcamento.Orcamento.CodigoClienteApp = Cliente == null ? 0 : Cliente.CodigoInterno;
                         db.Insert(orcamento.Orcamento);
                         foreach (ProdutoAssociadoOrcamento P in orcamento.Produtos)
                         {
