@@ -62,6 +62,10 @@ namespace QuaroTro.Tests
             typeof( UtilSync ).GetField( "_ultimaExecucao", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).SetValue( null, DateTime.MinValue );
             // and its Android environment not started yet (MainActivity starts it again, its DB in the new folder).
             UtilAmbienteAndroid.IniciouAmbiente = false;
+            // nor a camera or gallery pick left open by an earlier test's dead process (P16), which blocks every new pick
+            // and would take the next photo the phone hands over.
+            Pacotes.Telefone.EntregueFoto( null );
+            typeof( UtilPick ).GetField( "isPickingImagem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).SetValue( null, false );
             // Uploads go out through the hook UtilAmbienteAndroid wires to AmbienteForms.UploadAsync (a PUT of the
             // file to the pre-signed URL); neither is in the build yet, so the same PUT is wired here.
             CentralDeEventos.Upload = async ( url, arquivo ) =>
