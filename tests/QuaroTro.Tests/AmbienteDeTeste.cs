@@ -65,6 +65,10 @@ namespace QuaroTro.Tests
             UtilAmbienteAndroid.IniciouAmbiente = false;
             // and no SignalR connection (an earlier start's may still be open, or reconnecting to its stopped server).
             CydaTro.SignalR.SignalRCliente.Desconecte();
+            // nor a camera or gallery pick left open by an earlier test's dead process (P16), which blocks every new pick
+            // and would take the next photo the phone hands over.
+            Pacotes.Telefone.EntregueFoto( null );
+            typeof( UtilPick ).GetField( "isPickingImagem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).SetValue( null, false );
             // Uploads go out through the hook UtilAmbienteAndroid wires to AmbienteForms.UploadAsync (a PUT of the
             // file to the pre-signed URL); neither is in the build yet, so the same PUT is wired here.
             CentralDeEventos.Upload = async ( url, arquivo ) =>
