@@ -248,6 +248,7 @@ public static class UtilAmbienteAndroid
             if (string.IsNullOrEmpty(UtilBD.ArquivoBDFull))
             {
                 await StartXamarinForms(Application.Context);
+                QuaroTro.Droid.MainActivity.RegistreServicos();
                 InicieAmbienteAndroid(Contexto);
             }
 

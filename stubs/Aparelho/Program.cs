@@ -31,8 +31,15 @@ namespace Aparelho
             Tela.Assine();
 
             var atividade = Hospedeiro.AtividadeInicial(typeof(global::ZalsaTra.Resource).Assembly);
+            var aposReinicio = Array.IndexOf(args, "boot") >= 0;
             Hospedeiro.Poste(() => Execute(() =>
             {
+                // Started with "boot": the phone has just restarted, Android starts the app's process for BOOT_COMPLETED only.
+                if (aposReinicio)
+                {
+                    Hospedeiro.Boot();
+                    return "boot";
+                }
                 if (atividade == null)
                     return "nenhuma atividade MainLauncher";
                 Hospedeiro.InicieAtividade(atividade);

@@ -229,10 +229,12 @@ namespace QuaroTro.Tests
 
             await servidor.Mqtt.StopAsync();
             Assert.True( await AmbienteDeTeste.Espere( () => !mqtt.IsConnected ) );
+            var assinou = false;
+            servidor.Mqtt.ClientSubscribedTopicAsync += a => { if( a.TopicFilter.Topic == topico ) assinou = true; return Task.CompletedTask; };
             await servidor.Mqtt.StartAsync();
-            for( var fim = DateTime.Now.AddSeconds( 30 ); !mqtt.IsConnected && DateTime.Now < fim; await Task.Delay( 200 ) )
+            for( var fim = DateTime.Now.AddSeconds( 30 ); !assinou && DateTime.Now < fim; await Task.Delay( 200 ) )
                 await UtilSync.SincronizeAsync( "teste" );
-            Assert.True( mqtt.IsConnected, AmbienteDeTeste.Excessoes() );
+            Assert.True( assinou, AmbienteDeTeste.Excessoes() );
 
             var cliente = new JObject { ["Codigo"] = 52, ["Nome"] = "Oficina Leste", ["Endereco"] = "Rua E, 5", ["Latitude"] = -23.5, ["Longitude"] = -46.6, ["ListaResponsaveis"] = new JArray( 101 ),
                 ["Anexos"] = new JArray(), ["Anotacoes"] = new JArray(), ["Orcamentos"] = new JArray(), ["Contatos"] = new JArray() };

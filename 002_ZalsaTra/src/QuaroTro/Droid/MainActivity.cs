@@ -79,7 +79,7 @@ namespace QuaroTro.Droid
         /// <summary>
         /// The Android implementations the Forms code resolves through DependencyService.
         /// </summary>
-        static void RegistreServicos()
+        internal static void RegistreServicos()
         {
             DependencyService.Register<IControladorDeAmbiente, ControladorDeAmbiente>();
             DependencyService.Register<IControladorDeGps, ControladorDeGps>();
