@@ -105,7 +105,9 @@ namespace QuaroTro.Tests
             Pacotes.Telefone.EntregueFoto( arquivo );
             await ToqueNoPopup( "Galeria" );
             FotoViewModel editor = null;
-            Assert.True( await AmbienteDeTeste.Espere( () => (editor = Application.Current.MainPage.Navigation.ModalStack.LastOrDefault()?.BindingContext as FotoViewModel)?.Salvar != null ), AmbienteDeTeste.Excessoes() );
+            // "Salvar" takes a finger once the photo shows, processed (the button is disabled until then).
+            Assert.True( await AmbienteDeTeste.Espere( () => (editor = Application.Current.MainPage.Navigation.ModalStack.LastOrDefault()?.BindingContext as FotoViewModel)?.Salvar != null
+                && editor.EnableSalvar && editor.ListaImagens.ToList().Count > 0 ), AmbienteDeTeste.Excessoes() );
             Assert.True( editor.ShowBotaoSalvar, "o editor da foto não oferece Salvar" );
             await AmbienteDeTeste.NaUi( () => editor.Salvar.Execute( null ) );
         }

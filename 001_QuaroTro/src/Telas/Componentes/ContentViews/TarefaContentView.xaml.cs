@@ -1,6 +1,3 @@
-using QuaroTro.Telas.Models;
-using CydaTro.Servicos;
-using System;
 using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -20,24 +17,7 @@ namespace QuaroTro.Telas.Componentes.ContentViews
         {
             if (e.PropertyName == "BindingContext")
             {
-                var viewmodel = BindingContext as CelulaTarefaViewModel;
-
-                if (viewmodel != null)
-                {
-                    try
-                    {
-                        var tarefa = viewmodel.Tarefa.Reload();
-
-                        if (!tarefa.DataVisualizacao.DataEhValida())
-                        {
-                            ServicoDeTarefa.ObtenhaServico().AtualizeTarefaVisualizada(tarefa.CodigoInterno, UtilData.Now());
-                        }
-                    }
-                    catch (Exception ex)
-                    {
-                        ex.TrateExcessao();
-                    }
-                }
+                ViewCells.TarefaViewCell.MarqueVisualizada(BindingContext);
             }
         }
     }

@@ -21,30 +21,35 @@ namespace QuaroTro.Telas.Componentes.ViewCells
             // Reacts only when the cell gets a new context, not to other property changes.
             if (e.PropertyName == "BindingContext")
             {
-                var viewmodel = BindingContext as CelulaTarefaViewModel;
+                MarqueVisualizada(BindingContext);
+            }
+        }
 
-                if (viewmodel != null)
+        /// <summary>Stamps the task of a cell's new context as viewed (the agenda's TarefaContentView too).</summary>
+        internal static void MarqueVisualizada(object bindingContext)
+        {
+            var viewmodel = bindingContext as CelulaTarefaViewModel;
+
+            if (viewmodel != null)
+            {
+                try
                 {
-                    try
-                    {
-                        // The check uses the reloaded task rather than the bound copy.
-                        var tarefa = viewmodel.Tarefa.Reload();
+                    // The check uses the reloaded task rather than the bound copy.
+                    var tarefa = viewmodel.Tarefa.Reload();
 
-                        // Only a task without a valid viewed date is stamped, so later displays
-                        // keep the first time.
-                        if (!tarefa.DataVisualizacao.DataEhValida())
-                        {                        
-                            ServicoDeTarefa.ObtenhaServico().AtualizeTarefaVisualizada(tarefa.CodigoInterno, UtilData.Now());
-                        }
-                    }
-                    catch (Exception ex)
-                    {
-                        // Any failure stays here and never escapes the property-changed event.
-                        ex.TrateExcessao();
+                    // Only a task without a valid viewed date is stamped, so later displays
+                    // keep the first time.
+                    if (!tarefa.DataVisualizacao.DataEhValida())
+                    {                        
+                        ServicoDeTarefa.ObtenhaServico().AtualizeTarefaVisualizada(tarefa.CodigoInterno, UtilData.Now());
                     }
                 }
+                catch (Exception ex)
+                {
+                    // Any failure stays here and never escapes the property-changed event.
+                    ex.TrateExcessao();
+                }
             }
-
         }
     }
 }
