@@ -48,6 +48,8 @@ namespace QuaroTro.Tests
         public async Task ConversaPeloHubComOutroAparelho()
         {
             AmbienteDeTeste.InicieForms();
+            // The events as the Android start hands them on once a user is logged in (UtilAmbienteAndroid).
+            QuaroTro.Util.Eventos.Instancia.Inicie();
             var gestor = banco.ObtenhaConta( 102 );
             gestor.Token = "token-do-gestor";
             banco.Atualize( gestor );
