@@ -63,6 +63,9 @@ namespace QuaroTro.Tests
             typeof( UtilSync ).GetField( "_ultimaExecucao", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).SetValue( null, DateTime.MinValue );
             // and its Android environment not started yet (MainActivity starts it again, its DB in the new folder).
             UtilAmbienteAndroid.IniciouAmbiente = false;
+            // and a phone with no position yet (a fix an earlier test gave stays as Android's last known location, which a
+            // listener that starts gets first: at task 4's address, it registered an arrival there in a later test).
+            typeof( Android.Hospedeiro ).GetProperty( "Posicao", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).SetValue( null, null );
             // and no SignalR connection (an earlier start's may still be open, or reconnecting to its stopped server).
             CydaTro.SignalR.SignalRCliente.Desconecte();
             // nor a camera or gallery pick left open by an earlier test's dead process (P16), which blocks every new pick

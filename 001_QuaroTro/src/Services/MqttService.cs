@@ -321,8 +321,8 @@ namespace QuaroTro.Services
         /// <returns></returns>
         public bool IsSubscribed(string topic)
         {
-            // This only checks the local set. The set is cleared on disconnect, since the session
-            // (expiry 0) ends with the connection and the broker forgets its subscriptions.
+            // This only checks the local set. The set is emptied on each new connection, since the
+            // session (expiry 0) ends with the connection and the broker forgets its subscriptions.
             return _subscribedTopics.Contains(topic);
         }
 
@@ -393,6 +393,7 @@ namespace QuaroTro.Services
                 if (options != null && options.ClientId != "-" && UtilAmbiente.Logado && !mqttClient.IsConnected)
                 {
                     await mqttClient.ConnectAsync(options, CancellationToken.None);
+                    _subscribedTopics.Clear();
                     SubscribeTopicAfeterLogin(UtilAmbiente.UserLogado?.CodigoAdm.ToString(), UtilAmbiente.UserLogado?.Codigo.ToString());
                     UtilNewRelic.RecordBreadCrumb("Connected successfully with MQTT Brokers." + options.ClientId);
                 }
@@ -539,7 +540,6 @@ namespace QuaroTro.Services
         /// </summary>
         private async Task MqttClient_DisconnectedAsync(MqttClientDisconnectedEventArgs e)
         {
-            _subscribedTopics.Clear();
             await Task.Run(async () =>
             {
                 //Tenta reconectar no máximo uma vez a cada 30 segundos
