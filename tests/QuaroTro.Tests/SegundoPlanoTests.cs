@@ -290,7 +290,7 @@ namespace QuaroTro.Tests
 
         private static List<NotificacaoMobile> Listadas() => ServicoDeNotificacaoMobile.Instancia.ObtenhaNotificacoesToShow( 0 ).Values.SelectMany( l => l ).ToList();
 
-        // P11: a custom notification pushed by the server is kept for the notifications screen and shown by Android.
+        // P11: a custom notification pushed by the server is kept for the notifications screen, shown by Android and counted.
         [Fact]
         public async Task NotificacaoDoServidorListadaEMostrada()
         {
@@ -303,6 +303,8 @@ namespace QuaroTro.Tests
 
             Assert.True( await AmbienteDeTeste.Espere( () => Listadas().Any( n => n.Tipo == Enumeradores.NotificacaoMobile.CustomNotificacaoVelnevia && n.Texto == "Reunião às 8h" ) ), AmbienteDeTeste.Excessoes() );
             Assert.True( await AmbienteDeTeste.Espere( () => Avisado( "Notificação: Aviso: Reunião às 8h" ) ) );
+            // Job 69: the menu the app holds ready for the next "Menu" counts it.
+            Assert.True( await AmbienteDeTeste.Espere( () => ((MenuPrincipalViewModel)GerenciadorDeCache.Paginas.Obtenha<MenuPrincipalPage>().BindingContext).txtQtdeNotificacoes == "1" ) );
         }
 
         // Jobs 69/82: a server change to a task's instructions becomes a notification of that task.

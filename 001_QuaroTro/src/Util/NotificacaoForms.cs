@@ -69,6 +69,8 @@ namespace QuaroTro.Util
             while (fila.TryDequeue(out NotificacaoMobile N))
             {
                 NotificacaoMobile NotSave = ServicoDeNotificacaoMobile.Instancia.SalveNotificacao(N);
+                if (NotSave != null)
+                    CentralDeEventos.LanceEventoItemNaoVisualizado(Enumeradores.Menu.Notificacoes);
                 if (NotSave != null && await UtilPermissao.Instancia.PodeNotificarPushAsync() && GeraBanner)
                     if (UtilDependencyService.Instancia.isSafe)
                         DependencyService.Get<IControladorDeNotificacaoMobile>(DependencyFetchTarget.GlobalInstance).Notifique(NotSave);
