@@ -85,7 +85,8 @@ namespace QuaroTro.Tests
         }
     }
 
-    // Job 43 on the form: "Valores" of a new task for a collaborator (no costs chosen yet) opens the costs screen.
+    // Job 43 on the form: "Valores" of a new task for a collaborator (no costs chosen yet) opens the costs screen, whose
+    // product, service and extra-cost rows show "Selecione" to tap.
     public class NovaTarefaGestorTelaTests : TesteNaTela
     {
         [Fact]
@@ -94,7 +95,8 @@ namespace QuaroTro.Tests
             await AmbienteDeTeste.NaUi( () => { _ = UtilTarefa.Instancia.NovaTarefaByGestor( 101 ); } );
             var form = await Aberta<NovaTarefaGestorView>();
             await AmbienteDeTeste.NaUi( () => form.ViewModel.EscolhaCustos.Execute( null ) );
-            await Aberta<TarefaCustosView>();
+            var custos = await Aberta<TarefaCustosView>();
+            Assert.Equal( 3, Descendentes( custos ).OfType<Label>().Count( l => l.Text == "Selecione" && l.GestureRecognizers.Any() ) );
         }
     }
 

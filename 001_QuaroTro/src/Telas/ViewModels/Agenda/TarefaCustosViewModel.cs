@@ -36,8 +36,9 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         public NavegacaoViewModel Navegacao { get; set; }
 
         /// <summary>
-        /// Assigned only in the constructors. It is true for every invoice and, for a task, only
-        /// when the task reports PODE_EDITAR. Placeholders and the discount controls depend on it.
+        /// Assigned only in the constructors. It is true for every invoice and every task not yet
+        /// saved and, for a saved task, only when the task reports PODE_EDITAR. Placeholders and
+        /// the discount controls depend on it.
         /// </summary>
         private readonly bool PodeAlterar;
 
@@ -274,8 +275,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
         /// <summary>
         /// Builds the screen from costs held in memory for a task or invoice that is not saved yet.
-        /// Each branch runs only when its argument is non-null. PodeAlterar keeps its default of
-        /// false in the task branch and becomes true only in the invoice branch.
+        /// Each branch runs only when its argument is non-null. Both branches set PodeAlterar.
         /// </summary>
         public TarefaCustosViewModel(CustosTemporariosNovaTarefa custosTemporarios = null, CustosTemporariosNovaFatura custosTemporariosFatura = null, bool tarefaFinalizada = false, Enumeradores.ContextoCriacaoTarefa contexto = Enumeradores.ContextoCriacaoTarefa.Nenhum)
         {
@@ -288,6 +288,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 ProdutosEscolhidos = new List<ProdutoAssociadoTarefa>();
                 ServicosEscolhidos = new List<ServicoAssociadoTarefa>();
                 CustosAdicionais = new List<ProdutoCustoAdicional>();
+                PodeAlterar = true;
                 AlteraIconeDesconto(0);
                 SetDadosCustosTemporariosNovaTarefa(custosTemporarios);
                 ShowDesconto();
