@@ -61,7 +61,8 @@ namespace QuaroTro.Tests
     }
 
     // Jobs 5 and 7 on the agenda's screen: its cells, as the list's renderer builds them, mark the day's tasks seen (the sync
-    // tells the server); the list's swipe (its renderer registered for Android) moves a day; "Buscar" opens the task search.
+    // tells the server); the list's swipe (its renderer registered for Android) moves a day; "Buscar" opens the task search,
+    // whose chosen status shows as chosen and whose "Limpar" hides the last search's filter tag and "not found" row.
     public class AgendaTelaTests : TesteNaTela
     {
         [Fact]
@@ -87,7 +88,16 @@ namespace QuaroTro.Tests
         {
             var tela = await Abra<AgendaViewModel, TarefaView>();
             await AmbienteDeTeste.NaUi( () => Descendentes( tela ).OfType<Button>().Single( b => b.Text == "Buscar" ).SendClicked() );
-            Assert.IsType<BuscaTarefaViewModel>( (await Aberta<BuscaTarefaView>()).BindingContext );
+            var busca = await Aberta<BuscaTarefaView>();
+            var vm = Assert.IsType<BuscaTarefaViewModel>( busca.BindingContext );
+            var finalizadas = Descendentes( busca ).OfType<Button>().Single( b => b.Text == "Finalizadas" );
+            await AmbienteDeTeste.NaUi( () => { finalizadas.SendClicked(); vm.TextoPesquisa = "Zzzz"; vm.Navegacao.SegundoBotao.Execute( null ); } );
+            Assert.Equal( Application.Current.Resources["CorBaseVelnevia"], finalizadas.BackgroundColor );
+            bool Visivel( Element e ) => e is not VisualElement v || v.IsVisible && Visivel( v.Parent );
+            var linhas = Descendentes( busca ).OfType<Label>().Where( l => l.Text == "finalizadas" || l.Text == "Nenhuma tarefa encontrada" ).ToList();
+            Assert.True( await AmbienteDeTeste.Espere( () => linhas.Count == 2 && linhas.All( Visivel ) && !vm.isRefreshViewTasks ), AmbienteDeTeste.Excessoes() );
+            await AmbienteDeTeste.NaUi( () => vm.Navegacao.SegundoBotao.Execute( null ) );
+            Assert.True( await AmbienteDeTeste.Espere( () => !linhas.Any( Visivel ) ) );
         }
     }
 }
