@@ -138,19 +138,23 @@ namespace QuaroTro.Tests
             Assert.Equal( "Revisão e troca de filtro", banco.Liste<OrcamentoApp>().Single().Observacao );
         }
 
-        // Job 60: a quote made on the server for a task of the phone comes down with "Baixar" linked to that task and its client.
+        // Job 60: a quote made on the server for a task of the phone comes down with "Baixar" linked to that task and its client,
+        // its item and service at 10 % off each (2 x 45,90 less 10 %, 100,00 less 10 %).
         [Fact]
         public async Task OrcamentoBaixadoFicaLigadoATarefaEAoCliente()
         {
             var tarefa = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( 3L );
             var cliente = ServicoDeCliente.ObtenhaServico().ObtenhaCliente( tarefa.CodigoCliente );
+            var produtos = new[] { new ProdutoNoOrcamentoApp { Id = Guid.NewGuid(), CodigoProduto = Servico.GetProdutosToShow( "filtro", false, 0 ).Single().Codigo, NomeProduto = "Filtro de ar", ValorUnitario = "45.90", Quantidade = 2, QuantidadeFracionada = 2, ValorDesconto = 10, TipoDesconto = 1 } };
+            var servicos = new[] { new ServicoAssociadoOrcamentoApp { Id = Guid.NewGuid(), IdServico = Servico.GetServicosToShow( "manutenção" ).Single().Id, Titulo = "Manutenção", Preco = "100", Quantidade = 1, ValorDesconto = 10, TipoDesconto = 1 } };
             banco.Salve( new OrcamentoApp { Id = Guid.NewGuid(), CodigoOrcamento = 7, CodigoPublico = 7, CodigoTarefa = 3, CodigoCliente = cliente.CodigoAbsoluto, NomeCliente = cliente.Nome,
-                Data = DateTime.Today.ToString( "yyyy-MM-dd" ), EtapaAtual = 1, Desconto = "0", CodigoUser = 101, Produtos = new ProdutoNoOrcamentoApp[0], Servicos = new ServicoAssociadoOrcamentoApp[0],
+                Data = DateTime.Today.ToString( "yyyy-MM-dd" ), EtapaAtual = 1, Desconto = "0", CodigoUser = 101, Produtos = produtos, Servicos = servicos,
                 Custos = new CustoAdiconalNoOrcamentoApp[0], Contatos = new ContatoNoOrcamentoApp[0], Alteracoes = new AlteracaoNoOrcamentoApp[0] }, 7 );
 
             await WebServiceProduto.CarregarAtualizarOrcamentosAsync();
             var baixado = Servico.GetAllOrcamentos().Single( o => o.Codigo == 7 );
             Assert.Equal( (tarefa.CodigoInterno, cliente.CodigoInterno), (baixado.CodigoTarefaApp, baixado.CodigoClienteApp) );
+            Assert.Equal( "R$ 172,62", baixado.ValorTotalFormatado );
         }
 
         // Jobs 61-62: a synced quote is e-mailed through the server, then deleted on the phone and the server.

@@ -528,6 +528,7 @@ namespace CydaTro.Servicos
                             Quantidade = P.QuantidadeFracionada,
                             ValorUnitario = P.ValorUnitario,
                             ValorDesconto = P.ValorDesconto,
+                            TipoDesconto = P.TipoDesconto,
                         });
 
                     }
@@ -546,6 +547,7 @@ namespace CydaTro.Servicos
                             TituloServico = servico.Titulo,
                             Quantidade = servico.Quantidade,
                             ValorDesconto = servico.ValorDesconto,
+                            TipoDesconto = servico.TipoDesconto,
                             Preco = servico.Preco.ToString(),
                         });
                     }
