@@ -58,7 +58,10 @@ namespace QuaroTro.Tests
             var despesas = ((QuaroTro.Telas.ViewModels.DespesaViewModel)lista.BindingContext).Despesas;
             Assert.True( await AmbienteDeTeste.Espere( () => despesas.Count == 1 ), AmbienteDeTeste.Excessoes() );
 
-            await AmbienteDeTeste.NaUi( () => Descendentes( lista ).OfType<Xamarin.Forms.ListView>().Single().SelectedItem = despesas[0] );
+            // The tap, with the day's query ending before the type's screen is built (it runs at once here; on the phone it
+            // sometimes does).
+            await AmbienteDeTeste.NaUi( () => Task.Factory.StartNew( () => Descendentes( lista ).OfType<Xamarin.Forms.ListView>().Single().SelectedItem = despesas[0],
+                System.Threading.CancellationToken.None, TaskCreationOptions.None, new NaHora() ).Wait() );
             QuaroTro.Telas.ViewModels.DespesaViewModel doTipo = null;
             Assert.True( await AmbienteDeTeste.Espere( () => (doTipo = (Application.Current.MainPage.Navigation.ModalStack.LastOrDefault()?.BindingContext as QuaroTro.Telas.ViewModels.NavegacaoViewModel)?.Conteudo?.BindingContext as QuaroTro.Telas.ViewModels.DespesaViewModel) != null
                 && doTipo.Despesas != despesas && !doTipo.IsBusy ), AmbienteDeTeste.Excessoes() );
@@ -67,6 +70,13 @@ namespace QuaroTro.Tests
 
             await AmbienteDeTeste.NaUi( () => linha.ExclueDespesa.Execute( null ) );
             Assert.True( await AmbienteDeTeste.Espere( () => ServicoDeDespesa.Instancia.ObtenhaDespesasAgrupadas( despesa.Data ).Result.Count == 0 ), AmbienteDeTeste.Excessoes() );
+        }
+
+        private sealed class NaHora : TaskScheduler
+        {
+            protected override void QueueTask( Task t ) => TryExecuteTask( t );
+            protected override bool TryExecuteTaskInline( Task t, bool naFila ) => TryExecuteTask( t );
+            protected override System.Collections.Generic.IEnumerable<Task> GetScheduledTasks() => new Task[0];
         }
     }
 }

@@ -166,13 +166,15 @@ namespace QuaroTro.Telas.ViewModels
                 TituloDespesa = "Despesas " + UtilString.FormataData(DataLista, false, true);
 
                 var grupos = await ServicoDeDespesa.Instancia.ObtenhaDespesasAgrupadas(DataLista);
-                if (DespesasDoTipo != null) return;
 
                 var celulas = grupos.Where(g => g.Despesas.Any()).Select(g => new CelulaDespesaViewModel(g)).ToList();
 
-                await Despesas.ClearSafeAsync();
-                Despesas.AddRangeSafe(celulas);
-                showInfo = !celulas.Any();
+                await Device.InvokeOnMainThreadAsync(() =>
+                {
+                    if (DespesasDoTipo != null) return;
+                    Despesas.AddRangeSafe(celulas, true);
+                    showInfo = !celulas.Any();
+                });
             }
             catch (Exception ex)
             {
