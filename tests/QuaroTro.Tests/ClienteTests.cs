@@ -175,6 +175,7 @@ namespace QuaroTro.Tests
 
             Assert.True( await Alertou( "o download pode demorar" ) );
             Assert.True( await AmbienteDeTeste.Espere( () => Servico.ObtenhaCliente( 1L ).Nome == "Padaria Central Nova" ), AmbienteDeTeste.Excessoes() );
+            Assert.True( await AmbienteDeTeste.Espere( () => ((ClienteShowViewModel)tela.BindingContext).NomeCliente == "Padaria Central Nova" ), AmbienteDeTeste.Excessoes() );
         }
 
         [Fact]

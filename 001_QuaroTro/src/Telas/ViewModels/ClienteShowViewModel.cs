@@ -415,8 +415,9 @@ namespace QuaroTro.Telas.ViewModels
                             await UtilProgressao.InvokeShowAsync(async () =>
                             {
                                 // This downloads only this client by absolute code, then rebuilds
-                                // the cards from the Cliente object already held here.
+                                // the cards from the client as stored.
                                 await WebServiceCliente.CarregueCliente(Cliente.CodigoAbsoluto, true);
+                                Cliente = Cliente.Reload();
                                 MostreDados();
                             });
                         }
