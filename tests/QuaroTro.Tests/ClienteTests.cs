@@ -214,7 +214,8 @@ namespace QuaroTro.Tests
         }
     }
 
-    // Job 49: a seeded client edited on its form keeps its group (a code) and the edit reaches the server.
+    // Job 49: a seeded client edited on its form keeps its group (a code) and the edit reaches the server; its CNPJ, typed
+    // with the form's mask, is stored as digits and found by them.
     public class ClienteEdicaoNaTelaTests : TesteNaTela
     {
         [Fact]
@@ -227,10 +228,12 @@ namespace QuaroTro.Tests
             await AmbienteDeTeste.NaUi( () =>
             {
                 vm.txtNomeCliente = "Padaria Pão Quente";
+                vm.txtCPFCnpj = "11.444.777/0001-61";
                 vm.Navegacao.SegundoBotao.Execute( null );
             } );
             Assert.True( await Alertou( "Cliente editado com sucesso" ), string.Join( " | ", alertas ) + AmbienteDeTeste.Excessoes() );
             Assert.Equal( ("Padaria Pão Quente", "1"), (ServicoDeCliente.ObtenhaServico().ObtenhaCliente( 1L ).Nome, ServicoDeCliente.ObtenhaServico().ObtenhaCliente( 1L ).CodigosGrupoCliente) );
+            Assert.Equal( 1, Assert.Single( ServicoDeCliente.ObtenhaServico().ObtenhaClientesApresentacao( "11444777000161" ) ).CodigoAbsoluto );
             Assert.True( await WebServiceCliente.SincronizeAsync( true ), AmbienteDeTeste.Excessoes() );
             Assert.Equal( ("Padaria Pão Quente", "1"), (banco.Obtenha<ClienteApp>( 1 ).Nome, banco.Obtenha<ClienteApp>( 1 ).GrupoCliente) );
         }

@@ -559,9 +559,7 @@ namespace QuaroTro.Telas.ViewModels
                             CodigoInterno = clienteEdicao.CodigoInterno
                         };
 
-                        // The raw masked text is passed here, while the Cliente object holds the
-                        // digits-only value.
-                        ServicoDeCliente.ObtenhaServico().AtualizeCliente(cliente.CodigoInterno, cliente.CodigoAbsoluto, cliente.Nome, cliente.Endereco, cliente.Contato, cliente.Email, cliente.Latitude, cliente.Longitude, cliente.Complemento, cliente.CodigoSegmento, cliente.CodigosGrupoCliente, txtCPFCnpj, false);
+                        ServicoDeCliente.ObtenhaServico().AtualizeCliente(cliente.CodigoInterno, cliente.CodigoAbsoluto, cliente.Nome, cliente.Endereco, cliente.Contato, cliente.Email, cliente.Latitude, cliente.Longitude, cliente.Complemento, cliente.CodigoSegmento, cliente.CodigosGrupoCliente, cliente.CPFouCnpj, false);
 
                         await UtilProgressao.InvokeShowAsync(async () =>
                         {
