@@ -250,6 +250,7 @@ public static class UtilAmbienteAndroid
                 await StartXamarinForms(Application.Context);
                 QuaroTro.Droid.MainActivity.RegistreServicos();
                 InicieAmbienteAndroid(Contexto);
+                AmbienteForms.Instancia.ConfigureServices();
             }
 
             if (!UtilAmbiente.Logado)

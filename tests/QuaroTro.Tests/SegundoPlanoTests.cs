@@ -111,7 +111,8 @@ namespace QuaroTro.Tests
         }
 
         // P5: after a reboot the app's process is new (no database path, no user in memory): the service the boot
-        // receiver starts opens the database itself, finds the logged-in user and arms the tracking alarm again.
+        // receiver starts opens the database itself, finds the logged-in user, arms the tracking alarm again and
+        // sets up the app's services, so the sync connects MQTT on the app's topic.
         [Fact]
         public async Task ReinicioNumProcessoNovoReativaORastreio()
         {
@@ -124,6 +125,11 @@ namespace QuaroTro.Tests
 
             Assert.True( await AmbienteDeTeste.Espere( () => UtilAlarme.ConfigurouAlarmeRastreio ) );
             Assert.True( UtilAmbiente.Logado, AmbienteDeTeste.Excessoes() );
+            Assert.True( await AmbienteDeTeste.Espere( () => ServiceLocator.ServiceProvider != null ), AmbienteDeTeste.Excessoes() );
+            var mqtt = ServiceLocator.ServiceProvider.GetRequiredService<MqttService>();
+            await UtilSync.SincronizeAsync( "teste" );
+            await UtilSync.SincronizeAsync( "teste" );
+            Assert.True( await AmbienteDeTeste.Espere( () => mqtt.IsConnected && mqtt.IsSubscribed( UtilAmbiente.UserLogado.CodigoAdm + "-" + UtilAmbiente.UserLogado.Codigo ) ), AmbienteDeTeste.Excessoes() );
         }
 
         // P6: the app's start (a logged-in user, the app in front) starts the background service plainly.
