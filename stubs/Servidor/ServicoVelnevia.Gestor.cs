@@ -376,7 +376,8 @@ namespace Servidor
 
         #region tokens, arquivos, alteracoes
 
-        // A fresh access token for one day, for the login and password of the account in force.
+        // A fresh access token for one day, for the login and password of the account in force: a JWT with the claim the
+        // app reads (AdesaoId, as ObtenhaAdesaoId gives it); its signature part is random, nothing checks it here.
         public TokenApp ObtenhaNovoTokenAutenticacao( string IDApp, string login, string senha )
         {
             var c = Valide( IDApp );
@@ -384,7 +385,8 @@ namespace Servidor
             {
                 return null;
             }
-            c.TokenAcesso = Guid.NewGuid().ToString( "N" );
+            string Parte( object o ) => Microsoft.AspNetCore.WebUtilities.WebEncoders.Base64UrlEncode( System.Text.Encoding.UTF8.GetBytes( Newtonsoft.Json.JsonConvert.SerializeObject( o ) ) );
+            c.TokenAcesso = Parte( new { alg = "HS256", typ = "JWT" } ) + "." + Parte( new { AdesaoId = ObtenhaAdesaoId( IDApp, UsuarioDe( c.Codigo ).CodigoAdmin ).Token } ) + "." + Guid.NewGuid().ToString( "N" );
             c.ExpiracaoTokenAcesso = DateTime.Now.AddDays( 1 );
             banco.Atualize( c );
             return new TokenApp { Token = c.TokenAcesso, DataExpiracao = c.ExpiracaoTokenAcesso };

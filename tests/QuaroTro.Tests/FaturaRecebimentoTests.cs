@@ -44,6 +44,8 @@ namespace QuaroTro.Tests
             var tela = await Abra<NovaFaturaViewModel, NovaFaturaView>( tarefa, local, true );
             var vm = (NovaFaturaViewModel)tela.BindingContext;
             Assert.True( await AmbienteDeTeste.Espere( () => vm.ListaPagamentos?.Count == 1 ), AmbienteDeTeste.Excessoes() );
+            // Job 40: the link the screen copies or shares ends with the membership id, a claim of the access token.
+            Assert.EndsWith( local.Id + "$" + await UtilAmbiente.GetAdesaoIdAsync(), vm.QrCodeFatura );
             // A finger on the installment's row.
             await AmbienteDeTeste.NaUi( () =>
             {
