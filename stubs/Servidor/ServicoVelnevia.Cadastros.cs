@@ -380,6 +380,8 @@ namespace Servidor
             var eq = todos.FirstOrDefault( e => e.Codigo == CodigoEquipamento && CodigoEquipamento > 0 ) ?? new EquipamentoApp { Ativo = true };
             eq.Nome = Nome; eq.Descricao = Descricao; eq.UrlImagem = UrlFoto; eq.Categoria = (int)CodigoCategoria;
             eq.CodigoColaboradorAssociado = (int)CodigoUserAss; eq.CodigoClienteAssociado = (int)CodigoClienteAss; eq.DataValidade = dataFimGarantia;
+            eq.DataInicioGarantia = string.IsNullOrEmpty( dataInicioGarantia ) ? null : Data( dataInicioGarantia );
+            eq.DataFimGarantia = string.IsNullOrEmpty( dataFimGarantia ) ? null : Data( dataFimGarantia );
             if( eq.Codigo == 0 )
             {
                 eq.Codigo = (int)(todos.Select( e => (long)e.Codigo ).DefaultIfEmpty( 0 ).Max() + 1);

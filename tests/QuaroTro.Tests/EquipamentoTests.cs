@@ -60,12 +60,13 @@ namespace QuaroTro.Tests
         }
 
         // Job 66: equipment made on the phone is saved in the background, goes up with the sync, and a
-        // fresh download brings it back with its server code.
+        // fresh download brings it back with its server code and warranty dates.
         [Fact]
         public async Task NovoEquipamentoSobePelaSync()
         {
             var novo = Servico.SalveEquipamentoFromAppSegundoPlano( new Equipamento { Nome = "Freezer horizontal", Identificador = "EQ00077", Ativo = true, Descricao = "500 L", CodigoCategoria = 1,
-                Vinculo = Enumeradores.VinculoEquipamento.Cliente, CodigoEntidadeVinculado = 1, CodigoCriador = 101, DataDeValidade = DateTime.MinValue, Sync = false } );
+                Vinculo = Enumeradores.VinculoEquipamento.Cliente, CodigoEntidadeVinculado = 1, CodigoCriador = 101, DataDeValidade = DateTime.MinValue, Sync = false,
+                GarantiaInicio = DateTime.Today, GarantiaFim = DateTime.Today.AddYears( 1 ) } );
             Assert.Single( Servico.GetEquipamentosNaoEnviados() );
 
             Assert.True( await WebServiceEquipamento.SincronizeAsync( true ) );
@@ -78,6 +79,7 @@ namespace QuaroTro.Tests
             var baixado = Servico.GetEquipamentoFull( codigo );
             Assert.Equal( "Freezer horizontal", baixado.Equipamento.Nome );
             Assert.Equal( 1, baixado.Equipamento.CodigoEntidadeVinculado );
+            Assert.Equal( new DateTime?[] { DateTime.Today, DateTime.Today.AddYears( 1 ) }, new[] { baixado.Equipamento.GarantiaInicio, baixado.Equipamento.GarantiaFim } );
         }
     }
     // Job 66: a photo attached on the new-equipment screen (the editor's "Salvar") goes up with the equipment.
