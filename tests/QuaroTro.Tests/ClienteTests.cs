@@ -23,7 +23,7 @@ namespace QuaroTro.Tests
     {
         private static ServicoDeCliente Servico => ServicoDeCliente.ObtenhaServico();
 
-        // Job 46: the list is downloaded again (ClienteViewModel.ForcaNovaSync) and searched by name.
+        // Job 46: the list is downloaded again (ClienteViewModel.ForcaNovaSync) and searched by name and by CNPJ.
         [Fact]
         public async Task ListaBaixadaDeNovoEPesquisadaPeloNome()
         {
@@ -34,6 +34,7 @@ namespace QuaroTro.Tests
 
             Assert.Equal( 3, Servico.ObtenhaClientesApresentacao( "" ).Count );
             Assert.Equal( "Padaria Central", Assert.Single( Servico.ObtenhaClientesApresentacao( "padaria" ) ).Nome );
+            Assert.Equal( "Clínica Bem Estar", Assert.Single( Servico.ObtenhaClientesApresentacao( "98.765.432/0001-98" ) ).Nome );
         }
 
         // Job 47: the detail's ForcaNovaSync brings the client with its contacts from the server.
