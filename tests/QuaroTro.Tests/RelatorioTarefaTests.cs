@@ -156,5 +156,14 @@ namespace QuaroTro.Tests
             } );
             Assert.Contains( "Regular", textos );
         }
+
+        // Jobs 29, 31: task 3's list of questionnaires opens with the one its type requires, with no failed download.
+        [Fact]
+        public async Task ListaTrazOQuestionarioDoTipoSemFalhaNoDownload()
+        {
+            var tela = await Abra<QuaroTro.Telas.ViewModels.Agenda.Relatorio.TarefaRelatorioQuestionarioViewModel, QuaroTro.Telas.Views.Agenda.Relatorio.TarefaRelatorioQuestionarioView>( ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( 3L ), null );
+            Assert.True( await AmbienteDeTeste.Espere( () => Linha( tela, "Manutenção Preventiva" ) != null ), AmbienteDeTeste.Excessoes() );
+            Assert.DoesNotContain( alertas, a => a.Contains( "download" ) );
+        }
     }
 }
