@@ -10,6 +10,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using CydaTro.Velnevia_WebService;
+using Microsoft.AspNetCore.DataProtection;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.WebUtilities;
 using Microsoft.Extensions.DependencyInjection;
@@ -42,19 +43,30 @@ namespace Servidor
         private readonly Banco banco;
         private readonly object trava = new object();
         private readonly Dictionary<string, Conexao> conexoes = new Dictionary<string, Conexao>();
+        // The connection token is the connection id protected with the server's keys.
+        private readonly IDataProtector protetor;
 
-        public HubVelnevia( Banco banco )
+        public HubVelnevia( Banco banco, IDataProtectionProvider protecao )
         {
             this.banco = banco;
+            protetor = protecao.CreateProtector( "HubVelnevia.ConnectionToken" );
         }
 
         public async Task AtendaAsync( HttpContext ctx )
         {
             var q = ctx.Request.Query;
             Conexao c;
+            string id = null;
+            try
+            {
+                id = protetor.Unprotect( q["connectionToken"].ToString() );
+            }
+            catch( System.Security.Cryptography.CryptographicException )
+            {
+            }
             lock( trava )
             {
-                conexoes.TryGetValue( q["connectionToken"].ToString(), out c );
+                conexoes.TryGetValue( id ?? "", out c );
             }
             switch( ctx.Request.Path.Value?.TrimEnd( '/' ) )
             {
@@ -66,13 +78,23 @@ namespace Servidor
                     }
                     await Json( ctx, new JObject
                     {
-                        ["Url"] = ctx.Request.PathBase.Value, ["ConnectionToken"] = c.Id, ["ConnectionId"] = c.Id, ["KeepAliveTimeout"] = null,
+                        ["Url"] = ctx.Request.PathBase.Value, ["ConnectionToken"] = protetor.Protect( c.Id ), ["ConnectionId"] = c.Id, ["KeepAliveTimeout"] = null,
                         ["DisconnectTimeout"] = TempoParaDesconectar.TotalSeconds, ["ConnectionTimeout"] = 110.0, ["TryWebSockets"] = false,
                         ["ProtocolVersion"] = q["clientProtocol"].ToString(), ["TransportConnectTimeout"] = 5.0, ["LongPollDelay"] = 0.0
                     } );
                     return;
                 case "/connect":
                 case "/reconnect":
+                    // A reconnect with a token this server issued takes its connection up again, after a restart too; its
+                    // messages go on past the client's cursor.
+                    if( c == null && id != null && ctx.Request.Path.Value.EndsWith( "/reconnect" ) )
+                    {
+                        c = new Conexao { Id = id, Numero = long.TryParse( q["messageId"], out long cursor ) ? cursor : 0 };
+                        lock( trava )
+                        {
+                            conexoes[id] = c;
+                        }
+                    }
                     if( c == null || q["transport"] != "serverSentEvents" )
                     {
                         ctx.Response.StatusCode = 400;

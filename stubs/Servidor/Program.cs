@@ -10,6 +10,7 @@ using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.DataProtection;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
@@ -61,9 +62,13 @@ namespace Servidor
             builder.WebHost.UseUrls( url );
             builder.Services.AddSoapCore();
             builder.Services.AddSingleton( new ServicoVelnevia( banco, url ) );
+            // The keys that protect the hub's connection tokens, kept with the data (as they are, unencrypted) so a restart
+            // knows the tokens it issued.
+            builder.Services.AddDataProtection().PersistKeysToFileSystem( new DirectoryInfo( Path.Combine( pasta, "chaves" ) ) );
+            builder.Logging.AddFilter( "Microsoft.AspNetCore.DataProtection", LogLevel.Error );
             var app = builder.Build();
             // The SignalR hub keeps its streams open, so it goes before the one-call-at-a-time lock.
-            ((IApplicationBuilder)app).Map( "/signalr", a => a.Run( new HubVelnevia( banco ).AtendaAsync ) );
+            ((IApplicationBuilder)app).Map( "/signalr", a => a.Run( new HubVelnevia( banco, app.Services.GetRequiredService<IDataProtectionProvider>() ).AtendaAsync ) );
 
             // One SOAP call at a time: the operations read and write the same objects.
             var umaChamada = new System.Threading.SemaphoreSlim( 1 );

@@ -98,6 +98,32 @@ namespace QuaroTro.Tests
             }
         }
 
+        // Job 68 after a restart of the server: the app's hub connection takes up again the connection token it had, so
+        // a message goes out and the server keeps it.
+        [Fact]
+        public async Task ConversaVoltaAposReinicioDoServidor()
+        {
+            AmbienteDeTeste.InicieForms();
+            try
+            {
+                Assert.True( await SignalRCliente.ConecteAsync() );
+                await servidor.DisposeAsync();
+                Assert.True( await AmbienteDeTeste.Espere( () => !SignalRCliente.SignalR.Conectado ) );
+                servidor = await Servidor.Program.Inicie( new Uri( servidor.Url ).Port, int.Parse( Environment.GetEnvironmentVariable( "QUAROTRO_MQTT_PORTA" ) ), System.IO.Path.Combine( pasta, "servidor" ) );
+                Assert.True( await AmbienteDeTeste.Espere( () => SignalRCliente.SignalR.Conectado ) );
+
+                var mensagens = ServicoDeMensagemPrivada.ObtenhaServico();
+                var enviada = new MensagemPrivada { CodigoDe = 101, CodigoPara = 102, DataLocal = DateTime.Now, ehMsgEnviada = true, MsgTexto = "De volta" };
+                enviada.CodigoInterno = mensagens.SalveMsgPrivada( enviada );
+                Assert.True( await mensagens.EnvieMsgPrivadaAsync( enviada ) > 0 );
+                Assert.Contains( banco.Liste( "MsgPvtApp" ), m => (string)m["Msg"] == "De volta" );
+            }
+            finally
+            {
+                SignalRCliente.Desconecte();
+            }
+        }
+
         // Job 69: a notification kept by the app is listed with its title, counted until seen, and
         // removed when the task it names goes away.
         [Fact]
