@@ -12,7 +12,7 @@ using Xunit;
 namespace QuaroTro.Tests
 {
     // Jobs 38, 40: an invoice for a task saved locally and on the server (as NovaFaturaViewModel.Salve hands it
-    // to ServicoDeFatura), then sent by e-mail; a refusal of the server comes back as the message.
+    // to ServicoDeFatura) and reopened, then sent by e-mail; a refusal of the server comes back as the message.
     public class FaturaTests : TesteComLogin
     {
         private static FaturaObjeto NovaFatura( Tarefa tarefa, long cliente ) => new FaturaObjeto
@@ -39,6 +39,8 @@ namespace QuaroTro.Tests
             Assert.Equal( (91.80m, 91.80m), (noServidor.Valor, noServidor.FormaPagamentoFatura.Single().ListaRecebimentos.Single().ValorPagamento) );
             var local = ServicoDeFatura.Instancia.GetFaturasDaTarefa( 3, tarefa.CodigoInterno ).Single();
             Assert.Equal( noServidor.Id, local.Id );
+            // Reopened, it shows the server's number and its installment, under the server's ids (job 39 taps it).
+            Assert.Equal( (noServidor.CodigoPublico, noServidor.FormaPagamentoFatura.Single().ListaRecebimentos.Single().Id), (local.CodigoPublico, local.FaturaParcelamentos.Single().Id) );
 
             Assert.True( await ServicoDeFatura.Instancia.EnviarFatura( local.Id, new List<string> { "cliente@exemplo.com" }, 1 ) );
             Assert.True( banco.Liste<FaturaApp>().Single().Enviada );

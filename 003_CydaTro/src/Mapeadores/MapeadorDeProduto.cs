@@ -2612,10 +2612,11 @@ namespace CydaTro.Mapeadores
         }
 
         /// <summary>
-        /// Runs after the server confirms an invoice. It stores the invoice Guid and copies it,
-        /// together with the payment method Id, onto the child rows that are linked by local key.
+        /// Runs after the server confirms an invoice. It stores the invoice Guid and public number and copies
+        /// the Guid, together with the payment method Id, onto the child rows that are linked by local key; the
+        /// installments take the method's Id and the server's Id of their number.
         /// </summary>
-        public void AtualizeFaturaSalvoServidor(int CodigoApp, System.Guid IdFormaPagamento, System.Guid IdFatura)
+        public void AtualizeFaturaSalvoServidor(int CodigoApp, System.Guid IdFormaPagamento, System.Guid IdFatura, long CodigoPublico, CydaTro.Velnevia_WebService.FaturaRecebimentosApp[] Recebimentos)
         {
             try
             {
@@ -2634,6 +2635,11 @@ namespace CydaTro.Mapeadores
 
                 QlUpdate = "UPDATE tbFormaPagamentoAssociadoFatura SET Id = ?, FaturaId = ? WHERE CodigoFaturaApp = ?";
                 db.Execute(QlUpdate, IdFormaPagamento, IdFatura, CodigoApp);
+
+                db.Execute("UPDATE tbFatura SET CodigoPublico = ? WHERE _Codigo = ?", CodigoPublico, CodigoApp);
+                db.Execute("UPDATE tbPagamentos SET FaturaFormaPagamentoId = ? WHERE CodigoInternoFormaPagamento IN (SELECT _Codigo FROM tbFormaPagamentoAssociadoFatura WHERE CodigoFaturaApp = ?)", IdFormaPagamento, CodigoApp);
+                foreach (var R in Recebimentos)
+                    db.Execute("UPDATE tbPagamentos SET Id = ? WHERE FaturaFormaPagamentoId = ? AND NumeroParcela = ?", R.Id, IdFormaPagamento, R.NumeroParcela);
             }
             catch (System.Exception ex)
             {

@@ -487,9 +487,9 @@ namespace CydaTro.Servicos
             return faturasFull;
         }
 
-        public void AtualizeFaturaSalvoServidor(int CodigoApp, Guid IdFormaPagamento, Guid IdFatura)
+        public void AtualizeFaturaSalvoServidor(int CodigoApp, Guid IdFormaPagamento, Guid IdFatura, long CodigoPublico, FaturaRecebimentosApp[] Recebimentos)
         {
-            MapeadorDeProduto.Instancia.AtualizeFaturaSalvoServidor(CodigoApp, IdFormaPagamento, IdFatura);
+            MapeadorDeProduto.Instancia.AtualizeFaturaSalvoServidor(CodigoApp, IdFormaPagamento, IdFatura, CodigoPublico, Recebimentos);
         }
 
         public void AtualizeStatusFatura(Guid idFatura, int statusFatura)

@@ -474,7 +474,7 @@ namespace CydaTro.WebServiceSoap
                     return retorno;
                 }
 
-                ServicoDeFatura.Instancia.AtualizeFaturaSalvoServidor(fatura.CodigoInterno, R.IdFormaPagamento, R.Id);
+                ServicoDeFatura.Instancia.AtualizeFaturaSalvoServidor(fatura.CodigoInterno, R.IdFormaPagamento, R.Id, R.CodigoPublico, R.Recebimentos);
                 retorno.RetornoWs = true;
             }
             catch (Exception Excecao)
