@@ -125,6 +125,7 @@ namespace Android
         /// <summary>
         /// Creates the service once (OnCreate) and hands it each start (OnStartCommand), on the UI loop.
         /// As from Android 8, a plain start while no activity of the app is in front is refused.
+        /// A start still queued when the process starts again dies with the old process.
         /// </summary>
         internal static ComponentName InicieServico(Intent intent, Context origem, bool primeiroPlano = false)
         {
@@ -133,8 +134,11 @@ namespace Android
             var tipo = intent.Componente?.Tipo;
             if (tipo == null || !typeof(Service).IsAssignableFrom(tipo))
                 return null;
+            var partida = Partida;
             Poste(() =>
             {
+                if (partida != Partida)
+                    return;
                 Service servico;
                 bool novo = false;
                 lock (ServicosRodando)

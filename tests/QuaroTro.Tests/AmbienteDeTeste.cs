@@ -81,10 +81,13 @@ namespace QuaroTro.Tests
             };
         }
 
-        /// <summary>Xamarin.Forms started as MainActivity starts it, its main thread a UI loop of its own.</summary>
+        /// <summary>
+        /// Xamarin.Forms started as MainActivity starts it, its main thread a UI loop of its own: again when the app's
+        /// process died (an earlier test's crash ended the loop, and every wait on it would never end).
+        /// </summary>
         public static void InicieForms()
         {
-            if( threadDaUi != null )
+            if( threadDaUi?.IsAlive == true )
                 return;
             threadDaUi = new Thread( Android.Hospedeiro.RodeLaco ) { IsBackground = true, Name = "UI" };
             threadDaUi.Start();

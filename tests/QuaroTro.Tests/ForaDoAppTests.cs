@@ -120,7 +120,7 @@ namespace QuaroTro.Tests
             var parou = ui.Join( TimeSpan.FromSeconds( 15 ) );
             // The phone starts the app again: a new UI loop, which the other tests run on.
             if( parou )
-                new Thread( Android.Hospedeiro.RodeLaco ) { IsBackground = true, Name = "UI" }.Start();
+                AmbienteDeTeste.InicieForms();
             Assert.True( parou );
             await Abriu( "O app foi encerrado" );
             Assert.Null( Android.Hospedeiro.AtividadeCorrente );
