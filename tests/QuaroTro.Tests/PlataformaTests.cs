@@ -42,7 +42,8 @@ namespace QuaroTro.Tests
             using( var db = new AppDb() )
                 db.Execute( "DELETE FROM tbCargaHoraria" );
             var agora = DateTime.Now;
-            await UtilGps.ProcesseAssync( new Gps( -23.60, -46.70, 10, agora.AddMinutes( -5 ), false, 80, "gps", true, "Operadora" ), Enumeradores.OperacaoGps.AltaPrecisao );
+            // The first fix on the same day as the second (a fix of another day is always processed).
+            await UtilGps.ProcesseAssync( new Gps( -23.60, -46.70, 10, new[] { agora.AddMinutes( -5 ), agora.Date }.Max(), false, 80, "gps", true, "Operadora" ), Enumeradores.OperacaoGps.AltaPrecisao );
             Assert.True( await AmbienteDeTeste.Espere( () => banco.Liste<GpsSoap>().Any( g => g.CodigoUsuario == 101 && Math.Abs( g.Latitude + 23.60 ) < 0.001 ) ), AmbienteDeTeste.Excessoes() );
 
             var perto = new Gps( -23.60001, -46.70001, 10, agora, false, 80, "gps", true, "Operadora" );

@@ -47,7 +47,8 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => !banco.Obtenha<TarefaApp>( 3 ).emPause ) );
             Assert.Single( banco.Obtenha<TarefaApp>( 3 ).Pausas );
             Assert.Single( Servico.GetPausasTarefa( tarefa.CodigoInterno ) );
-            Assert.Empty( Servico.GetPausasNaoSync() );
+            // The phone marks the pause sent once the server's answer is in, after the server stored it.
+            Assert.True( await AmbienteDeTeste.Espere( () => !Servico.GetPausasNaoSync().Any() ) );
         }
 
         [Fact]
