@@ -23,13 +23,26 @@ namespace QuaroTro.Tests
             return pasta;
         }
 
+        /// <summary>
+        /// A free port below the range the system hands out to outgoing connections (32768 and up), so that no
+        /// connection of this run or another takes it before the server binds it.
+        /// </summary>
         public static int PortaLivre()
         {
-            var l = new TcpListener( IPAddress.Loopback, 0 );
-            l.Start();
-            var porta = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return porta;
+            while( true )
+            {
+                var porta = Random.Shared.Next( 20000, 32768 );
+                try
+                {
+                    var l = new TcpListener( IPAddress.Loopback, porta );
+                    l.Start();
+                    l.Stop();
+                    return porta;
+                }
+                catch( SocketException )
+                {
+                }
+            }
         }
 
         public static async Task<Servidor.Execucao> InicieServidor( string pasta )
