@@ -124,13 +124,22 @@ namespace QuaroTro.Tests
         /// <summary>The server's data as it keeps it (a second connection to its SQLite file).</summary>
         public static Servidor.Banco BancoDoServidor( string pasta ) => new Servidor.Banco( Path.Combine( pasta, "servidor" ), null );
 
-        /// <summary>Waits for work the app leaves running in the background (fire-and-forget uploads).</summary>
+        /// <summary>
+        /// Waits for work the app leaves running in the background (fire-and-forget uploads). A condition that reads a
+        /// list while the UI loop fills it may throw meanwhile; only the last look lets its exception through.
+        /// </summary>
         public static async Task<bool> Espere( Func<bool> condicao, int segundos = 15 )
         {
             for( var fim = DateTime.Now.AddSeconds( segundos ); DateTime.Now < fim; await Task.Delay( 50 ) )
             {
-                if( condicao() )
-                    return true;
+                try
+                {
+                    if( condicao() )
+                        return true;
+                }
+                catch( Exception )
+                {
+                }
             }
             return condicao();
         }
