@@ -23,10 +23,7 @@ namespace QuaroTro.Tests
             return pasta;
         }
 
-        /// <summary>
-        /// A free port below the range the system hands out to outgoing connections (32768 and up), so that no
-        /// connection of this run or another takes it before the server binds it.
-        /// </summary>
+        /// <summary>A free port below the range the system hands out to outgoing connections (32768 and up).</summary>
         public static int PortaLivre()
         {
             while( true )
@@ -47,8 +44,20 @@ namespace QuaroTro.Tests
 
         public static async Task<Servidor.Execucao> InicieServidor( string pasta )
         {
-            var portaMqtt = PortaLivre();
-            var servidor = await Servidor.Program.Inicie( PortaLivre(), portaMqtt, Path.Combine( pasta, "servidor" ) );
+            Servidor.Execucao servidor = null;
+            var portaMqtt = 0;
+            // A port found free can still be bound by another run on the machine before this server binds it: then others.
+            for( var tentativa = 1; servidor == null; tentativa++ )
+            {
+                portaMqtt = PortaLivre();
+                try
+                {
+                    servidor = await Servidor.Program.Inicie( PortaLivre(), portaMqtt, Path.Combine( pasta, "servidor" ) );
+                }
+                catch( Exception ex ) when( tentativa < 3 && (ex is SocketException || ex is IOException) )
+                {
+                }
+            }
             Environment.SetEnvironmentVariable( "QUAROTRO_URL_SOAP", servidor.Url + "/Velnevia_WebService.asmx" );
             Environment.SetEnvironmentVariable( "QUAROTRO_URL_ARQUIVOS", servidor.Url + "/arquivos/" );
             Environment.SetEnvironmentVariable( "QUAROTRO_URL_GPS", servidor.Url + "/default/app-envia-salve-posicao" );
