@@ -23,30 +23,21 @@ namespace QuaroTro.Tests
             return pasta;
         }
 
-        /// <summary>A free port below the range the system hands out to outgoing connections (32768 and up).</summary>
         public static int PortaLivre()
         {
-            while( true )
-            {
-                var porta = Random.Shared.Next( 20000, 32768 );
-                try
-                {
-                    var l = new TcpListener( IPAddress.Loopback, porta );
-                    l.Start();
-                    l.Stop();
-                    return porta;
-                }
-                catch( SocketException )
-                {
-                }
-            }
+            var l = new TcpListener( IPAddress.Loopback, 0 );
+            l.Start();
+            var porta = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return porta;
         }
 
         public static async Task<Servidor.Execucao> InicieServidor( string pasta )
         {
             Servidor.Execucao servidor = null;
             var portaMqtt = 0;
-            // A port found free can still be bound by another run on the machine before this server binds it: then others.
+            // A port found free can still be taken, by another run on the machine or an outgoing connection, before this server
+            // binds it: then other ports.
             for( var tentativa = 1; servidor == null; tentativa++ )
             {
                 portaMqtt = PortaLivre();
