@@ -131,7 +131,8 @@ namespace QuaroTro
                     // so a failure to launch does not stop the navigation that follows.
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                        Launcher.OpenAsync(new Uri(Custom.Link));
+                        if (Uri.TryCreate(Custom.Link, UriKind.Absolute, out Uri link))
+                            Launcher.OpenAsync(link);
                     });
                 }
             }
