@@ -25,6 +25,19 @@ namespace QuaroTro.Telas.Componentes.Banners
         void Connectivity_ConnectivityChanged(object sender, ConnectivityChangedEventArgs e) => 
             AtualizarStatusConexao();
 
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+
+            Connectivity.ConnectivityChanged -= Connectivity_ConnectivityChanged;
+
+            if (Parent != null)
+            {
+                Connectivity.ConnectivityChanged += Connectivity_ConnectivityChanged;
+                AtualizarStatusConexao();
+            }
+        }
+
         Action<CydaTro.SignalR.SignalR, Enumeradores.SignalRState> SignalRStateChanged() =>
             (sender, signalRState) =>
             {
