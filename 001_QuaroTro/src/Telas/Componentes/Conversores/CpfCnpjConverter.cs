@@ -21,8 +21,8 @@ namespace QuaroTro.Telas.Componentes.Conversores
         }
 
         /// <summary>
-        /// Strips non-digits and reads what is left as cents: "123,45" becomes 12345, which becomes
-        /// 123.45. Null returns int 0, while other unusable input returns 0.00M.
+        /// Strips non-digits and returns the digit string that is left: "123.456.789-09" becomes
+        /// "12345678909". Null returns int 0, while other unusable input returns 0.00M.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
@@ -41,7 +41,7 @@ namespace QuaroTro.Telas.Componentes.Conversores
             if (intValue <= 0)
                 return 0.00M;
 
-            return (decimal)intValue / 100;
+            return text;
 
         }
     }
