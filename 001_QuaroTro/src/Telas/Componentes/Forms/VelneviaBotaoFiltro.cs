@@ -142,11 +142,10 @@ namespace QuaroTro.Telas.Componentes.Forms
 		#region EventosBindable
 		private static void OnPropertyChanged(BindableObject bindable, object oldValue, object newValue)
 		{
-			// A null new value matches no branch, so clearing Texto leaves the old label text.
 			if (bindable is VelneviaBotaoFiltro auvBotaoFiltro && oldValue != newValue)
 			{
-				if (newValue is string texto)
-					auvBotaoFiltro.LblTexto.Text = texto;
+				if (newValue is string || newValue == null)
+					auvBotaoFiltro.LblTexto.Text = (string)newValue;
 				else if (newValue is Color corTexto)
 					auvBotaoFiltro.LblTexto.TextColor = corTexto;
 				else if (newValue is double tamanhoTexto)
@@ -158,9 +157,9 @@ namespace QuaroTro.Telas.Componentes.Forms
 		{
 			if (bindable is VelneviaBotaoFiltro auvBotaoFiltro)
 			{
-				// A null or non-Command value leaves the previous command on the gesture.
-				if (newValue is Command command)
-					auvBotaoFiltro.AcaoDoToque.Command = command;
+				// A null command detaches the previous command from the gesture.
+				if (newValue is Command || newValue == null)
+					auvBotaoFiltro.AcaoDoToque.Command = newValue as Command;
 			}
 		}
 

@@ -159,7 +159,7 @@ namespace QuaroTro.Telas.Componentes.Forms
 				if (oldValue == newValue)
 					return;
 
-				if (newValue is string)
+				if (newValue is string || newValue == null)
 					frame.LblTexto.Text = (string)newValue;
 
 				if (newValue is Color)
@@ -176,9 +176,9 @@ namespace QuaroTro.Telas.Componentes.Forms
 
 			if (clique != null)
 			{
-				// A null command is ignored, so the previous command stays attached to the tap.
-				if (newValue is Command command)
-					clique.AcaoDoToque.Command = command;
+				// A null command detaches the previous command from the tap.
+				if (newValue is Command || newValue == null)
+					clique.AcaoDoToque.Command = newValue as Command;
 			}
 		}
 

@@ -47,15 +47,15 @@ namespace QuaroTro.Telas.Componentes.Forms
         }
 
         /// <summary>
-        /// A null or non-Command value leaves the previous command on the recognizer, so clearing
-        /// the binding does not stop taps from running the old command.
+        /// A null command detaches the previous command from the recognizer, so clearing the
+        /// binding stops taps from running the old command.
         /// </summary>
         static void OnComandoToque(BindableObject bindable, object oldValue, object newValue)
         {
             if (bindable is VelneviaClique control)
             {
-                if (newValue is Command comandoToque)
-                    control.AcaoDoToque.Command = comandoToque;
+                if (newValue is Command || newValue == null)
+                    control.AcaoDoToque.Command = newValue as Command;
             }
         }
 
