@@ -90,10 +90,12 @@ namespace QuaroTro.Telas.Componentes.Forms
 			set
 			{
 				SetValue(TextoProperty, value);
-				// Only hides the label; a later non-blank value set here does not show it again,
-				// and values arriving through a binding skip this setter.
+				// Hides the label for a blank value and shows it again for a non-blank one;
+				// values arriving through a binding skip this setter.
 				if (string.IsNullOrWhiteSpace(value))
 					LabelTexto.IsVisible = false;
+				else
+					LabelTexto.IsVisible = true;
 			}
 		}
 
