@@ -57,7 +57,7 @@ namespace QuaroTro.Telas.Componentes.Forms
         {
             LayoutCarousel = new FlexLayout()
             {
-                Direction = FlexDirection.Column,
+                Direction = FlexDirection.Row,
                 Margin = ExpessuraPadrao,
                 Padding = ExpessuraPadrao,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -141,15 +141,25 @@ namespace QuaroTro.Telas.Componentes.Forms
 
             if (parent != null)
             {
+                if (oldValue is INotifyCollectionChanged colecaoAnterior)
+                {
+                    colecaoAnterior.CollectionChanged -= parent.AoMudarColecao;
+                }
+
                 var itemsSourceCollection = parent.ItemSource as INotifyCollectionChanged;
 
                 if (itemsSourceCollection != null && newValue is Collection<AppImagem>)
                 {
-                    itemsSourceCollection.CollectionChanged -= async (s, e) => await ItemsSourceCollectionChanged(s, e, parent);
+                    itemsSourceCollection.CollectionChanged -= parent.AoMudarColecao;
 
-                    itemsSourceCollection.CollectionChanged += async (s, e) => await ItemsSourceCollectionChanged(s, e, parent);
+                    itemsSourceCollection.CollectionChanged += parent.AoMudarColecao;
                 }
             }
+        }
+
+        private async void AoMudarColecao(object s, NotifyCollectionChangedEventArgs e)
+        {
+            await ItemsSourceCollectionChanged(s, e, this);
         }
 
         private static async Task ItemsSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e, VelneviaCarouselImagem parent)
@@ -363,6 +373,7 @@ namespace QuaroTro.Telas.Componentes.Forms
                     CommandParameter = ItemSource.IndexOf(imagem)
                 };
 
+                frame.GestureRecognizers.Clear();
                 frame.GestureRecognizers.Add(frameTap);
             });
         }
@@ -384,7 +395,7 @@ namespace QuaroTro.Telas.Componentes.Forms
                 {
                     caminho = ImageSource.FromFile(imagem.CaminhoThumb);
                 }
-                else if (UtilAmbiente.EstaConectado())
+                else if (UtilAmbiente.EstaConectado() && !string.IsNullOrWhiteSpace(imagem.Url))
                 {
                     caminho = ImageSource.FromUri(new Uri(imagem.Url));
                 }

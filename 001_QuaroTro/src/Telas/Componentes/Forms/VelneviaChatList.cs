@@ -186,16 +186,18 @@ namespace QuaroTro.Telas.Componentes.Forms
         {
             if (bindable is VelneviaChatList componente)
             {
-                // Each lambda is a new delegate instance, so the -= never matches the handler
-                // added earlier. Also, only the new collection is subscribed, and the old one is
-                // never unsubscribed.
+                if (oldValue is INotifyCollectionChanged colecaoAnterior)
+                    colecaoAnterior.CollectionChanged -= componente.AoMudarColecao;
+
                 if (componente.ListaMensagens is INotifyCollectionChanged observable && newValue is IEnumerable<FrameChat>)
                 {
-                    observable.CollectionChanged -= (s, e) => ItemsSourceCollectionChanged(s, e, componente);
-                    observable.CollectionChanged += (s, e) => ItemsSourceCollectionChanged(s, e, componente);
+                    observable.CollectionChanged -= componente.AoMudarColecao;
+                    observable.CollectionChanged += componente.AoMudarColecao;
                 }
             }
         }
+
+        void AoMudarColecao(object s, NotifyCollectionChangedEventArgs e) => ItemsSourceCollectionChanged(s, e, this);
 
         static void ItemsSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e, VelneviaChatList componente)
         {
