@@ -250,11 +250,12 @@ namespace QuaroTro.Telas.Componentes.Forms
                 return;
 
             // An ImageSource replaces the picture; a string is taken as the caption.
-            if (newValue is ImageSource imagem)
-            { imageView.CachedImage.Source = imagem; }
+            if (newValue is ImageSource || oldValue is ImageSource)
+            { imageView.CachedImage.Source = newValue as ImageSource; }
 
-            else if (newValue is string legenda)
+            else if (newValue is string || oldValue is string)
             {
+                var legenda = newValue as string;
                 if (!string.IsNullOrWhiteSpace(legenda))
                 {
                     imageView.LabelLegenda.Text = legenda;
@@ -294,17 +295,16 @@ namespace QuaroTro.Telas.Componentes.Forms
 
             var multiTriggers = new MultiTrigger(typeof(Label));
 
-            // The binding sources here are the bool values read at this moment, not the controls
-            // themselves.
+            // The binding sources here are the spinner and image controls themselves.
             multiTriggers.Conditions.Add(new BindingCondition
             {
-                Binding = new Binding("IsRunning", source: imageView.Progressao.IsRunning),
+                Binding = new Binding("IsRunning", source: imageView.Progressao),
                 Value = false
             });
 
             multiTriggers.Conditions.Add(new BindingCondition
             {
-                Binding = new Binding("IsVisible", source: imageView.CachedImage.IsVisible),
+                Binding = new Binding("IsVisible", source: imageView.CachedImage),
                 Value = false,
             });
 
