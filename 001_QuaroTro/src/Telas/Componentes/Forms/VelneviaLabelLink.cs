@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Essentials;
 using QuaroTro.Recursos;
@@ -233,7 +234,7 @@ namespace QuaroTro.Telas.Componentes.Forms
             { UtilEx.MostreExTela(ex); }
         }
 
-        void CliqueLink(string link)
+        async void CliqueLink(string link)
         {
             try
             {
@@ -247,9 +248,9 @@ namespace QuaroTro.Telas.Componentes.Forms
                         HttpWebRequest request = WebRequest.CreateHttp(link);
                         request.Method = "GET";
 
-                        // Blocking request on the calling thread; only success or an exception
+                        // Blocking request run on a background thread; only success or an exception
                         // matters, so the response is disposed at once.
-                        request.GetResponse().Dispose();
+                        await Task.Run(() => request.GetResponse().Dispose());
                     }
                     catch (Exception)
                     {
