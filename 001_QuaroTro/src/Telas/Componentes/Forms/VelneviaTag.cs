@@ -27,6 +27,8 @@ namespace QuaroTro.Telas.Componentes.Forms
 		public System.Windows.Input.ICommand ExcludeTagCommand { get => (System.Windows.Input.ICommand)GetValue(ExcludeTagCommandProperty); set => SetValue(ExcludeTagCommandProperty, value); }
 		public Color TagBackgroundColor { get => (Color)GetValue(TagBackgroundColorProperty); set => SetValue(TagBackgroundColorProperty, value); }
 
+		private NotifyCollectionChangedEventHandler _colecaoHandler;
+
 		private Label CrieIconeFechar()
 		{
 			var LFechar = new Label
@@ -55,14 +57,18 @@ namespace QuaroTro.Telas.Componentes.Forms
 		{
 			if (bindable is VelneviaTag parent)
 			{
+				if (oldValue is INotifyCollectionChanged oldCollection && parent._colecaoHandler != null)
+					oldCollection.CollectionChanged -= parent._colecaoHandler;
+
 				if (parent.ItensSource is INotifyCollectionChanged observableCollection &&
 						newValue is IEnumerable<TagGenerica>)
 				{
-					// This removal never matches, because each lambda is a new delegate, so
-					// reassigning the same collection stacks handlers and rebuilds once per
-					// subscription.
-					observableCollection.CollectionChanged -= (s, e) => ItemsSourceCollectionChanged(s, e, parent);
-					observableCollection.CollectionChanged += (s, e) => ItemsSourceCollectionChanged(s, e, parent);
+					// One handler per control, so removal matches and handlers do not stack.
+					if (parent._colecaoHandler == null)
+						parent._colecaoHandler = (s, e) => ItemsSourceCollectionChanged(s, e, parent);
+					observableCollection.CollectionChanged -= parent._colecaoHandler;
+					observableCollection.CollectionChanged += parent._colecaoHandler;
+					ItemsSourceCollectionChanged(observableCollection, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset), parent);
 				}
 			}
 		}
