@@ -131,6 +131,10 @@ namespace QuaroTro.Telas.Componentes.Forms
                             // tags that come before it. A null count or a zero count adds no tag.
                             var qtdePendencias = await ServicoDeTarefa.ObtenhaServico().ObtenhaQtdePendencias(tag.Tarefa);
 
+                            // A different task was bound meanwhile; its own rebuild owns the strip now.
+                            if (!object.Equals(tag.Tarefa, newValue))
+                                return;
+
                             if (qtdePendencias.HasValue && qtdePendencias.Value > 0)
                             {
                                 var icone = tag.CrieIconeTag();
