@@ -7,10 +7,14 @@ namespace QuaroTro.Telas.Componentes.Forms
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public class VelneviaTimePicker : TimePicker
     {
-        public static readonly BindableProperty NullableDateProperty = BindableProperty.Create("NullableDate", typeof(DateTime?), typeof(VelneviaDataPlaceholder), default, BindingMode.TwoWay);
+        public static readonly BindableProperty NullableDateProperty = BindableProperty.Create("NullableDate", typeof(TimeSpan?), typeof(VelneviaTimePicker), default, BindingMode.TwoWay);
 
         private string _format;
-        public TimeSpan? NullableDate { get; set; }
+        public TimeSpan? NullableDate
+        {
+            get { return (TimeSpan?)GetValue(NullableDateProperty); }
+            set { SetValue(NullableDateProperty, value); }
+        }
 
         private void OnTimePickerFocused(object sender, FocusEventArgs e)
         {
