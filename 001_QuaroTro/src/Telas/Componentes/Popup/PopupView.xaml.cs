@@ -10,8 +10,8 @@ namespace QuaroTro.Telas.Componentes.Popup
 	public partial class PopupView : PopupPage
 	{
 		/// <summary>
-		/// Items added through this property are built into rows only when the bound collection
-		/// raises CollectionChanged; a plain list shows no rows from here.
+		/// Rows are built for the items the bound collection already holds and for those it adds
+		/// later through CollectionChanged; a plain list shows no rows from here.
 		/// </summary>
 		public static readonly BindableProperty ListaItemPopupProperty = BindableProperty.Create("ListaItemPopup", typeof(IEnumerable<ItemPopup>), typeof(PopupView), default(IEnumerable<ItemPopup>), BindingMode.OneWay, propertyChanged: OnItemsSourceChanged);
 
@@ -57,19 +57,25 @@ namespace QuaroTro.Telas.Componentes.Popup
 			if (parent is null)
 				return;
 
+			if (oldValue is INotifyCollectionChanged colecaoAnterior)
+				colecaoAnterior.CollectionChanged -= parent.AoMudarColecao;
+
 			// The subscription is made on the current value of ListaItemPopup, which the bindable
 			// system has already set to the new value.
 			if (parent.ListaItemPopup is INotifyCollectionChanged notifyCollection)
 			{
 				if (newValue is IEnumerable<ItemPopup> collection)
 				{
-					// Each lambda is a new delegate, so this removal never matches the earlier
-					// handler; each change of the property adds one more handler.
-					notifyCollection.CollectionChanged -= (s, e) => ItemsSourceCollectionChanged(s, e, parent);
-					notifyCollection.CollectionChanged += (s, e) => ItemsSourceCollectionChanged(s, e, parent);
+					notifyCollection.CollectionChanged -= parent.AoMudarColecao;
+					notifyCollection.CollectionChanged += parent.AoMudarColecao;
+
+					foreach (var item in collection)
+						parent.lstItens.Children.Add(CrieNovoItemDePopup(item, parent));
 				}
 			}
 		}
+
+		private void AoMudarColecao(object s, NotifyCollectionChangedEventArgs e) => ItemsSourceCollectionChanged(s, e, this);
 
 		private static void ItemsSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e, PopupView parent)
 		{
