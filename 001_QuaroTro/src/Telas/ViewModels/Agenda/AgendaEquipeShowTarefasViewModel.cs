@@ -203,7 +203,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 await itensFiltro.AddRangeAsync(FiltrosAplicados);
 
                 txtNome = User.NomeFormatado;
-                await RefreshTarefasAsync();
+                await Inicie(true);
             }
             else //Resetando os filtros
             {
@@ -212,7 +212,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 Filtro = filtroDefault;
                 itensFiltro.Clear();
                 showFiltro = false;
-                await RefreshTarefasAsync();
+                await Inicie(true);
             }
         }
 
@@ -419,7 +419,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             // single day.
             Filtro.DataInicio = Data;
             Filtro.DataFim = Data;
-            RefreshTarefasAsync();
+            Inicie(true);
         }
 
         /// <summary>
