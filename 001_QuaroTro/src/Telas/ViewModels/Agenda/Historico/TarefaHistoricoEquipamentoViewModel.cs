@@ -51,7 +51,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Historico
                 try
                 {
                     await Task.Delay(1000);
-                    itensView.Clear();
+                    Device.BeginInvokeOnMainThread(() => itensView.Clear());
                     // Only codes that resolve to a full equipment record become cells; unknown
                     // ones are skipped without a message.
                     foreach (CydaTro.ObjetosJSON.Equipamentos.EquipamentoApp equip in Historico.TarefaApp.Equipamentos)
@@ -63,7 +63,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Historico
                         if (equipFull != null)
                         {
                             var cellViewEquip = UtilCelula.Instancia.EquipamentoToCell(equipFull, null, null);
-                            itensView.Add(cellViewEquip);
+                            Device.BeginInvokeOnMainThread(() => itensView.Add(cellViewEquip));
                         }
                     }
 
