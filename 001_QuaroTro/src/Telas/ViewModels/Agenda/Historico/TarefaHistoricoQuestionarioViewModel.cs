@@ -521,7 +521,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Historico
 
         private void MostraDadosQuestionario()
         {
-            // Runs on a pool thread, so the fields change off the main thread; the grouping
+            // Runs on a pool thread and sets the fields on the main thread; the grouping
             // matches the one in TarefaHistoricoQuestionarioViewModel so the count equals the
             // number of cells there.
             _ = Task.Factory.StartNew(() =>
@@ -545,8 +545,11 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Historico
 
                       string respond = DicAgrp.Count > 1 ? "respondidos" : "respondido";
 
-                      txtQtdeQuestionarios = $"{DicAgrp.Count} {quest} {respond}";
-                      ShowQuestionarios = true;
+                      Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
+                      {
+                          txtQtdeQuestionarios = $"{DicAgrp.Count} {quest} {respond}";
+                          ShowQuestionarios = true;
+                      });
                   }
               });
         }
@@ -714,12 +717,20 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Historico
             }
         }
 
-        public ObservableCollection<TagGenerica> PalavrasChave { get; set; }
+        private ObservableCollection<TagGenerica> _PalavrasChave;
+        public ObservableCollection<TagGenerica> PalavrasChave
+        {
+            get { return _PalavrasChave; }
+            set
+            {
+                SetProperty(ref _PalavrasChave, value);
+            }
+        }
 
         private void ShowPalavrasChave()
         {
-            // A new collection is assigned without a change notice, so the view sees it only if it
-            // binds after this point.
+            // A new collection is assigned with a change notice, so the view sees it even if it
+            // bound before this point.
             PalavrasChave = new ObservableCollection<TagGenerica>();
 
             // Filling runs on the main thread because the collection is bound to the view.
