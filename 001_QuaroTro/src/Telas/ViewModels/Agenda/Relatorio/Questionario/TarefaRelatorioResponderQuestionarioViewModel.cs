@@ -850,8 +850,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
         }
 
         /// <summary>
-        /// async void command handler. The exception rethrown from catch is not seen by the Command
-        /// that invoked it.
+        /// async void command handler. Errors are wrapped with context and handled in catch.
         /// </summary>
         private async void TirarFoto(object codigoPergunta)
         {
@@ -899,7 +898,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
                 var msg = $"tarefa: Ext {Tarefa.CodigoTarefa} Int {idTarefaInterno}; contexto criado: --{contextoCriado}--; obteve imagens: --{passouPorCapturaDeImagens}()--;  ";
                 var ex2 = new Exception(msg, ex);
                 IsBusy = false;
-                throw ex2;
+                UtilExcessao.TrateExcessao(ex2, false);
             }
         }
 
@@ -1210,7 +1209,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
 
         /// <summary>
         /// Replaces only the one question in ListaPergunta and keeps its current photo limit. The
-        /// position is taken from the fresh list, so both lists must be in the same order.
+        /// position is taken from ListaPergunta itself, matched by question code.
         /// </summary>
         private async Task RefreshGetPerguntas(long codigoPergunta)
         {
@@ -1222,15 +1221,18 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
             var dict = list.ToDictionary(p => p.Codigo);
             if (dict.TryGetValue(codigoPergunta, out Pergunta perg))
             {
-                var indexOriginal = list.IndexOf(perg);
-                perg.LimiteFotosView = ListaPergunta[indexOriginal].LimiteFotosView;
-                ListaPergunta[indexOriginal] = perg;
+                var indexOriginal = ListaPergunta.IndexOf(ListaPergunta.FirstOrDefault(p => p.Codigo == codigoPergunta));
+                if (indexOriginal >= 0)
+                {
+                    perg.LimiteFotosView = ListaPergunta[indexOriginal].LimiteFotosView;
+                    ListaPergunta[indexOriginal] = perg;
+                }
             }
         }
 
         /// <summary>
         /// Sets the new photo limit on the matching question and replaces that row. The position is
-        /// taken from the fresh list and applied to ListaPergunta.
+        /// taken from ListaPergunta itself, matched by question code.
         /// </summary>
         private async void RefreshFotosAcaoVerMais(Pergunta pergunta, int limitFotos)
         {
@@ -1240,7 +1242,9 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio.Questionario
                 if (list[i].Codigo == pergunta.Codigo)
                 {
                     list[i].LimiteFotosView = limitFotos;
-                    ListaPergunta[i] = list[i];
+                    var indexOriginal = ListaPergunta.IndexOf(ListaPergunta.FirstOrDefault(p => p.Codigo == pergunta.Codigo));
+                    if (indexOriginal >= 0)
+                        ListaPergunta[indexOriginal] = list[i];
                     break;
                 }
             }
