@@ -281,8 +281,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
                 this._adicionandoFoto = true;
                 this.EnableAddFoto = false;
 
-                // ValideAdd asks only on the first add; later adds reuse true, even when the first
-                // check returned false.
+                // ValideAdd asks until a check passes; later adds then reuse true.
                 if (await this.ValideAdd())
                 {
                     // For any other PodeEditar value, nothing happens.
@@ -309,7 +308,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
         }
 
         /// <summary>
-        /// Marks validation as done whatever the result, so a refusal blocks only the first
+        /// Marks validation as done only when it passes, so a refusal is checked again on the next
         /// attempt.
         /// </summary>
         private async Task<bool> ValideAdd()
@@ -318,7 +317,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
             if (this._ValidouAdd == false)
             {
                 SemErro = await UtilTarefa.Instancia.ValideInsercaoDeDadosTarefaNaoIniciada(this.Tarefa);
-                this._ValidouAdd = true;
+                this._ValidouAdd = SemErro;
             }
             return SemErro;
         }
