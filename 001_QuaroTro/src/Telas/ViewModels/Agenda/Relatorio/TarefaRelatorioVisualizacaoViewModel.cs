@@ -517,7 +517,8 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
                 // screen opened is respected.
                 if (await ValideEdicaoTarefa())
                 {
-                         await ValideTarefaNaoIniciada();
+                    if (!await ValideTarefaNaoIniciada())
+                        return;
                     Assinatura Assinatura = await UtilPadAssinatura.Instancia.GetAssinatura();
 
                     if (Assinatura != null)
@@ -559,15 +560,15 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
 
         bool _ValidouTarefaNaoIniciada;
         /// <summary>
-        /// Only the first call runs the check and returns its result; later calls return true
+        /// The check runs until it passes once and returns its result; later calls return true
         /// without checking again.
         /// </summary>
         private async Task<bool> ValideTarefaNaoIniciada()
         {
             if (!_ValidouTarefaNaoIniciada)
             {
-                _ValidouTarefaNaoIniciada = true;
-                return await Util.UtilTarefa.Instancia.ValideInsercaoDeDadosTarefaNaoIniciada(Tarefa);
+                _ValidouTarefaNaoIniciada = await Util.UtilTarefa.Instancia.ValideInsercaoDeDadosTarefaNaoIniciada(Tarefa);
+                return _ValidouTarefaNaoIniciada;
             }
             else
                 return true;
