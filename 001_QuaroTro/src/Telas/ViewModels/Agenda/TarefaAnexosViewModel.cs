@@ -146,12 +146,12 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
         private async Task<bool> ValideAdd()
         {
-            // The task-not-started validation runs only for the first add on this screen; every
+            // The task-not-started validation runs until it is accepted once on this screen; every
             // later add gets true without asking again.
             if (!_ValidouAdd)
             {
-                _ValidouAdd = true;
-                return await UtilTarefa.Instancia.ValideInsercaoDeDadosTarefaNaoIniciada(Tarefa);
+                _ValidouAdd = await UtilTarefa.Instancia.ValideInsercaoDeDadosTarefaNaoIniciada(Tarefa);
+                return _ValidouAdd;
             }
             else
             {
@@ -173,7 +173,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 // after a failure or a cancelled pick.
                 EnableAddAnexo = false;
 
-                await ValideAdd();
+                if (!await ValideAdd()) return;
 
                 ServicoDeTarefa Servico = ServicoDeTarefa.ObtenhaServico();
 

@@ -100,16 +100,17 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         }
 
         /// <summary>
-        /// Runs the not-started check only once per screen, so adding several tags triggers it a
-        /// single time.
+        /// Runs the not-started check until it is accepted once per screen, so adding several tags
+        /// triggers it a single time. A refusal stops the add.
         /// </summary>
-        async Task ValideTarefaNaoIniciada()
+        async Task<bool> ValideTarefaNaoIniciada()
         {
             if (!_ValidouTaskNaoIniciada)
             {
-                _ValidouTaskNaoIniciada = true;
-                await UtilTarefa.Instancia.ValideInsercaoDeDadosTarefaNaoIniciada(Tarefa);
+                _ValidouTaskNaoIniciada = await UtilTarefa.Instancia.ValideInsercaoDeDadosTarefaNaoIniciada(Tarefa);
+                return _ValidouTaskNaoIniciada;
             }
+            return true;
         }
 
         private async void AcaoPesquisePalavraChave()
@@ -119,7 +120,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
             // cannot both be added.
             if (novaTag != null && !PalavrasChave.Any(t => t.Descricao == novaTag.Descricao))
             {
-                await ValideTarefaNaoIniciada();
+                if (!await ValideTarefaNaoIniciada()) return;
                 // The association is stored locally first and then sent to the server with the
                 // same object.
                 CydaTro.Objetos.AssociacaoTagTarefa novaTagAssociada = new CydaTro.Objetos.AssociacaoTagTarefa(novaTag.Codigo, Tarefa.CodigoTarefa, Tarefa.CodigoInterno, UtilAmbiente.UserLogado.Codigo, UtilData.Now(), false);

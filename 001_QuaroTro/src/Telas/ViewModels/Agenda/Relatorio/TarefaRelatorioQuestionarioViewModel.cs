@@ -128,15 +128,15 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
 
         private bool _ValidouAdd;
         /// <summary>
-        /// The not-started-task check runs only on the first add of this screen's lifetime; later
-        /// adds skip it and return true. Its result is not used by the caller.
+        /// The not-started-task check runs until it is accepted once on this screen; later adds
+        /// skip it and return true. A refusal stops the add.
         /// </summary>
         private async Task<bool> ValideAdd()
         {
             if (!_ValidouAdd)
             {
-                _ValidouAdd = true;
-                return await UtilTarefa.Instancia.ValideInsercaoDeDadosTarefaNaoIniciada(Tarefa);
+                _ValidouAdd = await UtilTarefa.Instancia.ValideInsercaoDeDadosTarefaNaoIniciada(Tarefa);
+                return _ValidouAdd;
             }
             return true;
         }
@@ -152,7 +152,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda.Relatorio
                     return;
                 }
                 EnableNovoQuestionario = false;
-                await ValideAdd();
+                if (!await ValideAdd()) return;
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     // The task is reloaded so a permission change made elsewhere after the screen
