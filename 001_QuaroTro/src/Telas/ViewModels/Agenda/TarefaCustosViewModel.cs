@@ -350,6 +350,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         public void SetDadosCustosTemporariosNovaTarefa(CustosTemporariosNovaTarefa custos)
         {
             TipoDesconto = custos.TipoDesconto;
+            AlteraIconeDesconto(custos.TipoDesconto);
             Desconto = custos.Desconto;
             // These take the lists of the incoming object itself, and CustosOriginais becomes that
             // same object. The caller's lists are the ones that get edited.
@@ -367,6 +368,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         public void SetDadosCustosTemporariosNovaFatura(CustosTemporariosNovaFatura custos)
         {
             TipoDesconto = custos.TipoDesconto;
+            AlteraIconeDesconto(custos.TipoDesconto);
             Desconto = custos.Desconto;
             ProdutosEscolhidosFatura = custos.ProdutosAssociados;
             ServicosEscolhidosFatura = custos.ServicosAssociados;
