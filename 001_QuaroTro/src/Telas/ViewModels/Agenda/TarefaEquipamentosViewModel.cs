@@ -346,9 +346,9 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                     Equipamento = NovoEquipamento
                 };
 
-                // NovoEquipamentoFull was just constructed, so this branch never runs. A null
-                // result from NovoEquipamento shows up instead as a null Equipamento inside it.
-                if (NovoEquipamentoFull == null)
+                // A null result from NovoEquipamento shows up as a null Equipamento inside
+                // NovoEquipamentoFull.
+                if (NovoEquipamentoFull.Equipamento == null)
                 {
                     EnableAddEquipamento = true;
                     return;
@@ -478,7 +478,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
                                 // If the user declines to register a new item, the result is never
                                 // set.
-                                Ret.TrySetResult(new EquipamentoFull() { Equipamento = NovoEquipamentoSalvo});
+                                Ret.TrySetResult(NovoEquipamentoSalvo == null ? null : new EquipamentoFull() { Equipamento = NovoEquipamentoSalvo});
                             }
 
                         });
