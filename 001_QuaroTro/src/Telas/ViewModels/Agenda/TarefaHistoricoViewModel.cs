@@ -223,7 +223,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         }
 
         /// <summary>
-        /// Each call adds another handler to the static OnPercentual event. Any failure, including
+        /// Each call adds a handler to the static OnPercentual event while the download runs. Any failure, including
         /// an exception, is reported as false, so the caller falls back to the history already
         /// stored on the device.
         /// </summary>
@@ -231,16 +231,22 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         {
             try
             {
-                CentralDeEventos.OnPercentual += (p) =>
-                {
-                    Info = "Aguarde, fazendo download do histórico";
-                };
+                CentralDeEventos.OnPercentual += AtualizeInfoDownload;
                 return await ServicoDeTarefa.ObtenhaServico().FacaDownloadHistoricoCliente(Cliente?.CodigoAbsoluto ?? 0, Equipamento?.Codigo ?? 0);
             }
             catch
             {
                 return false;
             }
+            finally
+            {
+                CentralDeEventos.OnPercentual -= AtualizeInfoDownload;
+            }
+        }
+
+        private void AtualizeInfoDownload<T>(T p)
+        {
+            Info = "Aguarde, fazendo download do histórico";
         }
 
         #region INavegacaoView
