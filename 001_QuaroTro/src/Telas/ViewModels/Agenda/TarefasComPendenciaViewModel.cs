@@ -69,11 +69,11 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
         #region Métodos
         /// <summary>
-        /// Runs on a background thread and only drops a task once it has no more open issues.
+        /// Runs on the main thread and only drops a task once it has no more open issues.
         /// </summary>
         void Recarregue(Tarefa T)
         {
-            Task.Factory.StartNew(() =>
+            Device.BeginInvokeOnMainThread(() =>
             {
                 if (T.TemPendencias is false)
                 {
