@@ -230,7 +230,7 @@ namespace QuaroTro.Telas.ViewModels.Clientes
                     var LastAnotacao = this.itensAnotacao[this.itensAnotacao.Count - 1].Anotacao;
                     if (A.CodigoInterno.Equals(LastAnotacao.CodigoInterno))
                     {
-                        this.Pesquise();
+                        await this.Pesquise();
                     }
                 }
             }
@@ -240,17 +240,17 @@ namespace QuaroTro.Telas.ViewModels.Clientes
             }
         }
 
-        private void Pesquise()
+        private Task Pesquise()
         {
             try
             {
                 if (!this.PesquisaOk())
-                    return;
+                    return Task.CompletedTask;
 
                 this.ConfigureParaResultado();
                 this.RefreshView = true;
 
-                Task.Run(async () =>
+                return Task.Run(async () =>
                 {
                     // Delay lets the result layout and refresh indicator appear before the query
                     // runs.
@@ -286,6 +286,7 @@ namespace QuaroTro.Telas.ViewModels.Clientes
             catch (Exception ex)
             {
                 UtilEx.MostreExTela(ex);
+                return Task.CompletedTask;
             }
         }
 

@@ -81,9 +81,9 @@ namespace QuaroTro.Telas.ViewModels.Clientes
                     AnotacaoCliente A2 = itemAnotacoes[itemAnotacoes.Count - 1].Anotacao;
                     if (A.CodigoInterno.Equals(A2.CodigoInterno))
                     {
-                        // Not awaited, so the lock is released before the page arrives and a
-                        // second call can request the same page.
-                        MostreAnotacoes();
+                        // Awaited, so the lock is held until the page arrives and a second call
+                        // sees the new last item.
+                        await CarregueAnotacoesAsync();
                     }
                 }
             }
@@ -97,8 +97,13 @@ namespace QuaroTro.Telas.ViewModels.Clientes
         /// Runs the service call off the UI thread; exceptions are shown on screen, not rethrown.
         /// </summary>
         private async void MostreAnotacoes()
+        {
+            await CarregueAnotacoesAsync();
+        }
+
+        private Task CarregueAnotacoesAsync()
         { 
-            await Task.Run(
+            return Task.Run(
                 () =>
                 {
                     try
