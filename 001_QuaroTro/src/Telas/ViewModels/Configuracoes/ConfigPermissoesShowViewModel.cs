@@ -243,15 +243,15 @@ namespace QuaroTro.Telas.ViewModels.Configuracoes
         }
 
         /// <summary>
-        /// Only Denied triggers a request here. Unknown does not, unlike camera and gallery, so a
-        /// location permission that has never been asked is not requested from this button.
+        /// Denied and Unknown trigger a request here, as with camera and gallery, so a location
+        /// permission that has never been asked is also requested from this button.
         /// </summary>
         private async void TrateItemGps()
         {
             try
             {
                 PermissionStatus statusPermissao = await UtilPermissao.Instancia.ObtenhaStatusPermissao<LocationPermission>(Permission.Location);//Check status
-                if (statusPermissao == PermissionStatus.Denied)
+                if (statusPermissao == PermissionStatus.Denied || statusPermissao == PermissionStatus.Unknown)
                 {
                     bool sucesso = await UtilPermissao.Instancia.SolicitePermissao<LocationPermission>(Permission.Location, "O Velnevia precisa de acesso a sua localização");
                     if (!sucesso)
@@ -304,8 +304,7 @@ namespace QuaroTro.Telas.ViewModels.Configuracoes
         private async void TrateItemLigacoes()
         {
             PermissionStatus statusPermissao = await UtilPermissao.Instancia.ObtenhaStatusPermissao<PhonePermission>(Permission.Phone);//Check status
-            // As with location, only Denied leads to a request.
-            if (statusPermissao == PermissionStatus.Denied)
+            if (statusPermissao == PermissionStatus.Denied || statusPermissao == PermissionStatus.Unknown)
             {
                 bool sucesso = await UtilPermissao.Instancia.SolicitePermissao<PhonePermission>(Permission.Phone, "O Velnevia precisa de acesso ao telefone");
                 if (!sucesso)
@@ -319,7 +318,7 @@ namespace QuaroTro.Telas.ViewModels.Configuracoes
         private async void TrateItemArquivos()
         {
             PermissionStatus statusPermissao = await UtilPermissao.Instancia.ObtenhaStatusPermissao<StoragePermission>(Permission.Storage);//Check status
-            if (statusPermissao == PermissionStatus.Denied)
+            if (statusPermissao == PermissionStatus.Denied || statusPermissao == PermissionStatus.Unknown)
             {
                 bool sucesso = await UtilPermissao.Instancia.SolicitePermissao<StoragePermission>(Permission.Storage, "O Velnevia precisa acessar seus arquivos");
                 if (!sucesso)
