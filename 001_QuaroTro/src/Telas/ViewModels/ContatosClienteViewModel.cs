@@ -141,7 +141,7 @@ namespace QuaroTro.Telas.ViewModels
                             // "JOÃO".
                             if (!string.IsNullOrEmpty(filtro))
                             {
-                                List = UtilCelula.Instancia.ContatosClienteToListCell(_Lista.Where(x => x.Nome.ToUpper().Contains(filtro.ToUpper()) || x.Cargo.ToUpper().Contains(filtro.ToUpper())).ToList());
+                                List = UtilCelula.Instancia.ContatosClienteToListCell(_Lista.Where(x => (x.Nome ?? string.Empty).ToUpper().Contains(filtro.ToUpper()) || (x.Cargo ?? string.Empty).ToUpper().Contains(filtro.ToUpper())).ToList());
                             }
 
                             // The visible items are replaced only when the cell conversion returns
