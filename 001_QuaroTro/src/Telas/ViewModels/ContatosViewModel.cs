@@ -34,6 +34,8 @@ namespace QuaroTro.Telas.ViewModels
         /// </summary>
         public int UltimoIndexCarregado { get; set; }
 
+        private int _gruposCarregados;
+
         /// <summary>
         /// Static hooks assigned from outside this class. They are shared by every instance.
         /// </summary>
@@ -125,15 +127,21 @@ namespace QuaroTro.Telas.ViewModels
             try
             {
                 var listaDeContatos = new List<CelulaContatoViewModel>();
+                if (UltimoIndexCarregado == 0)
+                    _gruposCarregados = 0;
+                int indexGrupos = _gruposCarregados;
+                int indexUsuarios = UltimoIndexCarregado - _gruposCarregados;
+                int qtdeGrupos = 0;
 
                 await Task.Run(() =>
                 {
                     //busca grupos
-                    List<Grupo> grupos = ServicoDeGrupo.ObtenhaServico().ObtenhaGrupos(UltimoIndexCarregado, 10, textoBusca);
+                    List<Grupo> grupos = ServicoDeGrupo.ObtenhaServico().ObtenhaGrupos(indexGrupos, 10, textoBusca);
+                    qtdeGrupos = grupos.Count;
                     listaDeContatos.AddRange(UtilCelula.Instancia.GrupoToListCell(grupos));
 
                     //busca usuarios
-                    List<Usuario> usuarios = ServicoDeUsuario.ObtenhaServico().ObtenhaListaDeContatos(UltimoIndexCarregado, 10, textoBusca, false);
+                    List<Usuario> usuarios = ServicoDeUsuario.ObtenhaServico().ObtenhaListaDeContatos(indexUsuarios, 10, textoBusca, false);
                     listaDeContatos.AddRange(UtilCelula.Instancia.UsuarioToListCell(usuarios));
                 });
 
@@ -144,8 +152,12 @@ namespace QuaroTro.Telas.ViewModels
                     // When limparLista replaces the list, the offset still adds to its old value
                     // and is not reset.
                     UltimoIndexCarregado += listaDeContatos.Count;
+                    _gruposCarregados += qtdeGrupos;
                     return;
                 }
+
+                if (limparLista)
+                    Contatos.Clear();
 
                 // An empty page hides the list only when nothing was loaded before. Otherwise the
                 // cells already loaded stay on screen.
