@@ -183,6 +183,13 @@ namespace QuaroTro.Telas.ViewModels.Conversa
                 // listaGrupo, not on this worker thread.
                 var listaGrupo = mensagens.Select(msg =>
                 {
+                    if (msg.AddDivisoria)
+                        return new FrameChat
+                        {
+                            EhDivisoria = true,
+                            DataDivisoria = UtilString.FormataData(msg.DataLocal, false, true)
+                        };
+
                     var nomeContato = msg.CodigoDe == UtilAmbiente.UserLogado.Codigo
                         ? string.Empty
                         : ServicoDeUsuario.ObtenhaUsuario(msg.CodigoDe)?.Nome;
