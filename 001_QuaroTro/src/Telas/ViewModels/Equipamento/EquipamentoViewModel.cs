@@ -382,9 +382,11 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
             try
             {
                 // Inactive rows are dropped after the server call, so a page can hold fewer rows
-                // than were fetched, and the offset still counts the dropped ones.
-                List<EquipamentoFull> EquipamentosOrdenados = ServicoDeEquipamento.Instancia.GetEquipamentosPorVinculo(FiltroVinculo, UltimoIndexCarregado, textoBusca, CodigoTarefa).Where(w => w.Equipamento.Ativo == true).OrderBy(x => x.Equipamento.Nome).ToList();
+                // than were fetched, and the offset is moved past the dropped ones too.
+                List<EquipamentoFull> EquipamentosPagina = ServicoDeEquipamento.Instancia.GetEquipamentosPorVinculo(FiltroVinculo, UltimoIndexCarregado, textoBusca, CodigoTarefa);
+                List<EquipamentoFull> EquipamentosOrdenados = EquipamentosPagina.Where(w => w.Equipamento.Ativo == true).OrderBy(x => x.Equipamento.Nome).ToList();
                 await MostreEquipamentosAsync(EquipamentosOrdenados);
+                UltimoIndexCarregado += EquipamentosPagina.Count - EquipamentosOrdenados.Count;
             }
             catch (Exception ex)
             {
@@ -532,10 +534,9 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
                     Equipamento = equipamento
                 };
 
-                // equipamentoFull was just built with new, so this check never returns. A null
-                // result from NovoEquipamento still reaches AddNovoEquipamentoTask inside
-                // Equipamento.
-                if (equipamentoFull == null)
+                // A null result from NovoEquipamento means nothing was created, so nothing is
+                // added to the job.
+                if (equipamento == null)
                     return;
 
                 AddNovoEquipamentoTask(equipamentoFull);
