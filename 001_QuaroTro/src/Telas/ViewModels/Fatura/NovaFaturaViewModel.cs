@@ -90,19 +90,19 @@ namespace QuaroTro.Telas.ViewModels.Fatura
 		long CodigoUserTarefa { get; set; }
 
 		/// <summary>
-		/// Creates the screen. ehVisualizacaoFatura set to false switches to edit mode before the
-		/// task and invoice are assigned, so EditarFatura runs while FaturaEdit is still null. A
+		/// Creates the screen. ehVisualizacaoFatura set to false switches to edit mode after the
+		/// task and invoice are assigned. A
 		/// tarefa is required, because ShowDadosTituloSubTitulo and ShowDadosFatura dereference it.
 		/// </summary>
 		public NovaFaturaViewModel(Tarefa tarefa = null, FaturaObjeto fatura = null, bool ehVisualizacaoFatura = true)
 		{
 			EhVisualizacaoFatura = ehVisualizacaoFatura;
 			showNaoEdicao = true;
-			if (!EhVisualizacaoFatura)
-				EditarFatura();
 
 			TaskRetornoOuEdit = tarefa;
 			FaturaEdit = fatura;
+			if (!EhVisualizacaoFatura)
+				EditarFatura();
 			ShowDadosTituloSubTitulo(fatura);
 			// Inicie is started but not awaited, so the constructor returns before the costs, QR
 			// code and payment data are loaded.
@@ -1157,11 +1157,8 @@ namespace QuaroTro.Telas.ViewModels.Fatura
 							var receb = ListaPagamentos.Where(x => x.NumeroParcela == i).FirstOrDefault();
 							if (receb != null)
 							{
-								// Compares the loop index, which is an absolute instalment number,
-								// against the count of remaining instalments, so the rounding
-								// remainder lands on whichever instalment number equals that
-								// count.
-								if (i == numParcelasRestantes)
+								// The last instalment takes the rounding remainder.
+								if (i == pagamento.QuantidadeParcela)
 									receb.ValorPagamento = valoresParcelasRestantes.Item2;
 								else
 									receb.ValorPagamento = valoresParcelasRestantes.Item1;
@@ -1183,9 +1180,9 @@ namespace QuaroTro.Telas.ViewModels.Fatura
 					if (FaturaEdit != null)
 					{
 						// Reloads the invoice from the service when the stored instalment's value
-						// equals the value returned by the popup. FirstOrDefault is dereferenced
-						// directly, so a missing instalment number throws here.
-						if (FaturaEdit.FaturaParcelamentos.Where(x => x.NumeroParcela == pagamento.NumeroParcela).FirstOrDefault().ValorPagamento == pagamento.ValorPagamento)
+						// equals the value returned by the popup. An instalment number missing
+						// from the stored invoice skips the reload.
+						if (FaturaEdit.FaturaParcelamentos.Where(x => x.NumeroParcela == pagamento.NumeroParcela).FirstOrDefault()?.ValorPagamento == pagamento.ValorPagamento)
 						{
 							UpdateFaturaFront();
 						}
