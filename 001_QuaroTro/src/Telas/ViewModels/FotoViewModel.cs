@@ -209,7 +209,7 @@ namespace QuaroTro.Telas.ViewModels
                 // being thumbnailed and added.
                 TrateFotoAsync(imagens);
                 ShowCamera = !FotoUnica && !ReadOnly;
-                ShowGaleria = !FotoUnica && !ReadOnly;
+                ShowGaleria = ShowGaleria && !FotoUnica && !ReadOnly;
                 ShowCarousel = !FotoUnica && !ReadOnly;
                 // Note the OR: captions stay visible unless the screen is both single-photo and
                 // read-only.
@@ -217,9 +217,8 @@ namespace QuaroTro.Telas.ViewModels
                 ShowExcluir = !ReadOnly;
                 ShowBotaoSalvar = !ReadOnly || ForcarBotaoSalvar;
 
-                // Dereferences ImagemAtual, so an empty input list throws here and the commands
-                // below are never created.
-                ShowDefinirNaoSincronizada = ImagemAtual.Inconsistente;
+                // An empty input list leaves ImagemAtual null, which hides this button.
+                ShowDefinirNaoSincronizada = ImagemAtual?.Inconsistente ?? false;
 
                 Camera = new Command(NovaFotobyCamera, PodeTirarNovaFoto);
                 Galeria = new Command(NovaFotoByGaleria);
@@ -262,13 +261,12 @@ namespace QuaroTro.Telas.ViewModels
                 }
                 else
                 {
-                    foreach (AppImagem foto in ListaImagens.ToList())
+                    foreach (AppImagem foto in ListaImagens.Where(x => x.ImagemOrigem == null).ToList())
                     {
                         FileInfo fullImage = string.IsNullOrEmpty(foto.CaminhoFull) ? null : new FileInfo(foto.CaminhoFull);
                         FileInfo thumbImage = string.IsNullOrEmpty(foto.CaminhoThumb) ? null : new FileInfo(foto.CaminhoThumb);
 
-                        // Deletes the files of every listed image, including those that already
-                        // have an ImagemOrigem.
+                        // Deletes the files of listed images that have no ImagemOrigem.
                         if (fullImage != null && fullImage.Exists && fullImage != null)
                             fullImage.Delete();
 
@@ -342,36 +340,41 @@ namespace QuaroTro.Telas.ViewModels
             EnableSalvar = false;
             ShowRun = true;
 
-            if (imagens != null && imagens.Any())
+            try
             {
-                if (FotoUnica)
+                if (imagens != null && imagens.Any())
                 {
-                    // In single-photo mode the new photo replaces everything and only the first
-                    // picked image is kept.
-                    await ListaImagens.ClearSafeAsync();
-                    imagens = imagens.Take(1).ToList();
-                }
-
-                if (DadosGeograficosNaFoto)
-                {
-                    foreach (var imagem in imagens)
+                    if (FotoUnica)
                     {
-                        // Only new camera shots are stamped; photos from the gallery or from
-                        // existing records are left untouched.
-                        if (imagem.ImagemOrigem == null && imagem.Origem == OrigemImagem.Camera)
-                            await AddTextToPhoto(imagem);
+                        // In single-photo mode the new photo replaces everything and only the first
+                        // picked image is kept.
+                        await ListaImagens.ClearSafeAsync();
+                        imagens = imagens.Take(1).ToList();
                     }
+
+                    if (DadosGeograficosNaFoto)
+                    {
+                        foreach (var imagem in imagens)
+                        {
+                            // Only new camera shots are stamped; photos from the gallery or from
+                            // existing records are left untouched.
+                            if (imagem.ImagemOrigem == null && imagem.Origem == OrigemImagem.Camera)
+                                await AddTextToPhoto(imagem);
+                        }
+                    }
+
+                    await ProcesseImagens(imagens);
                 }
-
-                await ProcesseImagens(imagens);
+                else
+                {
+                    AtualizeBackground();
+                }
             }
-            else
+            finally
             {
-                AtualizeBackground();
+                ShowRun = false;
+                EnableSalvar = true;
             }
-
-            ShowRun = false;
-            EnableSalvar = true;
         }
         private async Task<AppImagem> ImagemToCompact(AppImagem imagem)
         {
@@ -654,7 +657,9 @@ namespace QuaroTro.Telas.ViewModels
         private void AtualizeBackground()
         {
             bool carregarFoiExecutado = false;
-            // Throws when ImagemAtual is null, which happens with an empty list.
+            // An empty list leaves ImagemAtual null: there is no background to show.
+            if (ImagemAtual == null)
+                return;
             string caminho = UtilAmbiente.SistemaOperacional == SO.Android ? ImagemAtual.CaminhoThumb : ImagemAtual.CaminhoFull;
 
             if (!string.IsNullOrWhiteSpace(caminho) && new FileInfo(caminho).Exists)
