@@ -665,7 +665,7 @@ namespace QuaroTro.Telas.ViewModels
                     iconeFa = itemProduto.IconeFA,
                 });
 
-                if (UtilAmbiente.UserLogado.PodeVisualizarCadastrarServico)
+                if (UtilAmbiente.UserLogado?.PodeVisualizarCadastrarServico ?? false)
                 {
                     var itemServico = new ItemDeMenuTelaPrincipal()
                     {
