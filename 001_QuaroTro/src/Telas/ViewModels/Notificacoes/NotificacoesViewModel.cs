@@ -48,7 +48,7 @@ namespace QuaroTro.Telas.ViewModels.Notificacoes
 
         /// <summary>
         /// Other screens call these static hooks to open a notification or reload the list. Every
-        /// new instance adds its own handler in the constructor.
+        /// new instance sets its own handler in the constructor, replacing the previous one.
         /// </summary>
         public static Action<NotificacaoMobile> MostreNotificacao { get; set; }
         public static Action Reload { get; set; }
@@ -71,8 +71,8 @@ namespace QuaroTro.Telas.ViewModels.Notificacoes
             // Marks everything as viewed and refreshes the main menu counter before any page is
             // loaded.
             SetNotificacoesVisualizadas();
-            MostreNotificacao += (NotificacaoMobile n) => TrateNotificacaoSelecionado(n);
-            Reload += () => ReloadNotificacoes();
+            MostreNotificacao = (NotificacaoMobile n) => TrateNotificacaoSelecionado(n);
+            Reload = () => ReloadNotificacoes();
         }
 
         public async Task PosConstrutorAsync()
@@ -229,10 +229,17 @@ namespace QuaroTro.Telas.ViewModels.Notificacoes
 
         private async void ShowNotificacaoEquipamentoAtribuido(NotificacaoMobile N)
         {
-            CydaTro.Objetos.Equipamentos.Equipamento equipamento = ServicoDeEquipamento.Instancia.GetEquipamento(N.Chave);
-            if (equipamento != null)
+            try
             {
-                await VelneviaNavegacao.PushNavegacao<EquipamentoShowViewModel, EquipamentoShowView>(true, equipamento);
+                CydaTro.Objetos.Equipamentos.Equipamento equipamento = ServicoDeEquipamento.Instancia.GetEquipamento(N.Chave);
+                if (equipamento != null)
+                {
+                    await VelneviaNavegacao.PushNavegacao<EquipamentoShowViewModel, EquipamentoShowView>(true, equipamento);
+                }
+            }
+            catch (Exception ex)
+            {
+                UtilExcessao.TrateExcessao(ex, false);
             }
         }
 
