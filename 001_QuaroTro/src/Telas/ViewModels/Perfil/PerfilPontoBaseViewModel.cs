@@ -96,6 +96,8 @@ namespace QuaroTro.Telas.ViewModels.Perfil
 
         private async void AtualizePontoBase()
         {
+            try
+            {
             // A null result means no position could be read, which is reported to the user as a
             // missing position.
             var Gps = await GpsForms.Instancia.GetPosicaoAtual(false, true, true);
@@ -117,6 +119,11 @@ namespace QuaroTro.Telas.ViewModels.Perfil
             else
             {
                 UtilDisplayAlert.ShowAlertSemPosicao();
+            }
+            }
+            catch (Exception ex)
+            {
+                UtilEx.MostreExTela(ex);
             }
         }
     }
