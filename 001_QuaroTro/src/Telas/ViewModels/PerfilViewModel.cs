@@ -316,8 +316,8 @@ namespace QuaroTro.Telas.ViewModels
             {
                 isBusy = true;
                
-                // The request runs off the UI thread. isBusy is reset only on success, so after an
-                // error later taps do nothing.
+                // The request runs off the UI thread. isBusy is reset whether the request succeeds
+                // or fails.
                 await Task.Run(async () =>
                 {
 
@@ -337,6 +337,10 @@ namespace QuaroTro.Telas.ViewModels
                     catch (Exception ex)
                     {
                         UtilEx.MostreExTela(ex);
+                    }
+                    finally
+                    {
+                        isBusy = false;
                     }
 
 
