@@ -262,6 +262,7 @@ namespace QuaroTro.Telas.ViewModels.Pesquisa
                         // ItensViewTemp's items, but ItensViewTemp was already cleared, so the
                         // loop does nothing.
                         PesquiseNaView();
+                        ListEmptyMessage();
                     }
                 }
             }
@@ -388,10 +389,22 @@ namespace QuaroTro.Telas.ViewModels.Pesquisa
 
             if (IndexofView != null)
             {
+                if (Pesquisou)
+                {
+                    var IndexofTemp = ItensViewTemp.IndexOf(itensView[IndexofView.Value]);
+                    if (IndexofTemp >= 0)
+                    {
+                        ItensViewTemp[IndexofTemp] = NovoCell;
+                    }
+                }
                 itensView[IndexofView.Value] = NovoCell;
             }
             else
             {
+                if (Pesquisou)
+                {
+                    ItensViewTemp.Insert(0, NovoCell);
+                }
                 itensView.Insert(0, NovoCell);
             }
 
