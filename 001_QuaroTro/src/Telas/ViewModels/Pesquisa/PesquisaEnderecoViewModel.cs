@@ -236,6 +236,7 @@ namespace QuaroTro.Telas.ViewModels.Pesquisa
         private void ConfigureParaResultado()
         {
             Navegacao.TextoSegundoBotao = "Limpar";
+            isPesquisa = true;
             ShowInfo = false;
             ShowResultado = true;
             HabilitaCampoBusca = false;
@@ -245,8 +246,7 @@ namespace QuaroTro.Telas.ViewModels.Pesquisa
         private bool isPesquisa { get; set; }
         /// <summary>
         /// The second button toggles between searching and clearing. When the text is empty or the
-        /// search finds nothing, the flag is set back to true. The next tap then lands in the else
-        /// branch and resets the screen.
+        /// search finds nothing, the flag is set back to false. The next tap then searches again.
         /// </summary>
         private async void LimpeOuPesquise()
         {
@@ -259,12 +259,12 @@ namespace QuaroTro.Telas.ViewModels.Pesquisa
                     var Pesquisou = await PesquiseEndereco();
                     if (!Pesquisou)
                     {
-                        isPesquisa = true;
+                        isPesquisa = false;
                     }
                 }
                 else
                 {
-                    isPesquisa = true;
+                    isPesquisa = false;
                 }
 
             }
