@@ -862,7 +862,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
         /// <summary>
         /// Reacts only to a quote reload for the quote open here, matched by CodigoApp. It clears
         /// the lists before Inicie because SetInfoByEdicao appends with AddRange.
-        /// ServicosEscolhidos is not cleared here.
+        /// ServicosEscolhidos is cleared here as well.
         /// </summary>
         public void Reload(Enumeradores.Reload r, object o)
         {
@@ -878,6 +878,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
                             {
                                 Contexto.OrcamentoEdit = Contexto.OrcamentoEdit.Reload();
                                 ProdutosEscolhidos.Clear();
+                                ServicosEscolhidos.Clear();
                                 CustosAdicionais.Clear();
                                 Contatos.Clear();
                                 Inicie();
