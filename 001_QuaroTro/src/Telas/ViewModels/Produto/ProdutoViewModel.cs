@@ -234,6 +234,7 @@ namespace QuaroTro.Telas.ViewModels.Produto
                     this.ShowInfo = false;
                     if (ConseguiuSync)
                     {
+                        await ItensView.ClearSafeAsync();
                         await MostreProdutos(TextoPesquisa);
                         if (this.ItensView.Count.Equals(0))
                         {
