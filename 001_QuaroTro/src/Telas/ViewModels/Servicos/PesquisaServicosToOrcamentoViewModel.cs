@@ -577,9 +577,9 @@ namespace QuaroTro.Telas.ViewModels.Servicos
                 await Task.Delay(50);
                 ShowInfo = false;
                 var servicos = new List<Servicos>();
-                // Services are fetched only when the view is empty, so a call on a populated view
-                // just reorders cells and recomputes totals.
-                if (_itensView == null || !_itensView.Any())
+                // Services are fetched when the view is empty or a later page is asked for, so
+                // other calls on a populated view just reorder cells and recompute totals.
+                if (_itensView == null || !_itensView.Any() || paginacao > 0)
                 {
                     servicos = ServicoDeProduto.Instancia.GetServicosToShow(TextoPesquisa, paginacao);
 
@@ -767,6 +767,7 @@ namespace QuaroTro.Telas.ViewModels.Servicos
                         PodeEditar = permissaoEditar,
                         Objeto = S.GetServico(),
                     });
+                    permissaoEditar = true;
                 }
             }
             else
@@ -795,9 +796,9 @@ namespace QuaroTro.Telas.ViewModels.Servicos
                         Objeto = S.GetServico(),
                     });
                     // The shared flag is reset after each task item so a per-item value does not
-                    // reach later cells. The invoice loop has no such reset and leaves its last
-                    // value in place.
-                    permissaoEditar = true;
+                    // reach later cells; a finished task keeps the checkout permission. The
+                    // invoice loop resets it the same way.
+                    permissaoEditar = !TarefaFinalizada || UtilAmbiente.UserLogado.EditaTarefaCheckout;
                 }
             }
             return visaoItensEscolhidoAntesOrc;
@@ -829,7 +830,7 @@ namespace QuaroTro.Telas.ViewModels.Servicos
 
                     UtilProduto.Instancia.MostreDetalhesServico(s, true, servEscolhidoAnterior == null ? 0 : servEscolhidoAnterior.Quantidade, (quantidade, servico) =>
                     {
-                        AddRemoveServicoAsync(servico, quantidade, true).Wait();
+                        _ = AddRemoveServicoAsync(servico, quantidade, true);
 
                         return true;
 
@@ -842,7 +843,7 @@ namespace QuaroTro.Telas.ViewModels.Servicos
 
                     UtilProduto.Instancia.MostreDetalhesServico(s, true, servEscolhidoAnterior == null ? 0 : servEscolhidoAnterior.Quantidade, (quantidade, servico) =>
                     {
-                        AddRemoveServicoAsync(servico, quantidade, true).Wait();
+                        _ = AddRemoveServicoAsync(servico, quantidade, true);
 
                         return true;
 
