@@ -154,10 +154,10 @@ namespace QuaroTro.Telas.ViewModels.ViewModelComponente
         {
             if (UtilAmbiente.UserLogado.PodeReceberPagamentoFatura)
             {
-                // Compares the shown value, which includes surcharge minus discount, with the raw
-                // stored value, so any non-zero Acrescimo or Desconto counts as a change. Example:
-                // 100 + 10 - 5 = 105 differs from 100.
-                if (valorPagamento == PagamentoAtual.ValorPagamento)
+                // The shown value includes surcharge minus discount, so they are taken off again
+                // before comparing with the stored value. Example: 100 + 10 - 5 = 105 shown is
+                // unchanged against 100.
+                if (valorPagamento - PagamentoAtual.Acrescimo + PagamentoAtual.Desconto == PagamentoAtual.ValorPagamento)
                 {
                     bloqueiaRecebido = true;
                     return false;
@@ -184,8 +184,8 @@ namespace QuaroTro.Telas.ViewModels.ViewModelComponente
                 txtTituloRecebimento = "Recebimento " + PagamentoAtual.NumeroParcela.ToString() + "/" + PagamentoAtual.QuantidadeParcela.ToString();
                 dataVencimento = PagamentoAtual.DataVencimento;
                 dataRecebimento = PagamentoAtual.DataRecebimento;
-                // Example: value 100, surcharge 10, discount 5 gives 105; DadosOk later writes 105
-                // back as ValorPagamento.
+                // Example: value 100, surcharge 10, discount 5 gives 105; DadosOk later writes the
+                // base value 100 back as ValorPagamento.
                 valorPagamento = PagamentoAtual.ValorPagamento + PagamentoAtual.Acrescimo - PagamentoAtual.Desconto;
                 valorPagamentoRecebido = PagamentoAtual.ValorPagamentoRecebido;
                 txtObservacao = PagamentoAtual.ObservacaoPagamento;
@@ -203,7 +203,7 @@ namespace QuaroTro.Telas.ViewModels.ViewModelComponente
             {
                 PagamentoAtual.DataVencimento = this.dataVencimento;
                 PagamentoAtual.DataRecebimento = this.dataRecebimento;
-                PagamentoAtual.ValorPagamento = this.valorPagamento;
+                PagamentoAtual.ValorPagamento = this.valorPagamento - PagamentoAtual.Acrescimo + PagamentoAtual.Desconto;
                 PagamentoAtual.ValorPagamentoRecebido = this.valorPagamentoRecebido;
                 PagamentoAtual.ObservacaoPagamento = this.txtObservacao;
                 PagamentoAtual.Recebido = this.recebido;
