@@ -112,8 +112,8 @@ namespace QuaroTro.Telas.ViewModels.ViewModelComponente
                 {
                     foreach (var email in emails)
                     {
-                        if (UtilEmail.ValidaEnderecoEmail(email))
-                            AddEmail(email);
+                        if (UtilEmail.ValidaEnderecoEmail(email.Trim()))
+                            AddEmail(email.Trim());
                     }
                     return;
                 }
