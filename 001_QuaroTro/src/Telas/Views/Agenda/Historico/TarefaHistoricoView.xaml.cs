@@ -91,13 +91,13 @@ namespace QuaroTro.Telas.Views.Agenda.Historico
         }
 
         /// <summary>
-        /// This runs on every context change. The context must then be the answered-questionnaire
-        /// view model, and the answers are rebuilt into stkItens each time.
+        /// This runs on every context change. When the context is the answered-questionnaire
+        /// view model, the answers are rebuilt into stkItens each time.
         /// </summary>
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
-            ViewModel.MostreRespostas(stkItens);
+            ViewModel?.MostreRespostas(stkItens);
         }
     }
 
