@@ -42,7 +42,8 @@ namespace QuaroTro.Telas.Views.Produto
 
         private async void ListView_ItemAppearing(object sender, ItemVisibilityEventArgs e)
         {
-            await ViewModel?.PagineAsync(e.Item as Models.CelulaOrcamentoViewModel);
+            if (ViewModel != null)
+                await ViewModel.PagineAsync(e.Item as Models.CelulaOrcamentoViewModel);
         }
 
         private async void OnSearchBarButtonPressed(object sender, EventArgs args)

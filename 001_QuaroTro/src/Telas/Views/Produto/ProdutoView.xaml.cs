@@ -40,7 +40,8 @@ namespace QuaroTro.Telas.Views.Produto
         {
             if (string.IsNullOrEmpty((sender as SearchBar).Text))
             {
-                await ViewModel?.BusqueAsync();
+                if (ViewModel != null)
+                    await ViewModel.BusqueAsync();
             }
         }
 
@@ -51,7 +52,8 @@ namespace QuaroTro.Telas.Views.Produto
         {
             if (!string.IsNullOrEmpty((sender as SearchBar).Text))
             {
-                await ViewModel?.BusqueAsync();
+                if (ViewModel != null)
+                    await ViewModel.BusqueAsync();
             }
         }
     }

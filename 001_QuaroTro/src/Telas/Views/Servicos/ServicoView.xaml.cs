@@ -47,7 +47,8 @@ namespace QuaroTro.Telas.Views.Servicos
         {
             if (string.IsNullOrEmpty((sender as SearchBar).Text))
             {
-                await ViewModel?.BusqueAsync();
+                if (ViewModel != null)
+                    await ViewModel.BusqueAsync();
             }
         }
 
@@ -59,7 +60,8 @@ namespace QuaroTro.Telas.Views.Servicos
         {
             if (!string.IsNullOrEmpty((sender as SearchBar).Text))
             {
-                await ViewModel?.BusqueAsync();
+                if (ViewModel != null)
+                    await ViewModel.BusqueAsync();
             }
         }
     }

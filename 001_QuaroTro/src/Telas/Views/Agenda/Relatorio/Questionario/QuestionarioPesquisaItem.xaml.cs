@@ -78,7 +78,9 @@ namespace QuaroTro.Telas.Views.Agenda.Relatorio.Questionario
                 return;
 
             // Runs on every change of the text, including when it is cleared.
-            await ViewModel?.AutoCompleteBusca();
+            var viewModel = ViewModel;
+            if (viewModel != null)
+                await viewModel.AutoCompleteBusca();
         }
 
         #endregion
