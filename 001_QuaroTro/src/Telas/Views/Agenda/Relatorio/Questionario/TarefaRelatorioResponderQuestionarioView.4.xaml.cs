@@ -8,13 +8,13 @@ namespace QuaroTro.Telas.Views.Agenda.Relatorio.Questionario
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TarefaRelatorioResponderQuestionarioView : ContentView
     {
-        public string Pergunta { get; set; }
-        public string Resposta { get; set; }
-        public string TipoResposta { get; set; }
+        public string Pergunta { get => (string)GetValue(PerguntaProperty); set => SetValue(PerguntaProperty, value); }
+        public string Resposta { get => (string)GetValue(RespostaProperty); set => SetValue(RespostaProperty, value); }
+        public string TipoResposta { get => (string)GetValue(TipoRespostaProperty); set => SetValue(TipoRespostaProperty, value); }
         public bool KeepNull { get; set; }
         public int Tamanho { get; set; }
         public string Required { get; set; }
-        public dynamic Opcoes { get; set; }
+        public dynamic Opcoes { get => GetValue(OpcoesProperty); set => SetValue(OpcoesProperty, (object)value); }
         public int Indice { get; set; }
         public string ValorCampo { get; set; }
         public string IdResposta { get; set; }
