@@ -101,7 +101,7 @@ namespace QuaroTro.Telas.Views.Equipamento
                 // active filter.
                 var texto = searchBar.Text;
 
-                ViewModel.GetShowEquipamentosAsync(texto);
+                await ViewModel.GetShowEquipamentosAsync(texto);
             }
             finally
             {
