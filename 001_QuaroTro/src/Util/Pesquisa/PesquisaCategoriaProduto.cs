@@ -6,6 +6,7 @@ using CydaTro.Objetos.Produtos;
 using CydaTro.Servicos;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
@@ -221,8 +222,8 @@ namespace QuaroTro.Util.Pesquisa
             }
             else
             {
-                // ObtenhaCategoriasProduto is called here without TextoFiltro.
-                var Lista = ServicoDeProduto.Instancia.ObtenhaCategoriasProduto();
+                var Lista = ServicoDeProduto.Instancia.ObtenhaCategoriasProduto()
+                    .Where(c => c.Descricao?.IndexOf(TextoFiltro, StringComparison.OrdinalIgnoreCase) >= 0).ToList();
                 
                 return UtilCelula.Instancia.CategoriasProdutoToListCell(Lista);
             }
