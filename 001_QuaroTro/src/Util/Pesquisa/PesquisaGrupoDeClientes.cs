@@ -198,6 +198,7 @@ namespace QuaroTro.Util.Pesquisa
 
                         if (Lista.Count > 0)
                         {
+                            View.ViewModel.ShowInfo = false;
                             View.ViewModel.ItensView.AddRangeSafe(Lista);
                         }
                         else
