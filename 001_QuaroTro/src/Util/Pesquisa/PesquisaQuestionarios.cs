@@ -191,6 +191,7 @@ namespace QuaroTro.Util.Pesquisa
                         {
                             _QtdeTryBuscaServer += 1;
 
+                            ListaEmMemoria = null;
                             MostreQuestionarios();
 
                             await UtilDisplayAlert.DisplayAlertOk("Ok, carregamos todos as informações, refaça a busca");
@@ -239,6 +240,8 @@ namespace QuaroTro.Util.Pesquisa
 
                     if (downloadSucesso)
                     {
+                        ListaEmMemoria = null;
+
                         MostreQuestionarios();
 
                         await UtilDisplayAlert.DisplayAlertOk("Questionários e perguntas atualizadas!");
@@ -268,8 +271,8 @@ namespace QuaroTro.Util.Pesquisa
         private List<CelulaGenericaViewModel> ListaEmMemoria;
         private List<CelulaGenericaViewModel> ObtenhaQuestionarios(String TextoFiltro = "")
         {
-            // The unfiltered list is built once per screen, so a resync still shows the list
-            // cached before it.
+            // The unfiltered list is built once per screen and rebuilt after a successful
+            // download.
             if (string.IsNullOrEmpty(TextoFiltro))
             {
                 if (ListaEmMemoria == null)
