@@ -188,6 +188,7 @@ namespace QuaroTro.Util.Pesquisa
                         if (Lista.Count > 0)
                         {
                             View.ViewModel.ItensView.AddRangeSafe(Lista);
+                            View.ViewModel.ShowInfo = false;
                         }
                         else
                         {
