@@ -205,6 +205,7 @@ namespace QuaroTro.Util.Pesquisa
                         await View.ViewModel.ItensView.ClearSafeAsync();
                         if (Lista.Count > 0)
                         {
+                            View.ViewModel.ShowInfo = false;
                             View.ViewModel.ItensView.AddRangeSafe(Lista);
                         }
                         else
