@@ -37,7 +37,7 @@ namespace QuaroTro.Util.Pesquisa
         private int _QtdeTryBuscaServer = 0;
         /// <summary>
         /// Unfiltered list cached on first use; later unfiltered displays reuse it without asking
-        /// the service again, even after a server reload.
+        /// the service again, until a server reload.
         /// </summary>
         private List<CelulaGenericaViewModel> ListaEmMemoria = null;
         #endregion
@@ -143,6 +143,7 @@ namespace QuaroTro.Util.Pesquisa
                             if (await ServicoDeDespesa.Instancia.CarregueTiposDeDespesaBySearchAsync(TimeSpan.FromSeconds(30)))
                             {
                                 _QtdeTryBuscaServer++;
+                                ListaEmMemoria = null;
                                 MostreTiposDeDespesa();
 
                                 await UtilDisplayAlert.DisplayAlertOk("Ok, carregamos todos as informações, refaça a busca");
