@@ -111,6 +111,7 @@ namespace QuaroTro.Util.Pesquisa
                             if (resp)
                             {
                                 _QtdeTryBuscaServer++;
+                                ListaEmMemoria = null;
                                 MostreCategoriasFinanceiro();
                                 await UtilDisplayAlert.DisplayAlertOk("Ok, carregamos todos as informações, refaça a busca", false);
                             }
@@ -223,8 +224,8 @@ namespace QuaroTro.Util.Pesquisa
             // Only the unfiltered list is cached. Filtered queries always go back to the service.
             if (string.IsNullOrEmpty(TextoFiltro))
             {
-                // The cache is never cleared, so data from a later download appears in the
-                // unfiltered list only on a new instance.
+                // The cache is cleared after a successful download, so the downloaded data
+                // appears in the unfiltered list.
                 if (this.ListaEmMemoria == null)
                 {
                     var Lista = ServicoDeTarefa.ObtenhaServico().ObtenhaCategoriasFinanceirasTarefaEscolha("");

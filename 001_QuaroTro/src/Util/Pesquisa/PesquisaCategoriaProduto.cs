@@ -123,6 +123,7 @@ namespace QuaroTro.Util.Pesquisa
                             if (respServiceCategoria)
                             {
                                 _QtdeTryBuscaServer++;
+                                ListaEmMemoria = null;
                                 MostreCategoriasProduto();
                                 await UtilDisplayAlert.DisplayAlertOk("Ok, carregamos todos as informações, refaça a busca", false);
                             }
@@ -206,7 +207,7 @@ namespace QuaroTro.Util.Pesquisa
 
 
         /// <summary>
-        /// The unfiltered result is cached for the life of this instance.
+        /// The unfiltered result is cached until a successful server download.
         /// </summary>
         private List<CelulaGenericaViewModel> ObtenhaCategoriasProduto(string TextoFiltro = "")
         {

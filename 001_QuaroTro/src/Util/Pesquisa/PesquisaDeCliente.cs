@@ -38,7 +38,7 @@ namespace QuaroTro.Util.Pesquisa
         private Action ActNovoCliente { get; set; }
         private bool ShowOptNovoCliente { get; set; }
         /// <summary>
-        /// Unfiltered customer cells, loaded once per instance.
+        /// Unfiltered customer cells, loaded once per instance and again after a download.
         /// </summary>
         private List<CelulaGenericaViewModel> ListaEmMemoria { get; set; }
 
@@ -162,6 +162,7 @@ namespace QuaroTro.Util.Pesquisa
                             if (Resp)
                             {
                                 _QtdeTryBuscaServer++;
+                                ListaEmMemoria = null;
                                 MostreClientes();
                                 await UtilDisplayAlert.DisplayAlertOk("Ok, carregamos todos as informações, refaça a busca", false);
                             }

@@ -142,8 +142,7 @@ namespace QuaroTro.Util.Pesquisa
                         {
                             _QtdeTryBuscaServer += 1;
 
-                            // ListaEmMemoria is not reset here, so the unfiltered list keeps
-                            // showing the items cached before the download.
+                            ListaEmMemoria = null;
                             MostreGruposDeCliente();
 
                             await UtilDisplayAlert.DisplayAlertOk("Ok, carregamos todos as informações, refaça a busca");

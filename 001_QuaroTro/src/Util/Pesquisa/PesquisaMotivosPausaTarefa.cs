@@ -119,8 +119,7 @@ namespace QuaroTro.Util.Pesquisa
                         {
                             _QtdeTryBuscaServer += 1;
 
-                            // The cached unfiltered list is kept, so items added by the download
-                            // may not show until a new instance is used.
+                            ListaEmMemoria = null;
                             MostreMotivosPausa();
 
                             await UtilDisplayAlert.DisplayAlertOk("Ok, carregamos todos as informações, refaça a busca");

@@ -133,8 +133,7 @@ namespace QuaroTro.Util.Pesquisa
                         {
                             _QtdeTryBuscaServer += 1;
 
-                            // ListaEmMemoria is kept, so the unfiltered view still shows the list
-                            // cached before the download.
+                            ListaEmMemoria = null;
                             MostreSegmentos();
 
                             await UtilDisplayAlert.DisplayAlertOk("Ok, carregamos todos as informações, refaça a busca");

@@ -35,7 +35,7 @@ namespace QuaroTro.Util.Pesquisa
         private int _QtdeTryBuscaServer = 0;
         /// <summary>
         /// Unfiltered list cached on first use; later unfiltered displays reuse it without asking
-        /// the service again, even after a server reload.
+        /// the service again, until a successful server reload clears it.
         /// </summary>
         private List<CelulaGenericaViewModel> ListaEmMemoria = null;
         #endregion
@@ -150,6 +150,7 @@ namespace QuaroTro.Util.Pesquisa
                             if (await ServicoDeAusencia.Instancia.ObtenhaTiposDeAusenciaServer(TimeSpan.FromMinutes(1)))
                             {
                                 _QtdeTryBuscaServer++;
+                                ListaEmMemoria = null;
                                 MostreTiposDeAusencia();
 
                                 await UtilDisplayAlert.DisplayAlertOk("Ok, carregamos todos as informações, refaça a busca");

@@ -31,7 +31,7 @@ namespace QuaroTro.Util.Pesquisa
         private PesquisaGenericaView View { get; set; }
         /// <summary>
         /// Unfiltered list cached on first use; later unfiltered displays reuse it without asking
-        /// the service again, even after a server reload.
+        /// the service again, until a successful server reload clears it.
         /// </summary>
         private List<CelulaGenericaViewModel> ListaEmMemoria = null;
         #endregion
@@ -177,6 +177,7 @@ namespace QuaroTro.Util.Pesquisa
                             if (await ServicoDeTarefa.ObtenhaServico().DownloadListaTiposTarefaFromServer(TimeSpan.FromMinutes(1)))
                             {
                                 _QtdeTryBuscaServer++;
+                                ListaEmMemoria = null;
                                 MostreTiposDeTarefa();
 
                                 await UtilDisplayAlert.DisplayAlertOk("Ok, carregamos todos as informações, refaça a busca");
