@@ -113,11 +113,11 @@ namespace QuaroTro.Util
                 {
                     var dic = new Dictionary<string, string>();
                     // Strips "(", ")", spaces and hyphens, so "(11) 5555-1234" becomes
-                    // "1155551234". A null Contato with contacts present throws here and is shown
-                    // by the catch.
-                    var Numero = Cliente.Contato.Replace("(", "").Replace(")", "").Replace(" ", "").Replace("-", "");
+                    // "1155551234". A null Contato is treated as empty, so only the stored contacts
+                    // are offered.
+                    var Numero = (Cliente.Contato ?? string.Empty).Replace("(", "").Replace(")", "").Replace(" ", "").Replace("-", "");
 
-                    foreach (var Item in Numero.Split(','))
+                    foreach (var Item in string.IsNullOrEmpty(Numero) ? new string[0] : Numero.Split(','))
                     {
                         // The running count is appended so repeated names stay distinct keys;
                         // ObtenhaNumeroParaLigar drops the last character to show the name. From
@@ -135,7 +135,7 @@ namespace QuaroTro.Util
                         }
                     }
 
-                    var NumeroParaLigar = await ObtenhaNumeroParaLigar(Numero, dic);
+                    var NumeroParaLigar = await ObtenhaNumeroParaLigar(dic.Count == 1 ? new List<string>(dic.Values)[0] : Numero, dic);
                     if (!string.IsNullOrEmpty(NumeroParaLigar))
                     {
                         isCall = AmbienteForms.Instancia.FacaLigacao(NumeroParaLigar);
