@@ -1081,9 +1081,9 @@ namespace QuaroTro.Util
             catch (Exception e)
             {
                 UtilExcessao.TrateExcessao(e);
-                // The exception is rethrown from an async void method, so it is not returned to
+                // The exception is shown on screen, since an async void method cannot return it to
                 // the caller.
-                throw;
+                UtilEx.MostreExTela(e);
             }
         }
 
