@@ -552,8 +552,8 @@ namespace QuaroTro.Util
             try
             {
                 // Order matters: the back button is sent, notifications are closed and the modal
-                // is popped first. Only then is the questionnaire flag worked out from the stack
-                // left over.
+                // pop is queued first. The questionnaire flag is worked out again from the stack
+                // left over once the queued pop completes.
                 MainPage.SendBackButtonPressed();
                 AmbienteForms.Instancia.FecheNotificacoesVelnevia();
                 Volte();
@@ -584,6 +584,7 @@ namespace QuaroTro.Util
                         if (modalStack.Count > 0)
                         {
                             await MainPage.Navigation.PopModalAsync();
+                            ValidEstadoSincronizacaoSubida();
 
                             IsBusyNav = false;
 
@@ -616,6 +617,7 @@ namespace QuaroTro.Util
                     }
                     catch (Exception ex)
                     {
+                        IsBusyNav = false;
                         UtilExcessao.TrateExcessao(ex, false);
                     }
                 });
