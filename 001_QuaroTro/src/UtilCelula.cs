@@ -505,7 +505,7 @@ public class UtilCelula
             // Splits the name on its extension and appends it again. For "foto.jpg" this gives
             // "foto.jpg". Replace removes every occurrence of the extension text, so "a.jpg.jpg"
             // becomes "a.jpg".
-            string texto = info.Name.Replace(info.Extension, "") + info.Extension;
+            string texto = info.Extension.Length > 0 ? info.Name.Replace(info.Extension, "") + info.Extension : info.Name;
 
             string text2 = size > 0 ? UtilString.FormateTamanhoArquivo(info.Length) : "";
             var indicador = await A.IndicadorCellAsync();
@@ -538,7 +538,7 @@ public class UtilCelula
 
             long size = info.Exists ? info.Length : 0;
 
-            string texto = info.Name.Replace(info.Extension, "") + info.Extension;
+            string texto = info.Extension.Length > 0 ? info.Name.Replace(info.Extension, "") + info.Extension : info.Name;
 
             string text2 = size > 0 ? UtilString.FormateTamanhoArquivo(info.Length) : "";
             var indicador = await A.IndicadorCellAsync();
