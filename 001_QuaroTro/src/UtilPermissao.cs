@@ -153,18 +153,18 @@ namespace QuaroTro
             {
                 IPermissionService _permissionService =  Xamarin.Forms.DependencyService.Get<IPermissionService>();
 
-                // On SDK 33 and above each call overwrites granted, so the returned value reflects
-                // only the last check, not all of them.
+                // On SDK 33 and above every check still runs, and the returned value is true
+                // only when all three media read permissions are granted.
                 if (_permissionService != null && _permissionService.GetSDKInt() >= 33)
                 {
                     granted = await _permissionService.CheckAndRequestMediaImagesRead();
-                    granted = await _permissionService.CheckAndRequestMediaVideoRead();
-                    granted = await _permissionService.CheckAndRequestMediaAudioRead();
-                    granted = await _permissionService.CheckPermissionBatteryStatus();
-                    granted = await _permissionService.CheckPermissionCamera();
-                    granted = await _permissionService.CheckPermissionLocationAlways();
-                    granted = await _permissionService.CheckPermissionLocationWhenInUse();
-                    granted = await _permissionService.CheckPermissionLembretesAlarme();
+                    granted &= await _permissionService.CheckAndRequestMediaVideoRead();
+                    granted &= await _permissionService.CheckAndRequestMediaAudioRead();
+                    await _permissionService.CheckPermissionBatteryStatus();
+                    await _permissionService.CheckPermissionCamera();
+                    await _permissionService.CheckPermissionLocationAlways();
+                    await _permissionService.CheckPermissionLocationWhenInUse();
+                    await _permissionService.CheckPermissionLembretesAlarme();
                 }
             }
 
