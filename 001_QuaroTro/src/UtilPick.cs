@@ -252,7 +252,7 @@ public class UtilPick
             Permitido = await UtilPermissao.Instancia.Pode<PhotosPermission>(Permission.Photos);
 
             if (!Permitido)
-                Permitido = await UtilPermissao.Instancia.SolicitePermissao<CameraPermission>(Permission.Camera, "O Velnevia precisa de acesso a sua galeria");
+                Permitido = await UtilPermissao.Instancia.SolicitePermissao<PhotosPermission>(Permission.Photos, "O Velnevia precisa de acesso a sua galeria");
         }
 
         // Storage access is asked only after the camera or gallery step succeeds. Both must be
@@ -654,7 +654,14 @@ public class UtilPick
             To = new List<string>() { Destinatario }
         };
 
-        await Email.ComposeAsync(message);
+        try
+        {
+            await Email.ComposeAsync(message);
+        }
+        catch (Exception ex)
+        {
+            UtilEx.MostreExTela(ex);
+        }
     }
 
     /// <summary>
