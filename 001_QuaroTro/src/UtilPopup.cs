@@ -35,6 +35,11 @@ public static class UtilPopup
     private static bool _processando;
 
     /// <summary>
+    /// Task of the last list dialog opened by ShowAsync. Used only on the main thread.
+    /// </summary>
+    private static TaskCompletionSource<ItemPopup> _pendente;
+
+    /// <summary>
     /// A failed push is swallowed. The caller's task then stays pending until its dialog answers,
     /// and the dialog was never shown.
     /// </summary>
@@ -293,8 +298,10 @@ public static class UtilPopup
 
             Device.BeginInvokeOnMainThread(async () =>
             {
-                // An earlier list dialog is still pending, so it is cleared first. Its task is not
-                // completed here.
+                // An earlier list dialog that is still pending is answered with null and cleared
+                // first.
+                _pendente?.TrySetResult(null);
+                _pendente = Result;
                 if (_processando)
                 {
                     await LimpeAntesAsync();
