@@ -215,15 +215,9 @@ namespace QuaroTro.Droid.Controladores
                             mainActivity.PermissaoNotificacaoTcs = new TaskCompletionSource<bool>();
                             ActivityCompat.RequestPermissions(mainActivity, new[] { Manifest.Permission.PostNotifications }, 100);
 
-                            // This is checked right after the request call, before the user
-                            // answers, so it usually still reads false and the manual-settings
-                            // dialog is shown alongside the system prompt.
-                            if (!ActivityCompat.ShouldShowRequestPermissionRationale(mainActivity, Manifest.Permission.PostNotifications))
-                            {
-                                MostrarDialogoPermissao();
-                            }
-
-                            return mainActivity.PermissaoNotificacaoTcs.Task;
+                            // The rationale is checked only after the user answers, so the
+                            // manual-settings dialog appears only when the permission stays denied.
+                            return AguardeRespostaNotificacao(mainActivity, mainActivity.PermissaoNotificacaoTcs.Task);
                         }
                     }
                 }
@@ -248,6 +242,16 @@ namespace QuaroTro.Droid.Controladores
                 ex.TrateExcessao();
                 throw;
             }
+        }
+
+        private async Task<bool> AguardeRespostaNotificacao(MainActivity mainActivity, Task<bool> tarefa)
+        {
+            bool concedida = await tarefa;
+            if (!concedida && !ActivityCompat.ShouldShowRequestPermissionRationale(mainActivity, Manifest.Permission.PostNotifications))
+            {
+                MostrarDialogoPermissao();
+            }
+            return concedida;
         }
 
         public bool AreNotificationsEnabled()
