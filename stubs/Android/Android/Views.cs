@@ -22,6 +22,7 @@ namespace Android.Views
         public int PaddingLeft { get; private set; }
         public int PaddingRight { get; private set; }
         public int Right { get; set; }
+        public int Width { get; set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
 
         public event EventHandler<FocusChangeEventArgs> FocusChange;
@@ -80,8 +81,11 @@ namespace Android.Views
     {
         public MotionEventActions Action { get; set; }
         public float RawX { get; set; }
+        public float X { get; set; }
         public float RawY { get; set; }
         public long EventTime { get; set; }
+
+        public float GetX() => X;
     }
 
     /// <summary>

@@ -55,7 +55,7 @@ namespace QuaroTro.Droid.CustomRender
                         // Index 2 of GetCompoundDrawables is the right drawable. If it is null,
                         // the width is null, the comparison is false and the touch falls through
                         // as a normal tap.
-                        if (e.RawX >= (editText.Right - editText.GetCompoundDrawables()[2]?.Bounds.Width()))
+                        if (e.GetX() >= (editText.Width - editText.GetCompoundDrawables()[2]?.Bounds.Width()))
                         {
                             editText.Text = string.Empty;
                             Entry.ClicouLimparCampo = true;
