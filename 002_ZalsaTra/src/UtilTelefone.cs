@@ -294,9 +294,9 @@ public class UtilTelefone
                 else
                 {
                     var cm = (ConnectivityManager)UtilApp.Contexto.GetSystemService(Android.Content.Context.ConnectivityService);
-                    // Only the Disabled status counts as unrestricted. Whitelisted and Enabled
-                    // both return false.
-                    return cm.RestrictBackgroundStatus == RestrictBackgroundStatus.Disabled;
+                    // Disabled and Whitelisted count as unrestricted. Only Enabled returns false.
+                    return cm.RestrictBackgroundStatus == RestrictBackgroundStatus.Disabled
+                        || cm.RestrictBackgroundStatus == RestrictBackgroundStatus.Whitelisted;
                 }
             }
             catch
