@@ -42,13 +42,8 @@ namespace ZalsaTra.CustomRender
 
         public override bool OnTouchEvent(MotionEvent ev)
         {
-            base.OnTouchEvent(ev);
-            if (_detector != null)
-            {
-                return _detector.OnTouchEvent(ev);
-            }
-
-            return false;
+            // The detector has already seen this event in DispatchTouchEvent.
+            return base.OnTouchEvent(ev);
         }
         protected override void OnElementChanged(ElementChangedEventArgs<ItemsView> e)
         {
