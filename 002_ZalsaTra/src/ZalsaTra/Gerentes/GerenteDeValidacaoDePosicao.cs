@@ -136,8 +136,8 @@ namespace ZalsaTra.Gerentes
         }
 
         /// <summary>
-        /// Waits 8 seconds and then reads one position; if that read throws, the task never
-        /// completes.
+        /// Waits 8 seconds and then reads one position; if that read throws, the task completes
+        /// with null.
         /// </summary>
         private Task<Gps> ObtenhaPosicaoByTimer()
         {
@@ -149,8 +149,15 @@ namespace ZalsaTra.Gerentes
                 Timer.Dispose();
                 Timer = null;
 
-                Gps Posicao = await Geolocalizador.ObtenhaGeolocalizador().ObtenhaPosicaoAtualAsync();
-                Resultado.TrySetResult(Posicao);
+                try
+                {
+                    Gps Posicao = await Geolocalizador.ObtenhaGeolocalizador().ObtenhaPosicaoAtualAsync();
+                    Resultado.TrySetResult(Posicao);
+                }
+                catch (Exception)
+                {
+                    Resultado.TrySetResult(null);
+                }
             };
             Timer.Start();
             return Resultado.Task;
