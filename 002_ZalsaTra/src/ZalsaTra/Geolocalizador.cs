@@ -266,12 +266,12 @@ namespace ZalsaTra
 
         /// <summary>
         /// Updates from both providers are serialized by a static semaphore shared by all
-        /// instances. WaitAsync gives up after one minute and returns false, yet the code still
-        /// enters and releases.
+        /// instances. WaitAsync gives up after one minute and returns false; the code then still
+        /// enters, but releases only a lock it holds.
         /// </summary>
         public async void OnLocationChanged(Location location)
         {
-            await LockPosicao.WaitAsync(LockPosicaoTimeout);
+            bool LockAdquirido = await LockPosicao.WaitAsync(LockPosicaoTimeout);
 
             try
             {
@@ -289,7 +289,8 @@ namespace ZalsaTra
             }
             finally
             {
-                LockPosicao.Release();
+                if (LockAdquirido)
+                    LockPosicao.Release();
             }
         }
 

@@ -41,7 +41,8 @@ namespace ZalsaTra
             {
                 try
                 {
-                    Android.Locations.Location Localization = (Android.Locations.Location)UtilApp.Contexto.GetSystemService(Context.LocationService);
+                    LocationManager Localizacao = (LocationManager)UtilApp.Contexto.GetSystemService(Context.LocationService);
+                    Android.Locations.Location Localization = Localizacao.GetLastKnownLocation(LocationManager.GpsProvider);
                     return Localization;
                 }
                 catch
@@ -274,7 +275,7 @@ namespace ZalsaTra
         /// </summary>
         public static async Task<Gps> ObtenhaPosicaoAtual()
         {
-            await LockSolPosicao.WaitAsync(LockSolPosicaoTimeout);
+            bool LockAdquirido = await LockSolPosicao.WaitAsync(LockSolPosicaoTimeout);
             try
             {
                 if (SolicitaNovaPosicao())
@@ -288,7 +289,8 @@ namespace ZalsaTra
             }
             finally
             {
-                LockSolPosicao.Release();
+                if (LockAdquirido)
+                    LockSolPosicao.Release();
             }
             return null;
         }
@@ -354,7 +356,7 @@ namespace ZalsaTra
         /// </summary>
         public static async Task ProcessePosicaoSafe(Gps G, Enumeradores.ContextoValidacaoPosicaoSafe Contexto)
         {
-            await LockValidadorGpsSafe.WaitAsync(LockValidadorGpsSafeTimeout);
+            bool LockAdquirido = await LockValidadorGpsSafe.WaitAsync(LockValidadorGpsSafeTimeout);
             try
             {
                 if (G != null)
@@ -372,7 +374,8 @@ namespace ZalsaTra
             }
             finally
             {
-                LockValidadorGpsSafe.Release();
+                if (LockAdquirido)
+                    LockValidadorGpsSafe.Release();
             }
         }
         private static async Task ProcessePosicaoSafeByRastreio(GpsValidado RetVal)

@@ -66,6 +66,8 @@ namespace Android.Locations
 
         public bool IsProviderEnabled(string provider) => provider == GpsProvider || provider == NetworkProvider;
 
+        public Location GetLastKnownLocation(string provider) => Hospedeiro.Posicao;
+
         /// <summary>A listener that starts listening gets the fix the phone already has (the last known location) first.</summary>
         public void RequestLocationUpdates(string provider, long minTimeMs, float minDistanceM, ILocationListener listener, Looper looper)
         {
