@@ -42,10 +42,19 @@ namespace ZalsaTra
                 else if (isDownloadsDocument(uri))
                 {
                     String id = DocumentsContract.GetDocumentId(uri);
-                    // The downloads document id is parsed as a numeric row id, so a non-numeric id
-                    // makes long.Parse throw.
+                    // The downloads document id is parsed as a numeric row id. A "raw:" id carries
+                    // the path itself; any other non-numeric id yields null.
+                    if (id.StartsWith("raw:", StringComparison.Ordinal))
+                    {
+                        return id.Substring(4);
+                    }
+                    long downloadId;
+                    if (!long.TryParse(id, out downloadId))
+                    {
+                        return null;
+                    }
                     Uri contentUri = ContentUris.WithAppendedId(
-                    Uri.Parse("content://downloads/public_downloads"), long.Parse(id));
+                    Uri.Parse("content://downloads/public_downloads"), downloadId);
                     return getDataColumn(context, contentUri, null, null);
                 }
                 else if (isMediaDocument(uri))
@@ -67,6 +76,11 @@ namespace ZalsaTra
                     else if ("audio".Equals(type))
                     {
                         contentUri = MediaStore.Audio.Media.ExternalContentUri;
+                    }
+
+                    if (contentUri == null)
+                    {
+                        return null;
                     }
 
                     // Selects the media row whose _id equals the part after the colon.
