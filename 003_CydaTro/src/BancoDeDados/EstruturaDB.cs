@@ -237,12 +237,17 @@ namespace CydaTro.BancoDeDados
                 conn.DropTable<ContextoFoto>();
                 conn.DropTable<CydaTro.Objetos.Servicos>();
                 conn.DropTable<ServicoAssociadoOrcamento>();
+                conn.DropTable<ProdutoAssociadoTarefa>();
+                conn.DropTable<ServicoAssociadoTarefa>();
+                conn.DropTable<CustoAdicionalAssociadoTarefa>();
                 conn.DropTable<CustoAdicionalAssociadoFatura>();
                 conn.DropTable<ProdutoAssociadoFatura>();
                 conn.DropTable<ServicoAssociadoFatura>();
                 conn.DropTable<FaturaObjeto>();
                 conn.DropTable<FormaPagamento>();
                 conn.DropTable<Pagamento>();
+                conn.DropTable<FormaPagamentoAssociadoFatura>();
+                conn.DropTable<AnexoFatura>();
                 conn.DropTable<MotivoAusencia>();
                 conn.DropTable<AusenciaTarefa>();
                 conn.DropTable<AnexoAusenciaTarefa>();
@@ -548,6 +553,7 @@ namespace CydaTro.BancoDeDados
                     else if (i == 584)
                     {
                         ScriptsBD.Versao_11_00_25.Converta();
+                        ScriptsBD.Versao_11_00_26.Converta();
                     }
                     else if (i == 584)
                     {
@@ -901,6 +907,7 @@ namespace CydaTro.BancoDeDados
                     else if (i == 568)
                     {
                         ScriptsBD.Versao_11_00_25.Converta();
+                        ScriptsBD.Versao_11_00_26.Converta();
                     }
                     else if (i == 568)
                     {
@@ -945,7 +952,7 @@ namespace CydaTro.BancoDeDados
                         // device and must tolerate repetition.
                         FenraVex.BancoDeDados.ScriptsBD.Versao_11_00_40.Converta();
                     }
-                    else
+                    else if (i == 595)
                     {
                         FenraVex.BancoDeDados.ScriptsBD.Versao_11_00_40.Converta();
                     }
