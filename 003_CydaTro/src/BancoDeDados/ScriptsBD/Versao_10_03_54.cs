@@ -16,7 +16,7 @@ namespace CydaTro.BancoDeDados.ScriptsBD
                 {
                     // Any failure, including a duplicate column, is swallowed, so repeated runs do
                     // nothing.
-                    db.Execute("ALTER TABLE tbTarefa ADD COLUMN TelefoneCliente STRING");
+                    db.Execute("ALTER TABLE tbTarefa ADD COLUMN TelefoneCliente TEXT");
                 }
             }
             catch (Exception)

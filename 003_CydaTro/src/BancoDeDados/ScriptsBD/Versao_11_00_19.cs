@@ -18,7 +18,7 @@ namespace CydaTro.BancoDeDados.ScriptsBD
                 {
                     // Errors, including a duplicate column on a rerun, are swallowed by the empty
                     // catch.
-                    db.Execute("ALTER TABLE tbCliente ADD COLUMN CodigoExterno STRING");
+                    db.Execute("ALTER TABLE tbCliente ADD COLUMN CodigoExterno TEXT");
                 }
             }
             catch (Exception)

@@ -8,7 +8,7 @@ namespace CydaTro.ScriptsBD.Android
         {
             try
             {
-                var sql = "ALTER TABLE tbAuditoriaApp ADD COLUMN NumeroTelefone STRING";
+                var sql = "ALTER TABLE tbAuditoriaApp ADD COLUMN NumeroTelefone TEXT";
                 using (var db = new AppDb())
                 {
                     db.Execute(sql);

@@ -85,7 +85,7 @@ namespace CydaTro.ScriptsBD.IOS
                 using (var db = new AppDb())
                 {
                     //Auditoria App
-                    string Sql = @"ALTER TABLE tbAuditoriaApp ADD COLUMN NumeroTelefone STRING";
+                    string Sql = @"ALTER TABLE tbAuditoriaApp ADD COLUMN NumeroTelefone TEXT";
                     db.Execute(Sql);
 
                     Sql = @"UPDATE tbAuditoriaApp SET NumeroTelefone = ?";
