@@ -30,9 +30,16 @@ namespace CydaTro.BancoDeDados.ScriptsBD
                     // the resave.
                     var orcamentosQueAindaoForamSincronizados = Servicos.ServicoDeProduto.Instancia.GetAllOrcamentos();
 
-                    // Any ALTER that throws inside here aborts the whole method, and the pending
-                    // quotes are then never saved again.
-                    childrenUpdate(db);
+                    // Any ALTER that throws inside here is reported, and the pending quotes are
+                    // still saved again.
+                    try
+                    {
+                        childrenUpdate(db);
+                    }
+                    catch (Exception ex)
+                    {
+                        UtilExcessao.TrateExcessao(ex);
+                    }
 
                     foreach (var orcamento in orcamentosQueAindaoForamSincronizados)
                     {
