@@ -424,11 +424,14 @@ namespace CydaTro.Gerentes
         }
 
         /// <summary>
-        /// The logoff event is raised on the main thread, since it can change the UI. The target
-        /// user is not checked here.
+        /// The logoff event is raised on the main thread, since it can change the UI. It is raised
+        /// only when the target user is the logged-in one.
         /// </summary>
         private void TrateSolicitacaoDeLogout(Usuario UserFromServer, string Serial)
         {
+            if (UserFromServer.Codigo != UtilAmbiente.UserLogado?.Codigo)
+                return;
+
             Xamarin.Essentials.MainThread.BeginInvokeOnMainThread(() =>
             {
                 CentralDeEventos.LanceEventoLogOff(MotivoLogOff.SolicitadoAdm);
