@@ -976,6 +976,11 @@ namespace CydaTro.Mapeadores
                     Db.Execute("UPDATE tbAmbiente SET SincronizouOrcamentos = ?", false);
                     Db.Execute("UPDATE tbAmbiente SET SincronizouMotivosPausaTarefa = ?", false);
                     Db.Execute("UPDATE tbAmbiente SET SincronizouCustosAdicionaisProdutos = ?", false);
+                    Db.Execute("UPDATE tbAmbiente SET SincronizouTiposDeAusencia = ?", false);
+                    Db.Execute("UPDATE tbAmbiente SET SincronizouCategoriasFinanceira = ?", false);
+                    Db.Execute("UPDATE tbAmbiente SET SincronizouContatos = ?", false);
+                    Db.Execute("UPDATE tbAmbiente SET SincronizouGrupos = ?", false);
+                    Db.Execute("UPDATE tbAmbiente SET SincronizouFormasPagamento = ?", false);
                     // Setting the last-id markers to 0 makes the next incremental download start
                     // from the first record.
                     Db.Execute("UPDATE tbAmbiente SET UltimoIDClienteFromServer = ?", 0);
