@@ -185,7 +185,7 @@ namespace CydaTro.Mapeadores
                 {
                     foreach (var tarefa in tarefas)
                     {
-                        if (ListCodigoTarefas.Exists(c => c == tarefa.CodigoTarefa))
+                        if (!ListCodigoTarefas.Exists(c => c == tarefa.CodigoTarefa))
                         {
                             ListCodigoTarefas.Add(tarefa.CodigoTarefa);
                         }
@@ -330,9 +330,9 @@ namespace CydaTro.Mapeadores
         {
             try
             {
-                // Only CodigoTarefaAbs is selected, so every other Tarefa property keeps its
-                // default value.
-                string SQL = "SELECT DISTINCT CodigoTarefaAbs from TbResposta where CodigoPergunta = ?";
+                // Only CodigoTarefaAbs is selected, read into CodigoTarefa, so every other Tarefa
+                // property keeps its default value.
+                string SQL = "SELECT DISTINCT CodigoTarefaAbs AS CodigoTarefa from TbResposta where CodigoPergunta = ?";
 
                 using (AppDb BD = new AppDb())
                 {
@@ -1031,9 +1031,12 @@ namespace CydaTro.Mapeadores
                 {
                     // The deletes run before InsertAll, so each saved answer replaces the stored
                     // rows with the same key instead of sitting beside them.
-                    string deleteAntes = this.GetDeleteAntesResposta(Respostas);
+                    foreach (var respostaAtual in Respostas)
+                    {
+                        string deleteAntes = this.GetDeleteAntesResposta(new List<Resposta> { respostaAtual });
 
-                    BD.Execute(deleteAntes);
+                        BD.Execute(deleteAntes);
+                    }
 
                     BD.InsertAll(Respostas);
                 }
