@@ -192,9 +192,9 @@ using static Enumeradores;
         }
         /// <summary>
         /// Brings an existing customer and its notes, contacts and attachments in line with the
-        /// server lists. Anything missing locally is inserted, and anything local that is absent
-        /// from the server list is deleted. An empty server list therefore deletes all local items
-        /// of that kind.
+        /// server lists. Anything missing locally is inserted, and anything local with a server
+        /// code that is absent from the server list is deleted. An empty server list therefore
+        /// deletes all such local items of that kind.
         /// </summary>
         private void UpdateCliente(Cliente cliente, List<AnexoCliente> Anexos, List<AnotacaoCliente> Anotacoes, List<ContatoCliente> Contatos, AppDb bd)
         {
@@ -233,14 +233,14 @@ using static Enumeradores;
 
                 foreach (var del in AnotacoesLocais)
                 {
-                    if (Anotacoes.Any(a => a.CodigoAbs == del.CodigoAbs) == false)
+                    if (del.CodigoAbs > 0 && Anotacoes.Any(a => a.CodigoAbs == del.CodigoAbs) == false)
                     {
                         AnotacoesExclusao.Add(del);
                     }
                 }
 
                 // Deletes by server code, not by local key. Every local row sharing that CodigoAbs
-                // goes, including rows that are still 0 when a note was never sent.
+                // goes. Notes never sent (still 0) are not listed for deletion.
                 var sql = "DELETE FROM tbAnotacaoCliente WHERE CodigoAbs = ?";
 
                 foreach (var del in AnotacoesExclusao)
@@ -274,14 +274,14 @@ using static Enumeradores;
 
                 foreach (var contdel in ContatosLocais)
                 {
-                    if (Contatos.Any(a => a.CodigoAbsoluto == contdel.CodigoAbsoluto) == false)
+                    if (contdel.CodigoAbsoluto > 0 && Contatos.Any(a => a.CodigoAbsoluto == contdel.CodigoAbsoluto) == false)
                     {
                         ContatosExclusao.Add(contdel);
                     }
                 }
 
                 // Removes every local contact whose server code is not in the incoming list,
-                // including contacts whose code is 0.
+                // except contacts whose code is 0, which were never sent.
                 sql = "DELETE FROM tbContatoCliente WHERE CodigoAbsoluto = ?";
                 foreach (var del in ContatosExclusao)
                 {
@@ -312,7 +312,7 @@ using static Enumeradores;
 
                 foreach (var anxdel in ClienteAnexosLocais)
                 {
-                    if (Anexos.Any(a => a.CodigoAbs == anxdel.CodigoAbs) == false)
+                    if (anxdel.CodigoAbs > 0 && Anexos.Any(a => a.CodigoAbs == anxdel.CodigoAbs) == false)
                     {
                         ClienteAnexosExclusao.Add(anxdel);
                     }
