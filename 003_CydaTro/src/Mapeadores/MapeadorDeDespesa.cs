@@ -439,7 +439,8 @@ namespace CydaTro.Mapeadores
         {
             try
             {
-                string Sql = @"UPDATE tbAnexoTarefa SET Enviando = ? WHERE _Codigo = ?";
+                // Callers pass the expense's local key, so the expense's receipts are marked.
+                string Sql = @"UPDATE tbAnexoDespesa SET Enviando = ? WHERE CodigoInternoDespesa = ?";
 
                 using (var app = new AppDb())
                 {
