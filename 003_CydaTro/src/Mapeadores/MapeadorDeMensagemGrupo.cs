@@ -130,9 +130,9 @@ namespace CydaTro.Mapeadores
         {
             try
             {
-                // The sort is ascending by _CodigoInterno, so Lista[0] is the message with the
-                // lowest internal code in the group.
-                string Sql = "SELECT * FROM tbMensagemGrupo WHERE CodigoGrupo = ? ORDER BY _CodigoInterno ASC";
+                // The sort is descending by _CodigoInterno, so Lista[0] is the message with the
+                // highest internal code in the group.
+                string Sql = "SELECT * FROM tbMensagemGrupo WHERE CodigoGrupo = ? ORDER BY _CodigoInterno DESC";
                 using (var conn = new AppDb())
                 {
                     List<MensagemGrupo> Lista = conn.Query<MensagemGrupo>(Sql, CodigoGrupo);

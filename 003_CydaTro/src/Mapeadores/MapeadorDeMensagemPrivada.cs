@@ -525,9 +525,8 @@ namespace CydaTro.Mapeadores
 
             try
             {
-                // The window starts 90 days before the user's first stored message, so in practice
-                // it only trims messages dated before that first one. Example: first message on 10
-                // May gives a cutoff of 9 Feb.
+                // The window starts 90 days before the user's last stored message. Example: last
+                // message on 10 May gives a cutoff of 9 Feb.
                 var DataMinima = ObtenhaDataUltimaMensagem(CodigoUsuario);
                 string sql = $"SELECT * FROM tbMensagemPrivada WHERE (CodigoDe = ? or CodigoPara = ?) " +
                              $"\r\n                             AND DataLocal >= ? ORDER BY _CodigoInterno DESC" +
@@ -589,15 +588,14 @@ namespace CydaTro.Mapeadores
         }
 
         /// <summary>
-        /// Despite the name, this returns the DataLocal of the user's oldest message by insertion
-        /// order. It falls back to now when there are no rows or on any error, which is swallowed
-        /// without logging.
+        /// Returns the DataLocal of the user's latest message by insertion order. It falls back to
+        /// now when there are no rows or on any error, which is swallowed without logging.
         /// </summary>
         private DateTime ObtenhaDataUltimaMensagem(long CodigoUsuario)
         {
             try
             {
-                string sql = "SELECT * FROM tbMensagemPrivada WHERE (CodigoDe = ? or CodigoPara = ?) ORDER BY _CodigoInterno ASC";
+                string sql = "SELECT * FROM tbMensagemPrivada WHERE (CodigoDe = ? or CodigoPara = ?) ORDER BY _CodigoInterno DESC";
                 using (var db = new AppDb())
                 {
                     var ultMensagem = db.Query<MensagemPrivada>(sql, CodigoUsuario, CodigoUsuario).FirstOrDefault();
