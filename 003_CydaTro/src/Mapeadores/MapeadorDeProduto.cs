@@ -786,8 +786,8 @@ namespace CydaTro.Mapeadores
         }
 
         /// <summary>
-        /// With a server code, items linked by either key are returned. GROUP BY CodigoProduto
-        /// keeps one row per product even when both keys matched the same item.
+        /// With a server code, items linked by either key are returned. GROUP BY CodigoProduto and
+        /// CodigoProdutoApp keeps one row per product even when both keys matched the same item.
         /// </summary>
         public List<ProdutoAssociadoOrcamento> GetProdutosDoOrcamento(int CodigoApp, long CodigoAbsOrcamento)
         {
@@ -796,7 +796,7 @@ namespace CydaTro.Mapeadores
                 string Query = "";
                 if (CodigoAbsOrcamento != 0)
                 {
-                    Query = "SELECT * FROM tbProdutoAssociadoOrcamento WHERE CodigoOrcamentoApp = ? OR CodigoOrcamento = ? Group by CodigoProduto ORDER BY DataAdd DESC";
+                    Query = "SELECT * FROM tbProdutoAssociadoOrcamento WHERE CodigoOrcamentoApp = ? OR CodigoOrcamento = ? Group by CodigoProduto, CodigoProdutoApp ORDER BY DataAdd DESC";
                     using (AppDb db = new())
                     {
                         return db.Query<ProdutoAssociadoOrcamento>(Query, CodigoApp, CodigoAbsOrcamento);
@@ -804,7 +804,7 @@ namespace CydaTro.Mapeadores
                 }
                 else
                 {
-                    Query = "SELECT * FROM tbProdutoAssociadoOrcamento WHERE CodigoOrcamentoApp = ? Group by CodigoProduto ORDER BY DataAdd DESC";
+                    Query = "SELECT * FROM tbProdutoAssociadoOrcamento WHERE CodigoOrcamentoApp = ? Group by CodigoProduto, CodigoProdutoApp ORDER BY DataAdd DESC";
                     using (AppDb db = new())
                     {
                         return db.Query<ProdutoAssociadoOrcamento>(Query, CodigoApp);
@@ -1125,9 +1125,8 @@ namespace CydaTro.Mapeadores
 
             db.Update(Orcamento);
             // Delete by local key OR server code, because children that arrived from the server
-            // may carry only the server code. With Codigo 0 the OR also matches rows whose
-            // CodigoOrcamento is 0.
-            var queryDelete = "DELETE FROM tbProdutoAssociadoOrcamento WHERE CodigoOrcamentoApp = ? OR CodigoOrcamento = ?";
+            // may carry only the server code. A server code of 0 never matches through the OR.
+            var queryDelete = "DELETE FROM tbProdutoAssociadoOrcamento WHERE CodigoOrcamentoApp = ? OR (CodigoOrcamento = ? AND CodigoOrcamento <> 0)";
 
             db.Execute(queryDelete, Orcamento.CodigoApp, Orcamento.Codigo);
 
@@ -1137,7 +1136,7 @@ namespace CydaTro.Mapeadores
                 db.Insert(P);
             }
 
-            queryDelete = "DELETE FROM tbServicoAssociadoOrcamento WHERE CodigoOrcamentoApp = ? OR CodigoOrcamento = ?";
+            queryDelete = "DELETE FROM tbServicoAssociadoOrcamento WHERE CodigoOrcamentoApp = ? OR (CodigoOrcamento = ? AND CodigoOrcamento <> 0)";
             db.Execute(queryDelete, Orcamento.CodigoApp, Orcamento.Codigo);
 
             foreach (ServicoAssociadoOrcamento S in Servicos)
@@ -1146,7 +1145,7 @@ namespace CydaTro.Mapeadores
                 db.Insert(S);
             }
 
-            queryDelete = "DELETE FROM tbProdutoAssociadoCA WHERE CodigoAppOrcamento = ? OR CodigoOrcamento = ?";
+            queryDelete = "DELETE FROM tbProdutoAssociadoCA WHERE CodigoAppOrcamento = ? OR (CodigoOrcamento = ? AND CodigoOrcamento <> 0)";
 
             db.Execute(queryDelete, Orcamento.CodigoApp, Orcamento.Codigo);
 
@@ -1156,7 +1155,7 @@ namespace CydaTro.Mapeadores
                 db.Insert(C);
             }
 
-            queryDelete = "DELETE FROM tbProdutoOrcamentoContato WHERE CodigoOrcamentoApp = ? OR CodigoOrcamento = ?";
+            queryDelete = "DELETE FROM tbProdutoOrcamentoContato WHERE CodigoOrcamentoApp = ? OR (CodigoOrcamento = ? AND CodigoOrcamento <> 0)";
             db.Execute(queryDelete, Orcamento.CodigoApp, Orcamento.Codigo);
 
             foreach (ProdutoOrcamentoContato C in Contatos)
@@ -1165,7 +1164,7 @@ namespace CydaTro.Mapeadores
                 db.Insert(C);
             }
 
-            queryDelete = "DELETE FROM tbprodutoOrcamentoAlteracao WHERE CodigoOrcamentoApp = ? OR CodigoOrcamento = ?";
+            queryDelete = "DELETE FROM tbprodutoOrcamentoAlteracao WHERE CodigoOrcamentoApp = ? OR (CodigoOrcamento = ? AND CodigoOrcamento <> 0)";
             db.Execute(queryDelete, Orcamento.CodigoApp, Orcamento.Codigo);
 
             foreach (ProdutoOrcamentoAlteracao alteracao in alteracoes)
@@ -1195,13 +1194,15 @@ namespace CydaTro.Mapeadores
                 Parameters.Add(false);
                 // The task key is written straight into the SQL text. It is an int, so only digits
                 // can appear there.
-                Query.AppendLine($"AND (CodigoTarefaApp = {CodigoTarefaApp}) ");
+                Query.AppendLine($"AND ((CodigoTarefaApp = {CodigoTarefaApp}) ");
 
                 if(CodigoTarefa != 0)
                 {
-                    Query.AppendLine($"OR (ListaCodigoTarefa LIKE '%{CodigoTarefa}%') OR CodigoTarefa = {CodigoTarefa} ");
+                    Query.AppendLine($"OR (',' || REPLACE(ListaCodigoTarefa, ' ', '') || ',' LIKE ?) OR CodigoTarefa = {CodigoTarefa} ");
+                    Parameters.Add($"%,{CodigoTarefa},%");
 
                 }
+                Query.AppendLine(") ");
 
                 if(CodigoCliente > 0)
                 {
@@ -2102,9 +2103,9 @@ namespace CydaTro.Mapeadores
         {
 
             db.Update(fatura);
-            var queryDelete = "DELETE FROM tbProdutoAssociadoFatura WHERE CodigoFaturaApp = ? OR FaturaId = ?";
+            var queryDelete = "DELETE FROM tbProdutoAssociadoFatura WHERE CodigoFaturaApp = ? OR (FaturaId = ? AND FaturaId <> ?)";
 
-            db.Execute(queryDelete, fatura.CodigoInterno, fatura.Id);
+            db.Execute(queryDelete, fatura.CodigoInterno, fatura.Id, System.Guid.Empty);
 
             foreach (ProdutoAssociadoFatura P in Produtos)
             {
@@ -2112,8 +2113,8 @@ namespace CydaTro.Mapeadores
                 db.Insert(P);
             }
 
-            queryDelete = "DELETE FROM tbServicoAssociadoFatura WHERE CodigoFaturaApp = ? OR FaturaId = ?";
-            db.Execute(queryDelete, fatura.CodigoInterno, fatura.Id);
+            queryDelete = "DELETE FROM tbServicoAssociadoFatura WHERE CodigoFaturaApp = ? OR (FaturaId = ? AND FaturaId <> ?)";
+            db.Execute(queryDelete, fatura.CodigoInterno, fatura.Id, System.Guid.Empty);
 
             foreach (ServicoAssociadoFatura S in Servicos)
             {
@@ -2121,9 +2122,9 @@ namespace CydaTro.Mapeadores
                 db.Insert(S);
             }
 
-            queryDelete = "DELETE FROM tbCustoAdicionalAssociadoFatura WHERE CodigoFaturaApp = ? OR FaturaId = ?";
+            queryDelete = "DELETE FROM tbCustoAdicionalAssociadoFatura WHERE CodigoFaturaApp = ? OR (FaturaId = ? AND FaturaId <> ?)";
 
-            db.Execute(queryDelete, fatura.CodigoInterno, fatura.Id);
+            db.Execute(queryDelete, fatura.CodigoInterno, fatura.Id, System.Guid.Empty);
 
             foreach (CustoAdicionalAssociadoFatura C in CustosAdicionais)
             {
@@ -2131,8 +2132,8 @@ namespace CydaTro.Mapeadores
                 db.Insert(C);
             }
 
-            queryDelete = "DELETE FROM tbAnexoFatura WHERE CodigoInternoFatura = ? OR IdFatura = ?";
-            db.Execute(queryDelete, fatura.CodigoInterno, fatura.Id);
+            queryDelete = "DELETE FROM tbAnexoFatura WHERE CodigoInternoFatura = ? OR (IdFatura = ? AND IdFatura <> ?)";
+            db.Execute(queryDelete, fatura.CodigoInterno, fatura.Id, System.Guid.Empty);
 
             foreach (var item in listaAnexos)
             {
@@ -2146,19 +2147,23 @@ namespace CydaTro.Mapeadores
                 formaPagamento.FaturaId = fatura.Id;
                 formaPagamento.NumParcelas = numParcelas;
 
-                // The payment method is matched only by the invoice Guid. An invoice not yet on
-                // the server still carries Guid.Empty here.
-                queryDelete = "DELETE FROM tbFormaPagamentoAssociadoFatura WHERE FaturaId = ?";
+                // The payment method is matched by the invoice local key, or by the invoice Guid
+                // when it is not empty.
+                // Installments of this invoice's stored payment methods go first, while those rows
+                // still exist; an invoice not yet on the server has no Id to match them by.
+                db.Execute("DELETE FROM tbPagamentos WHERE CodigoInternoFormaPagamento IN (SELECT _Codigo FROM tbFormaPagamentoAssociadoFatura WHERE CodigoFaturaApp = ? OR (FaturaId = ? AND FaturaId <> ?))", fatura.CodigoInterno, fatura.Id, System.Guid.Empty);
 
-                db.Execute(queryDelete, fatura.Id);
+                queryDelete = "DELETE FROM tbFormaPagamentoAssociadoFatura WHERE CodigoFaturaApp = ? OR (FaturaId = ? AND FaturaId <> ?)";
+
+                db.Execute(queryDelete, fatura.CodigoInterno, fatura.Id, System.Guid.Empty);
 
                 db.Insert(formaPagamento);
 
                 // Installments are removed by the payment method's Id before the new ones are
                 // inserted with both the local key and the Id of the method.
-                queryDelete = "DELETE FROM tbPagamentos WHERE FaturaFormaPagamentoId = ?";
+                queryDelete = "DELETE FROM tbPagamentos WHERE FaturaFormaPagamentoId = ? AND FaturaFormaPagamentoId <> ?";
 
-                db.Execute(queryDelete, formaPagamento.Id);
+                db.Execute(queryDelete, formaPagamento.Id, System.Guid.Empty);
 
                 foreach (var item in listaParcelamentos)
                 {
@@ -2422,7 +2427,7 @@ namespace CydaTro.Mapeadores
                             var faturaLocal = GetFatura(fatura.Fatura.Id);
                             if (faturaLocal != null)
                             {
-                                return;
+                                continue;
                             }
                             db.Insert(fatura.Fatura);
                             foreach (ProdutoAssociadoFatura P in fatura.Produtos)
@@ -2486,9 +2491,9 @@ namespace CydaTro.Mapeadores
             try
             {
                 using AppDb db = new();
-                // Guid.Empty is passed through unchanged when the invoice has no server Id. The
-                // lookup then only finds a stored row whose Id is also empty.
-                FaturaObjeto faturaExistente = GetFatura(fatura.Id != System.Guid.Empty ? fatura.Id : System.Guid.Empty);
+                // An invoice with no server Id is not looked up by Id, so its own local key
+                // decides between edit and insert.
+                FaturaObjeto faturaExistente = fatura.Id != System.Guid.Empty ? GetFatura(fatura.Id) : null;
 
                 if (faturaExistente != null)
                 {
