@@ -3216,11 +3216,6 @@ namespace CydaTro.Mapeadores
                         var Data = UtilData.ObtenhaDataInicio(T.DataDaTarefa);
 
                         sql.Length = 0;
-                        sql.AppendLine("DELETE FROM tbTarefa WHERE CodigoTarefaPai = ? AND DataDaTarefa >= ?");
-
-                        db.Execute(sql.ToString(), T.CodigoTarefaPai, Data);
-
-                        sql.Length = 0;
                         sql.AppendLine("DELETE FROM tbAnexoTarefa");
                         sql.AppendLine("WHERE CodigoInternoTarefa in (");
                         sql.AppendLine("                              SELECT _Codigo");
@@ -3266,6 +3261,11 @@ namespace CydaTro.Mapeadores
                         sql.AppendLine("                              FROM tbTarefa");
                         sql.AppendLine("                              WHERE CodigoTarefaPai = ?");
                         sql.AppendLine("                              AND DataDaTarefa >= ?)");
+                        db.Execute(sql.ToString(), T.CodigoTarefaPai, Data);
+
+                        sql.Length = 0;
+                        sql.AppendLine("DELETE FROM tbTarefa WHERE CodigoTarefaPai = ? AND DataDaTarefa >= ?");
+
                         db.Execute(sql.ToString(), T.CodigoTarefaPai, Data);
 
                     }
@@ -3584,13 +3584,13 @@ namespace CydaTro.Mapeadores
 
                 if (!string.IsNullOrEmpty(FiltroPalavra))
                 {
-                    sql.AppendLine(string.Format("AND {0}", UtilString.FiltroLike("CodigoTarefa", FiltroPalavra)));
+                    sql.AppendLine(string.Format("AND ({0}", UtilString.FiltroLike("CodigoTarefa", FiltroPalavra)));
                     sql.AppendLine(string.Format("OR {0}", UtilString.FiltroLike("Orientacao", FiltroPalavra)));
                     sql.AppendLine("OR CodigoCliente in (");
                     sql.AppendLine("                     SELECT CodigoAbsoluto");
                     sql.AppendLine("                     FROM tbCliente");
                     sql.AppendLine(string.Format("WHERE {0}", UtilString.FiltroLike("Nome", FiltroPalavra)));
-                    sql.AppendLine("                     )");
+                    sql.AppendLine("                     ))");
                 }
 
                 sql.AppendLine("ORDER BY DataDaTarefa DESC");
@@ -4548,7 +4548,7 @@ namespace CydaTro.Mapeadores
 
         public void EditarDescontoTarefa(int codigoInternoTarefa, long codigoTarefa, decimal desconto, int tipoDesconto)
         {
-            var sql = "UPDATE tbTarefa SET Desconto = ?, TipoDesconto = ? WHERE _Codigo = ? OR CodigoTarefa = ?";
+            var sql = "UPDATE tbTarefa SET Desconto = ?, TipoDesconto = ? WHERE _Codigo = ? OR (CodigoTarefa = ? AND CodigoTarefa <> 0)";
 
             using (var db = new AppDb())
             {
@@ -4585,6 +4585,23 @@ namespace CydaTro.Mapeadores
                             ServicoDeProduto.Instancia.AtualizeQtdeEmEstoqueColaborador(item.CodigoProdutoApp, quantidadeAtualiza);
 
                         }
+                    }
+
+                    foreach (var item in produtosTarefa.Where(x => !produtosAntigo.Any(a => a.Codigo == x.Codigo)))
+                    {
+                        var quantidadeEstoqueColaborador = item.Codigo > 0
+                            ? ServicoDeProduto.Instancia.GetQuantidadeEmEstoqueLocal(item.Codigo)
+                            : ServicoDeProduto.Instancia.GetQuantidadeEmEstoqueLocal(item.CodigoProdutoApp);
+
+                        var diferenca = (quantidadeEstoqueColaborador - item.Quantidade);
+
+                        if (item.Codigo > 0)
+                        {
+                            ServicoDeProduto.Instancia.AtualizeQtdeEmEstoqueColaborador(item.Codigo, diferenca);
+                            continue;
+                        }
+
+                        ServicoDeProduto.Instancia.AtualizeQtdeEmEstoqueColaborador(item.CodigoProdutoApp, diferenca);
                     }
                 }
                 else
@@ -4701,7 +4718,7 @@ namespace CydaTro.Mapeadores
         {
             using (var db = new AppDb())
             {
-                db.Execute("DELETE FROM tbProdutoAssociadoTarefa WHERE (CodigoTarefaApp = ? OR CodigoTarefa = ?) AND ProdutoId = ?", codigoInternoTarefa, codigoTarefa, produtoId);
+                db.Execute("DELETE FROM tbProdutoAssociadoTarefa WHERE (CodigoTarefaApp = ? OR (CodigoTarefa = ? AND CodigoTarefa <> 0)) AND ProdutoId = ?", codigoInternoTarefa, codigoTarefa, produtoId);
             }
         }
 
@@ -4709,7 +4726,7 @@ namespace CydaTro.Mapeadores
         {
             using (var db = new AppDb())
             {
-                db.Execute("DELETE FROM tbServicoAssociadoTarefa WHERE (CodigoTarefaApp = ? OR CodigoTarefa = ?) AND ServicoId = ?", codigoInternoTarefa, codigoTarefa, servicoId);
+                db.Execute("DELETE FROM tbServicoAssociadoTarefa WHERE (CodigoTarefaApp = ? OR (CodigoTarefa = ? AND CodigoTarefa <> 0)) AND ServicoId = ?", codigoInternoTarefa, codigoTarefa, servicoId);
             }
         }
 
@@ -4717,7 +4734,7 @@ namespace CydaTro.Mapeadores
         {
             using (var db = new AppDb())
             {
-                db.Execute("DELETE FROM tbCustoAdicionalAssociadoTarefa WHERE (CodigoAppTarefa = ? OR CodigoTarefa = ?) AND CustoAdicionalId = ?", codigoInternoTarefa, codigoTarefa, custoId);
+                db.Execute("DELETE FROM tbCustoAdicionalAssociadoTarefa WHERE (CodigoAppTarefa = ? OR (CodigoTarefa = ? AND CodigoTarefa <> 0)) AND CustoAdicionalId = ?", codigoInternoTarefa, codigoTarefa, custoId);
             }
         }
 
