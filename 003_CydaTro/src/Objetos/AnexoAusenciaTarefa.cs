@@ -110,7 +110,9 @@ namespace CydaTro.Objetos
             // to download.
             bool ret = AusenciaId != Guid.Empty;
 
-            if (ret) ret = await AnexoStreamAsync() == null;
+            if (ret)
+                using (var stream = await AnexoStreamAsync())
+                    ret = stream == null;
 
             return ret;
         }

@@ -122,7 +122,9 @@ namespace CydaTro.Objetos
             // Only attachments with a server code, above zero, can be downloaded.
             bool ret = CodigoAbs > 0;
 
-            if (ret) ret = await AnexoStreamAsync() == null;
+            if (ret)
+                using (var stream = await AnexoStreamAsync())
+                    ret = stream == null;
 
             return ret;
         }

@@ -89,7 +89,9 @@ namespace CydaTro.Objetos
             // A server code of zero or less means a local-only expense, so nothing is downloaded.
             bool ret = CodigoAbsDespesa > 0;
 
-            if (ret) ret = await AnexoStreamAsync() == null;
+            if (ret)
+                using (var stream = await AnexoStreamAsync())
+                    ret = stream == null;
 
             return ret;
         }

@@ -123,7 +123,9 @@ namespace CydaTro.Objetos
             // Only attachments with a server Id are candidates for download.
             bool ret = Id != Guid.Empty;
 
-            if (ret) ret = await AnexoStreamAsync() == null;
+            if (ret)
+                using (var stream = await AnexoStreamAsync())
+                    ret = stream == null;
 
             return ret;
         }

@@ -217,7 +217,8 @@ namespace CydaTro.Objetos
         {
             var arqinvalido = CodigoAbs > 0;
             if (arqinvalido)
-                arqinvalido = await AnexoStreamAsync() == null;
+                using (var stream = await AnexoStreamAsync())
+                    arqinvalido = stream == null;
 
 
             return arqinvalido;

@@ -217,8 +217,11 @@ namespace CydaTro.Objetos
         public async Task<string> GetFotoPerfilPath()
         {
             // Opening the stream is used only as a test of whether the local file exists. The
-            // stream itself is not read here.
-            if (await FotoPerfilStreamAsync() == null)
+            // stream itself is not read here, only closed.
+            bool semFoto;
+            using (var stream = await FotoPerfilStreamAsync())
+                semFoto = stream == null;
+            if (semFoto)
             {
                 if (!string.IsNullOrEmpty(UrlFoto))
                 {
@@ -252,7 +255,10 @@ namespace CydaTro.Objetos
         /// </summary>
         public async Task<string> GetFotoUsuario()
         {
-            if (await FotoPerfilStreamAsync() == null)
+            bool semFoto;
+            using (var stream = await FotoPerfilStreamAsync())
+                semFoto = stream == null;
+            if (semFoto)
             {
                 if (!string.IsNullOrEmpty(UrlFoto))
                 {

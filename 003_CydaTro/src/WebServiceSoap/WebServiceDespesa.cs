@@ -443,7 +443,11 @@ namespace CydaTro.WebServiceSoap
                                 // upload or an upload URL was obtained. With no attachment at all
                                 // this is false, so the record is saved without an attachment
                                 // flag.
-                                bool retWsAnexo = anexo != null && (await anexo?.AnexoStreamAsync() == null || !string.IsNullOrEmpty(url));
+                                bool semStream = false;
+                                if (anexo != null)
+                                    using (var stream = await anexo.AnexoStreamAsync())
+                                        semStream = stream == null;
+                                bool retWsAnexo = anexo != null && (semStream || !string.IsNullOrEmpty(url));
 
                                 ServicoDeDespesa.Instancia.AtualizeDespesaSalvaNoServidor(despesa.Codigointerno, retorno.CodigoDespesa, retWsAnexo);
 
