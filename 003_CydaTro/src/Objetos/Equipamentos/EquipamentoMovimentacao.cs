@@ -42,13 +42,13 @@ namespace CydaTro.Objetos.Equipamentos
         }
 
         /// <summary>
-        /// Only Colaborador counts here; a move to OutroColaborador sends user 0.
+        /// A move to Colaborador or OutroColaborador carries a user code; every other destination gives 0.
         /// </summary>
         public long CodigoUsuario
         {
             get
             {
-                if (this.Para == VinculoEquipamento.Colaborador)
+                if (this.Para == VinculoEquipamento.Colaborador || this.Para == VinculoEquipamento.OutroColaborador)
                     return this.ChavePara;
 
                 return 0;
