@@ -52,7 +52,10 @@ namespace CydaTro.Objetos.Equipamentos
         /// </summary>
         public async Task<bool> FazDownloadAsyc()
         {
-            return Codigo > 0 && await AnexoStreamAsync() == null;
+            if (Codigo <= 0)
+                return false;
+            using (var stream = await AnexoStreamAsync())
+                return stream == null;
         }
         public async Task<IndicadorCellView> IndicadorCellAsync()
         {

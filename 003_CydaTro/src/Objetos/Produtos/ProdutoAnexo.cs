@@ -54,7 +54,10 @@ namespace CydaTro.Objetos.Produtos
         /// </summary>
         public async Task<bool> FazDownloadAsync()
         {
-            return Codigo > 0 && await AnexoStreamAsync() == null;
+            if (Codigo <= 0)
+                return false;
+            using (var stream = await AnexoStreamAsync())
+                return stream == null;
         }
 
         /// <summary>
