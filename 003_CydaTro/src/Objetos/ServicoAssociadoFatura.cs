@@ -45,10 +45,9 @@ namespace CydaTro.Objetos
                 if (!UtilAmbiente.UserLogado.PodeVisualizarPrecosProdutosServicos)
                     return "Subtotal: --";
 
-                // The stored price may use a comma or a dot as decimal separator; swapping commas
-                // for dots lets the invariant parse read "12,50" as 12.50. A value holding both
-                // separators, like "1.234,56", becomes "1.234.56" and throws.
-                string ValorUni = ValorUnitario.Replace(',', '.');
+                // The stored price may use a comma or a dot as decimal separator; a comma marks the
+                // pt-BR form, so "12,50" reads as 12.50 and "1.234,56" as 1234.56.
+                string ValorUni = ValorUnitario.Contains(",") ? ValorUnitario.Replace(".", "").Replace(',', '.') : ValorUnitario;
                 decimal Subtotal = UtilString.CalcularDescontoValor(Quantidade, decimal.Parse(ValorUni, CultureInfo.InvariantCulture), DescontoValor, DescontoTipo);
 
 
@@ -61,7 +60,7 @@ namespace CydaTro.Objetos
         }
 
 
-        public decimal ValorUnitarioDecimal { get { return decimal.Parse(ValorUnitario.Replace(',', '.'), CultureInfo.InvariantCulture); } }
+        public decimal ValorUnitarioDecimal { get { return decimal.Parse(ValorUnitario.Contains(",") ? ValorUnitario.Replace(".", "").Replace(',', '.') : ValorUnitario, CultureInfo.InvariantCulture); } }
 
         public string ValorDescontoFormatado
         {
@@ -88,7 +87,7 @@ namespace CydaTro.Objetos
         {
             get
             {
-                string ValorUni = ValorUnitario.Replace(',', '.');
+                string ValorUni = ValorUnitario.Contains(",") ? ValorUnitario.Replace(".", "").Replace(',', '.') : ValorUnitario;
                 return UtilString.CalcularDescontoValor(Quantidade, decimal.Parse(ValorUni, CultureInfo.InvariantCulture), DescontoValor, DescontoTipo);
             }
         }

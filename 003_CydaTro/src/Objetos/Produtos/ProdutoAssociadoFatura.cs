@@ -42,10 +42,9 @@ namespace CydaTro.Objetos.Produtos
                 if (!UtilAmbiente.UserLogado.PodeVisualizarPrecosProdutosServicos)
                     return "Subtotal: --";
 
-                // A comma becomes a dot before invariant parsing, so "12,5" parses as 12.5. A
-                // value holding both separators, such as "1.234,50", would become "1.234.50" and
-                // fail to parse. A null or unparsable price throws here.
-                var precoUnitarioFormatado = ValorUnitario.Replace(',', '.');
+                // A comma marks the pt-BR form, so "12,5" parses as 12.5 and "1.234,50" as
+                // 1234.50. A null or unparsable price throws here.
+                var precoUnitarioFormatado = ValorUnitario.Contains(",") ? ValorUnitario.Replace(".", "").Replace(',', '.') : ValorUnitario;
                 var subTotal = UtilString.CalcularDescontoValor(Quantidade,
                     decimal.Parse(precoUnitarioFormatado, CultureInfo.InvariantCulture), DescontoValor,
                     DescontoTipo);
@@ -58,7 +57,7 @@ namespace CydaTro.Objetos.Produtos
         }
 
         public decimal ValorUnitarioDecimal =>
-            decimal.Parse(ValorUnitario.Replace(',', '.'), CultureInfo.InvariantCulture);
+            decimal.Parse(ValorUnitario.Contains(",") ? ValorUnitario.Replace(".", "").Replace(',', '.') : ValorUnitario, CultureInfo.InvariantCulture);
 
         public string ValorDescontoFormatado
         {
@@ -85,7 +84,7 @@ namespace CydaTro.Objetos.Produtos
         {
             get
             {
-                var precoUnitarioFormatado = ValorUnitario.Replace(',', '.');
+                var precoUnitarioFormatado = ValorUnitario.Contains(",") ? ValorUnitario.Replace(".", "").Replace(',', '.') : ValorUnitario;
                 return UtilString.CalcularDescontoValor(
                     Quantidade,
                     decimal.Parse(precoUnitarioFormatado, CultureInfo.InvariantCulture),

@@ -35,9 +35,9 @@ namespace CydaTro.Objetos.Produtos
         {
             get
             {
-                // Comma-to-dot invariant parse: "12,5" becomes 12.5, a null Valor throws, and
-                // "1.234,50" fails to parse.
-                var precoUnitarioFormatado = Valor.Replace(',', '.');
+                // Comma-to-dot invariant parse: "12,5" becomes 12.5, "1.234,50" becomes 1234.50,
+                // and a null Valor throws.
+                var precoUnitarioFormatado = Valor.Contains(",") ? Valor.Replace(".", "").Replace(',', '.') : Valor;
                 return UtilString.CalcularDescontoValor(1,
                     decimal.Parse(precoUnitarioFormatado, CultureInfo.InvariantCulture), 0, 0);
             }
