@@ -152,7 +152,7 @@ namespace CydaTro.Objetos.Produtos
         {
             get
             {
-                var Etapa = ServicoDeProduto.Instancia.GetEtapaDeOrcamento(this.EtapaAtual);
+                var Etapa = this.EtapaAtual > 0 ? ServicoDeProduto.Instancia.GetEtapaDeOrcamento(this.EtapaAtual) : ServicoDeProduto.Instancia.GetPrimeiraEtapaOrcamento();
                 return Etapa != null && Etapa.PodeAlterarOrcamento;
             }
         }
