@@ -105,7 +105,7 @@ namespace CydaTro.Objetos
                         txt_resposta = this.DescricaoResposta.ToLower();
                     }
                 }
-                Filtro = UtilString.RemovaAcento(Filtro);
+                Filtro = UtilString.RemovaAcento(Filtro).ToLower();
                 txt_resposta = UtilString.RemovaAcento(txt_resposta);
                 return txt_resposta.Contains(Filtro);
             }
