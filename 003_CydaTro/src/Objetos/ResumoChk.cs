@@ -130,8 +130,8 @@ namespace CydaTro.Objetos
                     var tarefa = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa(CodigoInternoTarefa);
                     if (tarefa != null)
                     {
-                        // Throws if Checklist is null while a matching task exists.
-                        return tarefa.CodigoCheckList.Equals(Checklist.Codigo);
+                        // A null Checklist never matches the task's checklist.
+                        return Checklist != null && tarefa.CodigoCheckList.Equals(Checklist.Codigo);
                     }
                 }
                 return false;
