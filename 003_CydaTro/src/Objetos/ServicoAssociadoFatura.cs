@@ -101,7 +101,7 @@ namespace CydaTro.Objetos
         {
             // Looked up by Guid only; the local code 0 is passed here.
             Servicos Serv = ServicoDeProduto.Instancia.GetServicoOrcamento(ServicoId, 0);
-            string ValorUnitarioConvertido = ValorUnitario.Replace(',', '.');
+            string ValorUnitarioConvertido = ValorUnitario.Contains(",") ? ValorUnitario.Replace(".", "").Replace(',', '.') : ValorUnitario;
 
             if (Serv != null)
             {

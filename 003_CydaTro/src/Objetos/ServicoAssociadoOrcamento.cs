@@ -133,14 +133,13 @@ namespace CydaTro.Objetos
 
         /// <summary>
         /// Unlike the invoice and task records, this lookup also passes the local service code. The
-        /// price parse here only replaces commas, so "1.234,56" throws even though the subtotal
-        /// reads it.
+        /// price parse here treats any comma as the pt-BR decimal mark, as the subtotal does.
         /// </summary>
         public Servicos GetServico()
         {
             // The record's stored price overrides the catalogue price on the returned object.
             Servicos Serv = ServicoDeProduto.Instancia.GetServicoOrcamento(CodigoServico, CodigoServicoApp);
-            string PrecoConvertido = Preco.Replace(',', '.');
+            string PrecoConvertido = Preco.Contains(",") ? Preco.Replace(".", "").Replace(',', '.') : Preco;
 
             if (Serv != null)
             {
