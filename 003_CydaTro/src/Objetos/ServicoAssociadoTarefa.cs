@@ -132,13 +132,13 @@ namespace CydaTro.Objetos
         }
 
         /// <summary>
-        /// Parses with comma-to-dot replacement only. A price holding both separators throws here,
-        /// while TotalByItem reads it.
+        /// Parses the price in pt-BR form when it holds a comma, otherwise as invariant,
+        /// like TotalByItem.
         /// </summary>
         public Servicos GetServico()
         {
             Servicos Serv = ServicoDeProduto.Instancia.GetServicoOrcamento(ServicoId, 0);
-            string ValorUnitarioConvertido = ValorUnitario.Replace(',', '.');
+            string ValorUnitarioConvertido = ValorUnitario.Contains(",") ? ValorUnitario.Replace(".", "").Replace(',', '.') : ValorUnitario;
 
             if (Serv != null)
             {
