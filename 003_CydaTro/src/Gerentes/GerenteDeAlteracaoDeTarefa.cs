@@ -1144,12 +1144,12 @@ namespace CydaTro.Gerentes
             tarefa.CodigoCliente = T.CodigoCliente;
             tarefa.CodigoCheckList = T.CodigoChecklist;
             tarefa.Finalizacao = T.Finalizacao;
-            // Distance data from the server counts as synced and approved.
+            // Distance data from the server counts as synced; its approval comes from the server.
             tarefa.SyncKm = true;
             tarefa.Quilometragem = Convert.ToDouble(T.Quilometragem);
             tarefa.CheckinManual = T.CheckInManual;
             tarefa.CheckOutManual = T.CheckOutManual;
-            tarefa.QuilometragemAprovada = true;
+            tarefa.QuilometragemAprovada = T.KmAprovado;
             tarefa.TempoDuracao = T.TempoDeDuracao;
             tarefa.CodigoTicket = T.CodigoTicket;
             tarefa.Guid = T.Guid;

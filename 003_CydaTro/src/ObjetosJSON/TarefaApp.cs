@@ -181,7 +181,7 @@ namespace CydaTro.ObjetosJSON
                 Quilometragem = this.Quilometragem,
                 CheckinManual = this.CheckInManual,
                 CheckOutManual = this.CheckOutManual,
-                QuilometragemAprovada = true,
+                QuilometragemAprovada = this.KmAprovado,
                 TempoDuracao = this.TempoDeDuracao,
                 CodigoTicket = this.CodigoTicket,
                 Guid = this.Guid,
