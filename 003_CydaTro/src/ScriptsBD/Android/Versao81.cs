@@ -64,8 +64,8 @@ namespace CydaTro.ScriptsBD.Android
         }
 
         /// <summary>
-        /// One failing ALTER stops all later columns and defaults, and the error is swallowed
-        /// without logging.
+        /// A failing statement is logged and the later columns still run. A default is set only
+        /// when its columns were added here, so a rerun keeps the stored values.
         /// </summary>
         private static void CrieColunas()
         {
@@ -74,56 +74,76 @@ namespace CydaTro.ScriptsBD.Android
                 using (var db = new AppDb())
                 {
                     var sql = "ALTER TABLE tbAmbiente ADD COLUMN SincronizouIDPushNotification BOOLEAN";
-                    db.Execute(sql);
+                    bool adicionou = Execute(db, sql);
 
                     sql = "ALTER TABLE tbAmbiente ADD COLUMN IDPushNotification STRING";
-                    db.Execute(sql);
+                    adicionou &= Execute(db, sql);
 
                     sql = "ALTER TABLE tbAmbiente ADD COLUMN TokenPushNotification STRING";
-                    db.Execute(sql);
+                    adicionou &= Execute(db, sql);
 
                     sql = "UPDATE tbAmbiente SET SincronizouIDPushNotification = ?, IDPushNotification = ?, TokenPushNotification = ?";
-                    db.Execute(sql, false, "", "");
+                    if (adicionou)
+                        Execute(db, sql, false, "", "");
 
                     sql = "ALTER TABLE tbUsuario ADD COLUMN AwsARN STRING";
-                    db.Execute(sql);
+                    adicionou = Execute(db, sql);
 
                     sql = "ALTER TABLE tbUsuario ADD COLUMN ModoEconomiaGpsIos INTEGER";
-                    db.Execute(sql);
+                    adicionou &= Execute(db, sql);
 
                     sql = "UPDATE tbUsuario SET AwsARN = ?, ModoEconomiaGpsIos = ?";
                     // ModoEconomiaGpsIos starts at 0 for every user.
-                    db.Execute(sql, "", 0);
+                    if (adicionou)
+                        Execute(db, sql, "", 0);
 
                     sql = "ALTER TABLE tbCliente ADD COLUMN CodigoGrupoEscolhido LONG";
-                    db.Execute(sql);
+                    adicionou = Execute(db, sql);
 
                     sql = "UPDATE tbCliente SET CodigoGrupoEscolhido = ?";
-                    db.Execute(sql, 0);
+                    if (adicionou)
+                        Execute(db, sql, 0);
 
                     sql = "ALTER TABLE tbUsuario ADD COLUMN IndisponivelParaExecutarTarefas BOOLEAN";
-                    db.Execute(sql);
+                    bool adicionouUsuario = Execute(db, sql);
 
                     sql = "ALTER TABLE tbAmbiente ADD COLUMN BloqueiaAberturaTarefaMesmoHorario BOOLEAN";
-                    db.Execute(sql);
+                    adicionou = Execute(db, sql);
 
                     sql = "UPDATE tbUsuario SET IndisponivelParaExecutarTarefas = ?";
-                    db.Execute(sql, false);
+                    if (adicionouUsuario)
+                        Execute(db, sql, false);
 
                     sql = "UPDATE tbAmbiente SET BloqueiaAberturaTarefaMesmoHorario = ?";
-                    db.Execute(sql, false);
+                    if (adicionou)
+                        Execute(db, sql, false);
 
                     sql = "ALTER TABLE tbGps ADD COLUMN DistanciaUltimaPosicao DOUBLE";
-                    db.Execute(sql);
+                    adicionou = Execute(db, sql);
 
                     sql = "UPDATE tbGps SET DistanciaUltimaPosicao = ?";
                     // Earlier GPS points get a distance of 0.
-                    db.Execute(sql, 0);
+                    if (adicionou)
+                        Execute(db, sql, 0);
 
                 }
             }
             catch
             {
+            }
+        }
+
+        private static bool Execute(AppDb db, string sql, params object[] args)
+        {
+            try
+            {
+                db.Execute(sql, args);
+                return true;
+            }
+            catch (Exception e)
+            {
+                UtilExcessao.TrateExcessao(e);
+                return false;
             }
         }
     }
