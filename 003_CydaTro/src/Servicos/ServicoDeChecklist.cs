@@ -100,7 +100,7 @@ namespace CydaTro.Servicos {
 					foreach (var resumo in FullResumo) {
 						// The equipment matches on either the app code or the server code, so
 						// answers saved before the server code was known still match.
-						var respondidoParaOEquipamentoDoQual = resumo.Respostas.Any(x => x.CodigoEquipamentoApp == equipamento.Equipamento.CodigoApp || x.CodigoEquipamento == equipamento.Equipamento.Codigo);
+						var respondidoParaOEquipamentoDoQual = resumo.Respostas.Any(x => (x.CodigoEquipamentoApp > 0 && x.CodigoEquipamentoApp == equipamento.Equipamento.CodigoApp) || (x.CodigoEquipamento > 0 && x.CodigoEquipamento == equipamento.Equipamento.Codigo));
 						var habilitadoParaOEquipamento = resumo.EquipamentoEstaHabilitadoPraQuestionario();
 
 						var add = respondidoParaOEquipamentoDoQual || habilitadoParaOEquipamento;
@@ -656,7 +656,7 @@ namespace CydaTro.Servicos {
 
 		public async System.Threading.Tasks.Task ExcluaItemChecklistToServerAsync(Resposta resposta) {
 			if (UtilAmbiente.ehOnPremise) {
-				WebserviceRest.WebServiceChecklist.ExcluaItemChecklistAsync(resposta, false);
+				await WebserviceRest.WebServiceChecklist.ExcluaItemChecklistAsync(resposta, false);
 			} else {
 				await WebServiceSoap.WebServiceChecklist.ExcluaItemChecklistAsync(resposta, false);
 			}

@@ -755,7 +755,7 @@ namespace CydaTro.Servicos
             var Respostas = ServicoDeChecklist.ObtenhaServico().ObtenhaResposta(CodigoTarefaApp);
             foreach (var item in Equipamentos)
             {
-                var RespostasDoEquipamento = Respostas.FindAll(x => x.CodigoEquipamentoApp == item.CodigoApp || x.CodigoEquipamento == item.Codigo);
+                var RespostasDoEquipamento = Respostas.FindAll(x => (x.CodigoEquipamentoApp > 0 && x.CodigoEquipamentoApp == item.CodigoApp) || (x.CodigoEquipamento > 0 && x.CodigoEquipamento == item.Codigo));
                 // Newest answer first. Equipment with no answers gets DateTime.MinValue, so it
                 // sorts last in the final list.
                 RespostasDoEquipamento.Sort((x, y) => DateTime.Compare(y.Data, x.Data));
