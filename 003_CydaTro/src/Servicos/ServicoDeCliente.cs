@@ -948,7 +948,7 @@ namespace CydaTro.Servicos
                 foreach (var anexo in anexosPendentesGroup)
                 {
                     var qtd = anexosPendentes.Where(x => x.CodigoInternoCliente == anexo.FirstOrDefault().CodigoInternoCliente).Count();
-                    var codObj = anexo.FirstOrDefault().CodigoAbsCliente > 0 ? anexo.FirstOrDefault().CodigoAbs : anexo.FirstOrDefault().CodigoInternoCliente;
+                    var codObj = anexo.FirstOrDefault().CodigoAbsCliente > 0 ? anexo.FirstOrDefault().CodigoAbsCliente : anexo.FirstOrDefault().CodigoInternoCliente;
                     var cliente = this.ObtenhaCliente(anexo.FirstOrDefault().CodigoInternoCliente);
                     // Matching uses the client's server code or internal code, the same two codes
                     // used for edited clients.
@@ -978,7 +978,7 @@ namespace CydaTro.Servicos
                 foreach (var anexoExcluido in anexosExcluidosPendentesGroup)
                 {
                     var qtd = anexosExcluidosPendentes.Where(x => x.CodigoInternoCliente == anexoExcluido.FirstOrDefault().CodigoInternoCliente).Count();
-                    var codObj = anexoExcluido.FirstOrDefault().CodigoAbsCliente > 0 ? anexoExcluido.FirstOrDefault().CodigoAbs : anexoExcluido.FirstOrDefault().CodigoInternoCliente;
+                    var codObj = anexoExcluido.FirstOrDefault().CodigoAbsCliente > 0 ? anexoExcluido.FirstOrDefault().CodigoAbsCliente : anexoExcluido.FirstOrDefault().CodigoInternoCliente;
                     var cliente = this.ObtenhaCliente(anexoExcluido.FirstOrDefault().CodigoInternoCliente);
                     if (itensNotSync.Where(x => x.CodigoObjeto == anexoExcluido.FirstOrDefault().CodigoAbsCliente || x.CodigoObjeto == anexoExcluido.FirstOrDefault().CodigoInternoCliente).Any())
                     {
