@@ -318,13 +318,13 @@ namespace CydaTro.Servicos
                         var itensPendentes = new List<Tuple<int, string>>();
                         itensPendentes.Add(new Tuple<int, string>(1, "Despesa pendente"));
                       
-                        // The type's description becomes the row title and is used without a null
-                        // check. A pending expense whose type is missing locally throws here.
+                        // The type's description becomes the row title. A pending expense whose
+                        // type is missing locally gets an empty title.
                         var tipoDespesa = ObtenhaTipoDespesa(despesa.Tipo);
 
                         itensNaoSincronizados.Add(new ItemNotSyncDetail()
                         {
-                            TituloItem = tipoDespesa.Descricao,
+                            TituloItem = tipoDespesa?.Descricao ?? string.Empty,
                             CodigoObjeto = despesa.Codigo > 0 ? despesa.Codigo : despesa.Codigointerno,
                             ItemPendente = despesa,
                             SubItensPendentes = itensPendentes
@@ -355,7 +355,7 @@ namespace CydaTro.Servicos
 
                         itensNaoSincronizados.Add(new ItemNotSyncDetail()
                         {
-                            TituloItem = tipoDespesa.Descricao,
+                            TituloItem = tipoDespesa?.Descricao ?? string.Empty,
                             CodigoObjeto = despesa.Codigo > 0 ? despesa.Codigo : despesa.Codigointerno,
                             ItemPendente = despesa,
                             SubItensPendentes = itensPendentes
@@ -403,7 +403,7 @@ namespace CydaTro.Servicos
 
                         itensNaoSincronizados.Add(new ItemNotSyncDetail()
                         {
-                            TituloItem = tipoDespesa.Descricao,
+                            TituloItem = tipoDespesa?.Descricao ?? string.Empty,
                             CodigoObjeto = codigoDespesa,
                             ItemPendente = anexo,
                             SubItensPendentes = itensPendentes
