@@ -941,8 +941,8 @@ namespace CydaTro.Servicos
                     var QtdeMovimentacoes = movimentacoes.Where(x => x.CodigoEquipamentoApp == equipamento.FirstOrDefault().CodigoEquipamentoApp).Count();
                     var CodigoObjeto = equipamento.FirstOrDefault().CodigoEquipamento > 0 ? equipamento.FirstOrDefault().CodigoEquipamento : equipamento.FirstOrDefault().CodigoEquipamentoApp;
                     // The title comes from the local record looked up by its app code. If that
-                    // code is not positive, GetEquipamento returns null and e is dereferenced
-                    // below.
+                    // code is not positive, GetEquipamento returns null and the title is left
+                    // empty.
                     var e = GetEquipamento(equipamento.FirstOrDefault().CodigoEquipamentoApp);
 
                     if (Itens.Where(x => x.CodigoObjeto == equipamento.FirstOrDefault().CodigoEquipamento || x.CodigoObjeto == equipamento.FirstOrDefault().CodigoEquipamentoApp).Any())
@@ -955,7 +955,7 @@ namespace CydaTro.Servicos
                         SubItensPendentes.Add(new Tuple<int, string>(QtdeMovimentacoes, "Equipamento(s) movimentação(ões) pendente(s)"));
                         Itens.Add(new ItemNotSyncDetail
                         {
-                            TituloItem = !String.IsNullOrWhiteSpace(e.Identificador) ? e.Nome + " #" + e.Identificador : e.Nome ?? "",
+                            TituloItem = e == null ? "" : !String.IsNullOrWhiteSpace(e.Identificador) ? e.Nome + " #" + e.Identificador : e.Nome ?? "",
                             CodigoObjeto = CodigoObjeto,
                             ItemPendente = equipamento,
                             SubItensPendentes = SubItensPendentes
@@ -985,7 +985,7 @@ namespace CydaTro.Servicos
                         SubItensPendentes.Add(new Tuple<int, string>(QtdeMovimentacoes, "Equipamento(s) rollback(s) pendente(s)"));
                         Itens.Add(new ItemNotSyncDetail
                         {
-                            TituloItem = !String.IsNullOrWhiteSpace(e.Identificador) ? e.Nome + " #" + e.Identificador : e.Nome ?? "",
+                            TituloItem = e == null ? "" : !String.IsNullOrWhiteSpace(e.Identificador) ? e.Nome + " #" + e.Identificador : e.Nome ?? "",
                             CodigoObjeto = CodigoObjeto,
                             ItemPendente = equipamento,
                             SubItensPendentes = SubItensPendentes
