@@ -150,7 +150,7 @@ namespace CydaTro.Servicos
         /// </summary>
         public async Task AtualizeTodasMensagensVisualizadasTelaChatAsync(long CodigoGrupo)
         {
-            await LockSyncVisualizadaTelaChat.WaitAsync(LockSyncVisualizadaTelaChatTimeout);
+            if (!await LockSyncVisualizadaTelaChat.WaitAsync(LockSyncVisualizadaTelaChatTimeout)) return;
             try
             {
                 List<MensagemGrupo> ListaNaoVis = ObtenhaMapeador().ObtenhaMsgGrupoNaoVisualizadas(CodigoGrupo);
@@ -177,9 +177,9 @@ namespace CydaTro.Servicos
         /// </summary>
         private async Task NotifiqueMensagemVisualizadaAssync(long CodigoDe, long CodigoAbs, int CodigoInternoOrigem, DateTime DataVisualizacao)
         {
+            if (!await LockMsgVisualizada.WaitAsync(LockMsgVisualizadaTimeout)) return;
             try
             {
-                await LockMsgVisualizada.WaitAsync(LockMsgVisualizadaTimeout);
                 ObtenhaMapeador().AtualizeMensagemVisualizada(CodigoAbs, DataVisualizacao);
                 if (await SignalRCliente.NotifiqueMensagemTextoGrupoVisualizadaAsync(CodigoDe, CodigoAbs, CodigoInternoOrigem, DataVisualizacao))
                 {
@@ -216,10 +216,16 @@ namespace CydaTro.Servicos
         public async Task<long> EnvieMensagemGrupoAsync(MensagemGrupo M)
         {
             long CodigoAbs = 0;
+            bool LockObtido = false;
             try
             {
                 //Lock
-                await LockEnvioMsg.WaitAsync(LockEnvioMsgTimeout);
+                LockObtido = await LockEnvioMsg.WaitAsync(LockEnvioMsgTimeout);
+                if (!LockObtido)
+                {
+                    TrateErroEnvioMsgGrupo(M);
+                    return CodigoAbs;
+                }
                 ObtenhaMapeador().AtualizeStatusEnvioMensagem(M.CodigoInterno, true);
                 CodigoAbs = await SignalRCliente.EnvieMensagemTextoGrupoAsync(M);
                 // A positive CodigoAbs means the server accepted the message. Zero, or an
@@ -243,7 +249,10 @@ namespace CydaTro.Servicos
             }
             finally
             {
-                LockEnvioMsg.Release();
+                if (LockObtido)
+                {
+                    LockEnvioMsg.Release();
+                }
                 ObtenhaMapeador().AtualizeStatusEnvioMensagem(M.CodigoInterno, false);
             }
             return CodigoAbs;
@@ -285,9 +294,9 @@ namespace CydaTro.Servicos
         /// </summary>
         public async Task SyncMsgRecebidasAssync()
         {
+            if (!await LockSyncRecebida.WaitAsync(LockSyncRecebidaTimeout)) return;
             try
             {
-                await LockSyncRecebida.WaitAsync(LockSyncRecebidaTimeout);
                 List<MensagemGrupo> Lista = ObtenhaMapeador().ObtenhaMensagensGrupoRecebidasNaoSync();
                 foreach (MensagemGrupo M in Lista)
                 {
@@ -310,9 +319,9 @@ namespace CydaTro.Servicos
         /// </summary>
         public async Task SyncVisualizadasAsync()
         {
+            if (!await LockSyncVisualizada.WaitAsync(LockSyncVisualizadaTimeout)) return;
             try
             {
-                await LockSyncVisualizada.WaitAsync(LockSyncVisualizadaTimeout);
                 List<MensagemGrupo> Lista = ObtenhaMapeador().ObtenhaMensagensVisualizadasNaoSync();
                 foreach (MensagemGrupo M in Lista)
                 {
@@ -336,9 +345,9 @@ namespace CydaTro.Servicos
         /// </summary>
         public async Task SyncStatusMsgsGrupoAssync()
         {
+            if (!await LockSyncStatus.WaitAsync(LockSyncStatusTimeout)) return;
             try
             {
-                await LockSyncStatus.WaitAsync(LockSyncStatusTimeout);
                 List<StatusMsgGrp> Lista = ObtenhaMapeador().ObtenhaStatusMsgGrupoNaoSync();
                 foreach (StatusMsgGrp S in Lista)
                 {
