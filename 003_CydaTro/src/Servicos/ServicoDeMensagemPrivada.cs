@@ -117,7 +117,7 @@ namespace CydaTro.Servicos
         /// </summary>
         public async Task AtualizeTodasMensagensVisualizadasTelaChatAsync(long codigoUsuario)
         {
-            await LockSyncVisualizadaTelaChat.WaitAsync(LockSyncVisualizadaTelaChatTimeout);
+            if (!await LockSyncVisualizadaTelaChat.WaitAsync(LockSyncVisualizadaTelaChatTimeout)) return;
             try
             {
                 List<MensagemPrivada> ListaNaoVis = ObtenhaMapeador().ObtenhaMensagensRecebidasNaoVisualizadas(codigoUsuario);
@@ -144,7 +144,7 @@ namespace CydaTro.Servicos
         /// </summary>
         public async Task NotifiqueMensagemTextoPrivadaVisualizadaAsync(long CodigoMsg, long CodigoDe, DateTime DataVisualizacao)
         {
-            await LockMsgRecebidaVisualizada.WaitAsync(LockMsgRecebidaVisualizadaTimeout);
+            if (!await LockMsgRecebidaVisualizada.WaitAsync(LockMsgRecebidaVisualizadaTimeout)) return;
             try
             {
                 ObtenhaMapeador().AtualizeMensagemRecebidaVisualizada(CodigoMsg, DataVisualizacao);
@@ -179,10 +179,14 @@ namespace CydaTro.Servicos
         public async Task<long> EnvieMsgPrivadaAsync(MensagemPrivada M)
         {
             long CodigoAbs = 0;
+            //Lock
+            if (!await LockEnvioMsg.WaitAsync(LockEnvioMsgTimeout))
+            {
+                TrateErroEnvioMsgPrivada(M);
+                return CodigoAbs;
+            }
             try
             {
-                //Lock
-                await LockEnvioMsg.WaitAsync(LockEnvioMsgTimeout);
                 ObtenhaMapeador().AtualizeStatusEnvioMensagem(M.CodigoInterno, true);
                 CodigoAbs = await SignalRCliente.EnvieMensagemTextoPrivadaAsync(M);
                 if (CodigoAbs > 0)
@@ -217,9 +221,9 @@ namespace CydaTro.Servicos
         private static readonly SemaphoreSlim LockSyncRecebida = new SemaphoreSlim(initialCount: 1);
         public async Task SyncMsgRecebidasNaoNotificadasAsync()
         {
+            if (!await LockSyncRecebida.WaitAsync(LockSyncRecebidaTimeout)) return;
             try
             {
-                await LockSyncRecebida.WaitAsync(LockSyncRecebidaTimeout);
                 var Lista = ObtenhaMapeador().ObtenhaMensagemsRecebidaNaoSync();
                 foreach (MensagemPrivada M in Lista)
                 {
@@ -241,9 +245,9 @@ namespace CydaTro.Servicos
         private static readonly SemaphoreSlim LockSyncVisualizada = new SemaphoreSlim(initialCount: 1);
         public async Task SyncMsgVisualizadaRecebidaNaoNotificadaAsync()
         {
+            if (!await LockSyncVisualizada.WaitAsync(LockSyncVisualizadaTimeout)) return;
             try
             {
-                await LockSyncVisualizada.WaitAsync(LockSyncVisualizadaTimeout);
                 List<MensagemPrivada> Lista = ObtenhaMapeador().ObtenhaMensagemsRecebidasVisualizadasNaoSync();
                 foreach (MensagemPrivada M in Lista)
                 {
