@@ -60,6 +60,10 @@ namespace CydaTro.Servicos
                 // Waits at most one minute; on timeout WaitAsync returns false instead of
                 // throwing.
                 LockObtido = await LockOperacao.WaitAsync(LockOperacaoTimeout);
+                if (!LockObtido)
+                {
+                    return;
+                }
                 List<OperacaoEmLote> ListOperacao = MapeadorDeOperacaoEmLote.Instancia.ObtenhaTodasOperacoes();
                 foreach (OperacaoEmLote O in ListOperacao)
                 {
@@ -159,6 +163,10 @@ namespace CydaTro.Servicos
                         Processa = false;
                     }
                 }
+                else
+                {
+                    Processa = false;
+                }
             }
         }
 
@@ -196,6 +204,10 @@ namespace CydaTro.Servicos
                         MapeadorDeOperacaoEmLote.Instancia.FinalizEOperacao(O.Codigo);
                         Processa = false;
                     }
+                }
+                else
+                {
+                    Processa = false;
                 }
             }
         }
