@@ -274,9 +274,9 @@ namespace CydaTro.SignalR
                 {
                     var TaskTimeout = Task.Delay(SignalR.TimeoutWaitDefault);
                     var TaskMensagem = SignalR.Proxy.Invoke("NotifiqueMensagemTextoPrivadaEntregue", UtilAmbiente.idApp, CodigoDe, CodigoMsg, CodigoInterno, DataEntrega);
-                    // WhenAny returns the first task to finish. An invoke that faulted still
-                    // counts as the winner, so a failure before the timeout returns true.
-                    return await Task.WhenAny(TaskTimeout, TaskMensagem) == TaskMensagem;
+                    // WhenAny returns the first task to finish. An invoke that faulted may
+                    // win, so only a run to completion before the timeout returns true.
+                    return await Task.WhenAny(TaskTimeout, TaskMensagem) == TaskMensagem && TaskMensagem.Status == TaskStatus.RanToCompletion;
                 }
             }
             catch {  }
@@ -291,7 +291,7 @@ namespace CydaTro.SignalR
                 {
                     var TaskTimeout = Task.Delay(SignalR.TimeoutWaitDefault);
                     var TaskMensagem = SignalR.Proxy.Invoke("NotifiqueMensagemTextoPrivadaVisualizada", UtilAmbiente.idApp, CodigoDe, CodigoMsg, CodigoInternoOrigem, DataVisu);
-                    return await Task.WhenAny(TaskTimeout, TaskMensagem) == TaskMensagem;
+                    return await Task.WhenAny(TaskTimeout, TaskMensagem) == TaskMensagem && TaskMensagem.Status == TaskStatus.RanToCompletion;
                 }
             }
             catch {  }
@@ -329,7 +329,7 @@ namespace CydaTro.SignalR
                 {
                     var TaskTimeout = Task.Delay(SignalR.TimeoutWaitDefault);
                     var TaskMensagem = SignalR.Proxy.Invoke("NotifiqueMensagemTextoGrupoEntregue", UtilAmbiente.idApp, CodigoDe, UtilAmbiente.UserLogado.Codigo, CodigoAbs, CodigoInternoRemetente, DataEntrega);
-                    return await Task.WhenAny(TaskTimeout, TaskMensagem) == TaskMensagem;
+                    return await Task.WhenAny(TaskTimeout, TaskMensagem) == TaskMensagem && TaskMensagem.Status == TaskStatus.RanToCompletion;
                 }
             }
             catch {  }
@@ -344,7 +344,7 @@ namespace CydaTro.SignalR
                 {
                     var TaskTimeout = Task.Delay(SignalR.TimeoutWaitDefault);
                     var TaskMensagem = SignalR.Proxy.Invoke("NotifiqueMensagemTextoGrupoVisualizada", UtilAmbiente.idApp, CodigoDe, UtilAmbiente.UserLogado.Codigo, CodigoAbs, CodigoInternoOrigem, Data);
-                    return await Task.WhenAny(TaskTimeout, TaskMensagem) == TaskMensagem;
+                    return await Task.WhenAny(TaskTimeout, TaskMensagem) == TaskMensagem && TaskMensagem.Status == TaskStatus.RanToCompletion;
                 }
             }
             catch {  }
@@ -380,7 +380,7 @@ namespace CydaTro.SignalR
                 {
                     var TaskTimeout = Task.Delay(SignalR.TimeoutWaitDefault);
                     var TaskMensagem = SignalR.Proxy.Invoke("ProcesseStatusMsgGrupo", UtilAmbiente.idApp, CodigoStatus, DataProcessamento);
-                    return await Task.WhenAny(TaskTimeout, TaskMensagem) == TaskMensagem;
+                    return await Task.WhenAny(TaskTimeout, TaskMensagem) == TaskMensagem && TaskMensagem.Status == TaskStatus.RanToCompletion;
                 }
             }
             catch {  }
