@@ -149,9 +149,9 @@ namespace CydaTro
             //Root
             IFolder VelneviaRoot = await FileSystem.Current.GetFolderFromPathAsync(UtilDiretorio.DiretorioRaiz);
             //Subdiretorio
-            IFolder VelneviaFolder = await VelneviaRoot?.CreateFolderAsync(diretorio.ToString(), CreationCollisionOption.OpenIfExists);
+            IFolder VelneviaFolder = VelneviaRoot == null ? null : await VelneviaRoot.CreateFolderAsync(diretorio.ToString(), CreationCollisionOption.OpenIfExists);
             //Arquivo final
-            IFile FotoSalva = await VelneviaFolder?.CreateFileAsync(nomeArquivo, CreationCollisionOption.ReplaceExisting);
+            IFile FotoSalva = VelneviaFolder == null ? null : await VelneviaFolder.CreateFileAsync(nomeArquivo, CreationCollisionOption.ReplaceExisting);
             return FotoSalva;
         }
         
