@@ -21,11 +21,10 @@ namespace CydaTro
                 Uri uri = new Uri(url);
                 if (string.IsNullOrEmpty(nomeArquivoSemExtensao))
                 {
-                    // The name is taken from the URL path; a URL with a query string keeps it in
-                    // the name and extension.
-                    nomeArquivoSemExtensao = Path.GetFileNameWithoutExtension(url);
+                    // The name is taken from the URL path, without the query string.
+                    nomeArquivoSemExtensao = Path.GetFileNameWithoutExtension(uri.AbsolutePath);
                 }
-                string extensao = Path.GetExtension(url);
+                string extensao = Path.GetExtension(uri.AbsolutePath);
                 // The full root path is passed as the file name, and the save helper then puts it
                 // under the Arquivos subfolder.
                 string nomeArquivo = Path.Combine(UtilDiretorio.DiretorioRaiz, $"{nomeArquivoSemExtensao}{extensao}");
