@@ -34,12 +34,13 @@ namespace CydaTro
                     foreach (var itemSql in Instrucoes)
                     {
                         // Every statement runs on the same connection. If one throws, the
-                        // statements after it are skipped silently.
+                        // statements after it are skipped and the error reaches the caller.
+                        if (string.IsNullOrWhiteSpace(itemSql)) continue;
                         _db.Execute(itemSql.Trim());
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
         }
 
         public static void CarregueEmbeddedBD3()
