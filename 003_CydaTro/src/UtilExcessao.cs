@@ -103,11 +103,13 @@ public static class UtilExcessao
 
     public static async Task DescarregueExcessoesAssync(TimeSpan? Timeout = null)
     {
+        bool adquirido = false;
         try
         {
-            // The wait result is not checked, so after the one-minute timeout the flush still
-            // proceeds.
-            await LockEx.WaitAsync(LockExTimeout);
+            // When the wait times out after one minute, this flush is skipped.
+            adquirido = await LockEx.WaitAsync(LockExTimeout);
+            if (!adquirido)
+                return;
             List<Excessao> Exs = ObtenhaMapeador().ObtenhaExcessoesReportDeErro();
             foreach (Excessao E in Exs)
             {
@@ -120,7 +122,8 @@ public static class UtilExcessao
         }
         finally
         {
-            LockEx.Release();
+            if (adquirido)
+                LockEx.Release();
         }
     }
 
