@@ -450,8 +450,14 @@ public class UtilSync
             if (!SyncTarefaManual)
             {
                 SyncTarefaManual = true;
-                await servicoTarefa.GetTarefasJsonAsync();
-                SyncTarefaManual = false;
+                try
+                {
+                    await servicoTarefa.GetTarefasJsonAsync();
+                }
+                finally
+                {
+                    SyncTarefaManual = false;
+                }
             }
         }
         catch (Exception ex)
