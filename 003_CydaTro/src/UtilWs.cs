@@ -107,14 +107,14 @@ public class UtilWs
     }
 
     /// <summary>
-    /// Returns a new client per call with a fixed 600-second timeout; the TimeOut argument does not
-    /// affect it.
+    /// Returns a new client per call using the TimeOut argument as its timeout, or 600 seconds when
+    /// it is null.
     /// </summary>
     public HttpClient ObtenhaHttpCliente(TimeSpan? TimeOut)
     {
         var client = new HttpClient
         {
-            Timeout = TimeSpan.FromSeconds(600)
+            Timeout = TimeOut ?? TimeSpan.FromSeconds(600)
         };
 
         return client;
@@ -134,7 +134,7 @@ public class UtilWs
     }
 
     /// <summary>
-    /// Builds name=value pairs from every runtime property of the object; values are not
+    /// Builds name=value pairs from every runtime property of the object; values are
     /// URL-encoded, and a null value gives "Name=".
     /// </summary>
     private string ToQueryStr(object O)
@@ -143,7 +143,7 @@ public class UtilWs
             return string.Empty;
 
         var Query = string.Join("&", O.GetType().GetRuntimeProperties()
-            .Select(p => $"{p.Name}={p.GetValue(O, null)}"));
+            .Select(p => $"{p.Name}={Uri.EscapeDataString(p.GetValue(O, null)?.ToString() ?? string.Empty)}"));
 
         return Query;
     }
