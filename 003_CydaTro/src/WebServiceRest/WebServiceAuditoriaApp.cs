@@ -38,11 +38,14 @@ namespace CydaTro.WebserviceRest
         
         public static async Task<Boolean> SalveAuditoriaAppAsync(Objetos.AuditoriaApp A)
         {
+            bool lockTaken = false;
             try
             {
-                // This lock wait sits inside the try, so an exception thrown there would still hit
-                // the finally and release a lock that was never taken.
-                await LockSave.WaitAsync(LockSaveTimeout);
+                // This lock wait sits inside the try; the finally releases the lock only when it
+                // was actually taken.
+                lockTaken = await LockSave.WaitAsync(LockSaveTimeout);
+                if (!lockTaken)
+                    return false;
                 await UtilWs.ObtenhaUtil().InvokeAsync("salveauditoriaapp", A.ToParamWsAuditoriaApp());
                 ServicoDeAuditoriaApp.ObtenhaServico().AtualizeAuditoriaSalvaNoServidor(A.Codigo);
                 return true;
@@ -53,7 +56,8 @@ namespace CydaTro.WebserviceRest
             }
             finally
             {
-                LockSave.Release();
+                if (lockTaken)
+                    LockSave.Release();
             }
 
             return false;
