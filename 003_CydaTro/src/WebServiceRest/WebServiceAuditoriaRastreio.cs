@@ -25,9 +25,12 @@ namespace CydaTro.WebserviceRest
 
         private static async Task SincronizeAssync()
         {
+            bool LockObtido = false;
             try
             {
-                await LockSync.WaitAsync(LockSyncTimeout);
+                LockObtido = await LockSync.WaitAsync(LockSyncTimeout);
+                if (!LockObtido)
+                    return;
                 List<AuditoriaRastreio> As = ServicoDeAuditoriaRastreio.ObtenhaServico().ObtenhaAuditoriasNaoEnviadas();
                 foreach (var item in As)
                 {
@@ -43,7 +46,8 @@ namespace CydaTro.WebserviceRest
             }
             finally
             {
-                LockSync.Release();
+                if (LockObtido)
+                    LockSync.Release();
             }
         }
 
