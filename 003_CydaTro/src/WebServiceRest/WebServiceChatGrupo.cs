@@ -17,11 +17,16 @@ namespace CydaTro.WebserviceRest
     {
         public static async Task SincronizeAssync()
         {
+            bool lockObtido = false;
             try
             {
-                // The wait gives up after one minute without throwing, so the loop can then run
-                // alongside another sync, and the finally still releases the semaphore.
-                await LockSync.WaitAsync(LockSyncTimeout);
+                // The wait gives up after one minute without throwing; the sync is then skipped
+                // and the semaphore is only released when it was obtained.
+                lockObtido = await LockSync.WaitAsync(LockSyncTimeout);
+                if (!lockObtido)
+                {
+                    return;
+                }
                 List<Grupo> lstMeusGrupos = ServicoDeGrupo.ObtenhaServico().ObtenhaGrupos(0, int.MaxValue, "");
                 foreach (Grupo Grupo in lstMeusGrupos)
                 {
@@ -40,7 +45,10 @@ namespace CydaTro.WebserviceRest
             }
             finally
             {
-                LockSync.Release();
+                if (lockObtido)
+                {
+                    LockSync.Release();
+                }
             }
         }
         public static void Sincronize()
