@@ -17,12 +17,16 @@ namespace CydaTro.WebserviceRest
         /// </summary>
         public static async Task SincronizeAssync()
         {
+            bool lockObtido = false;
             try
             {
-                // The one-minute wait returns false on timeout and that is not checked, so two
-                // syncs can overlap and the semaphore can be released more times than it was
-                // taken.
-                await LockSync.WaitAsync(LockSyncTimeout);
+                // The one-minute wait returns false on timeout; in that case this sync is skipped
+                // and the semaphore is not released.
+                lockObtido = await LockSync.WaitAsync(LockSyncTimeout);
+                if (!lockObtido)
+                {
+                    return;
+                }
 
                 List<Usuario> lstMeusContatos = ServicoDeUsuario.ObtenhaServico().ObtenhaListaDeContatos(0, int.MaxValue, "", false);
                 foreach (Usuario user in lstMeusContatos)
@@ -42,7 +46,10 @@ namespace CydaTro.WebserviceRest
             }
             finally
             {
-                LockSync.Release();
+                if (lockObtido)
+                {
+                    LockSync.Release();
+                }
             }
         }
         public static void Sincronize()
