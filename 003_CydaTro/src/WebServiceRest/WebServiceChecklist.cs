@@ -158,9 +158,12 @@ namespace CydaTro.WebserviceRest
         static readonly SemaphoreSlim LockCarregaQuest = new SemaphoreSlim(1);
         public static async Task<bool> CarregueChecklistsFromServerAsync(TimeSpan? Timeout = null)
         {
-            // The wait result is ignored: after one minute the download runs anyway, and the
-            // finally releases a slot it never took.
-            await LockCarregaQuest.WaitAsync(LockCarregaQuestTimeout);
+            // When the wait times out after one minute, the download is skipped and false is
+            // returned.
+            if (!await LockCarregaQuest.WaitAsync(LockCarregaQuestTimeout))
+            {
+                return false;
+            }
             try
             {
                 List<ChecklistApp> items = await UtilWs.ObtenhaUtil().InvokeAsync<List<ChecklistApp>>("obtenhatodoschecklists",

@@ -144,7 +144,7 @@ namespace CydaTro.WebServiceSoap
         /// </summary>
         public static async Task<bool> CarregueCheckLists(TimeSpan? Timeout = null, bool todosQuestionarios = false)
         {
-            await LockCarregaQuest.WaitAsync(LockCarregaQuestTimeout);
+            if (!await LockCarregaQuest.WaitAsync(LockCarregaQuestTimeout)) return false;
             try
             {
                 long UltimoID = todosQuestionarios ? 0 : UtilAmbiente.Ambiente.UltimoIDChecklistFromServer;
