@@ -159,9 +159,12 @@ namespace CydaTro.WebserviceRest
         /// </summary>
         public static async Task<bool> CarregueClientesAsync(TimeSpan? Timeout = null)
         {
+            bool Obtido = false;
             try
             {
-                await LockDownload.WaitAsync(LockDownloadTimeout);
+                Obtido = await LockDownload.WaitAsync(LockDownloadTimeout);
+                if (!Obtido)
+                    throw new TimeoutException();
 
                 bool Processa = true;
 
@@ -195,7 +198,8 @@ namespace CydaTro.WebserviceRest
             }
             finally
             {
-                LockDownload.Release();
+                if (Obtido)
+                    LockDownload.Release();
             }
             return false;
 
@@ -303,7 +307,12 @@ namespace CydaTro.WebserviceRest
         private static readonly SemaphoreSlim LockEditCliente = new SemaphoreSlim(1);
         public static async Task EditeClienteAssync(Cliente C, bool StopSeErro)
         {
-            await LockEditCliente.WaitAsync(LockEditClienteTimeout);
+            if (!await LockEditCliente.WaitAsync(LockEditClienteTimeout))
+            {
+                if (StopSeErro)
+                    throw new TimeoutException();
+                return;
+            }
             try
             {
                 var Codigo = await UtilWs.ObtenhaUtil().InvokeAsync<long>("editecliente", C.ToParamWsCliente());
@@ -359,7 +368,12 @@ namespace CydaTro.WebserviceRest
         private static readonly SemaphoreSlim LockEditContatoCliente = new SemaphoreSlim(1);
         public static async Task EditeContatoClienteAssync(ContatoCliente C, bool StopSeErro)
         {
-            await LockEditContatoCliente.WaitAsync(LockEditContatoClienteTimeout);
+            if (!await LockEditContatoCliente.WaitAsync(LockEditContatoClienteTimeout))
+            {
+                if (StopSeErro)
+                    throw new TimeoutException();
+                return;
+            }
             try
             {
                 var Codigo = await UtilWs.ObtenhaUtil().InvokeAsync<long>("editecontatocliente", C.ToParamContatoCliente());
@@ -390,9 +404,12 @@ namespace CydaTro.WebserviceRest
         /// <param name="C"></param>
         public static async Task SalveContatoClienteAssync(ContatoCliente C, bool StopSeErro)
         {
+            bool Obtido = false;
             try
             {
-                await LockAnotacao.WaitAsync(LockAnotacaoTimeout);
+                Obtido = await LockAnotacao.WaitAsync(LockAnotacaoTimeout);
+                if (!Obtido)
+                    throw new TimeoutException();
                 var Codigo = await UtilWs.ObtenhaUtil().InvokeAsync<long>("salvenovocontatocliente", C.ToParamNovoContatoCliente(), TimeSpan.FromSeconds(60));
                 // The server code replaces the contact's local internal code.
                 ServicoDeCliente.ObtenhaServico().AtualizeNovoContatoSalvaServidor(C.CodigoInterno, Codigo);
@@ -407,7 +424,8 @@ namespace CydaTro.WebserviceRest
             }
             finally
             {
-                LockAnotacao.Release();
+                if (Obtido)
+                    LockAnotacao.Release();
             }
         }
 
@@ -432,9 +450,12 @@ namespace CydaTro.WebserviceRest
         private static readonly SemaphoreSlim LockAnotacao = new SemaphoreSlim(1);
         public static async Task SalveAnotacaoClienteAssync(AnotacaoCliente A, bool StopSeErro)
         {
+            bool Obtido = false;
             try
             {
-                await LockAnotacao.WaitAsync(LockAnotacaoTimeout);
+                Obtido = await LockAnotacao.WaitAsync(LockAnotacaoTimeout);
+                if (!Obtido)
+                    throw new TimeoutException();
 
                 var Retorno = await UtilWs.ObtenhaUtil().InvokeAsync<RetornoWsGenerico>("salveanotacaodecliente", A.ToParamAnotacaoCliente());
 
@@ -452,7 +473,8 @@ namespace CydaTro.WebserviceRest
             }
             finally
             {
-                LockAnotacao.Release();
+                if (Obtido)
+                    LockAnotacao.Release();
             }
         }
 
@@ -472,9 +494,11 @@ namespace CydaTro.WebserviceRest
         private static readonly SemaphoreSlim LockEditAnotacao = new SemaphoreSlim(1);
         public static async Task EditeAnotacaoClienteAssync(AnotacaoCliente A, bool StopSeErro)
         {
+            bool Obtido = false;
             try
             {
-                await LockEditAnotacao.WaitAsync(LockEditAnotacaoTimeout);
+                Obtido = await LockEditAnotacao.WaitAsync(LockEditAnotacaoTimeout);
+                if (!Obtido) throw new TimeoutException();
                 var Codigo = await UtilWs.ObtenhaUtil().InvokeAsync<long>("editeanotacaodecliente", A.ToParamGenerico());
                 ServicoDeCliente.ObtenhaServico().AtualizeEdicaoAnotacaoSalvaServer(A.CodigoAbs);
 
@@ -488,7 +512,8 @@ namespace CydaTro.WebserviceRest
             }
             finally
             {
-                LockEditAnotacao.Release();
+                if (Obtido)
+                    LockEditAnotacao.Release();
             }
         }
 
@@ -508,9 +533,11 @@ namespace CydaTro.WebserviceRest
         private static readonly SemaphoreSlim LockExclusaoAnot = new SemaphoreSlim(1);
         public static async Task ExcluaAnotacaoClienteAssync(long CodigoAnotacao, bool StopSeErro)
         {
+            bool Obtido = false;
             try
             {
-                await LockExclusaoAnot.WaitAsync(LockExclusaoAnotTimeout);
+                Obtido = await LockExclusaoAnot.WaitAsync(LockExclusaoAnotTimeout);
+                if (!Obtido) throw new TimeoutException();
                 var Codigo = await UtilWs.ObtenhaUtil().InvokeAsync<long>("excluaanotacaodecliente", new ParamWsGenerico() { Chave = CodigoAnotacao });
                 // The local deletion is marked as sent only after the server accepts it.
                 ServicoDeCliente.ObtenhaServico().AtualizeExclusaoAnotacaoSalvaServer(CodigoAnotacao);
@@ -525,7 +552,8 @@ namespace CydaTro.WebserviceRest
             }
             finally
             {
-                LockExclusaoAnot.Release();
+                if (Obtido)
+                    LockExclusaoAnot.Release();
             }
         }
         #endregion
@@ -598,9 +626,11 @@ namespace CydaTro.WebserviceRest
         private static readonly SemaphoreSlim LockDelAnexo = new SemaphoreSlim(1);
         public static async Task ExcluaAnexoClienteAsync(AnexoCliente A, bool StopSeErro)
         {
+            bool Obtido = false;
             try
             {
-                await LockDelAnexo.WaitAsync(LockDelAnexoTimeout);
+                Obtido = await LockDelAnexo.WaitAsync(LockDelAnexoTimeout);
+                if (!Obtido) throw new TimeoutException();
                 // The server deletion comes first. The local record is removed only after the
                 // server call succeeds.
                 await UtilWs.ObtenhaUtil().InvokeAsync("deleteanexocliente", new ParamWsAnexo() { Chave = A.CodigoAbs });
@@ -614,7 +644,8 @@ namespace CydaTro.WebserviceRest
             }
             finally
             {
-                LockDelAnexo.Release();
+                if (Obtido)
+                    LockDelAnexo.Release();
             }
         }
 
@@ -692,9 +723,11 @@ namespace CydaTro.WebserviceRest
         private static readonly SemaphoreSlim LockCarrega = new SemaphoreSlim(1);
         public static async Task CarregueClienteAssync(long CodigoCliente)
         {
+            bool Obtido = false;
             try
             {
-                await LockCarrega.WaitAsync(LockCarregaTimeout);
+                Obtido = await LockCarrega.WaitAsync(LockCarregaTimeout);
+                if (!Obtido) throw new TimeoutException();
                 var C = await UtilWs.ObtenhaUtil().InvokeAsync<ClienteApp>("obtenhaclientebycodigo", new ParamWsGenerico() { Chave = CodigoCliente });
 
                 // A null reply means the server no longer returns this client, so the local copy
@@ -710,7 +743,8 @@ namespace CydaTro.WebserviceRest
             }
             finally
             {
-                LockCarrega.Release();
+                if (Obtido)
+                    LockCarrega.Release();
             }
 
         }

@@ -134,9 +134,11 @@ namespace CydaTro.WebServiceSoap
         /// </summary>
         public static async Task<bool> CarregueClientesAsync(TimeSpan? Timeout = null, bool atualizeClientes = false)
         {
+            bool lockObtido = false;
             try
             {
-                await LockDownload.WaitAsync(LockDownloadTimeout);
+                lockObtido = await LockDownload.WaitAsync(LockDownloadTimeout);
+                if (!lockObtido) throw new TimeoutException();
 
                 long UltimoID = atualizeClientes ? 0 : UtilAmbiente.Ambiente.UltimoIDClienteFromServer;
                 long QtdeTotal = await ObtenhaQtdeClientesParaDownloadAsync(UltimoID);
@@ -175,7 +177,8 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockDownload.Release();
+                if (lockObtido)
+                    LockDownload.Release();
             }
             return false;
         }
@@ -235,9 +238,11 @@ namespace CydaTro.WebServiceSoap
         /// </summary>
         public static async Task CarregueCliente(long CodigoCliente, bool StopSeErro = false)
         {
+            bool lockObtido = false;
             try
             {
-                await LockCarrega.WaitAsync(LockCarregaTimeout);
+                lockObtido = await LockCarrega.WaitAsync(LockCarregaTimeout);
+                if (!lockObtido) throw new TimeoutException();
                 var chave = await UtilAmbiente.RecarregarAutenticacaoAsync();
                 var C = await UtilWs.InvoqueSoapAsync("ObtenhaCliente",
                     (ws, cb) => ws.BeginObtenhaCliente(UtilAmbiente.idApp, UtilAmbiente.UserLogado.Codigo, CodigoCliente, chave, cb, null),
@@ -256,7 +261,8 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockCarrega.Release();
+                if (lockObtido)
+                    LockCarrega.Release();
             }
         }
 
@@ -276,7 +282,12 @@ namespace CydaTro.WebServiceSoap
         private static readonly SemaphoreSlim LockEditCliente = new SemaphoreSlim(1);
         public static async Task EditeClienteAssync(Cliente C, bool StopSeErro)
         {
-            await LockEditCliente.WaitAsync(LockEditClienteTimeout);
+            if (!await LockEditCliente.WaitAsync(LockEditClienteTimeout))
+            {
+                if (StopSeErro)
+                    throw new TimeoutException();
+                return;
+            }
             try
             {
                 var Codigo = await UtilWs.InvoqueSoapAsync("EditeCliente",
@@ -320,7 +331,12 @@ namespace CydaTro.WebServiceSoap
         private static readonly SemaphoreSlim LockContato = new SemaphoreSlim(1);
         public static async Task EditeContatoClienteAssync(ContatoCliente C, bool StopSeErro)
         {
-            await LockContato.WaitAsync(LockContatoTimeout);
+            if (!await LockContato.WaitAsync(LockContatoTimeout))
+            {
+                if (StopSeErro)
+                    throw new TimeoutException();
+                return;
+            }
             try
             {
                 var Codigo = await UtilWs.InvoqueSoapAsync("EditeContatoCliente",
@@ -348,7 +364,7 @@ namespace CydaTro.WebServiceSoap
         /// </summary>
         public static async Task<long> SalveContatoClienteFromApp(ContatoCliente C)
         {
-            await LockContato.WaitAsync(LockContatoTimeout);
+            if (!await LockContato.WaitAsync(LockContatoTimeout)) throw new TimeoutException();
             try
             {
                 var Codigo = await UtilWs.InvoqueSoapAsync("SalveNovoContatoClienteViaApp",
@@ -378,9 +394,11 @@ namespace CydaTro.WebServiceSoap
         private static readonly SemaphoreSlim LockAnotacao = new SemaphoreSlim(1);
         public static async Task SalveAnotacaoClienteAssync(AnotacaoCliente A, bool StopSeErro)
         {
+            bool lockObtido = false;
             try
             {
-                await LockAnotacao.WaitAsync(LockAnotacaoTimeout);
+                lockObtido = await LockAnotacao.WaitAsync(LockAnotacaoTimeout);
+                if (!lockObtido) throw new TimeoutException();
 
                 var Retorno = await UtilWs.InvoqueSoapAsync("SalveAnotacaoCliente",
                     (ws, cb) => ws.BeginSalveAnotacaoCliente(UtilAmbiente.idApp, UtilAmbiente.UserLogado.Codigo, A.CodigoCliente, A.Anotacao,
@@ -398,7 +416,8 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockAnotacao.Release();
+                if (lockObtido)
+                    LockAnotacao.Release();
             }
         }
 
@@ -409,9 +428,11 @@ namespace CydaTro.WebServiceSoap
 
         public static async Task EditeAnotacaoClienteAssync(AnotacaoCliente A, bool StopSeErro)
         {
+            bool lockObtido = false;
             try
             {
-                await LockAnotacao.WaitAsync(LockAnotacaoTimeout);
+                lockObtido = await LockAnotacao.WaitAsync(LockAnotacaoTimeout);
+                if (!lockObtido) throw new TimeoutException();
                 var Codigo = await UtilWs.InvoqueSoapAsync("EditeAnotacaoCliente",
                     (ws, cb) => ws.BeginEditeAnotacaoCliente(UtilAmbiente.idApp, A.CodigoAbs, UtilAmbiente.UserLogado.Codigo, A.Anotacao, cb, null),
                     (ws, r) => ws.EndEditeAnotacaoCliente(r));
@@ -427,7 +448,8 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockAnotacao.Release();
+                if (lockObtido)
+                    LockAnotacao.Release();
             }
         }
 
@@ -438,9 +460,11 @@ namespace CydaTro.WebServiceSoap
 
         public static async Task ExcluaAnotacaoClienteAssync(long CodigoAnotacao, bool StopSeErro)
         {
+            bool lockObtido = false;
             try
             {
-                await LockAnotacao.WaitAsync(LockAnotacaoTimeout);
+                lockObtido = await LockAnotacao.WaitAsync(LockAnotacaoTimeout);
+                if (!lockObtido) throw new TimeoutException();
                 var Codigo = await UtilWs.InvoqueSoapAsync("ExcluaAnotacao",
                     (ws, cb) => ws.BeginExcluaAnotacao(UtilAmbiente.idApp, CodigoAnotacao, UtilAmbiente.UserLogado.Codigo, cb, null),
                     (ws, r) => ws.EndExcluaAnotacao(r));
@@ -456,7 +480,8 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockAnotacao.Release();
+                if (lockObtido)
+                    LockAnotacao.Release();
             }
         }
 
@@ -501,9 +526,11 @@ namespace CydaTro.WebServiceSoap
         private static readonly SemaphoreSlim LockAnexo = new SemaphoreSlim(1);
         public static async Task ExcluaAnexoClienteAsync(AnexoCliente A, bool StopSeErro)
         {
+            bool lockObtido = false;
             try
             {
-                await LockAnexo.WaitAsync(LockAnexoTimeout);
+                lockObtido = await LockAnexo.WaitAsync(LockAnexoTimeout);
+                if (!lockObtido) throw new TimeoutException();
                 await UtilWs.InvoqueSoapAsync("DeleteAnexoCliente",
                     (ws, cb) => ws.BeginDeleteAnexoCliente(UtilAmbiente.idApp, A.CodigoAbsCliente, A.CodigoAbs, UtilAmbiente.UserLogado.Codigo, cb, null),
                     (ws, r) => { ws.EndDeleteAnexoCliente(r); return true; });
@@ -518,7 +545,8 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockAnexo.Release();
+                if (lockObtido)
+                    LockAnexo.Release();
             }
         }
 
