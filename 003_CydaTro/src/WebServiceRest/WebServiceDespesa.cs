@@ -71,12 +71,17 @@ namespace CydaTro.WebserviceRest
         /// </summary>
         public static async Task<bool> CarregueTiposDeDespesa(TimeSpan? Timeout = null)
         {
+            bool lockObtido = false;
+
             try
             {
-                // WaitAsync returns false after one minute without taking the semaphore, and the
-                // code goes on anyway. The finally block then releases a slot this call never
-                // acquired.
-                await LockCarregaTiposDespesa.WaitAsync(LockCarregaTiposDespesaTimeout);
+                // WaitAsync returns false after one minute without taking the semaphore; the call
+                // then stops, and the finally block releases only a slot this call acquired.
+                lockObtido = await LockCarregaTiposDespesa.WaitAsync(LockCarregaTiposDespesaTimeout);
+                if (!lockObtido)
+                {
+                    throw new TimeoutException();
+                }
 
                 List<TipoDespesaApp> tiposDespesaApp = await UtilWs.ObtenhaUtil().InvokeAsync<List<TipoDespesaApp>>("obtenhatiposdedespesa",
                                                                                                                      new ParamWsGenerico(),
@@ -104,7 +109,10 @@ namespace CydaTro.WebserviceRest
             }
             finally
             {
-                LockCarregaTiposDespesa.Release();
+                if (lockObtido)
+                {
+                    LockCarregaTiposDespesa.Release();
+                }
             }
 
             return false;
@@ -116,10 +124,16 @@ namespace CydaTro.WebserviceRest
         /// </summary>
         public static async Task CarregueDespesas()
         {
+            bool lockObtido = false;
+
             try
             {
-                // The same unchecked one-minute wait applies here as in CarregueTiposDeDespesa.
-                await LockCarregaDespesa.WaitAsync(LockCarregaDespesaTimeout);
+                // The same checked one-minute wait applies here as in CarregueTiposDeDespesa.
+                lockObtido = await LockCarregaDespesa.WaitAsync(LockCarregaDespesaTimeout);
+                if (!lockObtido)
+                {
+                    throw new TimeoutException();
+                }
 
                 List<DespesaApp> despesasApp = await UtilWs.ObtenhaUtil().InvokeAsync<List<DespesaApp>>("carreguedespesas", new ParamWsGenerico());
 
@@ -141,7 +155,10 @@ namespace CydaTro.WebserviceRest
             }
             finally
             {
-                LockCarregaDespesa.Release();
+                if (lockObtido)
+                {
+                    LockCarregaDespesa.Release();
+                }
             }
         }
 
@@ -245,10 +262,15 @@ namespace CydaTro.WebserviceRest
         public static async Task ExcluaDespesaAssync(Despesa D, bool StopSeErro)
         {
             Exception _ex = null;
+            bool lockObtido = false;
 
             try
             {
-                await LockDelDespesa.WaitAsync(LockDelDespesaTimeout);
+                lockObtido = await LockDelDespesa.WaitAsync(LockDelDespesaTimeout);
+                if (!lockObtido)
+                {
+                    throw new TimeoutException();
+                }
 
                 ServicoDeDespesa.Instancia.AtualizeStatusEnvio(D.Codigointerno, true);
 
@@ -271,8 +293,11 @@ namespace CydaTro.WebserviceRest
             }
             finally
             {
-                // The release runs even when the timed wait failed and took no slot.
-                LockDelDespesa.Release();
+                // The release runs only when the timed wait took a slot.
+                if (lockObtido)
+                {
+                    LockDelDespesa.Release();
+                }
                 ServicoDeDespesa.Instancia.AtualizeStatusEnvio(D.Codigointerno, false);
             }
 

@@ -161,8 +161,8 @@ namespace CydaTro.WebServiceSoap
         #region Carregar para o App: Tipos e Despesas
 
         /// <summary>
-        /// The lock wait result is ignored. After the timeout the load proceeds anyway, and the
-        /// finally still releases, which can raise the count above one.
+        /// After the lock wait times out the load fails, and the finally releases only a lock
+        /// that was taken.
         /// </summary>
         private static readonly TimeSpan LockCarregaTiposDespesaTimeout = TimeSpan.FromMinutes(1);
         private static readonly SemaphoreSlim LockCarregaTiposDespesa = new SemaphoreSlim(1);
@@ -172,9 +172,11 @@ namespace CydaTro.WebServiceSoap
         /// </summary>
         public static async Task<bool> CarregueTiposDeDespesaDoServidorAsync(TimeSpan? Timeout = null)
         {
+            bool lockObtido = false;
             try
             {
-                await LockCarregaTiposDespesa.WaitAsync(LockCarregaTiposDespesaTimeout);
+                lockObtido = await LockCarregaTiposDespesa.WaitAsync(LockCarregaTiposDespesaTimeout);
+                if (!lockObtido) throw new TimeoutException();
 
                 bool ret = await TaskCarregueTiposDeDespesaDoServidor(Timeout);
 
@@ -191,7 +193,8 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockCarregaTiposDespesa.Release();
+                if (lockObtido)
+                    LockCarregaTiposDespesa.Release();
             }
 
             return false;
@@ -271,9 +274,11 @@ namespace CydaTro.WebServiceSoap
         private static readonly SemaphoreSlim LockCarregaDespesas = new SemaphoreSlim(1);
         public static async Task<bool> CarregueDespesasPosLogin()
         {
+            bool lockObtido = false;
             try
             {
-                await LockCarregaDespesas.WaitAsync(LockCarregaDespesasTimeout);
+                lockObtido = await LockCarregaDespesas.WaitAsync(LockCarregaDespesasTimeout);
+                if (!lockObtido) throw new TimeoutException();
 
                 bool ret = await TaskCarregueDespesasPosLogin();
 
@@ -288,7 +293,8 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockCarregaDespesas.Release();
+                if (lockObtido)
+                    LockCarregaDespesas.Release();
             }
 
             return false;
@@ -520,9 +526,11 @@ namespace CydaTro.WebServiceSoap
         /// </summary>
         private static async Task ExcluaDespesaAssync(Despesa D)
         {
+            bool lockObtido = false;
             try
             {
-                await LockDelDespesa.WaitAsync(LockDelDespesaTimeout);
+                lockObtido = await LockDelDespesa.WaitAsync(LockDelDespesaTimeout);
+                if (!lockObtido) throw new TimeoutException();
 
                 ServicoDeDespesa.Instancia.AtualizeStatusEnvio(D.Codigointerno, true);
 
@@ -534,7 +542,8 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockDelDespesa.Release();
+                if (lockObtido)
+                    LockDelDespesa.Release();
 
                 ServicoDeDespesa.Instancia.AtualizeStatusEnvio(D.Codigointerno, false);
             }
