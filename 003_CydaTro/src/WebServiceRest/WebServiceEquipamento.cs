@@ -67,12 +67,14 @@ namespace CydaTro.WebServiceRest
         /// </summary>
         public static async Task<Boolean> CarregueEquipamentos(TimeSpan? T = null)
         {
+            Boolean lockObtido = false;
             try
             {
-                // WaitAsync with a timeout returns false when the minute runs out, and the result
-                // is not checked, so the download goes on without the lock while finally still
-                // releases it.
-                await LockDownload.WaitAsync(LockDownloadTimeout);
+                // WaitAsync with a timeout returns false when the minute runs out; the download is
+                // then skipped and finally does not release a lock it never took.
+                lockObtido = await LockDownload.WaitAsync(LockDownloadTimeout);
+                if (!lockObtido)
+                    return false;
                 await CarregueCategoriasFromServerAsync(T);
                 await CarregueEquipamentosFromServerAsync(T);
                 ServicoDeAmbiente.ObtenhaServico().AtualizeEquipamentosSincronizados();
@@ -86,7 +88,8 @@ namespace CydaTro.WebServiceRest
             }
             finally
             {
-                LockDownload.Release();
+                if (lockObtido)
+                    LockDownload.Release();
             }          
 
             return false;
@@ -208,7 +211,8 @@ namespace CydaTro.WebServiceRest
         {
             // The check and the delete below run under one lock, so two concurrent calls cannot
             // both send the same reversal.
-            await LockRollBack.WaitAsync(LockRollBackTimeout);
+            if (!await LockRollBack.WaitAsync(LockRollBackTimeout))
+                return;
 
             try
             {
