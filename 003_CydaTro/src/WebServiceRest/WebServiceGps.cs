@@ -28,9 +28,14 @@ namespace CydaTro.WebserviceRest
 
         public static async Task SincronizeAssync()
         {
+            bool lockObtido = false;
             try
             {
-                await LockSync.WaitAsync(LockSyncTimeout);
+                lockObtido = await LockSync.WaitAsync(LockSyncTimeout);
+                if (!lockObtido)
+                {
+                    return;
+                }
 
                 if (!UtilAmbiente.Logado)
                 {
@@ -62,7 +67,10 @@ namespace CydaTro.WebserviceRest
             }
             finally
             {
-                LockSync.Release();
+                if (lockObtido)
+                {
+                    LockSync.Release();
+                }
             }
         }
 
