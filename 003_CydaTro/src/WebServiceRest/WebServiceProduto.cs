@@ -32,9 +32,11 @@ namespace CydaTro.WebServiceRest
 
         public static async Task<Boolean> SincronizeAsync(Boolean StopSeErro = false)
         {
+            bool LockObtido = false;
             try
             {
-                await LockSync.WaitAsync(LockSyncTimeout);
+                LockObtido = await LockSync.WaitAsync(LockSyncTimeout);
+                if (!LockObtido) return false;
 
                 List<ProdutoOrcamento> orcamentos = ServicoDeProduto.Instancia.GetOrcamentosNaoSincronizados();
                 // Quotes flagged IgnoraSync are left out, and they stay in the unsynced list.
@@ -58,7 +60,8 @@ namespace CydaTro.WebServiceRest
             }
             finally
             {
-                LockSync.Release();
+                if (LockObtido)
+                    LockSync.Release();
             }
 
             return false;
@@ -73,9 +76,12 @@ namespace CydaTro.WebServiceRest
         /// </summary>
         private static async Task SalveOrcamentoAssync(ProdutoOrcamento Orcamento, List<ProdutoAssociadoOrcamento> Produtos, List<ProdutoAssociadoCA> CustosAdicionais, List<ProdutoOrcamentoContato> Contatos)
         {
+            Boolean LockObtido = false;
             try
             {
-                await LockOrcamento.WaitAsync(LockOrcamentoTimeout);
+                LockObtido = await LockOrcamento.WaitAsync(LockOrcamentoTimeout);
+                if (!LockObtido)
+                    return;
 
                 //Evita Enviar Novamente um Orcamento Duplicado caso o usuario tenha 2 envios do aparelho e ocorra alguma falha no envio anterior
                 if (Orcamento.Reload().Sync)
@@ -116,7 +122,8 @@ namespace CydaTro.WebServiceRest
             }
             finally
             {
-                LockOrcamento.Release();
+                if (LockObtido)
+                    LockOrcamento.Release();
             }
         }
 
@@ -124,7 +131,7 @@ namespace CydaTro.WebServiceRest
 
         private static async Task ExcluaOrcamentoAssync(ProdutoOrcamento Orcamento)
         {
-            await LockDelOrcamento.WaitAsync(LockDelOrcamentoTimeout);
+            if (!await LockDelOrcamento.WaitAsync(LockDelOrcamentoTimeout)) return;
 
             try
             {
@@ -149,9 +156,11 @@ namespace CydaTro.WebServiceRest
         /// </summary>
         public static async Task<Boolean> CarregueProdutos(TimeSpan? T = null)
         {
+            bool LockObtido = false;
             try
             {
-                await LockDownload.WaitAsync(LockDownloadTimeout);
+                LockObtido = await LockDownload.WaitAsync(LockDownloadTimeout);
+                if (!LockObtido) return false;
                 await CarregueFluxosOrcamentoAsync(T);
                 await CarregueCategoriasFromServerAsync(T);
                 await CarregueTemplatesAsync(T);
@@ -168,7 +177,8 @@ namespace CydaTro.WebServiceRest
             }
             finally
             {
-                LockDownload.Release();
+                if (LockObtido)
+                    LockDownload.Release();
             }
 
             return false;

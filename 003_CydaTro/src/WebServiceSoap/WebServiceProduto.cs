@@ -31,9 +31,11 @@ namespace CydaTro.WebServiceSoap
 
         public static async Task<bool> SincronizeAssync(bool StopSeErro = false)
         {
+            bool lockObtido = false;
             try
             {
-                await LockSync.WaitAsync(LockSyncTimeout);
+                lockObtido = await LockSync.WaitAsync(LockSyncTimeout);
+                if (!lockObtido) return false;
 
                 // Os produtos sobem antes dos orçamentos, que recebem o código que o servidor lhes dá.
                 foreach (var produto in ServicoDeProduto.Instancia.GetProdutosNaoSincronizados())
@@ -60,7 +62,8 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockSync.Release();
+                if (lockObtido)
+                    LockSync.Release();
             }
 
             return false;
@@ -68,9 +71,11 @@ namespace CydaTro.WebServiceSoap
 
         private static async Task SalveOrcamentoAssync(ProdutoOrcamento Orcamento, List<ProdutoAssociadoOrcamento> Produtos, List<ProdutoAssociadoCA> CustosAdicionais, List<ProdutoOrcamentoContato> Contatos)
         {
+            bool lockObtido = false;
             try
             {
-                await LockOrcamento.WaitAsync(LockOrcamentoTimeout);
+                lockObtido = await LockOrcamento.WaitAsync(LockOrcamentoTimeout);
+                if (!lockObtido) return;
 
                 if (Orcamento.Reload().Sync)
                     return;
@@ -140,7 +145,8 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockOrcamento.Release();
+                if (lockObtido)
+                    LockOrcamento.Release();
             }
         }
 
@@ -200,7 +206,7 @@ namespace CydaTro.WebServiceSoap
 
         private static async Task ExcluaOrcamentoAssync(ProdutoOrcamento Orcamento)
         {
-            await LockOrcamento.WaitAsync(LockOrcamentoTimeout);
+            if (!await LockOrcamento.WaitAsync(LockOrcamentoTimeout)) return;
 
             try
             {
@@ -264,9 +270,11 @@ namespace CydaTro.WebServiceSoap
 
         public static async Task<bool> CarregueProdutosAsync(TimeSpan? T = null)
         {
+            bool lockObtido = false;
             try
             {
-                await LockDownload.WaitAsync(LockDownloadTimeout);
+                lockObtido = await LockDownload.WaitAsync(LockDownloadTimeout);
+                if (!lockObtido) return false;
                 await CarregueFluxosOrcamentoAsync(T);
                 await CarregueCategoriasFromServerAsync(T);
                 await CarregueTemplatesAsync(T);
@@ -283,7 +291,8 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockDownload.Release();
+                if (lockObtido)
+                    LockDownload.Release();
             }
 
             return false;
