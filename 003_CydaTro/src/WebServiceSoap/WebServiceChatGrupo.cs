@@ -31,11 +31,12 @@ namespace CydaTro.WebServiceSoap
 
 		private static async Task SincronizeAssync()
 		{
+			bool lockAdquirido = false;
 			try
 			{
-				// The timeout result is ignored, so after a minute the sync runs even if another
-				// one still holds the lock, and finally still releases it.
-				await LockSync.WaitAsync(LockSyncTimeout);
+				// If another sync still holds the lock after a minute, this sync is skipped.
+				lockAdquirido = await LockSync.WaitAsync(LockSyncTimeout);
+				if (!lockAdquirido) { return; }
 
 				List<Grupo> Grupos = ServicoDeGrupo.ObtenhaServico().ObtenhaGrupos(0, int.MaxValue, "");
 				foreach (Grupo Group in Grupos)
@@ -60,7 +61,7 @@ namespace CydaTro.WebServiceSoap
 			}
 			finally
 			{
-				LockSync.Release();
+				if (lockAdquirido) { LockSync.Release(); }
 			}
 		}
 
