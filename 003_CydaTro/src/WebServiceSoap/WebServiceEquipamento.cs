@@ -93,11 +93,13 @@ namespace CydaTro.WebServiceSoap
 
         public static async Task<Boolean> CarregueEquipamentosAsync(TimeSpan? T = null, Boolean atualizeEquipamentos = false)
         {
+            Boolean lockObtido = false;
             try
             {
-                // The result of the timed wait is not checked. After one minute the download runs
-                // even without the lock, and the finally block still calls Release.
-                await LockDownload.WaitAsync(LockDownloadTimeout);
+                // When the timed wait elapses, the download is skipped and the lock is not
+                // released by this call.
+                lockObtido = await LockDownload.WaitAsync(LockDownloadTimeout);
+                if (!lockObtido) return false;
 
                 // Categories are loaded before equipment, so each saved equipment can find its
                 // category locally.
@@ -120,7 +122,7 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockDownload.Release();
+                if (lockObtido) LockDownload.Release();
             }
             return false;
         }
@@ -556,8 +558,8 @@ namespace CydaTro.WebServiceSoap
 
         public static async Task SalveRollBackMovEquipamentoServerAsync(EquipamentoRollBackMov rollback)
         {
-            // The timed wait is not checked, but the finally block always calls Release.
-            await LockRollBack.WaitAsync(LockRollBackTimeout);
+            // After the timed wait expires the reversal is skipped; otherwise the finally block always calls Release.
+            if (!await LockRollBack.WaitAsync(LockRollBackTimeout)) return;
 
             try
             {
