@@ -43,14 +43,17 @@ namespace CydaTro.WebServiceSoap
 
 
         /// <summary>
-        /// Runs one sync at a time across the process through LockSync. The wait result is not
-        /// checked, so after a minute the work runs and Release is still called in finally.
+        /// Runs one sync at a time across the process through LockSync. If the lock is not taken
+        /// within a minute, this sync is skipped and nothing is released.
         /// </summary>
         public static async Task SincronizeAssync(Gps gps = null)
         {
             // This call does not keep the optional position from being stored, since storing
             // happens inside SincronizeGps.
-            await LockSync.WaitAsync(LockSyncTimeout);
+            if (!await LockSync.WaitAsync(LockSyncTimeout))
+            {
+                return;
+            }
             try
             {
                 // When no user is logged in, nothing is saved or sent, including the position
