@@ -24,11 +24,13 @@ namespace CydaTro.WebserviceRest
 
         public static async Task AtualizeIDSessaoAwsSNSAsync(string ID, string Token)
         {
+            bool lockObtido = false;
             try
             {
 
-                // Serializes registrations. As elsewhere, the wait result is not checked.
-                await LockID.WaitAsync(LockIDTimeout);
+                // Serializes registrations; after a timeout the registration is skipped.
+                lockObtido = await LockID.WaitAsync(LockIDTimeout);
+                if (!lockObtido) return;
 
                 // Sends the current time when the user's last-connection date is not valid.
                 DateTime DataUltimaConexao = UtilData.DataEhValida(UtilAmbiente.UserLogado.DataUltimaConexao) ? UtilAmbiente.UserLogado.DataUltimaConexao : UtilData.Now();
@@ -60,7 +62,8 @@ namespace CydaTro.WebserviceRest
             }
             finally
             {
-                LockID.Release();                
+                if (lockObtido)
+                    LockID.Release();
             }
         }
 

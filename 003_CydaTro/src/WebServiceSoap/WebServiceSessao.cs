@@ -33,12 +33,13 @@ namespace CydaTro.WebServiceSoap
 
         private static async Task AtualizeIDSessaoAwsSNSAssync(string ID, string Token)
         {
+            bool lockObtido = false;
             try
             {
-                // The return value is ignored. After the one-minute timeout the call goes ahead
-                // without the lock, and finally still releases it, which can push the count above
-                // one.
-                await LockID.WaitAsync(LockIDTimeout);
+                // After the one-minute timeout without the lock the call is skipped, and finally
+                // releases the lock only when it was obtained.
+                lockObtido = await LockID.WaitAsync(LockIDTimeout);
+                if (!lockObtido) return;
 
                 await TaskAtualizeIDSessaoAwsSNSAssync(ID, Token);
             }
@@ -48,7 +49,8 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockID.Release();
+                if (lockObtido)
+                    LockID.Release();
             }
         }
 
