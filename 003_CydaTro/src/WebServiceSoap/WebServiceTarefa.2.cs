@@ -52,7 +52,7 @@ namespace CydaTro.WebServiceSoap
                         if (!NT.Cancelled && NT.Error == null)
                         {
 
-                            Velnevia_WebService.TarefaApp[] dataSoap = NT.Result;
+                            Velnevia_WebService.TarefaApp[] dataSoap = NT.Result != null ? NT.Result : new TarefaApp[0];
 
                             // The transaction name is the endpoint URI plus the event-args type
                             // name, with the namespace prefix and the "CompletedEventArgs" suffix
@@ -190,8 +190,7 @@ namespace CydaTro.WebServiceSoap
                         {
 
                             // A null result is treated as an empty array, so an empty day still
-                            // counts as success and returns true; the monthly and list variants
-                            // iterate NT.Result directly.
+                            // counts as success and returns true, as in the monthly and list variants.
                             Velnevia_WebService.TarefaApp[] dataSoap = NT.Result != null ? NT.Result : new TarefaApp[0];
 
                             FenraVex.Utilidades.UtilNewRelic.GravaTransacao(WebService.Endpoint.Address.Uri.AbsoluteUri + "/" + NT.ToString().Replace("CydaTro.Velnevia_WebService.", "").Replace("CompletedEventArgs", ""), startTime, 0, 0, true);
@@ -510,7 +509,7 @@ namespace CydaTro.WebServiceSoap
 
                             retornoWs = new List<Tarefa>();
 
-                            Velnevia_WebService.TarefaApp[] dataSoap = NT.Result;
+                            Velnevia_WebService.TarefaApp[] dataSoap = NT.Result != null ? NT.Result : new TarefaApp[0];
 
                             FenraVex.Utilidades.UtilNewRelic.GravaTransacao(WebService.Endpoint.Address.Uri.AbsoluteUri + "/" + NT.ToString().Replace("CydaTro.Velnevia_WebService.", "").Replace("CompletedEventArgs", ""), startTime, 0, 0, true);
 
