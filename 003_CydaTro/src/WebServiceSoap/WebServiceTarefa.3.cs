@@ -226,11 +226,13 @@ namespace CydaTro.WebServiceSoap
         public static async Task<bool> CarregueMotivosPausa(TimeSpan? Timeout = null)
         {
             Exception Ex = null;
+            bool lockAdquirido = false;
             try
             {
-                // The return value of WaitAsync is ignored. If TIME_OUT_LOCK runs out, the load
-                // proceeds without holding the lock, and the finally still calls Release.
-                await LockCarregueMotivosPausa.WaitAsync(TIME_OUT_LOCK);            
+                // If TIME_OUT_LOCK runs out, the load is skipped and the lock is not released.
+                lockAdquirido = await LockCarregueMotivosPausa.WaitAsync(TIME_OUT_LOCK);
+                if (!lockAdquirido)
+                    return false;
                 var retorno = await TaskCarregueMotivosPausa(Timeout);                
                 return retorno;
             }
@@ -243,7 +245,8 @@ namespace CydaTro.WebServiceSoap
             {
                 // Runs on every path, including return and exceptions, so the lock is given back
                 // even when loading fails.
-                LockCarregueMotivosPausa.Release();
+                if (lockAdquirido)
+                    LockCarregueMotivosPausa.Release();
             }
 
             // The exception is kept and rethrown after the finally, so it is logged first by
