@@ -54,15 +54,6 @@ namespace CydaTro.WebServiceSoap
                              {
                                  L.Add(TarefaAppToTarefa(tarefaApp));
                              }
-                             // The last task's code becomes the resume point for this batch
-                             // operation, so the order the server returns tasks in decides where
-                             // the next request starts; an empty batch leaves the stored ID
-                             // unchanged.
-                             long ultimoIdTarefa = L.Count > 0 ? L[L.Count - 1].CodigoTarefa : 0;
-                             if (ultimoIdTarefa > 0)
-                             {
-                                 ServicoDeOperacaoEmLote.Instancia.AtualizeUltimoIDOpLote(O.Codigo, ultimoIdTarefa);
-                             }
                              retornoWs = L;
                          }
                          else
@@ -88,15 +79,26 @@ namespace CydaTro.WebServiceSoap
                 UtilExcessao.TrateExcessao(ex, false);
                 semaforoWs.Release();
             }
-            // The wait has a timeout and its result is ignored, so if the completion event never
-            // fires the method returns the current retornoWs (an empty list) as if the call had
-            // succeeded.
-            await semaforoWs.WaitAsync(TIME_OUT_SEMAFOROS_WS);
+            // The wait has a timeout; if the completion event does not fire in time the call
+            // fails instead of returning an empty list.
+            if (!await semaforoWs.WaitAsync(TIME_OUT_SEMAFOROS_WS))
+            {
+                throw new TimeoutException();
+            }
             if (exWs != null)
             {
                 // Errors captured on the callback thread are rethrown here, so callers see service
                 // and conversion failures as exceptions rather than as an empty result.
                 throw exWs;
+            }
+            // The last task's code becomes the resume point for this batch
+            // operation, so the order the server returns tasks in decides where
+            // the next request starts; an empty batch leaves the stored ID
+            // unchanged.
+            long ultimoIdTarefa = retornoWs.Count > 0 ? retornoWs[retornoWs.Count - 1].CodigoTarefa : 0;
+            if (ultimoIdTarefa > 0)
+            {
+                ServicoDeOperacaoEmLote.Instancia.AtualizeUltimoIDOpLote(O.Codigo, ultimoIdTarefa);
             }
             return retornoWs;
         }
@@ -118,9 +120,8 @@ namespace CydaTro.WebServiceSoap
                     // AtualizeUltimoIDAbsTarefa below having moved it forward; otherwise the same
                     // batch would be requested forever.
                     List<TarefaApp> tarefas = await ObtenhaTarefasByLote(UtilAmbiente.Ambiente.UltimoIDTarefaFromServer);
-                    // ObtenhaTarefasByLote returns an empty list, not null, on its own failure
-                    // paths, so a timeout or missing client ends the loop as if there were no more
-                    // tasks.
+                    // ObtenhaTarefasByLote returns null when no client is available and throws on
+                    // a timeout, so neither ends the loop as if there were no more tasks.
                     if (tarefas == null)
                     {
                         return false;
@@ -264,7 +265,7 @@ namespace CydaTro.WebServiceSoap
                 var WebService = UtilWs.GetSoap();
                 if (WebService == null)
                 {
-                    return new List<TarefaApp>();
+                    return null;
                 }
                 var startTime = DateTimeOffset.Now.ToUnixTimeMilliseconds();
                 WebService.ObtenhaTarefasByLoteCompleted += (s, NT) =>
@@ -309,7 +310,10 @@ namespace CydaTro.WebServiceSoap
                 exWs = ex;
                 semaforoWs.Release();
             }
-            await semaforoWs.WaitAsync(TIME_OUT_SEMAFOROS_WS);
+            if (!await semaforoWs.WaitAsync(TIME_OUT_SEMAFOROS_WS))
+            {
+                throw new TimeoutException();
+            }
             if (exWs != null)
             {
                 throw exWs;
@@ -475,6 +479,7 @@ namespace CydaTro.WebServiceSoap
                     if (T != null && T.CodigoTarefa != 0)
                     {
                         ServicoDeTarefa.ObtenhaServico().AtualizeCodigoTarefaTag(T.CodigoTarefa, Tag.CodigoTag, T.CodigoInterno);
+                        Tag.CodigoTarefa = T.CodigoTarefa;
                     }
                     else
                     {
@@ -508,8 +513,8 @@ namespace CydaTro.WebServiceSoap
                          semaforoWs.Release();
                      }
                  };
-                // The request still sends Tag.CodigoTarefa; this only carries the server code if
-                // the object passed in reflects the fix-up above.
+                // The request sends Tag.CodigoTarefa, which carries the server code after the
+                // fix-up above.
                 WebService.AddTagTarefaAsync(UtilAmbiente.idApp, Tag.CodigoUser, Tag.CodigoTarefa, Tag.CodigoTag, UtilData.DateToDateApi(Tag.Data));
             }
             catch (Exception ex)
