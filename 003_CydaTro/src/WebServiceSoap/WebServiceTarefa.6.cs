@@ -109,12 +109,12 @@ namespace CydaTro.WebServiceSoap
         public static async Task AtualizeLegendaAnexoAssync(long CodigoAnexo, String NovaLegenda, bool StopSeErro)
         {
             Exception _ex = null;
+            bool lockTaken = false;
             try
             {
-                // The timed wait's result is ignored, so after the timeout the call proceeds
-                // without holding the lock, yet the finally still calls Release. That extra
-                // release raises the semaphore count and lets later callers run at the same time.
-                await LockEditLegenda.WaitAsync(LockEditLegendaTimeout);
+                // After the timeout the call still proceeds without holding the lock; the
+                // finally releases only when the lock was actually taken.
+                lockTaken = await LockEditLegenda.WaitAsync(LockEditLegendaTimeout);
                 _ = await TaskAtualizeLegendaAnexoAssync(CodigoAnexo, NovaLegenda);
             }
             catch (Exception ex)
@@ -130,7 +130,10 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockEditLegenda.Release();
+                if (lockTaken)
+                {
+                    LockEditLegenda.Release();
+                }
             }
             if (_ex != null)
             {
@@ -204,9 +207,10 @@ namespace CydaTro.WebServiceSoap
         private static async Task AtualizeKmTarefaAssync(long CodigoTarefa, double Km, bool StopSeErro)
         {
             Exception _ex = null;
+            bool lockTaken = false;
             try
             {
-                await LockKm.WaitAsync(LockKmTimeout);
+                lockTaken = await LockKm.WaitAsync(LockKmTimeout);
                 await TaskAtualizeKmTarefaAssync(CodigoTarefa, Km);
             }
             catch (Exception ex)
@@ -219,7 +223,10 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockKm.Release();
+                if (lockTaken)
+                {
+                    LockKm.Release();
+                }
             }
             if (_ex != null)
             {
@@ -287,9 +294,10 @@ namespace CydaTro.WebServiceSoap
         public static async Task AtualizeDeslocamentoAssync(Tarefa T, bool StopSeErro)
         {
             Exception _ex = null;
+            bool lockTaken = false;
             try
             {
-                await LockDeslocamento.WaitAsync(LockDeslocamentoTimeout);
+                lockTaken = await LockDeslocamento.WaitAsync(LockDeslocamentoTimeout);
                 await TaskAtualizeDeslocamentoAssync(T);
             }
             catch (Exception ex)
@@ -302,7 +310,10 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockDeslocamento.Release();
+                if (lockTaken)
+                {
+                    LockDeslocamento.Release();
+                }
             }
             if (_ex != null)
             {
@@ -383,9 +394,10 @@ namespace CydaTro.WebServiceSoap
         public static async Task AtualizeDeslocamentoCanceladoAssync(Tarefa T, bool StopSeErro)
         {
             Exception _ex = null;
+            bool lockTaken = false;
             try
             {
-                await LockCancelDeslocamento.WaitAsync(LockCancelDeslocamentoTimeout);
+                lockTaken = await LockCancelDeslocamento.WaitAsync(LockCancelDeslocamentoTimeout);
                 await TaskAtualizeDeslocamentoCanceladoAssync(T);
             }
             catch (Exception ex)
@@ -398,7 +410,10 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockCancelDeslocamento.Release();
+                if (lockTaken)
+                {
+                    LockCancelDeslocamento.Release();
+                }
             }
             if (_ex != null)
             {
@@ -576,9 +591,10 @@ namespace CydaTro.WebServiceSoap
         }
         private static async Task AtualizetarefasVisualizadasAssync(DateTime Data)
         {
+            bool lockTaken = false;
             try
             {
-                await LockTaskVisualizada.WaitAsync(LockTaskVisualizadaTimeout);
+                lockTaken = await LockTaskVisualizada.WaitAsync(LockTaskVisualizadaTimeout);
                 List<Tarefa> Tasks = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefasNaoVisualizadas(Data);
                 // Tasks are sent one after another; an exception from one task ends the loop, and
                 // the rest are left for a later run.
@@ -593,7 +609,10 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockTaskVisualizada.Release();
+                if (lockTaken)
+                {
+                    LockTaskVisualizada.Release();
+                }
             }
         }
         private static async Task<bool> TaskAtualizetarefasVisualizadasAssync(Tarefa Task)
