@@ -724,14 +724,16 @@ namespace CydaTro.WebServiceSoap
 
         private async static Task<bool> PauseContinueTaskAsync(PauseTarefa pausa)
         {
+            var lockObtido = false;
 
             try
             {
                 // LockPausa lets only one pause be sent at a time, which keeps a pause and its
-                // resume in order. The result of WaitAsync is ignored, so after LockPausaTimeout
-                // the code continues without holding the lock. The finally block still calls
-                // Release, which can raise the count above one.
-                await LockPausa.WaitAsync(LockPausaTimeout);
+                // resume in order. If the lock is not obtained within LockPausaTimeout, the pause
+                // is not sent and stays unsynced, and the lock is not released.
+                lockObtido = await LockPausa.WaitAsync(LockPausaTimeout);
+                if (!lockObtido)
+                    return false;
 
                 var pausaEnvio = ServicoDeTarefa.ObtenhaServico().GetPausa(pausa.CodigoApp);
                 // This return still passes through the finally block, so the lock is released.
@@ -766,7 +768,8 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockPausa.Release();
+                if (lockObtido)
+                    LockPausa.Release();
             }
             return false;
         }
