@@ -116,11 +116,13 @@ namespace CydaTro.WebserviceRest
                                                                  double Latitude,
                                                                  double Longitude)
         {
+            bool lockObtido = false;
             try
             {
-                // The bool result of WaitAsync is ignored. After a timeout the update still runs,
-                // and the finally block still releases a slot it never took.
-                await LockEditUser.WaitAsync(LockEditUserTimeout);
+                // After a timeout the update is not sent, and the finally block releases only a
+                // slot it took.
+                lockObtido = await LockEditUser.WaitAsync(LockEditUserTimeout);
+                if (!lockObtido) throw new TimeoutException();
                 var P = new ParamWsPontoBase()
                 {
                     Latitude = Latitude.ToString(),
@@ -136,7 +138,8 @@ namespace CydaTro.WebserviceRest
             }
             finally
             {
-                LockEditUser.Release();
+                if (lockObtido)
+                    LockEditUser.Release();
             }
         }
 

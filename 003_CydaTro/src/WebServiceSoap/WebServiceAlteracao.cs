@@ -127,11 +127,12 @@ namespace CydaTro.WebServiceSoap
 
 		private static async Task ProcesseAlteracaoAssync(long CodigoAlteracao)
         {
+            bool lockObtido = false;
             try
             {
-                // Waits at most one minute and does not check the result, so after the timeout the
-                // body runs without holding the lock.
-                await LockAlteracao.WaitAsync(LockAlteracaoTimeout);
+                // Waits at most one minute; after the timeout the body does not run.
+                lockObtido = await LockAlteracao.WaitAsync(LockAlteracaoTimeout);
+                if (!lockObtido) throw new TimeoutException();
 
                 Usuario Usr = UtilAmbiente.UserLogado;
                 if (Usr == null) { return; }
@@ -158,8 +159,9 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                // Also runs on the early returns, releasing the lock taken above.
-                LockAlteracao.Release();
+                // Also runs on the early returns, releasing the lock if it was taken above.
+                if (lockObtido)
+                    LockAlteracao.Release();
             }
         }
 

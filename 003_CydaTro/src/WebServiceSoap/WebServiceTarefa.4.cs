@@ -437,12 +437,13 @@ namespace CydaTro.WebServiceSoap
         private static async Task AddTagTarefaAssync(AssociacaoTagTarefa Tag, bool StopSeErro = false)
         {
             Exception _ex = null;
+            bool lockObtido = false;
             try
             {
-                // LockSyncTag serialises tag additions so that one request runs at a time; the
-                // timeout result is ignored, so after a timeout the request proceeds without the
-                // lock and still calls Release in finally.
-                await LockSyncTag.WaitAsync(LockSyncTagTimeout);
+                // LockSyncTag serialises tag additions so that one request runs at a time; after
+                // a timeout the request fails and the lock is not released.
+                lockObtido = await LockSyncTag.WaitAsync(LockSyncTagTimeout);
+                if (!lockObtido) throw new TimeoutException();
                 await TaskAddTagTarefaAssync(Tag);
             }
             catch (Exception ex)
@@ -454,7 +455,8 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockSyncTag.Release();
+                if (lockObtido)
+                    LockSyncTag.Release();
             }
             if (_ex != null) throw _ex;
         }
@@ -542,11 +544,13 @@ namespace CydaTro.WebServiceSoap
         private static async Task DeleteTagAssync(AssociacaoTagTarefa Tag, bool StopSeErro = false)
         {
             Exception _ex = null;
+            bool lockObtido = false;
             try
             {
                 // LockDelTag is separate from LockSyncTag, so an addition and a deletion for the
                 // same tag can run at the same time.
-                await LockDelTag.WaitAsync(LockDelTagTimeout);
+                lockObtido = await LockDelTag.WaitAsync(LockDelTagTimeout);
+                if (!lockObtido) throw new TimeoutException();
                 await DeleteTagAssyncTask(Tag);
             }
             catch (Exception ex)
@@ -556,7 +560,8 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockDelTag.Release();
+                if (lockObtido)
+                    LockDelTag.Release();
             }
             if (_ex != null) throw _ex;
         }
@@ -630,9 +635,11 @@ namespace CydaTro.WebServiceSoap
         public static async Task SalveCheckInAssync(Tarefa T, Gps PosicaoDoCheckin = null, bool StopSeErro = false)
         {
             Exception _ex = null;
+            bool lockObtido = false;
             try
             {
-                await LockCheckin.WaitAsync(LockCheckinTimeout);
+                lockObtido = await LockCheckin.WaitAsync(LockCheckinTimeout);
+                if (!lockObtido) throw new TimeoutException();
                 // The task is flagged as check-in syncing before the call and unflagged in
                 // finally, so the flag clears whether the call succeeds or fails.
                 ServicoDeTarefa.ObtenhaServico().AtualizeSyncTarefa(T.CodigoInterno, SyncTarefa.CheckIn);
@@ -645,8 +652,11 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockCheckin.Release();
-                ServicoDeTarefa.ObtenhaServico().AtualizeSyncTarefa(T.CodigoInterno, SyncTarefa.CheckIn, false);
+                if (lockObtido)
+                {
+                    LockCheckin.Release();
+                    ServicoDeTarefa.ObtenhaServico().AtualizeSyncTarefa(T.CodigoInterno, SyncTarefa.CheckIn, false);
+                }
             }
             if (_ex != null) throw _ex;
         }
@@ -758,9 +768,11 @@ namespace CydaTro.WebServiceSoap
         public static async Task SalveCheckoutAssync(Tarefa T, Gps PosicaoDoCheckout = null, bool StopSeErro = false)
         {
             Exception _ex = null;
+            bool lockObtido = false;
             try
             {
-                await LockCheckOut.WaitAsync(LockCheckOutTimeout);
+                lockObtido = await LockCheckOut.WaitAsync(LockCheckOutTimeout);
+                if (!lockObtido) throw new TimeoutException();
                 ServicoDeTarefa.ObtenhaServico().AtualizeSyncTarefa(T.CodigoInterno, SyncTarefa.CheckOut);
                 await TaskSalveCheckoutAssync(T, PosicaoDoCheckout);
             }
@@ -771,8 +783,11 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockCheckOut.Release();
-                ServicoDeTarefa.ObtenhaServico().AtualizeSyncTarefa(T.CodigoInterno, SyncTarefa.CheckOut, false);
+                if (lockObtido)
+                {
+                    LockCheckOut.Release();
+                    ServicoDeTarefa.ObtenhaServico().AtualizeSyncTarefa(T.CodigoInterno, SyncTarefa.CheckOut, false);
+                }
             }
             if (_ex != null) throw _ex;
         }

@@ -138,13 +138,14 @@ namespace CydaTro.WebServiceSoap
 
         public static async Task EnvieRelatorioTarefaPorEmailAsync(RegistroEmailTarefa registro)
         {
+            bool lockObtido = false;
             try
             {
                 // LockEmail serialises report sending. The Sync check that follows runs inside the
-                // lock, so two concurrent triggers for the same record cannot both pass it. The
-                // timeout result is ignored, and the finally releases the lock even if this call
-                // never acquired it.
-                await LockEmail.WaitAsync(LockEmailTimeout);
+                // lock, so two concurrent triggers for the same record cannot both pass it. After
+                // a timeout the report is not sent, and the finally releases only a lock it took.
+                lockObtido = await LockEmail.WaitAsync(LockEmailTimeout);
+                if (!lockObtido) throw new TimeoutException();
                 // A record already marked as synced means the report was sent earlier, so the
                 // method stops here.
                 if (ServicoDeTarefa.ObtenhaServico().GetRegistroEnvioEmail(registro.Codigo).Sync)
@@ -160,7 +161,8 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockEmail.Release();
+                if (lockObtido)
+                    LockEmail.Release();
             }
         }
 
@@ -827,11 +829,13 @@ namespace CydaTro.WebServiceSoap
         public async static Task ExcluaAnexoAssync(Int64 CodigoAnexoAbs, bool StopSeErro)
         {
             Exception _ex = null;
+            bool lockObtido = false;
             try
             {
-                // LockDelAnexo makes deletes run one at a time. The timeout result is ignored, and
-                // the finally releases the lock whether or not it was acquired.
-                await LockDelAnexo.WaitAsync(LockDelAnexoTimeout);
+                // LockDelAnexo makes deletes run one at a time. After a timeout the delete fails,
+                // and the finally releases the lock only if it was acquired.
+                lockObtido = await LockDelAnexo.WaitAsync(LockDelAnexoTimeout);
+                if (!lockObtido) throw new TimeoutException();
                 await TaskExcluaAnexoAssync(CodigoAnexoAbs);
             }
             catch (Exception ex)
@@ -844,7 +848,8 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockDelAnexo.Release();
+                if (lockObtido)
+                    LockDelAnexo.Release();
             }
 
             if (_ex != null)

@@ -85,13 +85,14 @@ namespace CydaTro.WebServiceSoap
         static async Task EditeTarefaAssync(Tarefa T, bool StopSeErro)
         {
             Exception ex = null;
+            bool lockObtido = false;
 
             try
             {
-                // A WaitAsync with a timeout returns false when it expires, and the result is not
-                // checked. The work then runs without the lock, and the finally still calls
-                // Release.
-                await LockSyncEdicao.WaitAsync(LockSyncEdicaoTimeout);
+                // A WaitAsync with a timeout returns false when it expires. The edit is then not
+                // sent, and the finally does not call Release.
+                lockObtido = await LockSyncEdicao.WaitAsync(LockSyncEdicaoTimeout);
+                if (!lockObtido) throw new TimeoutException();
 
                 await TaskEditeTarefaAssync(T);
             }
@@ -105,7 +106,7 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockSyncEdicao.Release();
+                if (lockObtido) LockSyncEdicao.Release();
             }
 
             if (ex != null) throw ex;
@@ -184,10 +185,12 @@ namespace CydaTro.WebServiceSoap
         static async Task AtualizeDataSaidaAssync(Tarefa T, Gps Posicao = null, bool StopSeErro = false)
         {
             Exception ex = null;
+            bool lockObtido = false;
 
             try
             {
-                await LockSaida.WaitAsync(LockSaidaTimeout);
+                lockObtido = await LockSaida.WaitAsync(LockSaidaTimeout);
+                if (!lockObtido) throw new TimeoutException();
 
                 // The task is flagged as syncing its departure while the call runs. The finally
                 // clears the flag even when the call fails.
@@ -205,8 +208,11 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                Servicos.ServicoDeTarefa.ObtenhaServico().AtualizeSyncTarefa(T.CodigoInterno, Enumeradores.SyncTarefa.Saida, false);
-                LockSaida.Release();
+                if (lockObtido)
+                {
+                    Servicos.ServicoDeTarefa.ObtenhaServico().AtualizeSyncTarefa(T.CodigoInterno, Enumeradores.SyncTarefa.Saida, false);
+                    LockSaida.Release();
+                }
             }
 
             if (ex != null) throw ex;
@@ -306,10 +312,12 @@ namespace CydaTro.WebServiceSoap
         static async Task AtualizeDataChegadaAssync(Tarefa T, Gps Posicao = null, bool StopSeErro = false)
         {
             Exception ex = null;
+            bool lockObtido = false;
 
             try
             {
-                await LockChegada.WaitAsync(LockChegadaTimeout);
+                lockObtido = await LockChegada.WaitAsync(LockChegadaTimeout);
+                if (!lockObtido) throw new TimeoutException();
 
                 // The arrival flag is cleared in the finally after the lock is released. This is
                 // the opposite order from the departure method.
@@ -327,8 +335,11 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockChegada.Release();
-                Servicos.ServicoDeTarefa.ObtenhaServico().AtualizeSyncTarefa(T.CodigoInterno, Enumeradores.SyncTarefa.Chegada, false);
+                if (lockObtido)
+                {
+                    LockChegada.Release();
+                    Servicos.ServicoDeTarefa.ObtenhaServico().AtualizeSyncTarefa(T.CodigoInterno, Enumeradores.SyncTarefa.Chegada, false);
+                }
             }
 
             if (ex != null) throw ex;
@@ -712,9 +723,9 @@ namespace CydaTro.WebServiceSoap
                     }
                 };
 
-                // Dates are sent as year/month/day strings. The "/" in the format is the culture's
-                // date separator, so it is not always a slash.
-                WebService.ObtenhaTarefasDoPassadoAsync(UtilAmbiente.idApp, UtilAmbiente.UserLogado.Codigo, dataInicio.ToString("yyyy/MM/dd"), dataFim.ToString("yyyy/MM/dd"));
+                // Dates are sent as year/month/day strings. The "/" in the format is quoted, so it
+                // is always a slash.
+                WebService.ObtenhaTarefasDoPassadoAsync(UtilAmbiente.idApp, UtilAmbiente.UserLogado.Codigo, dataInicio.ToString("yyyy'/'MM'/'dd"), dataFim.ToString("yyyy'/'MM'/'dd"));
 
             }
             catch (Exception exception)

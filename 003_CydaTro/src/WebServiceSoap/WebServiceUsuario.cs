@@ -435,11 +435,13 @@ namespace CydaTro.WebServiceSoap
 
         public static async Task AtualizePontoBaseUsuarioAssync(long CodigoUsuario, double Latitude, double Longitude)
         {
+            bool lockObtido = false;
             try
             {
-                // The result of the timed wait is ignored, so the update runs even if the lock was
-                // not obtained within a minute. Release in the finally block runs on every path.
-                await LockEditUser.WaitAsync(LockEditUserTimeout);
+                // If the lock is not obtained within a minute the update fails. Release in the
+                // finally block runs on every path that took the lock.
+                lockObtido = await LockEditUser.WaitAsync(LockEditUserTimeout);
+                if (!lockObtido) throw new TimeoutException();
                 await TaskAtualizePontoBaseUsuarioAssync(CodigoUsuario, Latitude, Longitude);
             }
             catch (Exception ex)
@@ -448,7 +450,8 @@ namespace CydaTro.WebServiceSoap
             }
             finally
             {
-                LockEditUser.Release();
+                if (lockObtido)
+                    LockEditUser.Release();
             }
         }
 
