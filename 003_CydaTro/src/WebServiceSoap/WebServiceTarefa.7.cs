@@ -671,39 +671,51 @@ namespace CydaTro.WebServiceSoap
 
         }
 
-        private static void ReagendeTarefaAssync(Tarefa T, bool StopSeErro)
+        private static Task ReagendeTarefaAssync(Tarefa T, bool StopSeErro)
         {
             // Without a SOAP client the reschedule is skipped silently and stays unsynced locally.
             var WebService = UtilWs.GetSoap();
 
             if (WebService == null)
             {
-                return;
+                return Task.CompletedTask;
             }
+
+            var Concluido = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
 
             var startTime = DateTimeOffset.Now.ToUnixTimeMilliseconds();
 
             WebService.ReagendeTarefaCompleted += ((s, NT) =>
             {
-                if (!NT.Cancelled && NT.Error == null)
+                try
                 {
-                    UtilNewRelic.GravaTransacao($"{WebService.Endpoint.Address.Uri.AbsoluteUri}/{NT.ToString().Replace("CydaTro.Velnevia_WebService.", "").Replace("CompletedEventArgs", "")}", startTime, 0, 0, true);
-
-                    // The local reschedule is marked as synced only after the server confirms it.
-                    // The refresh message then lets the screens reload.
-                    ServicoDeTarefa.ObtenhaServico().SetReagendamentoSync(T.CodigoInterno);
-
-                    Xamarin.Forms.MessagingCenter.Send<string>("refresh", "Refresh");
-                }
-                else
-                {
-                    UtilExcessao.TrateExcessao(NT.Error, false);
-                    if (StopSeErro)
+                    if (!NT.Cancelled && NT.Error == null)
                     {
-                        // This throws inside the completion event handler, not back to whoever
-                        // called ReagendeTarefa.
-                        throw new Exception(NT.Error.ToString());
+                        UtilNewRelic.GravaTransacao($"{WebService.Endpoint.Address.Uri.AbsoluteUri}/{NT.ToString().Replace("CydaTro.Velnevia_WebService.", "").Replace("CompletedEventArgs", "")}", startTime, 0, 0, true);
+
+                        // The local reschedule is marked as synced only after the server confirms it.
+                        // The refresh message then lets the screens reload.
+                        ServicoDeTarefa.ObtenhaServico().SetReagendamentoSync(T.CodigoInterno);
+
+                        Xamarin.Forms.MessagingCenter.Send<string>("refresh", "Refresh");
+                        Concluido.SetResult(true);
                     }
+                    else
+                    {
+                        UtilExcessao.TrateExcessao(NT.Error, false);
+                        // The error reaches whoever awaits the reschedule (the sync); ReagendeTarefa does not.
+                        if (StopSeErro)
+                            throw new Exception(NT.Error.ToString());
+                        Concluido.SetResult(false);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    // Whatever fails here still ends the awaited reschedule, so the sync does not wait forever.
+                    if (StopSeErro)
+                        Concluido.TrySetException(ex);
+                    else
+                        Concluido.TrySetResult(false);
                 }
             });
             WebService.ReagendeTarefaAsync(UtilAmbiente.idApp,
@@ -711,6 +723,7 @@ namespace CydaTro.WebServiceSoap
                                            T.CodigoTarefa,
                                            UtilData.DateToDateApi(T.DataDaTarefa),
                                            T.Orientacao);
+            return Concluido.Task;
         }
 
         /// <summary>

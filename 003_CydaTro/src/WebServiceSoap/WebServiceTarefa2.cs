@@ -138,7 +138,7 @@ namespace CydaTro.WebServiceSoap
 
                 List<Tarefa> tarefasReagendadas = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefasReagendadasNoSync();
                 foreach (Tarefa tarefa in tarefasReagendadas)
-                    ReagendeTarefaAssync(tarefa, stopSeErro);
+                    await ReagendeTarefaAssync(tarefa, stopSeErro);
 
                 var deslocamentos = ServicoDeTarefa.ObtenhaServico().ObtenhaDeslocamentosNaoEnviados();
                 foreach (Tarefa tarefa in deslocamentos)
