@@ -213,6 +213,20 @@ namespace QuaroTro.Tests
 
             Assert.True( await AmbienteDeTeste.Espere( () => celula.Indicador == Enumeradores.IndicadorCellView.Nenhum && !celula.ShowProgressao ), AmbienteDeTeste.Excessoes() );
         }
+
+        // Job 51: a file without an extension still gets its row in the attachments' list.
+        [Fact]
+        public async Task AnexoSemExtensaoEntraNaLista()
+        {
+            var arquivo = Path.Combine( UtilDiretorio.DiretorioRaiz, "LEIAME" );
+            File.WriteAllText( arquivo, "conteúdo do anexo" );
+            var anexo = new AnexoCliente( 0, Servico.ObtenhaCliente( 1L ).CodigoInterno, 1, DateTime.Now, "", arquivo, 101, "", false, false );
+            anexo.Codigo = Servico.SalveAnexoCliente( anexo );
+
+            var tela = await Abra<ClienteAnexosViewModel, ClienteAnexosView>( Servico.ObtenhaCliente( 1L ) );
+            var vm = (ClienteAnexosViewModel)tela.BindingContext;
+            Assert.True( await AmbienteDeTeste.Espere( () => vm.itensAnexos.Any( c => c.Titulo == "LEIAME" ) ), AmbienteDeTeste.Excessoes() );
+        }
     }
 
     // Job 49: a seeded client edited on its form keeps its group (a code) and the edit reaches the server; its CNPJ, typed
