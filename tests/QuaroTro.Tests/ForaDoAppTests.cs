@@ -75,6 +75,16 @@ namespace QuaroTro.Tests
             await Abriu( "Abrir: android.intent.action.DIAL tel:(11) 98888-0001" );
         }
 
+        // Job 19: a client without a phone of its own calls its only contact straight away.
+        [Fact]
+        public async Task LigarSemTelefoneDoClienteChamaOContato()
+        {
+            var cliente = ServicoDeCliente.ObtenhaServico().ObtenhaCliente( DoDia( 3 ).CodigoCliente );
+            cliente.Contato = null;
+            await AmbienteDeTeste.NaUi( () => QuaroTro.Util.UtilCliente.Instancia.Telefone( cliente ) );
+            await Abriu( "Abrir: android.intent.action.DIAL tel:(11) 98888-0001" );
+        }
+
         // Job 20: the client's address opens the route in the maps app.
         [Fact]
         public async Task DestinoDoClienteAbreARotaNoMapa()
