@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using CydaTro;
+using CydaTro.Objetos.Produtos;
+using CydaTro.Servicos;
 using CydaTro.WebServiceSoap;
 using QuaroTro.Telas.ViewModels;
 using QuaroTro.Telas.ViewModels.Login;
@@ -53,6 +55,21 @@ namespace QuaroTro.Tests
 
             // The login DesconecteApp freed is taken on this device.
             Assert.Equal( Enumeradores.RetornoLogin.Ok, await AmbienteDeTeste.Entre( "outro", "senha123" ) );
+        }
+
+        // Job 1: a login that differs from the device's user starts the DB again (ReinicieAmbiente): the product
+        // lines of the earlier user's tasks go with the rest of its data.
+        [Fact]
+        public async Task ReinicioDoAmbienteApagaOsValoresDasTarefas()
+        {
+            Assert.Equal( Enumeradores.RetornoLogin.Ok, await AmbienteDeTeste.Entre( "tecnico", "senha123" ) );
+            using( var db = new AppDb() )
+                db.Insert( new ProdutoAssociadoTarefa { NomeProduto = "Filtro de ar", ValorUnitario = "45.90", Quantidade = 2, CodigoTarefa = 4 } );
+
+            ServicoDeAmbiente.ObtenhaServico().ReinicieAmbiente();
+
+            using( var db = new AppDb() )
+                Assert.Equal( 0, db.ExecuteScalar<int>( "select count(*) from tbProdutoAssociadoTarefa" ) );
         }
     }
 
