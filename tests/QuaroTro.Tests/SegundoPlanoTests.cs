@@ -375,6 +375,22 @@ namespace QuaroTro.Tests
             Assert.False( UtilAmbiente.Logado );
         }
 
+        // P19: a push asking another user of the team to log off leaves this device logged in.
+        [Fact]
+        public async Task LogoffDeOutroUsuarioNaoDesconectaEsteAparelho()
+        {
+            await Partida();
+            await AbraApp();
+            Assert.True( await AmbienteDeTeste.Espere( () => UtilAmbienteAndroid.IniciouAmbiente ), AmbienteDeTeste.Excessoes() );
+            Assert.NotNull( ServicoDeUsuario.ObtenhaServico().ObtenhaUsuario( 102 ) );
+
+            var usuario = new JObject { ["Codigo"] = 102 };
+            Hospedeiro.EntreguePush( JsonConvert.SerializeObject( new NotificacaoApp( (int)Enumeradores.TipoNotificacaoRemota.Usuario, 0, (int)Enumeradores.TipoAlteracao.Alteracao, 102, 0, 10, "", usuario ) ) );
+
+            Assert.False( await AmbienteDeTeste.Espere( () => Application.Current.MainPage is LoginPage, 5 ), AmbienteDeTeste.Excessoes() );
+            Assert.True( UtilAmbiente.Logado );
+        }
+
         // P20: a push asking for the device's database uploads it to the server's storage.
         [Fact]
         public async Task PedidoDoBancoPeloServidorEnviaOBanco()
