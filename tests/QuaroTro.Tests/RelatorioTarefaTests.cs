@@ -86,6 +86,21 @@ namespace QuaroTro.Tests
             Assert.Equal( 2, banco.Obtenha<TarefaApp>( 3 ).RespostasChecklist.Count( r => r.CodigoPergunta == 14 && r.Resposta.EndsWith( ".jpg" ) ) );
         }
 
+        // Job 31: answers saved together (as the web's answers arrive) replace the stored ones, each of its own question.
+        [Fact]
+        public void RespostasSalvasJuntasSubstituemAsGuardadas()
+        {
+            var tarefa = Servico.ObtenhaTarefa( 3L );
+            var checklist = ServicoDeChecklist.ObtenhaServico();
+            var id = Guid.NewGuid().ToString();
+            Resposta[] Respostas( string nota ) => new[] { new Resposta( 1, 11, 3, tarefa.CodigoInterno, "Sim", UtilData.Now(), id, "", 0, 0, true ), new Resposta( 1, 12, 3, tarefa.CodigoInterno, nota, UtilData.Now(), id, "", 0, 0, true ) };
+
+            checklist.Responda( Respostas( "4" ).ToList() );
+            checklist.Responda( Respostas( "5" ).ToList() );
+
+            Assert.Equal( new[] { "Sim", "5" }, checklist.ObtenhaResposta( tarefa.CodigoInterno ).OrderBy( r => r.CodigoPergunta ).Select( r => r.DescricaoResposta ) );
+        }
+
         [Fact]
         public async Task QuestionarioRespondidoSobeEEntradaExcluidaSaiDoServidor()
         {
