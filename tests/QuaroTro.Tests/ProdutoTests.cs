@@ -157,6 +157,18 @@ namespace QuaroTro.Tests
             Assert.Equal( "R$ 172,62", baixado.ValorTotalFormatado );
         }
 
+        // Job 59: a quote not yet synced, edited on the phone, keeps the items of another quote not yet synced.
+        [Fact]
+        public void OrcamentoEditadoAntesDaSyncNaoApagaItensDeOutro()
+        {
+            var primeiro = NovoOrcamento();
+            var segundo = NovoOrcamento();
+
+            Servico.SalveOrcamento( primeiro, primeiro.Produtos, primeiro.Servicos, primeiro.CustosAdicionais, primeiro.Contatos, new List<ProdutoOrcamentoAlteracao>(), false );
+
+            Assert.Equal( "Filtro de ar", Assert.Single( Servico.GetOrcamento( segundo.CodigoApp ).Produtos ).NomeProduto );
+        }
+
         // Jobs 61-62: a synced quote is e-mailed through the server, then deleted on the phone and the server.
         [Fact]
         public async Task OrcamentoEnviadoPorEmailEExcluido()
