@@ -51,5 +51,20 @@ namespace QuaroTro.Tests
             Assert.Equal( (false, "Cliente não encontrado"), (recusada.RetornoWs, recusada.MensagemRetornoWs) );
             Assert.Single( banco.Liste<FaturaApp>() );
         }
+
+        // Job 38: two invoices saved while the server can't be reached both stay on the phone.
+        [Fact]
+        public async Task DuasFaturasSemServidorFicamAsDuas()
+        {
+            var tarefa = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( 3L );
+            foreach( var assunto in new[] { "Manutenção", "Retorno" } )
+            {
+                var fatura = NovaFatura( tarefa, 1 );
+                fatura.Assunto = assunto;
+                await ServicoDeFatura.Instancia.SalveFatura( fatura, new List<ProdutoAssociadoFatura>(), new List<ServicoAssociadoFatura>(), new List<CustoAdicionalAssociadoFatura>(), null, 0, new List<Pagamento>(), new List<AnexoFatura>(), false );
+            }
+
+            Assert.Equal( new[] { "Manutenção", "Retorno" }, ServicoDeFatura.Instancia.GetFaturasDaTarefa( 3, tarefa.CodigoInterno ).Select( f => f.Assunto ).OrderBy( a => a ) );
+        }
     }
 }
