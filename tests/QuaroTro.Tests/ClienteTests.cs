@@ -93,6 +93,19 @@ namespace QuaroTro.Tests
             Assert.Equal( "(11) 96666-0000", lidos.Single( c => c.Nome == "Pedro Novo" ).Telefone );
         }
 
+        // Jobs 47, 50: a contact saved on the device but not yet sent survives the client coming again from the server.
+        [Fact]
+        public async Task ContatoNaoEnviadoFicaAposRecarregarOCliente()
+        {
+            var cliente = Servico.ObtenhaCliente( 2L );
+            var contato = new ContatoCliente( 0, Guid.NewGuid(), 0, 2, "Pedro Novo", "pedro@bemestar.example", "(11) 97777-0000", "Técnico", false ) { CodigoInternoCliente = cliente.CodigoInterno };
+            Servico.SalveContatoCliente( contato );
+
+            await WebServiceCliente.CarregueCliente( 2, true );
+
+            Assert.Contains( Servico.ConsultarTodosContatosCliente( 2, cliente.CodigoInterno ), c => c.Nome == "Pedro Novo" );
+        }
+
         // Job 51: a note is saved, edited and deleted on the device; each step reaches the server by sync.
         [Fact]
         public async Task AnotacaoCriadaEditadaEExcluidaPelaSync()
