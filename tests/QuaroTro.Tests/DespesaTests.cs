@@ -43,6 +43,17 @@ namespace QuaroTro.Tests
             Assert.Empty( await Servico.ObtenhaDespesasAgrupadas( hoje ) );
             Assert.True( await AmbienteDeTeste.Espere( () => banco.Obtenha<DespesaApp>( codigo ) == null ), AmbienteDeTeste.Excessoes() );
         }
+
+        // Job 75: a pending expense whose type the phone doesn't have is still listed in the sync details.
+        [Fact]
+        public async Task DespesaPendenteDeTipoAusenteApareceNosDetalhesDaSincronizacao()
+        {
+            var despesa = new Despesa( 0, 999, DateTime.Today.AddHours( 12 ), "Pedágio", 12.5, false );
+            Assert.True( await Servico.SalveDespesaAsync( despesa ) );
+
+            var item = Assert.Single( Servico.GetItensDespesaNotSync() );
+            Assert.Equal( despesa.Codigointerno, item.CodigoObjeto );
+        }
     }
 
     // Job 67 on its screen: a tap on an expense type lists that type's expenses, each with "Editar" / "Excluir";
