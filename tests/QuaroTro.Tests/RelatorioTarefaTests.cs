@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using CydaTro;
 using CydaTro.Objetos;
+using CydaTro.Objetos.Equipamentos;
 using CydaTro.Servicos;
 using CydaTro.Velnevia_WebService;
 using CydaTro.WebServiceSoap;
@@ -121,6 +122,22 @@ namespace QuaroTro.Tests
             Assert.Equal( 11, banco.Obtenha<TarefaApp>( 3 ).RespostasChecklist.Single().CodigoPergunta );
         }
     
+        // Job 31 from an equipment: a questionnaire answered for the task alone isn't taken as answered for an
+        // equipment made on the phone that has no server code yet.
+        [Fact]
+        public async Task QuestionarioSemEquipamentoNaoContaParaEquipamentoNovo()
+        {
+            var tarefa = Servico.ObtenhaTarefa( 3L );
+            var checklist = ServicoDeChecklist.ObtenhaServico();
+            checklist.Responda( new Resposta( 1, 11, 3, tarefa.CodigoInterno, "Sim", UtilData.Now(), Guid.NewGuid().ToString(), "", 0, 0, false ) );
+            var novo = ServicoDeEquipamento.Instancia.SalveEquipamentoFromAppSegundoPlano( new Equipamento { Nome = "Freezer horizontal", Identificador = "EQ00077", Ativo = true,
+                CodigoCategoria = 1, Vinculo = Enumeradores.VinculoEquipamento.Cliente, CodigoEntidadeVinculado = 1, CodigoCriador = 101, DataDeValidade = DateTime.MinValue, Sync = false } );
+
+            var resumos = await checklist.ObtenhaResumoChecklist( tarefa, ServicoDeEquipamento.Instancia.GetEquipamentoFull( novo.CodigoApp ) );
+
+            Assert.DoesNotContain( resumos, r => r.Respostas.Any() );
+        }
+
         // Task 3 is of type 1: its questionnaire (two mandatory questions) and the signature. All the
         // questionnaire's open questions count as one pending item.
         [Fact]
