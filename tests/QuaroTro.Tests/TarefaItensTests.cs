@@ -66,6 +66,39 @@ namespace QuaroTro.Tests
         }
     }
 
+    // Job 25: on today's task not started yet, "Você já está no local?" answered yes and its manual check-in then left
+    // ("Sair"): the add ends there, with no file picker opened and nothing attached.
+    public class TarefaAnexosNaTelaTests : TesteNaTela
+    {
+        [Fact]
+        public async Task CheckinRecusadoNaoAnexaArquivo()
+        {
+            var checkin = new TaskCompletionSource<bool>( TaskCreationOptions.RunContinuationsAsynchronously );
+            MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>( this, "Xamarin.SendAlert" );
+            MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>( this, "Xamarin.SendAlert", ( p, a ) =>
+            {
+                var sair = a.Message.Contains( "check-in desta tarefa" );
+                a.SetResult( !sair );
+                if( sair ) checkin.TrySetResult( true );
+            } );
+            var vm = (QuaroTro.Telas.ViewModels.Agenda.TarefaAnexosViewModel)(await Abra<QuaroTro.Telas.ViewModels.Agenda.TarefaAnexosViewModel, QuaroTro.Telas.Views.Agenda.TarefaAnexosView>( ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( 3L ) )).BindingContext;
+
+            await AmbienteDeTeste.NaUi( () => vm.NovoAnexo.Execute( null ) );
+
+            Assert.True( await AmbienteDeTeste.Espere( () => checkin.Task.IsCompleted ), AmbienteDeTeste.Excessoes() );
+            try
+            {
+                // The add is over (the button back) without waiting on a file the phone would pick.
+                Assert.True( await AmbienteDeTeste.Espere( () => vm.EnableAddAnexo ), AmbienteDeTeste.Excessoes() );
+                Assert.Empty( ServicoDeTarefa.ObtenhaServico().ObtenhaAnexosNaoEnviados() );
+            }
+            finally
+            {
+                Android.Hospedeiro.EntregueArquivo( null );
+            }
+        }
+    }
+
     // Job 23's pickers: a product's box between "-" and "+" shows the quantity "Adicionar" puts in the task's cart, and
     // a chosen extra cost shows its mark in its row (the cell as the list builds it from its template).
     public class TarefaValoresTelaTests : TesteNaTela
