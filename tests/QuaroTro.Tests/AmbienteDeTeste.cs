@@ -81,7 +81,7 @@ namespace QuaroTro.Tests
             typeof( Android.Hospedeiro ).GetProperty( "Posicao", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).SetValue( null, null );
             // and no SignalR connection (an earlier start's may still be open, or reconnecting to its stopped server).
             CydaTro.SignalR.SignalRCliente.Desconecte();
-            // nor a camera or gallery pick left open by an earlier test's dead process (P16), which blocks every new pick
+            // nor a camera or gallery pick left open by an earlier test's dead process, which blocks every new pick
             // and would take the next photo the phone hands over.
             Pacotes.Telefone.EntregueFoto( null );
             typeof( UtilPick ).GetField( "isPickingImagem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).SetValue( null, false );

@@ -17,13 +17,13 @@ using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // Jobs 46-53 (clients) through ServicoDeCliente and the SOAP WebServiceCliente against stubs/Servidor,
+    // Clients through ServicoDeCliente and the SOAP WebServiceCliente against stubs/Servidor,
     // as the client screens call them (their view models are not in the build yet).
     public class ClienteTests : TesteComLogin
     {
         private static ServicoDeCliente Servico => ServicoDeCliente.ObtenhaServico();
 
-        // Job 46: the list is downloaded again (ClienteViewModel.ForcaNovaSync) and searched by name and by CNPJ.
+        // The list is downloaded again (ClienteViewModel.ForcaNovaSync) and searched by name and by CNPJ.
         [Fact]
         public async Task ListaBaixadaDeNovoEPesquisadaPeloNome()
         {
@@ -37,7 +37,7 @@ namespace QuaroTro.Tests
             Assert.Equal( "Clínica Bem Estar", Assert.Single( Servico.ObtenhaClientesApresentacao( "98.765.432/0001-98" ) ).Nome );
         }
 
-        // Job 47: the detail's ForcaNovaSync brings the client with its contacts from the server.
+        // The detail's ForcaNovaSync brings the client with its contacts from the server.
         [Fact]
         public async Task DetalheRecarregadoDoServidorComContatos()
         {
@@ -51,7 +51,7 @@ namespace QuaroTro.Tests
             Assert.Equal( "João Padeiro", Assert.Single( Servico.ConsultarTodosContatosCliente( 1, cliente.CodigoInterno ) ).Nome );
         }
 
-        // Jobs 48-49: a new client gets its server code, an edit saved on the device goes up with the sync,
+        // A new client gets its server code, an edit saved on the device goes up with the sync,
         // and a later download brings the edited client back.
         [Fact]
         public async Task NovoClienteSalvoNoServidorEEdicaoSobePelaSync()
@@ -72,7 +72,7 @@ namespace QuaroTro.Tests
             Assert.Equal( "Rua B, 2", lido.Endereco );
         }
 
-        // Job 50: a new contact gets its server code; an edited one goes up with the sync.
+        // A new contact gets its server code; an edited one goes up with the sync.
         [Fact]
         public async Task ContatoNovoEEditadoChegamAoServidor()
         {
@@ -93,7 +93,7 @@ namespace QuaroTro.Tests
             Assert.Equal( "(11) 96666-0000", lidos.Single( c => c.Nome == "Pedro Novo" ).Telefone );
         }
 
-        // Jobs 47, 50: a contact saved on the device but not yet sent survives the client coming again from the server.
+        // A contact saved on the device but not yet sent survives the client coming again from the server.
         [Fact]
         public async Task ContatoNaoEnviadoFicaAposRecarregarOCliente()
         {
@@ -106,7 +106,7 @@ namespace QuaroTro.Tests
             Assert.Contains( Servico.ConsultarTodosContatosCliente( 2, cliente.CodigoInterno ), c => c.Nome == "Pedro Novo" );
         }
 
-        // Job 51: a note is saved, edited and deleted on the device; each step reaches the server by sync.
+        // A note is saved, edited and deleted on the device; each step reaches the server by sync.
         [Fact]
         public async Task AnotacaoCriadaEditadaEExcluidaPelaSync()
         {
@@ -133,7 +133,7 @@ namespace QuaroTro.Tests
             Assert.Empty( Servico.ObtenhaAnotacoes( 1, Enumeradores.FiltroTipoAnotacao.Todas, 0 ) );
         }
 
-        // Job 53: the client's task history is downloaded and listed, finished ones apart.
+        // The client's task history is downloaded and listed, finished ones apart.
         [Fact]
         public async Task HistoricoDeTarefasDoClienteBaixado()
         {
@@ -146,7 +146,7 @@ namespace QuaroTro.Tests
             Assert.Equal( 2, Assert.Single( finalizadas ).CodigoTarefa );
         }
 
-        // Job 52: a file attached to a client is uploaded to the storage (through the upload the Android
+        // A file attached to a client is uploaded to the storage (through the upload the Android
         // start wires, UtilAmbienteAndroid) and registered; the client's download brings it back, listed
         // with its extension.
         [Fact]
@@ -171,7 +171,7 @@ namespace QuaroTro.Tests
         }
     }
 
-    // Jobs 47, 51, 52 on the client screens: the detail's "Sincronizar" brings the client from the server, the notes'
+    // On the client screens: the detail's "Sincronizar" brings the client from the server, the notes'
     // search shows its "Minhas / De outros" filter, a download started on the attachments' list stops its spinner.
     public class ClienteTelaTests : TesteNaTela
     {
@@ -227,7 +227,7 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => celula.Indicador == Enumeradores.IndicadorCellView.Nenhum && !celula.ShowProgressao ), AmbienteDeTeste.Excessoes() );
         }
 
-        // Job 51: a file without an extension still gets its row in the attachments' list.
+        // A file without an extension still gets its row in the attachments' list.
         [Fact]
         public async Task AnexoSemExtensaoEntraNaLista()
         {
@@ -242,7 +242,7 @@ namespace QuaroTro.Tests
         }
     }
 
-    // Job 49: a seeded client edited on its form keeps its group (a code) and the edit reaches the server; its CNPJ, typed
+    // A seeded client edited on its form keeps its group (a code) and the edit reaches the server; its CNPJ, typed
     // with the form's mask, is stored as digits and found by them.
     public class ClienteEdicaoNaTelaTests : TesteNaTela
     {

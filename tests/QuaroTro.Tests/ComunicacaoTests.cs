@@ -15,11 +15,11 @@ using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // Jobs 68-69 (chat, notifications) through the services the chat and notification screens call, and
+    // Chat and notifications through the services the chat and notification screens call, and
     // the chat over the server's SignalR hub.
     public class ComunicacaoTests : TesteComLogin
     {
-        // Job 68: the user's groups came with the login; a message received counts as unread until the
+        // The user's groups came with the login; a message received counts as unread until the
         // conversation is opened; one sent with the real-time channel down is marked as failed.
         [Fact]
         public async Task ConversaRecebeMarcaVistaEFalhaSemCanal()
@@ -41,7 +41,7 @@ namespace QuaroTro.Tests
             Assert.Contains( mensagens.ObtenhaHistoricoMsg( 102, 0, 10 ), m => m.CodigoInterno == enviada.CodigoInterno && m.ErroNoEnvio );
         }
 
-        // Job 68 over the hub: the app connects; the other user's device (a hub connection with the gestor's
+        // Chat over the hub: the app connects; the other user's device (a hub connection with the gestor's
         // login) shows on line; the conversation refuses an empty message, sends a typed one, which reaches
         // the other device and is kept by the server, and gets its receipt back; the answer shows in it, read.
         [Fact]
@@ -98,7 +98,7 @@ namespace QuaroTro.Tests
             }
         }
 
-        // Job 68 after a restart of the server: the app's hub connection takes up again the connection token it had, so
+        // After a restart of the server: the app's hub connection takes up again the connection token it had, so
         // a message goes out and the server keeps it.
         [Fact]
         public async Task ConversaVoltaAposReinicioDoServidor()
@@ -124,7 +124,7 @@ namespace QuaroTro.Tests
             }
         }
 
-        // Job 69: a notification kept by the app is listed with its title, counted until seen, and
+        // A notification kept by the app is listed with its title, counted until seen, and
         // removed when the task it names goes away.
         [Fact]
         public void NotificacaoListadaVistaERemovida()
@@ -145,7 +145,7 @@ namespace QuaroTro.Tests
         }
     }
 
-    // Job 68 on its screens: the menu's "Conversas" (for a user who may see the chat) opens the contacts, and a
+    // Chat on its screens: the menu's "Conversas" (for a user who may see the chat) opens the contacts, and a
     // contact tapped opens its conversation.
     public class ConversaTelaTests : TesteNaTela
     {

@@ -113,7 +113,7 @@ namespace QuaroTro.Tests
         }
     }
 
-    // Jobs 77-80 and 83: the settings screens (Configurações), opened from its list as the menu opens it.
+    // The settings screens (Configurações), opened from its list as the menu opens it.
     public class ConfiguracoesTests : TesteNaTela
     {
         private static async Task<T> AbraDaLista<T>( string item ) where T : ContentView
@@ -122,7 +122,7 @@ namespace QuaroTro.Tests
             return await Aberta<T>();
         }
 
-        // Job 77: with the camera taken back, "Permitir todas" asks Android for it again; allowed on the phone,
+        // With the camera taken back, "Permitir todas" asks Android for it again; allowed on the phone,
         // the list shows it granted.
         [Fact]
         public async Task PermitirTodasPedeOQueFaltaEAtualizaALista()
@@ -148,7 +148,7 @@ namespace QuaroTro.Tests
             }
         }
 
-        // Job 78: "Testar GPS" takes the phone's position (here a fix the phone had before the test, its last known
+        // "Testar GPS" takes the phone's position (here a fix the phone had before the test, its last known
         // location) and tells its precision.
         [Fact]
         public async Task TesteDeGpsMostraAPrecisaoDaPosicao()
@@ -166,7 +166,7 @@ namespace QuaroTro.Tests
             } ), AmbienteDeTeste.Excessoes() );
         }
 
-        // Job 80: "Versão do App" lists the app's version and Android's, as the host reports them.
+        // "Versão do App" lists the app's version and Android's, as the host reports them.
         [Fact]
         public async Task VersaoDoAppEDoAndroid()
         {
@@ -177,7 +177,7 @@ namespace QuaroTro.Tests
             Assert.Equal( Android.OS.Build.VERSION.Release, Linha( tela, "Versão do android" ).Subtitulo );
         }
 
-        // Job 83: "Enviar dados suporte" uploads the app's SQLite file to the storage and says so.
+        // "Enviar dados suporte" uploads the app's SQLite file to the storage and says so.
         [Fact]
         public async Task DadosDeSuporteSobemParaOArmazenamento()
         {
@@ -191,7 +191,7 @@ namespace QuaroTro.Tests
             }
         }
 
-        // Job 79: "Performance" flips the photo limit of the questionnaires once confirmed; tbAmbiente keeps it.
+        // "Performance" flips the photo limit of the questionnaires once confirmed; tbAmbiente keeps it.
         [Fact]
         public async Task PerformanceGuardaOLimiteDeFotos()
         {

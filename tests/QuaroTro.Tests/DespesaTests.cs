@@ -10,7 +10,7 @@ using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // Job 67 (expenses) through ServicoDeDespesa and the SOAP WebServiceDespesa against stubs/Servidor, as
+    // Expenses through ServicoDeDespesa and the SOAP WebServiceDespesa against stubs/Servidor, as
     // DespesaViewModel.Salvar and the row's ExclueDespesa call them (neither is in the build yet).
     public class DespesaTests : TesteComLogin
     {
@@ -44,7 +44,7 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => banco.Obtenha<DespesaApp>( codigo ) == null ), AmbienteDeTeste.Excessoes() );
         }
 
-        // Job 75: a pending expense whose type the phone doesn't have is still listed in the sync details.
+        // A pending expense whose type the phone doesn't have is still listed in the sync details.
         [Fact]
         public async Task DespesaPendenteDeTipoAusenteApareceNosDetalhesDaSincronizacao()
         {
@@ -56,7 +56,7 @@ namespace QuaroTro.Tests
         }
     }
 
-    // Job 67 on its screen: a tap on an expense type lists that type's expenses, each with "Editar" / "Excluir";
+    // Expenses on their screen: a tap on an expense type lists that type's expenses, each with "Editar" / "Excluir";
     // "Excluir", confirmed, deletes it on the phone.
     public class DespesaTelaTests : TesteNaTela
     {

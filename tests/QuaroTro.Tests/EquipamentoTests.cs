@@ -14,7 +14,7 @@ using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // Jobs 63-66 (equipment) through ServicoDeEquipamento and the SOAP WebServiceEquipamento against
+    // Equipment through ServicoDeEquipamento and the SOAP WebServiceEquipamento against
     // stubs/Servidor, as the equipment screens call them (their view models are not in the build yet).
     public class EquipamentoTests : TesteComLogin
     {
@@ -30,7 +30,7 @@ namespace QuaroTro.Tests
             return WebServiceEquipamento.CarregueEquipamentosAsync( null, true );
         }
 
-        // Job 63: the list is downloaded again and searched by name.
+        // The list is downloaded again and searched by name.
         [Fact]
         public async Task ListaBaixadaDeNovoEPesquisada()
         {
@@ -43,7 +43,7 @@ namespace QuaroTro.Tests
             Assert.Equal( "Câmara fria", Assert.Single( Todos( "câmara" ) ).Equipamento.Nome );
         }
 
-        // Jobs 64-65: a scanned (URL-encoded) identifier finds the equipment, with its category for the
+        // A scanned (URL-encoded) identifier finds the equipment, with its category for the
         // detail; an unknown one finds nothing (the screen then offers a new one).
         [Fact]
         public void IdentificadorLidoAchaEquipamentoEDetalhe()
@@ -59,7 +59,7 @@ namespace QuaroTro.Tests
             Assert.Null( Servico.GetEquipamentoByQrcodeIdentificador( ref desconhecido ) );
         }
 
-        // Job 66: equipment made on the phone is saved in the background, goes up with the sync, and a
+        // Equipment made on the phone is saved in the background, goes up with the sync, and a
         // fresh download brings it back with its server code and warranty dates.
         [Fact]
         public async Task NovoEquipamentoSobePelaSync()
@@ -82,7 +82,7 @@ namespace QuaroTro.Tests
             Assert.Equal( new DateTime?[] { DateTime.Today, DateTime.Today.AddYears( 1 ) }, new[] { baixado.Equipamento.GarantiaInicio, baixado.Equipamento.GarantiaFim } );
         }
     }
-    // Job 66: a photo attached on the new-equipment screen (the editor's "Salvar") goes up with the equipment.
+    // A photo attached on the new-equipment screen (the editor's "Salvar") goes up with the equipment.
     public class EquipamentoNovoNaTelaTests : TesteNaTela
     {
         [Fact]

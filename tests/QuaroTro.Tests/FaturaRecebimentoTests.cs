@@ -18,9 +18,9 @@ using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // Job 39: an invoice saved on the phone (as in job 38) comes back from the server as an invoice change, its
+    // An invoice saved on the phone comes back from the server as an invoice change, its
     // installments with the server's ids; one tapped in the invoice screen is marked received in the receipt popup.
-    // Jobs 38-40: a new invoice's costs selector opens the values screen; "Ver fatura" lists the task's invoices
+    // A new invoice's costs selector opens the values screen; "Ver fatura" lists the task's invoices
     // and the one tapped opens.
     public class FaturaRecebimentoTests : TesteNaTela
     {
@@ -44,7 +44,7 @@ namespace QuaroTro.Tests
             var tela = await Abra<NovaFaturaViewModel, NovaFaturaView>( tarefa, local, true );
             var vm = (NovaFaturaViewModel)tela.BindingContext;
             Assert.True( await AmbienteDeTeste.Espere( () => vm.ListaPagamentos?.Count == 1 ), AmbienteDeTeste.Excessoes() );
-            // Job 40: the link the screen copies or shares ends with the membership id, a claim of the access token.
+            // The link the screen copies or shares ends with the membership id, a claim of the access token.
             Assert.EndsWith( local.Id + "$" + await UtilAmbiente.GetAdesaoIdAsync(), vm.QrCodeFatura );
             // A finger on the installment's row.
             await AmbienteDeTeste.NaUi( () =>

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // Jobs 38, 40: an invoice for a task saved locally and on the server (as NovaFaturaViewModel.Salve hands it
+    // An invoice for a task saved locally and on the server (as NovaFaturaViewModel.Salve hands it
     // to ServicoDeFatura) and reopened, then sent by e-mail; a refusal of the server comes back as the message.
     public class FaturaTests : TesteComLogin
     {
@@ -39,7 +39,7 @@ namespace QuaroTro.Tests
             Assert.Equal( (91.80m, 91.80m), (noServidor.Valor, noServidor.FormaPagamentoFatura.Single().ListaRecebimentos.Single().ValorPagamento) );
             var local = ServicoDeFatura.Instancia.GetFaturasDaTarefa( 3, tarefa.CodigoInterno ).Single();
             Assert.Equal( noServidor.Id, local.Id );
-            // Reopened, it shows the server's number and its installment, under the server's ids (job 39 taps it).
+            // Reopened, it shows the server's number and its installment, under the server's ids.
             Assert.Equal( (noServidor.CodigoPublico, noServidor.FormaPagamentoFatura.Single().ListaRecebimentos.Single().Id), (local.CodigoPublico, local.FaturaParcelamentos.Single().Id) );
 
             Assert.True( await ServicoDeFatura.Instancia.EnviarFatura( local.Id, new List<string> { "cliente@exemplo.com" }, 1 ) );
@@ -52,7 +52,7 @@ namespace QuaroTro.Tests
             Assert.Single( banco.Liste<FaturaApp>() );
         }
 
-        // Job 38: two invoices saved while the server can't be reached both stay on the phone.
+        // Two invoices saved while the server can't be reached both stay on the phone.
         [Fact]
         public async Task DuasFaturasSemServidorFicamAsDuas()
         {

@@ -61,12 +61,12 @@ namespace QuaroTro.Tests
         }
     }
 
-    // Jobs 19-21 from the task detail and the client detail.
+    // Calls, routes and shares from the task detail and the client detail.
     public class ForaDoAppTarefaTests : TesteForaDoApp
     {
         private static Tarefa DoDia( long codigo ) => ServicoDeTarefa.ObtenhaServico().ObtenhaTarefasApresentacao( DateTime.Today, new List<Enumeradores.FiltroShowTarefa>() ).Single( t => t.CodigoTarefa == codigo );
 
-        // Job 19: "Ligar" offers the client's number and its contacts'; the one picked goes to the dialer.
+        // "Ligar" offers the client's number and its contacts'; the one picked goes to the dialer.
         [Fact]
         public async Task LigarAbreODiscadorComONumeroEscolhido()
         {
@@ -75,7 +75,7 @@ namespace QuaroTro.Tests
             await Abriu( "Abrir: android.intent.action.DIAL tel:(11) 98888-0001" );
         }
 
-        // Job 19: a client without a phone of its own calls its only contact straight away.
+        // A client without a phone of its own calls its only contact straight away.
         [Fact]
         public async Task LigarSemTelefoneDoClienteChamaOContato()
         {
@@ -85,7 +85,7 @@ namespace QuaroTro.Tests
             await Abriu( "Abrir: android.intent.action.DIAL tel:(11) 98888-0001" );
         }
 
-        // Job 20: the client's address opens the route in the maps app.
+        // The client's address opens the route in the maps app.
         [Fact]
         public async Task DestinoDoClienteAbreARotaNoMapa()
         {
@@ -94,7 +94,7 @@ namespace QuaroTro.Tests
             await Abriu( "Abrir: https://www.google.com/maps/dir/?api=1&travelmode=driving&destination=-23.5489,-46.6388" );
         }
 
-        // Job 21: "Compartilhar" hands the task's text and its link to the share sheet.
+        // "Compartilhar" hands the task's text and its link to the share sheet.
         [Fact]
         public async Task CompartilharEntregaOLinkDaTarefa()
         {
@@ -105,7 +105,7 @@ namespace QuaroTro.Tests
         }
     }
 
-    // Job 84: the settings screen's links and "Encerrar aplicativo".
+    // The settings screen's links and "Encerrar aplicativo".
     public class ForaDoAppConfiguracaoTests : TesteForaDoApp
     {
         [Fact]
@@ -137,7 +137,7 @@ namespace QuaroTro.Tests
         }
     }
 
-    // Jobs 85-87 from the main menu and the home's banner.
+    // Support, referral and battery links from the main menu and the home's banner.
     public class ForaDoAppMenuTests : TesteForaDoApp
     {
         // The account may see offers.
@@ -149,7 +149,7 @@ namespace QuaroTro.Tests
             banco.Atualize( conta );
         }
 
-        // Job 85: "Suporte" offers a call or a chat, each handed to its app.
+        // "Suporte" offers a call or a chat, each handed to its app.
         [Fact]
         public async Task SuporteLigaOuAbreOChat()
         {
@@ -163,7 +163,7 @@ namespace QuaroTro.Tests
             await Abriu( "Abrir: https://wa.me/550000000000" );
         }
 
-        // Job 86: an account that may see offers has "Indique e Ganhe!" in the menu; its popup opens the page.
+        // An account that may see offers has "Indique e Ganhe!" in the menu; its popup opens the page.
         [Fact]
         public async Task IndiqueEGanheAbreAOfertaNoNavegador()
         {
@@ -177,7 +177,7 @@ namespace QuaroTro.Tests
             await Abriu( "Abrir no navegador: https://indique.example/ganhe" );
         }
 
-        // Job 87: the battery banner opens the system's screen that exempts the app from battery optimisation.
+        // The battery banner opens the system's screen that exempts the app from battery optimisation.
         [Fact]
         public async Task BannerDaBateriaAbreAConfiguracaoDoSistema()
         {
@@ -186,7 +186,7 @@ namespace QuaroTro.Tests
         }
     }
 
-    // Job 71 / P15: a new version announced by push is shown at the next start (AmbienteForms.NotifiqueNovaVersaoApp,
+    // A new version announced by push is shown at the next start (AmbienteForms.NotifiqueNovaVersaoApp,
     // as App starts it) with the days left of the running one; "Atualizar" opens the store.
     public class NovaVersaoTests : TesteForaDoApp
     {

@@ -19,7 +19,7 @@ using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // Jobs 41-44: the manager's screens. The team's day (colleagues with their counts), one collaborator's
+    // The manager's screens. The team's day (colleagues with their counts), one collaborator's
     // tasks and the record of one of them, a task created for a collaborator.
     public class GestorTests : TesteComLogin
     {
@@ -59,7 +59,7 @@ namespace QuaroTro.Tests
             Assert.Equal( "Cliente 99 não existe", Assert.Single( await WebServiceTarefa.SalveTarefaGestor( UtilData.DateToDateApi( amanha ), 2, 101, 99, "", 1, "", 1, "x", "-03:00:00", custos ) ) );
         }
 
-        // Jobs 43 and 16: the task the manager creates for a collaborator (here his own agenda), and its edit, reach
+        // The task the manager creates for a collaborator (here his own agenda), and its edit, reach
         // the collaborator's phone as the server's task changes, fetched through the push's SolicitacaoAlteracao.
         [Fact]
         public async Task NovaTarefaESuaEdicaoChegamAoAparelhoDoColaborador()
@@ -85,7 +85,7 @@ namespace QuaroTro.Tests
         }
     }
 
-    // Job 43 on the form: "Valores" of a new task for a collaborator (no costs chosen yet) opens the costs screen, whose
+    // On the form: "Valores" of a new task for a collaborator (no costs chosen yet) opens the costs screen, whose
     // product, service and extra-cost rows show "Selecione" to tap.
     public class NovaTarefaGestorTelaTests : TesteNaTela
     {
@@ -100,7 +100,7 @@ namespace QuaroTro.Tests
         }
     }
 
-    // Jobs 41 and 42 on the manager's screens: in "Completa" a colleague's row shows the counts the phone holds (the
+    // On the manager's screens: in "Completa" a colleague's row shows the counts the phone holds (the
     // cell as the list builds it from its template); a colleague's agenda moves a day with its list's swipe.
     public class GestorTelaTests : TesteNaTela
     {

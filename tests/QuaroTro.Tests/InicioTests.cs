@@ -8,7 +8,7 @@ using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // P1, P2, job 4: the start-up environment (UtilAmbiente.InicieAmbiente, as UtilAmbienteAndroid calls it) on a
+    // The start-up environment (UtilAmbiente.InicieAmbiente, as UtilAmbienteAndroid calls it) on a
     // first run and on the next start after a login, whose first sync sends what was left waiting; the
     // periodic sync then runs at most once every five minutes.
     public class InicioTests : IAsyncLifetime
@@ -60,7 +60,7 @@ namespace QuaroTro.Tests
             Assert.Single( ServicoDeTarefa.ObtenhaServico().ObtenhaKmNaoSync() );
         }
     
-        // Job 4: leaving from the app keeps the data for the next login; a logoff the server asks for wipes it.
+        // Leaving from the app keeps the data for the next login; a logoff the server asks for wipes it.
         [Fact]
         public async Task LogoffPeloAppGuardaOsDadosPedidoPeloAdmApaga()
         {

@@ -21,7 +21,7 @@ using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // Job 70: a paused task is among the reminders the start looks for (AppLembretes.ProcesseAsync, as
+    // A paused task is among the reminders the start looks for (AppLembretes.ProcesseAsync, as
     // App.InitAsync calls it) and opens their screen; "lembrar novamente" snoozes them, and the next check shows nothing.
     public class LembreteTests : TesteNaTela
     {
@@ -50,7 +50,7 @@ namespace QuaroTro.Tests
         }
     }
 
-    // Job 54: a client's address checked against the worker's position; "Corrige" takes the address the
+    // A client's address checked against the worker's position; "Corrige" takes the address the
     // worker types (no geocoder on this phone) and the current position, and the sync takes it to the server.
     public class ValidaEnderecoTests : TesteNaTela
     {
@@ -81,7 +81,7 @@ namespace QuaroTro.Tests
         }
     }
 
-    // Job 60: a quote in a stage that can't be edited opens read-only, with its task; its history lists the
+    // A quote in a stage that can't be edited opens read-only, with its task; its history lists the
     // change of stage.
     public class OrcamentoHistoricoTests : TesteNaTela
     {
@@ -107,7 +107,7 @@ namespace QuaroTro.Tests
         }
     }
 
-    // Job 88: the explanation the app opens when it can't get a position ("Me explique melhor"); "Entendi"
+    // The explanation the app opens when it can't get a position ("Me explique melhor"); "Entendi"
     // or "Não entendi" keeps the answer and closes it.
     public class ExplicacaoTests : TesteNaTela
     {

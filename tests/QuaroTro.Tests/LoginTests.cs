@@ -13,7 +13,7 @@ using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // Jobs 1-2: the core's login (WebServiceLogin, real SOAP client) against stubs/Servidor on a free port,
+    // The core's login (WebServiceLogin, real SOAP client) against stubs/Servidor on a free port,
     // server data and app DB in a temporary folder. Wrong password and blocked account refused, a login held
     // elsewhere freed by DesconecteApp, the right one downloads the agenda.
     public class LoginTests : IAsyncLifetime
@@ -57,7 +57,7 @@ namespace QuaroTro.Tests
             Assert.Equal( Enumeradores.RetornoLogin.Ok, await AmbienteDeTeste.Entre( "outro", "senha123" ) );
         }
 
-        // Job 1: a login that differs from the device's user starts the DB again (ReinicieAmbiente): the product
+        // A login that differs from the device's user starts the DB again (ReinicieAmbiente): the product
         // lines of the earlier user's tasks go with the rest of its data.
         [Fact]
         public async Task ReinicioDoAmbienteApagaOsValoresDasTarefas()
@@ -73,7 +73,7 @@ namespace QuaroTro.Tests
         }
     }
 
-    // Jobs 1-4 through the app as the phone starts it (MainActivity -> App) against stubs/Servidor:
+    // Through the app as the phone starts it (MainActivity -> App) against stubs/Servidor:
     // wrong password alerts, the right one opens the home, a login held elsewhere is freed on the validation
     // screen, the demonstration page opens in the browser, and log off goes back to the login page.
     public class LoginTelaTests : IAsyncLifetime
@@ -130,7 +130,7 @@ namespace QuaroTro.Tests
             using( var db = new AppDb() )
                 Assert.Equal( 3, db.ExecuteScalar<int>( "select count(*) from tbTarefa where DataDaTarefa >= ? and DataDaTarefa < ?", System.DateTime.Today.Ticks, System.DateTime.Today.AddDays( 1 ).Ticks ) );
 
-            // Job 4: log off from the app, as the profile's "Desconectar" does once confirmed.
+            // Log off from the app, as the profile's "Desconectar" does once confirmed.
             var logoff = AmbienteDeTeste.NaUi( () => QuaroTro.Util.AmbienteForms.Instancia.EfetueLogOff( Enumeradores.MotivoLogOff.ViaApp ) );
             Assert.True( await AmbienteDeTeste.Espere( () => Application.Current.MainPage is LoginPage ), AmbienteDeTeste.Excessoes() );
             Assert.False( UtilAmbiente.Logado );
@@ -147,7 +147,7 @@ namespace QuaroTro.Tests
             Assert.Equal( 104, UtilAmbiente.UserLogado.Codigo );
         }
 
-        // Job 3: the login page's demonstration button opens its page in the browser.
+        // The login page's demonstration button opens its page in the browser.
         [Fact]
         public async Task DemonstracaoAbreAPaginaNoNavegador()
         {

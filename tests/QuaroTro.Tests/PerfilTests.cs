@@ -14,13 +14,13 @@ using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // Jobs 73-82 (profile, sync, settings) through the services and SOAP wrappers the profile, sync and
+    // Profile, sync and settings through the services and SOAP wrappers the profile, sync and
     // settings screens call (their view models are not in the build yet), against stubs/Servidor.
     public class PerfilTests : TesteComLogin
     {
         private UsuarioApp UsuarioNoServidor() => banco.Leia<UsuarioApp>( banco.ObtenhaConta( 101 ).Json );
 
-        // Job 72: a new profile photo is uploaded to the storage (through the upload the Android start wires)
+        // A new profile photo is uploaded to the storage (through the upload the Android start wires)
         // and its address reaches the user on the server; the phone marks it sent.
         [Fact]
         public async Task FotoDePerfilSobeParaOServidor()
@@ -37,7 +37,7 @@ namespace QuaroTro.Tests
             Assert.Equal( new byte[] { 137, 80, 78, 71, 1, 2, 3 }, await new System.Net.Http.HttpClient().GetByteArrayAsync( url ) );
         }
 
-        // Job 73: a new base point is kept on the phone and goes up with the user's sync.
+        // A new base point is kept on the phone and goes up with the user's sync.
         [Fact]
         public async Task PontoBaseAlteradoSobePelaSync()
         {
@@ -51,7 +51,7 @@ namespace QuaroTro.Tests
             Assert.Equal( -46.61, UsuarioNoServidor().LongitudeBase );
         }
 
-        // Job 74: a permission the server changed reaches the logged user when the profile asks again.
+        // A permission the server changed reaches the logged user when the profile asks again.
         [Fact]
         public async Task PermissaoAlteradaNoServidorChegaAoUsuario()
         {
@@ -67,7 +67,7 @@ namespace QuaroTro.Tests
             Assert.False( UtilAmbiente.UserLogado.PodeCriarFatura );
         }
 
-        // Job 75: what waits to be sent is counted per area, and "sync now" sends it all.
+        // What waits to be sent is counted per area, and "sync now" sends it all.
         [Fact]
         public async Task SyncAgoraEnviaOQueEstavaPendente()
         {
@@ -83,14 +83,14 @@ namespace QuaroTro.Tests
             Assert.Single( banco.Liste<DespesaApp>() );
         }
 
-        // Job 76: the connection test answers through the server.
+        // The connection test answers through the server.
         [Fact]
         public async Task TesteDeConexaoRespondeDoServidor()
         {
             Assert.True( await WebServiceAuditoriaApp.TesteConexao() );
         }
 
-        // Job 81 and P21: an error the app caught is kept, and "report errors" sends it to the server.
+        // An error the app caught is kept, and "report errors" sends it to the server.
         [Fact]
         public async Task ErroCapturadoEEnviadoAoServidor()
         {
@@ -101,7 +101,7 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => banco.Liste<Servidor.Ocorrencia>().Any( o => o.Texto.Contains( "falha de teste 81" ) ) ) );
         }
 
-        // Job 82: "reload all" clears the download marks (ServicoDeAmbiente.ReloadTodasInformacoes, less the
+        // "reload all" clears the download marks (ServicoDeAmbiente.ReloadTodasInformacoes, less the
         // background sync it starts), and the sync's first step downloads again what was lost on the phone.
         [Fact]
         public async Task RecarregarTudoBaixaDeNovo()
@@ -118,7 +118,7 @@ namespace QuaroTro.Tests
             Assert.Equal( 3, ServicoDeCliente.ObtenhaServico().ObtenhaClientesApresentacao( "" ).Count );
         }
     }
-    // Job 73: "Usar localização atual" on the base-point screen: the profile in memory (its text, "Ver no mapa") and the server take the new point.
+    // "Usar localização atual" on the base-point screen: the profile in memory (its text, "Ver no mapa") and the server take the new point.
     public class PontoBaseNaTelaTests : TesteNaTela
     {
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // Job 45 (team map) for a manager, through ServicoDeGps and WebServiceUsuario as MapaGoogleViewModel's
+    // Team map for a manager, through ServicoDeGps and WebServiceUsuario as MapaGoogleViewModel's
     // Sincronize and Filtre call them (the view model is not in the build yet), against stubs/Servidor.
     public class PlataformaMapaTests : TesteComLogin
     {

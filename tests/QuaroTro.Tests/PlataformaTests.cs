@@ -18,7 +18,7 @@ namespace QuaroTro.Tests
     // registration and the device audit, against stubs/Servidor.
     public class PlataformaTests : TesteComLogin
     {
-        // P3: a push naming a new client (as the SNS receiver or MQTT hands it on) saves the client and
+        // A push naming a new client (as the SNS receiver or MQTT hands it on) saves the client and
         // acknowledges the change to the server.
         [Fact]
         public async Task PushDeClienteNovoSalvaEConfirmaAlteracao()
@@ -34,7 +34,7 @@ namespace QuaroTro.Tests
             Assert.Null( banco.Obtenha<Servidor.Alteracao>( 900 ) );
         }
 
-        // P7: a new position far enough from the last one is kept and sent to the GPS API; one a few
+        // A new position far enough from the last one is kept and sent to the GPS API; one a few
         // metres away is not kept (no working hours set: tracking runs at any time).
         [Fact]
         public async Task PosicaoNovaSobeEPosicaoProximaNaoESalva()
@@ -50,7 +50,7 @@ namespace QuaroTro.Tests
             Assert.Equal( Enumeradores.RetornoValidacaoPosicao.ProximoDemais, UtilGps.ValidaPosicao( perto ) );
         }
 
-        // P8: arriving at a task with manual check-in registers the arrival, and moving well away the
+        // Arriving at a task with manual check-in registers the arrival, and moving well away the
         // departure, each on the phone and on the server.
         [Fact]
         public async Task ChegadaESaidaRegistradasPelaPosicao()
@@ -68,7 +68,7 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => banco.Liste<Servidor.StatusTarefa>().Any( s => s.CodigoTarefa == 4 && s.CodigoStatus == (int)Enumeradores.StatusTarefa.Saida ) ), AmbienteDeTeste.Excessoes() );
         }
 
-        // P9: the working-hours alarm for the end of the shift is set for the next day with hours whose
+        // The working-hours alarm for the end of the shift is set for the next day with hours whose
         // end is still ahead (days stored 1 = Sunday .. 7 = Saturday).
         [Fact]
         public void AlarmeDoFimDoExpedienteNoProximoDiaComHorario()
@@ -82,7 +82,7 @@ namespace QuaroTro.Tests
             Assert.InRange( ms.Value, ( fim - agora ).TotalMilliseconds - 2000, ( fim - agora ).TotalMilliseconds + 2000 );
         }
 
-        // P4: the platform's push token is registered: the server gives an endpoint, kept in tbAmbiente,
+        // The platform's push token is registered: the server gives an endpoint, kept in tbAmbiente,
         // and the session is created on the server.
         [Fact]
         public async Task TokenDePushRegistradoGuardaEndpointECriaSessao()
@@ -94,7 +94,7 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => banco.Obtenha<Servidor.Sessao>( 101 )?.IDSessao == endpoint ), AmbienteDeTeste.Excessoes() );
         }
 
-        // P10: an audit of the device is kept and sent; the server keeps it and the phone marks it sent.
+        // An audit of the device is kept and sent; the server keeps it and the phone marks it sent.
         [Fact]
         public async Task AuditoriaDoAparelhoChegaAoServidor()
         {

@@ -16,13 +16,13 @@ using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // Jobs 55-62 (products, services, quotes) through ServicoDeProduto and the SOAP wrappers against
+    // Products, services and quotes through ServicoDeProduto and the SOAP wrappers against
     // stubs/Servidor, as their screens call them (their view models are not in the build yet).
     public class ProdutoTests : TesteComLogin
     {
         private static ServicoDeProduto Servico => ServicoDeProduto.Instancia;
 
-        // Job 55: the catalogue downloaded at login is searched, and a product's stock is asked of the server.
+        // The catalogue downloaded at login is searched, and a product's stock is asked of the server.
         [Fact]
         public async Task CatalogoPesquisadoEEstoqueDoServidor()
         {
@@ -34,7 +34,7 @@ namespace QuaroTro.Tests
             Assert.Equal( 25m, filtro.Reload().QtdeEstoque );
         }
 
-        // Job 56: a product made on the phone goes up with the sync and gets its server code; removed, it
+        // A product made on the phone goes up with the sync and gets its server code; removed, it
         // leaves the phone and the server (a fresh download no longer brings it).
         [Fact]
         public async Task ProdutoNovoSobeEExcluidoSaiDoServidor()
@@ -55,7 +55,7 @@ namespace QuaroTro.Tests
             Assert.Equal( 2, Servico.GetProdutosToShow( "", false, 0 ).Count );
         }
 
-        // Job 57: a service made, edited and removed on the phone; each step reaches the server by sync.
+        // A service made, edited and removed on the phone; each step reaches the server by sync.
         [Fact]
         public async Task ServicoCriadoEditadoEExcluidoPelaSync()
         {
@@ -89,7 +89,7 @@ namespace QuaroTro.Tests
             return Servico.SalveOrcamento( orcamento, itens, new List<ServicoAssociadoOrcamento>(), new List<ProdutoAssociadoCA>(), new List<ProdutoOrcamentoContato>(), new List<ProdutoOrcamentoAlteracao>(), false );
         }
 
-        // Jobs 58-59: a quote saved on the phone goes up with the sync, and the quotes download brings it
+        // A quote saved on the phone goes up with the sync, and the quotes download brings it
         // back, with its item, to the list of the client.
         [Fact]
         public async Task OrcamentoSobePelaSyncEVoltaNoDownload()
@@ -107,7 +107,7 @@ namespace QuaroTro.Tests
             Assert.Equal( "Filtro de ar", Assert.Single( baixado.Produtos ).NomeProduto );
         }
 
-        // Job 59: a quote with a service picked at 10 % off, an item discount, its discount type and an internal note goes
+        // A quote with a service picked at 10 % off, an item discount, its discount type and an internal note goes
         // up whole; edited after its sync, it stays one quote on the server.
         [Fact]
         public async Task OrcamentoComServicoSobeInteiroEEditadoNaoDuplica()
@@ -138,7 +138,7 @@ namespace QuaroTro.Tests
             Assert.Equal( "Revisão e troca de filtro", banco.Liste<OrcamentoApp>().Single().Observacao );
         }
 
-        // Job 60: a quote made on the server for a task of the phone comes down with "Baixar" linked to that task and its client,
+        // A quote made on the server for a task of the phone comes down with "Baixar" linked to that task and its client,
         // its item and service at 10 % off each (2 x 45,90 less 10 %, 100,00 less 10 %).
         [Fact]
         public async Task OrcamentoBaixadoFicaLigadoATarefaEAoCliente()
@@ -157,7 +157,7 @@ namespace QuaroTro.Tests
             Assert.Equal( "R$ 172,62", baixado.ValorTotalFormatado );
         }
 
-        // Job 59: a quote not yet synced, edited on the phone, keeps the items of another quote not yet synced.
+        // A quote not yet synced, edited on the phone, keeps the items of another quote not yet synced.
         [Fact]
         public void OrcamentoEditadoAntesDaSyncNaoApagaItensDeOutro()
         {
@@ -169,7 +169,7 @@ namespace QuaroTro.Tests
             Assert.Equal( "Filtro de ar", Assert.Single( Servico.GetOrcamento( segundo.CodigoApp ).Produtos ).NomeProduto );
         }
 
-        // Jobs 61-62: a synced quote is e-mailed through the server, then deleted on the phone and the server.
+        // A synced quote is e-mailed through the server, then deleted on the phone and the server.
         [Fact]
         public async Task OrcamentoEnviadoPorEmailEExcluido()
         {
@@ -186,7 +186,7 @@ namespace QuaroTro.Tests
             Assert.Empty( Servico.GetOrcamentosToShow().SelectMany( g => g.Value ) );
         }
     }
-    // Job 56: a new product saved from its screen with a photo and a category reaches the server with both.
+    // A new product saved from its screen with a photo and a category reaches the server with both.
     public class ProdutoNovoNaTelaTests : TesteNaTela
     {
         [Fact]

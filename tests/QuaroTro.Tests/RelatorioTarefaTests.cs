@@ -12,7 +12,7 @@ using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // Jobs 22, 24, 29-37: the task report. Its pending items, photos, report text and signature going up with
+    // The task report. Its pending items, photos, report text and signature going up with
     // the sync, mileage, keywords and the e-mailed report, a questionnaire answered and an entry deleted.
     public class RelatorioTarefaTests : TesteComLogin
     {
@@ -72,7 +72,7 @@ namespace QuaroTro.Tests
             Assert.Single( Servico.ObtenhaTagsAssociadaTarefa( tarefa.CodigoInterno ) );
         }
 
-        // Job 31: the photos answering one question go up together and the server's answer keeps them all.
+        // The photos answering one question go up together and the server's answer keeps them all.
         [Fact]
         public async Task FotosDeUmaPerguntaFicamTodasNoServidor()
         {
@@ -87,7 +87,7 @@ namespace QuaroTro.Tests
             Assert.Equal( 2, banco.Obtenha<TarefaApp>( 3 ).RespostasChecklist.Count( r => r.CodigoPergunta == 14 && r.Resposta.EndsWith( ".jpg" ) ) );
         }
 
-        // Job 31: answers saved together (as the web's answers arrive) replace the stored ones, each of its own question.
+        // Answers saved together (as the web's answers arrive) replace the stored ones, each of its own question.
         [Fact]
         public void RespostasSalvasJuntasSubstituemAsGuardadas()
         {
@@ -122,7 +122,7 @@ namespace QuaroTro.Tests
             Assert.Equal( 11, banco.Obtenha<TarefaApp>( 3 ).RespostasChecklist.Single().CodigoPergunta );
         }
     
-        // Job 31 from an equipment: a questionnaire answered for the task alone isn't taken as answered for an
+        // Answered from an equipment: a questionnaire answered for the task alone isn't taken as answered for an
         // equipment made on the phone that has no server code yet.
         [Fact]
         public async Task QuestionarioSemEquipamentoNaoContaParaEquipamentoNovo()
@@ -163,7 +163,7 @@ namespace QuaroTro.Tests
         }
     }
 
-    // Jobs 31, 32: an earlier entry opened again with "Responder" draws the form, every question kind in the
+    // An earlier entry opened again with "Responder" draws the form, every question kind in the
     // template they share, with the stored answers.
     public class QuestionarioNaTelaTests : TesteNaTela
     {
@@ -189,7 +189,7 @@ namespace QuaroTro.Tests
             Assert.Contains( "Regular", textos );
         }
 
-        // Jobs 29, 31: task 3's list of questionnaires opens with the one its type requires, with no failed download.
+        // Task 3's list of questionnaires opens with the one its type requires, with no failed download.
         [Fact]
         public async Task ListaTrazOQuestionarioDoTipoSemFalhaNoDownload()
         {

@@ -28,7 +28,7 @@ using ZalsaTra.Servico;
 
 namespace QuaroTro.Tests
 {
-    // P5, P6, P13, P16-P20: what runs behind the screens, started as Android starts it (boot broadcast, push
+    // What runs behind the screens, started as Android starts it (boot broadcast, push
     // intent, MainActivity with an intent or a saved state) against stubs/Servidor. Each test is a new start of
     // the app's process on a phone where "tecnico" logged in before.
     public class SegundoPlanoTests : IAsyncLifetime
@@ -96,7 +96,7 @@ namespace QuaroTro.Tests
 
         private bool Alertado( string trecho ) { lock( alertas ) return alertas.Any( a => a.Contains( trecho ) ); }
 
-        // P5: after a reboot no screen of the app is up, so the plain service start is refused: both boot
+        // After a reboot no screen of the app is up, so the plain service start is refused: both boot
         // receivers fall back to foreground starts, and the push service shows the service notification.
         [Fact]
         public async Task ReinicioIniciaOServicoEmPrimeiroPlano()
@@ -110,7 +110,7 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => Avisado( "Notificação: Velnevia: Sincronizando em segundo plano" ) ) );
         }
 
-        // P5: after a reboot the app's process is new (no database path, no user in memory): the service the boot
+        // After a reboot the app's process is new (no database path, no user in memory): the service the boot
         // receiver starts opens the database itself, finds the logged-in user, arms the tracking alarm again and
         // sets up the app's services, so the sync connects MQTT on the app's topic.
         [Fact]
@@ -132,7 +132,7 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => mqtt.IsConnected && mqtt.IsSubscribed( UtilAmbiente.UserLogado.CodigoAdm + "-" + UtilAmbiente.UserLogado.Codigo ) ), AmbienteDeTeste.Excessoes() );
         }
 
-        // P6: the app's start (a logged-in user, the app in front) starts the background service plainly.
+        // The app's start (a logged-in user, the app in front) starts the background service plainly.
         [Fact]
         public async Task PartidaDoAppIniciaOServico()
         {
@@ -144,7 +144,7 @@ namespace QuaroTro.Tests
             Assert.False( VelneviaServico.CriaNotificacaoServicoPrimeiroPlano );
         }
 
-        // P13: the sync connects the app to the broker on its own topics; a push there is processed and
+        // The sync connects the app to the broker on its own topics; a push there is processed and
         // answered on "geral" and "geral-push-return", and a new position goes out on "gpsdados".
         [Fact]
         public async Task MqttConectaNaSincronizacaoRecebePushEPublica()
@@ -192,7 +192,7 @@ namespace QuaroTro.Tests
             await pedido;
         }
 
-        // P7: a fix about 1 km from the last one the GPS gave is kept and reaches the GPS API.
+        // A fix about 1 km from the last one the GPS gave is kept and reaches the GPS API.
         [Fact]
         public async Task MudancaDeUmKmRastreadaSobe()
         {
@@ -209,7 +209,7 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => banco.Liste<GpsSoap>().Any( g => g.CodigoUsuario == 101 && Math.Abs( g.Latitude + 23.609 ) < 0.0001 ) ), AmbienteDeTeste.Excessoes() );
         }
 
-        // P8: a tracked fix at a task with manual check-in, confirmed by the fixes the validation takes after it,
+        // A tracked fix at a task with manual check-in, confirmed by the fixes the validation takes after it,
         // registers the arrival on the phone and on the server.
         [Fact]
         public async Task ChegadaPeloRastreio()
@@ -226,7 +226,7 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => banco.Liste<Servidor.StatusTarefa>().Any( s => s.CodigoTarefa == 4 && s.CodigoStatus == (int)Enumeradores.StatusTarefa.Chegada ) ), AmbienteDeTeste.Excessoes() );
         }
 
-        // P13: the broker restarts (its sessions gone); the sync timer's runs connect the app again and it subscribes
+        // The broker restarts (its sessions gone); the sync timer's runs connect the app again and it subscribes
         // its topic again, so a push there is still processed.
         [Fact]
         public async Task MqttAssinaDeNovoDepoisDoReinicioDoBroker()
@@ -258,7 +258,7 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => ServicoDeCliente.ObtenhaServico().ObtenhaCliente( 52L )?.Nome == "Oficina Leste" ), AmbienteDeTeste.Excessoes() );
         }
 
-        // P16: the app dies while the camera of the task's photo screen is open; the next start reports the
+        // The app dies while the camera of the task's photo screen is open; the next start reports the
         // interrupted capture to the crash service with its context, once.
         [Fact]
         public async Task FotoInterrompidaReportadaNaPartidaSeguinte()
@@ -279,7 +279,7 @@ namespace QuaroTro.Tests
             await AmbienteDeTeste.NaUi( () => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync() );
         }
 
-        // P17: tapping a custom notification opens the app on the notifications screen and its link in the browser.
+        // Tapping a custom notification opens the app on the notifications screen and its link in the browser.
         [Fact]
         public async Task ToqueNaNotificacaoAbreNotificacoesEOLink()
         {
@@ -296,7 +296,7 @@ namespace QuaroTro.Tests
 
         private static List<NotificacaoMobile> Listadas() => ServicoDeNotificacaoMobile.Instancia.ObtenhaNotificacoesToShow( 0 ).Values.SelectMany( l => l ).ToList();
 
-        // P11: a custom notification pushed by the server is kept for the notifications screen, shown by Android and counted.
+        // A custom notification pushed by the server is kept for the notifications screen, shown by Android and counted.
         [Fact]
         public async Task NotificacaoDoServidorListadaEMostrada()
         {
@@ -309,11 +309,11 @@ namespace QuaroTro.Tests
 
             Assert.True( await AmbienteDeTeste.Espere( () => Listadas().Any( n => n.Tipo == Enumeradores.NotificacaoMobile.CustomNotificacaoVelnevia && n.Texto == "Reunião às 8h" ) ), AmbienteDeTeste.Excessoes() );
             Assert.True( await AmbienteDeTeste.Espere( () => Avisado( "Notificação: Aviso: Reunião às 8h" ) ) );
-            // Job 69: the menu the app holds ready for the next "Menu" counts it.
+            // The menu the app holds ready for the next "Menu" counts it.
             Assert.True( await AmbienteDeTeste.Espere( () => ((MenuPrincipalViewModel)GerenciadorDeCache.Paginas.Obtenha<MenuPrincipalPage>().BindingContext).txtQtdeNotificacoes == "1" ) );
         }
 
-        // Jobs 69/82: a server change to a task's instructions becomes a notification of that task.
+        // A server change to a task's instructions becomes a notification of that task.
         [Fact]
         public async Task AlteracaoDaTarefaPeloServidorViraNotificacao()
         {
@@ -327,7 +327,7 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => Listadas().Any( n => n.Tipo == Enumeradores.NotificacaoMobile.TarefaOrientacaoAlterada && n.Chave == 3 ) ), AmbienteDeTeste.Excessoes() );
         }
 
-        // P17: the notification Android shows carries itself in its tap action: a tap opens the notifications screen.
+        // The notification Android shows carries itself in its tap action: a tap opens the notifications screen.
         [Fact]
         public async Task ToqueNaNotificacaoMostradaAbreNotificacoes()
         {
@@ -341,7 +341,7 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => Topo() is NotificacoesView ), AmbienteDeTeste.Excessoes() );
         }
 
-        // P18: Android makes MainActivity again while the task's photo screen is open: the new App opens it
+        // Android makes MainActivity again while the task's photo screen is open: the new App opens it
         // again and shows the "close other apps" tip.
         [Fact]
         public async Task FotoReabertaQuandoAndroidRecriaAAtividade()
@@ -360,7 +360,7 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => Alertado( "Feche todos os aplicativos" ) ) );
         }
 
-        // P19: a push saying the logged-in user was deleted logs off to the login page.
+        // A push saying the logged-in user was deleted logs off to the login page.
         [Fact]
         public async Task UsuarioExcluidoPeloServidorVoltaAoLogin()
         {
@@ -375,7 +375,7 @@ namespace QuaroTro.Tests
             Assert.False( UtilAmbiente.Logado );
         }
 
-        // P19: a push asking another user of the team to log off leaves this device logged in.
+        // A push asking another user of the team to log off leaves this device logged in.
         [Fact]
         public async Task LogoffDeOutroUsuarioNaoDesconectaEsteAparelho()
         {
@@ -391,7 +391,7 @@ namespace QuaroTro.Tests
             Assert.True( UtilAmbiente.Logado );
         }
 
-        // P20: a push asking for the device's database uploads it to the server's storage.
+        // A push asking for the device's database uploads it to the server's storage.
         [Fact]
         public async Task PedidoDoBancoPeloServidorEnviaOBanco()
         {

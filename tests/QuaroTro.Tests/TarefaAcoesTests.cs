@@ -10,7 +10,7 @@ using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // Jobs 10, 14, 17, 18: what the task detail does to a task of today, local first and then on the server.
+    // What the task detail does to a task of today, local first and then on the server.
     public class TarefaAcoesTests : TesteComLogin
     {
         private static ServicoDeTarefa Servico => ServicoDeTarefa.ObtenhaServico();

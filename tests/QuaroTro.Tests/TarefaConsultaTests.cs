@@ -14,7 +14,7 @@ using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // Jobs 7, 9, 13, 27: looking tasks up. Search by words and by code, the detail's type and a client
+    // Looking tasks up. Search by words and by code, the detail's type and a client
     // fetched from the server when missing, the tasks left in execution, the client's alarm events.
     public class TarefaConsultaTests : TesteComLogin
     {
@@ -64,7 +64,7 @@ namespace QuaroTro.Tests
             Assert.Empty( await Servico.ObtenhaHistoricoEventosApresentacao( "CB-002" ) );
         }
     }
-    // Job 75: in the sync details, "Abrir" on a task not yet on the server opens that task.
+    // In the sync details, "Abrir" on a task not yet on the server opens that task.
     public class SyncDetalhesTests : TesteNaTela
     {
         [Fact]
@@ -94,7 +94,7 @@ namespace QuaroTro.Tests
             } );
         }
     }
-    // Job 27: the seeded technician has the alarm-monitoring integration, so the task detail offers the event history.
+    // The seeded technician has the alarm-monitoring integration, so the task detail offers the event history.
     public class HistoricoEventosNaTelaTests : TesteNaTela
     {
         [Fact]

@@ -15,7 +15,7 @@ using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // Jobs 8, 15, 16: a task opened on site, an absence with its evidence photo, a manager-style edit.
+    // A task opened on site, an absence with its evidence photo, a manager-style edit.
     public class TarefaCriacaoTests : TesteComLogin
     {
         private static ServicoDeTarefa Servico => ServicoDeTarefa.ObtenhaServico();
@@ -85,7 +85,7 @@ namespace QuaroTro.Tests
             Assert.Equal( "Colaborador 999 não existe", Assert.Single( await WebServiceTarefa.EditeTarefaAppGestorAsync( 5, tarefa.CodigoInterno, 999, novaData, 3, 2, 0, "x", custos, Guid.Empty ) ) );
         }
     }
-    // Job 16: "Editar" on one's own task goes to the server, and the phone's row takes the new text, date and priority.
+    // "Editar" on one's own task goes to the server, and the phone's row takes the new text, date and priority.
     public class EdicaoDaTarefaTests : TesteNaTela
     {
         [Fact]

@@ -15,7 +15,7 @@ using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // Jobs 5, 6, 11, 12: the day's agenda and its filters, a manual check-in and check-out reaching the server, or
+    // The day's agenda and its filters, a manual check-in and check-out reaching the server, or
     // the next sync when the server could not be reached.
     public class TarefaExecucaoTests : TesteComLogin
     {
@@ -60,7 +60,7 @@ namespace QuaroTro.Tests
         }
     }
 
-    // Jobs 5 and 7 on the agenda's screen: its cells, as the list's renderer builds them, mark the day's tasks seen (the sync
+    // On the agenda's screen: its cells, as the list's renderer builds them, mark the day's tasks seen (the sync
     // tells the server); the list's swipe (its renderer registered for Android) moves a day; "Buscar" opens the task search,
     // whose chosen status shows as chosen and whose "Limpar" hides the last search's filter tag and "not found" row.
     public class AgendaTelaTests : TesteNaTela

@@ -17,7 +17,7 @@ using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // Jobs 23, 25, 26: what a task carries besides the report. Its values (products, services, discount),
+    // What a task carries besides the report. Its values (products, services, discount),
     // a file attachment and equipment moved to the task's client.
     public class TarefaItensTests : TesteComLogin
     {
@@ -66,7 +66,7 @@ namespace QuaroTro.Tests
         }
     }
 
-    // Job 25: on today's task not started yet, "Você já está no local?" answered yes and its manual check-in then left
+    // On today's task not started yet, "Você já está no local?" answered yes and its manual check-in then left
     // ("Sair"): the add ends there, with no file picker opened and nothing attached.
     public class TarefaAnexosNaTelaTests : TesteNaTela
     {
@@ -99,7 +99,7 @@ namespace QuaroTro.Tests
         }
     }
 
-    // Job 23's pickers: a product's box between "-" and "+" shows the quantity "Adicionar" puts in the task's cart, and
+    // The task's product pickers: a product's box between "-" and "+" shows the quantity "Adicionar" puts in the task's cart, and
     // a chosen extra cost shows its mark in its row (the cell as the list builds it from its template).
     public class TarefaValoresTelaTests : TesteNaTela
     {
@@ -127,7 +127,7 @@ namespace QuaroTro.Tests
         }
     }
 
-    // Job 26: equipment of the task's client picked on the task's equipment screen shows in its list at once. The search
+    // Equipment of the task's client picked on the task's equipment screen shows in its list at once. The search
     // box is already empty (clearing it again reloads nothing), and the worker confirms after the list's reload on
     // return from the picker is over, as a finger does.
     public class TarefaEquipamentosNaTelaTests : TesteNaTela
