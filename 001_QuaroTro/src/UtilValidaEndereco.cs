@@ -75,8 +75,8 @@ namespace QuaroTro
         }
 
         /// <summary>
-        /// True means the address needs correction: the client is geolocated and the device is
-        /// outside the check-in radius. A null position or no client geolocation never triggers it.
+        /// True means the address needs correction: the client has no geolocation, or the device is
+        /// outside its check-in radius. A null position never triggers it.
         /// </summary>
         private bool ValidaEndereco(Cliente C, Gps G)
         {

@@ -545,9 +545,6 @@ namespace CydaTro.WebServiceSoap
                 if (string.IsNullOrEmpty(urlFotoEnviada))
                     return false;
 
-                // When there is no photo URL, no callback is ever attached. The catch that
-                // releases the semaphore only runs on exceptions, so in this case the wait below
-                // lasts the full timeout.
                 if (!string.IsNullOrEmpty(urlFotoEnviada))
                 {
                     WebService = UtilWs.GetSoap();
