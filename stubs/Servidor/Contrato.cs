@@ -1,4 +1,4 @@
-// Stand-in for the server side of the web service contract (003_CydaTro/src/Velnevia_WebService/Velnevia_WebServiceSoap.cs):
+// Stand-in for the server side of the web service contract (CydaTro/src/Velnevia_WebService/Velnevia_WebServiceSoap.cs):
 // the operations the app calls, same names, parameters and actions, answered by ServicoVelnevia.
 using System;
 using System.ServiceModel;

@@ -13,9 +13,8 @@ using Xunit;
 
 namespace QuaroTro.Tests
 {
-    // Platform and background jobs where the core takes them over from the Android side (receivers,
-    // GPS and push classes of 002 are not in the build yet): push processing, GPS tracking, push
-    // registration and the device audit, against stubs/Servidor.
+    // Platform and background jobs where the core takes them over from the Android side: push
+    // processing, GPS tracking, push registration and the device audit, against stubs/Servidor.
     public class PlataformaTests : TesteComLogin
     {
         // A push naming a new client (as the SNS receiver or MQTT hands it on) saves the client and

@@ -1,4 +1,4 @@
-// Stand-in for the AndroidX bindings (Xamarin.AndroidX.Core, .LocalBroadcastManager) that 002 calls:
+// Stand-in for the AndroidX bindings (Xamarin.AndroidX.Core, .LocalBroadcastManager) that ZalsaTra calls:
 // every permission is granted on this phone and no drawable is packaged.
 using Android.App;
 using Android.Content;

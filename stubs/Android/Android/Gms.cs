@@ -1,5 +1,5 @@
 // Stand-in for the Google Play services and Firebase bindings (Xamarin.GooglePlayServices.Maps,
-// .Tasks, Xamarin.Firebase.Messaging) that 002 calls. Maps are never drawn here.
+// .Tasks, Xamarin.Firebase.Messaging) that ZalsaTra calls. Maps are never drawn here.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Stand-in for the Java.Lang / Java.IO / Java.Util bindings of Mono.Android that 002 calls.
+// Stand-in for the Java.Lang / Java.IO / Java.Util bindings of Mono.Android that ZalsaTra calls.
 using System;
 
 namespace Java.Lang

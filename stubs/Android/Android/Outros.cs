@@ -1,4 +1,4 @@
-// Stand-in for the rest of Mono.Android that 002 names: Manifest, Android.Media (EXIF), Android.Webkit
+// Stand-in for the rest of Mono.Android that ZalsaTra names: Manifest, Android.Media (EXIF), Android.Webkit
 // (MIME types), Android.Provider (documents, media store), Android.Icu.Text.
 using System.Collections.Generic;
 using System.IO;
