@@ -52,6 +52,12 @@ public static class UtilString
         return decimal.TryParse(Valor, NumberStyles.Any, cultura, out decimal d) ? d : 0;
     }
 
+    /// <summary>
+    /// A money text as the invariant culture reads it: with a comma it is pt-BR ("1.234,50" becomes "1234.50"),
+    /// without one it is kept as it is.
+    /// </summary>
+    public static string ValorComPonto(string Valor) => Valor.Contains(",") ? Valor.Replace(".", "").Replace(',', '.') : Valor;
+
     public static double ToDoubleSafe(string Valor)
     {
         return Convert.ToDouble(ToDecimalSafe(Valor));

@@ -47,7 +47,7 @@ namespace CydaTro.Objetos
 
                 // The stored price may use a comma or a dot as decimal separator; a comma marks the
                 // pt-BR form, so "12,50" reads as 12.50 and "1.234,56" as 1234.56.
-                string ValorUni = ValorUnitario.Contains(",") ? ValorUnitario.Replace(".", "").Replace(',', '.') : ValorUnitario;
+                string ValorUni = UtilString.ValorComPonto(ValorUnitario);
                 decimal Subtotal = UtilString.CalcularDescontoValor(Quantidade, decimal.Parse(ValorUni, CultureInfo.InvariantCulture), DescontoValor, DescontoTipo);
 
 
@@ -60,7 +60,7 @@ namespace CydaTro.Objetos
         }
 
 
-        public decimal ValorUnitarioDecimal { get { return decimal.Parse(ValorUnitario.Contains(",") ? ValorUnitario.Replace(".", "").Replace(',', '.') : ValorUnitario, CultureInfo.InvariantCulture); } }
+        public decimal ValorUnitarioDecimal { get { return decimal.Parse(UtilString.ValorComPonto(ValorUnitario), CultureInfo.InvariantCulture); } }
 
         public string ValorDescontoFormatado
         {
@@ -87,7 +87,7 @@ namespace CydaTro.Objetos
         {
             get
             {
-                string ValorUni = ValorUnitario.Contains(",") ? ValorUnitario.Replace(".", "").Replace(',', '.') : ValorUnitario;
+                string ValorUni = UtilString.ValorComPonto(ValorUnitario);
                 return UtilString.CalcularDescontoValor(Quantidade, decimal.Parse(ValorUni, CultureInfo.InvariantCulture), DescontoValor, DescontoTipo);
             }
         }
@@ -101,7 +101,7 @@ namespace CydaTro.Objetos
         {
             // Looked up by Guid only; the local code 0 is passed here.
             Servicos Serv = ServicoDeProduto.Instancia.GetServicoOrcamento(ServicoId, 0);
-            string ValorUnitarioConvertido = ValorUnitario.Contains(",") ? ValorUnitario.Replace(".", "").Replace(',', '.') : ValorUnitario;
+            string ValorUnitarioConvertido = UtilString.ValorComPonto(ValorUnitario);
 
             if (Serv != null)
             {

@@ -139,7 +139,7 @@ namespace CydaTro.Objetos
         {
             // The record's stored price overrides the catalogue price on the returned object.
             Servicos Serv = ServicoDeProduto.Instancia.GetServicoOrcamento(CodigoServico, CodigoServicoApp);
-            string PrecoConvertido = Preco.Contains(",") ? Preco.Replace(".", "").Replace(',', '.') : Preco;
+            string PrecoConvertido = UtilString.ValorComPonto(Preco);
 
             if (Serv != null)
             {

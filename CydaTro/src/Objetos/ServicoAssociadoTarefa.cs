@@ -138,7 +138,7 @@ namespace CydaTro.Objetos
         public Servicos GetServico()
         {
             Servicos Serv = ServicoDeProduto.Instancia.GetServicoOrcamento(ServicoId, 0);
-            string ValorUnitarioConvertido = ValorUnitario.Contains(",") ? ValorUnitario.Replace(".", "").Replace(',', '.') : ValorUnitario;
+            string ValorUnitarioConvertido = UtilString.ValorComPonto(ValorUnitario);
 
             if (Serv != null)
             {

@@ -47,7 +47,7 @@ namespace CydaTro.Objetos.Produtos
 		    {
 			    // A comma marks the pt-BR form, so "12,50" and "12.50" both read as 12.5 whatever
 			    // the device locale, and "1.234,50" reads as 1234.50.
-			    string valorIgualAPonto = this.ValorUnitario.Contains(",") ? this.ValorUnitario.Replace(".", "").Replace(',', '.') : this.ValorUnitario;
+			    string valorIgualAPonto = UtilString.ValorComPonto(this.ValorUnitario);
 			    // Zero is passed for both extra arguments, giving the line total, for example 3 ×
 			    // 12.5 = 37.5.
 			    return  UtilString.CalcularDescontoValor(Quantidade, decimal.Parse(valorIgualAPonto, CultureInfo.InvariantCulture), 0, 0);
@@ -58,7 +58,7 @@ namespace CydaTro.Objetos.Produtos
 	    {
 		    get
 		    {
-			    var valorIgualAPonto = this.ValorUnitario.Contains(",") ? this.ValorUnitario.Replace(".", "").Replace(',', '.') : this.ValorUnitario;
+			    var valorIgualAPonto = UtilString.ValorComPonto(this.ValorUnitario);
 			    return decimal.Parse(valorIgualAPonto, CultureInfo.InvariantCulture);
 		    }
 	    }

@@ -44,7 +44,7 @@ namespace CydaTro.Objetos.Produtos
 
                 // A comma marks the pt-BR form, so "12,5" parses as 12.5 and "1.234,50" as
                 // 1234.50. A null or unparsable price throws here.
-                var precoUnitarioFormatado = ValorUnitario.Contains(",") ? ValorUnitario.Replace(".", "").Replace(',', '.') : ValorUnitario;
+                var precoUnitarioFormatado = UtilString.ValorComPonto(ValorUnitario);
                 var subTotal = UtilString.CalcularDescontoValor(Quantidade,
                     decimal.Parse(precoUnitarioFormatado, CultureInfo.InvariantCulture), DescontoValor,
                     DescontoTipo);
@@ -57,7 +57,7 @@ namespace CydaTro.Objetos.Produtos
         }
 
         public decimal ValorUnitarioDecimal =>
-            decimal.Parse(ValorUnitario.Contains(",") ? ValorUnitario.Replace(".", "").Replace(',', '.') : ValorUnitario, CultureInfo.InvariantCulture);
+            decimal.Parse(UtilString.ValorComPonto(ValorUnitario), CultureInfo.InvariantCulture);
 
         public string ValorDescontoFormatado
         {
@@ -84,7 +84,7 @@ namespace CydaTro.Objetos.Produtos
         {
             get
             {
-                var precoUnitarioFormatado = ValorUnitario.Contains(",") ? ValorUnitario.Replace(".", "").Replace(',', '.') : ValorUnitario;
+                var precoUnitarioFormatado = UtilString.ValorComPonto(ValorUnitario);
                 return UtilString.CalcularDescontoValor(
                     Quantidade,
                     decimal.Parse(precoUnitarioFormatado, CultureInfo.InvariantCulture),

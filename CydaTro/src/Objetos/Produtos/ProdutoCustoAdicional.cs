@@ -37,7 +37,7 @@ namespace CydaTro.Objetos.Produtos
             {
                 // Comma-to-dot invariant parse: "12,5" becomes 12.5, "1.234,50" becomes 1234.50,
                 // and a null Valor throws.
-                var precoUnitarioFormatado = Valor.Contains(",") ? Valor.Replace(".", "").Replace(',', '.') : Valor;
+                var precoUnitarioFormatado = UtilString.ValorComPonto(Valor);
                 return UtilString.CalcularDescontoValor(1,
                     decimal.Parse(precoUnitarioFormatado, CultureInfo.InvariantCulture), 0, 0);
             }
