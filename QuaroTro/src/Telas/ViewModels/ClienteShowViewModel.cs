@@ -157,9 +157,8 @@ namespace QuaroTro.Telas.ViewModels
 
                 ShowEditCliente = false;
                 ShowTelefonarCliente = false;
-                // Replacing the collection instance means a view bound to the old ItensInfoCliente
-                // does not see this reload, unless the base class raises a change notification for
-                // it elsewhere.
+                // The collection instance is replaced; the change notification after it is filled
+                // moves a view bound to the old ItensInfoCliente onto this one.
                 ItensInfoCliente = new ObservableCollection<CelulaGenericaViewModel>();
                 List<CelulaGenericaViewModel> itensInfoClienteAdd = new List<CelulaGenericaViewModel>();
 
@@ -224,6 +223,7 @@ namespace QuaroTro.Telas.ViewModels
                 }
 
                 ItensInfoCliente.AddRangeSafe(itensInfoClienteAdd);
+                OnPropertyChanged(nameof(ItensInfoCliente));
             }
             catch (Exception ex)
             {
