@@ -97,6 +97,23 @@ namespace QuaroTro.Tests
                 Android.Hospedeiro.EntregueArquivo( null );
             }
         }
+
+        // An image with its edit and delete buttons bound to a page's commands: a finger on each runs its own command.
+        [Fact]
+        public async Task BotoesDaImagemRodamCadaUmSeuComando()
+        {
+            var tocados = new List<string>();
+            var contexto = new { Editar = new Command( () => tocados.Add( "Editar" ) ), Excluir = new Command( () => tocados.Add( "Excluir" ) ) };
+            await AmbienteDeTeste.NaUi( () =>
+            {
+                var imagem = new QuaroTro.Telas.Componentes.Forms.VelneviaImageView { BindingContext = contexto };
+                imagem.SetBinding( QuaroTro.Telas.Componentes.Forms.VelneviaImageView.ComandoEditarProperty, "Editar" );
+                imagem.SetBinding( QuaroTro.Telas.Componentes.Forms.VelneviaImageView.ComandoExcluirProperty, "Excluir" );
+                foreach( var toque in Descendentes( imagem ).OfType<QuaroTro.Telas.Componentes.Forms.VelneviaBotaoIcone>().SelectMany( b => b.GestureRecognizers.OfType<TapGestureRecognizer>() ) )
+                    toque.Command?.Execute( toque.CommandParameter );
+            } );
+            Assert.Equal( new[] { "Editar", "Excluir" }, tocados );
+        }
     }
 
     // The task's product pickers: a product's box between "-" and "+" shows the quantity "Adicionar" puts in the task's cart, and

@@ -67,23 +67,23 @@ namespace QuaroTro.Telas.Componentes.Forms
         }
 
         /// <summary>
-        /// Typed as string although OnCommandChanged only acts when the new value is a Command.
+        /// The Command each button runs when tapped; OnCommandChanged hands it to its button.
         /// </summary>
-        public static readonly BindableProperty ComandoEditarProperty = BindableProperty.Create(propertyName: nameof(ComandoEditar), returnType: typeof(string),
-                                                 declaringType: typeof(VelneviaImageView), defaultValue: default(string),
+        public static readonly BindableProperty ComandoEditarProperty = BindableProperty.Create(propertyName: nameof(ComandoEditar), returnType: typeof(Command),
+                                                 declaringType: typeof(VelneviaImageView), defaultValue: default(Command),
                                                  defaultBindingMode: BindingMode.TwoWay, propertyChanged: OnCommandChanged);
-        public string ComandoEditar
+        public Command ComandoEditar
         {
-            get { return (string)GetValue(ComandoEditarProperty); }
+            get { return (Command)GetValue(ComandoEditarProperty); }
             set { SetValue(ComandoEditarProperty, value); }
         }
 
-        public static readonly BindableProperty ComandoExcluirProperty = BindableProperty.Create(propertyName: nameof(ComandoExcluir), returnType: typeof(string),
-                                                 declaringType: typeof(VelneviaImageView), defaultValue: default(string),
+        public static readonly BindableProperty ComandoExcluirProperty = BindableProperty.Create(propertyName: nameof(ComandoExcluir), returnType: typeof(Command),
+                                                 declaringType: typeof(VelneviaImageView), defaultValue: default(Command),
                                                  defaultBindingMode: BindingMode.TwoWay, propertyChanged: OnCommandChanged);
-        public string ComandoExcluir
+        public Command ComandoExcluir
         {
-            get { return (string)GetValue(ComandoExcluirProperty); }
+            get { return (Command)GetValue(ComandoExcluirProperty); }
             set { SetValue(ComandoExcluirProperty, value); }
         }
         #endregion
@@ -318,8 +318,8 @@ namespace QuaroTro.Telas.Componentes.Forms
         }
 
         /// <summary>
-        /// Editar and Excluir share this handler, so a Command goes to every button whose property
-        /// is already non-blank.
+        /// Editar and Excluir share this handler; each button takes the Command of its own
+        /// property.
         /// </summary>
         private static void OnCommandChanged(BindableObject bindable, object oldValue, object newValue)
         {
@@ -327,10 +327,10 @@ namespace QuaroTro.Telas.Componentes.Forms
 
             if (imageView != null && newValue is Command comando)
             {
-                if (!string.IsNullOrWhiteSpace(imageView.ComandoEditar))
+                if (imageView.ComandoEditar == comando)
                 { imageView.BotaoEditar.ComandoToque = comando; }
 
-                if (!string.IsNullOrWhiteSpace(imageView.ComandoExcluir))
+                if (imageView.ComandoExcluir == comando)
                 { imageView.BotaoExcluir.ComandoToque = comando; }
             }
         }
