@@ -71,6 +71,23 @@ namespace QuaroTro.Tests
             Assert.Equal( new byte[] { 0xFF, 0xD8, 1, 2, 3, 0xFF, 0xD9 }, banco.ObtenhaArquivo( url.Substring( url.IndexOf( "/arquivos/" ) + 10 ) ).Conteudo );
         }
 
+        // Each evidence photo of an absence with two reloads as itself, not as its sibling.
+        [Fact]
+        public async Task AnexoDeAusenciaComDoisComprovantesRecarregaASiMesmo()
+        {
+            var tarefa = Servico.ObtenhaTarefa( 4L );
+            var ausencia = new AusenciaTarefa
+            {
+                Id = Guid.NewGuid(), CodigoTarefa = tarefa.CodigoTarefa, CodigoInternoTarefa = tarefa.CodigoInterno, MotivoId = ServicoDeAusencia.Instancia.ObtenhaTiposDeAusencia().First().Id,
+                Descricao = "Portão fechado", DataCadastro = DateTime.Now, DataTarefa = tarefa.DataDaTarefa, CodigoUsuarioResponsavel = 101, CodigoUsuarioAusente = 101, Ativo = true
+            };
+            var anexos = new[] { "porta.jpg", "muro.jpg" }.Select( n => new AnexoAusenciaTarefa { Id = Guid.NewGuid(), TipoAnexo = Enumeradores.TipoAnexo.Foto, NomeArquivoTemp = Path.Combine( pasta, n ), NomeArquivo = n, Extensao = ".jpg", DataCadastro = DateTime.Now } ).ToList();
+            Assert.True( await ServicoDeAusencia.Instancia.SalveAusenciaAsync( ausencia, anexos ) );
+
+            foreach( var anexo in ServicoDeAusencia.Instancia.ObtenhaAnexosAusencia( ausencia.CodigoInterno ) )
+                Assert.Equal( anexo.NomeArquivo, anexo.Reload().NomeArquivo );
+        }
+
         [Fact]
         public async Task EdicaoDoGestorMudaATarefaERecusaColaboradorInexistente()
         {

@@ -118,10 +118,9 @@ namespace CydaTro.Objetos
         }
 
         /// <summary>
-        /// Looks up by CodigoInternoAusencia, not by this attachment's own key, and keeps this
-        /// instance when nothing is found.
+        /// Looks up by this attachment's own key, and keeps this instance when nothing is found.
         /// </summary>
-        public AnexoAusenciaTarefa Reload() => ServicoDeAusencia.Instancia.ObtenhaAnexo(CodigoInternoAusencia) ?? this;
+        public AnexoAusenciaTarefa Reload() => ServicoDeAusencia.Instancia.ObtenhaAnexo(CodigoInternoAnexo) ?? this;
 
         public ParamWsAnexo ToParamWsAnexo(string Url)
         {
