@@ -46,9 +46,10 @@ public class UtilGps
 
     public static async System.Threading.Tasks.Task ProcesseAssync(CydaTro.Objetos.Gps Posicao, Enumeradores.OperacaoGps OperacaoGps)
     {
+        bool LockAdquirido = false;
         try
         {
-            await LockPosicao.WaitAsync(LockPosicaoTimeout);
+            LockAdquirido = await LockPosicao.WaitAsync(LockPosicaoTimeout);
             //Caso a posição movimentou as tarefas, não salva a posição, porque as tarefas registram a posição.
             if(!ProcesseTarefas(Posicao, OperacaoGps))
             {
@@ -61,7 +62,8 @@ public class UtilGps
         }
         finally
         {
-            LockPosicao.Release();
+            if (LockAdquirido)
+                LockPosicao.Release();
         }
 
     }

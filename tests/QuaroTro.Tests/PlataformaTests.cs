@@ -67,6 +67,24 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => banco.Liste<Servidor.StatusTarefa>().Any( s => s.CodigoTarefa == 4 && s.CodigoStatus == (int)Enumeradores.StatusTarefa.Saida ) ), AmbienteDeTeste.Excessoes() );
         }
 
+        // A position that waits out the minute while another one holds the lock leaves that hold in
+        // place: the next position still has to wait.
+        [Fact]
+        public async Task PosicaoQueDesisteDeEsperarNaoLiberaATravaDaOutra()
+        {
+            var trava = (System.Threading.SemaphoreSlim)typeof( UtilGps ).GetField( "LockPosicao", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).GetValue( null );
+            await trava.WaitAsync();
+            try
+            {
+                await UtilGps.ProcesseAssync( new Gps( -23.60, -46.70, 10, DateTime.Now, false, 80, "gps", true, "Operadora" ), Enumeradores.OperacaoGps.AltaPrecisao );
+                Assert.Equal( 0, trava.CurrentCount );
+            }
+            finally
+            {
+                trava.Release();
+            }
+        }
+
         // The working-hours alarm for the end of the shift is set for the next day with hours whose
         // end is still ahead (days stored 1 = Sunday .. 7 = Saturday).
         [Fact]
