@@ -48,6 +48,19 @@ namespace QuaroTro.Tests
             Assert.InRange( lembrete.AgendadoPara, DateTime.Now.AddHours( 2 ).AddMinutes( -1 ), DateTime.Now.AddHours( 2 ) );
             Assert.False( AppLembretes.Instancia.ProcesseLembretes() );
         }
+
+        // The GPS reminder opens the location settings; back with GPS on (as this phone has it), the reminder goes and
+        // with it the screen.
+        [Fact]
+        public async Task GpsLigadoNasConfiguracoesTiraOLembrete()
+        {
+            var tela = await Abra<LembreteViewModel, LembreteView>( new List<Enumeradores.Lembretes> { Enumeradores.Lembretes.GpsInativo } );
+            var vm = (LembreteViewModel)tela.BindingContext;
+
+            await AmbienteDeTeste.NaUi( () => vm.TrateLembrete( Enumeradores.Lembretes.GpsInativo ) );
+
+            Assert.True( await AmbienteDeTeste.Espere( () => !(Application.Current.MainPage.Navigation.ModalStack.LastOrDefault()?.BindingContext is NavegacaoViewModel n && n.Conteudo == tela) ), AmbienteDeTeste.Excessoes() );
+        }
     }
 
     // A client's address checked against the worker's position; "Corrige" takes the address the

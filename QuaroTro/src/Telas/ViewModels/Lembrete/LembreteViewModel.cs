@@ -138,9 +138,9 @@ namespace QuaroTro.Telas.ViewModels.Lembrete
         private async Task TrateClickGpsInativo()
         {
             await GpsForms.Instancia.AbraConfiguracaoGps();
-            // The GPS reminder is removed only when the operation state is anything other than
-            // Habilitado after the settings screen returns.
-            if (GpsForms.Instancia.GpsOperacao != Enumeradores.OperacaoGps.AltaPrecisao)
+            // The GPS reminder is removed only when GPS is back in high precision after the
+            // settings screen returns.
+            if (GpsForms.Instancia.GpsOperacao == Enumeradores.OperacaoGps.AltaPrecisao)
             {
                 if (Lembretes.Contains(Enumeradores.Lembretes.GpsInativo))
                 {
