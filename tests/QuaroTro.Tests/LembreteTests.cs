@@ -61,6 +61,13 @@ namespace QuaroTro.Tests
 
             Assert.True( await AmbienteDeTeste.Espere( () => !(Application.Current.MainPage.Navigation.ModalStack.LastOrDefault()?.BindingContext is NavegacaoViewModel n && n.Conteudo == tela) ), AmbienteDeTeste.Excessoes() );
         }
+
+        // With GPS on (as this phone has it) and nothing else pending, the reminder check finds nothing to show.
+        [Fact]
+        public void GpsLigadoNaoEhLembrete()
+        {
+            Assert.False( AppLembretes.Instancia.ProcesseLembretes( false ) );
+        }
     }
 
     // A client's address checked against the worker's position; "Corrige" takes the address the

@@ -117,7 +117,7 @@ namespace QuaroTro.Util
 				switch (lemb)
 				{
 					case Lembretes.GpsInativo:
-						if (GpsForms.Instancia.GpsOperacao == OperacaoGps.AltaPrecisao)
+						if (GpsForms.Instancia.GpsOperacao != OperacaoGps.AltaPrecisao)
 						{
 							retorno.Add(lemb);
 						}
