@@ -110,5 +110,28 @@ namespace QuaroTro.Tests
             Assert.Equal( local.UrlImagem, noServidor.UrlImagem );
             Assert.NotNull( banco.ObtenhaArquivo( noServidor.UrlImagem.Substring( noServidor.UrlImagem.IndexOf( "/arquivos/" ) + 10 ) ) );
         }
+
+        // The stored photo of an item removed on its editor, the editor then left without saving: the photo is still there.
+        [Fact]
+        public async Task FotoRemovidaSemSalvarFicaNoAparelho()
+        {
+            var arquivo = System.IO.Path.Combine( UtilDiretorio.DiretorioRaiz, "camara.png" );
+            System.IO.File.WriteAllBytes( arquivo, new byte[] { 1, 2, 3 } );
+            var equipamento = ServicoDeEquipamento.Instancia.GetEquipamentoByIdentificador( Identificador: "EQ00001" ).Equipamento;
+            equipamento.PathFotoTamanhoMax = arquivo;
+            equipamento.PathFotoThumbLista = arquivo;
+            await AmbienteDeTeste.NaUi( () => { UtilEquipamento.Intancia.NovoEquipamento( equipamento ); } );
+            var tela = await Aberta<NovoEquipamentoView>();
+            var vm = (NovoEquipamentoViewModel)tela.BindingContext;
+            Assert.True( vm.showFoto );
+
+            await AmbienteDeTeste.NaUi( () => vm.delFoto.Execute( null ) );
+            Assert.True( await Alertou( "Deseja remover esta foto?" ) );
+            Assert.True( await AmbienteDeTeste.Espere( () => vm.showAddFoto ) );
+            await AmbienteDeTeste.NaUi( () => vm.Navegacao.AcaoVoltar( true ) );
+            Assert.True( await AmbienteDeTeste.Espere( () => !(Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.LastOrDefault()?.BindingContext is QuaroTro.Telas.ViewModels.NavegacaoViewModel n && n.Conteudo == tela) ) );
+
+            Assert.True( System.IO.File.Exists( arquivo ) );
+        }
     }
 }

@@ -563,11 +563,10 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
         {
             if (await UtilDisplayAlert.DisplayAlertYesNo("Deseja remover esta foto?", "Velnevia", "Sim", "Não"))
             {
-                // The chosen file is deleted from disk. When editing, this can be the stored photo
-                // itself, so it is removed before any save happens, even if the user then leaves
-                // without saving.
+                // The chosen file is deleted from disk unless it is the stored photo of the item being
+                // edited: that file stays, so leaving without saving keeps the item's photo.
                 var fotoImagemEscolhida = ImagemEscolhida == null ? null : new System.IO.FileInfo(ImagemEscolhida.CaminhoFull);
-                if (fotoImagemEscolhida != null && fotoImagemEscolhida.Exists)
+                if (fotoImagemEscolhida != null && fotoImagemEscolhida.Exists && AlterouImagem())
                 {
                     fotoImagemEscolhida.Delete();
                 }
