@@ -256,6 +256,28 @@ namespace QuaroTro.Tests
             var vm = (ClienteAnexosViewModel)tela.BindingContext;
             Assert.True( await AmbienteDeTeste.Espere( () => vm.itensAnexos.Any( c => c.Titulo == "LEIAME" ) ), AmbienteDeTeste.Excessoes() );
         }
+
+        // A client's contact edited as its row's "Editar" opens it (the contact alone, no generic one): saved, the
+        // editor hands the edited contact back.
+        [Fact]
+        public async Task ContatoDoClienteEditadoVoltaAoChamador()
+        {
+            var cliente = Servico.ObtenhaCliente( 1L );
+            var contato = Servico.ConsultarTodosContatosCliente( 1, cliente.CodigoInterno ).Single();
+            Task<ContatoGenerico> editado = null;
+            await AmbienteDeTeste.NaUi( () => { editado = QuaroTro.Util.UtilContato.Instancia.NovoContato( cliente, null, contato ); } );
+            var vm = (await Aberta<QuaroTro.Telas.Views.Contato.NovoContatoView>()).ViewModel;
+            await AmbienteDeTeste.NaUi( () =>
+            {
+                vm.Cargo = "Dono";
+                vm.Navegacao.SegundoBotao.Execute( null );
+            } );
+
+            Assert.True( await Alertou( "Contato editado com sucesso" ), AmbienteDeTeste.Excessoes() );
+            Assert.True( await AmbienteDeTeste.Espere( () => editado.IsCompleted ), AmbienteDeTeste.Excessoes() );
+            Assert.Equal( "Dono", editado.Result.Cargo );
+            Assert.Equal( "Dono", Servico.ConsultarTodosContatosCliente( 1, cliente.CodigoInterno ).Single().Cargo );
+        }
     }
 
     // A seeded client edited on its form keeps its group (a code) and the edit reaches the server; its CNPJ, typed

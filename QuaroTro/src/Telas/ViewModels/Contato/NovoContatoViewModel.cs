@@ -326,8 +326,9 @@ namespace QuaroTro.Telas.ViewModels.Contato
                             }
 
                             await UtilDisplayAlert.DisplayAlertOk("Contato editado com sucesso.");
-                            // ContatoToEdit is dereferenced here, so this edit path expects a
-                            // generic contact and not only a ContatoCliente.
+                            // Edited from a ContatoCliente alone, the caller still gets the
+                            // contact back as a generic one with its codes.
+                            ContatoToEdit ??= new ContatoGenerico() { CodigoAbsoluto = ContatoEditado.CodigoAbsoluto, CodigoInterno = ContatoEditado.CodigoInterno, CodigoCliente = ContatoEditado.CodigoCliente, CodigoInternoCliente = ContatoEditado.CodigoInternoCliente };
                             ContatoToEdit.Nome = ContatoEditado.Nome;
                             ContatoToEdit.Cargo = ContatoEditado.Cargo;
                             ContatoToEdit.Email = ContatoEditado.Email;
