@@ -29,5 +29,17 @@ namespace QuaroTro.Tests
             Assert.Contains( pinos, p => p.CodigoUser == 102 && p.Online );
             Assert.Equal( "Equipe Centro", Assert.Single( await WebServiceUsuario.GetEquipesUser() ).Descricao );
         }
+
+        // With no position on the phone yet, the map centres on its fixed point: latitude and longitude of the same place.
+        [Fact]
+        public void MapaSemPosicaoCentraNoPontoFixo()
+        {
+            Assert.Null( UtilGps.UltimaPosicao );
+
+            var centro = CydaTro.Objetos.Gps.GetLatLngCentro();
+
+            Assert.Equal( -16.687, centro.Latitude, 3 );
+            Assert.Equal( -49.265, centro.Longitude, 3 );
+        }
     }
 }

@@ -27,6 +27,7 @@ namespace CydaTro.Objetos
         }
 
         private static double LatitudeCentro = -16.6872738;
+        private static double LongitudeCentro = -49.2647943;
 
 
 
@@ -38,7 +39,7 @@ namespace CydaTro.Objetos
         {
             Gps UltimaPosicao = UtilGps.UltimaPosicao;
             var _Latitude = UltimaPosicao == null ? LatitudeCentro : UltimaPosicao.Latitude;
-            var _Longitude = UltimaPosicao == null ? LatitudeCentro : UltimaPosicao.Longitude;
+            var _Longitude = UltimaPosicao == null ? LongitudeCentro : UltimaPosicao.Longitude;
             return new Gps { Latitude = _Latitude, Longitude = _Longitude };
         }
 
