@@ -148,6 +148,41 @@ namespace QuaroTro.Tests
             }
         }
 
+        // The list opened and closed, then opened again: the camera allowed from the detail of the open list
+        // refreshes that list only, not the one already closed.
+        [Fact]
+        public async Task PermissaoDoDetalheAtualizaSoAListaAberta()
+        {
+            var fechada = await AbraDaLista<ConfigPermissoesView>( "Permissões" );
+            var lista = ((ConfigPermissoesViewModel)fechada.BindingContext).ItensPermissao;
+            Assert.True( await AmbienteDeTeste.Espere( () => lista.Count == 7 ) );
+            await AmbienteDeTeste.NaUi( () => ((NavegacaoViewModel)Application.Current.MainPage.Navigation.ModalStack.Last().BindingContext).Voltar.Execute( null ) );
+            await Aberta<ConfiguracaoView>();
+            var mudancas = 0;
+            lista.CollectionChanged += ( s, e ) => mudancas++;
+
+            lock( Pacotes.Telefone.PermissoesRevogadas )
+                Pacotes.Telefone.PermissoesRevogadas.Add( Plugin.Permissions.Abstractions.Permission.Camera );
+            try
+            {
+                var tela = await AbraDaLista<ConfigPermissoesView>( "Permissões" );
+                await Toque( tela, "Câmera" );
+                var detalhe = await Aberta<ConfigPermissoesShowView>();
+                await AmbienteDeTeste.NaUi( () => ((ConfigPermissoesShowViewModel)detalhe.BindingContext).Permitir.Execute( null ) );
+                Pacotes.Dialogo pedido = null;
+                Assert.True( await AmbienteDeTeste.Espere( () => (pedido = Pacotes.Telefone.Dialogos.FirstOrDefault( d => d.Mensagem.Contains( "Camera" ) )) != null ), AmbienteDeTeste.Excessoes() );
+                pedido.Responda( "Permitir" );
+                Assert.True( await AmbienteDeTeste.Espere( () => Linha( tela, "Câmera" )?.Indicador == Enumeradores.IndicadorCellView.Go ), AmbienteDeTeste.Excessoes() );
+                Assert.True( await AmbienteDeTeste.Espere( () => Linha( tela, "Dados em segundo plano" ) != null ) );
+                Assert.Equal( 0, mudancas );
+            }
+            finally
+            {
+                lock( Pacotes.Telefone.PermissoesRevogadas )
+                    Pacotes.Telefone.PermissoesRevogadas.Remove( Plugin.Permissions.Abstractions.Permission.Camera );
+            }
+        }
+
         // "Testar GPS" takes the phone's position (here a fix the phone had before the test, its last known
         // location) and tells its precision.
         [Fact]

@@ -27,7 +27,7 @@ namespace QuaroTro.Telas.ViewModels.Configuracoes
 
         /// <summary>
         /// Reload is static and shared, so the detail screen can refresh this list without holding
-        /// a reference to it.
+        /// a reference to it; it holds the list opened last.
         /// </summary>
         public static Action Reload { get; set; }
 
@@ -37,9 +37,9 @@ namespace QuaroTro.Telas.ViewModels.Configuracoes
         {
             ItensPermissao = new ObservableCollection<CelulaGenericaViewModel>();
 
-            // Each new instance adds another handler to the static Reload and never removes it.
-            // After the screen is opened n times, one Reload call reloads n instances.
-            Reload += async () => { await ReloadPermissoesAsync(); };
+            // Each new instance replaces the handler of the static Reload, so a Reload call reloads
+            // only the list opened last and a closed one is not kept alive by it.
+            Reload = async () => { await ReloadPermissoesAsync(); };
             Start();
         }
 
