@@ -92,6 +92,35 @@ namespace QuaroTro.Tests
             Assert.Equal( 45.90m, banco.Liste<FaturaApp>().Single().FormaPagamentoFatura.Single().ListaRecebimentos.Single().ValorPagamento );
         }
 
+        // A user who may not receive invoice payments edits a saved invoice and opens its instalment: the
+        // popup's "Recebido" box takes no finger.
+        [Fact]
+        public async Task RecebidoBloqueadoParaQuemNaoPodeReceber()
+        {
+            var tarefa = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( 3L );
+            var dinheiro = new Guid( "00000000-0000-0000-0000-000000000401" );
+            var fatura = new FaturaObjeto { Assunto = "Manutenção", CodigoTarefa = 3, TarefaId = new Guid( tarefa.Guid ), CodigoTarefaInterno = tarefa.CodigoInterno, ColaboradorCodigo = 101, DataEmissao = DateTime.Now, CodigoCliente = 1, ValorTotalFatura = 45.90m };
+            var parcelas = new List<Pagamento> { new Pagamento { NumeroParcela = 1, QuantidadeParcela = 1, DataVencimento = DateTime.Today.AddDays( 30 ), FaturaFormaPagamentoId = dinheiro, ValorPagamento = 45.90m } };
+            Assert.True( (await ServicoDeFatura.Instancia.SalveFatura( fatura, new List<ProdutoAssociadoFatura>(), new List<ServicoAssociadoFatura>(), new List<CustoAdicionalAssociadoFatura>(), new FormaPagamentoAssociadoFatura { Descricao = "Dinheiro", FormaPagamentoId = dinheiro }, 1, parcelas, new List<AnexoFatura>(), true )).RetornoWs, AmbienteDeTeste.Excessoes() );
+            var alteracao = banco.Liste<Servidor.Alteracao>().Single().Codigo;
+            await UtilNotificacaoRemota.ProcessaDadosDoServidorAsync( new List<string> { JsonConvert.SerializeObject( new NotificacaoApp( (int)Enumeradores.TipoNotificacaoRemota.SolicitacaoAlteracao, alteracao, 0, 0, 0, 0, "", null ) ) }, "SNS" );
+            var local = ServicoDeFatura.Instancia.GetFaturasDaTarefa( 3, tarefa.CodigoInterno ).Single();
+            UtilAmbiente.UserLogado.PodeReceberPagamentoFatura = false;
+
+            var tela = await Abra<NovaFaturaViewModel, NovaFaturaView>( tarefa, local, false );
+            var vm = (NovaFaturaViewModel)tela.BindingContext;
+            Assert.True( await AmbienteDeTeste.Espere( () => vm.ListaPagamentos?.Count == 1 ), AmbienteDeTeste.Excessoes() );
+            await AmbienteDeTeste.NaUi( () =>
+            {
+                var linha = Descendentes( tela ).OfType<StackLayout>().Single( l => l.BindingContext is Pagamento );
+                ((TapGestureRecognizer)linha.GestureRecognizers.Single()).SendTapped( linha );
+            } );
+            PopupRecebimentoView popup = null;
+            Assert.True( await AmbienteDeTeste.Espere( () => (popup = PopupNavigation.Instance.PopupStack.LastOrDefault() as PopupRecebimentoView)?.ViewModel != null ) );
+
+            Assert.False( Descendentes( popup ).OfType<CheckBox>().Single().IsEnabled );
+        }
+
         [Fact]
         public async Task FaturaNovaAbreOsValoresAoTocarOsCustos()
         {

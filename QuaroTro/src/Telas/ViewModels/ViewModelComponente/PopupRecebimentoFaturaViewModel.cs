@@ -97,8 +97,8 @@ namespace QuaroTro.Telas.ViewModels.ViewModelComponente
             if (!UtilAmbiente.UserLogado.PodeEditarFatura || !EhEdicao)
                 bloqueiaCamposValorPagamento = false;
 
-            // Only clears the flag; bloqueiaRecebido is never set to true here, so it keeps its
-            // default of false.
+            // bloqueiaRecebido enables the popup's Recebido box; it stays false here, so a user who
+            // may not receive payments cannot tick it.
             if (!UtilAmbiente.UserLogado.PodeReceberPagamentoFatura)
                 bloqueiaRecebido = false;
 
