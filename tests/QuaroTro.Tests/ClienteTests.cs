@@ -182,6 +182,7 @@ namespace QuaroTro.Tests
         {
             var noServidor = banco.Obtenha<CydaTro.Velnevia_WebService.ClienteApp>( 1 );
             noServidor.Nome = "Padaria Central Nova";
+            noServidor.Observacao = "Entrar pelos fundos";
             banco.Salve( noServidor, 1 );
 
             var tela = await Abra<ClienteShowViewModel, ClienteShowView>( Servico.ObtenhaCliente( 1L ), false );
@@ -190,20 +191,7 @@ namespace QuaroTro.Tests
             Assert.True( await Alertou( "o download pode demorar" ) );
             Assert.True( await AmbienteDeTeste.Espere( () => Servico.ObtenhaCliente( 1L ).Nome == "Padaria Central Nova" ), AmbienteDeTeste.Excessoes() );
             Assert.True( await AmbienteDeTeste.Espere( () => ((ClienteShowViewModel)tela.BindingContext).NomeCliente == "Padaria Central Nova" ), AmbienteDeTeste.Excessoes() );
-        }
-
-        // An observation the download brings shows its row in the screen's list.
-        [Fact]
-        public async Task SincronizarMostraALinhaDaObservacaoNova()
-        {
-            var noServidor = banco.Obtenha<CydaTro.Velnevia_WebService.ClienteApp>( 1 );
-            noServidor.Observacao = "Entrar pelos fundos";
-            banco.Salve( noServidor, 1 );
-
-            var tela = await Abra<ClienteShowViewModel, ClienteShowView>( Servico.ObtenhaCliente( 1L ), false );
-            await AmbienteDeTeste.NaUi( () => Descendentes( tela ).OfType<Button>().Single( b => b.Text == "Sincronizar" ).SendClicked() );
-
-            Assert.True( await Alertou( "o download pode demorar" ) );
+            // The observation it brings shows its row in the screen's list.
             Assert.True( await AmbienteDeTeste.Espere( () => Servico.ObtenhaCliente( 1L ).Observacao == "Entrar pelos fundos" ), AmbienteDeTeste.Excessoes() );
             Assert.True( await AmbienteDeTeste.Espere( () => Linha( tela, "Observação" ) != null ), AmbienteDeTeste.Excessoes() );
         }

@@ -66,6 +66,9 @@ namespace QuaroTro.Tests
 
         private static ContentView Topo() => (Application.Current.MainPage.Navigation.ModalStack.LastOrDefault()?.BindingContext as NavegacaoViewModel)?.Conteudo;
 
+        /// <summary>Whether the screen leaves the top in time.</summary>
+        protected static Task<bool> Fechou( ContentView tela ) => AmbienteDeTeste.Espere( () => Topo() != tela );
+
         /// <summary>Opens a screen as the menu does.</summary>
         protected static async Task<TView> Abra<TViewModel, TView>( params object[] args ) where TViewModel : BaseViewModel where TView : ContentView
         {

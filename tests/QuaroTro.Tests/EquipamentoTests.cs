@@ -129,7 +129,7 @@ namespace QuaroTro.Tests
             Assert.True( await Alertou( "Deseja remover esta foto?" ) );
             Assert.True( await AmbienteDeTeste.Espere( () => vm.showAddFoto ) );
             await AmbienteDeTeste.NaUi( () => vm.Navegacao.AcaoVoltar( true ) );
-            Assert.True( await AmbienteDeTeste.Espere( () => !(Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.LastOrDefault()?.BindingContext is QuaroTro.Telas.ViewModels.NavegacaoViewModel n && n.Conteudo == tela) ) );
+            Assert.True( await Fechou( tela ) );
 
             Assert.True( System.IO.File.Exists( arquivo ) );
         }

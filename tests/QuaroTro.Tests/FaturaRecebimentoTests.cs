@@ -66,25 +66,7 @@ namespace QuaroTro.Tests
         [Fact]
         public async Task ParcelaComAcrescimoRegistradaComoRecebidaSemMudarOValor()
         {
-            var tarefa = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( 3L );
-            var dinheiro = new Guid( "00000000-0000-0000-0000-000000000401" );
-            var fatura = new FaturaObjeto { Assunto = "Manutenção", CodigoTarefa = 3, TarefaId = new Guid( tarefa.Guid ), CodigoTarefaInterno = tarefa.CodigoInterno, ColaboradorCodigo = 101, DataEmissao = DateTime.Now, CodigoCliente = 1, ValorTotalFatura = 45.90m };
-            var parcelas = new List<Pagamento> { new Pagamento { NumeroParcela = 1, QuantidadeParcela = 1, DataVencimento = DateTime.Today.AddDays( 30 ), FaturaFormaPagamentoId = dinheiro, ValorPagamento = 45.90m, Acrescimo = 5m } };
-            Assert.True( (await ServicoDeFatura.Instancia.SalveFatura( fatura, new List<ProdutoAssociadoFatura>(), new List<ServicoAssociadoFatura>(), new List<CustoAdicionalAssociadoFatura>(), new FormaPagamentoAssociadoFatura { Descricao = "Dinheiro", FormaPagamentoId = dinheiro }, 1, parcelas, new List<AnexoFatura>(), true )).RetornoWs, AmbienteDeTeste.Excessoes() );
-            var alteracao = banco.Liste<Servidor.Alteracao>().Single().Codigo;
-            await UtilNotificacaoRemota.ProcessaDadosDoServidorAsync( new List<string> { JsonConvert.SerializeObject( new NotificacaoApp( (int)Enumeradores.TipoNotificacaoRemota.SolicitacaoAlteracao, alteracao, 0, 0, 0, 0, "", null ) ) }, "SNS" );
-            var local = ServicoDeFatura.Instancia.GetFaturasDaTarefa( 3, tarefa.CodigoInterno ).Single();
-
-            var tela = await Abra<NovaFaturaViewModel, NovaFaturaView>( tarefa, local, true );
-            var vm = (NovaFaturaViewModel)tela.BindingContext;
-            Assert.True( await AmbienteDeTeste.Espere( () => vm.ListaPagamentos?.Count == 1 ), AmbienteDeTeste.Excessoes() );
-            await AmbienteDeTeste.NaUi( () =>
-            {
-                var linha = Descendentes( tela ).OfType<StackLayout>().Single( l => l.BindingContext is Pagamento );
-                ((TapGestureRecognizer)linha.GestureRecognizers.Single()).SendTapped( linha );
-            } );
-            PopupRecebimentoView popup = null;
-            Assert.True( await AmbienteDeTeste.Espere( () => (popup = PopupNavigation.Instance.PopupStack.LastOrDefault() as PopupRecebimentoView)?.ViewModel != null ) );
+            var popup = await AbraORecebimentoDaParcela( 5m, true );
             await AmbienteDeTeste.NaUi( () => Descendentes( popup ).OfType<CheckBox>().Single().IsChecked = true );
             await AmbienteDeTeste.NaUi( () => popup.ViewModel.Continuar.Execute( null ) );
 
@@ -97,17 +79,26 @@ namespace QuaroTro.Tests
         [Fact]
         public async Task RecebidoBloqueadoParaQuemNaoPodeReceber()
         {
+            var popup = await AbraORecebimentoDaParcela( 0m, false, () => UtilAmbiente.UserLogado.PodeReceberPagamentoFatura = false );
+
+            Assert.False( Descendentes( popup ).OfType<CheckBox>().Single().IsEnabled );
+        }
+
+        // A 45,90 invoice of task 3 in one cash instalment with that surcharge, saved and brought back from the server
+        // as an invoice change, opened in the invoice screen: a finger on the instalment's row opens its receipt popup.
+        private async Task<PopupRecebimentoView> AbraORecebimentoDaParcela( decimal acrescimo, bool edicao, Action antesDeAbrir = null )
+        {
             var tarefa = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefa( 3L );
             var dinheiro = new Guid( "00000000-0000-0000-0000-000000000401" );
             var fatura = new FaturaObjeto { Assunto = "Manutenção", CodigoTarefa = 3, TarefaId = new Guid( tarefa.Guid ), CodigoTarefaInterno = tarefa.CodigoInterno, ColaboradorCodigo = 101, DataEmissao = DateTime.Now, CodigoCliente = 1, ValorTotalFatura = 45.90m };
-            var parcelas = new List<Pagamento> { new Pagamento { NumeroParcela = 1, QuantidadeParcela = 1, DataVencimento = DateTime.Today.AddDays( 30 ), FaturaFormaPagamentoId = dinheiro, ValorPagamento = 45.90m } };
+            var parcelas = new List<Pagamento> { new Pagamento { NumeroParcela = 1, QuantidadeParcela = 1, DataVencimento = DateTime.Today.AddDays( 30 ), FaturaFormaPagamentoId = dinheiro, ValorPagamento = 45.90m, Acrescimo = acrescimo } };
             Assert.True( (await ServicoDeFatura.Instancia.SalveFatura( fatura, new List<ProdutoAssociadoFatura>(), new List<ServicoAssociadoFatura>(), new List<CustoAdicionalAssociadoFatura>(), new FormaPagamentoAssociadoFatura { Descricao = "Dinheiro", FormaPagamentoId = dinheiro }, 1, parcelas, new List<AnexoFatura>(), true )).RetornoWs, AmbienteDeTeste.Excessoes() );
             var alteracao = banco.Liste<Servidor.Alteracao>().Single().Codigo;
             await UtilNotificacaoRemota.ProcessaDadosDoServidorAsync( new List<string> { JsonConvert.SerializeObject( new NotificacaoApp( (int)Enumeradores.TipoNotificacaoRemota.SolicitacaoAlteracao, alteracao, 0, 0, 0, 0, "", null ) ) }, "SNS" );
             var local = ServicoDeFatura.Instancia.GetFaturasDaTarefa( 3, tarefa.CodigoInterno ).Single();
-            UtilAmbiente.UserLogado.PodeReceberPagamentoFatura = false;
+            antesDeAbrir?.Invoke();
 
-            var tela = await Abra<NovaFaturaViewModel, NovaFaturaView>( tarefa, local, false );
+            var tela = await Abra<NovaFaturaViewModel, NovaFaturaView>( tarefa, local, edicao );
             var vm = (NovaFaturaViewModel)tela.BindingContext;
             Assert.True( await AmbienteDeTeste.Espere( () => vm.ListaPagamentos?.Count == 1 ), AmbienteDeTeste.Excessoes() );
             await AmbienteDeTeste.NaUi( () =>
@@ -117,8 +108,7 @@ namespace QuaroTro.Tests
             } );
             PopupRecebimentoView popup = null;
             Assert.True( await AmbienteDeTeste.Espere( () => (popup = PopupNavigation.Instance.PopupStack.LastOrDefault() as PopupRecebimentoView)?.ViewModel != null ) );
-
-            Assert.False( Descendentes( popup ).OfType<CheckBox>().Single().IsEnabled );
+            return popup;
         }
 
         [Fact]

@@ -59,7 +59,7 @@ namespace QuaroTro.Tests
 
             await AmbienteDeTeste.NaUi( () => vm.TrateLembrete( Enumeradores.Lembretes.GpsInativo ) );
 
-            Assert.True( await AmbienteDeTeste.Espere( () => !(Application.Current.MainPage.Navigation.ModalStack.LastOrDefault()?.BindingContext is NavegacaoViewModel n && n.Conteudo == tela) ), AmbienteDeTeste.Excessoes() );
+            Assert.True( await Fechou( tela ), AmbienteDeTeste.Excessoes() );
         }
 
         // With GPS on (as this phone has it) and nothing else pending, the reminder check finds nothing to show.
