@@ -36,7 +36,7 @@ public class UtilGps
                 _ = ProcesseAssync(Posicao, OperacaoGps);
                 break;
             case Enumeradores.RetornoValidacaoPosicao.ProximoDemais:
-                _ = Task.Factory.StartNew(() => ProcesseTarefas(Posicao, OperacaoGps));
+                _ = ProcesseAssync(Posicao, OperacaoGps, false);
                 break;
             case Enumeradores.RetornoValidacaoPosicao.VelocidadeEstranha:
             default:
@@ -44,14 +44,14 @@ public class UtilGps
         }    
     }
 
-    public static async System.Threading.Tasks.Task ProcesseAssync(CydaTro.Objetos.Gps Posicao, Enumeradores.OperacaoGps OperacaoGps)
+    public static async System.Threading.Tasks.Task ProcesseAssync(CydaTro.Objetos.Gps Posicao, Enumeradores.OperacaoGps OperacaoGps, bool SalvaPosicao = true)
     {
         bool LockAdquirido = false;
         try
         {
             LockAdquirido = await LockPosicao.WaitAsync(LockPosicaoTimeout);
             //Caso a posição movimentou as tarefas, não salva a posição, porque as tarefas registram a posição.
-            if(!ProcesseTarefas(Posicao, OperacaoGps))
+            if(!ProcesseTarefas(Posicao, OperacaoGps) && SalvaPosicao)
             {
                 SalvePosicao(Posicao);
             }

@@ -67,6 +67,28 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => banco.Liste<Servidor.StatusTarefa>().Any( s => s.CodigoTarefa == 4 && s.CodigoStatus == (int)Enumeradores.StatusTarefa.Saida ) ), AmbienteDeTeste.Excessoes() );
         }
 
+        // A position a few metres from the last one, at a task with manual check-in, waits for the
+        // position being processed before it registers the arrival.
+        [Fact]
+        public async Task PosicaoProximaEsperaAOutraParaRegistrarChegada()
+        {
+            var agora = DateTime.Now;
+            Tarefa Tarefa4() => ServicoDeTarefa.ObtenhaServico().ObtenhaTarefasApresentacao( DateTime.Today, new List<Enumeradores.FiltroShowTarefa>() ).Single( t => t.CodigoTarefa == 4 );
+            ServicoDeGps.ObtenhaServico().SalvePosicao( new Gps( -23.5614, -46.6559, 10, new[] { agora.AddMinutes( -5 ), agora.Date }.Max(), false, 80, "gps", true, "" ) );
+            var trava = (System.Threading.SemaphoreSlim)typeof( UtilGps ).GetField( "LockPosicao", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).GetValue( null );
+            await trava.WaitAsync();
+            try
+            {
+                UtilGps.Processe( new Gps( -23.56141, -46.65591, 10, agora, false, 80, "gps", true, "" ), Enumeradores.OperacaoGps.AltaPrecisao );
+                Assert.False( await AmbienteDeTeste.Espere( () => Tarefa4().RegistrouChegada, 2 ) );
+            }
+            finally
+            {
+                trava.Release();
+            }
+            Assert.True( await AmbienteDeTeste.Espere( () => Tarefa4().RegistrouChegada ), AmbienteDeTeste.Excessoes() );
+        }
+
         // A position that waits out the minute while another one holds the lock leaves that hold in
         // place: the next position still has to wait.
         [Fact]
