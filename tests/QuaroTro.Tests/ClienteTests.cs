@@ -106,6 +106,18 @@ namespace QuaroTro.Tests
             Assert.Contains( Servico.ConsultarTodosContatosCliente( 2, cliente.CodigoInterno ), c => c.Nome == "Pedro Novo" );
         }
 
+        // A client edited on the device but not yet sent keeps the edit when the server's list of clients is saved.
+        [Fact]
+        public void EdicaoNaoEnviadaFicaAoSalvarAListaDoServidor()
+        {
+            var cliente = Servico.ObtenhaCliente( 1L );
+            Servico.AtualizeCliente( cliente.CodigoInterno, 1, "Padaria Renovada", cliente.Endereco, cliente.Contato, cliente.Email, cliente.Latitude, cliente.Longitude, cliente.Complemento, cliente.CodigoSegmento, cliente.CodigosGrupoCliente, cliente.CPFouCnpj, false );
+
+            Servico.InsiraOuAtualizeCliente( new[] { cliente }.ToList() );
+
+            Assert.Equal( "Padaria Renovada", Servico.ObtenhaCliente( 1L ).Nome );
+        }
+
         // A note is saved, edited and deleted on the device; each step reaches the server by sync.
         [Fact]
         public async Task AnotacaoCriadaEditadaEExcluidaPelaSync()

@@ -157,8 +157,8 @@ using static Enumeradores;
         }
         /// <summary>
         /// Saves plain customer rows with no children. An existing row is overwritten only when its
-        /// Sync flag is set, so local edits still waiting to be sent (Sync false) are never
-        /// replaced by server data.
+        /// Sync and SyncEdicao flags are set, so local customers and edits still waiting to be sent
+        /// (Sync or SyncEdicao false) are never replaced by server data.
         /// </summary>
         public void InsiraOuAtualizeCliente(List<Cliente> clientes)
         {
@@ -173,7 +173,7 @@ using static Enumeradores;
                             Conexao.Insert(cliente);
                         else
                         {
-                            if (ojbDb.Sync)
+                            if (ojbDb.Sync && ojbDb.SyncEdicao)
                             {
                                 // Copies the local primary key onto the incoming object so Update
                                 // targets the existing row and does not miss.
