@@ -88,4 +88,24 @@ namespace QuaroTro.Tests
             Assert.DoesNotContain( Servico.ObtenhaTarefasApresentacao( DateTime.Today, new List<Enumeradores.FiltroShowTarefa>() ), t => t.CodigoTarefa == 4 );
         }
     }
+
+    // The travel button on the task's detail: a second tap while the first is handled does nothing, and the
+    // success shows once the server has the change.
+    public class DeslocamentoNaTelaTests : TesteNaTela
+    {
+        [Fact]
+        public async Task DoisToquesCancelamUmaVezEOServidorJaSabe()
+        {
+            var servico = ServicoDeTarefa.ObtenhaServico();
+            await servico.AtualizeTarefaEmDeslocamentoAsync( null, servico.ObtenhaTarefa( 4L ), DateTime.Now );
+            var tela = await Abra<QuaroTro.Telas.ViewModels.Agenda.TarefaShowViewModel, QuaroTro.Telas.Views.Agenda.TarefaShowView>( servico.ObtenhaTarefa( 4L ) );
+            var vm = (QuaroTro.Telas.ViewModels.Agenda.TarefaShowViewModel)tela.BindingContext;
+            await AmbienteDeTeste.NaUi( () => { vm.Deslocamento.Execute( null ); vm.Deslocamento.Execute( null ); } );
+
+            Assert.True( await Alertou( "Deslocamento cancelado com sucesso." ), AmbienteDeTeste.Excessoes() );
+            Assert.Equal( 2, banco.Liste( "StatusTarefa" ).Count( s => (long)s["CodigoTarefa"] == 4 ) );
+            lock( alertas )
+                Assert.Single( alertas, a => a.Contains( "Deseja cancelar o deslocamento" ) );
+        }
+    }
 }

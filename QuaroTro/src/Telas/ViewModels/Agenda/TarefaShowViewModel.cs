@@ -972,7 +972,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
         /// The finally block always clears the flag, even when an exception occurs.
         /// </summary>
         bool _processandoDeslocamento = false;
-        private void AcaoDeslocamento()
+        private async void AcaoDeslocamento()
         {
             if (_processandoDeslocamento)
             { return; }
@@ -983,11 +983,11 @@ namespace QuaroTro.Telas.ViewModels.Agenda
                 // cancels the travel already started.
                 if (this.Tarefa.IniciaDeslocamento)
                 {
-                    this.InicieDeslocamento();
+                    await this.InicieDeslocamento();
                 }
                 else
                 {
-                    this.CanceleDeslocamento();
+                    await this.CanceleDeslocamento();
                 }
             }
             catch (Exception ex)
@@ -1006,7 +1006,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
             if (await UtilDisplayAlert.DisplayAlertYesNo("Deseja cancelar o deslocamento para esta tarefa?", "Velnevia", "Sim", "Não"))
             {
-                ServicoDeTarefa.ObtenhaServico().CanceleDeslocamentoAsync(this.Tarefa, UtilData.Now());
+                await ServicoDeTarefa.ObtenhaServico().CanceleDeslocamentoAsync(this.Tarefa, UtilData.Now());
 
                 this.Tarefa = this.Tarefa.Reload(true);
                 this.SetColorsDeslocamento();
@@ -1039,7 +1039,7 @@ namespace QuaroTro.Telas.ViewModels.Agenda
 
             if (await this.ValideInicioDeslocamento(tarefaDeslocamento))
             {
-                ServicoDeTarefa.ObtenhaServico().AtualizeTarefaEmDeslocamentoAsync(tarefaDeslocamento, this.Tarefa, UtilData.Now());
+                await ServicoDeTarefa.ObtenhaServico().AtualizeTarefaEmDeslocamentoAsync(tarefaDeslocamento, this.Tarefa, UtilData.Now());
 
 
                 // Reloads the task, then repaints the travel button so its colors match the new
