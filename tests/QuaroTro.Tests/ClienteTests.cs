@@ -214,6 +214,13 @@ namespace QuaroTro.Tests
             var tela = await Abra<ClienteAnotacoesPesquisaViewModel, ClienteAnotacoesPesquisaView>( Servico.ObtenhaCliente( 1L ) );
             var minhas = Descendentes( tela ).OfType<Button>().Single( b => b.Text == "Minhas" );
             Assert.True( await AmbienteDeTeste.Espere( () => ((VisualElement)minhas.Parent).IsVisible ) );
+
+            // "Pesquisar" on the empty form does nothing; with a text typed after it, it searches.
+            var vm = (ClienteAnotacoesPesquisaViewModel)tela.BindingContext;
+            await AmbienteDeTeste.NaUi( () => vm.Navegacao.SegundoBotao.Execute( null ) );
+            await AmbienteDeTeste.NaUi( () => { vm.TextoPesquisa = "Forno"; vm.Navegacao.SegundoBotao.Execute( null ); } );
+            Assert.True( await AmbienteDeTeste.Espere( () => vm.ShowResultado ), AmbienteDeTeste.Excessoes() );
+            Assert.Equal( "Forno", vm.TextoPesquisa );
         }
 
         [Fact]

@@ -209,9 +209,9 @@ namespace QuaroTro.Telas.ViewModels.Clientes
         bool _ehPesquisa = false;
         private async void PesquiseOuLimpe()
         {
-            // Toggles between searching and clearing. If the search is rejected by PesquisaOk, the
-            // flag still flips and the next tap clears.
-            this._ehPesquisa = !this._ehPesquisa;
+            // Toggles between searching and clearing. A search rejected by PesquisaOk keeps the
+            // flag off, so the next tap searches again.
+            this._ehPesquisa = !this._ehPesquisa && this.PesquisaOk();
             if (this._ehPesquisa)
                 this.Pesquise();
             else
