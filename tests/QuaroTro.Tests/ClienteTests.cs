@@ -208,6 +208,24 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => Linha( tela, "Observação" ) != null ), AmbienteDeTeste.Excessoes() );
         }
 
+        // The notes' list opened and closed, then opened again: a note saved from the open list shows there, and
+        // the closed list is not reloaded.
+        [Fact]
+        public async Task AnotacaoSalvaRecarregaSoAListaAberta()
+        {
+            var fechada = (ClienteAnotacoesViewModel)(await Abra<ClienteAnotacoesViewModel, ClienteAnotacoesView>( Servico.ObtenhaCliente( 1L ) )).BindingContext;
+            await AmbienteDeTeste.NaUi( () => ((NavegacaoViewModel)Application.Current.MainPage.Navigation.ModalStack.Last().BindingContext).Voltar.Execute( null ) );
+            var mudancas = 0;
+            fechada.itemAnotacoes.CollectionChanged += ( s, e ) => mudancas++;
+
+            var lista = (ClienteAnotacoesViewModel)(await Abra<ClienteAnotacoesViewModel, ClienteAnotacoesView>( Servico.ObtenhaCliente( 1L ) )).BindingContext;
+            await AmbienteDeTeste.NaUi( () => lista.NovaAnotacao.Execute( null ) );
+            var nova = (ClienteAnotacaoShowViewModel)(await Aberta<ClienteAnotacaoShowView>()).BindingContext;
+            await AmbienteDeTeste.NaUi( () => { nova.DescricaoAnotacao = "Forno com ruído"; nova.Navegacao.SegundoBotao.Execute( null ); } );
+            Assert.True( await AmbienteDeTeste.Espere( () => lista.itemAnotacoes.Any( c => c.Anotacao.Anotacao == "Forno com ruído" ) ), AmbienteDeTeste.Excessoes() );
+            Assert.Equal( 0, mudancas );
+        }
+
         [Fact]
         public async Task PesquisaDeAnotacoesMostraOFiltro()
         {

@@ -41,9 +41,9 @@ namespace QuaroTro.Telas.ViewModels.Clientes
             //screen elements
             itemAnotacoes = new ObservableCollection<CelulaAnotacaoClienteViewModel>();
 
-            // Static event: each instance subscribes and is never unsubscribed, so every open or
-            // past instance reloads from page zero when it fires.
-            ClienteAnotacaoShowViewModel.Reload += async () =>
+            // Static callback: each instance replaces the handler, so only the list opened last
+            // reloads from page zero when it fires and a closed one is not kept alive by it.
+            ClienteAnotacaoShowViewModel.Reload = async () =>
             {
                 Paginacao = 0;
                 await itemAnotacoes.ClearSafeAsync();
