@@ -68,8 +68,8 @@ namespace QuaroTro.Telas.ViewModels.Configuracoes
         }
 
         /// <summary>
-        /// The list is cleared before rebuilding. Start does not wait for the async Show methods,
-        /// so this returns before the list is filled again.
+        /// The list is cleared before rebuilding. Start is not awaited, so this returns before the
+        /// list is filled again.
         /// </summary>
         public async Task ReloadPermissoesAsync()
         {
@@ -77,17 +77,17 @@ namespace QuaroTro.Telas.ViewModels.Configuracoes
             Start();
         }
 
-        private void Start()
+        private async void Start()
         {
             try
             {
                 if (UtilAmbiente.SistemaOperacional == Enumeradores.SO.Android)
                 {
-                    ShowPermissoesAndroid();
+                    await ShowPermissoesAndroid();
                 }
                 else
                 {
-                    ShowPermissoesIOS();
+                    await ShowPermissoesIOS();
                 }
             }
             catch (Exception ex)
@@ -100,7 +100,7 @@ namespace QuaroTro.Telas.ViewModels.Configuracoes
         /// iOS lists only five items, with no phone or files, and background data comes before
         /// push. A granted permission shows an arrow; a missing one shows a description indicator.
         /// </summary>
-        private async void ShowPermissoesIOS()
+        private async Task ShowPermissoesIOS()
         {
 
             bool PodeGps = await UtilPermissao.Instancia.Pode<LocationPermission>(Permission.Location);
@@ -123,7 +123,7 @@ namespace QuaroTro.Telas.ViewModels.Configuracoes
         /// Android lists all seven items in index order. Each check is awaited before the next cell
         /// is added, so the cells appear one at a time.
         /// </summary>
-        private async void ShowPermissoesAndroid()
+        private async Task ShowPermissoesAndroid()
         {
             bool PodeGps = await UtilPermissao.Instancia.Pode<LocationPermission>(Permission.Location);
             await ItensPermissao.AddSafeAsync(UtilCelula.Instancia.CrieCelulaGenerica("", "Localização", "", 1, PodeGps ? Enumeradores.IndicadorCellView.Go : Enumeradores.IndicadorCellView.Info, ""));
