@@ -162,14 +162,13 @@ namespace QuaroTro.Telas.ViewModels.Lembrete
         private async Task TrateCliqueTarefasEmPausa()
         {
             TarefasEmPausaView v = VelneviaNavegacao.ObtenhaView<TarefasEmPausaViewModel, TarefasEmPausaView>();
-            // Update runs when the child screen reports a change; clearing the cache first makes
-            // ShowQuantidade query the service again for fresh counts.
+            // Update runs when the child screen reports a change; reloading the cache first gives
+            // ShowQuantidade fresh counts, and the check below, even when no paused-task cell is
+            // still listed or an earlier section returned first.
             v.ViewModel.Update = new Action(async () =>
             {
-                TarefasEmPausa = null;
+                TarefasEmPausa = ServicoDeTarefa.ObtenhaServico().ObtenhaTarefasEmPausa();
                 ShowQuantidade();
-                // Relies on ShowQuantidade having refilled TarefasEmPausa; it stays null if no
-                // paused-task cell is still listed or an earlier section returned first.
                 if (TarefasEmPausa.Count.Equals(0))
                 {
                     if (Lembretes.Contains(Enumeradores.Lembretes.TarefaEmPausa))
@@ -197,10 +196,9 @@ namespace QuaroTro.Telas.ViewModels.Lembrete
             TarefasComPendenciaView v = VelneviaNavegacao.ObtenhaView<TarefasComPendenciaViewModel, TarefasComPendenciaView>(TarefasComPendencia);
             v.ViewModel.Update = new Action(async () =>
             {
-                TarefasComPendencia = null;
+                // Reloaded here as in the paused-task callback, not left to ShowQuantidade.
+                TarefasComPendencia = ServicoDeTarefa.ObtenhaServico().GetTarefasComPendenciaLembrete();
                 ShowQuantidade();
-                // Same dependency on ShowQuantidade refilling the cache as in the paused-task
-                // callback.
                 if (TarefasComPendencia.Count.Equals(0))
                 {
                     if (Lembretes.Contains(Enumeradores.Lembretes.TarefaComPendencia))
