@@ -370,8 +370,8 @@ using QuaroTro.Util;
         }
 
         /// <summary>
-        /// _Refresh keeps taps from overlapping. If AtualizeResumo throws, the flag and IsBusy are
-        /// never cleared, so later refreshes return at once.
+        /// _Refresh keeps taps from overlapping; the flag and IsBusy are cleared also when
+        /// AtualizeResumo throws, so later refreshes still run.
         /// </summary>
         private async void Refresh()
         {
@@ -392,6 +392,8 @@ using QuaroTro.Util;
             }
             catch (Exception ex)
             {
+                IsBusy = false;
+                _Refresh = false;
                 UtilExcessao.TrateExcessao(ex);
             }
         }
