@@ -99,6 +99,20 @@ namespace QuaroTro.Tests
             var noServidor = banco.Obtenha<ClienteApp>( 1 );
             Assert.Equal( ("Rua das Flores, 10, Vila Nova, São Paulo-SP ", -23.61, -46.70), (noServidor.Endereco, noServidor.Latitude, noServidor.Longitude) );
         }
+
+        // Checked while a task not yet started takes its data, away from a complete address: the screen says
+        // why and how to resolve it.
+        [Fact]
+        public async Task ForaDoLocalAntesDeIniciarExplicaOMotivo()
+        {
+            var cliente = ServicoDeCliente.ObtenhaServico().ObtenhaCliente( 1L );
+            var aqui = new Gps( -23.6100, -46.7000, 8, DateTime.Now, false, 80, "gps", true, "" );
+            _ = UtilValidaEndereco.Instancia.ValideEndereco( cliente, aqui, Enumeradores.ValidacaoEndereco.InsercaoDadosTarefaNaoIniciada );
+
+            var valida = (await Aberta<ValidaEnderecoView>()).ViewModel;
+            Assert.Contains( "não está no local", valida.txtExplicacao );
+            Assert.Contains( "sua localização atual", valida.txtComoResolver );
+        }
     }
 
     // A quote in a stage that can't be edited opens read-only, with its task; its history lists the

@@ -229,9 +229,9 @@ namespace QuaroTro.Telas.ViewModels
 						ShowInfoByTarefaNoLocal();
 						break;
 					case ValidacaoEndereco.InsercaoDadosTarefaNaoIniciada:
-						// The incomplete-record check already ran and returned false, so this
-						// leaves the texts unset.
-						ShowInfoEnderecoIncompleto();
+						// The record is complete here, so the screen opened because the worker is
+						// away from the address, as in the task-on-site case.
+						ShowInfoByTarefaNoLocal();
 						break;
 				}
 			}
