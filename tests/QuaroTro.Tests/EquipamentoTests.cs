@@ -111,6 +111,24 @@ namespace QuaroTro.Tests
             Assert.NotNull( banco.ObtenhaArquivo( noServidor.UrlImagem.Substring( noServidor.UrlImagem.IndexOf( "/arquivos/" ) + 10 ) ) );
         }
 
+        // A new item saved with its identifier left empty, beside another item with none: saved, no clash.
+        [Fact]
+        public async Task SemIdentificadorNaoColideComOutroSemIdentificador()
+        {
+            ServicoDeEquipamento.Instancia.SalveEquipamentoFromAppSegundoPlano( new Equipamento { Nome = "Balcão", Identificador = "", Ativo = true, Vinculo = Enumeradores.VinculoEquipamento.Colaborador, CodigoEntidadeVinculado = 101, Sync = false } );
+            await AmbienteDeTeste.NaUi( () => { UtilEquipamento.Intancia.NovoEquipamento(); } );
+            var vm = (NovoEquipamentoViewModel)(await Aberta<NovoEquipamentoView>()).BindingContext;
+            await AmbienteDeTeste.NaUi( () => vm.addVinculo.Execute( null ) );
+            await ToqueNoPopup( "Meus equipamentos" );
+            await AmbienteDeTeste.NaUi( () =>
+            {
+                vm.txtNome = "Freezer";
+                vm.txtIdentificador = "";
+                vm.Navegacao.SegundoBotao.Execute( null );
+            } );
+            Assert.True( await Alertou( "Equipamento salvo com sucesso" ), AmbienteDeTeste.Excessoes() );
+        }
+
         // The stored photo of an item removed on its editor, the editor then left without saving: the photo is still there.
         [Fact]
         public async Task FotoRemovidaSemSalvarFicaNoAparelho()

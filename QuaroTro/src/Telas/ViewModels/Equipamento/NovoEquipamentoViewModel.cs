@@ -617,9 +617,8 @@ namespace QuaroTro.Telas.ViewModels.Equipamento
                 return false;
             }
 
-            // The lookup runs even when the identifier is empty, so an empty identifier can clash
-            // with another item whose identifier is also empty.
-            var exist = ServicoDeEquipamento.Instancia.GetEquipamentoByIdentificador(Identificador: txtIdentificador);
+            // An empty identifier is no identifier, so it clashes with no other item.
+            var exist = string.IsNullOrEmpty(txtIdentificador) ? null : ServicoDeEquipamento.Instancia.GetEquipamentoByIdentificador(Identificador: txtIdentificador);
             if (exist != null)
                 if (EquipamentoEdit == null || (EquipamentoEdit != null && EquipamentoEdit.Identificador != txtIdentificador))
                 {
