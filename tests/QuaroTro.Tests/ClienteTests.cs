@@ -303,6 +303,24 @@ namespace QuaroTro.Tests
             Assert.Equal( "Dono", editado.Result.Cargo );
             Assert.Equal( "Dono", Servico.ConsultarTodosContatosCliente( 1, cliente.CodigoInterno ).Single().Cargo );
         }
+
+        // A client's new contact saved while the server can't be reached: stored once, the editor hands it back.
+        [Fact]
+        public async Task ContatoNovoSemServidorFicaUmaVezEVoltaAoChamador()
+        {
+            var cliente = Servico.ObtenhaCliente( 1L );
+            Task<ContatoGenerico> novo = null;
+            await AmbienteDeTeste.NaUi( () => { novo = QuaroTro.Util.UtilContato.Instancia.NovoContato( cliente ); } );
+            var vm = (await Aberta<QuaroTro.Telas.Views.Contato.NovoContatoView>()).ViewModel;
+            await AmbienteDeTeste.SemServidor( async () =>
+            {
+                await AmbienteDeTeste.NaUi( () => { vm.Nome = "Pedro Novo"; vm.Navegacao.SegundoBotao.Execute( null ); } );
+                Assert.True( await Alertou( "Contato registrado com sucesso" ), AmbienteDeTeste.Excessoes() );
+            } );
+
+            Assert.True( await AmbienteDeTeste.Espere( () => novo.IsCompleted ), AmbienteDeTeste.Excessoes() );
+            Assert.Single( Servico.ConsultarTodosContatosCliente( 1, cliente.CodigoInterno ), c => c.Nome == "Pedro Novo" );
+        }
     }
 
     // A seeded client edited on its form keeps its group (a code) and the edit reaches the server; its CNPJ, typed

@@ -348,7 +348,8 @@ namespace QuaroTro.Telas.ViewModels.Contato
 
         /// <summary>
         /// Saves locally first to get CodigoInterno, then sends to the server when online; offline,
-        /// resultRequisicao keeps its default CodigoAbsoluto and the caller receives that.
+        /// or when the server fails to take it, resultRequisicao keeps its default CodigoAbsoluto
+        /// and the caller receives that, while the stored contact waits for the sync.
         /// </summary>
         private async Task SalveNovoContato(ContatoCliente contato)
         {
@@ -361,14 +362,24 @@ namespace QuaroTro.Telas.ViewModels.Contato
 
                 if (UtilAmbiente.StatusConexaoInternet == Enumeradores.StatusInternet.Conectado)
                 {
-                    resultRequisicao = await ServicoDeCliente.ObtenhaServico().SalveContatoClienteFromAppAsync(contato);
+                    try
+                    {
+                        resultRequisicao = await ServicoDeCliente.ObtenhaServico().SalveContatoClienteFromAppAsync(contato);
+                    }
+                    catch (Exception ex)
+                    {
+                        // Already stored, the contact goes up with the sync; saving it again would
+                        // store it twice.
+                        UtilExcessao.TrateExcessao(ex, false);
+                    }
                 }
                 await UtilDisplayAlert.DisplayAlertOk("Contato registrado com sucesso.");
                 SalveNovoContatoOrcamentoRetornoCodigo(resultRequisicao.CodigoAbsoluto);
             }
             catch (Exception)
             {                
-                // Any failure here, local save included, is reported as a missing-internet alert.
+                // A failure before the contact is stored, local save included, is reported as a
+                // missing-internet alert.
                 UtilDisplayAlert.ShowAlertSemInternet();
                 Navegacao.TextoSegundoBotao = "Salvar";
             }
