@@ -44,6 +44,18 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => banco.Obtenha<DespesaApp>( codigo ) == null ), AmbienteDeTeste.Excessoes() );
         }
 
+        // A receipt replaced on an edit reloads as itself, not as the receipt it replaced.
+        [Fact]
+        public async Task ComprovanteTrocadoNaEdicaoRecarregaASiMesmo()
+        {
+            var despesa = new Despesa( 0, 2, DateTime.Today.AddHours( 12 ), "Táxi", 30, false );
+            Assert.True( await Servico.SalveDespesaAsync( despesa, new AnexoDespesa( 0, 0, "", 0, false, "recibo.jpg" ) ) );
+            var novo = new AnexoDespesa( despesa.Codigointerno, 0, "", 0, false, "recibo-novo.jpg" );
+            Assert.True( await Servico.EditeDespesaAsync( despesa, novo, true ) );
+
+            Assert.Equal( "recibo-novo.jpg", novo.Reload().NomeArquivoTemp );
+        }
+
         // A pending expense whose type the phone doesn't have is still listed in the sync details.
         [Fact]
         public async Task DespesaPendenteDeTipoAusenteApareceNosDetalhesDaSincronizacao()

@@ -525,6 +525,30 @@ namespace CydaTro.Mapeadores
         }
 
 
+        public AnexoDespesa ObtenhaAnexo(int CodigoInternoAnexo)
+        {
+            try
+            {
+                string Sql = @"SELECT * FROM tbAnexoDespesa WHERE _Codigo = ?";
+
+                using (var app = new AppDb())
+                {
+                    foreach (var Anexo in app.Query<AnexoDespesa>(Sql, CodigoInternoAnexo))
+                    {
+                        return Anexo;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                UtilExcessao.TrateExcessao(ex);
+                throw;
+            }
+
+            return null;
+        }
+
+
         public List<Despesa> ObtenhaDespesasNaoEnviadas()
         {
             try

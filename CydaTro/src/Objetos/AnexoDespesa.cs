@@ -97,9 +97,9 @@ namespace CydaTro.Objetos
         }
 
         /// <summary>
-        /// Looks up by CodigoInternoDespesa and falls back to this instance.
+        /// Looks up by this receipt's own key and falls back to this instance.
         /// </summary>
-        public AnexoDespesa Reload() => ServicoDeDespesa.Instancia.ObtenhaAnexoDespesa(CodigoInternoDespesa) ?? this;
+        public AnexoDespesa Reload() => ServicoDeDespesa.Instancia.ObtenhaAnexo(CodigoInternoAnexo) ?? this;
 
         public ParamWsAnexo ToParamWsAnexo(string Url)
         {

@@ -220,6 +220,11 @@ namespace CydaTro.Servicos
             return Mapeador.ObtenhaAnexoDespesa(CodigoInternoDespesa);
         }
 
+        public AnexoDespesa ObtenhaAnexo(int CodigoInternoAnexo)
+        {
+            return Mapeador.ObtenhaAnexo(CodigoInternoAnexo);
+        }
+
         public List<Despesa> ObtenhaDespesasNaoEnviadas()
         {
             return Mapeador.ObtenhaDespesasNaoEnviadas();
