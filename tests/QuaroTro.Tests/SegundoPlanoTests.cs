@@ -341,6 +341,19 @@ namespace QuaroTro.Tests
             Assert.True( await AmbienteDeTeste.Espere( () => Topo() is NotificacoesView ), AmbienteDeTeste.Excessoes() );
         }
 
+        // A notification whose time has passed is shown by Android at once, not as late again as it is overdue.
+        [Fact]
+        public async Task NotificacaoAtrasadaMostradaNaHora()
+        {
+            await Partida();
+            var n = ServicoDeNotificacaoMobile.Instancia.SalveNotificacao( new NotificacaoMobile { Tipo = Enumeradores.NotificacaoMobile.CustomNotificacaoVelnevia, DataCriacao = DateTime.Now, AgendadoPara = DateTime.Now.AddMinutes( -1 ),
+                ShowNoMenuNotificacoes = true, ObjetoJson = new CustomNotificacaoVelnevia { Titulo = "Aviso", Texto = "Reunião agora", Link = "" }.ToJson() } );
+
+            new QuaroTro.Droid.Controladores.ControladorDeNotificacaoMobile().Notifique( n );
+
+            Assert.True( await AmbienteDeTeste.Espere( () => Avisado( "Notificação: Aviso: Reunião agora" ) ), AmbienteDeTeste.Excessoes() );
+        }
+
         // Android makes MainActivity again while the task's photo screen is open: the new App opens it
         // again and shows the "close other apps" tip.
         [Fact]

@@ -36,10 +36,10 @@ namespace CydaTro.Objetos
         public bool Processada { get; set; }
         public bool LimpouDoDisplay { get; set; } = false;
         /// <summary>
-        /// Absolute value, so a time already past gives a positive delay too; 90 seconds late or 90
-        /// seconds early both give 90000.
+        /// At least 1, so a time already past fires at once; 90 seconds early gives 90000, 90
+        /// seconds late gives 1.
         /// </summary>
-        public long IntervaloAlarmManagerAndroid => Math.Abs(Convert.ToInt64(AgendadoPara.Subtract(UtilData.Now()).TotalMilliseconds));
+        public long IntervaloAlarmManagerAndroid => Math.Max(1, Convert.ToInt64(AgendadoPara.Subtract(UtilData.Now()).TotalMilliseconds));
         /// <summary>
         /// Swallows any deserialization error and returns default (null for classes, 0 for int), so
         /// callers using ?. get null text instead of an exception.
