@@ -142,6 +142,40 @@ namespace QuaroTro.Tests
             celula.BindingContext = linha;
             Assert.Contains( Descendentes( celula.View ).OfType<Label>(), l => l.Text == FontAwesome.FACheckSquare );
         }
+
+        // Two products made on the phone, not synced yet: the second one opened shows its own quantity (0), and the
+        // first one's price in the cart stays.
+        [Fact]
+        public async Task ProdutoNaoSincronizadoAbertoNaoTomaOutroDoCarrinho()
+        {
+            var valvula = ServicoDeProduto.Instancia.SalveEditeNovoProduto( new Produto { Nome = "Válvula", Ativo = true, ValorUnitario = "120,00", Sync = false } );
+            var sensor = ServicoDeProduto.Instancia.SalveEditeNovoProduto( new Produto { Nome = "Sensor", Ativo = true, ValorUnitario = "60,00", Sync = false } );
+            var noCarrinho = ProdutoAssociadoTarefa.FromEscolha( valvula, 3 );
+            await AmbienteDeTeste.NaUi( () => { _ = UtilProduto.Instancia.GetProdutosParaTarefa( new List<ProdutoAssociadoTarefa> { noCarrinho } ); } );
+            var vm = (await Aberta<PesquisaProdutoToOrcamentoView>()).ViewModel;
+
+            await AmbienteDeTeste.NaUi( () => vm.TrateProdutoEscolhido( sensor ) );
+
+            var detalhe = await Aberta<ProdutoDetalhesView>();
+            Assert.Equal( ("120,00", "0"), (noCarrinho.ValorUnitario, Descendentes( detalhe ).OfType<Editor>().Single().Text) );
+        }
+
+        // With more than a page of products, the cart's last product taken out, though not on the list's first page,
+        // brings the total to zero.
+        [Fact]
+        public async Task UltimoProdutoTiradoForaDaPrimeiraPaginaZeraOTotal()
+        {
+            using( var db = new AppDb() )
+                db.InsertAll( Enumerable.Range( 3, 100 ).Select( i => new Produto { Codigo = i, Nome = "Peça " + i, Ativo = true, ValorUnitario = "1.00", Sync = true } ) );
+            var filtro = Assert.Single( ServicoDeProduto.Instancia.GetProdutosToShow( "filtro", false, 0 ) );
+            await AmbienteDeTeste.NaUi( () => { _ = UtilProduto.Instancia.GetProdutosParaTarefa( new List<ProdutoAssociadoTarefa> { ProdutoAssociadoTarefa.FromEscolha( filtro, 1 ) } ); } );
+            var vm = (await Aberta<PesquisaProdutoToOrcamentoView>()).ViewModel;
+            Assert.True( await AmbienteDeTeste.Espere( () => vm.txtValor == "R$ 45,90" ), AmbienteDeTeste.Excessoes() );
+
+            await AmbienteDeTeste.NaUi( () => vm.AddRemoveProdutoAsync( filtro, 0 ) );
+
+            Assert.True( await AmbienteDeTeste.Espere( () => vm.txtValor == "R$ 0,00" ), AmbienteDeTeste.Excessoes() );
+        }
     }
 
     // Equipment of the task's client picked on the task's equipment screen shows in its list at once. The search

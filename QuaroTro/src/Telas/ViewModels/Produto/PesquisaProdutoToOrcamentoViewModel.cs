@@ -537,8 +537,10 @@ namespace QuaroTro.Telas.ViewModels.Produto
                 }
                 else if (FluxoFatura)
                 {
-                    // In the fatura and tarefa flows, this lookup matches by Codigo only.
-                    ProdutoAssociadoFatura associado = ProdutosFaturaEscolhidos.FirstOrDefault(x => x.Codigo == produtoEscolhido.Codigo);
+                    ProdutoAssociadoFatura associado = produtoEscolhido.Codigo > 0 ?
+                                                         ProdutosFaturaEscolhidos.FirstOrDefault(x => x.Codigo == produtoEscolhido.Codigo)
+                                                       :
+                                                         ProdutosFaturaEscolhidos.FirstOrDefault(x => x.CodigoProdutoApp == produtoEscolhido.CodigoApp);
 
                     if (associado != null && !associado.ValorUnitario.Equals(produtoEscolhido.ValorUnitario))
                         associado.ValorUnitario = produtoEscolhido.ValorUnitario;
@@ -547,7 +549,10 @@ namespace QuaroTro.Telas.ViewModels.Produto
                 }
                 else
                 {
-                    ProdutoAssociadoTarefa associado = ProdutosTarefaEscolhidos.FirstOrDefault(x => x.Codigo == produtoEscolhido.Codigo);
+                    ProdutoAssociadoTarefa associado = produtoEscolhido.Codigo > 0 ?
+                                                         ProdutosTarefaEscolhidos.FirstOrDefault(x => x.Codigo == produtoEscolhido.Codigo)
+                                                       :
+                                                         ProdutosTarefaEscolhidos.FirstOrDefault(x => x.CodigoProdutoApp == produtoEscolhido.CodigoApp);
 
                     if (associado != null && !associado.ValorUnitario.Equals(produtoEscolhido.ValorUnitario))
                         associado.ValorUnitario = produtoEscolhido.ValorUnitario;
@@ -843,15 +848,15 @@ namespace QuaroTro.Telas.ViewModels.Produto
                     }
 
                     // Removed items have their cell taken out and added again at the end, rebuilt
-                    // without the old quantity.
+                    // without the old quantity. If the reload from page 0 left the cell out, it is just added.
                     if (ProdutoTarefasExcluidos.Any())
                     {
                         foreach (var item in ProdutoTarefasExcluidos)
                         {
                             if (item.Codigo > 0)
-                                _itensView.RemoveAt(_itensView.IndexOf(_itensView.FirstOrDefault(c => c.objToProduto.Codigo == item.Codigo)));
+                                _itensView.Remove(_itensView.FirstOrDefault(c => c.objToProduto.Codigo == item.Codigo));
                             else
-                                _itensView.RemoveAt(_itensView.IndexOf(_itensView.FirstOrDefault(c => c.objToProduto.CodigoApp == item.CodigoProdutoApp)));
+                                _itensView.Remove(_itensView.FirstOrDefault(c => c.objToProduto.CodigoApp == item.CodigoProdutoApp));
 
                             _itensView.Add(ProdutoToCell(item.GetProduto()));
                         }
@@ -862,9 +867,9 @@ namespace QuaroTro.Telas.ViewModels.Produto
                         foreach (var item in ProdutosEscolhidosExcluidos)
                         {
                             if (item.CodigoProduto > 0)
-                                _itensView.RemoveAt(_itensView.IndexOf(_itensView.FirstOrDefault(c => c.objToProduto.Codigo == item.CodigoProduto)));
+                                _itensView.Remove(_itensView.FirstOrDefault(c => c.objToProduto.Codigo == item.CodigoProduto));
                             else
-                                _itensView.RemoveAt(_itensView.IndexOf(_itensView.FirstOrDefault(c => c.objToProduto.CodigoApp == item.CodigoProdutoApp)));
+                                _itensView.Remove(_itensView.FirstOrDefault(c => c.objToProduto.CodigoApp == item.CodigoProdutoApp));
 
                             _itensView.Add(ProdutoToCell(item.GetProduto()));
                         }
