@@ -338,11 +338,21 @@ namespace QuaroTro.Services
             while (true)
             {
                 // When connected, one message is sent per pass with no delay, so the queue drains
-                // quickly. The 1-second pause only happens when the queue is empty or the client
-                // is offline.
+                // quickly. The 1-second pause only happens when the queue is empty, the client
+                // is offline or a publish failed.
                 if (mqttClient.IsConnected && messagesToSend.TryDequeue(out MqttApplicationMessage message))
                 {
-                    await mqttClient.PublishAsync(message, CancellationToken.None);
+                    try
+                    {
+                        await mqttClient.PublishAsync(message, CancellationToken.None);
+                    }
+                    catch (Exception)
+                    {
+                        // The connection dropped while publishing: the message goes back in the
+                        // queue and is sent after reconnecting.
+                        messagesToSend.Enqueue(message);
+                        await Task.Delay(1000);
+                    }
                 }
                 else
                 {
