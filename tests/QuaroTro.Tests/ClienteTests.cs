@@ -214,7 +214,7 @@ namespace QuaroTro.Tests
         public async Task AnotacaoSalvaRecarregaSoAListaAberta()
         {
             var fechada = (ClienteAnotacoesViewModel)(await Abra<ClienteAnotacoesViewModel, ClienteAnotacoesView>( Servico.ObtenhaCliente( 1L ) )).BindingContext;
-            await AmbienteDeTeste.NaUi( () => ((NavegacaoViewModel)Application.Current.MainPage.Navigation.ModalStack.Last().BindingContext).Voltar.Execute( null ) );
+            await Volte();
             var mudancas = 0;
             fechada.itemAnotacoes.CollectionChanged += ( s, e ) => mudancas++;
 

@@ -69,6 +69,9 @@ namespace QuaroTro.Tests
         /// <summary>Whether the screen leaves the top in time.</summary>
         protected static Task<bool> Fechou( ContentView tela ) => AmbienteDeTeste.Espere( () => Topo() != tela );
 
+        /// <summary>Taps "Voltar" on the screen on top.</summary>
+        protected static Task Volte() => AmbienteDeTeste.NaUi( () => ((NavegacaoViewModel)Application.Current.MainPage.Navigation.ModalStack.Last().BindingContext).Voltar.Execute( null ) );
+
         /// <summary>Opens a screen as the menu does.</summary>
         protected static async Task<TView> Abra<TViewModel, TView>( params object[] args ) where TViewModel : BaseViewModel where TView : ContentView
         {
@@ -159,7 +162,7 @@ namespace QuaroTro.Tests
             var fechada = await AbraDaLista<ConfigPermissoesView>( "Permissões" );
             var lista = ((ConfigPermissoesViewModel)fechada.BindingContext).ItensPermissao;
             Assert.True( await AmbienteDeTeste.Espere( () => lista.Count == 7 ) );
-            await AmbienteDeTeste.NaUi( () => ((NavegacaoViewModel)Application.Current.MainPage.Navigation.ModalStack.Last().BindingContext).Voltar.Execute( null ) );
+            await Volte();
             await Aberta<ConfiguracaoView>();
             var mudancas = 0;
             lista.CollectionChanged += ( s, e ) => mudancas++;

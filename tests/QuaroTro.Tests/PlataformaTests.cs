@@ -17,6 +17,9 @@ namespace QuaroTro.Tests
     // processing, GPS tracking, push registration and the device audit, against stubs/Servidor.
     public class PlataformaTests : TesteComLogin
     {
+        /// <summary>The lock UtilGps holds while it processes a position.</summary>
+        private static System.Threading.SemaphoreSlim TravaDasPosicoes => (System.Threading.SemaphoreSlim)typeof( UtilGps ).GetField( "LockPosicao", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).GetValue( null );
+
         // A push naming a new client (as the SNS receiver or MQTT hands it on) saves the client and
         // acknowledges the change to the server.
         [Fact]
@@ -75,7 +78,7 @@ namespace QuaroTro.Tests
             var agora = DateTime.Now;
             Tarefa Tarefa4() => ServicoDeTarefa.ObtenhaServico().ObtenhaTarefasApresentacao( DateTime.Today, new List<Enumeradores.FiltroShowTarefa>() ).Single( t => t.CodigoTarefa == 4 );
             ServicoDeGps.ObtenhaServico().SalvePosicao( new Gps( -23.5614, -46.6559, 10, new[] { agora.AddMinutes( -5 ), agora.Date }.Max(), false, 80, "gps", true, "" ) );
-            var trava = (System.Threading.SemaphoreSlim)typeof( UtilGps ).GetField( "LockPosicao", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).GetValue( null );
+            var trava = TravaDasPosicoes;
             await trava.WaitAsync();
             try
             {
@@ -94,7 +97,7 @@ namespace QuaroTro.Tests
         [Fact]
         public async Task PosicaoQueDesisteDeEsperarNaoLiberaATravaDaOutra()
         {
-            var trava = (System.Threading.SemaphoreSlim)typeof( UtilGps ).GetField( "LockPosicao", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).GetValue( null );
+            var trava = TravaDasPosicoes;
             await trava.WaitAsync();
             try
             {
